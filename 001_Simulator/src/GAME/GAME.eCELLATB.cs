@@ -1,0 +1,26 @@
+namespace GAME
+{
+	public enum eCELLATB
+	{
+		CELLATB_LAND = 1,
+		CELLATB_WATER = 2,
+		CELLATB_SHALLOW = 4,
+		CELLATB_POISION = 8,
+		CELLATB_FIRE = 16,
+		CELLATB_NPCMOVE = 32,
+		CELLATB_BUILD = 64,
+		CELLATB_FLAG8 = 128,
+		CELLATB_FLAG9 = 256,
+		CELLATB_FLAG10 = 512,
+		CELLATB_FLAG11 = 1024,
+		CELLATB_FLAG12 = 2048,
+		CELLATB_FLAG13 = 4096,
+		CELLATB_FLAG14 = 8192,
+		CELLATB_FLAG15 = 16384,
+		CELLATB_FLAG16 = 32768,
+		/// <summary>
+		/// This is a count of the 16 flag bits, not a bit itself; its value 16 equals CELLATB_FIRE.
+		/// </summary>
+		CELLATB_MAX = 16
+	}
+}

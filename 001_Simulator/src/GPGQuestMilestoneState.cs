@@ -1,0 +1,9 @@
+/// <summary>
+/// NotCompleted is 0 and so the default milestone state.
+/// </summary>
+public enum GPGQuestMilestoneState
+{
+	NotCompleted,
+	CompletedNotClaimed,
+	Claimed
+}

@@ -1,0 +1,45 @@
+public enum eRESULT
+{
+	/// <summary>
+	/// Zero is the only success code; every other value is a failure.
+	/// </summary>
+	R_OK = 0,
+	R_FAIL = 1,
+	R_FAIL_TIDX = 2,
+	R_FAIL_BIDX = 3,
+	R_FAIL_BUILDKIND = 4,
+	R_FAIL_UNITKIND = 5,
+	R_FAIL_LACK_RICE = 6,
+	R_FAIL_LACK_TREE = 7,
+	R_FAIL_LACK_STONE = 8,
+	R_FAIL_LACK_IRON = 9,
+	R_FAIL_LACK_CASH = 10,
+	R_FAIL_LACK_UNIT_CNT = 11,
+	R_FAIL_CELL = 12,
+	R_FAIL_BUILD_CONDITION = 13,
+	R_FAIL_UNIT_CONDITION = 14,
+	R_FAIL_UNITUPGRADE_CONDITION = 15,
+	R_FAIL_NOT_MATCH = 16,
+	R_FAIL_PRISONER = 17,
+	R_FAIL_ALREADY_WORK = 18,
+	R_FAIL_SKILLUPGRADE = 19,
+	R_FAIL_ITEMKIND = 20,
+	R_FAIL_ITEMRECIPE = 21,
+	R_FAIL_AUTHCHECK = 22,
+	R_FAIL_NOT_FOUND = 23,
+	R_FAIL_DENY_ENTER = 24,
+	R_FAIL_BUY_PROTECTTIME_MAX = 25,
+	/// <summary>
+	/// PvP room failures start at 5500 and guild failures at 6000, apart from the general codes.
+	/// </summary>
+	R_FAIL_PVPENTERROOM_NOT_MATCH_PASSWORD = 5500,
+	R_FAIL_PVPENTERROOM_FULL = 5501,
+	R_FAIL_GUILD_ALREADYGUILD = 6000,
+	/// <summary>
+	/// Members without a value follow on from 6000, so these are 6001 to 6004.
+	/// </summary>
+	R_FAIL_GUILD_NOT_FINDUSER,
+	R_FAIL_GUILD_APPLICANTS_FULL,
+	R_FAIL_GUILD_RECRUIT_DISABLE_MEMBER_FULL,
+	R_FAIL_GUILD_RECRUIT_DISABLE_APPLICANTS_FULL
+}

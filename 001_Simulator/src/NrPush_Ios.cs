@@ -1,0 +1,9 @@
+/// <summary>
+/// Inherits only the empty defaults, so push calls here have no effect.
+/// </summary>
+public class NrPush_Ios : NrPush_Base
+{
+	
+	
+	
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Overrides nothing, so every query returns the base fallback values.
+/// </summary>
+public class NrUtil_Editor : NrUtil_Base
+{
+	
+	
+	
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Overrides nothing, so PlayMovieURL calls here do nothing.
+/// </summary>
+public class NrVideoView_Editor : NrVideoView_Base
+{
+	
+	
+	
+}

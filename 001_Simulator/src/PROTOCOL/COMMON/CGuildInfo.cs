@@ -1,0 +1,6 @@
+using UnityEngine;
+using PROTOCOL;
+
+namespace PROTOCOL.COMMON
+{
+}

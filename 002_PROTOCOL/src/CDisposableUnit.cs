@@ -1,0 +1,21 @@
+using UnityEngine;
+
+using PROTOCOL;
+using PROTOCOL.GAME;
+using TNetSystem;
+
+public class CDisposableUnit
+{
+	/// <summary>
+	/// This only holds a kind and a level and has no behaviour of its own.
+	/// </summary>
+	public int m_kind;
+
+	public int m_level;
+
+	public CDisposableUnit(int kind, int level)
+	{
+		m_kind = kind;
+		m_level = level;
+	}
+}

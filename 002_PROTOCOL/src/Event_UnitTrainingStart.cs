@@ -1,0 +1,46 @@
+using UnityEngine;
+using EventTriggerSystem;
+
+public class Event_UnitTrainingStart : Event
+{
+    public string Unit = string.Empty;
+    private int UnitKind = 0;
+    private bool isComplete = false;
+
+    public Event_UnitTrainingStart() { }
+
+    public override void OnActive()
+    {
+        UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(Unit, BaseTable.NrUnitInfoType.TEMPLATE);
+
+        byte PackageKind = NrTSingleton<QuestManager>.Instance.SelectQuestPackageKind;
+        byte GroupKind = NrTSingleton<QuestManager>.Instance.SelectQuestGroupKind;
+        short QuestKind = NrTSingleton<QuestManager>.Instance.SelectQuestKind;
+        isComplete = false;
+
+        if (NrTSingleton<QuestManager>.Instance.IsRTS_Campaign(PackageKind))
+            return;
+
+        if (NrTSingleton<QuestManager>.Instance.IsComplete(PackageKind, GroupKind, QuestKind))
+        {
+            if (NrTSingleton<QuestManager>.Instance.GetTakenStart(PackageKind, GroupKind, QuestKind) > 2)
+                isComplete = true;
+        }
+    }
+
+    public override bool Verify(System.EventArgs e)
+    {
+        EventValue_UnitTrainingStart ev = e as EventValue_UnitTrainingStart;
+        if (ev == null) return false;
+
+        if (UnitKind == ev.UnitKind)
+            return true;
+
+        return false;
+    }
+
+    public override string GetComment()
+    {
+        return string.Format("{0} 유닛이 훈련 중일 때", Unit);
+    }
+}

@@ -1,0 +1,73 @@
+using BaseTable;
+using ValtaNix;
+
+namespace Quest
+{
+	/// <summary>
+	/// 내가 만든 유닛
+	/// </summary>
+	public class Mission_UserUnit : Mission
+	{
+		public Mission_UserUnit( string text ) : 
+			base( text )
+		{
+		}
+
+		/// <summary>
+		/// Param1 becomes a unit kind looked up by the lower-cased code. The table is ATK in siege
+		/// and DEF otherwise. If the kind is not found, Param2 stays 0.
+		/// </summary>
+		public override void ParseData( string param1, out int out_param1, string param2, out int out_param2 )
+		{
+			out_param1 = 0;
+			out_param2 = 0;
+
+			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.ATK : NrUnitInfoType.DEF;
+			out_param1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( param1.ToLower(), type );
+			if ( out_param1 < 0 )
+				return;
+
+			out_param2 = int.Parse( param2 );
+		}
+
+		/// <summary>
+		/// param[0] is the unit kind and param[1] the amount. Any other kind adds nothing.
+		/// </summary>
+		public override int CountData( QuestMissionData data, params int[] param )
+		{
+			//입력된 유닛과 같다면
+			if ( data.Param1 == param[0] )
+			{
+				//숫자를 넣고
+				return param[1];
+			}
+			return 0;
+		}
+
+		/// <summary>
+		/// This passes once the counted units reach Param2. If the code was not found, Param2 is 0
+		/// and any count passes.
+		/// </summary>
+		public override bool Verify( QuestMissionData data, int count )
+		{
+			if ( data.Param2 <= count )
+				return true;
+			return false;
+		}
+
+		public override string Comment( QuestMissionData data, int count )
+		{
+			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.ATK : NrUnitInfoType.DEF;
+			NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( data.Param1, type );
+			if ( info == null )
+				return string.Empty;
+
+			string output = string.Empty;
+			NrTSingleton<CTextParser>.Instance.ReplaceParam( ref output, new object[]{
+				NTextManager.Instance.GetText( "QuestTalk", TextKey, string.Empty ),
+				"unit", info.Name, "count1", count, "count2", data.Param2
+			} );
+			return output;
+		}
+	}
+}
