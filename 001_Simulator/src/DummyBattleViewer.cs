@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using GameDef;
+using static GameDef;
 using Simulator;
 
 // 더미 배틀 뷰어

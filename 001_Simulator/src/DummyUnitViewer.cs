@@ -2,9 +2,8 @@ using UnityEngine;
 
 using System.Collections.Generic;
 
-using GameDef;
+using static GameDef;
 using Simulator;
-using Message;
 
 /// <summary>
 /// 클라이언트 유닛 더미 클래스.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using Prime31;
-using ICSharpCode.SharpZipLib.Zip;
 
 
 /// <summary>

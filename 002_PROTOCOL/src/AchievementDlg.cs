@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using System.Collections.Generic;
-using NrUtils;
 
 /// <summary>
 /// Achievement list window: overall completion rate plus one row per achievement kind, with stars,

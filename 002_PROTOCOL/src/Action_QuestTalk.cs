@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using NewBattleRoomViewer;
 using Simulator;
 using ValtaNix;
 

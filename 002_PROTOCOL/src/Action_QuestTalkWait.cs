@@ -1,5 +1,4 @@
 using UnityEngine;
-using NewBattleRoomViewer;
 using Simulator;
 
 public class Action_QuestTalkWait : Action_QuestTalk

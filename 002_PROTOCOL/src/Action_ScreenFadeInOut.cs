@@ -1,5 +1,4 @@
 using UnityEngine;
-using NewBattleRoomViewer;
 using Simulator;
 using System;
 

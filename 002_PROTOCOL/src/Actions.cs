@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using BaseTable;
 using UnityEngine;
-using GameDef;
+using static GameDef;
 using Simulator;
 
 /// <summary>

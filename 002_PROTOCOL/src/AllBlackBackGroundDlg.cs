@@ -1,8 +1,6 @@
 using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using PROTOCOL.GAME.FRIEND;
-using Protocol;
 
 /// <summary>
 /// A full-screen black form with no controls of its own; it only opens and closes.

@@ -7,7 +7,7 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using BaseTable;
 using Simulator;
-using AC;
+using static AC;
 using Teldetec.Framework.Stage;
 using eReserveUnitType = GameDef.eReserveUnitType;
 

@@ -5,13 +5,7 @@ using Simulator;
 using PROTOCOL;
 using ValtaNix;
 using PROTOCOL.GAME;
-using PROTOCOL.GAME.Message;
 using PROTOCOL.GAME.ID;
-using La.Message;
-using PROTOCOL.GAME.Packet;
-using PROTOCOL.GAME.Packet.CS.Battle;
-using PROTOCOL.GAME.Packet.SC.Battle;
-using ClassDefine;
 using BaseTable;
 
 public partial class AttackMainPvPDlg : UIForm

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 
 using PROTOCOL.GAME;
-using RaldeRen;
 
 
 

@@ -1,5 +1,3 @@
-using Protocol;
-using ClientCommon;
 using System;
 using System.Collections.Generic;
 using System.Text;

@@ -4,8 +4,7 @@ using System;
 using Protocol = PROTOCOL;
 using BaseTable;
 using ValtaNix;
-using GameMessage;
-using GameDef;
+using static GameDef;
 using Teldetec.Framework.Stage;
 
 public class BattleAlly

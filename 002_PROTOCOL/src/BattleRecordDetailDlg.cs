@@ -1,4 +1,4 @@
-using GameDef;
+using static GameDef;
 using Teldetec.Framework.Stage;
 using ValtaNix;
 using PROTOCOL.COMMON;
@@ -8,7 +8,6 @@ using RPU;
 using Simulator;
 using System.Collections;
 using System.Collections.Generic;
-using TsLibs;
 using UnityEngine;
 
 public class BattleRecordDetailDlg : UIForm

@@ -4,7 +4,6 @@ using PROTOCOL;
 using PROTOCOL.COMMON;
 using UnityEngine;
 using System.Linq;
-using UnityForms;
 
 public class BattleRecordDlg : UIForm
 {

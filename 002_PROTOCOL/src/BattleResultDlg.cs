@@ -4,11 +4,8 @@ using Teldetec.Framework.Stage;
 using PROTOCOL.COMMON;
 using ValtaNix;
 using System;
-using Teldetec.Framework.Animation;
-using Teldetec;
 using PROTOCOL;
 using Simulator;
-using Teldetec.Asset;
 using BaseTable;
 public class BattleResultDlg : UIForm
 {

@@ -1,11 +1,7 @@
 using System;
 using UnityEngine;
 using PROTOCOL;
-using PROTOCOL.GAME.EVENT;
 using PROTOCOL.GAME;
-using PROTOCOL.GAME.CHARACTER;
-using PROTOCOL.GAME.ITEM;
-using PROTOCOL.ACCOUNT;
 using Teldetec.Framework.Stage;
 
 /// <summary>

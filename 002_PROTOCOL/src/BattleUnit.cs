@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip.Compression;
 using System;
 using NavMeshPlus.Plugin;
 

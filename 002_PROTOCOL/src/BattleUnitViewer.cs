@@ -5,8 +5,6 @@ using BaseTable;
 using Quest;
 using PROTOCOL.GAME;
 using Simulator;
-using Replay;
-using GameTable;
 
 public class BattleUnitViewer :  ISimUnitViewer
 {

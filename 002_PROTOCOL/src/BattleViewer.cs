@@ -2,11 +2,8 @@ using System;
 using System.Linq;
 using System.Collections.Generic;
 using Teldetec.Framework.Stage;
-using InstanceManage;
 using UnityEngine;
-using NDebugLog;
 using Simulator;
-using ProtocolBuffer;
 public class BattleViewer : ISimBattleViewer
 {
 	private BattleViewer() {}

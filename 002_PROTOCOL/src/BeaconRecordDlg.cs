@@ -5,7 +5,6 @@ using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
-using PROTOCOL.GAME.CHARACTER;
 
 public class BeaconRecordDlg : UIForm
 {

@@ -8,7 +8,6 @@ using System.Collections.Generic;
 using System.Runtime.InteropServices;
 using System.Text;
 using UnityEngine;
-using UnityForms;
 
 /// <summary>
 /// Dialog for sending soldiers to friends' beacons. Rows are built lazily, keyed 1..10, and reused

@@ -2,7 +2,6 @@ using ValtaNix;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityForms;
 
 /// <summary>
 /// Panel listing up to three pending beginner tasks. A reward claim plays an effect and then

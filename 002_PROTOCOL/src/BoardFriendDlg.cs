@@ -2,9 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System;
 
-using NkUpdateData;
 using ValtaNix;
-using NkDataTable;
 
 
 public class BoardFriendDlg : UIForm

@@ -1,8 +1,6 @@
 using UnityEngine;
 
-using NkUpdateData;
 using ValtaNix;
-using NkDataTable;
 
 
 public class BoardWriteDlg : UIForm

@@ -1,5 +1,4 @@
 using UnityEngine;
-using CLIENT;
 using ValtaNix;
 
 public class CAutoRelogin : NrTSingleton<CAutoRelogin>

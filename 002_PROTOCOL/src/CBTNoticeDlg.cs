@@ -2,9 +2,7 @@ using UnityEngine;
 using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using Protocol_ITEM;
 
-using TABLE;
 
 /// <summary>
 /// Beta-test notice. Its controls and click handlers are bound in SetControl, not in BindUIControls

@@ -1,5 +1,4 @@
 using ValtaNix;
-using ValtaNix.Lib;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

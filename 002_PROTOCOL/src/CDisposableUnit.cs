@@ -2,7 +2,6 @@ using UnityEngine;
 
 using PROTOCOL;
 using PROTOCOL.GAME;
-using TNetSystem;
 
 public class CDisposableUnit
 {

@@ -1,16 +1,13 @@
 using UnityEngine;
 using ValtaNix;
 using BaseTable;
-using GameDef;
+using static GameDef;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using UnityEngine.SceneManagement;
-using Module.Log;
 using RPU;
-using Shared;
 using Application = UnityEngine.Application;
 using PROTOCOL.GAME;
-using ShuffleBag;
 
 /// <summary>
 /// Grid cell for one ranked match record; SetGridData expects the PVP_BATTLE_RECORD_INFO at obj[1].

@@ -1,15 +1,12 @@
 using UnityEngine;
 using ValtaNix;
 using BaseTable;
-using GameDef;
+using static GameDef;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using UnityEngine.SceneManagement;
-using Module.Log;
 using RPU;
-using Shared;
 using PROTOCOL.GAME;
-using TsCommon;
 
 /// <summary>
 /// Grid cell for one free room; a cell whose room has ChiefUID 0 is hidden.

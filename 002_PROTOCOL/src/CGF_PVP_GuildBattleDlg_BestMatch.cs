@@ -2,14 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using ValtaNix;
 using BaseTable;
-using GameDef;
+using static GameDef;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using UnityEngine.SceneManagement;
-using Module.Log;
 using System.Collections;
 using RPU;
-using Shared;
 
 /// <summary>
 /// Grid cell for one guild match highlight: the winning guild is side A, the losing guild side B,

@@ -1,5 +1,4 @@
 using ValtaNix;
-using ValtaNix.Lib;
 
 /// <summary>
 /// Stored progress of one PvP task: its kind, current step and progress count.

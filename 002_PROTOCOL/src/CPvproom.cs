@@ -1,4 +1,3 @@
-using NDrive;
 using PROTOCOL.GAME;
 using System;
 using System.Runtime.InteropServices;

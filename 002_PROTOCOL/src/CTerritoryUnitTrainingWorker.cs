@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using BaseTable;
-using TNetSystem;
 using PROTOCOL.GAME;
 
 public class TerritoryUnitTrainingData

@@ -1,9 +1,6 @@
 using UnityEngine;
 
-using Protocol;
-using TNetSdk;
 using PROTOCOL.GAME;
-using PROTOCOL.LOGIN;
 
 using System.Timers;
 

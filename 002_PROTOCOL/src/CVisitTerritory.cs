@@ -1,10 +1,9 @@
 using System;
 using System.Collections.Generic;
 using BaseTable;
-using GameDef;
+using static GameDef;
 using PROTOCOL;
 using PROTOCOL.COMMON;
-using ClientCommon;
 using PROTOCOL.GAME;
 using UnityEngine;
 

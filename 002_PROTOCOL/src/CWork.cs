@@ -1,4 +1,4 @@
-using GameDef;
+using static GameDef;
 
 /// <summary>
 /// One pending work order: a command of some type aimed at a target, with the time it completes.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using SERVER;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PROTOCOL.COMMON;
-using SIEGE_GUILDBATTLE.DEFINE;
+using static SIEGE_GUILDBATTLE.DEFINE;
 
 public class Castle_GuildWarDlg : UIForm
 {

@@ -1,7 +1,5 @@
 using System.Collections;
-using Teldetec.Utility;
 using UnityEngine;
-using Teldetec.MemoryResource;
 using System.Collections.Generic;
 
 public static class TsGC  

@@ -3,7 +3,7 @@ using System.Text;
 using System.Collections.Generic;
 using PROTOCOL;
 using UnityEngine;
-using GameDef;
+using static GameDef;
 using ValtaNix;
 
 // 성 공격 편성 창 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PROTOCOL;
 using UnityEngine;
-using GameDef;
+using static GameDef;
 
 
 //부대 % 편성 창 

@@ -1,4 +1,4 @@
-using GameDef;
+using static GameDef;
 using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;

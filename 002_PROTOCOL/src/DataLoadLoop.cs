@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using ValtaNix;
 
 using BaseTable;
-using GameDef;
+using static GameDef;
 
 /// <summary>
 /// Static coroutine that fills every game data table once at login. Run it with StartCoroutine; it

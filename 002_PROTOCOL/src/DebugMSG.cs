@@ -1,5 +1,4 @@
 using UnityEngine;
-using NDebugLog;
 using System.IO;
 using System.Text;
 

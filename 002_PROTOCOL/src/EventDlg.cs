@@ -1,5 +1,4 @@
 using ValtaNix;
-using NrTableUIMenuNew;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;

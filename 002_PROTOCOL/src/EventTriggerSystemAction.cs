@@ -1,4 +1,3 @@
-using NDrive;
 using System;
 using UnityEngine;
 

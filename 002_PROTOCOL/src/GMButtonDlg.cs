@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using Protocol;
 using PROTOCOL.GAME;
 using Teldetec.Framework.Stage;
 using Simulator;

@@ -1,12 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-using PROTOCOL.PVP;
 using PROTOCOL.GAME;
 using System;
 using ValtaNix;
-using ValtaNix.DebugTool;
-using NZeusCs;
 using Teldetec.Framework.Stage;
 using Simulator;
 

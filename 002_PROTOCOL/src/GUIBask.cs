@@ -1,10 +1,6 @@
 using UnityEngine;
-using UnityForms;
-using BoardDataEnum;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using Protocol;
-using PROTOCOL.GAME.FRIEND;
 using PROTOCOL.COMMON;
 using ValtaNix;
 

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using BaseCustomTable;
 
 /// <summary>
 /// Root of a tutorial script. Stage events refer to gameHelpLocation by index, so reordering or

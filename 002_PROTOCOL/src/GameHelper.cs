@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 using System.Collections.Generic;
 using ValtaNix;
-using NLibCom;
 using Simulator;
 using fastJSON;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using ValtaNix;
-using TABLE;
 using BaseTable;
-using Protocol_ITEM;
 
 
 /// <summary>

@@ -4,15 +4,11 @@ using System.Collections.Generic;
 using System.IO;
 using System.Security.Cryptography;
 using System.Text;
-using ProtoBuf;
-using BaseNetwork;
 using Teldetec.Framework.Stage;
 using BaseTable;
 using Simulator;
-using Population;
 using PACKETID = PROTOCOL.GAME.ID.ePACKET_ID;
 using c = BaseTable.NrDefineInfo.EKIND;
-using BaseTable.NrAlphabetInfo;
 using ICSharpCode.SharpZipLib.Zip;
 
 public static class GlobalFunc

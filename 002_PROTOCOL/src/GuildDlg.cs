@@ -2,10 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ICSharpCode.SharpZipLib.Zip;
 using GAME;
-using NewResource.Switch;
-using client;
 using BaseTable;
 
 public class GuildDlg : UIForm {

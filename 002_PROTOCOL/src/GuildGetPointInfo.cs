@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ValtaNix;
-using NrUtils;
 using UnityEngine;
 
 /// <summary>

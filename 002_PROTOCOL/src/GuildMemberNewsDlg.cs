@@ -1,4 +1,3 @@
-using Guild;
 using GAME;
 using PROTOCOL;
 using PROTOCOL.GAME;

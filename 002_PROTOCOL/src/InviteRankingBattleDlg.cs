@@ -1,7 +1,6 @@
 using UnityEngine;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using Protocol_ITEM;
 using BaseTable;
 using Teldetec.Framework.Stage;
 using ValtaNix;

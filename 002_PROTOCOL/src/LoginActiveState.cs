@@ -1,4 +1,3 @@
-using Teldetec;
 
 public class LoginActiveState : WelmeVel.Framework.ActiveState.IActiveState
 {

@@ -2,37 +2,8 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using NkGlobal;
-using NkProtocol;
-using NkIdTable;
-using NkNetProtocol;
-using NkCommunication;
-using NkUtil;
-using NkCrypt;
-using NkGameData;
-using GameDef;
-using GameMessage;
+using static GameDef;
 using GameMessage.Private;
-using ProtoParser;
-using NkInputManager;
-using NkCamera;
-using NkCommon;
-using NkDefine;
-using NkTable;
-using NkHotDeal;
-using NkBill;
-using NkGame;
-using NkExcel;
-using NkQuest;
-using NkResource;
-using NkTimerList;
-using NkWebLib;
-using NkEffectState;
-using NkError;
-using NkJson;
-using NkShowMeta;
-using NkMessage;
-using NkInputMessageProc;
 
 //-------------------------------------------------------------------
 public class LoginDlg : UIForm

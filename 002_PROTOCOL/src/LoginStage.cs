@@ -6,7 +6,6 @@ using ValtaNix.AuthServer;
 using WelmeVel.Framework.ActiveState;
 
 using Teldetec.Framework.Stage;
-using Teldetec.Framework;
 
 using StageSceneType = Teldetec.Framework.Stage.Scene.Type;
 using PlayerSettings = BS_PlayerSettings;

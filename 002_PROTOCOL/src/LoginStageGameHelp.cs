@@ -1,16 +1,9 @@
 using UnityEngine;
 using System;
 using ValtaNix;
-using Protocol;
-using StageHelper;
 using Simulator;
-using Text;
-using SPABLE.PATTERN.MEDIATOR;
-using SPABLE.MANAGER;
 using BaseTable;
 
-using NBattleHelper;
-using SoundInfo;
 
 /// <summary>
 /// Singleton that drives the in-game help demo through a delegate state machine: Idle, then

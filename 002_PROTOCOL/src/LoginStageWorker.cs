@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using Teldetec.Framework.Stage;
 using ValtaNix.AuthServer.PROTOCOL;
 using ValtaNix;
-using PROTOCOL.AUTH;
 using PROTOCOL.GAME;
 
 /// <summary>

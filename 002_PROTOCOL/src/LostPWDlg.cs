@@ -1,7 +1,6 @@
 using UnityEngine;
 
-using NkUtil;
-using GameDef;
+using static GameDef;
 
 public class LostPWDlg : UIForm
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
-using NkUtil;
-using GameDef;
+using static GameDef;
 
 /// <summary>
 /// MP 매수하기 버튼 UI

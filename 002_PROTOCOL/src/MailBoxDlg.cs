@@ -2,21 +2,14 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using SERVER_CONFIG;
 using Protocol_Item = Protocol_ITEM.DATA;
-using ITEM_CELL;
-using AssetBundles;
 using ProtocolEnum = PROTOCOL.ENUM;
 using PROTOCOL;
-using PROTOCOL.ITEM;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using ExitGames.Client.Photon;
-using TsUtility;
 
 
-using NDebugLog;
 
 public class MailBoxDlg : UIForm
 {

@@ -1,4 +1,3 @@
-using GameDefine;
 using ValtaNix;
 using System;
 using System.Collections;
@@ -11,7 +10,6 @@ using Teldetec.Framework.Stage;
 using PROTOCOL.GAME.ID;
 using PROTOCOL.COMMON;
 using BaseTable;
-using NLibCp.Ad.Interface;
 
 /// <summary>
 /// Main HUD form for the home territory. SetShowType switches the same form between the player's

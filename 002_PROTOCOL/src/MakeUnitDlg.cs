@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using ValtaNix;
-using ProtoBuf;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using BaseTable;

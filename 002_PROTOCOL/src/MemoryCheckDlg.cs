@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using ValtaNix;
-using Teldetec.Memory;
-using Global;
 using Simulator;
 using PROTOCOL;
 using NavMeshPlus.Plugin;

@@ -8,7 +8,6 @@ using System.Security.Cryptography;
 using NPatch;
 using RPU;
 using ValtaNix;
-using ValtaNix.Text;
 
 /// <summary>
 /// Starts the data patch on Awake, then loads the game data tables and marks patch_completed.

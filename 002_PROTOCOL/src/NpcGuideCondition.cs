@@ -1,10 +1,5 @@
 using System;
 using System.Collections.Generic;
-using NDataLanguage;
-using NDataLoader;
-using NDataSource;
-using NGameUtility;
-using NScreenUIs;
 using UnityEngine;
 using ValtaNix;
 

@@ -1,6 +1,5 @@
 using System;
 using ValtaNix;
-using NrUtils;
 using UnityEngine;
 
 /// <summary>

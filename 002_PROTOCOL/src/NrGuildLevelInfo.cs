@@ -1,5 +1,4 @@
 using ValtaNix;
-using NrUtils;
 using UnityEngine;
 
 /// <summary>

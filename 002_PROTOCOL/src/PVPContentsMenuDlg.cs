@@ -1,12 +1,8 @@
 using System;
 using System.Collections.Generic;
-using SHARED;
-using NrBaseTableList;
 
 using ValtaNix;
-using nkNetTable;
 using UnityEngine;
-using PROTOCOL.VILLAGE;
 
 public class PVPContentsMenuDlg : UIForm
 {

@@ -1,4 +1,3 @@
-using ICSharpCode.SharpZipLib.Zip;
 using ValtaNix;
 
 public static class PVPFarmLoader

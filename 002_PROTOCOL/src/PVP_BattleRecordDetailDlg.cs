@@ -2,20 +2,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 
-using NrBaseTableList;
 using UnityEngine;
 using ValtaNix;
-using nlauncher;
 using Teldetec.Framework.Stage;
 
-using ContentsMenu_Data;
 
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.COMMON;
 
-using GameDef;
-using TABLE;
+using static GameDef;
 
 public class PVP_BattleRecordDetailDlg : UIForm
 {

@@ -1,15 +1,10 @@
 using ValtaNix;
-using ICSharpCode.SharpZipLib.Checksums;
-using NKM;
-using PVP_GAME_SIMULATOR;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using UnityForms;
 using Simulator;
 using Teldetec.Framework.Stage;
-using Cs.Logging;
 
 /// <summary>
 /// Result screen shown after a PVP or quest battle. It toggles the win or lose art, fills in

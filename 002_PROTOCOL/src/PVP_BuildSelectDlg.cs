@@ -1,5 +1,4 @@
 using BaseTable;
-using GameDefine;
 using System.Collections.Generic;
 using UnityEngine;
 

@@ -2,8 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using BaseTable;
-using GameDef;
-using NkCommonDefine;
+using static GameDef;
 using ValtaNix;
 using UnityEngine;
 

@@ -3,7 +3,6 @@ using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using Shared;
 using System.Runtime.CompilerServices;
 using UnityEngine;
 

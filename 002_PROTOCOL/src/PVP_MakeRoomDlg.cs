@@ -3,7 +3,7 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using System.Collections.Generic;
-using GameDef;
+using static GameDef;
 using BaseTable;
 
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ValtaNix;
 using System;
 using BaseTable;
-using NDebugLog;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 

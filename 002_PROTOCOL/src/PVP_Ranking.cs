@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using PROTOCOL.GAME;
 using PROTOCOL;
-using NDebugLog;
 
 
 public class CPVP_RankingInfo 

@@ -2,7 +2,7 @@ using UnityEngine;
 using PROTOCOL.GAME;
 using PROTOCOL;
 using System.Collections.Generic;
-using GameDef;
+using static GameDef;
 using System.Text;
 using System.IO;
 using ValtaNix;

@@ -5,7 +5,6 @@ using BaseTable;
 using System;
 using PROTOCOL.GAME;
 using System.Collections.Generic;
-using NDebugLog;
 
 
 /// <summary>

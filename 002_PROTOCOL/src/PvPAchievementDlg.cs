@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using Teldetec.Framework.Stage;
-using Teldetec.Memory;
 
 public class PvPAchievementDlg : UIForm
 	{

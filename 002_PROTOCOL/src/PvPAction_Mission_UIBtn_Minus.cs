@@ -1,10 +1,7 @@
 using UnityEngine;
-using NkQuest;
 using System;
 using EventTriggerSystem;
 using ValtaNix;
-using ValtaNix.Net;
-using ValtaNix.IO;
 
 /// <summary>
 /// Mission step: the player must press the minus button ClickNumber times. No arrow is shown for

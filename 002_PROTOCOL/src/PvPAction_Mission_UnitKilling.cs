@@ -1,10 +1,7 @@
 using UnityEngine;
-using NkQuest;
 using System;
 using EventTriggerSystem;
 using ValtaNix;
-using ValtaNix.Net;
-using ValtaNix.IO;
 
 /// <summary>
 /// Mission step: units must be killed KillingNumber times, as counted on the battle player looked

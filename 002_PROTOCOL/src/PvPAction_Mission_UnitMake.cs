@@ -1,10 +1,7 @@
 using UnityEngine;
-using NkQuest;
 using System;
 using EventTriggerSystem;
 using ValtaNix;
-using ValtaNix.Net;
-using ValtaNix.IO;
 
 /// <summary>
 /// Mission step: the local player must produce MakeNumber units of UnitCode; an arrow guides the

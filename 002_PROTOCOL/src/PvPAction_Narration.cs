@@ -1,10 +1,7 @@
 using UnityEngine;
-using NkQuest;
 using System;
 using EventTriggerSystem;
 using ValtaNix;
-using ValtaNix.Net;
-using ValtaNix.IO;
 
 /// <summary>
 /// Shows a narration subtitle and waits until the battle dialog reports that the player has moved

@@ -1,10 +1,7 @@
 using UnityEngine;
-using NkQuest;
 using System;
 using EventTriggerSystem;
 using ValtaNix;
-using ValtaNix.Net;
-using ValtaNix.IO;
 
 /// <summary>
 /// Shows one line of character dialogue in the quest talk dialog and holds the step until the

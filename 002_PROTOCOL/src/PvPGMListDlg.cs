@@ -2,8 +2,7 @@ using UnityEngine;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using PROTOCOL;
-using GameDef;
-using UnityStandardAssets.ImageEffects;
+using static GameDef;
 using ValtaNix;
 using Teldetec.Framework.Stage;
 

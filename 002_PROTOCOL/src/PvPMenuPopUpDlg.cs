@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameDef;
+using static GameDef;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

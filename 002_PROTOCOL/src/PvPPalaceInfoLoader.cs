@@ -1,6 +1,4 @@
 using UnityEngine;
-using Coffee.TS;
-using Coffee.TS.Data;
 using ValtaNix;
 
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Shared;
 
 using Simulator;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Text;
-using NkNetWork;
 
 /// <summary>
 /// Conversation window for quest talk: one narration label, a blue speaker name on the left and a

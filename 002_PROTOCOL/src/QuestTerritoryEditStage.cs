@@ -1,4 +1,3 @@
-using Teldetec.Framework;
 using Teldetec.Framework.Stage;
 using System;
 using System.Collections;

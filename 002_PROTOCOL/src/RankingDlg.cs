@@ -2,16 +2,10 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using ValtaNix;
-using ProtoBuf;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.COMMON;
-using NrTown;
-using Global;
-using UI;
-using UIAnimation;
-using TsBundle;
-using NDebugLog;
+using static UIAnimation;
 
 public class RankingDlg : UIForm
 {

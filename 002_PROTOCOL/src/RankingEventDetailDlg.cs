@@ -4,7 +4,6 @@ using PROTOCOL.COMMON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using NkPacket.PacketStruct;
 
 /// <summary>
 /// Event screen with two tabs: event info, showing the base reward slots and the ranking reward

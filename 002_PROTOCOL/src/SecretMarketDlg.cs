@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NrGameDef;
-using Net;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Teldetec.Framework.Stage;
 
-using GameDef;
+using static GameDef;
 
 public class SelectAttackDlg : UIForm
 {

@@ -1,7 +1,6 @@
 using ValtaNix;
 using System;
 using UnityEngine;
-using Teldetec.Utility;
 
 //게임이용약관 확인
 public class ServicesAgreementCheck : LoginActiveState

@@ -6,12 +6,9 @@ using ValtaNix;
 using UnityEngine;
 using Teldetec.Framework.Stage;
 using PROTOCOL;
-using PROTOCOL.Tutorial.Event;
 using Simulator;
 using BaseTable;
 using Quest;
-using NavMeshPlus.Plugin.OnlyMesh;
-using NavMeshPlus.Plugin.AStar;
 
 /*
  * SimBattleStage

@@ -1,9 +1,7 @@
 using UnityEngine;
 using PROTOCOL.GAME;
 using PROTOCOL;
-using NorviLio;
 using PROTOCOL.COMMON;
-using ValtaNix.Tools;
 
 /// <summary>
 /// Confirmation for a premium purchase, showing a one-time or repurchasable limit notice and

@@ -1,8 +1,5 @@
-using GameDefineType;
 using NavMeshPlus.Plugin;
-using NDrawer;
 using Teldetec.Framework.Stage;
-using NkCommon;
 using ValtaNix;
 using PROTOCOL;
 using PROTOCOL.GAME;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using BaseTable;
-using NDebugLog;
 using System;
 using Simulator;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System;
 using ValtaNix;
-using NrUtils;
 using UnityEngine;
 
 /// <summary>

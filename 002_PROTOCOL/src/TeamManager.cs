@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ValtaNix;
 using Simulator;
 using BaseTable;
-using NDebugLog;
 
 /// <summary>
 /// Groups battle players by teamID for spectator views and maps each player to one of 4x4 table

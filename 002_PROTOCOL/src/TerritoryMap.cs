@@ -1,5 +1,4 @@
 using Teldetec.Framework.Stage;
-using NavMeshPlus.Unity;
 using NavMeshPlus.Plugin;
 using Simulator;
 using System;

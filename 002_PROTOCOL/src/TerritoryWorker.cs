@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using GameDef;
+using static GameDef;
 using BaseTable;
 using PROTOCOL;
 using PROTOCOL.GAME;

@@ -1,7 +1,5 @@
 using UnityEngine;
-using NrCenterTypes;
-using GameDef;
-using GCGame;
+using static GameDef;
 
 using PROTOCOL.GAME;
 

@@ -1,11 +1,8 @@
 using UnityEngine;
 
-using NrCharKind;
-using NrCenterTypes;
 
 using PROTOCOL;
-using GameDef;
-using GCGame;
+using static GameDef;
 
 using PROTOCOL.GAME;
 

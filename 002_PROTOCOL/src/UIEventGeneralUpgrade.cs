@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using ForceNextGenServer;
 using PROTOCOL;
-using Teldetec.Memory;
 using BaseTable;
 using ValtaNix;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using GameDef;
+using static GameDef;
 
 public class UIEventMail : MonoBehaviour {
 

@@ -1,17 +1,9 @@
 using System;
 using UnityEngine;
-using ForceGNSActionData;
-using ForceSimpleSocket;
-using ForceDataBaseQueryParser;
 using PROTOCOL;
-using GAME_SERVLET_PROTOCOL;
-using PVP_SERVLET_PROTOCOL;
-using WORLD_SERVER_PROTOCOL;
-using Teldetec.Memory;
 using Teldetec.Framework.Stage;
-using GameDef;
+using static GameDef;
 using ValtaNix;
-using GameDefine;
 
 /// <summary>
 /// Main menu handlers: building, quest selection, the return to territory and the move to PvP.

@@ -1,6 +1,5 @@
 using UnityEngine;
 using ValtaNix;
-using Teldetec.Memory;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using Teldetec.Framework.Stage;

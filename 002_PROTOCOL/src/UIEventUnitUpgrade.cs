@@ -1,8 +1,6 @@
 using UnityEngine;
 using System;
-using Protocol;
 using System.Collections.Generic;
-using GameMessage;
 using BaseTable;
 
 

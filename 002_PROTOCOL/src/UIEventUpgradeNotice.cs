@@ -1,5 +1,4 @@
 using UnityEngine;
-using Protocol;
 
 /// <summary>
 /// Confirm handler for the upgrade notice. Button data is "unit,&lt;kind&gt;" or

@@ -3,7 +3,7 @@ using System.Text;
 using ValtaNix;
 using UnityEngine;
 using BaseTable;
-using GameDef;
+using static GameDef;
 
 public class UnitUpgradeDlg : UIForm
 {

@@ -4,8 +4,6 @@ using BaseTable;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
-using PROTOCOL.LOGIN;
-using PROTOCOL.GAMBLE;
 
 // USEMAP_ACHIEVE_INFO와 비슷하지만, 
 // GAME_SERVER에서 보낸 '패킷', '정보'와 PROTOCOL_GS 에서 물려받은 정보, 그리고 로컬에 있는 Table 정보까지 

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using UnityEngine;
-using ICSharpCode.SharpZipLib.GZip;
 
 /// <summary>
 /// One help entry read from a table row; columns are read strictly in field order, so inserting a

@@ -1,8 +1,6 @@
 namespace BaseTable
 {
 	using System.Collections.Generic;
-	using ICSharpCode.SharpZipLib.GZip;
-	using ICSharpCode.SharpZipLib.Zip;
 	using ValtaNix;
 	using UnityEngine;
 

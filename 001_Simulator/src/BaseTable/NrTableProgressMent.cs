@@ -1,5 +1,4 @@
 namespace BaseTable {
-using NrDataClass;
 using ValtaNix;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using NDebugLog;
 using ValtaNix;
 using BaseTable;
 

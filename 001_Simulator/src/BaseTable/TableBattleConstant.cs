@@ -1,4 +1,3 @@
-using NSEngine.EventConstant.Geometry;
 using UnityEngine;
 using System.Collections.Generic;
 

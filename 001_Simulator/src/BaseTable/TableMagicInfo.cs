@@ -1,8 +1,6 @@
 using System.Collections.Generic;
-using NrLibrary;
 using ValtaNix;
 using UnityEngine;
-using Master;
 
 namespace BaseTable
 {

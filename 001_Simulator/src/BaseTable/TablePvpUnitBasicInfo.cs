@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using NDebugLog;
 using ValtaNix;
 
 namespace BaseTable

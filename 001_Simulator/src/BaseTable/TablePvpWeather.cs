@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using ValtaNix;
-using NDebugLog;
 using BaseTable;
 
 namespace BaseTable

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using NDebugLog;
 using ValtaNix;
 
 namespace BaseTable

@@ -1,5 +1,4 @@
 using UnityEngine;
-using WelmeVel.Framework;
 using WelmeVel.Framework.ActiveState;
 
 namespace EventTriggerSystem

@@ -1,9 +1,7 @@
 using System;
-using NaviMesh;
 using NavMeshPlus.Plugin;
 using UnityEngine;
 using BaseTable;
-using NkCommon;
 
 namespace Simulator
 {

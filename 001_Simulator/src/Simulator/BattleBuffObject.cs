@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using BaseTable;
-using Nettention.Proud;
 using UnityEngine;
 using Debug = UnityEngine.Debug;
 

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Global;
 using UnityEngine;
 
 namespace Simulator

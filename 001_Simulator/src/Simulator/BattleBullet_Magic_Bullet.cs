@@ -1,9 +1,6 @@
 using System;
 using BaseTable;
 using UnityEngine;
-using NkListClasses;
-using NkClientWrapper;
-using NkCommon;
 using Debug = UnityEngine.Debug;
 
 namespace Simulator

@@ -1,8 +1,5 @@
 using BaseTable;
 using UnityEngine;
-using NkListClasses;
-using NkClientWrapper;
-using NkCommon;
 
 namespace Simulator
 {

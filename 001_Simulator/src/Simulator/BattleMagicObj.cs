@@ -1,4 +1,4 @@
-using AC;
+using static AC;
 using BaseTable;
 using NavMeshPlus.Plugin;
 using System;

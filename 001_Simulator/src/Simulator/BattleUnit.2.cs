@@ -3,16 +3,12 @@ using System.Collections.Generic;
 
 using UnityEngine;
 
-using NkSimulatorLib.After;
 
 using BaseTable;
-using GameDef;
-using SyncDef;
+using static GameDef;
 
 using NavMeshPlus.Plugin;
-using NavMeshPlus.Unity;
 
-using CodeStage.AntiCheat.ObscuredTypes;
 
 namespace Simulator
 {

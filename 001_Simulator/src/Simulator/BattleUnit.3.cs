@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using BaseSimulator;
 using UnityEngine;
 using NavMeshPlus.Plugin;
-using Protocols;
 using BaseTable;
 
 namespace Simulator

@@ -2,8 +2,6 @@ using UnityEngine;
 using NavMeshPlus.Plugin;
 using PROTOCOL;
 using PROTOCOL.GAME;
-using PROTOCOL.SIM;
-using DATA;
 
 namespace Simulator
 {

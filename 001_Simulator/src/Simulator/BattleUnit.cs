@@ -4,10 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using NavMeshPlus.Plugin;
 using BaseTable;
-using Common;
-using NrSimLoader;
-using NrTableBuilding;
-using RVO;
 
 namespace Simulator
 {

@@ -1,4 +1,3 @@
-using ProtocolPacket;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

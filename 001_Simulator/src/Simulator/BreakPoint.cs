@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using GameDef;
-using Simulator.Formula;
-using NDebugLog;
+using static GameDef;
 
 namespace Simulator {
 	/// <summary>

@@ -1,4 +1,3 @@
-using GameData;
 using System.Collections.Generic;
 
 namespace Simulator

@@ -1,4 +1,3 @@
-using N2.Module.Common;
 using System;
 using System.Collections;
 using System.Collections.Generic;

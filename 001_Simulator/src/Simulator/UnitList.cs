@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Simulator;
-using DATA;
 using NavMeshPlus.Plugin;
 using UnityEngine;
 

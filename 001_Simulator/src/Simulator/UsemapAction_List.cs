@@ -2,10 +2,7 @@ namespace Simulator
 {
 	using System;
 	using UnityEngine;
-	using UnityEngine.Events;
 	using UnityEngine.SceneManagement;
-	using UnityEngine.UI;
-	using BattleBridge;
 
 	/// <summary>
 	/// 에디터에서 이용할 구조체들

@@ -4,14 +4,13 @@ using ValtaNix;
 
 using Teldetec.Framework.Stage;
 using PROTOCOL;
-using MulLang;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using PROTOCOL.COMMON;
 
 namespace PROTOCOL
 {
-    internal class NrReceiveGame
+    internal partial class NrReceiveGame
 	{
         public static void GS_UNIT_TRAINING_CASH_COMPLETE_ACK(NkDeserializePacket kDeserializePacket)
         {

@@ -1,10 +1,8 @@
 using UnityEngine;
 using System;
-using NkCoreLib;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
-using NkPacketBridge;
 using BaseTable;
 using Teldetec.Framework.Stage;
 

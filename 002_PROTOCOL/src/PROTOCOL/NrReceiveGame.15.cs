@@ -1,9 +1,7 @@
 namespace PROTOCOL
 {
     using Teldetec.Framework.Stage;
-    using NkNetwork;
     using ValtaNix;
-    using PROTOCOL.BASE;
     using PROTOCOL.COMMON;
     using PROTOCOL.GAME;
     using PROTOCOL.GAME.ID;

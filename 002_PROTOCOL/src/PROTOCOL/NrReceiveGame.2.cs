@@ -1,13 +1,10 @@
 using BaseTable;
 using EventTriggerSystem;
-using Teldetec.Asset;
 using Teldetec.Framework.Stage;
-using Teldetec.Memory;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using System;
-using TenTapBonus;
 using UnityEngine;
 
 namespace PROTOCOL

@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using ValtaNix;
 using ValtaNix.CyletixAgent;
 using BaseTable;
-using AC;
+using static AC;
 using UnityEngine;
 
 //-------------------------------------------
@@ -15,7 +15,7 @@ using UnityEngine;
 
 namespace PROTOCOL
 {
-	internal class NrReceiveGame
+	internal partial class NrReceiveGame
 	{
         /// <summary>
         /// Applies a quest result. It sends analytics and partner rewards, updates quest, resource,

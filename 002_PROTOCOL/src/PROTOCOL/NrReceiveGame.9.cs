@@ -7,7 +7,6 @@ using PROTOCOL;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Teldetec.Framework.Stage;
-using Protocol_CS;
 
 namespace PROTOCOL
 {

@@ -1,7 +1,6 @@
 using BaseTable;
 using ValtaNix;
 using PROTOCOL;
-using PROTOCOL.BASE;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;

@@ -8,7 +8,6 @@ using System.Security;
 using System.Security.Cryptography;
 using System.Text;
 
-using ValtaNix.Util;
 
 namespace ValtaNix.AuthServer
 {

@@ -5,7 +5,6 @@ using System.IO;
 using System.Threading;
 
 using ValtaNix.Execute;
-using ValtaNix.Sys;
 
 namespace ValtaNix.Execute
 {

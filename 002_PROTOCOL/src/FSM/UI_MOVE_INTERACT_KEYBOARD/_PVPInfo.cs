@@ -1,7 +1,5 @@
-using Protocol;
 using System;
 using System.Collections.Generic;
-using TsUnit.Replay;
 using UnityEngine;
 
 public delegate void AcceptedDelegate();

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using NLibs;
 using NDebugLog = LOGNDebug.NDebugLog;
 
 namespace TsTween.Bullet
