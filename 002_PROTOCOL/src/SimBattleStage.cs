@@ -36,7 +36,7 @@ public class SimBattleStage : AStage {
 	
 	public override Teldetec.Framework.Stage.Scene.Type SceneType()
 	{
-		return Teldetec.Framework.Stage.Scene.Type.Battle;
+		return Teldetec.Framework.Stage.Scene.Type.SIMBATTLE;
 	}
 	
 	/*

@@ -41,10 +41,10 @@ namespace PROTOCOL
 			// or PVP scene. The amount goes out as a negative long, so 500 before and 380 after is
 			// logged as -120. Purchases, which raise the balance, are never reported here.
 			if (0 < prev_cash-info.CurCash) {
-				if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.SCENE_TYPE_BATTLE) {
+				if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BATTLE) {
 					NrTSingleton<FiveRocksEventManager>.Instance.CustomEvent("jade", "consume", "castlemode", -(long)(prev_cash-info.CurCash));
 				}
-				else if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.SCENE_TYPE_PVP) {
+				else if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.PVP) {
 					NrTSingleton<FiveRocksEventManager>.Instance.CustomEvent("jade", "consume", "pvpmode", -(long)(prev_cash-info.CurCash));
 				}
 			}
@@ -97,7 +97,7 @@ namespace PROTOCOL
 			if (patch_skip == true) {
                 // Outside the login scene this is an account change. Asset bundles are already
                 // loaded there, so only completion is reported.
-                if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.SCENE_TYPE_LOGIN){
+                if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.LOGIN){
                     NrTSingleton<LoginStageWorker>.Instance.PreLoad_Start();
 				}
                 else {  // change acc    
