@@ -88,7 +88,7 @@ public class LoginDlg : UIForm
 		// button visible further down.
 		bool bActive = false;
 		lb_BuildSetting.transform.gameObject.SetActive( bActive);
-		lb_BuildSetting.text = "Build Setting : " + GalbeBexFramework.NBuildSettings.Instance.GetApplier<GalbeBexFramework.BS_PlayerSettings>().productName;
+		lb_BuildSetting.text = "Build Setting : " + NBuildSettings.Instance.GetApplier<BS_PlayerSettings>().productName;
 
         //버튼
         trans_bottom = NkUtil.GetChildNoRecursive(this.UIObject.transform, "Bottom");

@@ -22,8 +22,8 @@ public class ServicesAgreementCheck : LoginActiveState
 		
 		if (!NrTSingleton<LoginStageWorker>.Instance.checkServicesAgreement ()) {
 			
-            var messageContent = NrTSingleton<NZZMessgeTextManager>.Instance.Get("systemlogin", "120");
-			var buttonOk = NrTSingleton<NZZMessgeTextManager>.Instance.Get("systemlogin", "121");
+            var messageContent = ValtaNix.NTextManager.Instance.GetText("systemlogin", "120");
+			var buttonOk = ValtaNix.NTextManager.Instance.GetText("systemlogin", "121");
 
 			// The message box cannot be closed without agreeing, so login only continues through
 			// OnClickServicesAgreementOk.

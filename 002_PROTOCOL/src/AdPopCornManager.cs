@@ -1,0 +1,14 @@
+/// <summary>
+/// Starts the AdPopCorn SDK at launch (Startup.SDKInit). The SDK is not part of this build:
+/// a plain stand-in that does nothing, so the start runs without it.
+/// </summary>
+public class AdPopCornManager : NrTSingleton<AdPopCornManager>
+{
+	private AdPopCornManager()
+	{
+	}
+
+	public void Init()
+	{
+	}
+}
