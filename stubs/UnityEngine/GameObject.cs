@@ -1,0 +1,286 @@
+// Stand-in for the Unity engine's UnityEngine.GameObject: a named node of the scene with its
+// components. A placeholder (a prefab or asset that is not on disk) makes blank children on lookup
+// and adds a component when one is asked for, so that the code that binds to it can run.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public sealed class GameObject : Object
+	{
+		internal readonly List<Component> ComponentList = new List<Component>();
+		internal bool IsPlaceholder;
+		internal bool IsAsset;
+		private readonly Transform m_Transform;
+		private bool m_ActiveSelf = true;
+
+		public GameObject() : this("New Game Object")
+		{
+		}
+
+		public GameObject(string name)
+		{
+			this.name = name;
+			tag = "Untagged";
+			m_Transform = new Transform();
+			m_Transform.m_GameObject = this;
+			m_Transform.m_Awoken = true;
+			ComponentList.Add(m_Transform);
+			EngineLoop.Register(this);
+		}
+
+		public GameObject(string name, params Type[] components) : this(name)
+		{
+			foreach (Type type in components)
+			{
+				AddComponent(type);
+			}
+		}
+
+		public Transform transform
+		{
+			get { return m_Transform; }
+		}
+
+		public GameObject gameObject
+		{
+			get { return this; }
+		}
+
+		public int layer { get; set; }
+
+		public string tag { get; set; }
+
+		public bool activeSelf
+		{
+			get { return m_ActiveSelf; }
+		}
+
+		public bool activeInHierarchy
+		{
+			get
+			{
+				Transform parent = m_Transform.parent;
+				return m_ActiveSelf && (parent == null || parent.gameObject.activeInHierarchy);
+			}
+		}
+
+		public bool active
+		{
+			get { return activeInHierarchy; }
+			set { SetActive(value); }
+		}
+
+		public void SetActive(bool value)
+		{
+			if (m_ActiveSelf == value)
+			{
+				return;
+			}
+			bool was = activeInHierarchy;
+			m_ActiveSelf = value;
+			EngineLoop.ActiveChanged(this, was);
+		}
+
+		public bool CompareTag(string tag)
+		{
+			return this.tag == tag;
+		}
+
+		public T AddComponent<T>() where T : Component
+		{
+			return (T)AddComponent(typeof(T));
+		}
+
+		public Component AddComponent(Type componentType)
+		{
+			foreach (object attr in componentType.GetCustomAttributes(typeof(RequireComponent), true))
+			{
+				RequireComponent req = (RequireComponent)attr;
+				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				{
+					if (t != null && GetComponent(t) == null)
+					{
+						AddComponent(t);
+					}
+				}
+			}
+			Component component = (Component)Activator.CreateInstance(componentType, true);
+			component.m_GameObject = this;
+			ComponentList.Add(component);
+			EngineLoop.Added(component);
+			return component;
+		}
+
+		public Component GetComponent(Type type)
+		{
+			foreach (Component c in ComponentList)
+			{
+				if (type.IsInstanceOfType(c))
+				{
+					return c;
+				}
+			}
+			if (IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			{
+				return AddComponent(type);
+			}
+			return null;
+		}
+
+		public T GetComponent<T>()
+		{
+			return (T)(object)GetComponent(typeof(T));
+		}
+
+		public Component GetComponent(string type)
+		{
+			foreach (Component c in ComponentList)
+			{
+				if (c.GetType().Name == type)
+				{
+					return c;
+				}
+			}
+			return null;
+		}
+
+		public T[] GetComponents<T>()
+		{
+			List<T> found = new List<T>();
+			foreach (Component c in ComponentList)
+			{
+				if (c is T)
+				{
+					found.Add((T)(object)c);
+				}
+			}
+			return found.ToArray();
+		}
+
+		public T GetComponentInChildren<T>()
+		{
+			if (!activeInHierarchy)
+			{
+				return default(T);
+			}
+			foreach (Component c in ComponentList)
+			{
+				if (c is T)
+				{
+					return (T)(object)c;
+				}
+			}
+			foreach (Transform child in m_Transform.Children)
+			{
+				T found = child.gameObject.GetComponentInChildren<T>();
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return default(T);
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			return GetComponentsInChildren<T>(false);
+		}
+
+		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		{
+			List<T> found = new List<T>();
+			CollectInChildren(found, includeInactive);
+			return found.ToArray();
+		}
+
+		private void CollectInChildren<T>(List<T> found, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy)
+			{
+				return;
+			}
+			foreach (Component c in ComponentList)
+			{
+				if (c is T)
+				{
+					found.Add((T)(object)c);
+				}
+			}
+			foreach (Transform child in m_Transform.Children)
+			{
+				child.gameObject.CollectInChildren(found, includeInactive);
+			}
+		}
+
+		public void SendMessage(string methodName)
+		{
+			SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, object value)
+		{
+			SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+		}
+
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool received = false;
+			foreach (Component c in ComponentList.ToArray())
+			{
+				if (c is MonoBehaviour && EngineLoop.FindMessage(c.GetType(), methodName) != null)
+				{
+					EngineLoop.CallMessage((MonoBehaviour)c, methodName, value);
+					received = true;
+				}
+			}
+			if (!received && options == SendMessageOptions.RequireReceiver)
+			{
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+			}
+		}
+
+		public static GameObject Find(string name)
+		{
+			string[] path = name.Split('/');
+			bool fromRoot = name.StartsWith("/");
+			int first = fromRoot ? 1 : 0;
+			foreach (GameObject go in EngineLoop.AllGameObjects())
+			{
+				if (!go.activeInHierarchy || go.name != path[path.Length - 1])
+				{
+					continue;
+				}
+				Transform t = go.transform;
+				bool match = true;
+				for (int i = path.Length - 2; i >= first && match; i--)
+				{
+					t = t.parent;
+					match = t != null && t.name == path[i];
+				}
+				if (match && (!fromRoot || t.parent == null))
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+
+		public static GameObject FindWithTag(string tag)
+		{
+			return FindGameObjectWithTag(tag);
+		}
+
+		public static GameObject FindGameObjectWithTag(string tag)
+		{
+			foreach (GameObject go in EngineLoop.AllGameObjects())
+			{
+				if (go.activeInHierarchy && go.tag == tag)
+				{
+					return go;
+				}
+			}
+			return null;
+		}
+	}
+}

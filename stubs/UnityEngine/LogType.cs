@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine's UnityEngine.LogType: the kind of a log line.
+namespace UnityEngine
+{
+	public enum LogType
+	{
+		Error,
+		Assert,
+		Warning,
+		Log,
+		Exception
+	}
+}

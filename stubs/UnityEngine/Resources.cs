@@ -1,0 +1,136 @@
+// Stand-in for the Unity engine's UnityEngine.Resources: loads files under EngineLoop.ResourcesPath.
+// A text file loads as a TextAsset; a prefab that is not on disk loads as a blank placeholder
+// GameObject, other missing art as a blank asset of the asked type.
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+	public sealed class Resources
+	{
+		private static readonly Dictionary<string, Object> s_Loaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path)
+		{
+			return Load(path, typeof(Object));
+		}
+
+		public static T Load<T>(string path) where T : Object
+		{
+			return (T)Load(path, typeof(T));
+		}
+
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			string key = systemTypeInstance.FullName + ":" + path;
+			Object asset;
+			if (s_Loaded.TryGetValue(key, out asset) && asset)
+			{
+				return asset;
+			}
+			asset = LoadFromDisk(path, systemTypeInstance);
+			if (asset != null)
+			{
+				s_Loaded[key] = asset;
+			}
+			return asset;
+		}
+
+		private static Object LoadFromDisk(string path, Type type)
+		{
+			string name = Path.GetFileName(path);
+			string file = FindFile(path);
+			if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
+			{
+				return new TextAsset(name, File.ReadAllBytes(file), File.ReadAllText(file));
+			}
+			return Placeholder(name, type);
+		}
+
+		internal static Object Placeholder(string name, Type type)
+		{
+			if (type == typeof(Object) || type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
+			{
+				GameObject go = new GameObject(name);
+				go.IsPlaceholder = true;
+				EngineLoop.MakeAsset(go);
+				return type == typeof(Object) || type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
+			}
+			if (type == typeof(TextAsset) || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+			{
+				return null;
+			}
+			Object blank = (Object)Activator.CreateInstance(type);
+			blank.name = name;
+			return blank;
+		}
+
+		private static string FindFile(string path)
+		{
+			string full = Path.Combine(EngineLoop.ResourcesPath, path);
+			string dir = Path.GetDirectoryName(full);
+			if (!Directory.Exists(dir))
+			{
+				return null;
+			}
+			string name = Path.GetFileName(full);
+			foreach (string file in Directory.GetFiles(dir))
+			{
+				if (Path.GetFileNameWithoutExtension(file) == name)
+				{
+					return file;
+				}
+			}
+			return null;
+		}
+
+		public static AsyncOperation UnloadUnusedAssets()
+		{
+			return new AsyncOperation();
+		}
+
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			foreach (KeyValuePair<string, Object> pair in new List<KeyValuePair<string, Object>>(s_Loaded))
+			{
+				if ((object)pair.Value == assetToUnload)
+				{
+					s_Loaded.Remove(pair.Key);
+				}
+			}
+		}
+
+		public static Object[] FindObjectsOfTypeAll(Type type)
+		{
+			List<Object> found = new List<Object>();
+			foreach (GameObject go in EngineLoop.AllGameObjects())
+			{
+				if (type.IsInstanceOfType(go))
+				{
+					found.Add(go);
+				}
+				foreach (Component c in go.ComponentList)
+				{
+					if (type.IsInstanceOfType(c))
+					{
+						found.Add(c);
+					}
+				}
+			}
+			foreach (Object asset in s_Loaded.Values)
+			{
+				if (asset && type.IsInstanceOfType(asset))
+				{
+					found.Add(asset);
+				}
+			}
+			return found.ToArray();
+		}
+
+		internal static void Clear()
+		{
+			s_Loaded.Clear();
+		}
+	}
+}
