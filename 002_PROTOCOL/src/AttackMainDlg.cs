@@ -2126,7 +2126,7 @@ public class AttackMainDlg : UIForm {
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = true;
 		GS_PLUNDER_TARGET_SEARCH_REQ req = new GS_PLUNDER_TARGET_SEARCH_REQ();
 		req.Type = 3;
-		PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.PLUNDER_TARGET_SEARCH, req);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ, req);
 	}
 	
 	

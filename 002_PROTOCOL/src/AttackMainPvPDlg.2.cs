@@ -904,7 +904,7 @@ public partial class AttackMainPvPDlg : UIForm
 					req.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
 				}
 				
-				PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_PVP_GENERAL_TARGETING_REQ, req);
+				PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PVP_GENERAL_TARGETING_REQ, req);
 
 				// Solo play also feeds the targeting straight into the local simulator after
 				// sending, using the same frame offset and target.

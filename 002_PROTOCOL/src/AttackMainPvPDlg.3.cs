@@ -537,7 +537,7 @@ public partial class AttackMainPvPDlg : UIForm
             ++count;
         }
 
-        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GSPVP_CAMPUNITPLAN_REQ, _req );
+        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_CAMPUNITPLAN_REQ, _req );
         // 싱글
         if (SimBattleStage.battleRoom.IsSoloPlay)
         {
@@ -565,7 +565,7 @@ public partial class AttackMainPvPDlg : UIForm
             ++count;
         }
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GSPVP_CAMPUNITPLAN_REQ, _req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_CAMPUNITPLAN_REQ, _req);
         // 싱글
         if (SimBattleStage.battleRoom.IsSoloPlay)
         {
@@ -818,7 +818,7 @@ public partial class AttackMainPvPDlg : UIForm
         _req.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
         _req.i64HostID = Call_GeneralUnit.ID;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GSPVP_UNIT_CREATE_REQ, _req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_UNIT_CREATE_REQ, _req);
 
         // 건물 상태변경
         tBuildingObj.SetBuildingState(TBuildingObj.eBuildingState.BS_CREATE_UNIT);

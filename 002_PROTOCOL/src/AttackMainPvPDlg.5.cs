@@ -102,7 +102,7 @@ public partial class AttackMainPvPDlg : UIForm {
 		req.CheatSestOptionIdx = cheatSetOptionIdx;
 		req.CheatInfoKind = cheatInfoKind;
 		req.CheatUseCount = useTime;
-		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GAME_PVP_CHAT_CHEAT, req );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_CHEAT_REQ, req );
 	}
 
 	void InitAtlasObj()

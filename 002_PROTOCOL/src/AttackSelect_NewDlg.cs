@@ -71,7 +71,7 @@ public class AttackSelect_NewDlg : UIForm
 
         // Input[0] is the IN_NAME slot; its text is copied into the packet's fixed ID field.
         TKString.StringChar(Input[0].value, ref info.ID);        
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GSPLUNDER_TARGET_SEARCH_REQ, info);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_REQ, info);
         Close();
     }    
 }

@@ -51,7 +51,7 @@ internal class BattleRecordManager : NrTSingleton<BattleRecordManager>
                     send_packet.page = requested_page;
                     send_packet.page_size = BattleRecordDlg.PAGE_BATTLERECORD_NUM;
 
-                    PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.BATTLE_RECORD_GET_REQ, send_packet);
+                    PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PLUNDER_RESULT_GET_REQ, send_packet);
 
                     state = eState.WAITING_RECEIVE_BATTLE_RECORD;
                 }

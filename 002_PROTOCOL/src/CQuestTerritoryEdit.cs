@@ -250,7 +250,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		}
 		ResetBuildingListUI();
 		GS_BUILD_POS_EDIT_CANCEL_REQ packet = new GS_BUILD_POS_EDIT_CANCEL_REQ();
-		PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_REQ, packet);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILD_POS_EDIT_CANCEL_REQ, packet);
 	}
 
 	public void OnRemove()

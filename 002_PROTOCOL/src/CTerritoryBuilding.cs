@@ -1143,7 +1143,7 @@ public class CTerritoryBuilding
 		
 		req.BIDX = IDX;
 		
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.WS_PRODUCTION_REQ, req);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PRODUCTION_REQ, req);
 
 		BaseTable.NrBuildingInfoType type = BaseTable.NrBuildingInfoType.ORIGINAL;
 		if (SimBattleStage.battleRoom != null)

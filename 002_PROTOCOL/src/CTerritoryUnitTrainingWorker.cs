@@ -230,8 +230,7 @@ public class TerritoryUnitTrainingWorker
 			GS_UNIT_TRAINING_CLIENT_LOG_NFY nfy = new GS_UNIT_TRAINING_CLIENT_LOG_NFY();
 			nfy.buildID = building.IDX;
 
-			// 1895 is the packet ID that SendObject uses for this notification.
-			PROTOCOL.SendPacket.GetInstance().SendObject(1895, nfy);
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_TRAINING_CLIENT_LOG_NFY, nfy);
 			timecheck = 0;
 		}
 	}

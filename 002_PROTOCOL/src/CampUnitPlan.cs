@@ -463,7 +463,7 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
             idx++;
         }
 
-        SendPacket.GetInstance().SendObject((ushort)ePACKET_ID.GS_TERRITORY_CAMPUNITPLAN_SET_REQ, sendpacket);
+        SendPacket.GetInstance().SendObject((ushort)ePACKET_ID.GS_CAMPUNITPLAN_SET_REQ, sendpacket);
     }
 
     void UpdateToServer_CampGeneralInfo(long campid1, int generalkind1, long campid2, int generalkind2, bool user_saved)
@@ -508,6 +508,6 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
         
         sendpacket.user_saved = user_saved == true ? (int)1 : (int)0;       
 
-        SendPacket.GetInstance().SendObject((ushort)ePACKET_ID.GS_TERRITORY_CAMPUNITPLAN_GENERAL_SET_REQ, sendpacket);
+        SendPacket.GetInstance().SendObject((ushort)ePACKET_ID.GS_CAMPUNITPLAN_GENERAL_SET_REQ, sendpacket);
     }
 }

@@ -546,7 +546,7 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 	{
 		PROTOCOL.GAME.GS_SIEGEGUILDBATTLE_REWARDGIVE_SET_REQ pakcet = new PROTOCOL.GAME.GS_SIEGEGUILDBATTLE_REWARDGIVE_SET_REQ();
 		
-		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.ID_GS_SIEGEGUILDBATTLE_REWARDGIVE_SET_REQ, pakcet );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_SIEGEGUILDBATTLE_REWARDGIVE_SET_REQ, pakcet );
 		
 	}
 
@@ -625,7 +625,7 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 		request.UID = NrTSingleton<CUser>.Instance.UID;
 		request.TargetUID = listTarget[idx].i64UID;
 
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.ID_GS_SIEGEGUILDBATTLE_TARGET_SEARCH_REQ, request);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_SIEGEGUILDBATTLE_TARGET_SEARCH_REQ, request);
 
 		// Set after the search request is sent, marking the coming battle as a simulator battle.
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = true;

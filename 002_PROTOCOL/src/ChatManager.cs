@@ -332,7 +332,7 @@ public class ChatManager : MonoBehaviour
             m_iGuildChatCheckTime = PlayerPrefs.GetInt(GUILD_CHAT_CHECK_TIME, 0);
             GS_NEWGUILD_BOARD_GET_REQ sendInfo = new GS_NEWGUILD_BOARD_GET_REQ();
             sendInfo.i32Cnt = LIMIT_CHAT_MASSAGE;
-            PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGSID_NEWGUILD_BOARD_GET_REQ, sendInfo);
+            PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_BOARD_GET_REQ, sendInfo);
             IsStartGuildChatInfo = true;
         }
     }
@@ -759,7 +759,7 @@ public class ChatManager : MonoBehaviour
         chatInfo.Color = 0;
         chatInfo.i64GuildID = NrTSingleton<NewGuildManager>.Instance.GetGuildID();
         TKString.StringChar(strMessage, ref chatInfo.ChatStr);
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGSID_CHAT_REQ, chatInfo);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_CHAT_REQ, chatInfo);
     }
 
     public void SendChatMassage(string strMessage, ChatManager.eChatType eType)
@@ -770,7 +770,7 @@ public class ChatManager : MonoBehaviour
         chatInfo.Color = 0;
         chatInfo.i64GuildID = NrTSingleton<NewGuildManager>.Instance.GetGuildID();
         TKString.StringChar(strMessage, ref chatInfo.ChatStr);
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGSID_CHAT_REQ, chatInfo);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_CHAT_REQ, chatInfo);
     }
 
     /// <summary>

@@ -48,7 +48,7 @@ public class CouponInputDlg : UIForm
 		}
 		GS_COUPON_USE_REQ req = new GS_COUPON_USE_REQ();
 		TKString.StringChar(m_in_coupon.value, ref req.strCouponCode);
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_COUPON_USE_REQ, req);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_COUPON_USE_REQ, req);
 		// The dialog closes right after sending; it does not wait for the server's reply.
 		Close();
 	}

@@ -54,7 +54,7 @@ internal class FinishUnitTrainingWorker : NrTSingleton<FinishUnitTrainingWorker>
             return;
         }
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORY_UNIT_TRAINING_CASH_COMPLETE_REQ, sendpacket);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_TRAINING_CASH_COMPLETE_REQ, sendpacket);
         // Recorded only after the send, so a building that failed the check above is not
         // remembered.
         m_working_building = newBuilding;

@@ -82,7 +82,7 @@ public class FriendInviteInputNameDlg : UIForm
                     TKString.StringChar(_inputName.value, ref sendPacket.FriendName);
                     sendPacket.FriendType = (byte)0;
 
-                    PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND, sendPacket);
+                    PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_FRIEND_NAME_RECOMMEND_SET_REQ, sendPacket);
                     // The field is cleared only after a successful send, so input that was
                     // rejected stays in the field.
                     _inputName.value = string.Empty;

@@ -180,7 +180,7 @@ public class GameSetting : NrTSingleton<GameSetting>
 		{
 			req.push[ i ] = push[ i ] ? (byte)1 : (byte)0;
 		}
-		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.C_GAME_10_SET_REQ, req );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_GAMESETTING_SET_REQ, req );
 		
 		// Runs after the packet is sent; it only cancels local pushes and never schedules them.
 		apply_localpush();

@@ -230,7 +230,7 @@ public class GeneralInfoDlg : UIForm
 
 		PROTOCOL.GAME.GS_GENERAL_UPGRADE_ITEM_GIVE_REQ req = new PROTOCOL.GAME.GS_GENERAL_UPGRADE_ITEM_GIVE_REQ();
 		req.UnitKind = kind;
-		PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_GENERAL_UPGRADE_ITEM_GIVE_REQ, req);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GENERAL_UPGRADE_ITEM_GIVE_REQ, req);
 	}
 
 	void OnClick_Waiting()

@@ -810,7 +810,7 @@ public class GuildDlg : UIForm {
 			TKString.StringChar(NrTSingleton<NewGuildManager>.Instance.GetGuildMessage(), ref pkReq.strGuildMessage);
 			pkReq.isRecruit = (toggle.value == true) ? (byte)1 : (byte)0;
 			TKString.StringChar(NrTSingleton<NewGuildManager>.Instance.GetRecruitMessage(), ref pkReq.szRecruitMessage);
-			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_UPDATE_REQ, pkReq);
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_UPDATE_REQ, pkReq);
 		}
 	}
 	
@@ -944,7 +944,7 @@ public class GuildDlg : UIForm {
 		
 		PROTOCOL.GAME.GS_NEWGUILD_MEMBER_DISCHARGE_REQ req = new PROTOCOL.GAME.GS_NEWGUILD_MEMBER_DISCHARGE_REQ();
 		req.i64DischargePersonID = userid;
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_MEMBER_DISCHARGE_REQ, req);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_REQ, req);
 	}
 	
 	private void OnClick_SetPosition()
@@ -1840,7 +1840,7 @@ public class GuildDlg : UIForm {
 	{
 		PROTOCOL.GAME.GS_NEWGUILD_MEMBER_APPLY_REQ pkReq = new PROTOCOL.GAME.GS_NEWGUILD_MEMBER_APPLY_REQ();
 		pkReq.i64GuildID = guildID;
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_MEMBER_APPLY_REQ, pkReq);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_APPLY_REQ, pkReq);
 	}
 	/** [지원하기] 눌렀을 때 요청하는 패킷 전송 */
 	private void send_gs_newguild_applicant_info_req(long guildID, string guildName)
@@ -1848,7 +1848,7 @@ public class GuildDlg : UIForm {
 		PROTOCOL.GAME.GS_NEWGUILD_APPLICANT_INFO_REQ pkReq = new PROTOCOL.GAME.GS_NEWGUILD_APPLICANT_INFO_REQ();
 		pkReq.applicantGuildID = guildID;
 		TKString.StringChar(guildName, ref pkReq.applicantGuildName);
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_APPLICANT_INFO_REQ, pkReq);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_APPLICANT_INFO_REQ, pkReq);
 	}
 	
 	/// <summary>
@@ -1865,14 +1865,14 @@ public class GuildDlg : UIForm {
 			TKString.StringChar(m_searchOption.guildName, ref	pkReq.strGuildName);
 		pkReq.onlyRecruit = guildListData.toggle_onlyRecruit.value;
 
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_LIST_REQ, pkReq);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_LIST_REQ, pkReq);
 		GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER);
 	}
 
 	private void send_gs_newguild_info_req()
 	{
 		PROTOCOL.GAME.GS_NEWGUILD_INFO_REQ pkReq = new PROTOCOL.GAME.GS_NEWGUILD_INFO_REQ();
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_INFO_REQ, pkReq);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_INFO_REQ, pkReq);
 		
 		// 상세정보도 요청
 		send_gs_newguild_detailinfo_req(NrTSingleton<NewGuildManager>.Instance.GetGuildID());
@@ -1882,7 +1882,7 @@ public class GuildDlg : UIForm {
 	{
 		PROTOCOL.GAME.GS_NEWGUILD_DETAILINFO_REQ pkReq = new PROTOCOL.GAME.GS_NEWGUILD_DETAILINFO_REQ();
 		pkReq.i64GuildID = guildid;
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_DETAILINFO_REQ, pkReq);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_DETAILINFO_REQ, pkReq);
 		GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER);
 	}
 	
@@ -1893,14 +1893,14 @@ public class GuildDlg : UIForm {
 		TKString.StringChar(charname, ref	pkReq.strName_NewMember);
 		pkReq.bApprove = approve ? (byte)1 : (byte)0;
 		
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_MEMBER_JOIN_REQ, pkReq);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_JOIN_REQ, pkReq);
 	}
 
 	private void send_gs_newguild_members_detail_info_req(bool isApplicant)
 	{
 		PROTOCOL.GAME.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ pkReq = new PROTOCOL.GAME.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ();
 		pkReq.isApplicant = isApplicant;
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.eGAME_GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ, pkReq);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBERS_DETAIL_INFO_REQ, pkReq);
 		GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER);
 	}
 	

@@ -110,7 +110,7 @@ public class GuildItemManager : MonoBehaviour {
         GS_GUILDITEM_DEL_REQ sPacket = new GS_GUILDITEM_DEL_REQ();
         sPacket.i64ItemID = i64ItemID;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GAME_GUILDITEM_DEL_REQ, sPacket);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GUILDITEM_DEL_REQ, sPacket);
     }
     public void AddDeleteList(long i64ItemID, GameObject obj)
     {

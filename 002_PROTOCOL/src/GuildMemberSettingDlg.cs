@@ -183,7 +183,7 @@ public class GuildMemberSettingDlg : UIForm
 		send_packet.i64PersonID_ChangeRank	= working_guildMember.GetPersonID();
 		send_packet.i8NewRank				= (byte)changeRank;
 
-		PROTOCOL.SendPacket.GetInstance().SendObject(PacketID.GS_NEWGUILD_MEMBER_CHANGE_RANK_REQ, send_packet);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_CHANGE_RANK_REQ, send_packet);
 	}
 
 	void OnClick_Close()
@@ -254,7 +254,7 @@ public class GuildMemberSettingDlg : UIForm
 	{
 		GS_NEWGUILD_MEMBER_DISCHARGE_REQ sendPacket = new GS_NEWGUILD_MEMBER_DISCHARGE_REQ();
 		sendPacket.i64DischargePersonID		= working_guildMember.GetPersonID();
-		PROTOCOL.SendPacket.GetInstance().SendObject( PacketID.GS_NEWGUILD_MEMBER_DISCHARGE_REQ, sendPacket );		
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_DISCHARGE_REQ, sendPacket );		
 	}
 	void on_change_master_yes(string userdata)
 	{

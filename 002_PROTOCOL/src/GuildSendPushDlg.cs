@@ -98,7 +98,7 @@ public class GuildSendPushDlg : UIForm
 		// 0 sends the push without spending cash.
 		send_packet.useCash = 0;	// PUSH 할 때 캐시를 사용 할 의사가 있으면 1로 한다.
 
-		PROTOCOL.SendPacket.GetInstance().SendObject( PacketID.GS_NEWGUILD_SEND_PUSH_REQ, send_packet );
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_SEND_PUSH_REQ, send_packet );
 
 		// 그리고 길드채팅으로도 보낸다.
 		ChatManager.Instance.SendChatMassage (input_message.value, ChatManager.eChatType.CT_GUILD);

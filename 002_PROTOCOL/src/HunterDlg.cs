@@ -231,7 +231,7 @@ public class HunterDlg : UIForm
 
             PROTOCOL.GAME.GS_HUNT_DESTROY_GROUP_REQ req = new GS_HUNT_DESTROY_GROUP_REQ();
             req.GROUP_IDX = monster.GroupIDX;
-            PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_HUNT_DESTROY_GROUP_REQ, req);
+            PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_HUNT_DESTROY_GROUP_REQ, req);
             return;
         }
 
@@ -317,7 +317,7 @@ public class HunterDlg : UIForm
         PROTOCOL.GAME.GS_MESSAGE_KEEPER_TAKEOUT_REQ send = new GS_MESSAGE_KEEPER_TAKEOUT_REQ();
         send.type = 0;
         send.isWin = isWin;
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_MESSAGE_KEEPER_TAKEOUT_REQ, send);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_MESSAGE_KEEPER_TAKEOUT_REQ, send);
     }
 
     /// <summary>
@@ -1066,7 +1066,7 @@ public class HunterDlg : UIForm
             req.HUNTER_NUM[i] = 0;
         }
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_HUNT_START_REQ, req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_HUNT_START_REQ, req);
         NrTSingleton<CTerritory>.Instance.RemoveHuntUnit(select_monster.GroupIDX);
     }
 }

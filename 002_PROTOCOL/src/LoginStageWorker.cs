@@ -126,7 +126,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
     {
         GS_PATCH_END_REQ patch_end = new GS_PATCH_END_REQ();
         patch_end.i16SSNID = 0;
-        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GAME_START_END_REQ, patch_end );
+        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_END_REQ, patch_end );
     }
 
     /// <summary>
@@ -234,7 +234,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 
         TKString.StringChar(strDeviceID, ref login.DeviceToken);
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GAME_LOGIN_REQ, login);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ, login);
 
         PlayerPrefs.SetString("AuthKey", string.Empty);
 

@@ -1841,7 +1841,7 @@ public class MainDlg : UIForm
     private void OnClickGiveJade()
     {
         PROTOCOL.GAME.GS_PROTECT_CASH_REWARD_GET_REQ roReq = new PROTOCOL.GAME.GS_PROTECT_CASH_REWARD_GET_REQ();
-        SendPacket.GetInstance().SendObject(ID.GSGC_REQ.PROTECT_CASH_REWARD_GET_REQ, roReq);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PROTECT_CASH_REWARD_GET_REQ, roReq);
     }
 
     private void OnClickNews()
@@ -1934,7 +1934,7 @@ public class MainDlg : UIForm
 		_req.FirstChatID = NrTSingleton<CStoryChat>.Instance.FirstChatID();
 		_req.LastChatID = NrTSingleton<CStoryChat>.Instance.LastChatID();
 		_req.NextRequest = 0;
-		SendPacket.GetInstance().SendObject(ID.GSGC_REQ.STORYCHAT_GET_REQ, _req);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_STORYCHAT_GET_REQ, _req);
 
 
         BoardDlg _dlg = UIFormManager.Instance.OpenUIForm<BoardDlg>("Board_New", TsLoadRequest.LoadType.None);
@@ -1964,7 +1964,7 @@ public class MainDlg : UIForm
 
         GS_FRIENDLIST_REQ _req = new GS_FRIENDLIST_REQ();
         _req.Type = (Byte)0;
-        SendPacket.GetInstance().SendObject(ID.GSGC_REQ.FRIENDLIST_REQ, _req);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_FRIENDLIST_REQ, _req);
 
         NrTSingleton<MenuNoticeManager>.Instance.set_menu_notice(MenuNoticeManager.eNoticeType.FRIEND, false);
         FriendListDlg dlg = UIFormManager.Instance.OpenUIForm<FriendListDlg>("FriendList_New", TsLoadRequest.LoadType.None) as FriendListDlg;
@@ -2063,7 +2063,7 @@ public class MainDlg : UIForm
 		UITool.ClosePanel("Menu");
 		GS_MOVE_SCENE_POS_NFY _req = new GS_MOVE_SCENE_POS_NFY();
 		_req.ScenePos = (System.Byte)eCHANNEL_KIND.CK_PVP;
-		SendPacket.GetInstance().SendObject(ID.GSGC_REQ.MOVE_SCENE_POS_NFY, _req);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MOVE_SCENE_POS_NFY, _req);
 		
 		const int CONTENTS_OPEN_CHECK_ID = 10002;
 		string _openLimitNum = NrTSingleton<QuestManager>.Instance.Get_OpenLimitNum(CONTENTS_OPEN_CHECK_ID);
@@ -2119,7 +2119,7 @@ public class MainDlg : UIForm
 		_req.FriendUID = NrTSingleton<CVisitTerritory>.Instance.UID;
 		_req.FriendType = (byte)0;
 
-		SendPacket.GetInstance().SendObject(ID.GSGC_REQ.FRIEND_RECOMMAND_INSERT_SET_REQ, _req);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_FRIEND_RECOMMAND_INSERT_SET_REQ, _req);
 	}
 
 	private void OnClickReturn()
@@ -2139,7 +2139,7 @@ public class MainDlg : UIForm
 		PROTOCOL.GAME.GS_TERRITORY_VISIT_REQ _req = new PROTOCOL.GAME.GS_TERRITORY_VISIT_REQ();
 		_req.visitUserID = getUserID;
 
-		SendPacket.GetInstance().SendObject( ID.GSGC_REQ.TERRITORY_VISIT_REQ,  _req);
+		SendPacket.GetInstance().SendObject( ePACKET_ID.GS_TERRITORY_VISIT_REQ,  _req);
 	}
 
     private void OnClickRestart()
@@ -2189,7 +2189,7 @@ public class MainDlg : UIForm
 	private void on_restart_yes(string userdata)
 	{
         GS_USER_RESTART_REQ _req = new GS_USER_RESTART_REQ();
-        SendPacket.GetInstance().SendObject(ID.GSGC_REQ.USER_RESTART_REQ, _req);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_USER_RESTART_REQ, _req);
     }
 
 	private void OnClickShieldTimeInfo()

@@ -77,6 +77,6 @@ public class ModeChangeAdviceManager : NrTSingleton<ModeChangeAdviceManager>
 		req.actionFlag = (Int32)actionFlag;
 		req.type = 0;
 
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ, req);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_USER_ACTION_FLAG_SET_REQ, req);
 	}
 }

@@ -137,7 +137,7 @@ public class MyInfoManager : NrTSingleton<MyInfoManager>
 	public void Send_GS_PVP_REINFORCEMENT_GET_REQ()
 	{
 		GS_PVP_REINFORCEMENT_GET_REQ sendInfo = new GS_PVP_REINFORCEMENT_GET_REQ();
-		SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_REINFORCEMENT_GET_REQ, sendInfo);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_REINFORCEMENT_GET_REQ, sendInfo);
 
 		return;
 	}

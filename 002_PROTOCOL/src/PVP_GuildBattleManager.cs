@@ -327,7 +327,7 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 			IsGoGuildBattle = true;
 			PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY info = new PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY();
 			info.ScenePos = (int)Teldetec.Framework.Stage.Scene.Type.GATE;
-			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_REQ, info);
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, info);
 			Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(new PvPStage());
 
 			NrTSingleton<MyInfoManager>.Instance.Send_GS_PVP_REINFORCEMENT_GET_REQ();

@@ -412,7 +412,7 @@ public class PVP_MyInfoDlg : UIForm
         // Requests from this panel always send MasterOrder as false.
         packet.MasterOrder = false;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS2_PVP_REINFORCEMENT_SET_REQ, packet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_REINFORCEMENT_SET_REQ, packet);
     }
 
     /// <summary>

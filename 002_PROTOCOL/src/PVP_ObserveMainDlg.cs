@@ -613,7 +613,7 @@ public partial class PVP_ObserveMainDlg : UIForm
 
         {
             tSend.ScenePos = (int)GlobalDef.SCENE_POS.SP_PVP;
-            SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, tSend);
+            SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, tSend);
         }
         BattleRoomViewer.IsRTS = false;
         SimBattleStage.battleRoom = null;

@@ -155,7 +155,7 @@ public class PVP_PartyInviteDlg : UIForm
                 TKString.StringChar(nickname[0].ToString(), ref Param.RecvNick);
                 TKString.StringChar(NrTSingleton<CPvproom>.Instance.PassWord, ref Param.Password);
 
-                PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_INVITE_REQ, Param);
+                PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_INVITE_REQ, Param);
 
                 JoinList[Index].Label_Name.text = string.Empty;
             }
@@ -172,7 +172,7 @@ public class PVP_PartyInviteDlg : UIForm
             TKString.StringChar(Input_Name.value, ref Param.RecvNick);
             TKString.StringChar(NrTSingleton<CPvproom>.Instance.PassWord, ref Param.Password);
 
-            PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_INVITE_REQ, Param);
+            PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_INVITE_REQ, Param);
 
             GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 247), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
         }
@@ -479,7 +479,7 @@ public class PVP_PartyInviteDlg : UIForm
 
         GS_GPS_NEAR_USERLIST_REQ param = new GS_GPS_NEAR_USERLIST_REQ();
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_GPS_NEAR_USERLIST_REQ, param);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_GPS_NEAR_USERLIST_REQ, param);
 
         NDebug.LogWarning("OnClick_VicinityTab");
     }

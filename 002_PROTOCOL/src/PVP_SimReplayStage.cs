@@ -163,7 +163,7 @@ public class PVP_SimReplayStage : AStage
 	{
 		GS_MOVE_SCENE_POS_NFY dataMoveRqst = new GS_MOVE_SCENE_POS_NFY();
 		dataMoveRqst.ScenePos = (byte)VILLAGE_TYPE.VT_PVP_VILLAGE;
-		SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_MOVE_SCENE_POS_NFY, dataMoveRqst);
+		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MOVE_SCENE_POS_NFY, dataMoveRqst);
 		
 		StageSystem.ReserveMoveStage(new PvPStage());
 	}

@@ -331,7 +331,7 @@ public class PVP_UITutorial_Manager : NrTSingleton<PVP_UITutorial_Manager>
         req.i32TutoKind = TutorialKind;
         req.byIsComplete = 1;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_TUTORIAL_COMPLETE_SET_REQ, req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_TUTORIAL_COMPLETE_SET_REQ, req);
 
         ClearTutorial();
     }

@@ -101,7 +101,7 @@ public class PVP_WaitingRankingBattleDlg : UIForm
         Packet.byBattleType = 0;
         Packet.SelectGeneral = 1021;    // 더미 코드
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_PVP_RANKINGBATTLE_REQ, Packet);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_RANKINGBATTLE_REQ, Packet);
         // Frees button check 1 so a new search request can be sent after cancelling.
         NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck(1);
 

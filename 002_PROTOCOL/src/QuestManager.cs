@@ -661,7 +661,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
         req.BuildingDestroyRate = 0;
         req.Complete = complete;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_BATTLE_RESULT_SAVE_REQ, req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_BATTLE_RESULT_SET_REQ, req);
     }
 
     public void LoadEventTrigger(string questcode)

@@ -1036,7 +1036,7 @@ public class RankingDlg : UIForm
         // Sends a visit request for the uid stored on the button that was clicked.
         GS_TERRITORY_VISIT_REQ req = new GS_TERRITORY_VISIT_REQ();
         req.visitUserID = System.Convert.ToInt64(visit_btn.data);
-        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID._GS_TERRITORY_VISIT_REQ, req);
+        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_TERRITORY_VISIT_REQ, req);
     }
 
     //----------------------------------------------------------

@@ -336,7 +336,7 @@ public class RankingEventManager : MonoBehaviourSingleTon<RankingEventManager>
     {
         GS_RANKING_EVENT_HALLOFFAME_LIST_GET_REQ kReq = new GS_RANKING_EVENT_HALLOFFAME_LIST_GET_REQ();
 		kReq.i64EventTime = i64EventTime;
-		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANKING_EVENT_HALLOFFAME_GET_REQ, kReq);
+		SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_RANKING_EVENT_HALLOFFAME_LIST_GET_REQ, kReq);
 
 		GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER, false);
     }

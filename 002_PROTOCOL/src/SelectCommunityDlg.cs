@@ -75,7 +75,7 @@ public class SelectCommunityDlg : UIForm
 		{
 			GS_LOCAL_COMMUNITY_SI_LIST_REQ Req = new GS_LOCAL_COMMUNITY_SI_LIST_REQ();
 			Req.IsSchool = true;
-			SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_LOCAL_COMMUNITY_SI_LIST_REQ, Req);
+			SendPacket.GetInstance().SendObject(ePACKET_ID.GS_LOCAL_COMMUNITY_SI_LIST_REQ, Req);
 			// The loading spinner stays up until the region-list reply arrives; it is not hidden
 			// here.
 			GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER);

@@ -158,7 +158,7 @@ public class SelectModeDlg : UIForm
 			GS_MOVE_SCENE_POS_NFY request = new GS_MOVE_SCENE_POS_NFY();
 			request.ScenePos = 1;
 			request.IsFirstMove = true;
-			SendPacket.GetInstance().SendObject( ePACKET_ID.GAME_MOVE_SCENE_POS_NFY,  request);
+			SendPacket.GetInstance().SendObject( ePACKET_ID.GS_MOVE_SCENE_POS_NFY,  request);
 			
 			StageSystem.ReserveMoveStage( new TerritoryStage() );
 		}
@@ -174,7 +174,7 @@ public class SelectModeDlg : UIForm
 		GS_MOVE_SCENE_POS_NFY request = new GS_MOVE_SCENE_POS_NFY();
 		request.ScenePos = 2;
 		request.IsFirstMove = true;
-		SendPacket.GetInstance().SendObject( ePACKET_ID.GAME_MOVE_SCENE_POS_NFY,  request);
+		SendPacket.GetInstance().SendObject( ePACKET_ID.GS_MOVE_SCENE_POS_NFY,  request);
 
 		string questInfo = NrTSingleton<QuestManager>.Instance.Get_OpenLimitNum( 10002 );
 		byte questPackageKind = QuestManager.ParseQuestPackageKind( questInfo );

@@ -536,7 +536,7 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
         GS_NEWGUILD_SB_APPLY_SET_REQ pktReq = new GS_NEWGUILD_SB_APPLY_SET_REQ();
         pktReq.byIsSiegeBattleApply = byFlag;
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_NEWGUILD_SB_APPLY_SET_REQ, pktReq);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_SB_APPLY_SET_REQ, pktReq);
     }
     
     public void Send_GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ(long i64UID, byte byFlag)
@@ -555,7 +555,7 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
             pktReq.i64UID = i64UID;
             pktReq.byIsSiegeBattleApply = byFlag;
 
-            PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ, pktReq);
+            PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ, pktReq);
         }
         else
         {
@@ -567,7 +567,7 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
                 pktReq.i64UID = i64UID;
                 pktReq.byIsSiegeBattleApply = byFlag;
 
-                PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ, pktReq);
+                PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_SB_APPLY_SET_REQ, pktReq);
             }
             else
             {

@@ -129,7 +129,7 @@ public class SpecialPanelCashDlg : UIForm
 
         GS_ITEM_PURCHASE_INFO_GET_REQ req = new GS_ITEM_PURCHASE_INFO_GET_REQ();
         req.i32ItemIdx = _cashKind;       
-        SendPacket.GetInstance().SendObject(ID.ePACKET_ID.GS_ITEM_PURCHASE_INFO_GET_REQ, req);
+        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_PURCHASE_INFO_GET_REQ, req);
 
         // Billing type is set after the request is sent, before the dialog closes.
         BillingManager.Instance.SetBillingType(BillingManager.eBillingType.BT_SELF);

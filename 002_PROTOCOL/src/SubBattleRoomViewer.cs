@@ -1114,7 +1114,7 @@ class SubBattleRoomViewer
         // The start frame is pushed FRAME_SYNC_WAIT frames into the future so every client
         // receives it before that frame is simulated.
         send.i32Frame = SimBattleStage.battleRoom.SimFrame + GameDef.FRAME_SYNC_WAIT;
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_SIEGEGUILDBATTLE_BACK_START_BATTLE_REQ, send);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_SIEGEGUILDBATTLE_START_BATTLE_REQ, send);
     }
 	public void UpdateMainReplayUI()
 	{
@@ -1882,7 +1882,7 @@ class SubBattleRoomViewer
         req.i32BuildLevel = buildingLevel;
         req.i16PosX = posX;
         req.i16PosY = posY;
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_PVP_BUILD_REQ, req);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PVP_BUILD_REQ, req);
 
     }
 
@@ -2684,7 +2684,7 @@ class SubBattleRoomViewer
         // The simulator state hash for that frame is packed into the message so the server can
         // compare clients.
         SimBattleStage.battleRoom.GetSimulatorHashValue(frameSyncServFrame, ref send.i64HashValue, ref send.fHashPos, ref send.i32HashState, ref send.i32HashAmount, ref send.i32HashUsemap, ref send.i32HashMsgcnt, ref send.i32HashRandNum);
-        SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_FRAMESYNC_NFY, send);
+        SendPacket.GetInstance().SendObject(ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY, send);
 
         lastFrameSync = frameSyncServFrame;
         frameSyncServFrame = -1;

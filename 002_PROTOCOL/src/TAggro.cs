@@ -232,7 +232,7 @@ public class TAggro : NrTSingleton<TAggro>
 			aggroReq.i16BuildID = nowAggroUnit.ID;
 			aggroReq.i32AggroCnt = aggroCnt;
 			aggroReq.i32FrameSync = SimBattleStage.simulator.curSimFrame + 2; // 프레임 sync.
-			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GAME_ATTACK_TARGET_SELECT_REQ, aggroReq);
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ATTACK_TARGET_SELECT_REQ, aggroReq);
 		}
 	}
 }

@@ -2184,7 +2184,7 @@ public class TUnitObj : TBaseObj
 						req.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
 					}
 					
-					PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.tagPT_GS_PVP_GENERAL_TARGETING_REQ, req);
+					PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GENERAL_TARGETING_REQ, req);
 				}
 				
 				if(SimBattleStage.battleRoom.IsSoloPlay && !GlobalFunc.isSendTargeting)
@@ -2249,7 +2249,7 @@ public class TUnitObj : TBaseObj
 		{
 			PROTOCOL.GAME.GS_UNIT_CALL_REQ req = new PROTOCOL.GAME.GS_UNIT_CALL_REQ();
 			req.UnitID = int.Parse(splited[0]);
-			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.tagPT_GS_UNIT_CALL_REQ, req);
+			PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_UNIT_CALL_REQ, req);
 
 			if(SimBattleStage.battleRoom.IsSoloPlay)
 			{
@@ -2978,7 +2978,7 @@ public class TUnitObj : TBaseObj
 					req.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
 				}
 				
-				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.tagPT_GS_ATTACK_ANGLE_REQ, req);
+				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ATTACK_ANGLE_REQ, req);
 				
 				if(SimBattleStage.battleRoom.IsSoloPlay)
 				{

@@ -326,7 +326,7 @@ public class TerritoryObject : MonoBehaviour
 				GS_BUILDING_ROTATE_SET_REQ req = new GS_BUILDING_ROTATE_SET_REQ();
 				req.BIDX = BaseObj.IDX;
 				req.Angle = direction;
-				PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.BUILDING_ROTATE_SET_REQ_ID, req);
+				PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_BUILDING_ROTATE_SET_REQ, req);
 			}
 		}
 		else if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BASE_EDIT
@@ -358,7 +358,7 @@ public class TerritoryObject : MonoBehaviour
                 // The angle change takes effect two simulation frames ahead; in solo play the same
                 // message is queued locally because no server echo drives the simulator.
                 req.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
-		        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.BATTLE_ATTACK_ANGLE_REQ_ID, req);
+		        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ATTACK_ANGLE_REQ, req);
                 if (SimBattleStage.battleRoom.IsSoloPlay == true)
                 {
                     SimBattleStage.simulator.EnqueSyncMessage(new SimMsgBattleAngle(SimBattleStage.simulator.curSimFrame + 2, (int)baseObj.ID, req.fAngle));

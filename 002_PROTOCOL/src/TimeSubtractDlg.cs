@@ -155,7 +155,7 @@ public class TimeSubtractDlg : UIForm
 				pakcet.timeSubtract = m_buildSubtractTime;
 				pakcet.buildID = work.targetidx;
 				pakcet.workID = work.GetIdx();
-				SendPacket.GetInstance().SendObject(ID.ePACKET_ID.TIMESUBTRACT_BUILD_REQ, pakcet);
+				SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_TIMESUBTRACT_BUILD_REQ, pakcet);
 			}
 			else if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.UNIT_LEVELUP)
 			{
@@ -165,7 +165,7 @@ public class TimeSubtractDlg : UIForm
 				pakcet.timeSubtract = m_buildSubtractTime;
 				pakcet.buildID = work.targetidx;
 				pakcet.workID = work.GetIdx();
-				SendPacket.GetInstance().SendObject(ID.ePACKET_ID.TIMESUBTRACT_UNITUPGRADE_REQ, pakcet);
+				SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_TIMESUBTRACT_UNITUPGRADE_REQ, pakcet);
 			}
 			else if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.SIEGE_LEVELUP)
 			{
@@ -175,7 +175,7 @@ public class TimeSubtractDlg : UIForm
 				pakcet.timeSubtract = m_buildSubtractTime;
 				pakcet.buildID = work.targetidx;
 				pakcet.workID = work.GetIdx();
-				SendPacket.GetInstance().SendObject(ID.ePACKET_ID.TIMESUBTRACT_SIEGEUPGRADE_REQ, pakcet);
+				SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_TIMESUBTRACT_SIEGEUPGRADE_REQ, pakcet);
 			}
 		}
 		else if (timeSubtractObject.unitGroup != null)
@@ -185,7 +185,7 @@ public class TimeSubtractDlg : UIForm
 			pakcet.timeSubtractType = (int)m_timeSubtractType;
 			pakcet.timeSubtract = m_buildSubtractTime;
 			pakcet.generalKind = timeSubtractObject.unitGroup.kind;
-			SendPacket.GetInstance().SendObject(ID.ePACKET_ID.TIMESUBTRACT_GENERALTREAT_REQ, pakcet);
+			SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_TIMESUBTRACT_GENERALTREAT_REQ, pakcet);
 		}
 		else if (timeSubtractObject.trainingWorker != null)
 		{
@@ -196,7 +196,7 @@ public class TimeSubtractDlg : UIForm
 			// Training is keyed by the building's index, not by the worker, which is why
 			// process_object stores the building for training rows too.
 			pakcet.buildID = timeSubtractObject.building.IDX;
-			SendPacket.GetInstance().SendObject(ID.ePACKET_ID.TIMESUBTRACT_UNITTRAINING_REQ, pakcet);
+			SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_TIMESUBTRACT_UNITTRAINING_REQ, pakcet);
 		}
 	}
 

@@ -400,7 +400,7 @@ public class UIEventCash : MonoBehaviour
 
 		GS_ITEM_PURCHASE_INFO_GET_REQ req = new GS_ITEM_PURCHASE_INFO_GET_REQ();
 		req.i32ItemIdx = cashIndex;
-		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GAM_ITEM_PURCHASE_INFO_GET_REQ, req);
+		PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ITEM_PURCHASE_INFO_GET_REQ, req);
 
 		BillingManager.Instance.SetBillingType(BillingManager.eBillingType.BT_SELF);
 	}

@@ -327,7 +327,7 @@ public class UIEventPvp : MonoBehaviour
 		
 		GS_PVP_CPUBATTLE_REQ req = new GS_PVP_CPUBATTLE_REQ();
 		req.i32Type	= int.Parse(UIButtonEx.current.name);		
-		SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.CS_PVP_CPUBATTLE_REQ, req );	
+		SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_CPUBATTLE_REQ, req );	
 	
 		UITool.ClosePanel("Pvp_Make");
 		
@@ -342,7 +342,7 @@ public class UIEventPvp : MonoBehaviour
 	{
 		GS_PVP_CPUBATTLE_REQ req = new GS_PVP_CPUBATTLE_REQ();
 		req.i32Type	= 1;		
-		SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.CS_PVP_CPUBATTLE_REQ, req );	
+		SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_CPUBATTLE_REQ, req );	
 	
 		UITool.ClosePanel("Pvp_Make");
 	}
@@ -351,7 +351,7 @@ public class UIEventPvp : MonoBehaviour
 	{
 		GS_PVP_CPUBATTLE_REQ req = new GS_PVP_CPUBATTLE_REQ();
 		req.i32Type	= 2;		
-		SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.CS_PVP_CPUBATTLE_REQ, req );	
+		SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_CPUBATTLE_REQ, req );	
 	
 		UITool.ClosePanel("Pvp_Make");
 	}

@@ -750,7 +750,7 @@ public class CGF_PVP_GuildBattle_BattleResultDlg : CustomGridFunction
         sPacket.i64PlunderID = m_BattleResult_UI.PlunderID;
 
 		// The reply is handled elsewhere; this only sends the request with the stored PlunderID.
-		PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GAME_PVP_GUILDBATTLE_RESULT_BATTLE_DETAIL_GET_REQ, sPacket);
+		PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GS_PVP_GUILDBATTLE_RESULT_BATTLE_DETAIL_GET_REQ, sPacket);
 	}
 
 	public override void	SetGridData(object[] obj)

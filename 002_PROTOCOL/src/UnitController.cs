@@ -211,7 +211,7 @@ public class UnitController : MonoBehaviour {
             // frame plus two so client and sim agree.
             req.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
         }
-        PROTOCOL.SendPacket.GetInstance().SendObject(ID.ePACKET_ID.BATTLE_ATTACK_ANGLE_REQ_ID, req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_ATTACK_ANGLE_REQ, req);
         if (SimBattleStage.battleRoom.IsSoloPlay == true)
         {
             SimBattleStage.simulator.EnqueSyncMessage(new SimMsgBattleAngle(SimBattleStage.simulator.curSimFrame + 2, (int)obj.ID, req.fAngle));

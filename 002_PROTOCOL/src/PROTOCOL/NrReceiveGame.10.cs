@@ -19,7 +19,7 @@ namespace PROTOCOL
 			{
 				PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY req = new PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY();
 				req.ScenePos = (byte)(Teldetec.Framework.Stage.Scene.Type.PVP_MATCH);
-				SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MOVE_SCENE_POS_REQ, req);
+				SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MOVE_SCENE_POS_NFY, req);
 
 				BattleRoomViewer.IsRTS = false;
 

@@ -347,7 +347,7 @@ namespace PROTOCOL
 
                 PROTOCOL.GAME.GS_PVP_USEMAP_ACHIEVELIST_GET_REQ packet = new PROTOCOL.GAME.GS_PVP_USEMAP_ACHIEVELIST_GET_REQ();
 
-			    SendPacket.GetInstance().SendObject( PACKET_ID.GAME.GS_PVP_USEMAP_ACHIEVELIST_GET_REQ, packet );
+			    SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_USEMAP_ACHIEVELIST_GET_REQ, packet );
             }
 
 
@@ -419,11 +419,11 @@ namespace PROTOCOL
 		{
 			PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_EXIT_REQ packet = new PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_EXIT_REQ();
 			packet.i64UID = NrTSingleton<CUser>.Instance.UID;
-			SendPacket.GetInstance().SendObject( PACKET_ID.GAME.GS_PVP_PLUNDER_RESULT_EXIT_REQ, packet );
+			SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ, packet );
 
 			PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY login_move_pos_packet = new PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY();
 			login_move_pos_packet.ScenePos = (int)Def.SCENE_KIND.PVP;
-			SendPacket.GetInstance().SendObject( PACKET_ID.GAME.GS_MOVE_SCENE_POS_NFY, login_move_pos_packet );
+			SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, login_move_pos_packet );
 
 			StageSystem.ReserveMoveStage( new PvPStage() );
 		}
@@ -611,7 +611,7 @@ namespace PROTOCOL
 				{
 					PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_EXIT_REQ packet = new PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_EXIT_REQ();
 					packet.i64UID = NrTSingleton<CUser>.Instance.UID;
-					SendPacket.GetInstance().SendObject( PACKET_ID.GAME.GS_PVP_PLUNDER_RESULT_EXIT_REQ, packet );
+					SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ, packet );
 
 					StageSystem.ReserveMoveStage( new PvPStage() );
 				}
