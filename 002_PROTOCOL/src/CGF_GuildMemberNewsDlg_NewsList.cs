@@ -4,7 +4,6 @@ using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using GAME;
 using ValtaNix;
-using TKString = ValtaNix.TKString;
 
 /// <summary>
 /// Grid row for one guild news entry, with an optional one-time reward button and a "new" balloon

@@ -153,18 +153,18 @@ public class CGF_LocalCommunity_RankingDlg : CustomGridFunction
 			if (bSchool)
 			{
 				// 학교명
-				m_ContentCommunityInfo._labelMyName.text = ValtaNix.TKString.NEWString(cStruct.info.SchoolName);
+				m_ContentCommunityInfo._labelMyName.text = TKString.NEWString(cStruct.info.SchoolName);
 
 				// 시도군구
 				s.Length = 0;
-				s.AppendFormat("{0} {1}", ValtaNix.TKString.NEWString(cStruct.info.SiName), ValtaNix.TKString.NEWString(cStruct.info.GuName));
+				s.AppendFormat("{0} {1}", TKString.NEWString(cStruct.info.SiName), TKString.NEWString(cStruct.info.GuName));
 				m_ContentCommunityInfo._labelMyCityName.text = s.ToString();
 			}
 			else
 			{
 				// 시도 구군
 				s.Length = 0;
-				s.AppendFormat("{0} {1}", ValtaNix.TKString.NEWString(cStruct.info.SiName), ValtaNix.TKString.NEWString(cStruct.info.GuName));
+				s.AppendFormat("{0} {1}", TKString.NEWString(cStruct.info.SiName), TKString.NEWString(cStruct.info.GuName));
 				m_ContentCommunityInfo._labelMyName.text = s.ToString();
 				m_ContentCommunityInfo._labelMyCityName.text = string.Empty;
 			}
@@ -192,18 +192,18 @@ public class CGF_LocalCommunity_RankingDlg : CustomGridFunction
 			if (bSchool)
 			{
 				// 학교명
-				m_ContentCommunityInfo._labelOtherName.text = ValtaNix.TKString.NEWString(cStruct.info.SchoolName);
+				m_ContentCommunityInfo._labelOtherName.text = TKString.NEWString(cStruct.info.SchoolName);
 
 				// 시도군구
 				s.Length = 0;
-				s.AppendFormat("{0} {1}", ValtaNix.TKString.NEWString(cStruct.info.SiName), ValtaNix.TKString.NEWString(cStruct.info.GuName));
+				s.AppendFormat("{0} {1}", TKString.NEWString(cStruct.info.SiName), TKString.NEWString(cStruct.info.GuName));
 				m_ContentCommunityInfo._labelOtherCityName.text = s.ToString();
 			}
 			else
 			{
 				// 시도 구군
 				s.Length = 0;
-				s.AppendFormat("{0} {1}", ValtaNix.TKString.NEWString(cStruct.info.SiName), ValtaNix.TKString.NEWString(cStruct.info.GuName));
+				s.AppendFormat("{0} {1}", TKString.NEWString(cStruct.info.SiName), TKString.NEWString(cStruct.info.GuName));
 				m_ContentCommunityInfo._labelOtherName.text = s.ToString();
 				m_ContentCommunityInfo._labelOtherCityName.text = string.Empty;
 			}

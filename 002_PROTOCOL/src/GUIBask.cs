@@ -302,7 +302,7 @@ public class CGF_RankingEvent_RankingDlg : CustomGridFunction
 		string strText = string.Empty;
 		// Interface text 1975 is a rank template whose "param" token is replaced by the formatted
 		// rank.
-		ValtaNix.NrTSingleton<ValtaNix.CTextParser>.Instance.ReplaceParam(ref strText, strRank, "param", rankingInfo.i32Rank.ToString("n0"));
+		NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strText, strRank, "param", rankingInfo.i32Rank.ToString("n0"));
 		m_Label_Rank.text = strText;
 	}
 }
@@ -358,7 +358,7 @@ public class CGF_RankingEvent_RewardDlg : CustomGridFunction
 		if(BaseInfo.RANKINKING_MIN == BaseInfo.RANKINKING_MAX)
 		{
 			string	strText = string.Empty;
-			ValtaNix.NrTSingleton<ValtaNix.CTextParser>.Instance.ReplaceParam(ref strText, strRank, "param", BaseInfo.RANKINKING_MIN);
+			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strText, strRank, "param", BaseInfo.RANKINKING_MIN);
 			// strText is already a string, so the N0 format has no effect on it.
 			m_Label_Rank.text = string.Format("{0:N0}", strText);
 		}
@@ -366,8 +366,8 @@ public class CGF_RankingEvent_RewardDlg : CustomGridFunction
 		{
 			string	strTextMin = string.Empty;
 			string	strTextMax = string.Empty;
-			ValtaNix.NrTSingleton<ValtaNix.CTextParser>.Instance.ReplaceParam(ref strTextMin, strRank, "param", BaseInfo.RANKINKING_MIN);
-			ValtaNix.NrTSingleton<ValtaNix.CTextParser>.Instance.ReplaceParam(ref strTextMax, strRank, "param", BaseInfo.RANKINKING_MAX);
+			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strTextMin, strRank, "param", BaseInfo.RANKINKING_MIN);
+			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strTextMax, strRank, "param", BaseInfo.RANKINKING_MAX);
 			m_Label_Rank.text = string.Format("{0:N0} ~ {1:N0}", strTextMin, strTextMax);
 		}
 
