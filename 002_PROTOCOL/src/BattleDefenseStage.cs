@@ -72,7 +72,7 @@ public class BattleDefenseStage : Teldetec.Framework.Stage.AStage
 	{
 		yield return null;
 		
-		MainDlg dlg = UIFormManager.Instance.OpenUIForm<MainDlg>("yMainUI_New6", Teldetec.MemoryResource.TsLoadRequest.LoadType.None, "UI Root (2D)");
+		MainDlg dlg = UIFormManager.Instance.OpenUIForm<MainDlg>("yMainUI_New6", TsLoadRequest.LoadType.None, "UI Root (2D)");
 		if(null != dlg)
 		{
 			dlg.SetShowType(MainDlg.eShowType.DEFENSE_BATTLE);

@@ -9,7 +9,7 @@ public class InputWaiting : LoginActiveState
 	/// </summary>
 	public InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType eType)
 	{
-		LoginDlg pDlg = UIFormManager.Instance.GetUIForm<LoginDlg> ("LoginPanel_New2", "UI Root (2D)", Teldetec.MemoryResource.TsLoadRequest.LoadType.Resources);
+		LoginDlg pDlg = UIFormManager.Instance.GetUIForm<LoginDlg> ("LoginPanel_New2", "UI Root (2D)", TsLoadRequest.LoadType.Resources);
 		if (pDlg != null) {
 			pDlg.Set_Status_Text (null, true);
 			pDlg.active_login_controls (true);

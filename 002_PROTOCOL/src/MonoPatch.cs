@@ -62,13 +62,13 @@ public class MonoPatch : MonoBehaviour
 
         if(isFirst)
         {
-            LoadingNew_FirstDlg dlg = UIFormManager.Instance.OpenUIForm<LoadingNew_FirstDlg>("Loadingnew_First2", TsLoadRequest.LoadType.Resources, TsLoadRequest.UIRootType.UIROOT_NORMAL);
+            LoadingNew_FirstDlg dlg = UIFormManager.Instance.OpenUIForm<LoadingNew_FirstDlg>("Loadingnew_First2", TsLoadRequest.LoadType.Resources, "UI Root (2D)");
             dlg.SetConditionActive(LoadingNew_FirstDlg.ProgressBarType.PT_MAIN, true);
             dlg.Set_Status_Text("패치 정보를 받아오고 있습니다.");
         }
         else
         {
-            LoginDlg dlg = UIFormManager.Instance.OpenUIForm<LoginDlg>("LoginPanel_New2", TsLoadRequest.LoadType.None, TsLoadRequest.UIRootType.UIROOT_NORMAL);
+            LoginDlg dlg = UIFormManager.Instance.OpenUIForm<LoginDlg>("LoginPanel_New2", TsLoadRequest.LoadType.None, "UI Root (2D)");
             dlg.SetConditionActive(LoginDlg.ProgressBarType.PT_MAIN, true);
             dlg.Set_Status_Text("패치 정보를 받아오고 있습니다.");
         }
@@ -82,7 +82,7 @@ public class MonoPatch : MonoBehaviour
 
     void InitPatchUI(bool a_bIsFirstPatch)
     {
-        LoginDlg dlg = UIFormManager.Instance.GetUIForm<LoginDlg>("LoginPanel_New2", TsLoadRequest.UIRootType.UIROOT_NORMAL, TsLoadRequest.LoadType.None);
+        LoginDlg dlg = UIFormManager.Instance.GetUIForm<LoginDlg>("LoginPanel_New2", "UI Root (2D)", TsLoadRequest.LoadType.None);
         dlg.Set_IsServerConnect(true);
 
         // On a first patch the login panel closes and the first-loading texts are loaded before
@@ -95,7 +95,7 @@ public class MonoPatch : MonoBehaviour
 
             NrTSingleton<TableFirstLoadInfo>.Instance.LoadTXT("ndt/text/firstloading");
 
-            LoadingNew_FirstDlg dlg2 = UIFormManager.Instance.OpenUIForm<LoadingNew_FirstDlg>("Loadingnew_First2", TsLoadRequest.LoadType.Resources, TsLoadRequest.UIRootType.UIROOT_NORMAL);
+            LoadingNew_FirstDlg dlg2 = UIFormManager.Instance.OpenUIForm<LoadingNew_FirstDlg>("Loadingnew_First2", TsLoadRequest.LoadType.Resources, "UI Root (2D)");
 
             NrTSingleton<LoginStageGameHelp>.Instance.SetLoadingNewFirtDlg(dlg2);
 

@@ -131,7 +131,7 @@ public class NPatchLauncherBehaviour : NPatch.LauncherHandler
             
             if (bFirstOnLoading == true )
             {
-                LoadingNew_FirstDlg dlg = UIFormManager.Instance.GetUIForm<LoadingNew_FirstDlg>("Loadingnew_First2", TsLoadRequest.UIRootType.UIROOT_NORMAL, TsLoadRequest.LoadType.None);
+                LoadingNew_FirstDlg dlg = UIFormManager.Instance.GetUIForm<LoadingNew_FirstDlg>("Loadingnew_First2", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
                 if (false == dlg.Visible)
                 {
@@ -141,7 +141,7 @@ public class NPatchLauncherBehaviour : NPatch.LauncherHandler
             }
             else
             {
-                LoginDlg dlg = UIFormManager.Instance.GetUIForm<LoginDlg>("LoginPanel_New2", TsLoadRequest.UIRootType.UIROOT_NORMAL, TsLoadRequest.LoadType.None);
+                LoginDlg dlg = UIFormManager.Instance.GetUIForm<LoginDlg>("LoginPanel_New2", "UI Root (2D)", TsLoadRequest.LoadType.None);
 
                 if (false == dlg.Visible)
                 {

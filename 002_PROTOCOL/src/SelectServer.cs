@@ -17,10 +17,10 @@ public class SelectServer : LoginActiveState
 		// The first load uses the first-loading dialog, later loads the login panel; neither
 		// lookup is null-checked.
 		if (bFirstLoading) {
-			LoadingNew_FirstDlg pDlg = UIFormManager.Instance.GetUIForm<LoadingNew_FirstDlg> ("Loadingnew_First2", "UI Root (2D)", Teldetec.MemoryResource.TsLoadRequest.LoadType.Resources);
+			LoadingNew_FirstDlg pDlg = UIFormManager.Instance.GetUIForm<LoadingNew_FirstDlg> ("Loadingnew_First2", "UI Root (2D)", TsLoadRequest.LoadType.Resources);
 			pDlg.Set_Status_Text (null, true);
 		} else {
-			LoginDlg pDlg = UIFormManager.Instance.GetUIForm<LoginDlg> ("LoginPanel_New2", "UI Root (2D)", Teldetec.MemoryResource.TsLoadRequest.LoadType.Resources);
+			LoginDlg pDlg = UIFormManager.Instance.GetUIForm<LoginDlg> ("LoginPanel_New2", "UI Root (2D)", TsLoadRequest.LoadType.Resources);
 			pDlg.Set_Status_Text (null, true);	
 		}
 		

@@ -24,7 +24,7 @@ public class TermsAgreementCheck : LoginActiveState
 		// it shows the terms controls and waits for the dialog to report success.
 		if (!NrTSingleton<LoginStageWorker>.Instance.checkTermsAgreement ()) {
 			
-			LoginDlg pDlg = UIFormManager.Instance.GetUIForm<LoginDlg> ("LoginPanel_New2", "UI Root (2D)", Teldetec.MemoryResource.TsLoadRequest.LoadType.Resources);
+			LoginDlg pDlg = UIFormManager.Instance.GetUIForm<LoginDlg> ("LoginPanel_New2", "UI Root (2D)", TsLoadRequest.LoadType.Resources);
 			if (pDlg != null)
 			{
 				pDlg.active_terms_agreement_controls (true);

@@ -1,0 +1,78 @@
+using System;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+/// <summary>
+/// Does the Unity host's part: builds the first scene's objects (the NGUI root with its camera and
+/// anchor, UIEvent, and @Startup holding the Startup script) and runs the frame loop, one frame per
+/// frame time. What the game logs goes to the console.
+/// usage: Player [--frames N] [--data DIR] [--server URL]
+///   --frames  frames to run (default 300, 10 seconds)
+///   --data    the folder Application.persistentDataPath names (PlayerPrefs, downloads)
+///   --server  where the server list is served (default: NBuildSettings' BS_NPatch, 127.0.0.1)
+/// </summary>
+public static class Program
+{
+	public static int Main( string[] args )
+	{
+		int frames = 300;
+		for ( int i = 0; i + 1 < args.Length; i += 2 )
+		{
+			switch ( args[ i ] )
+			{
+			case "--frames":
+				frames = int.Parse( args[ i + 1 ] );
+				break;
+			case "--data":
+				EngineLoop.PersistentDataPath = Path.GetFullPath( args[ i + 1 ] );
+				break;
+			case "--server":
+				Uri server = new Uri( args[ i + 1 ] );
+				BS_NPatch patch = NBuildSettings.Instance.GetApplier<BS_NPatch>();
+				patch.type = server.Scheme;
+				patch.rootPath = server.Authority + server.AbsolutePath.TrimEnd( '/' );
+				break;
+			default:
+				Console.Error.WriteLine( "usage: Player [--frames N] [--data DIR] [--server URL]" );
+				return 2;
+			}
+		}
+		Directory.CreateDirectory( EngineLoop.PersistentDataPath );
+
+		if ( !BuildFirstScene() )
+		{
+			return 1;
+		}
+
+		for ( int frame = 0; frame < frames && !EngineLoop.QuitRequested; frame++ )
+		{
+			EngineLoop.Step();
+			Thread.Sleep( TimeSpan.FromSeconds( EngineLoop.FixedStep ) );
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// The first scene, as the scene file would give it; the Startup script is found by its name,
+	/// as Unity finds a scene's scripts.
+	/// </summary>
+	public static bool BuildFirstScene()
+	{
+		GameObject uiRoot = new GameObject( "UI Root (2D)" );
+		GameObject camera = new GameObject( "Cam05_NGUI" );
+		camera.transform.parent = uiRoot.transform;
+		GameObject anchor = new GameObject( "Anchor" );
+		anchor.transform.parent = camera.transform;
+		new GameObject( "UIEvent" );
+
+		Type startup = Type.GetType( "Startup, Game" );
+		if ( startup == null )
+		{
+			Console.Error.WriteLine( "Startup is not in the build yet (see README, \"Left out of the build\")." );
+			return false;
+		}
+		new GameObject( "@Startup" ).AddComponent( startup );
+		return true;
+	}
+}
