@@ -2,7 +2,8 @@ using UnityEngine;
 
 /// <summary>
 /// Lives on its own persistent object made at start; IsActive tells whether the on-screen keyboard
-/// of a CustomUIInput is open, which makes the chat redraw as messages come in.
+/// of a CustomUIInput is open (the field has the focus), which makes the chat redraw as messages
+/// come in.
 /// </summary>
 public class CustomKeyboardManager : MonoBehaviour
 {
@@ -16,6 +17,13 @@ public class CustomKeyboardManager : MonoBehaviour
 
 	public bool IsActive()
 	{
-		return UIInput.selection is CustomUIInput;
+		foreach ( CustomUIInput kInput in Object.FindObjectsOfType( typeof( CustomUIInput ) ) )
+		{
+			if ( kInput.isSelected )
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 }

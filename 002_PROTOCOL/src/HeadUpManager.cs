@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Holds the head-up displays (HP bars, labels, gauges) that float over the map's objects. Init,
+/// run once at start, makes their persistent root under the NGUI camera's anchor, so they draw with
+/// the UI.
+/// </summary>
+public class HeadUpManager : NrTSingleton<HeadUpManager>
+{
+	private const string ROOT_NAME = "@HeadUp";
+
+	private GameObject m_Root = null;
+
+	private HeadUpManager()
+	{
+	}
+
+	public void Init()
+	{
+		if ( m_Root != null )
+		{
+			return;
+		}
+
+		m_Root = new GameObject( ROOT_NAME );
+		GameObject kUIRoot = GameObject.Find( "UI Root (2D)" );
+		if ( kUIRoot != null )
+		{
+			m_Root.transform.parent = kUIRoot.transform.FindChild( "Cam05_NGUI" ).FindChild( "Anchor" );
+		}
+		else
+		{
+			Object.DontDestroyOnLoad( m_Root );
+		}
+	}
+}
