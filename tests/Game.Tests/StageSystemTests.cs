@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using Teldetec.Framework.Stage;
 using Xunit;
 
+[Collection( "Stages" )]
 public class StageSystemTests
 {
 	class LogStage : AStage

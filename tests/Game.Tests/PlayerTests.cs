@@ -1,0 +1,17 @@
+using System.IO;
+using Teldetec.Framework.Stage;
+using Xunit;
+
+[Collection( "Stages" )]
+public class PlayerTests
+{
+	[Fact( Skip = "Startup.cs is not in the build yet (README, \"Left out of the build\")" )]
+	public void StartedAsTheReadmeStartsItTheProgramEntersLoginStage()
+	{
+		string data = Path.Combine( Path.GetTempPath(), "player-test-data" );
+
+		Assert.Equal( 0, Program.Main( new[] { "--frames", "3", "--data", data } ) );
+
+		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
+	}
+}
