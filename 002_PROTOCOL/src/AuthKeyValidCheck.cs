@@ -26,7 +26,7 @@ public class AuthKeyValidCheck : LoginActiveState
 		}
 		
 		if (!m_bAuthKeyValid) {
-			OwnerEnqueue (new InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType.NO_AUTH_PLATFORM));
+			OwnerEnqueue (new InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE));
 
         } else {
 

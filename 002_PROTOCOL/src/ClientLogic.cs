@@ -65,30 +65,30 @@ public class ClientLogic : NrTSingleton<ClientLogic>
         if (_reqType == GameDef.eOTPRequestType.CHANGE_CHARACTER_IMAGE)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
-                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(),OTP_EXTRATYPE.DEFAULT);
+                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(),OTP_EXTRATYPE.USER_FACE);
         }
         else if (_reqType == GameDef.eOTPRequestType.CHANGE_GUILD_MARK)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
             {
                 long guildID = NrTSingleton<NewGuildManager>.Instance.GetGuildID();
-                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(guildID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.GUILD);
+                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(guildID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.ALLI_FACE);
             }
         }
         else if (_reqType == GameDef.eOTPRequestType.NOTICE)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
-                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.DEFAULT);
+                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.USER_FACE);
         }
         else if (_reqType == GameDef.eOTPRequestType.CS)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
-                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.DEFAULT);
+                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.USER_FACE);
         }
         else if (_reqType == GameDef.eOTPRequestType.REPORT)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
-                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.DEFAULT);
+                ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.USER_FACE);
         }
     }
 

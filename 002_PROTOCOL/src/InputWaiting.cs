@@ -7,7 +7,7 @@ public class InputWaiting : LoginActiveState
 	/// number, signs out of the social service, then saves the cleared key and serial number so
 	/// stored auto-login data is wiped too.
 	/// </summary>
-	public InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType eType)
+	public InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType eType)
 	{
 		LoginDlg pDlg = UIFormManager.Instance.GetUIForm<LoginDlg> ("LoginPanel_New2", "UI Root (2D)", Teldetec.MemoryResource.TsLoadRequest.LoadType.Resources);
 		if (pDlg != null) {
@@ -50,22 +50,22 @@ public class InputWaiting : LoginActiveState
 			return false;
 		}
 
-		// NO_AUTH_PLATFORM returns true, so this state stays active and keeps waiting for user
+		// AUTH_PLATFORMTYPE_NONE returns true, so this state stays active and keeps waiting for user
 		// input; every other type hands off to a login state and ends this one.
 		switch (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType ()) {
-		case AuthServer.PROTOCOL.eAuthPlatformType.NO_AUTH_PLATFORM:
+		case ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE:
 			return true;
-		case AuthServer.PROTOCOL.eAuthPlatformType.ND_ACCOUNT:
+		case ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_TELDETEC:
 			{
 				OwnerEnqueue (new Login_Teldetec ());
 			}
 			return false;
-		case AuthServer.PROTOCOL.eAuthPlatformType.GOOGLE:
+		case ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY:
 			{
 				OwnerEnqueue (new Login_Google (false));
 			}
 			return false;
-		case AuthServer.PROTOCOL.eAuthPlatformType.USER_ID:
+		case ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GUEST:
 			{
 				OwnerEnqueue (new Login_Guest (false));
 			}

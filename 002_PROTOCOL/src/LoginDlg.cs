@@ -334,7 +334,7 @@ public class LoginDlg : UIForm
 
     void OnClickGameCenterLogin()
     {
-        NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.GPCALLBACK );
+        NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY );
     }
 
 	void OnClickGuestLoginOK(string strData)
@@ -374,7 +374,7 @@ public class LoginDlg : UIForm
 			return;
 		}
 		
-		NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.GUEST );
+		NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GUEST );
 	}
 
 	public void ClearStatus()
@@ -470,7 +470,7 @@ public class LoginDlg : UIForm
         }
 
         // Setting the try type is the only step taken here; the login itself goes on elsewhere.
-        NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.GENERAL );
+        NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_TELDETEC );
     }
 
     private void OnClickGPlaySignIn()
@@ -479,7 +479,7 @@ public class LoginDlg : UIForm
         if (GlobalFunc.IsDev())
             return;
 
-        NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.GPCALLBACK );
+        NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY );
     }
 
     private void OnClickRegister()
@@ -496,12 +496,12 @@ public class LoginDlg : UIForm
 
     private string get_platform()
     {
-        return ((int)ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.GENERAL).ToString();
+        return ((int)ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_TELDETEC).ToString();
     }
 
     private string get_authplatform()
     {
-        return ((int)ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.GENERAL).ToString();
+        return ((int)ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_TELDETEC).ToString();
     }
 
     public void OnClickTermsAgreement()

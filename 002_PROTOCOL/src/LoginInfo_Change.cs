@@ -3,9 +3,9 @@ using ValtaNix;
 //로그인 정보 변경
 public class LoginInfo_Change : LoginActiveState
 {
-	AuthServer.PROTOCOL.eAuthPlatformType m_eAuthPlatformType;
+	ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType m_eAuthPlatformType;
 	
-	public LoginInfo_Change (AuthServer.PROTOCOL.eAuthPlatformType eType)
+	public LoginInfo_Change (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType eType)
 	{
 		m_eAuthPlatformType = eType;
 	}
@@ -24,7 +24,7 @@ public class LoginInfo_Change : LoginActiveState
 		NrTSingleton<LoginStageWorker>.Instance.SetSendMessageSate (m_strClassName, LoginStageWorker.eSendMessageState.SMS_WAITING);
 		// long.Parse throws if the stored serial number is empty or not numeric, so this needs a
 		// user serial number from an earlier login.
-		AuthServer.Connector.Instance.Member_LoginInfo_Change (long.Parse (NrTSingleton<LoginStageWorker>.Instance.GetUserSN ())
+		ValtaNix.AuthServer.Connector.Instance.Member_LoginInfo_Change (long.Parse (NrTSingleton<LoginStageWorker>.Instance.GetUserSN ())
 		                                                       										, NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID (), NrTSingleton<LoginStageWorker>.Instance.GetUserLoginPW (), (int)m_eAuthPlatformType);
 		
 		return true;
@@ -53,7 +53,7 @@ public class LoginInfo_Change : LoginActiveState
 		
 		GlobalFunc.SetSystemMessage ("LoginInfo Change Failed !!!!!");
 		
-		OwnerEnqueue (new InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType.NO_AUTH_PLATFORM));
+		OwnerEnqueue (new InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE));
 		
 		return false;
 	}

@@ -408,14 +408,14 @@ public class LoginProcess : LoginActiveState
 	{
 		switch ( NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() )
 		{
-		case PROTOCOL.eAuthPlatformType.eLTY_ANDROID_AID:
+		case ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GUEST:
             if (GlobalFunc.IsDev())
             {
                 NDebug.Log("AuthkeyCheck Success");
 				OwnerEnqueue( new ServerInfo () );
             }
 			break;
-        case PROTOCOL.eAuthPlatformType.eLTY_ANDROID_GOOGLE: OwnerEnqueue(new AuthLogin_Google()); break;
+        case ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY: OwnerEnqueue(new AuthLogin_Google()); break;
 		default:
             OwnerEnqueue ( new ServerInfo () );
             break;

@@ -95,7 +95,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
         framework = (MainFramework)framework_null.GetComponent("MainFramework");
         framework.GetDeviceID();
         // Platform type is always set to Android here, whatever device is running.
-        m_ePlayerPlatformType = ePlayerPlatformType.PlayerPlatformType_Android;
+        m_ePlayerPlatformType = ePlayerPlatformType.PLAYER_PLATFORMTYPE_AND;
     }
 
     public void EnterSelectMode()
@@ -706,11 +706,11 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
         {
             strKey = "AuthLogin_Google";
         }
-        else if (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() == eAuthPlatformType.AuthPlatformType_GuestAccount)
+        else if (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() == eAuthPlatformType.AUTH_PLATFORMTYPE_GUEST)
         {
             strKey = "Login_Guest";
         }
-        else if (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() == eAuthPlatformType.AuthPlatformType_GoogleAccount)
+        else if (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() == eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY)
         {
             strKey = "Login_Google";
         }

@@ -42,7 +42,7 @@ public class Login_Google : LoginActiveState
 		// In change mode the account is moved to Google via LoginInfo_Change; otherwise login
 		// continues normally.
 		if (m_bChange) {
-			OwnerEnqueue (new LoginInfo_Change (AuthServer.PROTOCOL.eAuthPlatformType.GOOGLE));
+			OwnerEnqueue (new LoginInfo_Change (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY));
 		} else {
 			OwnerEnqueue (new LoginProcess (false));
 		}
@@ -57,7 +57,7 @@ public class Login_Google : LoginActiveState
 			return false;
 		}
 		
-		OwnerEnqueue (new InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType.NO_AUTH_PLATFORM));
+		OwnerEnqueue (new InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE));
 		return false;
 	}
 }

@@ -46,7 +46,7 @@ public class Login_Guest : LoginActiveState
 		
 		if (m_bChange) {
 			// The change is requested with the GOOGLE platform type, not a guest type.
-			OwnerEnqueue (new LoginInfo_Change (AuthServer.PROTOCOL.eAuthPlatformType.GOOGLE));
+			OwnerEnqueue (new LoginInfo_Change (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY));
 		}
 		
 		return false;
@@ -59,7 +59,7 @@ public class Login_Guest : LoginActiveState
 			return false;
 		}
 		
-		OwnerEnqueue (new InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType.NO_AUTH_PLATFORM));
+		OwnerEnqueue (new InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE));
 		return false;
 	}
 }

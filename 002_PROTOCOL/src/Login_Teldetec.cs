@@ -39,7 +39,7 @@ public class Login_Teldetec : LoginActiveState
 		}
 		
 		// On failure the login screen is reset with no platform chosen.
-		OwnerEnqueue (new InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType.NO_AUTH_PLATFORM));
+		OwnerEnqueue (new InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE));
 		return false;
 	}
 }

@@ -92,7 +92,7 @@ public class RegisterDlg : UIForm
 		string	objtime = System.DateTime.Now.ToString();
 		Debug.Log("Instance.Member_Ins : " + objtime);
 		
-		NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.EMAIL );
+		NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_TELDETEC );
 		NrTSingleton<LoginStageWorker>.Instance.SetLoginStageEventType( LoginStageWorker.eLoginStageEventType.LSET_INIT_MEMBER );
 		NrTSingleton<LoginStageWorker>.Instance.SetDeviceID( NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID());
 			

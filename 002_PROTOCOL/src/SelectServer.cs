@@ -61,7 +61,7 @@ public class SelectServer : LoginActiveState
 			return false;
 		}
 		
-		OwnerEnqueue (new InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType.NO_AUTH_PLATFORM));
+		OwnerEnqueue (new InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE));
 		return false;
 	}
 }

@@ -49,7 +49,7 @@ public class ServicesAgreementCheck : LoginActiveState
 		device_id = NrTSingleton<NrUtilManager>.Instance.getNrUtil().getAndID();
 		#endregion
 		
-		AuthServer.Connector.Instance.Push_Terms_Set (device_id);
+		ValtaNix.AuthServer.Connector.Instance.Push_Terms_Set (device_id);
 		
 		NrTSingleton<LoginStageWorker>.Instance.setServicesAgreement();
 

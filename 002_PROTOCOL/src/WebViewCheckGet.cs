@@ -46,9 +46,9 @@ public class WebViewCheckGet : LoginActiveState
 		
 		// The connector is started with the remote root plus the subfolder chosen above, so the
 		// sub URL must be set first.
-		AuthServer.Connector.Start ("AuthServer", "Auth", new AuthHandler (), DEFINE.PatchDefine.GetLocalRoot (), DEFINE.PatchDefine.GetRemoteRoot () + NrTSingleton<LoginStageWorker>.Instance.GetServerInfoFileSubURL (), true);
+		ValtaNix.AuthServer.Connector.Start ("AuthServer", "Auth", new AuthHandler (), DEFINE.PatchDefine.GetLocalRoot (), DEFINE.PatchDefine.GetRemoteRoot () + NrTSingleton<LoginStageWorker>.Instance.GetServerInfoFileSubURL (), true);
 		NrTSingleton<LoginStageWorker>.Instance.SetAuthEndCheck (false);
-		AuthServer.Connector.Instance.WebViewCheckGet ();
+		ValtaNix.AuthServer.Connector.Instance.WebViewCheckGet ();
 
 		return true;
 	}
@@ -69,7 +69,7 @@ public class WebViewCheckGet : LoginActiveState
 			return false;
 		}
 		
-		OwnerEnqueue (new InputWaiting (AuthServer.PROTOCOL.eAuthPlatformType.NO_AUTH_PLATFORM));
+		OwnerEnqueue (new InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE));
 		return false;
 	}
 }

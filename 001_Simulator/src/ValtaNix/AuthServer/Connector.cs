@@ -212,6 +212,21 @@ namespace ValtaNix.AuthServer
 			_sender.send_SU_PushToken_Set_REQ(userSN, hashID, pushToken);
 		}
 
+		public void OTP_AuthKey(string id, long userSN, int authPlatform, string worldType, PROTOCOL.OTP_EXTRATYPE extraType)
+		{
+			_sender.send_SU_OTP_Auth_Set_REQ(id, userSN, authPlatform, worldType, extraType);
+		}
+
+		public void OTP_RegionSchool(long userSN, string nickName, int schoolID, int authLevel, int worldID)
+		{
+			_sender.send_SU_OTP_Region_School_Set_REQ(userSN, nickName, schoolID, authLevel, worldID);
+		}
+
+		public void Member_LoginInfo_Change(long userSN, string id, string pw, int authPlatform)
+		{
+			_sender.send_SU_Member_Login_info_Change_REQ(userSN, id, pw, authPlatform);
+		}
+
 		/// <summary>
 		/// Tells the server the client is done, then closes the link.
 		/// </summary>
