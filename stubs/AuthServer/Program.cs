@@ -1,0 +1,211 @@
+// Stand-in for the auth server (outside the project). Listens on the AuthServer row of the
+// server info file and answers the board list, manual and auto login, and the server info with
+// one world and one server row: the GameServer row of the same file. Accounts and worlds come
+// from authdata.txt. Frames and packets are the project's own (HEADER, RawSerializer).
+// usage: AuthServer [serverinfo.txt] [authdata.txt]
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using ValtaNix.AuthServer.PROTOCOL;
+using ValtaNix.Net.Serialization;
+
+static class Program
+{
+	private static Dictionary<string, string[]> servers;
+	private static Dictionary<string, List<string[]>> data;
+	private static Dictionary<string, string[]> issuedKeys = new Dictionary<string, string[]>();
+
+	private static void Main(string[] args)
+	{
+		servers = ReadRows(args.Length > 0 ? args[0] : "Resources/serverinfo.txt")[string.Empty].ToDictionary();
+		data = ReadRows(args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "authdata.txt"));
+		string[] self = servers["AuthServer"];
+		TcpListener listener = new TcpListener(IPAddress.Parse(self[1]), int.Parse(self[2]));
+		listener.Start();
+		Console.WriteLine("AuthServer listening on {0}:{1}", self[1], self[2]);
+		while (true)
+		{
+			TcpClient client = listener.AcceptTcpClient();
+			new Thread(() => Serve(client)) { IsBackground = true }.Start();
+		}
+	}
+
+	private static Dictionary<string, string[]> ToDictionary(this List<string[]> rows)
+	{
+		Dictionary<string, string[]> byName = new Dictionary<string, string[]>();
+		foreach (string[] row in rows)
+		{
+			byName[row[0]] = row;
+		}
+		return byName;
+	}
+
+	/// <summary>
+	/// Tab-separated rows, grouped under the last "[Section]" line ("" before any).
+	/// </summary>
+	private static Dictionary<string, List<string[]>> ReadRows(string path)
+	{
+		Dictionary<string, List<string[]>> sections = new Dictionary<string, List<string[]>>();
+		string section = string.Empty;
+		sections[section] = new List<string[]>();
+		foreach (string raw in File.ReadAllLines(path))
+		{
+			string line = raw.Trim();
+			if (line.StartsWith("[") && line.EndsWith("]"))
+			{
+				section = line.Substring(1, line.Length - 2);
+				sections[section] = new List<string[]>();
+			}
+			else if (line.Length > 0)
+			{
+				sections[section].Add(line.Split('\t'));
+			}
+		}
+		return sections;
+	}
+
+	private static byte[] ReadExactly(Stream stream, int size)
+	{
+		byte[] buffer = new byte[size];
+		int read = 0;
+		while (read < size)
+		{
+			int n = stream.Read(buffer, read, size - read);
+			if (n <= 0)
+			{
+				return null;
+			}
+			read += n;
+		}
+		return buffer;
+	}
+
+	private static T Read<T>(byte[] body)
+	{
+		T packet = default(T);
+		new RawSerializer(typeof(T), false).Deserialize(ref packet, new MemoryStream(body));
+		return packet;
+	}
+
+	private static void Send(Stream stream, COMMAND command, object packet)
+	{
+		MemoryStream frame = new MemoryStream();
+		frame.Position = Constants.HEADER_SIZE;
+		int size;
+		new RawSerializer(packet.GetType(), false).Serialize(packet, frame, out size);
+		frame.Position = 0;
+		new RawSerializer(typeof(HEADER), false).Serialize(new HEADER((ushort)frame.Length, (ushort)command), frame, out size);
+		stream.Write(frame.GetBuffer(), 0, (int)frame.Length);
+		Console.WriteLine("AuthServer sent {0}", command);
+	}
+
+	private static void Serve(TcpClient client)
+	{
+		using (client)
+		{
+			NetworkStream stream = client.GetStream();
+			while (true)
+			{
+				byte[] head = ReadExactly(stream, Constants.HEADER_SIZE);
+				if (head == null)
+				{
+					return;
+				}
+				HEADER header = Read<HEADER>(head);
+				byte[] body = ReadExactly(stream, header.Size - Constants.HEADER_SIZE);
+				if (body == null)
+				{
+					return;
+				}
+				COMMAND command = (COMMAND)header.Command;
+				Console.WriteLine("AuthServer received {0}", command);
+				switch (command)
+				{
+				case COMMAND.SU_Board_PGList_REQ:
+					SU_Board_PGList_ACK board = new SU_Board_PGList_ACK();
+					board.result = true;
+					Send(stream, COMMAND.SU_Board_PGList_ACK, board);
+					break;
+				case COMMAND.SU_MANUAL_LOGIN_REQ:
+					SU_MANUAL_LOGIN_REQ manual = Read<SU_MANUAL_LOGIN_REQ>(body);
+					Send(stream, COMMAND.SU_LOGIN_ACK, Login(FindAccount(manual.userID, manual.pwd)));
+					break;
+				case COMMAND.SU_AUTO_LOGIN_REQ:
+					SU_AUTO_LOGIN_REQ auto = Read<SU_AUTO_LOGIN_REQ>(body);
+					string[] account;
+					lock (issuedKeys)
+					{
+						issuedKeys.TryGetValue(auto.authkey, out account);
+					}
+					Send(stream, COMMAND.SU_LOGIN_ACK, Login((account != null && long.Parse(account[2]) == auto.userSN) ? account : null));
+					break;
+				case COMMAND.SU_SERVERINFO_REQ:
+					Send(stream, COMMAND.SU_SERVERINFO_ACK, ServerInfo());
+					break;
+				case COMMAND.SU_Auth_End_NFY:
+					return;
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// The account whose id matches and whose password hashes (SHA-1, upper-case hex, as the
+	/// client's Sender does) to pwd; null when none.
+	/// </summary>
+	private static string[] FindAccount(string userID, string pwd)
+	{
+		foreach (string[] account in data["Account"])
+		{
+			StringBuilder hash = new StringBuilder();
+			foreach (byte code in SHA1.HashData(Encoding.UTF8.GetBytes(account[1])))
+			{
+				hash.Append(code.ToString("X2"));
+			}
+			if (account[0] == userID && hash.ToString() == pwd)
+			{
+				return account;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// A refused login carries userSN 0 and no key.
+	/// </summary>
+	private static SU_LOGIN_ACK Login(string[] account)
+	{
+		SU_LOGIN_ACK ack = new SU_LOGIN_ACK();
+		if (account == null)
+		{
+			ack.authkey = string.Empty;
+			return ack;
+		}
+		ack.userSN = long.Parse(account[2]);
+		ack.authkey = Guid.NewGuid().ToString();
+		ack.lastConnectWorldID = int.Parse(account[3]);
+		ack.lastConnectCharName = account[0];
+		lock (issuedKeys)
+		{
+			issuedKeys[ack.authkey] = account;
+		}
+		return ack;
+	}
+
+	private static SU_SERVERINFO_ACK ServerInfo()
+	{
+		string[] game = servers["GameServer"];
+		List<string[]> worlds = data["World"];
+		SU_SERVERINFO_ACK ack = new SU_SERVERINFO_ACK();
+		ack.worldListCount = worlds.Count;
+		ack.worldList = "[WorldList]\n" + string.Join("\n", worlds.ConvertAll(row => string.Join("\t", row)));
+		ack.serverListCount = 1;
+		ack.serverList = string.Format("[ServerList]\n1\t{0}\t{1}\t{2}\tOPEN\t0\t4000\t1", worlds[0][0], game[1], game[2]);
+		return ack;
+	}
+}
