@@ -1016,13 +1016,13 @@ public class SimBattleStage : AStage {
 			NDebug.LogError("Defense Player is null!");
 		}
 		else {
-            List<Simulator.BEACON_UNIT_INFO> listBeaconUnitInfo = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> listBeaconUnitInfo = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
 
             for (int i = 0; i < searchAck.BeaconUnitCnt_Defender; i++)
 			{
 				// The packet is read even when the entry is dropped below. This keeps the packet
 				// cursor in step for the next fields.
-				Simulator.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<Simulator.BEACON_UNIT_INFO>();
+				PROTOCOL.COMMON.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
 				
 				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.Attack);
 				if( unitInfo == null ) {
@@ -1038,18 +1038,18 @@ public class SimBattleStage : AStage {
 
 
 
-            List<Simulator.BEACON_UNIT_INFO> listOffenceBeaconUnitInfo = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> listOffenceBeaconUnitInfo = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
             for (int i=0;i< searchAck.BeaconUnitCnt_Attacker; i++)
             {
                 // Every attacker beacon is read first so the cursor moves past all of them. Only
                 // the first one is used below.
-                Simulator.BEACON_UNIT_INFO offenceBeaconUnit = packet.GetPacket<Simulator.BEACON_UNIT_INFO>();
+                PROTOCOL.COMMON.BEACON_UNIT_INFO offenceBeaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
                 listOffenceBeaconUnitInfo.Add(offenceBeaconUnit);
             }
 
 
 
-            List<Simulator.BEACON_UNIT_INFO> offenceBeaconList = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> offenceBeaconList = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
             for (int i = 0; i < searchAck.BeaconUnitCnt_Attacker; i++)
             {
                 NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(
@@ -1095,10 +1095,10 @@ public class SimBattleStage : AStage {
 
             sim.EnqueSyncMessage(new SimDeployDefenseUnit(listBeaconUnitInfo, camplist, campgenerallist));
 			
-			List<Simulator.ITEM_INFO> list = new List<Simulator.ITEM_INFO>();
+			List<PROTOCOL.COMMON.ITEM_INFO> list = new List<PROTOCOL.COMMON.ITEM_INFO>();
 			for (int i=0;i<searchAck.ItemNum;i++)
 			{
-				Simulator.ITEM_INFO item = packet.GetPacket<Simulator.ITEM_INFO>();
+				PROTOCOL.COMMON.ITEM_INFO item = packet.GetPacket<PROTOCOL.COMMON.ITEM_INFO>();
 				// The item id is cleared to zero before the item goes to the sim. Entries with
 				// ItemNum 0 or less are read but not kept.
 				item.ItemID  = 0;
@@ -1247,11 +1247,11 @@ public class SimBattleStage : AStage {
 			NDebug.LogError("Defense Player is null!");
 		}
 		else {
-            List<Simulator.BEACON_UNIT_INFO> listBeaconUnitInfo = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> listBeaconUnitInfo = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
 
             for (int i = 0; i < searchAck.BeaconUnitCnt_Defender; i++)
 			{
-				Simulator.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<Simulator.BEACON_UNIT_INFO>();
+				PROTOCOL.COMMON.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
 				
 				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.Attack);
 				if( unitInfo == null ) {
@@ -1265,14 +1265,14 @@ public class SimBattleStage : AStage {
 				listBeaconUnitInfo.Add(beaconUnit);
 			}
 
-            List<Simulator.BEACON_UNIT_INFO> listOffenceBeaconUnitInfo = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> listOffenceBeaconUnitInfo = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
             for (int i = 0; i < searchAck.BeaconUnitCnt_Attacker; i++)
             {
-                Simulator.BEACON_UNIT_INFO offenceBeaconUnit = packet.GetPacket<Simulator.BEACON_UNIT_INFO>();
+                PROTOCOL.COMMON.BEACON_UNIT_INFO offenceBeaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
                 listOffenceBeaconUnitInfo.Add(offenceBeaconUnit);
             }
 
-            List<Simulator.BEACON_UNIT_INFO> offenceBeaconList = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> offenceBeaconList = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
             for (int i = 0; i < searchAck.BeaconUnitCnt_Attacker; i++)
             {
                 NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(
@@ -1314,10 +1314,10 @@ public class SimBattleStage : AStage {
 
             sim.EnqueSyncMessage(new SimDeployDefenseUnit(listBeaconUnitInfo, camplist, campgenerallist));
 			
-			List<Simulator.ITEM_INFO> list = new List<Simulator.ITEM_INFO>();
+			List<PROTOCOL.COMMON.ITEM_INFO> list = new List<PROTOCOL.COMMON.ITEM_INFO>();
 			for (int i=0;i<searchAck.ItemNum;i++)
 			{
-				Simulator.ITEM_INFO item = packet.GetPacket<Simulator.ITEM_INFO>();
+				PROTOCOL.COMMON.ITEM_INFO item = packet.GetPacket<PROTOCOL.COMMON.ITEM_INFO>();
 				item.ItemID  = 0;
 				
 				if (item.ItemNum > 0)
@@ -1454,10 +1454,10 @@ public class SimBattleStage : AStage {
 		if (null == DefensePlayer) {
 			NDebug.LogError("Defense Player is null!");
 		} else {
-            List<Simulator.BEACON_UNIT_INFO> listBeaconUnitInfo = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> listBeaconUnitInfo = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
             for (int i = 0; i < searchAck.BeaconUnitCnt_Defender; i++)
 			{
-                Simulator.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<Simulator.BEACON_UNIT_INFO>();
+                PROTOCOL.COMMON.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
 				
 				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.Attack);
 				if( unitInfo == null ) {
@@ -1471,14 +1471,14 @@ public class SimBattleStage : AStage {
 				listBeaconUnitInfo.Add(beaconUnit);
 			}
 
-            List<Simulator.BEACON_UNIT_INFO> listOffenceBeaconUnitInfo = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> listOffenceBeaconUnitInfo = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
             for (int i = 0; i < searchAck.BeaconUnitCnt_Attacker; i++)
             {
-                Simulator.BEACON_UNIT_INFO offenceBeaconUnit = packet.GetPacket<Simulator.BEACON_UNIT_INFO>();
+                PROTOCOL.COMMON.BEACON_UNIT_INFO offenceBeaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
                 listOffenceBeaconUnitInfo.Add(offenceBeaconUnit);
             }
 
-            List<Simulator.BEACON_UNIT_INFO> offenceBeaconList = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> offenceBeaconList = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
             for (int i = 0; i < searchAck.BeaconUnitCnt_Attacker; i++)
             {
                 NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(
@@ -1521,10 +1521,10 @@ public class SimBattleStage : AStage {
 
             sim.EnqueSyncMessage(new SimDeployDefenseUnit(listBeaconUnitInfo, camplist, campgenerallist));
 			
-			List<Simulator.ITEM_INFO> list = new List<Simulator.ITEM_INFO>();
+			List<PROTOCOL.COMMON.ITEM_INFO> list = new List<PROTOCOL.COMMON.ITEM_INFO>();
 			for (int i=0;i<searchAck.ItemNum;i++)
 			{
-				Simulator.ITEM_INFO item = packet.GetPacket<Simulator.ITEM_INFO>();
+				PROTOCOL.COMMON.ITEM_INFO item = packet.GetPacket<PROTOCOL.COMMON.ITEM_INFO>();
 				item.ItemID  = 0;
 				
 				if (item.ItemNum > 0)
@@ -2188,7 +2188,7 @@ public class SimBattleStage : AStage {
 			NDebug.LogError("Defense Player is null!");
 		}
 		else {
-            List<Simulator.BEACON_UNIT_INFO> listBeaconUnitInfo = new List<Simulator.BEACON_UNIT_INFO>();
+            List<PROTOCOL.COMMON.BEACON_UNIT_INFO> listBeaconUnitInfo = new List<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
             Dictionary<long, List<CampUnitData>> CampUnitData = new Dictionary<long, List<CampUnitData>>();
             Dictionary<long, CampGeneralData> CampGeneralData = new Dictionary<long, CampGeneralData>();
             List<Simulator.CAMPGENERAL_INFO> campgenerallist = new List<Simulator.CAMPGENERAL_INFO>();

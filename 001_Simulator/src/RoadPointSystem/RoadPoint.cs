@@ -5,6 +5,36 @@ namespace RoadPointSystem
 	using UnityEngine;
 
 	/// <summary>
+	/// One point of the road graph: its position and flags, its links (linkNode at run time,
+	/// linkIndex when saved, linkWeight the distance of each) and a power score per team.
+	/// </summary>
+	[Serializable]
+	public class RoadPoint
+	{
+		public int bitFlag;
+		public Vector3 position;
+		public int nodeIndex;
+		public List<int> linkIndex = new List<int>();
+		public List<float> linkWeight = new List<float>();
+
+		[NonSerialized][fastJSON.JsonIgnore]
+		public List<RoadPoint> linkNode = new List<RoadPoint>();
+
+		[NonSerialized][fastJSON.JsonIgnore]
+		public int[] powerScore = new int[0];
+
+		public RoadPoint()
+		{
+		}
+
+		public RoadPoint(int bitFlag, Vector3 position)
+		{
+			this.bitFlag = bitFlag;
+			this.position = position;
+		}
+	}
+
+	/// <summary>
 	/// Graph of road points. At runtime links are held as object references in linkNode; for saving
 	/// they are turned into indices in linkIndex, and IndexToLink restores them. linkWeight is kept
 	/// in step with linkNode, one entry per link.

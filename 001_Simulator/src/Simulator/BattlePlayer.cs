@@ -3,7 +3,7 @@ namespace Simulator
 	using System;
     using UnityEngine;
     using System.Collections.Generic;
-    using GameDef = NrGameDefine.GameDef;
+    using PROTOCOL.COMMON;
     
 
 	public class BattlePlayer

@@ -849,7 +849,7 @@ namespace Simulator
 			{
 				upgradeOk = true;
 			}
-			else if (Info.Type == (int)BaseTable.NrUnitInfo.eUnitType.Soldier && curPlayer.upgrade_status.ContainsKey(-1))
+			else if (Info.Type == (int)GameDef.eUnitType.Soldier && curPlayer.upgrade_status.ContainsKey(-1))
 			{
 				upgradeOk = true;
 			}

@@ -970,7 +970,7 @@ namespace Simulator
             if( State != eState.Attack && State != eState.Idle)
                 return;
             
-            if (AttackType == BaseTable.NrUnitInfo.eAttackType.NORMAL)
+            if (AttackType == BaseTable.NrUnitInfo.eAttackType.Melee)
                 return;
                 
             if( agent != null && agent.Cell != null && agent.Cell.GetFlagMask(GridCell.GRID_FLAG_ONTHEFLOOR))

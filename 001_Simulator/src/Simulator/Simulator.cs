@@ -6,6 +6,7 @@ using System.Text;
 using System.Threading;
 using System.Collections.Generic;
 using ValtaNix;
+using PROTOCOL.COMMON;
 
 namespace Simulator
 {

@@ -48,6 +48,14 @@ namespace PROTOCOL.COMMON
         public int i32UnitLevel;
         public int i32UnitCount;
         public int i32Capacity;
+
+        /// <summary>
+        /// A copy that the battle's player keeps, so the packet's object can be reused.
+        /// </summary>
+        public BEACON_UNIT_INFO Clone()
+        {
+            return (BEACON_UNIT_INFO)MemberwiseClone();
+        }
     }
 
     public class BEACON_FRIEND_INFO

@@ -1,0 +1,216 @@
+using System;
+using System.Collections.Generic;
+using ValtaNix;
+
+namespace BaseTable
+{
+	/// <summary>
+	/// The unit table, one per battle mode (SIEGE, RTS, USEMAP). Rows are added to the mode set in
+	/// useInfoType; each kind holds its levels 1 to 22 by level - 1.
+	/// </summary>
+	public class TableUnitInfo : NrTSingleton<TableUnitInfo>, ITable
+	{
+		const int MAX_LEVEL = 22;
+
+		public NrUnitInfoType useInfoType;
+
+		Dictionary<int, NrUnitInfo[]>[] unitTable = new Dictionary<int, NrUnitInfo[]>[(int)NrUnitInfoType.MAX];
+		Dictionary<int, int>[] maxLevelTable = new Dictionary<int, int>[(int)NrUnitInfoType.MAX];
+
+		TableUnitInfo()
+		{
+			for (int i = 0; i < (int)NrUnitInfoType.MAX; i++)
+			{
+				unitTable[i] = new Dictionary<int, NrUnitInfo[]>();
+				maxLevelTable[i] = new Dictionary<int, int>();
+			}
+		}
+
+		public bool Initialize()
+		{
+			return true;
+		}
+
+		/// <summary>
+		/// Clears the rows of the current mode only.
+		/// </summary>
+		public void Release()
+		{
+			unitTable[(int)useInfoType].Clear();
+			maxLevelTable[(int)useInfoType].Clear();
+		}
+
+		public void SetInfoType(NrUnitInfoType type)
+		{
+			useInfoType = type;
+		}
+
+		public void Add(ISetRow isr)
+		{
+			NrUnitInfo info = isr as NrUnitInfo;
+			if (info == null)
+			{
+				MPLOG.LogError("NrUnitInfo cast error!");
+				return;
+			}
+			AddUnitInfo(info);
+		}
+
+		/// <summary>
+		/// A later row of the same kind and level replaces the earlier one; a level outside 1 to 22
+		/// is dropped.
+		/// </summary>
+		public void AddUnitInfo(NrUnitInfo info)
+		{
+			if (info.Level < 1 || info.Level > MAX_LEVEL)
+			{
+				MPLOG.LogError(string.Format("NrUnitInfo level out of range. kind:{0} level:{1}", info.Kind, info.Level));
+				return;
+			}
+			Dictionary<int, NrUnitInfo[]> table = unitTable[(int)useInfoType];
+			if (!table.ContainsKey(info.Kind))
+				table.Add(info.Kind, new NrUnitInfo[MAX_LEVEL]);
+			table[info.Kind][info.Level - 1] = info;
+
+			Dictionary<int, int> maxLevel = maxLevelTable[(int)useInfoType];
+			int level;
+			if (!maxLevel.TryGetValue(info.Kind, out level) || level < info.Level)
+				maxLevel[info.Kind] = info.Level;
+		}
+
+		/// <summary>
+		/// The table mode of a room type: RTS rooms read the RTS rows, custom maps the USEMAP rows,
+		/// every other room the SIEGE rows.
+		/// </summary>
+		public NrUnitInfoType GetInfoType(Simulator.SimBattleRoom.eType type)
+		{
+			switch (GameDef.GetBattleType(type))
+			{
+			case GameDef.eBattleType.RTS:
+				return NrUnitInfoType.RTS;
+			case GameDef.eBattleType.USEMAP:
+				return NrUnitInfoType.USEMAP;
+			default:
+				return NrUnitInfoType.SIEGE;
+			}
+		}
+
+		public NrUnitInfo Get(int kind, int level, NrUnitInfoType type)
+		{
+			if (level < 1 || level > MAX_LEVEL)
+				return null;
+			NrUnitInfo[] levels;
+			if (!unitTable[(int)type].TryGetValue(kind, out levels))
+				return null;
+			return levels[level - 1];
+		}
+
+		public NrUnitInfo Get(int kind, int level, Simulator.SimBattleRoom.eType type)
+		{
+			return Get(kind, level, GetInfoType(type));
+		}
+
+		/// <summary>
+		/// The level 1 row of the kind.
+		/// </summary>
+		public NrUnitInfo Get(int kind, NrUnitInfoType type)
+		{
+			return Get(kind, 1, type);
+		}
+
+		public NrUnitInfo Get(int kind, Simulator.SimBattleRoom.eType type)
+		{
+			return Get(kind, 1, GetInfoType(type));
+		}
+
+		/// <summary>
+		/// The highest level in the table for the kind, 0 when the kind has no rows.
+		/// </summary>
+		public int GetMaxLevel(int kind, NrUnitInfoType type)
+		{
+			int level;
+			return maxLevelTable[(int)type].TryGetValue(kind, out level) ? level : 0;
+		}
+
+		public int GetTargetMaxLevel(int kind, NrUnitInfoType type)
+		{
+			return GetMaxLevel(kind, type);
+		}
+
+		public int GetTargetMaxLevel(int kind, Simulator.SimBattleRoom.eType type)
+		{
+			return GetMaxLevel(kind, GetInfoType(type));
+		}
+
+		public bool IsGeneral(int kind, NrUnitInfoType type)
+		{
+			NrUnitInfo info = Get(kind, type);
+			return info != null && info.Type == (int)GameDef.eUnitType.General;
+		}
+
+		public bool IsGeneral(int kind, Simulator.SimBattleRoom.eType type)
+		{
+			return IsGeneral(kind, GetInfoType(type));
+		}
+
+		public bool IsMechanic(int kind, Simulator.SimBattleRoom.eType type)
+		{
+			NrUnitInfo info = Get(kind, type);
+			return info != null && info.Type == (int)GameDef.eUnitType.Mechanic;
+		}
+
+		/// <summary>
+		/// The general kinds of a nation (nation 0: of every nation), in table order.
+		/// </summary>
+		public List<int> GeneralKindList(NrUnitInfoType type, int nation)
+		{
+			List<int> list = new List<int>();
+			foreach (KeyValuePair<int, NrUnitInfo[]> pair in unitTable[(int)type])
+			{
+				NrUnitInfo info = pair.Value[0];
+				if (info != null && info.Type == (int)GameDef.eUnitType.General && (nation == 0 || info.Nation == nation))
+					list.Add(pair.Key);
+			}
+			return list;
+		}
+
+		public List<int> KindList(NrUnitInfoType type)
+		{
+			return new List<int>(unitTable[(int)type].Keys);
+		}
+
+		/// <summary>
+		/// The kind whose code matches (any case), -1 when none does.
+		/// </summary>
+		public int FindKindByCode(string code, NrUnitInfoType type)
+		{
+			foreach (KeyValuePair<int, NrUnitInfo[]> pair in unitTable[(int)type])
+			{
+				for (int i = 0; i < MAX_LEVEL; i++)
+				{
+					if (pair.Value[i] != null && string.Compare(pair.Value[i].Code, code, StringComparison.OrdinalIgnoreCase) == 0)
+						return pair.Key;
+				}
+			}
+			return -1;
+		}
+
+		/// <summary>
+		/// Lifts the drop limit mark of every row, before a battle starts.
+		/// </summary>
+		public void ResetUnitDropLimit()
+		{
+			for (int t = 0; t < unitTable.Length; t++)
+			{
+				foreach (NrUnitInfo[] levels in unitTable[t].Values)
+				{
+					for (int i = 0; i < levels.Length; i++)
+					{
+						if (levels[i] != null)
+							levels[i].UnitDropLimit = false;
+					}
+				}
+			}
+		}
+	}
+}

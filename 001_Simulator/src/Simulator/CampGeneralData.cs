@@ -1,0 +1,10 @@
+namespace Simulator
+{
+	/// <summary>
+	/// The general kind a camp deploys.
+	/// </summary>
+	public class CampGeneralData
+	{
+		public int generalkind;
+	}
+}
