@@ -1,0 +1,208 @@
+// Stand-in for the game server (outside the project). Listens on the GameServer row of the server
+// info file, sends GS_ENCRYPTKEY_NFY on connect, and answers each request named in gamedata.txt
+// with the packets listed under it there: a "[..._REQ]" line starts the answer to that request,
+// each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
+// rows. An object whose class has an ePACKET_ID is a packet of its own; any other object (a
+// record) follows the packet before it in the same frame. Frames are the project's own
+// (PacketHeader, RawSerializer).
+// usage: GameServer [serverinfo.txt] [gamedata.txt]
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+using PROTOCOL;
+using PROTOCOL.GAME.ID;
+using ValtaNix.Net.Serialization;
+
+static class Program
+{
+	private class Section
+	{
+		public string Name;
+		public List<string[]> Rows = new List<string[]>();
+	}
+
+	private static Dictionary<string, List<Section>> answers = new Dictionary<string, List<Section>>();
+
+	private static void Main(string[] args)
+	{
+		string[] self = null;
+		foreach (string line in File.ReadAllLines(args.Length > 0 ? args[0] : "Resources/serverinfo.txt"))
+		{
+			string[] row = line.Trim().Split('\t');
+			if (row[0] == "GameServer")
+			{
+				self = row;
+			}
+		}
+		ReadAnswers(args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "gamedata.txt"));
+		TcpListener listener = new TcpListener(IPAddress.Parse(self[1]), int.Parse(self[2]));
+		listener.Start();
+		Console.WriteLine("GameServer listening on {0}:{1}", self[1], self[2]);
+		while (true)
+		{
+			TcpClient client = listener.AcceptTcpClient();
+			new Thread(() => Serve(client)) { IsBackground = true }.Start();
+		}
+	}
+
+	private static void ReadAnswers(string path)
+	{
+		List<Section> current = null;
+		foreach (string raw in File.ReadAllLines(path))
+		{
+			string line = raw.Trim();
+			if (line.StartsWith("[") && line.EndsWith("]"))
+			{
+				string name = line.Substring(1, line.Length - 2);
+				if (name.EndsWith("_REQ"))
+				{
+					current = new List<Section>();
+					answers[name] = current;
+				}
+				else
+				{
+					current.Add(new Section { Name = name });
+				}
+			}
+			else if (line.Length > 0)
+			{
+				current[current.Count - 1].Rows.Add(line.Split('\t'));
+			}
+		}
+	}
+
+	private static Type FindClass(string name)
+	{
+		foreach (Type type in typeof(ePACKET_ID).Assembly.GetTypes())
+		{
+			if (type.Name == name && type.Namespace != null && type.Namespace.StartsWith("PROTOCOL"))
+			{
+				return type;
+			}
+		}
+		throw new InvalidDataException("no packet class " + name);
+	}
+
+	private static void SetField(object obj, string name, string value)
+	{
+		FieldInfo field = obj.GetType().GetField(name);
+		if (field.FieldType == typeof(char[]))
+		{
+			char[] chars = (char[])field.GetValue(obj) ?? new char[((LengthAttribute)Attribute.GetCustomAttribute(field, typeof(LengthAttribute))).Length];
+			field.SetValue(obj, chars);
+			value.CopyTo(0, chars, 0, Math.Min(value.Length, chars.Length - 1));
+		}
+		else if (field.FieldType.IsEnum)
+		{
+			field.SetValue(obj, Enum.Parse(field.FieldType, value));
+		}
+		else
+		{
+			field.SetValue(obj, Convert.ChangeType(value, field.FieldType));
+		}
+	}
+
+	private static void Write(Stream body, object obj)
+	{
+		int size;
+		new RawSerializer(obj.GetType(), false).Serialize(obj, body, out size);
+	}
+
+	private static void Send(Stream stream, ePACKET_ID id, MemoryStream body)
+	{
+		PacketHeader header = new PacketHeader();
+		header.size = (ushort)(PacketHeader.SIZE + body.Length);
+		header.type = (ushort)id;
+		MemoryStream frame = new MemoryStream();
+		Write(frame, header);
+		body.WriteTo(frame);
+		stream.Write(frame.GetBuffer(), 0, (int)frame.Length);
+		Console.WriteLine("GameServer sent {0}", id);
+	}
+
+	private static void Answer(Stream stream, List<Section> sections)
+	{
+		ePACKET_ID id = 0;
+		MemoryStream body = null;
+		foreach (Section section in sections)
+		{
+			object obj = Activator.CreateInstance(FindClass(section.Name));
+			foreach (string[] row in section.Rows)
+			{
+				SetField(obj, row[0], row.Length > 1 ? row[1] : string.Empty);
+			}
+			ePACKET_ID packetId;
+			if (Enum.TryParse(section.Name, out packetId))
+			{
+				if (body != null)
+				{
+					Send(stream, id, body);
+				}
+				id = packetId;
+				body = new MemoryStream();
+			}
+			Write(body, obj);
+		}
+		if (body != null)
+		{
+			Send(stream, id, body);
+		}
+	}
+
+	private static byte[] ReadExactly(Stream stream, int size)
+	{
+		byte[] buffer = new byte[size];
+		int read = 0;
+		while (read < size)
+		{
+			int n = stream.Read(buffer, read, size - read);
+			if (n <= 0)
+			{
+				return null;
+			}
+			read += n;
+		}
+		return buffer;
+	}
+
+	private static void Serve(TcpClient client)
+	{
+		using (client)
+		{
+			NetworkStream stream = client.GetStream();
+			Random random = new Random();
+			List<Section> keys = new List<Section>();
+			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
+			foreach (string field in new string[] { "ui8Key1_send", "ui8Key2_send", "ui8Key1_recv", "ui8Key2_recv" })
+			{
+				keys[0].Rows.Add(new string[] { field, random.Next(1, 256).ToString() });
+			}
+			Answer(stream, keys);
+			while (true)
+			{
+				byte[] head = ReadExactly(stream, PacketHeader.SIZE);
+				if (head == null)
+				{
+					return;
+				}
+				PacketHeader header = new PacketHeader();
+				new RawSerializer(typeof(PacketHeader), false).Deserialize(ref header, new MemoryStream(head));
+				if (ReadExactly(stream, header.size - PacketHeader.SIZE) == null)
+				{
+					return;
+				}
+				string name = ((ePACKET_ID)header.type).ToString();
+				Console.WriteLine("GameServer received {0}", name);
+				List<Section> answer;
+				if (answers.TryGetValue(name, out answer))
+				{
+					Answer(stream, answer);
+				}
+			}
+		}
+	}
+}
