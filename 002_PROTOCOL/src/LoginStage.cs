@@ -54,7 +54,7 @@ public class ConnectingServer : LoginActiveState
 		// into MainFramework.
 		if ( SetConnectServerInfo() == false )
 		{
-			OwnerEnqueue( new InputWaiting( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE ) );
+			OwnerEnqueue( new InputWaiting() );
 			return false;
 		}
 
@@ -189,7 +189,7 @@ public class ConnectingServer : LoginActiveState
 
 	private void ConnectingServer_Failed(string strData)
 	{
-		OwnerEnqueue( new InputWaiting( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE ) );
+		OwnerEnqueue( new InputWaiting() );
 	}
 }
 
@@ -395,7 +395,7 @@ public class LoginProcess : LoginActiveState
            NrTSingleton<LoginStageWorker>.Instance.GetAuthKey() );
 		NrTSingleton<LoginStageWorker>.Instance.SetAuthKey( string.Empty );
 
-		OwnerEnqueue( new InputWaiting( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE ) );
+		OwnerEnqueue( new InputWaiting() );
 
 		return false;
 	}
