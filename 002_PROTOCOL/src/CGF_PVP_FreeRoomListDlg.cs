@@ -4,7 +4,6 @@ using BaseTable;
 using static GameDef;
 using PROTOCOL;
 using PROTOCOL.COMMON;
-using UnityEngine.SceneManagement;
 using RPU;
 using PROTOCOL.GAME;
 

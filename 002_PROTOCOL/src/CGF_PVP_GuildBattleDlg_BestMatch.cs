@@ -5,7 +5,6 @@ using BaseTable;
 using static GameDef;
 using PROTOCOL;
 using PROTOCOL.COMMON;
-using UnityEngine.SceneManagement;
 using System.Collections;
 using RPU;
 

@@ -19,11 +19,6 @@ namespace UnityEngine
 			get { return EngineLoop.PersistentDataPath; }
 		}
 
-		public static string streamingAssetsPath
-		{
-			get { return EngineLoop.StreamingAssetsPath; }
-		}
-
 		public static string temporaryCachePath
 		{
 			get { return EngineLoop.TemporaryCachePath; }

@@ -21,10 +21,5 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled
-		{
-			get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
-		}
 	}
 }

@@ -30,11 +30,6 @@ namespace UnityEngine
 			get { return new Color(0f, 0f, 0f, 1f); }
 		}
 
-		public static Color red
-		{
-			get { return new Color(1f, 0f, 0f, 1f); }
-		}
-
 		public static Color green
 		{
 			get { return new Color(0f, 1f, 0f, 1f); }
@@ -53,32 +48,6 @@ namespace UnityEngine
 		public static Color cyan
 		{
 			get { return new Color(0f, 1f, 1f, 1f); }
-		}
-
-		public static Color magenta
-		{
-			get { return new Color(1f, 0f, 1f, 1f); }
-		}
-
-		public static Color gray
-		{
-			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-		}
-
-		public static Color grey
-		{
-			get { return new Color(0.5f, 0.5f, 0.5f, 1f); }
-		}
-
-		public static Color clear
-		{
-			get { return new Color(0f, 0f, 0f, 0f); }
-		}
-
-		public static Color Lerp(Color a, Color b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Color(a.r + (b.r - a.r) * t, a.g + (b.g - a.g) * t, a.b + (b.b - a.b) * t, a.a + (b.a - a.a) * t);
 		}
 
 		public static Color operator +(Color a, Color b)

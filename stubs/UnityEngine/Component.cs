@@ -20,6 +20,16 @@ namespace UnityEngine
 			get { return m_GameObject != null ? m_GameObject.transform : null; }
 		}
 
+		public AudioSource audio
+		{
+			get { return GetComponent<AudioSource>(); }
+		}
+
+		public Renderer renderer
+		{
+			get { return GetComponent<Renderer>(); }
+		}
+
 		public string tag
 		{
 			get { return m_GameObject.tag; }
@@ -62,6 +72,11 @@ namespace UnityEngine
 			return m_GameObject.GetComponentInChildren<T>();
 		}
 
+		public T GetComponentInParent<T>()
+		{
+			return m_GameObject.GetComponentInParent<T>();
+		}
+
 		public T[] GetComponentsInChildren<T>()
 		{
 			return m_GameObject.GetComponentsInChildren<T>();
@@ -75,11 +90,6 @@ namespace UnityEngine
 		public T[] GetComponents<T>()
 		{
 			return m_GameObject.GetComponents<T>();
-		}
-
-		public bool CompareTag(string tag)
-		{
-			return m_GameObject.CompareTag(tag);
 		}
 
 		public void SendMessage(string methodName)

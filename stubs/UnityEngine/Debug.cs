@@ -36,11 +36,6 @@ namespace UnityEngine
 			Write(LogType.Error, message);
 		}
 
-		public static void LogException(Exception exception)
-		{
-			Write(LogType.Exception, exception);
-		}
-
 		public static void DrawLine(Vector3 start, Vector3 end, Color color)
 		{
 		}

@@ -44,14 +44,15 @@ namespace UnityEngine
 		/// <summary>What Application.persistentDataPath reports (PlayerPrefs and downloads live here).</summary>
 		public static string PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-persistent");
 
-		/// <summary>What Application.streamingAssetsPath reports.</summary>
-		public static string StreamingAssetsPath = Path.Combine(FindRoot(), "StreamingAssets");
-
 		/// <summary>What Application.temporaryCachePath reports.</summary>
 		public static string TemporaryCachePath = Path.Combine(Path.GetTempPath(), "game-cache");
 
 		/// <summary>What Application.platform reports.</summary>
 		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
+
+		/// <summary>What Screen.width and Screen.height report.</summary>
+		public static int ScreenWidth = 1280;
+		public static int ScreenHeight = 720;
 
 		/// <summary>Set once Application.Quit has been called.</summary>
 		public static bool QuitRequested;
@@ -362,6 +363,21 @@ namespace UnityEngine
 			}
 		}
 
+		internal static Type FindType(string name, Type baseType)
+		{
+			foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				foreach (Type type in assembly.GetTypes())
+				{
+					if (type.Name == name && baseType.IsAssignableFrom(type))
+					{
+						return type;
+					}
+				}
+			}
+			return null;
+		}
+
 		internal static MethodInfo FindMessage(Type type, string name)
 		{
 			string key = type.FullName + "::" + name;
@@ -410,7 +426,7 @@ namespace UnityEngine
 			}
 			catch (TargetInvocationException e)
 			{
-				Debug.LogException(e.InnerException);
+				Debug.LogError(e.InnerException);
 				return null;
 			}
 		}
@@ -433,13 +449,17 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Debug.LogException(e);
+				Debug.LogError(e);
 				more = false;
 			}
 			if (!more)
 			{
 				c.Done = true;
 				s_Coroutines.Remove(c);
+				foreach (Coroutine waiter in s_Coroutines.FindAll(w => w.Waiting == c))
+				{
+					Advance(waiter);
+				}
 				return;
 			}
 			object current = c.Routine.Current;
@@ -477,6 +497,10 @@ namespace UnityEngine
 			if (waiting is AsyncOperation)
 			{
 				return ((AsyncOperation)waiting).isDone;
+			}
+			if (waiting is WWW)
+			{
+				return ((WWW)waiting).isDone;
 			}
 			return true;
 		}

@@ -49,6 +49,18 @@ namespace UnityEngine
 
 		public int layer { get; set; }
 
+		public bool isStatic { get; set; }
+
+		public Renderer renderer
+		{
+			get { return GetComponent<Renderer>(); }
+		}
+
+		public Collider collider
+		{
+			get { return GetComponent<Collider>(); }
+		}
+
 		public string tag { get; set; }
 
 		public bool activeSelf
@@ -82,11 +94,6 @@ namespace UnityEngine
 			EngineLoop.ActiveChanged(this, was);
 		}
 
-		public bool CompareTag(string tag)
-		{
-			return this.tag == tag;
-		}
-
 		public T AddComponent<T>() where T : Component
 		{
 			return (T)AddComponent(typeof(T));
@@ -96,13 +103,10 @@ namespace UnityEngine
 		{
 			foreach (object attr in componentType.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				RequireComponent req = (RequireComponent)attr;
-				foreach (Type t in new Type[] { req.m_Type0, req.m_Type1, req.m_Type2 })
+				Type required = ((RequireComponent)attr).m_Type0;
+				if (GetComponent(required) == null)
 				{
-					if (t != null && GetComponent(t) == null)
-					{
-						AddComponent(t);
-					}
+					AddComponent(required);
 				}
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
@@ -110,6 +114,11 @@ namespace UnityEngine
 			ComponentList.Add(component);
 			EngineLoop.Added(component);
 			return component;
+		}
+
+		public Component AddComponent(string className)
+		{
+			return AddComponent(EngineLoop.FindType(className, typeof(Component)));
 		}
 
 		public Component GetComponent(Type type)
@@ -177,6 +186,24 @@ namespace UnityEngine
 				if (found != null)
 				{
 					return found;
+				}
+			}
+			return default(T);
+		}
+
+		public T GetComponentInParent<T>()
+		{
+			for (Transform t = m_Transform; t != null; t = t.parent)
+			{
+				if (t.gameObject.activeInHierarchy)
+				{
+					foreach (Component c in t.gameObject.ComponentList)
+					{
+						if (c is T)
+						{
+							return (T)(object)c;
+						}
+					}
 				}
 			}
 			return default(T);
@@ -266,12 +293,12 @@ namespace UnityEngine
 			return null;
 		}
 
-		public static GameObject FindWithTag(string tag)
+		public static GameObject CreatePrimitive(PrimitiveType type)
 		{
-			return FindGameObjectWithTag(tag);
+			return new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider));
 		}
 
-		public static GameObject FindGameObjectWithTag(string tag)
+		public static GameObject FindWithTag(string tag)
 		{
 			foreach (GameObject go in EngineLoop.AllGameObjects())
 			{

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Mathf: float maths, computed for real (the battle
-// simulator depends on it; Round and RoundToInt round halves to even, as the engine does).
+// simulator depends on it).
 using System;
 
 namespace UnityEngine
@@ -8,10 +8,8 @@ namespace UnityEngine
 	{
 		public const float PI = 3.14159274f;
 		public const float Infinity = float.PositiveInfinity;
-		public const float NegativeInfinity = float.NegativeInfinity;
 		public const float Deg2Rad = 0.0174532924f;
 		public const float Rad2Deg = 57.29578f;
-		public static readonly float Epsilon = float.Epsilon;
 
 		public static float Sin(float f)
 		{
@@ -23,11 +21,6 @@ namespace UnityEngine
 			return (float)Math.Cos(f);
 		}
 
-		public static float Tan(float f)
-		{
-			return (float)Math.Tan(f);
-		}
-
 		public static float Asin(float f)
 		{
 			return (float)Math.Asin(f);
@@ -36,11 +29,6 @@ namespace UnityEngine
 		public static float Acos(float f)
 		{
 			return (float)Math.Acos(f);
-		}
-
-		public static float Atan(float f)
-		{
-			return (float)Math.Atan(f);
 		}
 
 		public static float Atan2(float y, float x)
@@ -83,21 +71,6 @@ namespace UnityEngine
 			return a > b ? a : b;
 		}
 
-		public static float Pow(float f, float p)
-		{
-			return (float)Math.Pow(f, p);
-		}
-
-		public static float Exp(float power)
-		{
-			return (float)Math.Exp(power);
-		}
-
-		public static float Log(float f)
-		{
-			return (float)Math.Log(f);
-		}
-
 		public static float Ceil(float f)
 		{
 			return (float)Math.Ceiling(f);
@@ -106,26 +79,6 @@ namespace UnityEngine
 		public static float Floor(float f)
 		{
 			return (float)Math.Floor(f);
-		}
-
-		public static float Round(float f)
-		{
-			return (float)Math.Round(f);
-		}
-
-		public static int CeilToInt(float f)
-		{
-			return (int)Math.Ceiling(f);
-		}
-
-		public static int FloorToInt(float f)
-		{
-			return (int)Math.Floor(f);
-		}
-
-		public static int RoundToInt(float f)
-		{
-			return (int)Math.Round(f);
 		}
 
 		public static float Sign(float f)
@@ -176,11 +129,6 @@ namespace UnityEngine
 				return target;
 			}
 			return current + Sign(target - current) * maxDelta;
-		}
-
-		public static bool Approximately(float a, float b)
-		{
-			return Abs(b - a) < Max(1E-06f * Max(Abs(a), Abs(b)), Epsilon * 8f);
 		}
 	}
 }

@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public class MonoBehaviour : Behaviour
 	{
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine)
 		{
@@ -62,11 +61,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			EngineLoop.CancelInvokes(this, methodName);
-		}
-
-		public bool IsInvoking(string methodName)
-		{
-			return EngineLoop.IsInvoking(this, methodName);
 		}
 
 		public static void print(object message)

@@ -146,38 +146,6 @@ namespace UnityEngine
 			return dot > 0.999999f ? 0f : Mathf.Acos(dot) * 2f * Mathf.Rad2Deg;
 		}
 
-		public static Quaternion Slerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float cos = Dot(a, b);
-			if (cos < 0f)
-			{
-				b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-				cos = -cos;
-			}
-			float ka;
-			float kb;
-			if (cos > 0.9995f)
-			{
-				ka = 1f - t;
-				kb = t;
-			}
-			else
-			{
-				float angle = Mathf.Acos(cos);
-				float sin = Mathf.Sin(angle);
-				ka = Mathf.Sin((1f - t) * angle) / sin;
-				kb = Mathf.Sin(t * angle) / sin;
-			}
-			return Normalize(new Quaternion(a.x * ka + b.x * kb, a.y * ka + b.y * kb, a.z * ka + b.z * kb, a.w * ka + b.w * kb));
-		}
-
-		private static Quaternion Normalize(Quaternion q)
-		{
-			float n = Mathf.Sqrt(Dot(q, q));
-			return n < Mathf.Epsilon ? identity : new Quaternion(q.x / n, q.y / n, q.z / n, q.w / n);
-		}
-
 		public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
 		{
 			return new Quaternion(

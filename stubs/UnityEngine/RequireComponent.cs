@@ -6,9 +6,7 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
+		internal Type m_Type0;
 
 		public RequireComponent(Type requiredComponent)
 		{

@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -57,11 +58,11 @@ namespace UnityEngine
 				EngineLoop.MakeAsset(go);
 				return type == typeof(Object) || type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
 			}
-			if (type == typeof(TextAsset) || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+			if (type == typeof(TextAsset) || type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
 			{
 				return null;
 			}
-			Object blank = (Object)Activator.CreateInstance(type);
+			Object blank = (Object)Activator.CreateInstance(type, true);
 			blank.name = name;
 			return blank;
 		}

@@ -24,11 +24,6 @@ namespace UnityEngine
 			get { return s_RealTime; }
 		}
 
-		public static int frameCount
-		{
-			get { return s_FrameCount; }
-		}
-
 		public static float timeScale
 		{
 			get { return s_TimeScale; }

@@ -33,11 +33,6 @@ namespace UnityEngine
 			get { return Children.Count; }
 		}
 
-		public void SetParent(Transform parent)
-		{
-			SetParent(parent, true);
-		}
-
 		public void SetParent(Transform parent, bool worldPositionStays)
 		{
 			if (parent == m_Parent)
@@ -121,26 +116,6 @@ namespace UnityEngine
 			return Find(name);
 		}
 
-		public bool IsChildOf(Transform parent)
-		{
-			for (Transform t = this; t != null; t = t.m_Parent)
-			{
-				if (t == parent)
-				{
-					return true;
-				}
-			}
-			return false;
-		}
-
-		public void DetachChildren()
-		{
-			foreach (Transform child in Children.ToArray())
-			{
-				child.SetParent(null, true);
-			}
-		}
-
 		public Vector3 localPosition
 		{
 			get { return m_LocalPosition; }
@@ -203,6 +178,24 @@ namespace UnityEngine
 			get { return rotation * Vector3.up; }
 		}
 
+		public Matrix4x4 localToWorldMatrix
+		{
+			get
+			{
+				Vector3 origin = TransformPoint(Vector3.zero);
+				return new Matrix4x4(TransformPoint(Vector3.right) - origin, TransformPoint(Vector3.up) - origin, TransformPoint(Vector3.forward) - origin, origin);
+			}
+		}
+
+		public Matrix4x4 worldToLocalMatrix
+		{
+			get
+			{
+				Vector3 origin = InverseTransformPoint(Vector3.zero);
+				return new Matrix4x4(InverseTransformPoint(Vector3.right) - origin, InverseTransformPoint(Vector3.up) - origin, InverseTransformPoint(Vector3.forward) - origin, origin);
+			}
+		}
+
 		public Vector3 TransformPoint(Vector3 point)
 		{
 			Vector3 p = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, point);
@@ -216,19 +209,14 @@ namespace UnityEngine
 			return new Vector3(Div(p.x, m_LocalScale.x), Div(p.y, m_LocalScale.y), Div(p.z, m_LocalScale.z));
 		}
 
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
-		}
-
-		public void Translate(Vector3 translation)
-		{
-			position += rotation * translation;
-		}
-
 		public void Rotate(Vector3 eulerAngles)
 		{
 			m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
+		}
+
+		public void RotateAroundLocal(Vector3 axis, float angle)
+		{
+			m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
 		}
 
 		public void LookAt(Vector3 worldPosition)

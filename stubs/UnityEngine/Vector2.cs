@@ -17,11 +17,6 @@ namespace UnityEngine
 			get { return new Vector2(0f, 0f); }
 		}
 
-		public static Vector2 one
-		{
-			get { return new Vector2(1f, 1f); }
-		}
-
 		public float magnitude
 		{
 			get { return Mathf.Sqrt(x * x + y * y); }
@@ -44,17 +39,6 @@ namespace UnityEngine
 		public static float Distance(Vector2 a, Vector2 b)
 		{
 			return (a - b).magnitude;
-		}
-
-		public static float Dot(Vector2 lhs, Vector2 rhs)
-		{
-			return lhs.x * rhs.x + lhs.y * rhs.y;
-		}
-
-		public static Vector2 Lerp(Vector2 from, Vector2 to, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return new Vector2(from.x + (to.x - from.x) * t, from.y + (to.y - from.y) * t);
 		}
 
 		public static Vector2 operator +(Vector2 a, Vector2 b)

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public struct Vector3
 	{
-		public const float kEpsilon = 1E-05f;
+		private const float kEpsilon = 1E-05f;
 
 		public float x;
 		public float y;
@@ -81,11 +81,6 @@ namespace UnityEngine
 			get { return new Vector3(0f, -1f, 0f); }
 		}
 
-		public static Vector3 left
-		{
-			get { return new Vector3(-1f, 0f, 0f); }
-		}
-
 		public static Vector3 right
 		{
 			get { return new Vector3(1f, 0f, 0f); }
@@ -130,13 +125,8 @@ namespace UnityEngine
 
 		public static Vector3 Normalize(Vector3 value)
 		{
-			float num = Magnitude(value);
+			float num = value.magnitude;
 			return num > kEpsilon ? value / num : zero;
-		}
-
-		public static float Magnitude(Vector3 a)
-		{
-			return a.magnitude;
 		}
 
 		public static float SqrMagnitude(Vector3 a)
@@ -162,11 +152,6 @@ namespace UnityEngine
 		public static Vector3 Scale(Vector3 a, Vector3 b)
 		{
 			return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-		}
-
-		public static float Angle(Vector3 from, Vector3 to)
-		{
-			return Mathf.Acos(Mathf.Clamp(Dot(from.normalized, to.normalized), -1f, 1f)) * Mathf.Rad2Deg;
 		}
 
 		public static Vector3 Lerp(Vector3 from, Vector3 to, float t)

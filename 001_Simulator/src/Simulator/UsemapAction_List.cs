@@ -2,7 +2,6 @@ namespace Simulator
 {
 	using System;
 	using UnityEngine;
-	using UnityEngine.SceneManagement;
 
 	/// <summary>
 	/// 에디터에서 이용할 구조체들
