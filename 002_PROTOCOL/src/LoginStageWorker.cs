@@ -95,7 +95,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
         framework = (MainFramework)framework_null.GetComponent("MainFramework");
         framework.GetDeviceID();
         // Platform type is always set to Android here, whatever device is running.
-        m_ePlayerPlatformType = ePlayerPlatformType.PlayerPlatformType_Android;
+        m_ePlayerPlatformType = ePlayerPlatformType.PLAYER_PLATFORMTYPE_AND;
     }
 
     public void EnterSelectMode()
@@ -126,7 +126,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
     {
         GS_PATCH_END_REQ patch_end = new GS_PATCH_END_REQ();
         patch_end.i16SSNID = 0;
-        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GAME_START_END_REQ, patch_end );
+        PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PATCH_END_REQ, patch_end );
     }
 
     /// <summary>
@@ -234,7 +234,7 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
 
         TKString.StringChar(strDeviceID, ref login.DeviceToken);
 
-        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GAME_LOGIN_REQ, login);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOGIN_REQ, login);
 
         PlayerPrefs.SetString("AuthKey", string.Empty);
 
@@ -706,11 +706,11 @@ public class LoginStageWorker : NrTSingleton<LoginStageWorker>
         {
             strKey = "AuthLogin_Google";
         }
-        else if (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() == eAuthPlatformType.AuthPlatformType_GuestAccount)
+        else if (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() == eAuthPlatformType.AUTH_PLATFORMTYPE_GUEST)
         {
             strKey = "Login_Guest";
         }
-        else if (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() == eAuthPlatformType.AuthPlatformType_GoogleAccount)
+        else if (NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() == eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY)
         {
             strKey = "Login_Google";
         }
