@@ -1,5 +1,5 @@
-using System;
 using System.Collections.Generic;
+using UnityEngine;
 
 /// <summary>
 /// The simulator's log. enableL and enableW switch normal and warning lines off; errors are always
@@ -17,24 +17,24 @@ public class MPLOG
 	{
 		if (enableL == false)
 			return;
-		Console.WriteLine(MakeText(format, args));
+		Debug.Log(MakeText(format, args));
 	}
 
 	public static void LogWarning(string format, params object[] args)
 	{
 		if (enableW == false)
 			return;
-		Console.WriteLine(MakeText(format, args));
+		Debug.LogWarning(MakeText(format, args));
 	}
 
 	public static void LogError(string format, params object[] args)
 	{
-		Console.Error.WriteLine(MakeText(format, args));
+		Debug.LogError(MakeText(format, args));
 	}
 
 	public static void LogServerError(string format, params object[] args)
 	{
-		Console.Error.WriteLine(MakeText(format, args));
+		Debug.LogError(MakeText(format, args));
 	}
 
 	public static void LogErrorOnce(string msg)

@@ -1,4 +1,4 @@
-using System;
+using UnityEngine;
 
 /// <summary>
 /// The client's log. EnableNormal and EnableWarning switch normal and warning lines off (MainFramework
@@ -13,19 +13,19 @@ public class NDebug
 	{
 		if (EnableNormal == false)
 			return;
-		Console.WriteLine(MakeText(format, args));
+		Debug.Log(MakeText(format, args));
 	}
 
 	public static void LogWarning(string format, params object[] args)
 	{
 		if (EnableWarning == false)
 			return;
-		Console.WriteLine(MakeText(format, args));
+		Debug.LogWarning(MakeText(format, args));
 	}
 
 	public static void LogError(string format, params object[] args)
 	{
-		Console.Error.WriteLine(MakeText(format, args));
+		Debug.LogError(MakeText(format, args));
 	}
 
 	private static string MakeText(string format, object[] args)

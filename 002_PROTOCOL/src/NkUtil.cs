@@ -88,7 +88,8 @@ public static class NkUtil
 	}
 
 	/// <summary>
-	/// Turns from towards to by at most maxAngle radians, on the ground plane.
+	/// Turns from towards to by at most maxAngle degrees (the steering passes 5 a step), on the
+	/// ground plane.
 	/// </summary>
 	public static Vector3 RotateTowards(Vector3 from, Vector3 to, float maxAngle)
 	{
@@ -97,7 +98,7 @@ public static class NkUtil
 		float diff = a1 - a0;
 		while (diff > Math.PI) diff -= (float)(2 * Math.PI);
 		while (diff < -Math.PI) diff += (float)(2 * Math.PI);
-		float max = maxAngle;
+		float max = maxAngle * Mathf.Deg2Rad;
 		if (diff > max) diff = max;
 		if (diff < -max) diff = -max;
 		float a = a0 + diff;
@@ -105,18 +106,103 @@ public static class NkUtil
 	}
 
 	/// <summary>
-	/// result = the text (first argument) with each {name} of the following name, value pairs
-	/// replaced by its value.
+	/// The same as CTextParser.ReplaceParam: the text's @name@ marks get the values.
 	/// </summary>
 	public static void TextRePlaceParam(ref string result, params object[] args)
 	{
-		if (args == null || args.Length == 0)
-			return;
-		string text = args[0] == null ? string.Empty : args[0].ToString();
-		for (int i = 1; i + 1 < args.Length; i += 2)
+		NrTSingleton<CTextParser>.Instance.ReplaceParam(ref result, args);
+	}
+
+	/// <summary>
+	/// dir turned by angle about the up axis, clockwise seen from above for a positive angle.
+	/// </summary>
+	public static Vector3 RotateAngle(Vector3 dir, float angle)
+	{
+		return Quaternion.AngleAxis(angle, Vector3.up) * dir;
+	}
+
+	/// <summary>
+	/// The first object named name below parent, at any depth (depth first). A blank placeholder
+	/// parent makes the child when it has none of that name.
+	/// </summary>
+	public static Transform GetChild(Transform parent, string name)
+	{
+		Transform found = FindInChildren(parent, name);
+		if (found == null)
+			found = parent.Find(name);
+		return found;
+	}
+
+	public static GameObject GetChild(GameObject parent, string name)
+	{
+		Transform found = GetChild(parent.transform, name);
+		return (found != null) ? found.gameObject : null;
+	}
+
+	public static Transform GetChildNoRecursive(Transform parent, string name)
+	{
+		return parent.Find(name);
+	}
+
+	public static Transform GetChildContains(Transform parent, string part)
+	{
+		foreach (Transform child in parent)
 		{
-			text = text.Replace("{" + args[i] + "}", args[i + 1] == null ? string.Empty : args[i + 1].ToString());
+			if (child.name.Contains(part))
+				return child;
+			Transform found = GetChildContains(child, part);
+			if (found != null)
+				return found;
 		}
-		result = text;
+		return null;
+	}
+
+	public static Transform GetChildContainsToLower(Transform parent, string part)
+	{
+		string lowerPart = part.ToLower();
+		foreach (Transform child in parent)
+		{
+			if (child.name.ToLower().Contains(lowerPart))
+				return child;
+			Transform found = GetChildContainsToLower(child, part);
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// The component T of go, added when go has none.
+	/// </summary>
+	public static T GuarranteeComponent<T>(GameObject go) where T : Component
+	{
+		T component = go.GetComponent<T>();
+		if (component == null)
+			component = go.AddComponent<T>();
+		return component;
+	}
+
+	/// <summary>
+	/// Moves go and everything below it that is on fromLayer to toLayer.
+	/// </summary>
+	public static void SetAllChildLayer(GameObject go, int fromLayer, int toLayer)
+	{
+		if (go.layer == fromLayer)
+			go.layer = toLayer;
+		foreach (Transform child in go.transform)
+			SetAllChildLayer(child.gameObject, fromLayer, toLayer);
+	}
+
+	private static Transform FindInChildren(Transform parent, string name)
+	{
+		foreach (Transform child in parent)
+		{
+			if (child.name == name)
+				return child;
+			Transform found = FindInChildren(child, name);
+			if (found != null)
+				return found;
+		}
+		return null;
 	}
 }
