@@ -1,6 +1,6 @@
 /// <summary>
-/// MainFramework's per-frame step: hands what the game server sent to the packet handlers, on
-/// the main thread.
+/// The main loop's per-frame work outside the stages: MainFramework.Update calls MainUpdate once a
+/// frame, which takes in and handles what the game server has sent, on the main thread.
 /// </summary>
 public class NrUpdateProcessor : NrTSingleton<NrUpdateProcessor>
 {
