@@ -7,7 +7,7 @@ public class InputWaiting : LoginActiveState
 	/// number, signs out of the social service, then saves the cleared key and serial number so
 	/// stored auto-login data is wiped too.
 	/// </summary>
-	public InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType eType)
+	public InputWaiting (ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType eType = ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_NONE)
 	{
 		LoginDlg pDlg = UIFormManager.Instance.GetUIForm<LoginDlg> ("LoginPanel_New2", "UI Root (2D)", TsLoadRequest.LoadType.Resources);
 		if (pDlg != null) {

@@ -100,7 +100,7 @@ class MessageBox : NrTSingleton<MessageBox>
 		msgBoxDialog.close();
 	}
 
-	public void SetMessage(Type type, ButtnEventDelegate dele_yes, ButtnEventDelegate dele_no, string title, string contents, string userData)
+	public void SetMessage(Type type, ButtnEventDelegate dele_yes, ButtnEventDelegate dele_no, string title, string contents, string userData = null)
 	{
 		NDebug.LogWarning("SetMessage");
 		SetMessage(type, dele_yes, dele_no, title, contents, userData, TsLoadRequest.LoadType.None);

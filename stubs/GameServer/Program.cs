@@ -2,7 +2,8 @@
 // info file, sends GS_ENCRYPTKEY_NFY on connect, and answers each request named in gamedata.txt
 // with the packets listed under it there: a "[..._REQ]" line starts the answer to that request,
 // each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
-// rows. An object whose class has an ePACKET_ID is a packet of its own; any other object (a
+// rows, over the values of the request's fields of the same name (so the login's auth key comes
+// back in GS_PATCH_START_NFY). An object whose class has an ePACKET_ID is a packet of its own; any other object (a
 // record) follows the packet before it in the same frame. Frames are the project's own
 // (PacketHeader, RawSerializer).
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
@@ -124,13 +125,21 @@ static class Program
 		Console.WriteLine("GameServer sent {0}", id);
 	}
 
-	private static void Answer(Stream stream, List<Section> sections)
+	private static void Answer(Stream stream, List<Section> sections, object request)
 	{
 		ePACKET_ID id = 0;
 		MemoryStream body = null;
 		foreach (Section section in sections)
 		{
 			object obj = Activator.CreateInstance(FindClass(section.Name));
+			foreach (FieldInfo field in obj.GetType().GetFields())
+			{
+				FieldInfo asked = (request == null) ? null : request.GetType().GetField(field.Name);
+				if (asked != null && asked.FieldType == field.FieldType)
+				{
+					field.SetValue(obj, asked.GetValue(request));
+				}
+			}
 			foreach (string[] row in section.Rows)
 			{
 				SetField(obj, row[0], row.Length > 1 ? row[1] : string.Empty);
@@ -181,7 +190,7 @@ static class Program
 			{
 				keys[0].Rows.Add(new string[] { field, random.Next(1, 256).ToString() });
 			}
-			Answer(stream, keys);
+			Answer(stream, keys, null);
 			while (true)
 			{
 				byte[] head = ReadExactly(stream, PacketHeader.SIZE);
@@ -191,7 +200,8 @@ static class Program
 				}
 				PacketHeader header = new PacketHeader();
 				new RawSerializer(typeof(PacketHeader), false).Deserialize(ref header, new MemoryStream(head));
-				if (ReadExactly(stream, header.size - PacketHeader.SIZE) == null)
+				byte[] body = ReadExactly(stream, header.size - PacketHeader.SIZE);
+				if (body == null)
 				{
 					return;
 				}
@@ -200,7 +210,9 @@ static class Program
 				List<Section> answer;
 				if (answers.TryGetValue(name, out answer))
 				{
-					Answer(stream, answer);
+					object request = Activator.CreateInstance(FindClass(name));
+					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
+					Answer(stream, answer, request);
 				}
 			}
 		}
