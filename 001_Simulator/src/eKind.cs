@@ -1622,12 +1622,55 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 	}
 	public enum eReserveUnitType
 	{
+		RUT_NONE = -1,
 		RUT_QUEST,
 		RUT_BEACON_ATTACKER,
 		RUT_BEACON_DEFENDER,
 		RUT_NORMAL,
 		RUT_MAX
 	}
+	/// <summary>
+	/// Path cost of a nav grid cell: None is free ground, Max cannot be passed; the buildings'
+	/// footprints lie between (a blind path may go through them and attack what blocks it).
+	/// </summary>
+	public enum eWeight : byte
+	{
+		None = 1,
+		CampOuter = 2,
+		BarricadeOuter = 20,
+		DefensiveBuilding = 30,
+		Max = 255,
+	}
+
+	/// <summary>
+	/// The custom map scores a player gathers, kept in the last slots of his usemapValues (the
+	/// map's own variables use the slots before them).
+	/// </summary>
+	public enum eCountingScore
+	{
+		ProduceUnitScore = 47,
+		ProduceBuildingScore = 48,
+		CollectDestroyScore = 49,
+	}
+
+	/// <summary>
+	/// The GM commands of a PvP battle (CommandIDX of the GM command notice).
+	/// </summary>
+	public enum PVP_COMMAND_TYPE
+	{
+		PCT_EXTERMINATION = 0,
+		PCT_HIGHSPEED = 1,
+		PCT_SHOWMETHEMONEY = 2,
+	}
+
+	/// <summary>
+	/// An observer of a PvP battle belongs to no team (team -1, as the unit lists keep it).
+	/// </summary>
+	public enum eBattleTeam
+	{
+		OBSERVER = -1,
+	}
+
 	public enum eSOLIDER_TYPE
 	{
 		ALL = 0,

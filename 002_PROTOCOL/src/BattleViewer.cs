@@ -1233,7 +1233,7 @@ public class BattleViewer : ISimBattleViewer
 				                                                msg, "param", badPlayer.NickName );
 				GlobalFunc.SetSystemMessage(dest, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 4000);
 				badPlayer.IsOutGame = true;
-				badPlayer.PLAYERTYPE = BattlePlayer.eType.BOT;
+				badPlayer.PLAYERTYPE = BattlePlayer.eType.NPC;
 
 			}
 		}

@@ -420,40 +420,40 @@ public class LoginStageGameHelp : NrTSingleton<LoginStageGameHelp>
         TableTextLoader.LoadTextList();
 
         filepath = TsLoader.GetDataFilePath("ndt/unitinfo.txt", decrypt);
-        NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.eUnitInfoType_Default;
+        NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
         NDataGenericLoader.Load(filepath, NrTSingleton<TableUnitInfo>.Instance, () => { return new NrUnitInfo(); }, decrypt);
 
         filepath = TsLoader.GetDataFilePath("ndt/pvpunitinfo.txt", decrypt);
-        NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.eUnitInfoType_Pvp;
+        NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.RTS;
         NDataGenericLoader.Load(filepath, NrTSingleton<TableUnitInfo>.Instance, () => { return new NrUnitInfo(); }, decrypt);
 
         filepath = TsLoader.GetDataFilePath("ndt/buildinginfo.txt", decrypt);
-        NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.eBuildingInfoType_Default;
+        NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
         NDataGenericLoader.Load(filepath, NrTSingleton<TableBuildingInfo>.Instance, () => { return new NrBuildingInfo(); }, decrypt);
 
         filepath = TsLoader.GetDataFilePath("ndt/pvpbuildinginfo.txt", decrypt);
-        NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.eBuildingInfoType_Pvp;
+        NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.RTS;
         NDataGenericLoader.Load(filepath, NrTSingleton<TableBuildingInfo>.Instance, () => { return new NrBuildingInfo(); }, decrypt);
 
         filepath = TsLoader.GetDataFilePath("ndt/battlebuff.txt", decrypt);
         NDataGenericLoader.Load(filepath, NrTSingleton<TableBattleBuff>.Instance, () => { return new BaseTable.NrBattleBuffInfo(); }, decrypt);
 
         // 인게임 우선순위
-        NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.ePvp2By2);
+        NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         filepath = TsLoader.GetDataFilePath("ndt/battlepriority.txt", decrypt);
         NDataGenericLoader.Load(filepath, NrTSingleton<TableBattlePriority>.Instance, () => { return new NrBattlePriorityInfo(); }, decrypt);
-        NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.ePvp);
+        NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.RTS);
 
         filepath = TsLoader.GetDataFilePath("ndt/pvpbattlepriority.txt", decrypt);
         NDataGenericLoader.Load(filepath, NrTSingleton<TableBattlePriority>.Instance, () => { return new NrBattlePriorityInfo(); }, decrypt);
 
         //데미지 웨이트
-        NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.ePvp2By2);
+        NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         filepath = TsLoader.GetDataFilePath("ndt/damageweight.txt", decrypt);
         NDataGenericLoader.Load(filepath, NrTSingleton<TableDamageWeight>.Instance, () => { return new NrDamageWeightInfo(); }, decrypt);
-        NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.ePvp);
+        NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.RTS);
 
         filepath = TsLoader.GetDataFilePath("ndt/damageweight_pvp.txt", decrypt);
         NDataGenericLoader.Load(filepath, NrTSingleton<TableDamageWeight>.Instance, () => { return new NrDamageWeightInfo(); }, decrypt);
@@ -467,11 +467,11 @@ public class LoginStageGameHelp : NrTSingleton<LoginStageGameHelp>
         filepath = TsLoader.GetDataFilePath("ndt/hitdata.txt", decrypt);
         NDataGenericLoader.Load(filepath, NrTSingleton<TableHitInfo>.Instance, () => { return new NrHitInfo(); }, decrypt);
 
-        NrTSingleton<TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.ePvp2By2);
+        NrTSingleton<TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         filepath = TsLoader.GetDataFilePath("ndt/magic.txt", decrypt);
         NDataGenericLoader.Load(filepath, NrTSingleton<TableMagicInfo>.Instance, () => { return new NrMagicInfo(); }, decrypt);
-        NrTSingleton<TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.ePvp);
+        NrTSingleton<TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.RTS);
 
         filepath = TsLoader.GetDataFilePath("ndt/pvp_magic.txt", decrypt);
         NDataGenericLoader.Load(filepath, NrTSingleton<TableMagicInfo>.Instance, () => { return new NrMagicInfo(); }, decrypt);
@@ -509,29 +509,29 @@ public class LoginStageGameHelp : NrTSingleton<LoginStageGameHelp>
     /// </summary>
     public void ReleaseNDT()
     {
-        NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.eUnitInfoType_Default;
+        NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
         NrTSingleton<TableUnitInfo>.Instance.Release();
-        NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.eUnitInfoType_Pvp;
+        NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.RTS;
         NrTSingleton<TableUnitInfo>.Instance.Release();
-        NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.eBuildingInfoType_Pvp;
+        NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.RTS;
         NrTSingleton<TableBuildingInfo>.Instance.Release();
-        NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.eBuildingInfoType_Default;
+        NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
         NrTSingleton<TableBuildingInfo>.Instance.Release();
         NrTSingleton<TableBattleBuff>.Instance.Release();
-        NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.ePvp2By2);
+        NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
         NrTSingleton<TableBattlePriority>.Instance.Release();
-        NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.ePvp);
+        NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.RTS);
         NrTSingleton<TableBattlePriority>.Instance.Release();
-        NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.ePvp2By2);
+        NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
         NrTSingleton<TableDamageWeight>.Instance.Release();
-        NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.ePvp);
+        NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.RTS);
         NrTSingleton<TableDamageWeight>.Instance.Release();
         NrTSingleton<TableCharAniInfo>.Instance.Release();
         NrTSingleton<TableGeneralPowerInfo>.Instance.Release();
         NrTSingleton<TableHitInfo>.Instance.Release();
-        NrTSingleton<TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.ePvp2By2);
+        NrTSingleton<TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
         NrTSingleton<TableMagicInfo>.Instance.Release();
-        NrTSingleton<TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.ePvp);
+        NrTSingleton<TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.RTS);
         NrTSingleton<TableMagicInfo>.Instance.Release();
         NrTSingleton<TablePvpBuildingInfo>.Instance.Release();
         NrTSingleton<TablePvpGeneralUnitInfo>.Instance.Release();

@@ -709,7 +709,7 @@ public class SimBattleStage : AStage {
         // 시뮬 시작 후 첫 프레임 지난 후 튜토 돌린다. 지우지 마세요.
         
         // 퀘스트 수행중에는 튜토리얼 진행하지 않는다. 꼬인다.
-        if (battleRoom.BattleType != SimBattleRoom.eBattleType.QUEST) {
+        if (battleRoom.Type != SimBattleRoom.eType.QUEST) {
             NrTSingleton<QuestManager>.Instance.TutorialInfo.DoTutorial(string.Empty);
         }
         
@@ -995,7 +995,7 @@ public class SimBattleStage : AStage {
 			}
 
 			// 치료중인것은 소환하지 않음
-			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(obj.kind, NrUnitInfoType.Attack);
+			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(obj.kind, NrUnitInfoType.SIEGE);
 			if( unitInfo == null ) {
 				continue;
 			}
@@ -1024,7 +1024,7 @@ public class SimBattleStage : AStage {
 				// cursor in step for the next fields.
 				PROTOCOL.COMMON.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
 				
-				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.Attack);
+				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.SIEGE);
 				if( unitInfo == null ) {
 					continue;
 				}
@@ -1053,7 +1053,7 @@ public class SimBattleStage : AStage {
             for (int i = 0; i < searchAck.BeaconUnitCnt_Attacker; i++)
             {
                 NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(
-                    listOffenceBeaconUnitInfo[i].i32UnitKind, NrUnitInfoType.Attack);
+                    listOffenceBeaconUnitInfo[i].i32UnitKind, NrUnitInfoType.SIEGE);
                 if (unitInfo == null)
                 {
                     continue;
@@ -1110,7 +1110,7 @@ public class SimBattleStage : AStage {
 			}
 			sim.EnqueSyncMessage(new SimDefenseItem(list));
 			
-			if( battleRoom.BattleType == SimBattleRoom.eBattleType.ATTACK ) {
+			if( battleRoom.BattleType == SimBattleRoom.eBattleType.SIEGE ) {
 				// 획득 아이템 목록
 				var itemList = NrTSingleton<Inventory>.Instance.GetItems();
                 var ospool = new List<SimOffenceItem.OITEM>(itemList.Count);
@@ -1128,7 +1128,7 @@ public class SimBattleStage : AStage {
 			for (int i = 0; i < searchAck.UnitCnt; i++) {
 				PROTOCOL.COMMON.TARGET_UNIT_INFO pack = packet.GetPacket<PROTOCOL.COMMON.TARGET_UNIT_INFO>();
 				
-				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pack.i32UnitKind, NrUnitInfoType.Attack);
+				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pack.i32UnitKind, NrUnitInfoType.SIEGE);
 				if( unitInfo == null || unitInfo.EnterDefense == 0 ) {
 					continue;
 				}
@@ -1228,7 +1228,7 @@ public class SimBattleStage : AStage {
 			}
 
 			// 치료중인것은 소환하지 않음
-			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(obj.kind, NrUnitInfoType.Attack);
+			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(obj.kind, NrUnitInfoType.SIEGE);
 			if( unitInfo == null ) {
 				continue;
 			}
@@ -1253,7 +1253,7 @@ public class SimBattleStage : AStage {
 			{
 				PROTOCOL.COMMON.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
 				
-				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.Attack);
+				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.SIEGE);
 				if( unitInfo == null ) {
 					continue;
 				}
@@ -1276,7 +1276,7 @@ public class SimBattleStage : AStage {
             for (int i = 0; i < searchAck.BeaconUnitCnt_Attacker; i++)
             {
                 NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(
-                    listOffenceBeaconUnitInfo[i].i32UnitKind, NrUnitInfoType.Attack);
+                    listOffenceBeaconUnitInfo[i].i32UnitKind, NrUnitInfoType.SIEGE);
                 if (unitInfo == null)
                 {
                     continue;
@@ -1327,7 +1327,7 @@ public class SimBattleStage : AStage {
 			}
 			sim.EnqueSyncMessage(new SimDefenseItem(list));
 			
-			if( battleRoom.BattleType == SimBattleRoom.eBattleType.ATTACK ) {
+			if( battleRoom.BattleType == SimBattleRoom.eBattleType.SIEGE ) {
 				// 획득 아이템 목록
 				var itemList = NrTSingleton<Inventory>.Instance.GetItems();
                 var ospool = new List<SimOffenceItem.OITEM>(itemList.Count);
@@ -1345,7 +1345,7 @@ public class SimBattleStage : AStage {
 			for (int i = 0; i < searchAck.UnitCnt; i++) {
 				PROTOCOL.COMMON.TARGET_UNIT_INFO pack = packet.GetPacket<PROTOCOL.COMMON.TARGET_UNIT_INFO>();
 				
-				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pack.i32UnitKind, NrUnitInfoType.Attack);
+				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pack.i32UnitKind, NrUnitInfoType.SIEGE);
 				if( unitInfo == null || unitInfo.EnterDefense == 0 ) {
 					continue;
 				}
@@ -1436,7 +1436,7 @@ public class SimBattleStage : AStage {
 			}
 
 			// 치료중인것은 소환하지 않음
-			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(obj.kind, NrUnitInfoType.Attack);
+			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(obj.kind, NrUnitInfoType.SIEGE);
 			if( unitInfo == null ) {
 				continue;
 			}
@@ -1459,7 +1459,7 @@ public class SimBattleStage : AStage {
 			{
                 PROTOCOL.COMMON.BEACON_UNIT_INFO beaconUnit = packet.GetPacket<PROTOCOL.COMMON.BEACON_UNIT_INFO>();
 				
-				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.Attack);
+				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(beaconUnit.i32UnitKind, NrUnitInfoType.SIEGE);
 				if( unitInfo == null ) {
 					continue;
 				}
@@ -1482,7 +1482,7 @@ public class SimBattleStage : AStage {
             for (int i = 0; i < searchAck.BeaconUnitCnt_Attacker; i++)
             {
                 NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(
-                    listOffenceBeaconUnitInfo[i].i32UnitKind, NrUnitInfoType.Attack);
+                    listOffenceBeaconUnitInfo[i].i32UnitKind, NrUnitInfoType.SIEGE);
                 if (unitInfo == null)
                 {
                     continue;
@@ -1534,7 +1534,7 @@ public class SimBattleStage : AStage {
 			}
 			sim.EnqueSyncMessage(new SimDefenseItem(list));
 			
-			if( battleRoom.BattleType == SimBattleRoom.eBattleType.ATTACK ) {
+			if( battleRoom.BattleType == SimBattleRoom.eBattleType.SIEGE ) {
 				// 획득 아이템 목록
 				var itemList = NrTSingleton<Inventory>.Instance.GetItems();
                 var ospool = new List<SimOffenceItem.OITEM>(itemList.Count);
@@ -1552,7 +1552,7 @@ public class SimBattleStage : AStage {
 			for (int i = 0; i < searchAck.UnitCnt; i++) {
 				PROTOCOL.COMMON.TARGET_UNIT_INFO pack = packet.GetPacket<PROTOCOL.COMMON.TARGET_UNIT_INFO>();
 				
-				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pack.i32UnitKind, NrUnitInfoType.Attack);
+				NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pack.i32UnitKind, NrUnitInfoType.SIEGE);
 				if( unitInfo == null || unitInfo.EnterDefense == 0 ) {
 					continue;
 				}
@@ -1620,7 +1620,7 @@ public class SimBattleStage : AStage {
 							continue;
 						}
 
-						int nMaxLv = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(info.Kind, NrUnitInfoType.Extra);
+						int nMaxLv = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(info.Kind, NrUnitInfoType.RTS);
 
 						if (info.Level >= nMaxLv)
 						{
@@ -1795,7 +1795,7 @@ public class SimBattleStage : AStage {
                         }
                         var reinforcement = battleInfoNfy.UserInfos[i].Reinforcmentinfo[j];
 
-                        int nMaxLv = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(reinforcement.Kind, NrUnitInfoType.Extra);
+                        int nMaxLv = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(reinforcement.Kind, NrUnitInfoType.RTS);
                         if (reinforcement.Level >= nMaxLv)
                         {
                             reinforcement.Level = (int)nMaxLv;
@@ -2121,7 +2121,7 @@ public class SimBattleStage : AStage {
 		for (int i = 0; i < dataAck.UnitCnt; i++) {
 			PROTOCOL.COMMON.TARGET_UNIT_INFO unitInfo = packet.GetPacket<PROTOCOL.COMMON.TARGET_UNIT_INFO>();
 			// 공성성공/실패 이후 진입할때 이배열에 이상한값이 들어가서 막아둠.
-			NrUnitInfo infoUnit = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( unitInfo.i32UnitKind, NrUnitInfoType.Attack );
+			NrUnitInfo infoUnit = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( unitInfo.i32UnitKind, NrUnitInfoType.SIEGE );
 			if( infoUnit == null )
 				continue;
 			if( infoUnit.EnterDefense == 0 ) {
@@ -2154,7 +2154,7 @@ public class SimBattleStage : AStage {
 			}
 
 			// 치료중인것은 소환하지 않음
-			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(obj.kind, NrUnitInfoType.Attack);
+			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(obj.kind, NrUnitInfoType.SIEGE);
 			if( unitInfo == null ) {
 				continue;
 			}
@@ -2170,7 +2170,7 @@ public class SimBattleStage : AStage {
             sim.EnqueSyncMessage(info);
         }
 
-        if (battleRoom.BattleType == SimBattleRoom.eBattleType.ATTACK) {
+        if (battleRoom.BattleType == SimBattleRoom.eBattleType.SIEGE) {
 			// 획득 아이템 목록
 			var itemList = NrTSingleton<Inventory>.Instance.GetItems();
             var ospool = new List<SimOffenceItem.OITEM>(itemList.Count);
@@ -2325,12 +2325,12 @@ public class SimBattleStage : AStage {
         //unitinfo
         string path = string.Empty;
         // The info type is set before each load so the rows go into the usemap set of that table.
-        NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.Usemap;
+        NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.USEMAP;
         path = TsLoader.GetDataFilePath(ndtUsemapPath + "unitinfo.txt", isLoadPack);
         NDataGenericLoader.Load(path, NrTSingleton<BaseTable.TableUnitInfo>.Instance, () => new BaseTable.NrUnitInfo(), isLoadPack);
 
         //buildinginfo
-        NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Usemap;
+        NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.USEMAP;
         path = TsLoader.GetDataFilePath(ndtUsemapPath + "buildinginfo.txt", isLoadPack);
         NDataGenericLoader.Load(path, NrTSingleton<BaseTable.TableBuildingInfo>.Instance, () => new BaseTable.NrBuildingInfo(), isLoadPack);
 
@@ -2385,11 +2385,11 @@ public class SimBattleStage : AStage {
     public static void Usemap_ReleaseNdt()
     {
         //unitinfo
-        NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.Usemap;
+        NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.USEMAP;
         NrTSingleton<BaseTable.TableUnitInfo>.Instance.Release();
 
         //buildinginfo
-        NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Usemap;
+        NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.USEMAP;
         NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Release();
 
         //battlepriority
@@ -2426,31 +2426,31 @@ public class SimBattleStage : AStage {
         // usemapcontroldata.json
         NrTSingleton<BaseTable.TableUsemapControl>.Instance.SetUsemapContext(string.Empty);
 
-        // After releasing, each table is pointed back at its default set: Extra for unit info,
-        // Attack for the others.
-        NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.Extra;
-        NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Attack;
+        // After releasing, each table is pointed back at its default set: RTS for unit info,
+        // SIEGE for the others.
+        NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.RTS;
+        NrTSingleton<BaseTable.TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
 
         //battlepriority
-        NrTSingleton<BaseTable.TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.ATTACK);
+        NrTSingleton<BaseTable.TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         //damageweight
-        NrTSingleton<BaseTable.TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.ATTACK);
+        NrTSingleton<BaseTable.TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         //building
-        NrTSingleton<BaseTable.TablePvpBuildingInfo>.Instance.SetInfoType(GameDef.eBattleType.ATTACK);
+        NrTSingleton<BaseTable.TablePvpBuildingInfo>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         // makeunit
-        NrTSingleton<BaseTable.TablePvPMakeUnitInfo>.Instance.SetInfoType(GameDef.eBattleType.ATTACK);
+        NrTSingleton<BaseTable.TablePvPMakeUnitInfo>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         //general
-        NrTSingleton<BaseTable.TablePvpGeneralUnitInfo>.Instance.SetInfoType(GameDef.eBattleType.ATTACK);
+        NrTSingleton<BaseTable.TablePvpGeneralUnitInfo>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         //tech
-        NrTSingleton<BaseTable.TablePvpTech>.Instance.SetInfoType(GameDef.eBattleType.ATTACK);
+        NrTSingleton<BaseTable.TablePvpTech>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 
         // magic
-        NrTSingleton<BaseTable.TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.ATTACK);
+        NrTSingleton<BaseTable.TableMagicInfo>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
     }
 
     public static void USEMAP_ENTER() {
@@ -2530,7 +2530,7 @@ public class SimBattleStage : AStage {
         for (int i = 0; i < PlayerSettingList.Count; ++i) {
 
             //User player
-            if (PlayerSettingList[i].playerType == BattlePlayer.eType.PLAYER) {
+            if (PlayerSettingList[i].playerType == BattlePlayer.eType.PC) {
                 // userInfos is indexed by player-setting slot, so the settings list must not be
                 // longer than userInfos. Only the other branch checks the length.
                 if (userInfos[i].IsSlotInPlayer && userInfos[i].UID > 0)
@@ -2544,7 +2544,7 @@ public class SimBattleStage : AStage {
                         }
                         var reinforcement = userInfos[i].Reinforcmentinfo[j];
 
-                        int nMaxLv = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(reinforcement.Kind, NrUnitInfoType.Extra);
+                        int nMaxLv = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(reinforcement.Kind, NrUnitInfoType.RTS);
                         if (reinforcement.Level >= nMaxLv)
                         {
                             reinforcement.Level = (int)nMaxLv;
@@ -2569,7 +2569,7 @@ public class SimBattleStage : AStage {
                         PlayerSettingList[i].teamID, (int) PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f) );
 				}
 			} else {
-                if (userInfos.Length <= i || !userInfos[i].IsSlotInPlayer || userInfos[i].UID == 0 || PlayerSettingList[i].playerType == BattlePlayer.eType.CPU)
+                if (userInfos.Length <= i || !userInfos[i].IsSlotInPlayer || userInfos[i].UID == 0 || PlayerSettingList[i].playerType == BattlePlayer.eType.NPC)
                 {
                     // 빈슬롯 또는 CPU
                     string cpuName = ValtaNix.NTextManager.Instance.GetText("usemap", PlayerSettingList[i].cpuName, string.Empty);

@@ -554,11 +554,11 @@ public class SimReplayStage : AStage
             if (team == null)
                 continue;
 
-            if (Simulator.BattleTeam.eTeamType.ATTACK == team.Type)
+            if (Simulator.BattleTeam.eTeamType.Offense == team.Type)
             {
                 attacker = bp.NickName;
             }
-            else if (Simulator.BattleTeam.eTeamType.DEFENSE == team.Type)
+            else if (Simulator.BattleTeam.eTeamType.Defense == team.Type)
             {
                 defender = bp.NickName;
             }

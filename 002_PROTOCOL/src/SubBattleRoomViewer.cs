@@ -755,7 +755,7 @@ class SubBattleRoomViewer
             foreach (var it in SimBattleStage.battleRoom.GetPlayerDic())
             {
                 BattleTeam battleTeam = SimBattleStage.battleRoom.GetTeam(it.Value.teamID);
-                if (battleTeam.Type == BattleTeam.eTeamType.PLAYER)
+                if (battleTeam.Type == BattleTeam.eTeamType.Offense)
                 {
                     this.dropLimit = it.Value.dropLimit;
                     break;

@@ -60,7 +60,7 @@ namespace Simulator
 			{
 				return AiStateReturn.NoCountState;
 			}
-			if (this._unit.State == GameDef._eUnitSTATE.DIE || this.IsSkipByInterval())
+			if (this._unit.State == BattleUnit.eState.Dead || this.IsSkipByInterval())
 			{
 				return AiStateReturn.NoCountState;
 			}

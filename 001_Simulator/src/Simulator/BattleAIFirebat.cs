@@ -48,7 +48,7 @@ namespace Simulator
                 return AiStateReturn.NoCountState;
 
             // unit state is doing something.
-            if (_unit.State == BattleUnit.eState.None ||
+            if (_unit.State == BattleUnit.eState.Buildup ||
                  _unit.State == BattleUnit.eState.Casting ||
                  _unit.BeStun ||
                  _unit.BeTrap ||

@@ -54,7 +54,7 @@ namespace Simulator
 			{
 				return AiStateReturn.NoCountState;
 			}
-			if (this._unit.State == BattleUnit.eState.Ready || this._unit.State == BattleUnit.eState.Casting || this._unit.BeStun || this._unit.BeTrap || this._unit.BeFreezing)
+			if (this._unit.State == BattleUnit.eState.Buildup || this._unit.State == BattleUnit.eState.Casting || this._unit.BeStun || this._unit.BeTrap || this._unit.BeFreezing)
 			{
 				return AiStateReturn.NoCountState;
 			}
@@ -115,7 +115,7 @@ namespace Simulator
 					this._unit.lastTargetPos = this._unit.Target.Pos;
 					this._unit.targetPos = this._unit.GetAttackablePos(this._unit.Target);
 				}
-				if (this._unit.CanAttack(this._unit.Target) == strCheckCanAttackError.NONE)
+				if (this._unit.CanAttack(this._unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
 				{
 					// When already in range the attack position is cleared so no path is
 					// requested.

@@ -37,7 +37,7 @@ namespace Simulator
 			
 			// unit state is doing nothing
 			if (IsSkipByInterval() ||
-				_unit.State == BattleUnit.eState.None)
+				_unit.State == BattleUnit.eState.Buildup)
 			{
 				return AiStateReturn.NoCountState;
 			}

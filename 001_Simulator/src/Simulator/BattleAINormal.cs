@@ -66,7 +66,7 @@ namespace Simulator
                 return AiStateReturn.NoCountState;
             
             // unit state is doing something.
-            if ( _unit.State == BattleUnit.eState.None ||
+            if ( _unit.State == BattleUnit.eState.Buildup ||
 				 _unit.State == BattleUnit.eState.Casting ||
 				 _unit.BeStun ||
 				 _unit.BeTrap ||
@@ -175,7 +175,7 @@ namespace Simulator
                 }
 
                 // Already in range, so the destination is cleared and no path is requested.
-                if (_unit.CanAttack(_unit.Target) == AttackResult.Valid)
+                if (_unit.CanAttack(_unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
                 {
                     _unit.targetPos = Vector3.zero;
                 }

@@ -48,7 +48,7 @@ namespace Simulator
 
             // None, casting and crowd control states give no decision this tick and do not count
             // as a processed state.
-            if (_unit.State == BattleUnit.eState.None || _unit.State == BattleUnit.eState.Casting || _unit.BeStun || _unit.BeTrap || _unit.BeFreezing)
+            if (_unit.State == BattleUnit.eState.Buildup || _unit.State == BattleUnit.eState.Casting || _unit.BeStun || _unit.BeTrap || _unit.BeFreezing)
                 return AiStateReturn.NoCountState;
 
             if(_unit.NonAttack && _unit.NonMove)
@@ -136,7 +136,7 @@ namespace Simulator
                     
                 // TARGETPOS from CanAttack means the unit is already in range, so the move goal is
                 // cleared.
-                if (_unit.CanAttack(_unit.Target) == STATE_ATTACK.TARGETPOS)
+                if (_unit.CanAttack(_unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
                     _unit.targetPos = Vector3.zero;
             }
             else if (_unit.targetPos == Vector3.zero && _unit.targetingPosition != Vector3.zero)

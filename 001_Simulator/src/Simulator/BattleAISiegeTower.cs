@@ -37,7 +37,7 @@ namespace Simulator
 				return AiStateReturn.NoCountState;
 			}
 			this.elapsedTime = this._unit.BattleRoom.ElapsedTime;
-			if (this.IsSkipByInterval() || this._unit.State == BattleUnit.eState.Ready)
+			if (this.IsSkipByInterval() || this._unit.State == BattleUnit.eState.Buildup)
 			{
 				return AiStateReturn.NoCountState;
 			}

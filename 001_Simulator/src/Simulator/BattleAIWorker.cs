@@ -134,7 +134,7 @@ namespace Simulator
 				}
 				if (this._home == null && GameDef.IsTargetLive(this._unit.Target))
 				{
-					if (this._unit.CanAttack(this._unit.Target) == GameDef._eUnitATTACK.NONE)
+					if (this._unit.CanAttack(this._unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
 					{
 						if (SyncData.IsT1OverT2(this._unit.BattleRoom.ElapsedTime, this.attackTime))
 						{
@@ -151,7 +151,7 @@ namespace Simulator
 			}
 			else if (this._unit.Target != null && !this._unit.Target.Dead && (this._unit.Target.Kind == 3001 || this._unit.Target.Kind == 3002))
 			{
-				if (this._unit.CanAttack(this._unit.Target) == GameDef._eUnitATTACK.NONE)
+				if (this._unit.CanAttack(this._unit.Target) == BattleUnit.eCanAttackResult.SUCCESS)
 				{
 					if (SyncData.IsT1OverT2(this._unit.BattleRoom.ElapsedTime, this.attackTime))
 					{

@@ -1522,7 +1522,7 @@ namespace Simulator
                 }
                 // Hero kinds are queued through makeBuildingList with space 2 rather than bought
                 // directly.
-                if (unitInfo.Type == (int)BaseTable.NrUnitType.GENERAL)
+                if (unitInfo.Type == (int)GameDef.eUnitType.General)
                 {
                     makeBuilding build = new makeBuilding(minimumUnitList[j].unitKind, 2, eMakeAreaType.HOME);
                     makeBuildingList.Add(build);

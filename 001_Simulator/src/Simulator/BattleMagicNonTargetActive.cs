@@ -214,7 +214,7 @@ namespace Simulator
 							owner.simViewer.PlayAudio(false, param, false, 1);
 						}
 						else {
-							battleRoom.simBattleViewer.PlayAudio(MagicPos, param);
+							battleRoom.simBattleViewer.PlayAudio(MagicPos, param, ownerUID);
 						}
 						break;
 						
@@ -239,7 +239,7 @@ namespace Simulator
 						}
 						else {
 							//owner is building or dead
-							battleRoom.CreateUnit(ownerUID, summonKind, summonCount, MagicPos.x, MagicPos.z);
+							battleRoom.CreateUnit(ownerUID, summonKind, summonCount, MagicPos.x, MagicPos.z, false, null);
 						}
 						break;
 						
@@ -419,14 +419,14 @@ namespace Simulator
 						if(GameDef.IsTargetLive(owner)) {
 							string[] arrWarpValue = param.Split(';');
 							float warpAnimationSpeed = float.Parse(arrWarpValue[1]);							
-							owner.Warp(MagicPos, arrWarpValue[0], warpAnimationSpeed);
+							owner.Warp(MagicPos, arrWarpValue[0], warpAnimationSpeed, 0);
 							if(owner.generalSoldiers != null) {
 								foreach(BattleUnit soldier in owner.generalSoldiers) {
 									// Soldiers are stopped and given a 2 second cast time before
 									// warping alongside their general.
 									soldier.CastTime = 2.0f;
 									soldier.Stop();
-									soldier.Warp(MagicPos, arrWarpValue[0], warpAnimationSpeed);
+									soldier.Warp(MagicPos, arrWarpValue[0], warpAnimationSpeed, 0);
 								}
 							}
 							battleRoom.simBattleViewer.SetCameraPos(new Vector2(MagicPos.x, MagicPos.z), owner.UID);

@@ -482,7 +482,7 @@ namespace Simulator
 					// direction, not at the target. STAND_CIRCLE stops 0.5 short of MAGIC_RANGE.
 					this.targetPos = (this.target.CenterPos - this.owner.CenterPos).normalized * this.magicInfo.TARGET_AREA + this.owner.CenterPos;
 				}
-				else if (this.magicInfo.USETYPE == NrMagicInfo.eUseType.ZONE)
+				else if (this.magicInfo.USETYPE == NrMagicInfo.eUseType.STAND)
 				{
 					this.targetPos = this.owner.CenterPos;
 				}
@@ -550,7 +550,7 @@ namespace Simulator
 			{
 				this.targetPos = new Vector3(magicPos.x, 0f, magicPos.y);
 			}
-			else if (this.magicInfo.USETYPE == NrMagicInfo.eUseType.ZONE)
+			else if (this.magicInfo.USETYPE == NrMagicInfo.eUseType.STAND)
 			{
 				this.targetPos = this.Owner.CenterPos;
 			}
@@ -619,7 +619,7 @@ namespace Simulator
 						position = Vector3.down;
 						param = this.magicInfo.USETYPE_PARAM;
 					}
-					else if (this.magicInfo.USETYPE == NrMagicInfo.eUseType.ZONE)
+					else if (this.magicInfo.USETYPE == NrMagicInfo.eUseType.STAND)
 					{
 						position = Vector3.down;
 					}
@@ -1266,7 +1266,7 @@ namespace Simulator
 					}
 				}
 			}
-			else if (Info.USETYPE == NrMagicInfo.eUseType.CIRCLE || Info.USETYPE == NrMagicInfo.eUseType.TARGET || Info.USETYPE == NrMagicInfo.eUseType.ZONE || Info.USETYPE == NrMagicInfo.eUseType.STAND_CIRCLE || Info.BULLETTYPE == NrMagicInfo.eBulletType.ZONE || Info.BULLETTYPE == NrMagicInfo.eBulletType.BULLET)
+			else if (Info.USETYPE == NrMagicInfo.eUseType.CIRCLE || Info.USETYPE == NrMagicInfo.eUseType.TARGET || Info.USETYPE == NrMagicInfo.eUseType.STAND || Info.USETYPE == NrMagicInfo.eUseType.STAND_CIRCLE || Info.BULLETTYPE == NrMagicInfo.eBulletType.ZONE || Info.BULLETTYPE == NrMagicInfo.eBulletType.BULLET)
 			{
 				if (target.BattleRoom.simulator.FrameHashLogger.active)
 				{
@@ -1448,7 +1448,7 @@ namespace Simulator
 		private bool Magic_DoHeal()
 		{
 			BattleMagicAction battleMagicAction = new BattleMagicAction(this.owner, this.magicKind);
-			this.owner.simViewer.Heal((int)this.target.ID);
+			this.owner.simViewer.Heal(this.target.ID);
 			this.owner.simViewer.PlaySoldierReloadEffect(1f);
 			battleMagicAction.targetAction.Action(this.target);
 			return true;

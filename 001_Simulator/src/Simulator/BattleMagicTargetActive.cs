@@ -526,19 +526,19 @@ namespace Simulator
                             // null.
                             BuffOption buff = null;
                             int order = int.Parse(s6[i1]);
-                            if (order == (int)BattleUnitBuff.BuffKind.Freeze)
+                            if (order == (int)eBuffType.FREEZE)
                             {
                                 buff = new BuffFreeze(-1);
                             }
-                            else if (order == (int)BattleUnitBuff.BuffKind.Stun)
+                            else if (order == (int)eBuffType.STUN)
                             {
                                 buff = new BuffStun(-1);
                             }
-                            else if (order == (int)BattleUnitBuff.BuffKind.Trap)
+                            else if (order == (int)eBuffType.TRAP)
                             {
                                 buff = new BuffTrap(-1);
                             }
-                            else if (order == (int)BattleUnitBuff.BuffKind.BeDeceived)
+                            else if (order == (int)eBuffType.TEAMCHANGE)
                             {                                
                                 if (ownerUID != target.UID)
                                 {

@@ -271,7 +271,7 @@ namespace Simulator
         /// One dictionary per reserve type, indexed by (int)eReserveUnitType. The constructor fills
         /// every slot before use. Elsewhere, slots 0, 2 and 3 are read by fixed index.
         /// </summary>
-        private Dictionary<int, AC.ACInt32>[] m_ReserveUnitList = new Dictionary<int, AC.ACInt32>[(int)GameDef.eReserveUnitType.RUT_END_ARR];
+        private Dictionary<int, AC.ACInt32>[] m_ReserveUnitList = new Dictionary<int, AC.ACInt32>[(int)GameDef.eReserveUnitType.RUT_MAX];
 
         private List<BEACON_UNIT_INFO> beaconUnitInfoList = new List<BEACON_UNIT_INFO>();      //비콘리스트
 
@@ -423,7 +423,7 @@ namespace Simulator
             levelByKind = new Dictionary<int, int>();
             battleRoom = room;
 
-			for (int i = 0; i < (int)GameDef.eReserveUnitType.RUT_END_ARR; i++)
+			for (int i = 0; i < (int)GameDef.eReserveUnitType.RUT_MAX; i++)
             {
                 if (m_ReserveUnitList[i] == null)
                 {
@@ -715,7 +715,7 @@ namespace Simulator
 			int cnt = 0;
 			for (int i = 0; i < BuildingList.Count; i++)
 			{
-				if (BuildingList[i].Kind == kind && BuildingList[i].State != BattleUnit.eState.CreateUp)
+				if (BuildingList[i].Kind == kind && BuildingList[i].State != BattleUnit.eState.Buildup)
 				{
 					cnt++;
 				}
@@ -729,7 +729,7 @@ namespace Simulator
 			int cnt = 0;
 			for (int i = 0; i < BuildingList.Count; i++)
 			{
-				if (BuildingList[i].State == BattleUnit.eState.CreateUp)
+				if (BuildingList[i].State == BattleUnit.eState.Buildup)
 				{
 					cnt++;
 				}
@@ -755,7 +755,7 @@ namespace Simulator
 			{
 				if (BuildingList[i].Kind == kind
 					&& BuildingList[i].createFinish 
-					&& BuildingList[i].State != BattleUnit.eState.CreateUp
+					&& BuildingList[i].State != BattleUnit.eState.Buildup
 					)
 				{
 					cnt++;
@@ -1049,7 +1049,7 @@ namespace Simulator
                 {
                     continue;
                 }
-                if (!includeGenerral && info.Type == (int)GameDef.eUnitTypePVP.General)
+                if (!includeGenerral && info.Type == (int)GameDef.eUnitType.General)
                 {
                     continue;
                 }
@@ -1102,7 +1102,7 @@ namespace Simulator
             if (NrTSingleton<BaseTable.TableUnitInfo>.Instance.IsGeneral(kind, battleRoom.Type))
             {
                 BattleTeam mTeam = battleRoom.GetTeam(teamID);
-                if (mTeam.Type == BattleTeam.eType.HELPER)
+                if (mTeam.Type == BattleTeam.eTeamType.Offense)
                 {
                     if (CanGeneralDeploy(kind))
                     {
@@ -2337,7 +2337,7 @@ namespace Simulator
             List<BattleUnit> result = new List<BattleUnit>();
             foreach (BattleUnit building in BuildingList)
             {
-                if (building.Kind == buildingKind && building.State != BattleUnit.eState.CreateUp)
+                if (building.Kind == buildingKind && building.State != BattleUnit.eState.Buildup)
                 {
                     result.Add(building);
                 }
@@ -2350,7 +2350,7 @@ namespace Simulator
             List<BattleUnit> result = new List<BattleUnit>();
             foreach (BattleUnit building in BuildingList)
             {
-                if (GameDef.IsBarrack(building.Kind) && building.State != BattleUnit.eState.CreateUp)
+                if (GameDef.IsBarrack(building.Kind) && building.State != BattleUnit.eState.Buildup)
                 {
                     result.Add(building);
                 }
@@ -2963,7 +2963,7 @@ namespace Simulator
                 {
                     UpgradeAction_ChangeBuilding(unitID, val.param_value[nEffect]);
                 }
-                else if (val.param_type[nEffect] < BaseTable.NrPvpTech.eParamType.ACT_MOVE)
+                else if (val.param_type[nEffect] < BaseTable.NrPvpTech.eParamType.STATUS_____________________)
                 {
                     UpgradeAction_Status(val.param_type[nEffect], val.param_value[nEffect]);
                 }

@@ -168,7 +168,7 @@ namespace Simulator
 			{
 				// Qualifies only for a damaged, same-team building whose State is not NONE; the
 				// fast-build attack takes the NONE case instead.
-				if (target.UnitType != GameDef.eUnitType.Building || owner.TeamID != target.TeamID || target.HP >= target.MaxHP || target.State == GameDef.eUnitState.NONE)
+				if (target.UnitType != GameDef.eUnitType.Building || owner.TeamID != target.TeamID || target.HP >= target.MaxHP || target.State == BattleUnit.eState.Buildup)
 					return 0;
 
 				// resVal is the hitType this attack reports, so the option string decides between
@@ -220,7 +220,7 @@ namespace Simulator
 
 			public override int Condition(BattleUnit owner, BattleUnit target)
 			{
-				if (target.UnitType != GameDef.eUnitType.Building || owner.TeamID != target.TeamID || target.State != GameDef.eUnitState.NONE)
+				if (target.UnitType != GameDef.eUnitType.Building || owner.TeamID != target.TeamID || target.State != BattleUnit.eState.Buildup)
 					return 0;
 
 				return resVal;

@@ -26,7 +26,7 @@ namespace Simulator
             if (Dead || ImmuneBadStatus || GameDef.IsNonTargetUnit(kind))
                 return;
 
-            if ((regist_status & (int)NrTable.pnRESIST_STATUS.TRAP) > 0)
+            if ((regist_status & GameDef.STATUS_TRAP) > 0)
                 return;
 
             // A positive duration becomes an absolute end time. Zero or a negative value is stored
@@ -51,7 +51,7 @@ namespace Simulator
             if (Dead || ImmuneBadStatus || GameDef.IsNonTargetUnit(kind))
                 return;
 
-            if ((regist_status & (int)NrTable.pnRESIST_STATUS.STUN) > 0)
+            if ((regist_status & GameDef.STATUS_STUN) > 0)
                 return;
 
             if (duration > 0f)
@@ -66,7 +66,7 @@ namespace Simulator
             if (Dead || ImmuneBadStatus)
                 return;
 
-            if ((regist_status & (int)NrTable.pnRESIST_STATUS.FREEZE) > 0)
+            if ((regist_status & GameDef.STATUS_FREEZE) > 0)
                 return;
 
             if (duration > 0f)

@@ -428,7 +428,7 @@ namespace Simulator
 
                                 if (this.hostTarget.generalSoldiers != null)
                                     this.hostTarget.generalSoldiers.Remove(this);
-                                this.hostTarget.simViewer.ShowGeneralCapacity(this.hostTarget.generalUnitSpace, this.hostTarget.generalMaxUnitSpace);
+                                this.hostTarget.simViewer.ShowGeneralCapacity(this.hostTarget.generalUnitSpace, this.hostTarget.generalMaxUnitSpace, true);
                             }
                         }
                         else if (GameDef.IsGeneral(kind))
@@ -450,7 +450,7 @@ namespace Simulator
                             while (vehicleRide.Count > 0)
                             {
                                 int vehiceDamage = (int)SyncData.Round3(vehicleRide[0].MaxHP * -0.501);
-                                vehicleRide[0].StatusChange_Hp(vehiceDamage);
+                                vehicleRide[0].StatusChange_Hp(vehiceDamage, null);
                                 vehicleRide[0].GetOffVehicle(this, this.CenterPos);
                             }
                         }
@@ -559,8 +559,8 @@ namespace Simulator
                         {
                             // Kind 1020 leaves behind kinds 1019 and 1006 at its position and
                             // level, owned by the same uid.
-                            this.battleRoom.CreateUnit(this.uid, 1019, this.acstat.Level, this.Pos.x, this.Pos.z);
-                            this.battleRoom.CreateUnit(this.uid, 1006, this.acstat.Level, this.Pos.x, this.Pos.z);
+                            this.battleRoom.CreateUnit(this.uid, 1019, this.acstat.Level, this.Pos.x, this.Pos.z, false, null);
+                            this.battleRoom.CreateUnit(this.uid, 1006, this.acstat.Level, this.Pos.x, this.Pos.z, false, null);
                             break;
                         }
                     // 문 소환 포탈이 파괴되었을 경우 포탈로 이동하는 목록을 정리
@@ -617,22 +617,22 @@ namespace Simulator
             var isDeadSoldierUnit = false;
             if (unitType == GameDef.eUnitType.Soldier)
             {
-                deathPointKind = (int)GameDef.eResultPointKind.DeathSoldier;
+                deathPointKind = (int)GameDef.eUsemapUnitType.Soldier;
                 isDeadSoldierUnit = true;
             }
             else if (unitType == GameDef.eUnitType.General)
             {
-                deathPointKind = (int)GameDef.eResultPointKind.DeathGeneral;
+                deathPointKind = (int)GameDef.eUsemapUnitType.General;
                 isDeadSoldierUnit = true;
             }
             else if (unitType == GameDef.eUnitType.Mechanic)
             {
-                deathPointKind = (int)GameDef.eResultPointKind.DeathMechanic;
+                deathPointKind = (int)GameDef.eUsemapUnitType.Mechanic;
                 isDeadSoldierUnit = true;
             }
             else if (unitType == GameDef.eUnitType.Building)
             {
-                deathPointKind = (int)GameDef.eResultPointKind.DeathBuilding;
+                deathPointKind = (int)GameDef.eUsemapUnitType.Building;
             }
 
             // Kill statistics need a live attacker. Death statistics for the owner below are
@@ -658,35 +658,35 @@ namespace Simulator
                     attackUnit.curPlayer.killUnitPointDic[deathPointKind]++;
                 }
 
-                if (attackUnit.curPlayer.killUnitPointDic.ContainsKey((int)GameDef.eResultPointKind.DeathCount) == false)
+                if (attackUnit.curPlayer.killUnitPointDic.ContainsKey((int)GameDef.eUsemapUnitType.AnyUnit) == false)
                 {
-                    attackUnit.curPlayer.killUnitPointDic.Add((int)GameDef.eResultPointKind.DeathCount, 1);
+                    attackUnit.curPlayer.killUnitPointDic.Add((int)GameDef.eUsemapUnitType.AnyUnit, 1);
                 }
                 else
                 {
-                    attackUnit.curPlayer.killUnitPointDic[(int)GameDef.eResultPointKind.DeathCount]++;
+                    attackUnit.curPlayer.killUnitPointDic[(int)GameDef.eUsemapUnitType.AnyUnit]++;
                 }
 
                 if (isDeadSoldierUnit)
                 {
-                    if (attackUnit.curPlayer.killUnitPointDic.ContainsKey((int)GameDef.eResultPointKind.DeathComatMember) == false)
+                    if (attackUnit.curPlayer.killUnitPointDic.ContainsKey((int)GameDef.eUsemapUnitType.Man) == false)
                     {
-                        attackUnit.curPlayer.killUnitPointDic.Add((int)GameDef.eResultPointKind.DeathComatMember, 1);
+                        attackUnit.curPlayer.killUnitPointDic.Add((int)GameDef.eUsemapUnitType.Man, 1);
                     }
                     else
                     {
-                        attackUnit.curPlayer.killUnitPointDic[(int)GameDef.eResultPointKind.DeathComatMember]++;
+                        attackUnit.curPlayer.killUnitPointDic[(int)GameDef.eUsemapUnitType.Man]++;
                     }
 
                     if (GameDef.IsCountSoldierUnit(kind) == false)
                     {
-                        if (attackUnit.curPlayer.killUnitPointDic.ContainsKey((int)GameDef.eResultPointKind.DeathComatMemberExceptPopulation) == false)
+                        if (attackUnit.curPlayer.killUnitPointDic.ContainsKey((int)GameDef.eUsemapUnitType.ManButNotEtcUnit) == false)
                         {
-                            attackUnit.curPlayer.killUnitPointDic.Add((int)GameDef.eResultPointKind.DeathComatMemberExceptPopulation, 1);
+                            attackUnit.curPlayer.killUnitPointDic.Add((int)GameDef.eUsemapUnitType.ManButNotEtcUnit, 1);
                         }
                         else
                         {
-                            attackUnit.curPlayer.killUnitPointDic[(int)GameDef.eResultPointKind.DeathComatMemberExceptPopulation]++;
+                            attackUnit.curPlayer.killUnitPointDic[(int)GameDef.eUsemapUnitType.ManButNotEtcUnit]++;
                         }
                     }
                 }
@@ -711,35 +711,35 @@ namespace Simulator
                     curPlayer.deathUnitPointDic[deathPointKind]++;
                 }
 
-                if (curPlayer.deathUnitPointDic.ContainsKey((int)GameDef.eResultPointKind.DeathCount) == false)
+                if (curPlayer.deathUnitPointDic.ContainsKey((int)GameDef.eUsemapUnitType.AnyUnit) == false)
                 {
-                    curPlayer.deathUnitPointDic.Add((int)GameDef.eResultPointKind.DeathCount, 1);
+                    curPlayer.deathUnitPointDic.Add((int)GameDef.eUsemapUnitType.AnyUnit, 1);
                 }
                 else
                 {
-                    curPlayer.deathUnitPointDic[(int)GameDef.eResultPointKind.DeathCount]++;
+                    curPlayer.deathUnitPointDic[(int)GameDef.eUsemapUnitType.AnyUnit]++;
                 }
 
                 if (isDeadSoldierUnit)
                 {
-                    if (curPlayer.deathUnitPointDic.ContainsKey((int)GameDef.eResultPointKind.DeathComatMember) == false)
+                    if (curPlayer.deathUnitPointDic.ContainsKey((int)GameDef.eUsemapUnitType.Man) == false)
                     {
-                        curPlayer.deathUnitPointDic.Add((int)GameDef.eResultPointKind.DeathComatMember, 1);
+                        curPlayer.deathUnitPointDic.Add((int)GameDef.eUsemapUnitType.Man, 1);
                     }
                     else
                     {
-                        curPlayer.deathUnitPointDic[(int)GameDef.eResultPointKind.DeathComatMember]++;
+                        curPlayer.deathUnitPointDic[(int)GameDef.eUsemapUnitType.Man]++;
                     }
 
                     if (GameDef.IsCountSoldierUnit(kind) == false)
                     {
-                        if (curPlayer.deathUnitPointDic.ContainsKey((int)GameDef.eResultPointKind.DeathComatMemberExceptPopulation) == false)
+                        if (curPlayer.deathUnitPointDic.ContainsKey((int)GameDef.eUsemapUnitType.ManButNotEtcUnit) == false)
                         {
-                            curPlayer.deathUnitPointDic.Add((int)GameDef.eResultPointKind.DeathComatMemberExceptPopulation, 1);
+                            curPlayer.deathUnitPointDic.Add((int)GameDef.eUsemapUnitType.ManButNotEtcUnit, 1);
                         }
                         else
                         {
-                            curPlayer.deathUnitPointDic[(int)GameDef.eResultPointKind.DeathComatMemberExceptPopulation]++;
+                            curPlayer.deathUnitPointDic[(int)GameDef.eUsemapUnitType.ManButNotEtcUnit]++;
                         }
                     }
                 }

@@ -35,7 +35,7 @@ namespace Simulator
 
                 if (battleRoom.BattleType == SimBattleRoom.eBattleType.RTS && !this.NonMove && gridCell != null &&
                     this.callBackStopChance && this.movePoint != UnityEngine.Vector3.zero &&
-                    this.agent.hasPath && this.agent.CheckBlock(gridCell, agent) && gridCell.weight == (byte)GameDef.eWeight.None)
+                    this.agent.hasPath && this.agent.CheckBlock(gridCell, agent, 0) && gridCell.weight == (byte)GameDef.eWeight.None)
                 {
                     float distance = NkUtil.Distance2DFromVec3(this.movePoint, this.Pos);
                     // When the destination cell is blocked by another unit, a unit still more than

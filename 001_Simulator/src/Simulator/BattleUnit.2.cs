@@ -769,7 +769,7 @@ namespace Simulator
 			int enHp = 0;
 			if (buildingInfo != null)
 			{
-				if (buildstatus == (byte)eBuildMode.BUILD_ENCHANT_IDLE)
+				if (buildstatus == (byte)GameDef.eBUILD_STATUS.REINFORCED)
 				{
 					enHp = buildingInfo.ENCAHNT_HP;
 				}

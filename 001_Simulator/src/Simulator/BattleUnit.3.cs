@@ -649,7 +649,7 @@ namespace Simulator
 			eCanAttackResult canAttackResult = CanAttack(Target);
 			// 전투상태 추가
 			// 공격이 가능진입한것
-			if(canAttackResult == eCanAttackResult.eSUCCESS) {
+			if(canAttackResult == eCanAttackResult.SUCCESS) {
 				Attack();
 				Alert();
 			}

@@ -192,7 +192,7 @@ namespace Simulator
                 if (Target != null && Target == selUnit)
                 {
                     eCanAttackResult r = CanAttack(Target);
-                    if (r == eCanAttackResult.OK)
+                    if (r == eCanAttackResult.SUCCESS)
                         CheckAttackTarget();
                     else if (r == eCanAttackResult.FAIL_SHORTRANGE)
                     {
@@ -220,9 +220,9 @@ namespace Simulator
                 else
                 {
                     var r = CanAttack(Target);
-                    // Any result greater than OK counts as a failure and sends the unit on toward
+                    // Any result greater than SUCCESS counts as a failure and sends the unit on toward
                     // the point.
-                    if (r > eCanAttackResult.OK)
+                    if (r > eCanAttackResult.SUCCESS)
                         MoveTo(pos, true);
                 }
             }
@@ -340,8 +340,8 @@ namespace Simulator
                             CallSoldier(new Vector3(_magicPosX, 0.0f, _magicPosY), 0.5f, true);
                     }
                     break;
-                case BaseTable.NrMagicInfo.eUseType.LINE:
-                case BaseTable.NrMagicInfo.eUseType.NONE:
+                case BaseTable.NrMagicInfo.eUseType.STRAIGHT:
+                case BaseTable.NrMagicInfo.eUseType.STAND:
                 default:
                     break;
             }
@@ -411,8 +411,8 @@ namespace Simulator
                                 continue;
                         }
                         break;
-                    case BaseTable.NrMagicInfo.eUseType.LINE:
-                    case BaseTable.NrMagicInfo.eUseType.NONE:
+                    case BaseTable.NrMagicInfo.eUseType.STRAIGHT:
+                    case BaseTable.NrMagicInfo.eUseType.STAND:
                     default:
                         break;
                 }

@@ -96,7 +96,7 @@ namespace Simulator
             NavMeshPlus.Plugin.GridCell c = battleRoom.NavService.GetCell(_target.Pos);
 
             BattleTeam team = battleRoom.GetTeam(this.teamID);
-            if (team.Type == SimBattleRoom.eTeamType.DEFENDER)
+            if (team.Type == BattleTeam.eTeamType.Defense)
                 return false;
 
             // The null check on _target comes after _target.Pos has already been read above.
@@ -112,7 +112,7 @@ namespace Simulator
                 if (!battleRoom.NavService.GetGridCoord(_target.CenterPos, out p))
                     return false;
 
-                if (!battleRoom.cellManager.GetCloseATBPoint(p, this.CALLBACKPATHFIND_LEASTTOKEN, agent.Size, out p, battleRoom.cellManager.closeFunc_Wall_Ignore))
+                if (!battleRoom.cellManager.GetCloseATBPoint(p, CALLBACKPATHFIND_LEASTTOKEN, agent.Size, out p, battleRoom.cellManager.closeFunc_Wall_Ignore))
                     return false;
 
                 answerPos = battleRoom.NavService.GetWorldPosition(p);
@@ -543,12 +543,12 @@ namespace Simulator
         }
         public void ShowMagic(string prefName, Vector3 position, float scale, float time)
         {
-            simViewer.ShowEffect(prefName, position, scale, time);
+            simViewer.ShowEffect(prefName, position, scale, time, id);
         }
 
         public void ShowEndPlayEffect(string prefName, Vector3 position, float scale, float time, float endTime)
         {
-            simViewer.ShowEffectEndTime(prefName, position, scale, time, endTime);
+            simViewer.ShowEffectEndTime(prefName, position, scale, time, endTime, id);
         }
 
         public void ShowTargetMagic(string prefName, Vector3 position, float scale, float time, short id)
@@ -558,7 +558,7 @@ namespace Simulator
 
         public void ShowEffectLook(string prefName, Vector3 posOwner, Vector3 posTarget, float scale, float time)
         {
-            simViewer.ShowEffectLook(prefName, posOwner, posTarget, scale, time);
+            simViewer.ShowEffectLook(prefName, posOwner, posTarget, scale, time, id);
         }
 
         public void ShowTargetLookEffect(string prefName, Vector3 posOwner, Vector3 posTarget, float scale, float time, short id)
@@ -671,7 +671,7 @@ namespace Simulator
             if (buildState)
             {
                 State = eState.Buildup;
-                buildstatus = (int)eBUILDSTATUS.BUILD;
+                buildstatus = (int)GameDef.eBUILD_STATUS.BUILDING;
                 sight = 1.0f;
 
                 // 포탑일 경우 범위 보여줌 
@@ -684,7 +684,7 @@ namespace Simulator
             else
             {
                 State = eState.Idle;
-                buildstatus = (int)eBUILDSTATUS.NONE;
+                buildstatus = (int)GameDef.eBUILD_STATUS.BUILDED;
                 BuildComplete();
 
                 // After building, the 1.0 sight used while placing is replaced with the table's
@@ -1149,7 +1149,7 @@ namespace Simulator
             bool captured = false;
             BattleUnit capturedUnit = null;
 
-            if (buffObject.captureType == BattleObject.CaptureType.General)
+            if (buffObject.captureType == BaseTable.NrPvpBuffObject.eCapture.Touch)
             {
                 List<BattleUnit> listGen = battleRoom.GetUnitInDivideDist(CenterPos, 2f);
                 for (int n = 0; n < listGen.Count; n++)
@@ -1211,7 +1211,7 @@ namespace Simulator
             this.bulletMgr.Create(new BattleBullet_Magic(activeUnit, this.CenterPos, buffObject.magicKind, act));
             // This line reads magicInfo fields even when the lookup above logged that magicInfo
             // was null.
-            battleRoom.simBattleViewer.MakeInstantObjectForEndPlay(magicInfo.MAGIC_EFFECT, this.CenterPos, magicInfo.TARGET_AREA * 2f, magicInfo.KEEPTIME, buffObject.removeTime);
+            battleRoom.simBattleViewer.MakeInstantObjectForEndPlay(magicInfo.MAGIC_EFFECT, this.CenterPos, magicInfo.TARGET_AREA * 2f, magicInfo.KEEPTIME, buffObject.removeTime, id);
 
             buffObjectRemoveTime = elapsedTime + buffObject.removeTime;
             simViewer.DeActiveTarget(true);

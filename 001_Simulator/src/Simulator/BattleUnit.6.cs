@@ -684,7 +684,7 @@ namespace Simulator
 				return false;
 
 			//생산완료하면 return
-			if (State == GameDef.eState.WAIT_LIST_END)
+			if (State == eState.EndBattle)
 				return true;
 
 			//대기중인 유닛 처리

@@ -388,7 +388,6 @@ namespace Simulator
         private Color[]              debugCol           = new Color[5];
         private int                  debugSize;
 
-        public delegate void BulletRemoveCallBack(BattleBullet bullet);
         public BulletRemoveCallBack OnBulletRemoveCallBack;
 
         // 탈것 관련

@@ -112,7 +112,7 @@ namespace Simulator
             durationTime = _durationTime;
 
             if(selectWeather.startLang_id > 0)
-                battleRoom.simBattleViewer.SetSystemNotifyMessage(selectWeather.startLang_id);
+                battleRoom.simBattleViewer.SetSystemNotifyMessage(selectWeather.startLang_id, string.Empty, string.Empty, -1);
 
             endWeatherTime = elapsedTime + _durationTime;
             // The effect name is resolved by reflection to a parameterless private method such as
@@ -194,7 +194,7 @@ namespace Simulator
                 return;
 
             if (selectWeather.explainLang_id > 0)
-                battleRoom.simBattleViewer.SetSystemNotifyMessage(selectWeather.explainLang_id);
+                battleRoom.simBattleViewer.SetSystemNotifyMessage(selectWeather.explainLang_id, string.Empty, string.Empty, -1);
 
             UpdateState = State_WeatherApply;
         }
@@ -247,7 +247,7 @@ namespace Simulator
             weatherEndTimeDic[selectWeather.id] = elapsedTime;
 
             if (selectWeather.endLang_id > 0)
-                battleRoom.simBattleViewer.SetSystemNotifyMessage(selectWeather.endLang_id);
+                battleRoom.simBattleViewer.SetSystemNotifyMessage(selectWeather.endLang_id, string.Empty, string.Empty, -1);
 
 
 

@@ -415,7 +415,7 @@ namespace Simulator
                     for (int i = 0; i < _battleRoom.GetTeamUnitList(0).Count; i++)
                     {
                         BattleUnit tmp = _battleRoom.GetTeamUnitList(0)[i];
-                        MPLOG.LogServerError(string.Format("teamid: {0}, Unit: {1}, X: {2}, Y: {3}, frame:{4}", (int)BattleTeam.eTeamType.OFFENCE, tmp.Info.Code, tmp.Pos.x, tmp.Pos.z, this.curSimFrame));
+                        MPLOG.LogServerError(string.Format("teamid: {0}, Unit: {1}, X: {2}, Y: {3}, frame:{4}", (int)BattleTeam.eTeamType.Offense, tmp.Info.Code, tmp.Pos.x, tmp.Pos.z, this.curSimFrame));
                     }
                 }
                 if (curSimFrame == 5000)
@@ -423,7 +423,7 @@ namespace Simulator
                     for (int i = 0; i < _battleRoom.GetTeamUnitList(1).Count; i++)
                     {
                         BattleUnit tmp = _battleRoom.GetTeamUnitList(1)[i];
-                        MPLOG.LogServerError(string.Format("teamid: {0}, Unit: {1}, X: {2}, Y: {3}, frame:{4}", (int)BattleTeam.eTeamType.DEFENCE, tmp.Info.Code, tmp.Pos.x, tmp.Pos.z, this.curSimFrame));
+                        MPLOG.LogServerError(string.Format("teamid: {0}, Unit: {1}, X: {2}, Y: {3}, frame:{4}", (int)BattleTeam.eTeamType.Defense, tmp.Info.Code, tmp.Pos.x, tmp.Pos.z, this.curSimFrame));
                     }
                     break;
                 }
@@ -998,7 +998,7 @@ namespace Simulator
                 }
 
                 _useMap = null;
-                if (msg.byPVP_BattleType == (int)GameDef.ePVP_TYPE.ePVP_KIND_CHAMPIONSHIP)
+                if (msg.byPVP_BattleType == (int)GameDef.E_PVP_BattleType.eUseMapBattle)
                 {
                     _useMap = new BattleUseMap(_battleRoom, msg.pvpMapKind);
                     _battleRoom.CallBackUseMapUpdate = _useMap.Update;
@@ -1144,7 +1144,7 @@ long startgold = 0,float siege_general_cooltime = 0)
                 items.Add(itemObject);
             }
 
-            defense.itemworker = new ItemWorker(items, battleRoom, defense);
+            defense.set_itemworker(new ItemWorker(items, battleRoom, defense));
         }
 
         public void msgOffenceItem(long uid, List<SimOffenceItem.OITEM> itemList)
@@ -1163,7 +1163,7 @@ long startgold = 0,float siege_general_cooltime = 0)
 
             BattlePlayer p = battleRoom.GetPlayer(uid);
             ItemWorker itemWorker = new ItemWorker(itemObjects, battleRoom, p);
-            p.itemworker = itemWorker;
+            p.set_itemworker(itemWorker);
 
             battleRoom.simBattleViewer.SetOffenceItems(itemWorker);
         }
@@ -1433,7 +1433,7 @@ long startgold = 0,float siege_general_cooltime = 0)
         {
             if (commandidx == (int)GameDef.PVP_COMMAND_TYPE.PCT_EXTERMINATION)
             {
-                BattleTeam _team = _battleRoom.GetTeam((int)BattleTeam.eTeamType.DEFENCE);
+                BattleTeam _team = _battleRoom.GetTeam((int)BattleTeam.eTeamType.Defense);
                 List<BattlePlayer> _player = _team.playerList;
                 if (_player.Count > 0)
                 {
