@@ -60,7 +60,7 @@ public class UnitFollow
             }
 
             // 쫓아가던 놈의 타겟이 없어졌어요.
-            if (owner.Kind == GameDef.BattleUnitKind.HEAVYMAN && following.following.Target == null) {
+            if (owner.Kind == GameDef.KIND_HEAVYMAN && following.following.Target == null) {
                 bResult = true;
             }
         }
@@ -88,20 +88,20 @@ public class UnitFollow
 
         // Any kind without a case here leaves target null, so the unit ends up following nobody.
         switch(owner.Kind) {            
-            case GameDef.BattleUnitKind.MONK: {
+            case GameDef.KIND_MONK: {
                     target = find_monk_following(ally);
                 }
                 break;
 
-            case GameDef.BattleUnitKind.FLAGMAN: {
+            case GameDef.KIND_FLAGMAN: {
                     target = find_flagman_following(ally);
                 }
                 break;
-            case GameDef.BattleUnitKind.HEAVYMAN: {
+            case GameDef.KIND_HEAVYMAN: {
                     target = find_heavyman_following(ally);
                 }
                 break;
-            case GameDef.BattleUnitKind.FOURDEVAS: {
+            case GameDef.KIND_FOURDEVAS: {
                     target = find_fourdevas_following(ally);
                 }
                 break;
@@ -196,7 +196,7 @@ public class UnitFollow
             }
 
             // 동족이라면
-            if (ally_unit.Kind == GameDef.BattleUnitKind.HEAVYMAN) {
+            if (ally_unit.Kind == GameDef.KIND_HEAVYMAN) {
                 continue;
             }
 
@@ -274,7 +274,7 @@ public class UnitFollow
             }
 
             // 동족이라면
-            if (ally_unit.Kind == GameDef.BattleUnitKind.MONK) {
+            if (ally_unit.Kind == GameDef.KIND_MONK) {
                 continue;
             }
             
@@ -355,7 +355,7 @@ public class UnitFollow
             }
 
             // 동족이라면
-            if (ally_unit.Kind == GameDef.BattleUnitKind.FLAGMAN) {
+            if (ally_unit.Kind == GameDef.KIND_FLAGMAN) {
                 continue;
             }
 
@@ -437,7 +437,7 @@ public class UnitFollow
             }
 
             // 동족이라면
-            if (ally_unit.Kind == GameDef.BattleUnitKind.FOURDEVAS) {
+            if (ally_unit.Kind == GameDef.KIND_FOURDEVAS) {
                 continue;
             }
 
@@ -533,17 +533,17 @@ public class UnitFollow
         int max_follower_num_of_group = 0;
 
         switch (kind) {
-            case GameDef.BattleUnitKind.MONK: {
+            case GameDef.KIND_MONK: {
                 max_follower_num_of_group = 1;
             }
             break;
 
-            case GameDef.BattleUnitKind.HEAVYMAN: {
+            case GameDef.KIND_HEAVYMAN: {
                     max_follower_num_of_group = 1;
                 }
                 break;
 
-            case GameDef.BattleUnitKind.FLAGMAN: {
+            case GameDef.KIND_FLAGMAN: {
                     max_follower_num_of_group = 1;
                 }
                 break;

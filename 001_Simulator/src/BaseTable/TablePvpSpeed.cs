@@ -6,40 +6,6 @@ using BaseTable;
 
 namespace BaseTable
 {
-	/// <summary>
-	/// Per-unit PvP timing limits, keyed by unitKind. The nine columns are read in this fixed
-	/// order.
-	/// </summary>
-	public class NrPvpTimeStat : ISetRow
-	{
-		public void SetData(NDataReader.Row row)
-		{
-			int i = 0;
-	
-			row.GetColumn(i++, out unitKind);
-			row.GetColumn(i++, out knockbackLimit);
-			row.GetColumn(i++, out moveStartElapse);
-			row.GetColumn(i++, out moveSpeedLimit);
-			row.GetColumn(i++, out moveToAttackElapse);
-			row.GetColumn(i++, out normal_attackSpeedLimit);
-			row.GetColumn(i++, out normal_attackProjectileElapse);
-			row.GetColumn(i++, out skill_attackSpeedLimit);
-			row.GetColumn(i++, out skill_attackProjectileElapse);
-			
-		}
-
-
-	    public int unitKind = 0;
-		public int knockbackLimit = 0;
-		public int moveStartElapse = 0;
-		public int moveSpeedLimit = 0;
-		public int moveToAttackElapse = 0;
-		public int normal_attackSpeedLimit = 0;
-		public int normal_attackProjectileElapse = 0;
-		public int skill_attackSpeedLimit = 0;
-		public int skill_attackProjectileElapse = 0;
-	}
-
 	//--------------------------------------------------------------------------------
 
 	public class TablePvpTimeStat : NrTSingleton<TablePvpTimeStat>, ITable

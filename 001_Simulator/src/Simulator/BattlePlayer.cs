@@ -2018,11 +2018,11 @@ namespace Simulator
             campgeneralinfo = _campgeneralinfo;
         }
 
-        public void SetItems(List<BattleItem> battleitems)
+        public void SetItems(List<ItemWorkerObject> battleitems)
         {
         }
 
-        public List<BattleItem> GetItems()
+        public List<ItemWorkerObject> GetItems()
         {
             return null;
         }

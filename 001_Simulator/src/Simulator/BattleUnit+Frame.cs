@@ -261,7 +261,7 @@ namespace Simulator
             if (dicAttackWeight.TryGetValue(_target.Kind, out buffWeight))
                 weight *= buffWeight;
 
-            int damage = (int)SyncData.Round3((double)attackPower * weight) - _target.DefensePower;
+            int damage = (int)SyncData.Round3((double)attackPower * weight) - _target.acstat.DefensePower;
             if (killInstantly || damage > _target.HP)
                 damage = _target.HP;
 

@@ -853,11 +853,11 @@ namespace Simulator
 			{
 				upgradeOk = true;
 			}
-			else if (Info.Type == (int)BaseTable.NrUnitInfo.eUnitType.Mechanic && curPlayer.upgrade_status.ContainsKey(-2))
+			else if (Info.Type == (int)GameDef.eUnitType.Mechanic && curPlayer.upgrade_status.ContainsKey(-2))
 			{
 				upgradeOk = true;
 			}
-			else if (Info.Type == (int)BaseTable.NrUnitInfo.eUnitType.Building && curPlayer.upgrade_status.ContainsKey(-3))
+			else if (Info.Type == (int)GameDef.eUnitType.Building && curPlayer.upgrade_status.ContainsKey(-3))
 			{
 				upgradeOk = true;
 			}
@@ -869,11 +869,11 @@ namespace Simulator
 			{
 				upgradeOk = true;
 			}
-			else if (Info.AttackType == "Melee" && Info.Type == (int)NrUnitInfo.eUnitType.Mechanic && curPlayer.upgrade_status.ContainsKey(-6))
+			else if (Info.AttackType == "Melee" && Info.Type == (int)GameDef.eUnitType.Mechanic && curPlayer.upgrade_status.ContainsKey(-6))
 			{
 				upgradeOk = true;
 			}
-			else if (Info.AttackType == "Range" && Info.Type == (int)NrUnitInfo.eUnitType.Mechanic && curPlayer.upgrade_status.ContainsKey(-7))
+			else if (Info.AttackType == "Range" && Info.Type == (int)GameDef.eUnitType.Mechanic && curPlayer.upgrade_status.ContainsKey(-7))
 			{
 				upgradeOk = true;
 			}

@@ -672,7 +672,7 @@ namespace Simulator
 			int stopUnit = 0;
 			for(int i=0; i < _cell.cellAgentList.Count; ++i)
 			{
-				if(_cell.cellAgentList[i].UnitType == UnitType.Unit
+				if(_cell.cellAgentList[i].UnitType == NavMeshPlus.Plugin.UnitType.Unit
 					&& _cell.cellAgentList[i].State == ActionState.Stop
 					&& _cell.cellAgentList[i].Priority >= agent.Priority)
 					++stopUnit;

@@ -805,7 +805,7 @@ namespace Simulator
                     ///자신과 겹친 유닛들 모두를 체크한다.
                     for (int i = 0; i < lsAgents.Count; i++)
                     {
-                        if (lsAgents[i].UnitType == UnitType.Air)
+                        if (lsAgents[i].UnitType == NavMeshPlus.Plugin.UnitType.Air)
                             continue;
                         if (lsAgents[i] == agent)
                             continue;

@@ -186,7 +186,7 @@ namespace Simulator
 			if (nrPvpTimeStat == null)
 				return;
 
-			if( Simulator.SyncData.IsT1OverT2(lastTimeStatTime, elapsedTime) )
+			if( SyncData.IsT1OverT2(lastTimeStatTime, elapsedTime) )
 				return;
 
 			// Waits at least one second before checking again.

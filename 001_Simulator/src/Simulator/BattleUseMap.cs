@@ -1402,7 +1402,7 @@ namespace Simulator
 
 		public void ActiveWeather(int weatherId, float time)
 		{
-			BaseTable.NrPvpWeatherInfo pvpWeather = NrTSingleton<BaseTable.TablePvpWeather>.Instance.Get(weatherId);
+			BaseTable.NrPvpWeather pvpWeather = NrTSingleton<BaseTable.TablePvpWeather>.Instance.Get(weatherId);
 			this.battleRoom.battleWeather.WeatherStart(pvpWeather, time);
 		}
 
@@ -2202,7 +2202,7 @@ namespace Simulator
 			}
 			for (int i = 0; i < battlePlayer.Count; i++)
 			{
-				if (type == eSoundType.normal)
+				if (type == eSoundType.se)
 				{
 					this.battleRoom.simBattleViewer.PlayAudio2D(fileName, battlePlayer[i].uid, true);
 				}

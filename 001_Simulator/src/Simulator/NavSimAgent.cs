@@ -694,7 +694,7 @@ namespace Simulator
 
             // Cell-type agents of size 1 use the same single-cell adjustment as radius agents.
             // Only larger cell-type agents use the footprint version.
-            if (pathFindType == PathFindType.radius || Size == 1)
+            if (pathFindType == PathFindType.normal || Size == 1)
             {
                 return navService.AdjustMovePosition(Position, targetPos, goalPos, this);
             }
@@ -845,7 +845,7 @@ namespace Simulator
             ignorePriority = false;
             dontChangeState = false;
             // A PathType other than radius or cell keeps the previous move function.
-            if (pathFindType == PathFindType.radius)
+            if (pathFindType == PathFindType.normal)
             {
                 MoveStateFunc = Move_Normal;
             }
@@ -1358,7 +1358,7 @@ namespace Simulator
             
             Vector3 retPos = moveTargetPos;
 
-            if (pathFindType == PathFindType.radius || Size == 1)
+            if (pathFindType == PathFindType.normal || Size == 1)
             {
                 retPos = navService.AdjustMovePosition(Position, moveTargetPos, targetPos, this);
             }

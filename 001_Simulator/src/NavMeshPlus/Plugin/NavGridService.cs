@@ -79,6 +79,62 @@ namespace NavMeshPlus.Plugin
 			return new Vector3(p.x + gridCells.xOrigin + 0.5f, cell != null ? cell.height : 0f, p.y + gridCells.zOrigin + 0.5f);
 		}
 
+		/// <summary>
+		/// The ground height at pos (0 off the grid).
+		/// </summary>
+		public float GetHeight(Vector3 pos)
+		{
+			GridCell cell = GetCell(pos);
+			return cell != null ? cell.height : 0f;
+		}
+
+		/// <summary>
+		/// Puts an obstacle (a building's footprint cell: its id, team and path weight) on the
+		/// cell at world (x, z), or takes it off (the caller passes weight None, id 0, team -1).
+		/// </summary>
+		public void EnableObstacle(float x, float z, bool isEnable, short id, int teamID, byte weight)
+		{
+			GridCell cell = GetCell(new Vector3(x, 0f, z));
+			if (cell == null)
+				return;
+			cell.weight = weight;
+			cell.obstacleID = isEnable ? id : -1;
+			cell.teamID = teamID;
+		}
+
+		/// <summary>
+		/// A barricade's cell: an obstacle that also carries the barricade mark.
+		/// </summary>
+		public void EnableObstacleBrricade(float x, float z, bool isEnable, short id, int teamID, byte weight)
+		{
+			EnableObstacle(x, z, isEnable, id, teamID, weight);
+			GridCell cell = GetCell(new Vector3(x, 0f, z));
+			if (cell == null)
+				return;
+			if (isEnable)
+				cell.SetFlagMask((ushort)MAPCELLATB.CELLATB_BRRICADE);
+			else
+				cell.flag = (ushort)(cell.flag & ~(int)MAPCELLATB.CELLATB_BRRICADE);
+		}
+
+		/// <summary>
+		/// True when the size by size footprint at next lies on free ground (weight 1).
+		/// </summary>
+		public bool CheckSizeCanMoveWeight(Vector3 pos, Vector3 next, int size)
+		{
+			Point p;
+			GetGridCoord(next, out p);
+			for (int x = 0; x < Math.Max(1, size); x++)
+			{
+				for (int y = 0; y < Math.Max(1, size); y++)
+				{
+					if (!IsFree(GetCell(p.x + x, p.y + y)))
+						return false;
+				}
+			}
+			return true;
+		}
+
 		public void AddNavAgent(INavAgent agent)
 		{
 			if (!agents.Contains(agent))
