@@ -11,6 +11,11 @@ namespace UnityEngine
 			get { return Environment.MachineName; }
 		}
 
+		public static string deviceUniqueIdentifier
+		{
+			get { return Environment.MachineName; }
+		}
+
 		public static string operatingSystem
 		{
 			get { return RuntimeInformation.OSDescription; }
