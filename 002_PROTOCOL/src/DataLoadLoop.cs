@@ -67,67 +67,67 @@ public static class DataLoadLoop
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pvp buildinginfo
-		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Pvp;
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.RTS;
 		// One TableBuildingInfo singleton takes both files. useInfoType must be set just before
-		// each Load. The Basic load runs second, so the table is left in Basic mode after this
+		// each Load. The SIEGE load runs second, so the table is left in SIEGE mode after this
 		// block.
 		tempInfo = new LoadInfo("ndt/pvpbuildinginfo.txt", NrTSingleton<TableBuildingInfo>.Instance, () => { return new NrBuildingInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 		
 		// buildinginfo
-		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.Basic;
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
 		tempInfo = new LoadInfo("ndt/buildinginfo.txt", NrTSingleton<TableBuildingInfo>.Instance, () => { return new NrBuildingInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pvp unitinfo
-		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.Pvp;
-		// The same pattern is used for units: Pvp first, then Basic. Basic is the mode that stays
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.RTS;
+		// The same pattern is used for units: RTS first, then SIEGE. SIEGE is the mode that stays
 		// set once both files are in.
 		tempInfo = new LoadInfo("ndt/pvpunitinfo.txt", NrTSingleton<TableUnitInfo>.Instance, () => { return new NrUnitInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// unitinfo
-		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.Basic;
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
 		tempInfo = new LoadInfo("ndt/unitinfo.txt", NrTSingleton<TableUnitInfo>.Instance, () => { return new NrUnitInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// help_info
-		NrTSingleton<TableHelpInfo>.Instance.SetHelpType(NrUnitInfoType.Basic);
+		NrTSingleton<TableHelpInfo>.Instance.SetHelpType(NrUnitInfoType.SIEGE);
 		tempInfo = new LoadInfo("ndt/help_info.txt", NrTSingleton<TableHelpInfo>.Instance, () => { return new NrHelpInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pvp help_info
-		NrTSingleton<TableHelpInfo>.Instance.SetHelpType(NrUnitInfoType.Pvp);
+		NrTSingleton<TableHelpInfo>.Instance.SetHelpType(NrUnitInfoType.RTS);
 		tempInfo = new LoadInfo("ndt/pvp_help_info.txt", NrTSingleton<TableHelpInfo>.Instance, () => { return new NrHelpInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pve battlepriority
-		NrTSingleton<TableBattlePriority>.Instance.SetInfoType(eBattleType.PvE);
+		NrTSingleton<TableBattlePriority>.Instance.SetInfoType(eBattleType.SIEGE);
 		tempInfo = new LoadInfo("ndt/battlepriority.txt", NrTSingleton<TableBattlePriority>.Instance, () => { return new NrBattlePriorityInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pvp battlepriority
-		NrTSingleton<TableBattlePriority>.Instance.SetInfoType(eBattleType.PvP);
+		NrTSingleton<TableBattlePriority>.Instance.SetInfoType(eBattleType.RTS);
 		tempInfo = new LoadInfo("ndt/pvpbattlepriority.txt", NrTSingleton<TableBattlePriority>.Instance, () => { return new NrBattlePriorityInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pve damageweight
-		NrTSingleton<TableDamageWeight>.Instance.SetInfoType(eBattleType.PvE);
+		NrTSingleton<TableDamageWeight>.Instance.SetInfoType(eBattleType.SIEGE);
 		tempInfo = new LoadInfo("ndt/damageweight.txt", NrTSingleton<TableDamageWeight>.Instance, () => { return new NrDamageWeightInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pvp damageweight
-		NrTSingleton<TableDamageWeight>.Instance.SetInfoType(eBattleType.PvP);
+		NrTSingleton<TableDamageWeight>.Instance.SetInfoType(eBattleType.RTS);
 		tempInfo = new LoadInfo("ndt/damageweight_pvp.txt", NrTSingleton<TableDamageWeight>.Instance, () => { return new NrDamageWeightInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pve magic
-		NrTSingleton<TableMagicInfo>.Instance.SetInfoType(eBattleType.PvE);
+		NrTSingleton<TableMagicInfo>.Instance.SetInfoType(eBattleType.SIEGE);
 		tempInfo = new LoadInfo("ndt/magic.txt", NrTSingleton<TableMagicInfo>.Instance, () => { return new NrMagicInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
 		// pvp magic
-		NrTSingleton<TableMagicInfo>.Instance.SetInfoType(eBattleType.PvP);
+		NrTSingleton<TableMagicInfo>.Instance.SetInfoType(eBattleType.RTS);
 		tempInfo = new LoadInfo("ndt/pvp_magic.txt", NrTSingleton<TableMagicInfo>.Instance, () => { return new NrMagicInfo(); });
 		NDataGenericLoader.Load(tempInfo.FileName, tempInfo.Table, tempInfo.Ctor, useMD5);
 
