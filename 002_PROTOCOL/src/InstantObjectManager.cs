@@ -11,6 +11,13 @@ public static class InstantObjectManager
 {
 	private const string ROOT_NAME = "@InstantObject";
 
+	/// <summary>
+	/// The most effects at once in one map cell and in the whole scene; QualityManager sets them
+	/// for the quality level.
+	/// </summary>
+	public static int MAX_CELL_IN_EFFECT_NUM = 0;
+	public static int MAX_HIT_EFFECT_NUM = 0;
+
 	private static GameObject s_Root = null;
 	private static Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
 	private static Dictionary<string, Stack<GameObject>> s_Removed = new Dictionary<string, Stack<GameObject>>();
