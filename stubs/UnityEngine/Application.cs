@@ -34,6 +34,11 @@ namespace UnityEngine
 			get { return EngineLoop.Platform == RuntimePlatform.WindowsEditor || EngineLoop.Platform == RuntimePlatform.OSXEditor; }
 		}
 
+		public static bool isWebPlayer
+		{
+			get { return false; }
+		}
+
 		public static string unityVersion
 		{
 			get { return "4.6.9f1"; }

@@ -38,6 +38,11 @@ namespace UnityEngine
 			}
 		}
 
+		public Ray ScreenPointToRay(Vector3 position)
+		{
+			return default(Ray);
+		}
+
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
 			return default(Vector3);
