@@ -31,7 +31,7 @@ namespace UnityEngine
 
 		public static bool isEditor
 		{
-			get { return EngineLoop.Platform == RuntimePlatform.WindowsEditor || EngineLoop.Platform == RuntimePlatform.OSXEditor; }
+			get { return false; }
 		}
 
 		public static bool isWebPlayer
@@ -39,6 +39,7 @@ namespace UnityEngine
 			get { return false; }
 		}
 
+		/// <summary>The engine version whose API this stand-in follows.</summary>
 		public static string unityVersion
 		{
 			get { return "4.6.9f1"; }

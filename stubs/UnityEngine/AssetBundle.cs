@@ -1,15 +1,19 @@
 // Stand-in for the Unity engine's UnityEngine.AssetBundle: a bundle of art. Its content is not
 // read; every asset asked of it is the same blank placeholder that Resources gives for missing art.
 using System;
+using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
 {
 	public class AssetBundle : Object
 	{
+		internal static readonly List<AssetBundle> Loaded = new List<AssetBundle>();
+
 		internal AssetBundle(string name)
 		{
 			this.name = name;
+			Loaded.Add(this);
 		}
 
 		public Object mainAsset
@@ -44,6 +48,7 @@ namespace UnityEngine
 
 		public void Unload(bool unloadAllLoadedObjects)
 		{
+			Loaded.Remove(this);
 		}
 	}
 }

@@ -143,6 +143,14 @@ namespace UnityEngine
 			return (T)FindObjectOfType(typeof(T));
 		}
 
+		/// <summary>An array of the asked element type, as the engine gives, so that callers may cast it.</summary>
+		internal static Object[] Typed(List<Object> found, Type type)
+		{
+			Object[] array = (Object[])Array.CreateInstance(type, found.Count);
+			found.CopyTo(array);
+			return array;
+		}
+
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
@@ -164,7 +172,7 @@ namespace UnityEngine
 					}
 				}
 			}
-			return found.ToArray();
+			return Typed(found, type);
 		}
 	}
 }

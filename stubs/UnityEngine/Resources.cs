@@ -119,6 +119,13 @@ namespace UnityEngine
 					}
 				}
 			}
+			foreach (AssetBundle bundle in AssetBundle.Loaded)
+			{
+				if (type.IsInstanceOfType(bundle))
+				{
+					found.Add(bundle);
+				}
+			}
 			foreach (Object asset in s_Loaded.Values)
 			{
 				if (asset && type.IsInstanceOfType(asset))
@@ -126,12 +133,13 @@ namespace UnityEngine
 					found.Add(asset);
 				}
 			}
-			return found.ToArray();
+			return Object.Typed(found, type);
 		}
 
 		internal static void Clear()
 		{
 			s_Loaded.Clear();
+			AssetBundle.Loaded.Clear();
 		}
 	}
 }

@@ -1,12 +1,9 @@
-// Stand-in for the Unity engine's UnityEngine.RuntimePlatform: the platform the game runs on.
+// Stand-in for the Unity engine's UnityEngine.RuntimePlatform: the platform the game runs on
+// (LinuxPlayer is this machine, EngineLoop.Platform's default).
 namespace UnityEngine
 {
 	public enum RuntimePlatform
 	{
-		OSXEditor = 0,
-		OSXPlayer = 1,
-		WindowsPlayer = 2,
-		WindowsEditor = 7,
 		IPhonePlayer = 8,
 		Android = 11,
 		LinuxPlayer = 13

@@ -14,6 +14,7 @@ namespace UnityEngine
 
 		private readonly string m_Url;
 		private readonly Task<byte[]> m_Task;
+		private AssetBundle m_Bundle;
 
 		public WWW(string url)
 		{
@@ -102,7 +103,14 @@ namespace UnityEngine
 
 		public AssetBundle assetBundle
 		{
-			get { return m_Task.Status == TaskStatus.RanToCompletion ? new AssetBundle(Path.GetFileNameWithoutExtension(m_Url)) : null; }
+			get
+			{
+				if (m_Bundle == null && m_Task.Status == TaskStatus.RanToCompletion)
+				{
+					m_Bundle = new AssetBundle(Path.GetFileNameWithoutExtension(m_Url));
+				}
+				return m_Bundle;
+			}
 		}
 
 		public void Dispose()
