@@ -1,12 +1,13 @@
-// Stand-in for NGUI's UIInput: a text field. Setting value shows it on the label and runs the
-// onChange delegates; Submit (the Enter key) runs the onSubmit delegates, each with UIInput.current
-// set to the field.
+// Stand-in for NGUI's UIInput: a text field (UIInput.selection is the one that has the focus).
+// Setting value shows it on the label and runs the onChange delegates; Submit (the Enter key) runs
+// the onSubmit delegates, each with UIInput.current set to the field.
 using System.Collections.Generic;
 using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
 	public static UIInput current;
+	public static UIInput selection;
 
 	public UILabel label;
 	public Color caretColor = new Color(1f, 1f, 1f, 0.8f);
@@ -14,7 +15,6 @@ public class UIInput : MonoBehaviour
 	public List<EventDelegate> onChange = new List<EventDelegate>();
 
 	string mValue = string.Empty;
-	bool mSelected;
 
 	public string value
 	{
@@ -44,8 +44,18 @@ public class UIInput : MonoBehaviour
 
 	public bool isSelected
 	{
-		get { return mSelected; }
-		set { mSelected = value; }
+		get { return selection == this; }
+		set
+		{
+			if (value)
+			{
+				selection = this;
+			}
+			else if (selection == this)
+			{
+				selection = null;
+			}
+		}
 	}
 
 	public void Submit()
