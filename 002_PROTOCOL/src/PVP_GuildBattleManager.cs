@@ -185,7 +185,7 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 		{
 			return string.Empty;
 		}
-		return isDigital ? PublicMethod.ConvertTimeDigital(remainTime) : PublicMethod.ConvertTimeShortString(remainTime, true);
+		return isDigital ? PublicMethod.ConvertTimeDigitString(remainTime) : PublicMethod.ConvertTimeShortString(remainTime, true);
 	}
 
 	public void Clear_Time()
