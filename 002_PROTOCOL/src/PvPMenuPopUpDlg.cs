@@ -1,4 +1,5 @@
 using UnityEngine;
+using ValtaNix;
 using static GameDef;
 using PROTOCOL;
 using PROTOCOL.GAME;

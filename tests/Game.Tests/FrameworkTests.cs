@@ -3,8 +3,17 @@ using BaseTable;
 using ValtaNix;
 using Xunit;
 
-public class DataTableTests
+public class FrameworkTests
 {
+	[Fact]
+	public void SingletonRunsTheSubclassInitializeOnFirstUse()
+	{
+		CStoryChat chat = NrTSingleton<CStoryChat>.Instance;
+
+		Assert.Same(chat, NrTSingleton<CStoryChat>.Instance);
+		Assert.NotNull(chat.GetStoryChatInfo(0));
+	}
+
 	[Fact]
 	public void GenericLoaderFillsGameTableFromItsTableSection()
 	{
