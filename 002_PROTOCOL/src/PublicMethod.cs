@@ -11,6 +11,8 @@ public class PublicMethod
 {
 	private static readonly Stopwatch tickWatch = Stopwatch.StartNew();
 
+	private static readonly int secureKey = new System.Random().Next(1, int.MaxValue);
+
 	private static readonly string[] unitShort = { "d", "h", "m", "s" };
 	private static readonly string[] unitKor = { "일", "시간", "분", "초" };
 
@@ -84,6 +86,15 @@ public class PublicMethod
 		double dLon = (longitude2 - longitude1) * toRad;
 		double a = Math.Sin(dLat / 2) * Math.Sin(dLat / 2) + Math.Cos(latitude1 * toRad) * Math.Cos(latitude2 * toRad) * Math.Sin(dLon / 2) * Math.Sin(dLon / 2);
 		return 6371.0 * 2 * Math.Atan2(Math.Sqrt(a), Math.Sqrt(1 - a));
+	}
+
+	/// <summary>
+	/// Keeps a value scrambled in memory: the same call scrambles and unscrambles, so
+	/// SecureInt(SecureInt(x)) is x. The key is made once a run.
+	/// </summary>
+	public static int SecureInt(int value)
+	{
+		return value ^ secureKey;
 	}
 
 	/// <summary>
