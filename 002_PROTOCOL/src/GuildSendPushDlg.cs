@@ -1,5 +1,6 @@
 using UnityEngine;
 using PROTOCOL;
+using PROTOCOL.GAME;
 using GAME;
 
 /// <summary>

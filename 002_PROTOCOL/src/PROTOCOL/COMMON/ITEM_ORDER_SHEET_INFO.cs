@@ -1,0 +1,7 @@
+namespace PROTOCOL.COMMON
+{
+	public class ITEM_ORDER_SHEET_INFO
+	{
+		public int item_kind;
+	}
+}

@@ -1,0 +1,14 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.COMMON
+{
+	public class RANKING_EVENT_INFO
+	{
+		public long i64EventTime;
+		public int i32Score;
+		[Length(21)]
+		public char[] szNickName;
+		[Length(11)]
+		public char[] szGuildName;
+	}
+}

@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ACHIEVEMENT_BASIC_COMPLETE_ACK
+	{
+		public int Result;
+		public int Cash;
+		public int IsComplete;
+		public int Kind;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ACHIEVEMENT_BASIC_INFO_NFY
+	{
+		public int Cnt;
+	}
+}

@@ -1,0 +1,14 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ACHIEVEMENT_COMPLETE_ACK
+	{
+		public int Result;
+		public int Kind;
+		public int Step;
+		public int Rice;
+		public int Tree;
+		public int Exp;
+		public int Level;
+		public int Cash;
+	}
+}

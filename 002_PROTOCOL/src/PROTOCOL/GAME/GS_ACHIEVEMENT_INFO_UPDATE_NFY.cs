@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_ACHIEVEMENT_INFO_UPDATE_NFY
+	{
+		public int Result;
+		public int Kind;
+		public int Param;
+	}
+}

@@ -1,0 +1,17 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_AUTO_MAKE_UNIT_INFO_SET_ACK
+	{
+		public int result;
+		[Length(10)]
+		public int[] unitkind;
+		[Length(10)]
+		public int[] unitnum;
+		public enum Result
+		{
+			SUCCESS,
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_BATTLEFIELD_REWARD_NFY
+	{
+		public int cash;
+		public int groupkind;
+		public int cahs_added;
+	}
+}

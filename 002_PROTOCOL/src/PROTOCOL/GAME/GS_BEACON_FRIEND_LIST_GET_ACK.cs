@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_BEACON_FRIEND_LIST_GET_ACK
+	{
+		public int FriendCnt;
+	}
+}

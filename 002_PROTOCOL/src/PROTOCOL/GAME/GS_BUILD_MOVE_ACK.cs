@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_BUILD_MOVE_ACK
+	{
+		public int Result;
+		public int BIDX;
+		public int Target_Cell_X;
+		public int Target_Cell_Y;
+	}
+}

@@ -1,0 +1,12 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_CAMPUNITPLAN_GENERAL_SET_ACK
+	{
+		public int Result;
+		public int campid1;
+		public int campid2;
+		public int unitkind1;
+		public int unitkind2;
+		public int user_saved;
+	}
+}

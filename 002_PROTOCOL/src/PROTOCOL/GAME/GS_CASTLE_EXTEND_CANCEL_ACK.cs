@@ -1,0 +1,16 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_CASTLE_EXTEND_CANCEL_ACK
+	{
+		public int Result;
+		public int CastleIDX;
+		[Length(250)]
+		public int[] BIDX;
+		[Length(250)]
+		public short[] CellX;
+		[Length(250)]
+		public short[] CellY;
+	}
+}

@@ -1,0 +1,17 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_CASTLE_EXTEND_OK_REQ
+	{
+		public int CastleIDX;
+		[Length(10)]
+		public long[] BIDX = new long[10];
+		[Length(10)]
+		public short[] CellX = new short[10];
+		[Length(10)]
+		public short[] CellY = new short[10];
+		[Length(10)]
+		public int[] Subkind = new int[10];
+	}
+}

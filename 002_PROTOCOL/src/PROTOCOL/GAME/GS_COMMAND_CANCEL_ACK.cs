@@ -1,0 +1,14 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_COMMAND_CANCEL_ACK
+	{
+		public int Result;
+		public int BIDX;
+		public int CommandType;
+		public int IsPrisoner;
+		public int Iron;
+		public int Rice;
+		public int Stone;
+		public int Tree;
+	}
+}

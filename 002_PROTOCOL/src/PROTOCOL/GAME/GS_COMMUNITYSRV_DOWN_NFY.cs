@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_COMMUNITYSRV_DOWN_NFY
+	{
+	}
+}

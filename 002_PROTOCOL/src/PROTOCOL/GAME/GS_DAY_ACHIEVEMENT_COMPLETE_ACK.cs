@@ -1,0 +1,12 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_DAY_ACHIEVEMENT_COMPLETE_ACK
+	{
+		public int Result;
+		public int Kind;
+		public int Step;
+		public int Gold;
+		public int Cash;
+		public int Exploit;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_DAY_ATTENDANCE_GET_NFY
+	{
+		public int IsRewardComplete;
+	}
+}

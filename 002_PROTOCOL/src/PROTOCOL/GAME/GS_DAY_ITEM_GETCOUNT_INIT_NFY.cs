@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_DAY_ITEM_GETCOUNT_INIT_NFY
+	{
+	}
+}

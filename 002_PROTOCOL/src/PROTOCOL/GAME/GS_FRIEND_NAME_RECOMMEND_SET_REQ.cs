@@ -1,0 +1,11 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_FRIEND_NAME_RECOMMEND_SET_REQ
+	{
+		[Length(21)]
+		public char[] FriendName;
+		public byte FriendType;
+	}
+}

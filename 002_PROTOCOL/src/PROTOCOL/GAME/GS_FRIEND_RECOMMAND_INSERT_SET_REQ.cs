@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_FRIEND_RECOMMAND_INSERT_SET_REQ
+	{
+		public int FriendUID;
+		public int FriendType;
+	}
+}

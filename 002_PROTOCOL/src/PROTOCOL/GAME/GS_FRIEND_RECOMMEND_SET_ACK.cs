@@ -1,0 +1,14 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_FRIEND_RECOMMEND_SET_ACK
+	{
+		public int Result;
+		public int Status;
+		[Length(21)]
+		public char[] FriendName;
+		public int FriendID;
+		public int Type;
+	}
+}

@@ -1,0 +1,10 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_GAMESETTING_SET_REQ
+	{
+		[Length(10)]
+		public byte[] push = new byte[10];
+	}
+}

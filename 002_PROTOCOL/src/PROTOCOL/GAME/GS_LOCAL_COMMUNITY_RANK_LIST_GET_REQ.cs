@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_LOCAL_COMMUNITY_RANK_LIST_GET_REQ
+	{
+		public int IsSchool;
+		public int LocalID;
+		public int PageNum;
+		public int PageSize;
+	}
+}

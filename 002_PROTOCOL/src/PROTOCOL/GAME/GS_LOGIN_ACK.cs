@@ -1,0 +1,46 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_LOGIN_ACK
+	{
+		public int Result;
+		public int blockMode;
+		public int unblockDate;
+		[Length(65)]
+		public char[] NewAuthKey;
+		public int EventFlag;
+		public int UserStatus;
+		public int LeaguePoint;
+		public int MatchMarkingRating;
+		public int Grade;
+		public int ElevateTotalCnt;
+		public int ElevateWinCnt;
+		public int Exploit;
+		public int SiegeQuestCompleteTime;
+		public int PvpQuestCompleteTime;
+		public int TotalRankBattleCount;
+		public int WinRankBattleCount;
+		public int BestTeamWorkPoint;
+		public int BestTacticsPoint;
+		public int BestEnemyPoint;
+		[Length(10)]
+		public int[] push;
+		public int IsSchoolRegion;
+		public int RegionLocalID;
+		public int ProtectReceivedCash;
+		public int ProtectTotalConnectTime;
+		public int MasterLevel;
+		public long UserID;
+		public int FriendCnt;
+		public int Friend_RecommandCnt;
+		[Length(21)]
+		public char[] NickName;
+		public int Level;
+		public int Exp;
+		public int Cash;
+		public long PlayTime;
+		[Length(65)]
+		public char[] szIntroduction;
+	}
+}

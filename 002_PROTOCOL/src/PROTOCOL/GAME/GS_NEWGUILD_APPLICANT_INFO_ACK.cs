@@ -1,0 +1,14 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_APPLICANT_INFO_ACK
+	{
+		public long i64BeforeApplicantGuildID;
+		[Length(11)]
+		public string strBeforeApplicantGuildName;
+		[Length(11)]
+		public char[] applicantGuildName;
+		public long applicantGuildID;
+	}
+}

@@ -1,0 +1,11 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_CREATE_ACK
+	{
+		[Length(11)]
+		public string strGuildName;
+		public int i32Result;
+	}
+}

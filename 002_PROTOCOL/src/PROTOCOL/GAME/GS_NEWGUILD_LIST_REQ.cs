@@ -1,0 +1,13 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_LIST_REQ
+	{
+		public short i16CurPageNum;
+		public bool sortLeagueRanking;
+		[Length(11)]
+		public string strGuildName;
+		public int onlyRecruit;
+	}
+}

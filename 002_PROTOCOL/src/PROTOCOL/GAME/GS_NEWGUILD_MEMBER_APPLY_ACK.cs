@@ -1,0 +1,12 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_MEMBER_APPLY_ACK
+	{
+		[Length(11)]
+		public string strGuildName;
+		public int i32Result;
+		public int ApplicantInfo;
+	}
+}

@@ -1,0 +1,17 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_NEWGUILD_MEMBER_JOIN_ACK
+	{
+		public int i32Result;
+		public long i64PersonID_NewMember;
+		public int bApprove;
+		[Length(21)]
+		public string strName_NewMember;
+		public int NewGuildMemberInfo;
+		[Length(11)]
+		public string strGuildName;
+		public long i64CurGuildID;
+	}
+}

@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_NOWBATTLETIME_NFY
+	{
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PLUNDER_RESULT_HISTORY_GET_REQ
+	{
+		public int UIDX;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PLUNDER_REVENGE_UPDATE_REQ
+	{
+		public int PlunderID;
+	}
+}

@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PROTECT_CASH_REWARD_GET_REQ
+	{
+	}
+}

@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PROTECT_CASH_REWARD_INFO_RESET_NFY
+	{
+		public int TotalConnectTime;
+		public int ReceivedCash;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_ACHIEVEMENT_COMPLETE_REQ
+	{
+		public int KInd;
+	}
+}

@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_CPUMODE_ACK
+	{
+		public int i32SrvFrame;
+		public long i64OwnerUID;
+		public bool iscpumode;
+	}
+}

@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_GENERAL_BUY_ACK
+	{
+		public int Exploit;
+		public int Cash;
+		public int Kind;
+		public int Level;
+		public int Exp;
+	}
+}

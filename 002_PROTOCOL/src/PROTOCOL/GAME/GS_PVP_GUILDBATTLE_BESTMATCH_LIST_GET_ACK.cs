@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_GUILDBATTLE_BESTMATCH_LIST_GET_ACK
+	{
+		public int i32TotalCount;
+	}
+}

@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ
+	{
+		public long i64GuildID;
+	}
+}

@@ -1,0 +1,9 @@
+using PROTOCOL.COMMON;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_GUILDBATTLE_RESULT_BATTLE_DETAIL_GET_ACK
+	{
+		public PVP_BATTLE_RECORD_INFO RecordInfo;
+	}
+}

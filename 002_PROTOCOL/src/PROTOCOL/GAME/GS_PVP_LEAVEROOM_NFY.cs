@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_LEAVEROOM_NFY
+	{
+		public int LeaveUID;
+	}
+}

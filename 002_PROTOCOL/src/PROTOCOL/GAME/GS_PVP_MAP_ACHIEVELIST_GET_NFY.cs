@@ -1,0 +1,7 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_MAP_ACHIEVELIST_GET_NFY
+	{
+		public int i32TotalCount;
+	}
+}

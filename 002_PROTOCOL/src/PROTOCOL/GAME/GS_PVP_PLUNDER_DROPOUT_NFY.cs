@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_PLUNDER_DROPOUT_NFY
+	{
+		public long UID;
+		public int i32FrameSync;
+	}
+}

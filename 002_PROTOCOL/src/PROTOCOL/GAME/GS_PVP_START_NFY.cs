@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_START_NFY
+	{
+	}
+}

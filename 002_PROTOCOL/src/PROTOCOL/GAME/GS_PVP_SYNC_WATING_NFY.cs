@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_SYNC_WATING_NFY
+	{
+		public int UID;
+		public int accumulate_sec;
+	}
+}

@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_PVP_USEMAP_ACHIEVELIST_GET_REQ
+	{
+	}
+}

@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_RANKING_EVENT_SCORE_SET_NFY
+	{
+		public int i32Score;
+		public int i32StartPalaceLevel;
+		public int i32StartPVPLevel;
+	}
+}

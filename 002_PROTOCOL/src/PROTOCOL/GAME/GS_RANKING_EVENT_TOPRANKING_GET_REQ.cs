@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_RANKING_EVENT_TOPRANKING_GET_REQ
+	{
+	}
+}

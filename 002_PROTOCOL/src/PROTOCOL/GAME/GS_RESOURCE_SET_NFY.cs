@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_RESOURCE_SET_NFY
+	{
+	}
+}

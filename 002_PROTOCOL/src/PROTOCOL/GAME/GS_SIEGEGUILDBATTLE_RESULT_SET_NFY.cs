@@ -1,0 +1,9 @@
+using PROTOCOL.COMMON;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_SIEGEGUILDBATTLE_RESULT_SET_NFY
+	{
+		public SIEGEGUILDBATTLE_RESULT_INFO tInfo;
+	}
+}

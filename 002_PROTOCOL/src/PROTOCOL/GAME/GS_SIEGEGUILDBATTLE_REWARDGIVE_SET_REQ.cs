@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_SIEGEGUILDBATTLE_REWARDGIVE_SET_REQ
+	{
+	}
+}

@@ -1,0 +1,13 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_STORYCHAT_GET_REQ
+	{
+		public int UID;
+		public byte Type;
+		public int Page;
+		public int PageSize;
+		public long FirstChatID;
+		public long LastChatID;
+		public int NextRequest;
+	}
+}

@@ -1,0 +1,13 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_STORYCHAT_LIKE_SET_REQ
+	{
+		public long ChatID;
+		public int UserID;
+		public short UserLevel;
+		[Length(21)]
+		public char[] szNickName;
+	}
+}

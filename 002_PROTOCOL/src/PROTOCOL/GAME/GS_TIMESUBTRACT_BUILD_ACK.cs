@@ -1,0 +1,10 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_TIMESUBTRACT_BUILD_ACK
+	{
+		public int result;
+		public int buildID;
+		public int workID;
+		public int new_completeTime;
+	}
+}

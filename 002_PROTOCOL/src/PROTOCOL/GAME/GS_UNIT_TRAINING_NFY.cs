@@ -1,0 +1,8 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_UNIT_TRAINING_NFY
+	{
+		public int unitTrainingWorkerNum;
+		public int unitTrainingUnitNum;
+	}
+}

@@ -1,0 +1,18 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_UNIT_TRAINING_START_ACK
+	{
+		public int result;
+		public int buildID;
+		public int gold;
+		public int horse;
+		public long latestTrainingCompleted;
+		public long beginTrainingTime;
+		[Length(10)]
+		public int[] unitkind;
+		[Length(10)]
+		public int[] unitnum;
+	}
+}

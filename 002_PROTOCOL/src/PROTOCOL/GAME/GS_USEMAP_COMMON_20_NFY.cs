@@ -1,0 +1,12 @@
+using ValtaNix.Net.Serialization;
+
+namespace PROTOCOL.GAME
+{
+	public class GS_USEMAP_COMMON_20_NFY
+	{
+		[Length(1)]
+		public int[] data20;
+		public int i32FrameNum;
+		public int i32Type;
+	}
+}

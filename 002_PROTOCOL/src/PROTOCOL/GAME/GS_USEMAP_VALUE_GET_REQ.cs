@@ -1,0 +1,9 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_USEMAP_VALUE_GET_REQ
+	{
+		public long UserID;
+		public int MapKind;
+		public int i32SoloClientFrame;
+	}
+}

@@ -1,0 +1,11 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_USEMAP_VALUE_PARAM_GET_REQ
+	{
+		public long UserID;
+		public int MapKind;
+		public int ParamIndex;
+		public int PlayerParamIndex;
+		public int i32SoloClientFrame;
+	}
+}

@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_USER_OVERLAP_DISCON_NFY
+	{
+	}
+}

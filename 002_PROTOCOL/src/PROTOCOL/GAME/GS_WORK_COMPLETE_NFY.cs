@@ -1,0 +1,14 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_WORK_COMPLETE_NFY
+	{
+		public int CommandType;
+		public int Target_IDX;
+		public int Kind;
+		public int IsPrisoner;
+		public int IDX;
+		public int CurLevel;
+		public int TotalExp;
+		public int Cash_Cur;
+	}
+}
