@@ -22,8 +22,8 @@ public class ServicesAgreementCheck : LoginActiveState
 		
 		if (!NrTSingleton<LoginStageWorker>.Instance.checkServicesAgreement ()) {
 			
-            var messageContent = NrTSingleton<NZZMessgeTextManager>.Instance.Get("systemlogin", "120");
-			var buttonOk = NrTSingleton<NZZMessgeTextManager>.Instance.Get("systemlogin", "121");
+            var messageContent = ValtaNix.NTextManager.Instance.GetText("systemlogin", "120");
+			var buttonOk = ValtaNix.NTextManager.Instance.GetText("systemlogin", "121");
 
 			// The message box cannot be closed without agreeing, so login only continues through
 			// OnClickServicesAgreementOk.
@@ -49,7 +49,7 @@ public class ServicesAgreementCheck : LoginActiveState
 		device_id = NrTSingleton<NrUtilManager>.Instance.getNrUtil().getAndID();
 		#endregion
 		
-		AuthServer.Connector.Instance.Push_Terms_Set (device_id);
+		ValtaNix.AuthServer.Connector.Instance.Push_Terms_Set (device_id);
 		
 		NrTSingleton<LoginStageWorker>.Instance.setServicesAgreement();
 
