@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PROTOCOL;
+using COMMON = PROTOCOL.COMMON;
 
 /// <summary>
 /// Singleton that holds the guild battle phase and times and runs one request state machine per

@@ -6,5 +6,6 @@ namespace PROTOCOL.COMMON
 		public long i64EndTime;
 		public int i32StartDay;
 		public int i32EndDay;
+		public int i32EventKind;
 	}
 }

@@ -6,6 +6,7 @@ namespace PROTOCOL.COMMON
 	{
 		public long i64EventTime;
 		public int i32Score;
+		public long i64UserID;
 		[Length(21)]
 		public char[] szNickName;
 		[Length(11)]

@@ -13,10 +13,10 @@ namespace PROTOCOL.GAME
 		[Length(7)]
 		public CONQUEST_TARGET_INFO[] conquest_target_info;
 		public int conquest_coolTime;
-		public int conquest_finishtime;
-		public int conquest_next_resetTime;
+		public long conquest_finishtime;
+		public long conquest_next_resetTime;
 		public int conquest_rewardCnt;
-		public int conquest_rewardDate;
+		public long conquest_rewardDate;
 		public int conquest_rewardMax;
 		public GameDef.eCONQUEST_STATE conquest_state;
 		public int conquest_step;

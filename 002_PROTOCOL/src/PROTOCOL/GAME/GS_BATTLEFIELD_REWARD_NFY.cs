@@ -4,6 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int cash;
 		public int groupkind;
+		public int rank;
 		public int cahs_added;
 	}
 }

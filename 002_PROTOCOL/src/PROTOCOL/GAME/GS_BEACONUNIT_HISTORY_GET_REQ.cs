@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_BEACONUNIT_HISTORY_GET_REQ
 	{
-		public int UID;
+		public long UID;
 	}
 }

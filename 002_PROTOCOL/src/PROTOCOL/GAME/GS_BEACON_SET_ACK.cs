@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 		public int UnitCnt_Cur;
 		public int BeaconLevel;
 		public int TotalCapacity;
-		public int UID;
-		public int SendTime;
+		public long UID;
+		public long SendTime;
 	}
 }

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_BUILD_MOVE_ACK
 	{
 		public int Result;
-		public int BIDX;
+		public long BIDX;
 		public int Target_Cell_X;
 		public int Target_Cell_Y;
 	}

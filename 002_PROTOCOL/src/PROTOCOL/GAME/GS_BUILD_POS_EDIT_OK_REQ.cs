@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_BUILD_POS_EDIT_OK_REQ
 	{
-		public int CastleIDX;
+		public short CastleIDX;
 		[Length(10)]
 		public long[] BIDX = new long[10];
 		[Length(10)]

@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int Type;
-		public int BIDX;
+		public long BIDX;
 		public int TotalResourceCnt;
 		public int UnitCnt;
 		public int TotalCash;

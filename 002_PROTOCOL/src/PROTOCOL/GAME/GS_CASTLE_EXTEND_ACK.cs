@@ -11,7 +11,7 @@ namespace PROTOCOL.GAME
 		public short[] CASTLEGATE_CELLX;
 		[Length(10)]
 		public short[] CASTLEGATE_CELLY;
-		public int CASTLEIDX;
+		public short CASTLEIDX;
 		public int TotalTreeCnt;
 	}
 }

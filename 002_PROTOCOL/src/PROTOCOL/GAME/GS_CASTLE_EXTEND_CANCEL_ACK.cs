@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	public class GS_CASTLE_EXTEND_CANCEL_ACK
 	{
 		public int Result;
-		public int CastleIDX;
+		public short CastleIDX;
 		[Length(250)]
 		public int[] BIDX;
 		[Length(250)]

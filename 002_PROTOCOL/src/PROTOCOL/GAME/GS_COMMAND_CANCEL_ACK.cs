@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_COMMAND_CANCEL_ACK
 	{
 		public int Result;
-		public int BIDX;
+		public long BIDX;
 		public int CommandType;
 		public int IsPrisoner;
 		public int Iron;

@@ -3,9 +3,9 @@ namespace PROTOCOL.GAME
 	public class GS_CONQUEST_REWARD_ACK
 	{
 		public int result;
-		public int finishTime;
+		public long finishTime;
 		public int rewardCnt;
-		public int rewardDate;
+		public long rewardDate;
 		public GameDef.eCONQUEST_STATE state;
 		public int gold;
 		public int disposableUnitCnt;

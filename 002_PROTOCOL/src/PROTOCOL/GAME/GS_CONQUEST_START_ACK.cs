@@ -9,7 +9,7 @@ namespace PROTOCOL.GAME
 		[Length(7)]
 		public CONQUEST_TARGET_INFO[] conquest_target_info;
 		public GameDef.eCONQUEST_STATE state;
-		public int finishTime;
+		public long finishTime;
 		public int step;
 		public int cash;
 	}

@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 	public class GS_COUPON_USE_REQ
 	{
 		[Length(21)]
-		public string strCouponCode;
+		public char[] strCouponCode;
 	}
 }

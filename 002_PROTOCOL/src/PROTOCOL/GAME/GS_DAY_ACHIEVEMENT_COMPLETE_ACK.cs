@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int Kind;
-		public int Step;
+		public byte Step;
 		public int Gold;
 		public int Cash;
 		public int Exploit;

@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_DAY_ATTENDANCE_GET_NFY
 	{
-		public int IsRewardComplete;
+		public bool IsRewardComplete;
 	}
 }

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_FRIEND_RECOMMAND_INSERT_SET_REQ
 	{
-		public int FriendUID;
+		public long FriendUID;
 		public int FriendType;
 	}
 }

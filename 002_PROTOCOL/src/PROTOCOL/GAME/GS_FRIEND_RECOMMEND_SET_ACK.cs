@@ -5,10 +5,10 @@ namespace PROTOCOL.GAME
 	public class GS_FRIEND_RECOMMEND_SET_ACK
 	{
 		public int Result;
-		public int Status;
+		public byte Status;
 		[Length(21)]
 		public char[] FriendName;
-		public int FriendID;
+		public long FriendID;
 		public int Type;
 	}
 }

@@ -10,9 +10,9 @@ namespace PROTOCOL.GAME
 		public int ItemLevel;
 		public int ItemCount;
 		public int Cash;
-		public int CompleteTime;
+		public long CompleteTime;
 		public int ReqItemCount;
 		public int ReqItemKind;
-		public int State;
+		public byte State;
 	}
 }

@@ -4,10 +4,10 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int Cash;
-		public int CompleteTime;
+		public long CompleteTime;
 		public int ReqItemCount;
 		public int ReqItemKind;
-		public int State;
+		public byte State;
 		public int UnitKind;
 	}
 }

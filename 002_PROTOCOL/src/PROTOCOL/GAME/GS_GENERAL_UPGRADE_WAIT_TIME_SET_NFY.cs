@@ -3,10 +3,10 @@ namespace PROTOCOL.GAME
 	public class GS_GENERAL_UPGRADE_WAIT_TIME_SET_NFY
 	{
 		public int Result;
-		public int CompleteTime;
+		public long CompleteTime;
 		public int ReqItemCount;
 		public int ReqItemKind;
-		public int State;
+		public byte State;
 		public int UnitKind;
 	}
 }

@@ -1,7 +1,10 @@
+using ValtaNix.Net.Serialization;
+
 namespace PROTOCOL.GAME
 {
 	public class GS_GM_PUSH_SET_REQ
 	{
-		public int msg;
+		[Length(201)]
+		public char[] msg;
 	}
 }

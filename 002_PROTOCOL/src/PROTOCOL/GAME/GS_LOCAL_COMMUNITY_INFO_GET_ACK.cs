@@ -10,6 +10,7 @@ namespace PROTOCOL.GAME
 		public char[] SiName;
 		[Length(21)]
 		public char[] SchoolName;
+		public int MemberCnt;
 		public int Point;
 		public int PointLP;
 		public int Champ1;

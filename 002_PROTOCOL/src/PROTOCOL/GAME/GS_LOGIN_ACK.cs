@@ -9,16 +9,16 @@ namespace PROTOCOL.GAME
 		public int unblockDate;
 		[Length(65)]
 		public char[] NewAuthKey;
-		public int EventFlag;
-		public int UserStatus;
+		public byte EventFlag;
+		public short UserStatus;
 		public int LeaguePoint;
 		public int MatchMarkingRating;
 		public int Grade;
 		public int ElevateTotalCnt;
 		public int ElevateWinCnt;
 		public int Exploit;
-		public int SiegeQuestCompleteTime;
-		public int PvpQuestCompleteTime;
+		public long SiegeQuestCompleteTime;
+		public long PvpQuestCompleteTime;
 		public int TotalRankBattleCount;
 		public int WinRankBattleCount;
 		public int BestTeamWorkPoint;
@@ -29,7 +29,7 @@ namespace PROTOCOL.GAME
 		public int IsSchoolRegion;
 		public int RegionLocalID;
 		public int ProtectReceivedCash;
-		public int ProtectTotalConnectTime;
+		public long ProtectTotalConnectTime;
 		public int MasterLevel;
 		public long UserID;
 		public int FriendCnt;

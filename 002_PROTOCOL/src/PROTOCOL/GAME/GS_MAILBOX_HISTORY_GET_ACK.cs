@@ -16,6 +16,9 @@ namespace PROTOCOL.GAME
 		public int MailType;
 		[Length(21)]
 		public char[] CharName_Send;
+		public int ItemNum;
+		public int ItemLevel;
+		public int UnitNum;
 		[Length(201)]
 		public char[] Msg;
 		public int Result;

@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	{
 		public long i64BeforeApplicantGuildID;
 		[Length(11)]
-		public string strBeforeApplicantGuildName;
+		public char[] strBeforeApplicantGuildName;
 		[Length(11)]
 		public char[] applicantGuildName;
 		public long applicantGuildID;

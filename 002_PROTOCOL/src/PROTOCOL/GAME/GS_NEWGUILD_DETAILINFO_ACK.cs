@@ -8,11 +8,17 @@ namespace PROTOCOL.GAME
 		public short i16Level;
 		public long i64Exp;
 		[Length(11)]
-		public string strGuildName;
+		public char[] strGuildName;
 		[Length(21)]
-		public string strMasterName;
+		public char[] strMasterName;
+		public short i16CurMemberNum;
+		public short i16MaxMemberNum;
+		public int i32Point;
+		public int leaguePoint;
+		public short i16Rank;
+		public int leagueRanking;
 		[Length(201)]
-		public string strGuildMessage;
+		public char[] strGuildMessage;
 		[Length(201)]
 		public char[] szRecruitMessage;
 		public int isRecruit;

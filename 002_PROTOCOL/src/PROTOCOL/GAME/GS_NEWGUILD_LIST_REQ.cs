@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 		public short i16CurPageNum;
 		public bool sortLeagueRanking;
 		[Length(11)]
-		public string strGuildName;
+		public char[] strGuildName;
 		public int onlyRecruit;
 	}
 }

@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	public class GS_NEWGUILD_MEMBER_APPLY_ACK
 	{
 		[Length(11)]
-		public string strGuildName;
+		public char[] strGuildName;
 		public int i32Result;
 		public int ApplicantInfo;
 	}

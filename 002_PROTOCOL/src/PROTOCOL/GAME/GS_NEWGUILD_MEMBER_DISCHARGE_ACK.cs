@@ -7,6 +7,6 @@ namespace PROTOCOL.GAME
 		public int i32Result;
 		public long i64DischargePersonID;
 		[Length(21)]
-		public string strCharName;
+		public char[] strCharName;
 	}
 }

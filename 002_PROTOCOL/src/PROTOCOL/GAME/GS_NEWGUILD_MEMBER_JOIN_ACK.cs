@@ -8,10 +8,10 @@ namespace PROTOCOL.GAME
 		public long i64PersonID_NewMember;
 		public int bApprove;
 		[Length(21)]
-		public string strName_NewMember;
+		public char[] strName_NewMember;
 		public int NewGuildMemberInfo;
 		[Length(11)]
-		public string strGuildName;
+		public char[] strGuildName;
 		public long i64CurGuildID;
 	}
 }

@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	{
 		public long i64PersonID_NewMember;
 		[Length(21)]
-		public string strName_NewMember;
+		public char[] strName_NewMember;
 		public byte bApprove;
 	}
 }

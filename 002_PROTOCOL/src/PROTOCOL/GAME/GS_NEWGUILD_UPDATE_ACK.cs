@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	{
 		public int i32Result;
 		[Length(201)]
-		public string strGuildMessage;
+		public char[] strGuildMessage;
 		[Length(201)]
 		public char[] szRecruitMessage;
 		public int isRecruit;

@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	public class GS_NEWGUILD_UPDATE_REQ
 	{
 		[Length(201)]
-		public string strGuildMessage;
+		public char[] strGuildMessage;
 		public byte isRecruit;
 		[Length(201)]
 		public char[] szRecruitMessage;

@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PLUNDER_RESULT_HISTORY_GET_REQ
 	{
-		public int UIDX;
+		public long UIDX;
 	}
 }

@@ -44,6 +44,7 @@ namespace PROTOCOL.GAME
 		public int ItemNum;
 		public int ActionFlag1;
 		public int ActionFlag2;
+		public int PlunderID;
 		public int SIMULATEVALID;
 		public int i32Plunder_Grade;
 	}

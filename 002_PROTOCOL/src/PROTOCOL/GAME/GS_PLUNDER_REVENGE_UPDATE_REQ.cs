@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PLUNDER_REVENGE_UPDATE_REQ
 	{
-		public int PlunderID;
+		public long PlunderID;
 	}
 }

@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PLUNDER_TARGET_SEARCH_REQ
 	{
-		public int UID;
+		public long UID;
 		public long DefenseUIDX;
 		public long PlunderID;
 		public int Type;

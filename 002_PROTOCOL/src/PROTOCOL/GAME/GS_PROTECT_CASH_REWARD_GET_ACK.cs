@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int ReceivedCash;
-		public int TotalConnectTime;
+		public long TotalConnectTime;
 		public int Cash;
 		public int CashAdd;
 	}

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PROTECT_CASH_REWARD_INFO_RESET_NFY
 	{
-		public int TotalConnectTime;
+		public long TotalConnectTime;
 		public int ReceivedCash;
 	}
 }

@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_PROTECT_SAVE_CASH_REWARD_TIME_NFY
 	{
 		public int Result;
-		public int TotalConnectTime;
+		public long TotalConnectTime;
 	}
 }

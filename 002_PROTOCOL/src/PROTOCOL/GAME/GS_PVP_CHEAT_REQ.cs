@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PVP_CHEAT_REQ
 	{
-		public int TargetUid;
+		public long TargetUid;
 		public int FrameCnt;
 		public int CheatSetKind;
 		public int CheatSestOptionIdx;

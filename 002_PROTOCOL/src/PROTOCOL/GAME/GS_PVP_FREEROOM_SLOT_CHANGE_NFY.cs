@@ -1,3 +1,4 @@
+using PROTOCOL.COMMON;
 using ValtaNix.Net.Serialization;
 
 namespace PROTOCOL.GAME
@@ -5,6 +6,6 @@ namespace PROTOCOL.GAME
 	public class GS_PVP_FREEROOM_SLOT_CHANGE_NFY
 	{
 		[Length(5)]
-		public int[] SlotInfo;
+		public PVP_USER_INFO[] SlotInfo;
 	}
 }

@@ -10,5 +10,6 @@ namespace PROTOCOL.GAME
 		public char[] Password;
 		[Length(21)]
 		public char[] SendNick;
+		public int i32RoomID;
 	}
 }

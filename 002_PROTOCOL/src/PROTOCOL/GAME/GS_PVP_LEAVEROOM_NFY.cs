@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PVP_LEAVEROOM_NFY
 	{
-		public int LeaveUID;
+		public long LeaveUID;
 	}
 }

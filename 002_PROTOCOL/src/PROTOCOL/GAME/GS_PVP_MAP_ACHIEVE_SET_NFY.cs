@@ -1,7 +1,9 @@
+using PROTOCOL.COMMON;
+
 namespace PROTOCOL.GAME
 {
 	public class GS_PVP_MAP_ACHIEVE_SET_NFY
 	{
-		public int Map_Achieve_Info;
+		public PVP_MAP_ACHIEVE_INFO Map_Achieve_Info;
 	}
 }

@@ -19,11 +19,11 @@ namespace PROTOCOL.GAME
 		[Length(5)]
 		public int[] i32GetLeaguePoint;
 		[Length(5)]
-		public byte[] byElevateTotalCnt;
+		public int[] byElevateTotalCnt;
 		[Length(5)]
-		public byte[] byElevateWinCnt;
+		public int[] byElevateWinCnt;
 		[Length(5)]
-		public byte[] byElevateStatus;
+		public int[] byElevateStatus;
 		[Length(5)]
 		public int[] i32TotalExploit;
 		[Length(5)]

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_PVP_SYNC_WATING_NFY
 	{
-		public int UID;
+		public long UID;
 		public int accumulate_sec;
 	}
 }

@@ -3,7 +3,10 @@ namespace PROTOCOL.GAME
 	public class GS_QUEST_BUILD_POS_INFO_ACK
 	{
 		public int Result;
-		public int MapUniq;
+		public short MapUniq;
+		public int QuestGroupKind;
+		public int QuestKind;
+		public int QuestPackageKind;
 		public int BuildCnt;
 	}
 }

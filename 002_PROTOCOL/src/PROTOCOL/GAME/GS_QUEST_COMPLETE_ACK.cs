@@ -7,14 +7,14 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int Complete;
-		public int QuestPackageKind;
-		public int QuestKind;
-		public int QuestGroupKind;
+		public byte QuestPackageKind;
+		public short QuestKind;
+		public byte QuestGroupKind;
 		public int TakeCash;
 		public int TotalCash;
 		public int ItemNum;
-		public int SiegeCompleteTime;
-		public int PvpCompleteTime;
+		public long SiegeCompleteTime;
+		public long PvpCompleteTime;
 		public int TotalRice;
 		public int TotalTree;
 		public int AchieveCurParam;

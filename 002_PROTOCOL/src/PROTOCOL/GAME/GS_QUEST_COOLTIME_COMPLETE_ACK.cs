@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int Cash_Cur;
-		public int SiegeCompleteTime;
-		public int PvpCompleteTime;
+		public long SiegeCompleteTime;
+		public long PvpCompleteTime;
 	}
 }

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_REPOSITION_BUILD_NFY
 	{
 		public int IsLast;
-		public int BIDX;
+		public long BIDX;
 		public int CELLX;
 		public int CELLY;
 	}

@@ -21,6 +21,7 @@ namespace PROTOCOL.GAME
 		[Length(10)]
 		public int[] offense_used_item_num;
 		public int AddRice;
+		public int PlunderID;
 		public int ItemNum;
 	}
 }

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_SIEGEGUILDBATTLE_TARGET_SEARCH_REQ
 	{
 		public int Type;
-		public int UID;
+		public long UID;
 		public long TargetUID;
 	}
 }

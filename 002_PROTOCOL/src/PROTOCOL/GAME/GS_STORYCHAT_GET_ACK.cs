@@ -4,6 +4,6 @@ namespace PROTOCOL.GAME
 	{
 		public int Cnt;
 		public int Page;
-		public int TabType;
+		public byte TabType;
 	}
 }

@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_STORYCHAT_GET_REQ
 	{
-		public int UID;
+		public long UID;
 		public byte Type;
 		public int Page;
 		public int PageSize;

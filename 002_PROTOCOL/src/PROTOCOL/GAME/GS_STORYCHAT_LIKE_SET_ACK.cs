@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_STORYCHAT_LIKE_SET_ACK
 	{
 		public int Result;
-		public int ChatID;
+		public long ChatID;
 	}
 }

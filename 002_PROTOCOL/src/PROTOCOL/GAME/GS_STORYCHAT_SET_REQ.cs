@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_STORYCHAT_SET_REQ
 	{
-		public int UID;
+		public long UID;
 		public long ChatID;
 		public short UserLevel;
 		[Length(21)]

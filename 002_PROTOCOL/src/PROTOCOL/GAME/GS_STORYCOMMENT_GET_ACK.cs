@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_STORYCOMMENT_GET_ACK
 	{
-		public int CanLike;
+		public byte CanLike;
 		public byte Cnt;
 	}
 }

@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	{
 		public long CommentID;
 		public long ChatID;
-		public int UserID;
+		public long UserID;
 		public short UserLevel;
 		[Length(21)]
 		public char[] szNickName;

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_UNIT_INFO_NFY
 	{
 		public int unitNum;
-		public int IsObjCreate;
+		public bool IsObjCreate;
 		public int disposableUntiNum;
 	}
 }

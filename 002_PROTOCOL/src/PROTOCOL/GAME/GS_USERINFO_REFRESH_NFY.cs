@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 		public int Rice;
 		public int Tree;
 		public int Score;
-		public int ProtectTime;
+		public long ProtectTime;
 	}
 }

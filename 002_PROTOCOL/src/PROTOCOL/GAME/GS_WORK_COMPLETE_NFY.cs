@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_WORK_COMPLETE_NFY
 	{
 		public int CommandType;
-		public int Target_IDX;
+		public long Target_IDX;
 		public int Kind;
 		public int IsPrisoner;
 		public int IDX;
