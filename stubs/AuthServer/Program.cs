@@ -1,7 +1,7 @@
 // Stand-in for the auth server (outside the project). Listens on the AuthServer row of the
 // server info file and answers the board list, manual and auto login, and the server info with
 // one world and one server row: the GameServer row of the same file. Accounts and worlds come
-// from authdata.txt. Frames and packets are the project's own (HEADER, RawSerializer).
+// from authdata.txt. Frames and packets are the project's own (HEADER, RawSerializer, from Game).
 // usage: AuthServer [serverinfo.txt] [authdata.txt]
 using System;
 using System.Collections.Generic;

@@ -1,0 +1,63 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.NetworkInformation;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading;
+
+/// <summary>
+/// Runs the auth and game server stand-ins inside the test process, once, on free ports of
+/// 127.0.0.1 written to a server info file of the tests' own. Root is the folder that file is in:
+/// the client's patch root.
+/// </summary>
+public static class StandInServers
+{
+	private static string root;
+
+	public static string Root
+	{
+		get
+		{
+			lock (typeof(StandInServers))
+			{
+				if (root == null)
+				{
+					root = Path.Combine(Path.GetTempPath(), "standins-" + Guid.NewGuid().ToString("N"));
+					Directory.CreateDirectory(root);
+					int authPort = FreePort();
+					int gamePort = FreePort();
+					File.WriteAllText(Path.Combine(root, "serverinfo.txt"), string.Format("AuthServer\t127.0.0.1\t{0}\nGameServer\t127.0.0.1\t{1}\n", authPort, gamePort));
+					Run("AuthServer", authPort);
+					Run("GameServer", gamePort);
+				}
+				return root;
+			}
+		}
+	}
+
+	public static string RootUrl
+	{
+		get { return new Uri(Root).AbsoluteUri; }
+	}
+
+	private static int FreePort()
+	{
+		TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		return port;
+	}
+
+	private static void Run(string name, int port)
+	{
+		MethodInfo main = Assembly.Load(name).EntryPoint;
+		string[] args = new string[] { Path.Combine(root, "serverinfo.txt") };
+		new Thread(() => main.Invoke(null, new object[] { args })) { IsBackground = true }.Start();
+		for (int tries = 0; tries < 100 && Array.FindIndex(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners(), e => e.Port == port) < 0; tries++)
+		{
+			Thread.Sleep(50);
+		}
+	}
+}
