@@ -67,7 +67,7 @@ public class SpecialPanelReviewDlg : UIForm
         // The reward request is sent before the store opens, so it does not wait on the player
         // writing a review.
         GS_REVIEW_REWARD_REQ req = new GS_REVIEW_REWARD_REQ();
-        SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_REVIEW_REWARD_REQ, req);
+        PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_REVIEW_REWARD_REQ, req);
 
         Application.OpenURL("market://details?id=com.example.gameclient");
 

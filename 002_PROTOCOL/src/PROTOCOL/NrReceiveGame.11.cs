@@ -32,7 +32,7 @@ namespace PROTOCOL
 			global::SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimMsgBuildRemove( cs_pvp_build_remove_nfy.i32SrvFrame, cs_pvp_build_remove_nfy.Type, DestroyTime, ( long )cs_pvp_build_remove_nfy.i32BuildID ) );
 		}
 		
-		public static void GS_PVP_BUILD_NFY(global::NkDeserializePacket kDeserializePacket)
+		public static void GS_PVP_BUILD_NFY(global::PROTOCOL.NkDeserializePacket kDeserializePacket)
 		{
 			global::PROTOCOL.GAME.GS_PVP_BUILD_NFY cs_pvp_build_nfy = kDeserializePacket.GetPacket< PROTOCOL.GAME.GS_PVP_BUILD_NFY >();
 			
@@ -60,21 +60,21 @@ namespace PROTOCOL
 		}
 		
 
-		public static void GS_PVP_UNIT_CREATE_NFY(global::NkDeserializePacket kDeserializePacket)
+		public static void GS_PVP_UNIT_CREATE_NFY(global::PROTOCOL.NkDeserializePacket kDeserializePacket)
 		{
 			global::PROTOCOL.GAME.GS_PVP_UNIT_CREATE_NFY cs_pvp_unit_create_nfy = kDeserializePacket.GetPacket< PROTOCOL.GAME.GS_PVP_UNIT_CREATE_NFY >();
 
 			global::SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimMsgAddWaitUnit( cs_pvp_unit_create_nfy.i32SrvFrame, cs_pvp_unit_create_nfy.Type, cs_pvp_unit_create_nfy.i64BuildID, cs_pvp_unit_create_nfy.i32UnitKind, cs_pvp_unit_create_nfy.i32UnitCnt, cs_pvp_unit_create_nfy.i64HostID ) );
 		}
 		
-		public static void GS_PVP_GENERAL_TARGETING_NFY(global::NkDeserializePacket kDeserializePacket)
+		public static void GS_PVP_GENERAL_TARGETING_NFY(global::PROTOCOL.NkDeserializePacket kDeserializePacket)
 		{
 			global::PROTOCOL.GAME.GS_PVP_GENERAL_TARGETING_NFY cs_pvp_general_targeting_nfy = kDeserializePacket.GetPacket< PROTOCOL.GAME.GS_PVP_GENERAL_TARGETING_NFY >();
 
 			global::SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimMsgUnitTargeting( cs_pvp_general_targeting_nfy.i32SrvFrame, cs_pvp_general_targeting_nfy.i32UnitID, cs_pvp_general_targeting_nfy.i32SelUnitID, cs_pvp_general_targeting_nfy.x, cs_pvp_general_targeting_nfy.y ) );
 		}
 
-		public static void GS_PVP_GENERAL_TARGETING2_NFY(global::NkDeserializePacket kDeserializePacket)
+		public static void GS_PVP_GENERAL_TARGETING2_NFY(global::PROTOCOL.NkDeserializePacket kDeserializePacket)
 		{
 			global::PROTOCOL.GAME.GS_PVP_GENERAL_TARGETING2_NFY cs_pvp_general_targeting_nfy = kDeserializePacket.GetPacket<PROTOCOL.GAME.GS_PVP_GENERAL_TARGETING2_NFY>();
 
@@ -97,7 +97,7 @@ namespace PROTOCOL
 			global::SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimMsgUpgradeUnit( cs_pvp_unit_upgrade_nfy.i32SrvFrame, cs_pvp_unit_upgrade_nfy.i32BuildID, cs_pvp_unit_upgrade_nfy.i32TechKind ) );
 		}
 
-		public static void GS_PVP_ITEM_USE_ACK(global::NkDeserializePacket kDeserializePacket)
+		public static void GS_PVP_ITEM_USE_ACK(global::PROTOCOL.NkDeserializePacket kDeserializePacket)
 		{
 			global::PROTOCOL.GAME.GS_PVP_ITEM_USE_ACK cs_pvp_ITEM_USE_ack = kDeserializePacket.GetPacket< PROTOCOL.GAME.GS_PVP_ITEM_USE_ACK >();
 			
@@ -106,7 +106,7 @@ namespace PROTOCOL
 			global::SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimMsgDrop( cs_pvp_ITEM_USE_ack.i32SrvFrame, cs_pvp_ITEM_USE_ack.i64OwnerUID, ( int )BattleRoomViewer.GetSelectReserveUnitType(), cs_pvp_ITEM_USE_ack.ItemKind, cs_pvp_ITEM_USE_ack.ItemLevel, cs_pvp_ITEM_USE_ack.i16PosX, cs_pvp_ITEM_USE_ack.i16PosY, true ) );
 		}
 
-		public static void GS_PVP_CAMPUNITPLAN_NFY(global::NkDeserializePacket kDeserializePacket)
+		public static void GS_PVP_CAMPUNITPLAN_NFY(global::PROTOCOL.NkDeserializePacket kDeserializePacket)
 		{
 			global::PROTOCOL.GAME.GS_PVP_CAMPUNITPLAN_NFY cs_NOT = kDeserializePacket.GetPacket< PROTOCOL.GAME.GS_PVP_CAMPUNITPLAN_NFY >();
 
@@ -558,7 +558,7 @@ namespace PROTOCOL
 			}
 		}
 
-		public static void GS_PVP_ROOMLIST_ACK(global::NkDeserializePacket kDeserializePacket)
+		public static void GS_PVP_ROOMLIST_ACK(global::PROTOCOL.NkDeserializePacket kDeserializePacket)
 		{
 			global::PROTOCOL.GAME.GS_PVP_ROOMLIST_ACK cs_pvp_roomlist_ack = kDeserializePacket.GetPacket< PROTOCOL.GAME.GS_PVP_ROOMLIST_ACK >();
 

@@ -685,7 +685,7 @@ namespace PROTOCOL
 		form2.update_conquest_state();
     }
 
-    public static void GS_CONQUEST_REWARD_ACK(global::NkDeserializePacket kDeserializePacket)
+    public static void GS_CONQUEST_REWARD_ACK(global::PROTOCOL.NkDeserializePacket kDeserializePacket)
     {
 		global::PROTOCOL.GAME.GS_CONQUEST_REWARD_ACK packet = kDeserializePacket.GetPacket<global::PROTOCOL.GAME.GS_CONQUEST_REWARD_ACK>();
 		if (0 != packet.result)
