@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -57,11 +58,11 @@ namespace UnityEngine
 				EngineLoop.MakeAsset(go);
 				return type == typeof(Object) || type == typeof(GameObject) ? (Object)go : go.GetComponent(type);
 			}
-			if (type == typeof(TextAsset) || type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null)
+			if (type == typeof(TextAsset) || type.IsAbstract || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
 			{
 				return null;
 			}
-			Object blank = (Object)Activator.CreateInstance(type);
+			Object blank = (Object)Activator.CreateInstance(type, true);
 			blank.name = name;
 			return blank;
 		}
@@ -118,6 +119,13 @@ namespace UnityEngine
 					}
 				}
 			}
+			foreach (AssetBundle bundle in AssetBundle.Loaded)
+			{
+				if (type.IsInstanceOfType(bundle))
+				{
+					found.Add(bundle);
+				}
+			}
 			foreach (Object asset in s_Loaded.Values)
 			{
 				if (asset && type.IsInstanceOfType(asset))
@@ -125,12 +133,13 @@ namespace UnityEngine
 					found.Add(asset);
 				}
 			}
-			return found.ToArray();
+			return Object.Typed(found, type);
 		}
 
 		internal static void Clear()
 		{
 			s_Loaded.Clear();
+			AssetBundle.Loaded.Clear();
 		}
 	}
 }
