@@ -649,7 +649,7 @@ namespace Simulator
 			eCanAttackResult canAttackResult = CanAttack(Target);
 			// 전투상태 추가
 			// 공격이 가능진입한것
-			if(canAttackResult == eCanAttackResult.eSUCCESS) {
+			if(canAttackResult == eCanAttackResult.SUCCESS) {
 				Attack();
 				Alert();
 			}
@@ -672,7 +672,7 @@ namespace Simulator
 			int stopUnit = 0;
 			for(int i=0; i < _cell.cellAgentList.Count; ++i)
 			{
-				if(_cell.cellAgentList[i].UnitType == UnitType.Unit
+				if(_cell.cellAgentList[i].UnitType == NavMeshPlus.Plugin.UnitType.Unit
 					&& _cell.cellAgentList[i].State == ActionState.Stop
 					&& _cell.cellAgentList[i].Priority >= agent.Priority)
 					++stopUnit;
