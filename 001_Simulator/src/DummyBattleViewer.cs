@@ -226,7 +226,7 @@ public class DummyBattleViewer : ISimBattleViewer
 	public void Usemap_ShowPointHide(long uid, Vector3 _pos) {}
 
 	//2017.05.10, 맵유즈 함수
-	public void Usemap_SelectUnits(long uid, List<BattleUnit> unitList) {}
+	public void Usemap_SelectUnits(long uid, List<Simulator.BattleUnit> unitList) {}
 
 	//2017.05.23 타이머
 	public void Usemap_ShowCountDownTimer(long uid, int timeSec) { }

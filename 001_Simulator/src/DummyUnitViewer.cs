@@ -54,7 +54,7 @@ public class DummyUnitViewer : ISimUnitViewer
 	/// <summary>
 	/// Only the unit ID is copied; no reference to the unit is kept, so the BattleUnit can go away.
 	/// </summary>
-	public void Create(BattleUnit unit) { this.id = unit.ID; }
+	public void Create(Simulator.BattleUnit unit) { this.id = unit.ID; }
 
 	public void ShowAggro(int aggro){}
 	public void Blink(bool run, float value){}
@@ -114,7 +114,7 @@ public class DummyUnitViewer : ISimUnitViewer
 	public void Knockback(Vector3 pos, float distance, float speed){}
 	public void ShowBullet(short target_id, Vector3 targetPos, int hitCode){}
 
-	public void ShowBullet(int hitCode, BattleBullet bullet) { }
+	public void ShowBullet(int hitCode, Simulator.BattleBullet bullet) { }
 
 	public void ShowDropUnit(Vector3 pos, int kind, long uid){}
 	public void SetCatapultAngle(Vector3 pos){}
@@ -191,7 +191,7 @@ public class DummyUnitViewer : ISimUnitViewer
 
 	public void UpdateGeneralSelectUI(long UID) { }
 	public void Update_All_Select_UI(long UID) { }
-	public void Update_DeSelect_UI(long UID, BattleUnit _unit) { }
+	public void Update_DeSelect_UI(long UID, Simulator.BattleUnit _unit) { }
 	public void ActiveMechanicBtn(bool active) { }
 	
 	//2015.11.19 대기상태 UI 추가
@@ -290,7 +290,7 @@ public class DummyUnitViewer : ISimUnitViewer
 	//2015.12.14 장군 근처
 	public void SetEventUnitDistanceCheck(long uid, int _kind, int Pos_x, int Pos_y) {}
 	//2015.11.16 스킬 사용가능 체크
-	public void SetEventUnitSkillEnableCheck(long uid, int _kind, BattleUnit.eState state, bool canuseskill) {}
+	public void SetEventUnitSkillEnableCheck(long uid, int _kind, Simulator.BattleUnit.eState state, bool canuseskill) {}
 	//2015.12.04 스킬 사용
 	public void SetEventUnitSkillUse(long uid, int _kind) {}
 
@@ -347,7 +347,7 @@ public class DummyUnitViewer : ISimUnitViewer
 	public void ShowGauge(bool show, float progress, float deltaSpeed, int gaugeType) {}
 
 	//2020.02.05 Skill_CharmSong
-	public void Skill_CharmSong(string prefName, UnityEngine.Vector3 targetPos, float time, BattleBullet bullet) { }
+	public void Skill_CharmSong(string prefName, UnityEngine.Vector3 targetPos, float time, Simulator.BattleBullet bullet) { }
 	public void Skill_CharmSong_Stop() { }
 
 	//2020.02.25 Skill_PhantomStep

@@ -31,6 +31,7 @@ class CampUnitDeployer
  
     Dictionary<int, int> units_available;
     Dictionary<long, List<CampUnitData>> CampDeployDatas;
+    WellRandom.Random random;
 
     /// <summary>
     /// _units_available is changed in place; general kinds that no camp uses are removed from it.
@@ -38,8 +39,10 @@ class CampUnitDeployer
     public CampUnitDeployer(Dictionary<int, int> _units_available, 
         List<CampUnitDeplyer_CampInfo> campinfo, 
         Dictionary<long, List<CampUnitData>> campdeploydatas, 
-        Dictionary<long, CampGeneralData> campgeneraldatas)
+        Dictionary<long, CampGeneralData> campgeneraldatas,
+        WellRandom.Random _random = null)
     {
+        random = _random;
         deploy_general = new Dictionary<long, int>();
         CampDeployDatas = new Dictionary<long, List<CampUnitData>>(); 
 
@@ -124,12 +127,12 @@ class CampUnitDeployer
                     }
                 }
 
-                if (camp_kind == (int)eCampLevelKind.CALVARY_CAMP) // 기마 캠프 - 기마부대만 뽑는다.
+                if (camp_kind == GameDef.KIND_CAVALRYCAMP) // 기마 캠프 - 기마부대만 뽑는다.
                 {
                     if (NrTSingleton<TableUnitInfo>.Instance.IsCavalryman(kind) != true)
                         continue;
                 }
-                else if (camp_kind == (int)eCampLevelKind.INFANTRY_CAMP) // 보병 캠프 - 기마부대 빼고.
+                else if (camp_kind == GameDef.KIND_CAMP) // 보병 캠프 - 기마부대 빼고.
                 {
                     if (NrTSingleton<TableUnitInfo>.Instance.IsCavalryman(kind) == true)
                         continue;
@@ -202,7 +205,8 @@ class CampUnitDeployer
 
         // Picks from the cumulative rates: with rates 2 and 3 and r = 2.5, the first total 2 is
         // skipped and the second unit, total 5, is returned.
-        float r = UnityEngine.Random.Range(0.0f, rate_sum);
+        // The battle simulator draws from its own generator, so every machine picks the same.
+        float r = random != null ? random.Range(0.0f, rate_sum) : UnityEngine.Random.Range(0.0f, rate_sum);
         float rateprobnum = 0.0f;
 
         foreach (CampUnitData unit in newdeploydata)
@@ -246,12 +250,14 @@ public class BeaconUnitDeployer
     /// <summary>
     /// Uniform pick; int Random.Range leaves out its upper bound, so every index is valid.
     /// </summary>
-    public int GetDeployUnit()
+    public int GetDeployUnit(WellRandom.Random random = null)
     {
         if (units_available.Count == 0)
             return -1;
 
-        return units_available[UnityEngine.Random.Range(0, units_available.Count)].i32UnitKind;
+        // The battle simulator's generator includes its upper bound, so it is given Count - 1.
+        int index = random != null ? random.Range(0, units_available.Count - 1) : UnityEngine.Random.Range(0, units_available.Count);
+        return units_available[index].i32UnitKind;
     }
 
 

@@ -118,6 +118,14 @@ namespace BaseTable
 			return Get(kind, 1, type);
 		}
 
+		/// <summary>
+		/// The level 1 row of the kind in the current mode's table.
+		/// </summary>
+		public NrUnitInfo Get(int kind)
+		{
+			return Get(kind, 1, useInfoType);
+		}
+
 		public NrUnitInfo Get(int kind, Simulator.SimBattleRoom.eType type)
 		{
 			return Get(kind, 1, GetInfoType(type));
@@ -146,6 +154,20 @@ namespace BaseTable
 		{
 			NrUnitInfo info = Get(kind, type);
 			return info != null && info.Type == (int)GameDef.eUnitType.General;
+		}
+
+		public bool IsGeneral(int kind)
+		{
+			return IsGeneral(kind, useInfoType);
+		}
+
+		/// <summary>
+		/// A unit that rides a horse (cavalry camps deploy only these).
+		/// </summary>
+		public bool IsCavalryman(int kind)
+		{
+			NrUnitInfo info = Get(kind);
+			return info != null && info.useHorse > 0;
 		}
 
 		public bool IsGeneral(int kind, Simulator.SimBattleRoom.eType type)

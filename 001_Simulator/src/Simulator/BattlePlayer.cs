@@ -2006,10 +2006,13 @@ namespace Simulator
         /// The camp deployer draws from reserve slot 3 and the beacon deployer from slot 2.
         /// SetCampUnitDatas must run first, or the camp deployer gets the empty default maps.
         /// </summary>
-        public void CreateDefenseUnitDeployer(List<CampUnitDeplyer_CampInfo> campinfo, WellRandom.Random random)
+        internal void CreateDefenseUnitDeployer(List<CampUnitDeplyer_CampInfo> campinfo, WellRandom.Random random)
         {
-            campunitdeployer = new CampUnitDeployer(m_ReserveUnitList[3], campinfo, CampUnitDatas, campgeneralinfo, random);
-            beaconunitdeployer = new BeaconUnitDeployer(m_ReserveUnitList[2]);
+            Dictionary<int, int> campUnits = new Dictionary<int, int>();
+            foreach (KeyValuePair<int, AC.ACInt32> item in m_ReserveUnitList[3])
+                campUnits.Add(item.Key, item.Value.value);
+            campunitdeployer = new CampUnitDeployer(campUnits, campinfo, CampUnitDatas, campgeneralinfo, random);
+            beaconunitdeployer = new BeaconUnitDeployer(beaconUnitInfoList);
         }
 
         public void SetCampUnitDatas(Dictionary<long, List<CampUnitData>> _campunitdatas, Dictionary<long, CampGeneralData> _campgeneralinfo)

@@ -447,11 +447,6 @@ namespace Simulator
 			return attackPoint(_target);
 		}
 
-		public UnitFollow GetUnitFollow()
-		{
-			return unitfollow;
-		}
-
 		public void SetAngle(float angle)
 		{
 			if(angle >= 0f )

@@ -123,9 +123,6 @@ namespace Simulator
         private float     buildup_time;    // 건설 시작 시간(파괴 타운에서 자동으로 건설 시작하는 부분 때문에 사용)
         private float     buildrepair_time; // 수리 시간
 
-        // 랑데부용 소속 유닛 클래스
-        private UnitFollow        unitfollow; // 자신이 랑데부 유닛이면 해당 클래스에 자기 자신을 set 함
-
         private bool              extensionCreate = false;  // 확장팩 유무
 
         private float             angle;  // 돌아가는 이펙트용

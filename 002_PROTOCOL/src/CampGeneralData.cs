@@ -1,0 +1,7 @@
+/// <summary>
+/// The general kind a camp deploys.
+/// </summary>
+public class CampGeneralData
+{
+	public int generalkind;
+}
