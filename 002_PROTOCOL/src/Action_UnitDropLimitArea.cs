@@ -15,7 +15,7 @@ public class Action_UnitDropLimitArea : EventTriggerSystem.Action
 			(Y + Height) > NrTSingleton<TerritoryMap>.Instance.CELL_Num ||
 			Width <= 0 || Height <= 0)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "282"), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "282"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
 			CheckInputRange = false;
 		}
 		else

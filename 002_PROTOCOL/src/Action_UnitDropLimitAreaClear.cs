@@ -14,7 +14,7 @@ public class Action_UnitDropLimitAreaClear : EventTriggerSystem.Action
 		if ((X + Width) > NrTSingleton<TerritoryMap>.Instance.CELL_Num ||
 			(Y + Height) > NrTSingleton<TerritoryMap>.Instance.CELL_Num)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "282"), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "282"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
 			CheckInputRange = false;
 		}
 		else

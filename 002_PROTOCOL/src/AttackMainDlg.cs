@@ -2119,7 +2119,7 @@ public class AttackMainDlg : UIForm {
 		ButtonDelayManager.Instance.StartDelay(1.0f, _bottomLeftCtrlList[0]._buttonFindEnemy );
 		if (NrTSingleton<CTerritory>.Instance.CanFindEnemy() == false)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 342), GameDef.eSYSTEM_MESSAGE_TYPE.OK, 0);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 342), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 			return;
 		}
       

@@ -893,10 +893,10 @@ public class BattleAlly
 			{
 				warning_endbattle = true;
 				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", (int)TEXT_SYSTEM.BATTLE_END_WARN2),
-											GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANT_MSG, 3000);
+											GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 3000);
 
 				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", (int)TEXT_SYSTEM.BATTLE_END_WARN3),
-						GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANT_MSG, 3000);
+						GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 3000);
 			}
 			return false;
 		}
@@ -1109,12 +1109,12 @@ public class BattleAlly
 		// 성벽, 용광로
 		if (buildingkind == 10)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", (int)TEXT_SYSTEM.BATTLE_DESTROY_BUILDING_BUFFON1), eSYSTEM_MESSAGE_TYPE.BATTLE_MSG, 2000);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", (int)TEXT_SYSTEM.BATTLE_DESTROY_BUILDING_BUFFON1), eSYSTEM_MESSAGE_TYPE.NOTICE, 2000);
 		}
 		// 연금소굴
 		if (buildingkind == 12)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", (int)TEXT_SYSTEM.BATTLE_DESTROY_BUILDING_BUFFON2), eSYSTEM_MESSAGE_TYPE.BATTLE_MSG, 2000);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", (int)TEXT_SYSTEM.BATTLE_DESTROY_BUILDING_BUFFON2), eSYSTEM_MESSAGE_TYPE.NOTICE, 2000);
 		}
 	}
 }

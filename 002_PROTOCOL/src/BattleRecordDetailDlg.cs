@@ -659,7 +659,7 @@ public class BattleRecordDetailDlg : UIForm
             string strNeedUnitMinCount = NTextManager.Instance.GetText("Interface", "1524", string.Empty);
             string strSystemMessage = string.Empty;
             NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strSystemMessage, strNeedUnitMinCount, "param", 20);
-            GlobalFunc.SetSystemMessage(strSystemMessage, GameDef.eSYSTEM_MESSAGE_TYPE.NONE, 0);
+            GlobalFunc.SetSystemMessage(strSystemMessage, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 

@@ -1133,7 +1133,7 @@ public class BattleViewer : ISimBattleViewer
 	public void Notify_OverResource()
 	{
 		GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 305),
-		                            GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+		                            GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 	}
 
 	//전투 시간이 얼마 남지 안았을경우 이벤트 발생
@@ -1231,7 +1231,7 @@ public class BattleViewer : ISimBattleViewer
 				string dest = string.Empty;
 				NrTSingleton<CTextParser>.Instance.ReplaceParam(ref dest,
 				                                                msg, "param", badPlayer.NickName );
-				GlobalFunc.SetSystemMessage(dest, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 4000);
+				GlobalFunc.SetSystemMessage(dest, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 4000);
 				badPlayer.IsOutGame = true;
 				badPlayer.PLAYERTYPE = BattlePlayer.eType.BOT;
 
@@ -1267,7 +1267,7 @@ public class BattleViewer : ISimBattleViewer
 				NrTSingleton<CTextParser>.Instance.ReplaceParam(ref text,
 				                                                beforetext,
 				                                                "param",badPlayer.NickName );
-				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 4000);
+				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 4000);
 			}
 			else
 			{
@@ -1276,7 +1276,7 @@ public class BattleViewer : ISimBattleViewer
 				NrTSingleton<CTextParser>.Instance.ReplaceParam(ref text,
 				                                                beforetext,
 				                                                "name",badPlayer.NickName );
-				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 4000);
+				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 4000);
 			}
 
 			badPlayer.IsSurrender = true;
@@ -1997,7 +1997,7 @@ public class BattleViewer : ISimBattleViewer
 		DbgUnitMax = 0;
 		DbgBuildingMax = 0;
 
-		SetSystemMessage(string.Format( "FPS:{0:0.0}, GCS:{1:0.0}, Mono:{2}, Mem:{3}", DbgRecFPS[DbgSaveCnt], DbgRecGCS[DbgSaveCnt], DbgRecMonoMem[DbgSaveCnt], DbgRecMem[DbgSaveCnt] ), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 5000, -1);
+		SetSystemMessage(string.Format( "FPS:{0:0.0}, GCS:{1:0.0}, Mono:{2}, Mem:{3}", DbgRecFPS[DbgSaveCnt], DbgRecGCS[DbgSaveCnt], DbgRecMonoMem[DbgSaveCnt], DbgRecMem[DbgSaveCnt] ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 5000, -1);
 
 		DbgSaveCnt++;
 

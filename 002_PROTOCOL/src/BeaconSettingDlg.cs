@@ -210,7 +210,7 @@ public class BeaconSettingDlg : UIForm
 				"param",
 				nrUnitInfo.Name
 			});
-			GlobalFunc.SetSystemMessage(text2, GameDef.eSYSTEM_MESSAGE_TYPE.MINOR_EVENT_MESSAGE, 0L);
+			GlobalFunc.SetSystemMessage(text2, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			return;
 		}
 		GS_BEACON_SET_REQ gS_BEACON_SET_REQ = new GS_BEACON_SET_REQ();

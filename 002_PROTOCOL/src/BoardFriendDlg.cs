@@ -60,14 +60,14 @@ public class BoardFriendDlg : UIForm
 	//  override SetControl : 이 데이터들의 값을 초기화 해줍니다.
 	public override void SetControl()
 	{
-		BindControl( UIObject.transform,			out _scrollView,	"TextPanel" );
-		BindControl( _scrollView.transform,			out _gridBoardMessageSmall,	"Grid_BoardMessage_small" );
+		BindControl( UIObject.transform,			ref _scrollView,	"TextPanel" );
+		BindControl( _scrollView.transform,			ref _gridBoardMessageSmall,	"Grid_BoardMessage_small" );
 
 		Transform trTitle = NkUtil.GetChildNoRecursive( UIObject.transform, "Title" );		
-		BindControl( trTitle,			out _labelTitle, 	"Label_Title" );
+		BindControl( trTitle,			ref _labelTitle, 	"Label_Title" );
 
         Transform trWin = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
-        BindControl(trWin, out _buttonClose, "CloseButton");
+        BindControl(trWin, ref _buttonClose, "CloseButton");
 
 		// Children placed in the prefab's grid are switched off and then destroyed. DestroyObject
 		// only takes effect at the end of the frame, so SetActive(false) keeps them from being
@@ -103,14 +103,14 @@ public class BoardFriendDlg : UIForm
                 cloneGoMe.name = UI_CONTENT_ME_NAME;
 				cloneGoMe.SetActive(true);
 
-				BindControl( cloneGoMe.transform,	out _smallMeInfo._labelTextMain, 	"Label_Text_Main" );
-				BindControl( cloneGoMe.transform,	out _smallMeInfo._labelChar, 	"Label_Char" );
-				BindControl( cloneGoMe.transform,	out _smallMeInfo._labelTime, 	"Label_Time" );
-				BindControl( cloneGoMe.transform,	out _smallMeInfo._spriteFace, 	"Sprite_Face" );
-				BindControl( cloneGoMe.transform,	out _smallMeInfo._buttonComment, 	"Button_Comment" );
-				BindControl( cloneGoMe.transform,	out _smallMeInfo._labelComment, 	"Label_Comment" );
-				BindControl( cloneGoMe.transform,	out _smallMeInfo._buttonLike, 	"Button_Like" );
-				BindControl( cloneGoMe.transform,	out _smallMeInfo._labelLike, 	"Label_Like" );
+				BindControl( cloneGoMe.transform,	ref _smallMeInfo._labelTextMain, 	"Label_Text_Main" );
+				BindControl( cloneGoMe.transform,	ref _smallMeInfo._labelChar, 	"Label_Char" );
+				BindControl( cloneGoMe.transform,	ref _smallMeInfo._labelTime, 	"Label_Time" );
+				BindControl( cloneGoMe.transform,	ref _smallMeInfo._spriteFace, 	"Sprite_Face" );
+				BindControl( cloneGoMe.transform,	ref _smallMeInfo._buttonComment, 	"Button_Comment" );
+				BindControl( cloneGoMe.transform,	ref _smallMeInfo._labelComment, 	"Label_Comment" );
+				BindControl( cloneGoMe.transform,	ref _smallMeInfo._buttonLike, 	"Button_Like" );
+				BindControl( cloneGoMe.transform,	ref _smallMeInfo._labelLike, 	"Label_Like" );
 
 
 				// Button handlers are looked up by method name on the first MonoBehaviour of scene
@@ -192,11 +192,11 @@ public class BoardFriendDlg : UIForm
 
 		BoardMessageSmallOtherInfo pitem = new BoardMessageSmallOtherInfo();	
 		pitem._go = cloneGoMe;
-		BindControl( cloneGoMe.transform,	out pitem._butonDelete, 	"Button_Delete" );
-		BindControl( cloneGoMe.transform,	out pitem._labelTextMain, 	"Label_Text_Main" );
-		BindControl( cloneGoMe.transform,	out pitem._labelChar, 	"Label_Char" );
-		BindControl( cloneGoMe.transform,	out pitem._labelTime, 	"Label_Time" );
-		BindControl( cloneGoMe.transform,	out pitem._spriteFace, 	"Sprite_Face" );
+		BindControl( cloneGoMe.transform,	ref pitem._butonDelete, 	"Button_Delete" );
+		BindControl( cloneGoMe.transform,	ref pitem._labelTextMain, 	"Label_Text_Main" );
+		BindControl( cloneGoMe.transform,	ref pitem._labelChar, 	"Label_Char" );
+		BindControl( cloneGoMe.transform,	ref pitem._labelTime, 	"Label_Time" );
+		BindControl( cloneGoMe.transform,	ref pitem._spriteFace, 	"Sprite_Face" );
 
 		GameObject goMain = GameObject.Find( "UIEventFriend" );
 		MonoBehaviour mainFriend = goMain.GetComponent<MonoBehaviour>();			

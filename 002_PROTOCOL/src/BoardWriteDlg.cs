@@ -37,13 +37,13 @@ public class BoardWriteDlg : UIForm
 	//  override SetControl : 이 데이터들의 값을 초기화 해줍니다.
 	public override void SetControl()
 	{
-		BindControl( UIObject.transform, out _buttonConfirm, "Button_Confirm" );	
-		BindControl( UIObject.transform, out _buttonCancel, "Button_Cancel" );	
-		BindControl( UIObject.transform, out _inputContent, "Input_Content" );	
+		BindControl( UIObject.transform, ref _buttonConfirm, "Button_Confirm" );	
+		BindControl( UIObject.transform, ref _buttonCancel, "Button_Cancel" );	
+		BindControl( UIObject.transform, ref _inputContent, "Input_Content" );	
 
 
 		Transform trWin = NkUtil.GetChildNoRecursive( UIObject.transform, "Win" );
-		BindControl( trWin, out _buttonClose, "CloseButton" );	
+		BindControl( trWin, ref _buttonClose, "CloseButton" );	
 
 		
 		GameObject goMainFriend = GameObject.Find( "UIEventFriend" );

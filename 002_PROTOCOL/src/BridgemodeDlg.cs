@@ -33,15 +33,15 @@ public class BridgemodeDlg : UIForm
 		m_strSpriteName = new string[NrTSingleton<TablePvpComingSoon>.Instance.Get((int)BridgemodeManager.Instance.GetDlgType()).m_iTextureMaxCnt];
 		m_strTextType = new string[NrTSingleton<TablePvpComingSoon>.Instance.Get((int)BridgemodeManager.Instance.GetDlgType()).m_iTextureMaxCnt];
 		m_iTextKey = new int[NrTSingleton<TablePvpComingSoon>.Instance.Get((int)BridgemodeManager.Instance.GetDlgType()).m_iTextureMaxCnt];
-		BindControl(UIObject.transform , out m_ButtonOK , "Btn_OK" );
-		BindControl(UIObject.transform , out m_BUttonGO , "Btn_Go" );
-		BindControl(UIObject.transform , out m_ButtinClose , "Btn_Later" );
+		BindControl(UIObject.transform , ref m_ButtonOK , "Btn_OK" );
+		BindControl(UIObject.transform , ref m_BUttonGO , "Btn_Go" );
+		BindControl(UIObject.transform , ref m_ButtinClose , "Btn_Later" );
 
 		m_Trans_Contents = NkUtil.GetChildNoRecursive( UIObject.transform, "Contents" );		
-		BindControl( m_Trans_Contents,			out m_MainSprite,		"Sprite_DescImage" );
+		BindControl( m_Trans_Contents,			ref m_MainSprite,		"Sprite_DescImage" );
  
 		m_Trans_Text = NkUtil.GetChildNoRecursive( UIObject.transform, "Text" );		
-		BindControl( m_Trans_Text,			out m_MainText,		"Dialogue_Label" );
+		BindControl( m_Trans_Text,			ref m_MainText,		"Dialogue_Label" );
 	}
 
 	public override void BindUIEvents()

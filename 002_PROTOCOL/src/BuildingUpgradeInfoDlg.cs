@@ -776,11 +776,11 @@ public class BuildingUpgradeInfoDlg : UIForm
             if (notify_need_rice)
             {
                 // 돈이 부족
-                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 250), GameDef.eSYSTEM_MESSAGE_TYPE.TOP_MESSAGE, 0);
+                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 250), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             }
             else if (notify_need_cash)
             {
-                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 251), GameDef.eSYSTEM_MESSAGE_TYPE.TOP_MESSAGE, 0);
+                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 251), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             }
             else if (notify_need_additional_rice)
             {
@@ -827,7 +827,7 @@ public class BuildingUpgradeInfoDlg : UIForm
             else if (notify_need_improvement_point)
             {
                 string notify_text = NTextManager.Instance.GetText("Notify", "152");
-                GlobalFunc.SetSystemMessage(notify_text, GameDef.eSYSTEM_MESSAGE_TYPE.TOP_MESSAGE, 0);
+                GlobalFunc.SetSystemMessage(notify_text, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             }
 
             return;

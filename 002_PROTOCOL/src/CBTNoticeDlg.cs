@@ -33,9 +33,9 @@ public class CBTNoticeDlg : UIForm
 
 	public override void SetControl()
 	{
-		this.BindControl( this.UIObject.transform, out _buttonYes, "Button_Yes" );	
+		this.BindControl( this.UIObject.transform, ref _buttonYes, "Button_Yes" );	
 		Transform _internalWindow = NkUtil.GetChildNoRecursive( this.UIObject.transform, "Win" );		
-		this.BindControl( _internalWindow, out _buttonClose, "CloseButton" );	
+		this.BindControl( _internalWindow, ref _buttonClose, "CloseButton" );	
 		
 		// Clicks are routed by method name to the first MonoBehaviour on the UIEventCommon object.
 		// That object must exist in the scene.

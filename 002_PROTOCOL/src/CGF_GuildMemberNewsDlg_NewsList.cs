@@ -106,12 +106,12 @@ public class CGF_GuildMemberNewsDlg_NewsList : CustomGridFunction
 		if (NrTSingleton<NewGuildNewsManager>.Instance.GetRemainedRewardCount() <= 0)
 		{
 			str = NTextManager.Instance.GetText("Interface", "747"); 
-			GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.TOP_INFO_MSG, 0);
+			GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 			return;
 		}
 
 		str = ValtaNix.NTextManager.Instance.GetText("Interface", 1164); 
-		GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.CENTROW_NOTICE_MSG, 0);
+		GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 
 		btn_reward.gameObject.SetActive(false);
 

@@ -781,7 +781,7 @@ internal class CPvproom : NrTSingleton<CPvproom>
 				pVP_FreeRoomDlg.Clear_ChatList();
 			}
 			string textFromNotify = ValtaNix.NTextManager.Instance.GetText("System", "313", string.Empty);
-			GlobalFunc.SetSystemMessage(textFromNotify, GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL, 0L);
+			GlobalFunc.SetSystemMessage(textFromNotify, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			PVP_FreeRoomListDlg uIForm = UIFormManager.Instance.GetUIForm<PVP_FreeRoomListDlg>("PVP_FreeRoomList2", "UI Root (2D)", TsLoadRequest.LoadType.None);
 			if (uIForm != null)
 			{

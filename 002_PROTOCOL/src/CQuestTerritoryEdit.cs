@@ -863,7 +863,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 
 		// Clicking an inventory button only shows a system message; the building itself is placed
 		// through OnSelectReserved and OnSelect.
-		GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "286"), eSYSTEM_MESSAGE_TYPE.NOTIMER_VERIFY, 0L);
+		GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "286"), eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
 		_selectedBuildingIDX = 0L;
 	}
 

@@ -337,7 +337,7 @@ class CTerritory : NrTSingleton<CTerritory>
 		{
 			NrTSingleton<CUser>.Instance.IsNowBattleNotify = false;
 			string strText = NTextManager.Instance.GetText("Notify", "323");
-			GlobalFunc.SetSystemMessage(strText, GameDef.eSYSTEM_MESSAGE_TYPE.LOCAL_CHAT_ANNOUNCE, 0);
+			GlobalFunc.SetSystemMessage(strText, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 		}
 		
 		// 공격알리미
@@ -1465,7 +1465,7 @@ class CTerritory : NrTSingleton<CTerritory>
         if (cell == null)
         {
             // 더는 건물을 지을수 없습니다.
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "288"), GameDef.eSYSTEM_MESSAGE_TYPE.LOCAL_CHAT_ANNOUNCE, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "288"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             return;
         }
 

@@ -1130,7 +1130,7 @@ public class CTerritoryBuilding
 		
 		// 쌀|철 창고에 자원이 가득 찼습니다.
 		string text = ValtaNix.NTextManager.Instance.GetText("Notify", "64");
-		GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.IMAGE_MESSAGE);
+		GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
 		return false;
 	}
 	

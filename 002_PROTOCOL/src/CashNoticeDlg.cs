@@ -26,8 +26,8 @@ public class CashNoticeDlg : MessageBoxDlg
 	public override void BindUIControls()
 	{
 		base.BindUIControls();		
-		BindControl( btn_yes.transform, out lb_cost, "Label_Cost");
-		BindControl( btn_yes.transform, out spr_icon, "Sprite (icon_06Jade)");
+		BindControl( btn_yes.transform, ref lb_cost, "Label_Cost");
+		BindControl( btn_yes.transform, ref spr_icon, "Sprite (icon_06Jade)");
 	}
 
 	public override void BindUIEvents()

@@ -152,11 +152,11 @@ public class Castle_GuildWarDlg : UIForm
                 UIFormManager.Instance.OpenUIForm<Castle_GuildWar_RivalSelectDlg>(Castle_GuildWar_RivalSelectDlg.FORM_NAME, TsLoadRequest.LoadType.None, "UI Root (2D)");
             else if (!MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsApplyUser(NrTSingleton<CUser>.Instance.UID))
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 273), GameDef.eSYSTEM_MESSAGE_TYPE.CHATTING_MASSAGE, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 273), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             }
             else if (!MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsMatching())
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 271), GameDef.eSYSTEM_MESSAGE_TYPE.CHATTING_MASSAGE, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 271), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             }
         }
 
@@ -328,7 +328,7 @@ public class Castle_GuildWarDlg : UIForm
         // When the apply check fails, a notice is shown and no request is sent.
         if (!MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsApplyCheck())
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("notify", 284), GameDef.eSYSTEM_MESSAGE_TYPE.CHATTING_MASSAGE, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("notify", 284), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             return;
         }
 

@@ -595,19 +595,19 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 		if (MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.CheckBattleIng(listTarget[idx].i64UID))
 		{
 			// 전투 진행중인 상대 입니다.
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 320), GameDef.eSYSTEM_MESSAGE_TYPE.NONE);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 320), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 		if (MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.CheckResultInt(listTarget[idx].i64UID))
 		{
 			//'공격중 선택리스트에서 선택된 상대. 에러메세지'
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 272), GameDef.eSYSTEM_MESSAGE_TYPE.NONE);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 272), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 		if (MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.CheckFinishBattle(listTarget[idx].i64UID))
 		{
 			// 이미 공격완료된 상대 입니다.
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 321), GameDef.eSYSTEM_MESSAGE_TYPE.NONE);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 321), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 
@@ -615,7 +615,7 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 			|| MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsRewardIng)
 		{
 			// 시즈 길드 완료
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", 1820), GameDef.eSYSTEM_MESSAGE_TYPE.NONE);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", 1820), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 

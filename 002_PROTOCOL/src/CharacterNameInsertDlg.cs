@@ -37,16 +37,16 @@ public class CharacterNameInsertDlg : UIForm
 
 	public override void BindUIControls()
 	{
-		this.BindControl( this.UIObject.transform, out _buttonOk, "Button_OK" );		
-		this.BindControl( this.UIObject.transform, out _buttonClose, "CloseButton" );
-		this.BindControl( this.UIObject.transform, out input_name, "InputText" );
+		this.BindControl( this.UIObject.transform, ref _buttonOk, "Button_OK" );		
+		this.BindControl( this.UIObject.transform, ref _buttonClose, "CloseButton" );
+		this.BindControl( this.UIObject.transform, ref input_name, "InputText" );
 
-		this.BindControl( _buttonOk.transform, out _LabelOK, "Label" );
+		this.BindControl( _buttonOk.transform, ref _LabelOK, "Label" );
 		Transform _internalWindow = NkUtil.GetChildNoRecursive( this.UIObject.transform, "Win" );
-		this.BindControl( _internalWindow.transform, out _LabelTitle, "Label_Title" );
+		this.BindControl( _internalWindow.transform, ref _LabelTitle, "Label_Title" );
 
 		Transform internalInput = NkUtil.GetChildNoRecursive( this.UIObject.transform, "InputText" );
-		this.BindControl( internalInput.transform, out _LabelInput, "Label" );
+		this.BindControl( internalInput.transform, ref _LabelInput, "Label" );
 
 		_buttonOk.option =UIButton.ButtonOptions.State_PlaySound;
 

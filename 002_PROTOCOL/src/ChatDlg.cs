@@ -601,11 +601,11 @@ public class ChatDlg : UIForm
 		}
 		if (this.m_tInputContents.InputLabel.value.Length == 0)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 253), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_1ENTER_2ENTER, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 253), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 		}
 		else if (ChatManager.Instance.GetChatState() == ChatManager.eChatState.CS_LIMIT)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PVP", "596", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_1ENTER_2ENTER, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PVP", "596", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 		}
 		else
 		{
@@ -668,7 +668,7 @@ public class ChatDlg : UIForm
 	{
 		if (this.m_tInputContents.InputLabel.value.Length >= 30)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 201), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_1ENTER_2ENTER, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 201), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			this.m_tInputContents.InputLabel.value = this.m_tInputContents.InputLabel.value.Substring(0, 30);
 		}
 	}
@@ -727,7 +727,7 @@ public class ChatDlg : UIForm
 				float num = UnityEngine.Time.realtimeSinceStartup - this.m_fStartInputTime;
 				if (num < 60f && this.m_iIdenticalCnt == 5)
 				{
-					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PVP", "596", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_1ENTER_2ENTER, 0L);
+					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PVP", "596", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 					ChatManager.Instance.StartLimitChat();
 					// After a block the count restarts, but m_strPreChatMsg keeps the text.
 					// Sending the same text again counts as repeat 1 with a new timer.

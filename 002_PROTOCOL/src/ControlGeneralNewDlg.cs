@@ -404,7 +404,7 @@ public class ControlGeneralNewDlg : UIForm
 		if (NrTSingleton<CTerritory>.Instance.GetUnitCount(working_cur_generalkind) <= 0)
 		{
 			string szSystem = ValtaNix.NTextManager.Instance.GetText("System", "254");
-			GlobalFunc.SetSystemMessage(szSystem, eSYSTEM_MESSAGE_TYPE.IMPORTANT_MSG, 0);
+			GlobalFunc.SetSystemMessage(szSystem, eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 			return;
 		}
 		Dictionary<long, CampGeneralData> generalInfos = NrTSingleton<CampUnitPlan>.Instance.GetCampGeneralInfo();
@@ -420,7 +420,7 @@ public class ControlGeneralNewDlg : UIForm
 				string newText = string.Empty;
 				NrTSingleton<CTextParser>.Instance.ReplaceParam(ref newText, szSystem, "param", unit_info.Name);
 
-				GlobalFunc.SetSystemMessage(newText, eSYSTEM_MESSAGE_TYPE.IMPORTANT_MSG, 0);
+				GlobalFunc.SetSystemMessage(newText, eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 				return;
 			}
 		}

@@ -129,7 +129,7 @@ public class CreateFileOfMemory : MonoBehaviour {
 		var strPath = string.Format("{0}{1}", savePath, fileName);
 
 		Debug.Log(strPath);
-		GlobalFunc.SetSystemMessage(strPath, GameDef.eSYSTEM_MESSAGE_TYPE.OK, 0); 
+		GlobalFunc.SetSystemMessage(strPath, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0); 
 
 		sw.Close();
 

@@ -116,7 +116,7 @@ public class DebugMacro : MonoBehaviour
             m_fMatcingtime = Time.time;
 
             string strMessageFormat = string.Format("{0} : {1}", ValtaNix.NTextManager.Instance.GetText("System", 424), m_fRandomMatchingTime);
-            GlobalFunc.SetSystemMessage(strMessageFormat, GameDef.eSYSTEM_MESSAGE_TYPE.GAME_BATTLE, 0);
+            GlobalFunc.SetSystemMessage(strMessageFormat, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
         }
 
         if (Time.time > m_fMatcingtime + m_fRandomMatchingTime)

@@ -460,7 +460,7 @@ public class EditModeDlg : UIForm
 		{
 			if (NrTSingleton<CTerritory>.Instance.GetTerritoryChange())
 			{
-				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 381), GameDef.eSYSTEM_MESSAGE_TYPE.NONE_MESSAGE, 0L);
+				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 381), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
 				return;
 			}
 			if (NrTSingleton<CTerritoryEdit>.Instance.IsMovedBuilding)

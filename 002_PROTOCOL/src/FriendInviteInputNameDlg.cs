@@ -88,10 +88,10 @@ public class FriendInviteInputNameDlg : UIForm
                     _inputName.value = string.Empty;
                 }
                 else
-                    GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 258), GameDef.eSYSTEM_MESSAGE_TYPE.MSGBOX_YESNO, 0);
+                    GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 258), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             }
             else
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 259), GameDef.eSYSTEM_MESSAGE_TYPE.MSGBOX_YESNO, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 259), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
         }
 
         UIFormManager.Instance.CloseUIForm<FriendInviteInputNameDlg>();

@@ -170,7 +170,7 @@ public class GMListDlg : UIForm
 	{
 		GlobalFunc.ViewFPS = !GlobalFunc.ViewFPS;
 		GlobalFunc.ViewFPSInit = true;
-		GlobalFunc.SetSystemMessage("FpsView = " + GlobalFunc.ViewFPS, GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+		GlobalFunc.SetSystemMessage("FpsView = " + GlobalFunc.ViewFPS, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 		MemoryCheckDlg memoryCheckDlg = UIFormManager.Instance.GetUIForm<MemoryCheckDlg>("MemoryCheck");
 		if(GlobalFunc.ViewFPS == false)
 			memoryCheckDlg.Close();
@@ -249,7 +249,7 @@ public class GMListDlg : UIForm
 	{
         if (NrTSingleton<NewGuildManager>.Instance.GetGuildID() > 0)
         {
-            GlobalFunc.SetSystemMessage("동맹 후 탈퇴 후 재시작 할 수 있습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+            GlobalFunc.SetSystemMessage("동맹 후 탈퇴 후 재시작 할 수 있습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
             return;
         }
 
@@ -391,7 +391,7 @@ public class GMListDlg : UIForm
 		{
 			// A level equal to the current one passes this check.
 			if (Int32.Parse(input.value) < NrTSingleton<CTerritory>.Instance.GetPalaceLevel()) {
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 261), GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 261), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 				return;
 			}
 			else {
@@ -399,7 +399,7 @@ public class GMListDlg : UIForm
 					(byte)GameDef.eBuilding.Palace, Int32.Parse(input.value), BaseTable.NrBuildingInfoType.Kind);
 
 				if (rfTemp == null) {
-					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 262), GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 262), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 					return;
 				}
 			}
@@ -421,7 +421,7 @@ public class GMListDlg : UIForm
 	void OnClick_Button_Event10()
 	{
 		string message = string.Format("Function Removed!");
-		GlobalFunc.SetSystemMessage(message, GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+		GlobalFunc.SetSystemMessage(message, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
     }
 
 	void OnClick_Button_Event11()
@@ -486,7 +486,7 @@ public class GMListDlg : UIForm
 			// target, type and value, so this client runs it too.
 			SimBattleStage.simulator.EnqueSyncMessage(new SimMsgSiegeGMCommand(sendPacket.i32frame,sendPacket.i64targetUid, sendPacket.i32commandType, sendPacket.i32value));
 			
-			GlobalFunc.SetSystemMessage("GM - 건물 전부 파괴", GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+			GlobalFunc.SetSystemMessage("GM - 건물 전부 파괴", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			Close();
 		}
 	}
@@ -513,7 +513,7 @@ public class GMListDlg : UIForm
 		if (string.IsNullOrEmpty(uiInput.value))
 		{
 			string strMsg		= NTextManager.Instance.GetText("System", "387");
-			GlobalFunc.SetSystemMessage( strMsg, GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT );
+			GlobalFunc.SetSystemMessage( strMsg, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT );
 			return;
 		}
 
@@ -551,7 +551,7 @@ public class GMListDlg : UIForm
 	{
 		if (NrTSingleton<CUser>.Instance.MasterLevel < 100)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "390"), GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "390"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 
@@ -575,7 +575,7 @@ public class GMListDlg : UIForm
 	{
         // Flips observe mode on the user and shows the new state.
         NrTSingleton<CUser>.Instance.IsObserveMode = !NrTSingleton<CUser>.Instance.IsObserveMode;
-        GlobalFunc.SetSystemMessage(string.Format("Observe Mode : {0}", NrTSingleton<CUser>.Instance.IsObserveMode), GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+        GlobalFunc.SetSystemMessage(string.Format("Observe Mode : {0}", NrTSingleton<CUser>.Instance.IsObserveMode), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 	}
 
 	/// <summary>
@@ -682,7 +682,7 @@ public class GMListDlg : UIForm
 		// The level must be between 1 and the table's max level for that unit.
 		if(nLv <= 0 || nLv > nMaxLv)
 		{
-			GlobalFunc.SetSystemMessage(string.Format("레벨 범위 오류 min:{0} max:{1}", 1, nMaxLv), GameDef.eSYSTEM_MESSAGE_TYPE.MT_DEFAULT);
+			GlobalFunc.SetSystemMessage(string.Format("레벨 범위 오류 min:{0} max:{1}", 1, nMaxLv), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 

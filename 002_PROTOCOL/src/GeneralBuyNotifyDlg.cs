@@ -35,14 +35,14 @@ public class GeneralBuyNotifyDlg : UIForm
 
 	public override void SetControl()
 	{
-		this.BindControl( this.UIObject.transform, out _buttonYes, "Button_Yes" );	
-		this.BindControl( this.UIObject.transform, out _buttonNo, "Button_No" );	
-		this.BindControl( this.UIObject.transform, out _labelName, "Label_GeneralName" );
-		this.BindControl( this.UIObject.transform, out _labeExplain, "Label_GeneralExplain" );		
-		this.BindControl( this.UIObject.transform, out _spriteFace, "Sprite_PortUnit" );	
+		this.BindControl( this.UIObject.transform, ref _buttonYes, "Button_Yes" );	
+		this.BindControl( this.UIObject.transform, ref _buttonNo, "Button_No" );	
+		this.BindControl( this.UIObject.transform, ref _labelName, "Label_GeneralName" );
+		this.BindControl( this.UIObject.transform, ref _labeExplain, "Label_GeneralExplain" );		
+		this.BindControl( this.UIObject.transform, ref _spriteFace, "Sprite_PortUnit" );	
 
 		Transform _internalWindow = NkUtil.GetChildNoRecursive( this.UIObject.transform, "Win" );		
-		this.BindControl( _internalWindow, out _buttonClose, "CloseButton" );	
+		this.BindControl( _internalWindow, ref _buttonClose, "CloseButton" );	
 		
 		GameObject _eventGoYes = GameObject.Find("UIEventBuildSelect");		
 		MonoBehaviour _eventMonoYes = _eventGoYes.GetComponent<MonoBehaviour>();

@@ -542,7 +542,7 @@ public static class GlobalFunc
 		SetSystemMessage(_msg, string.Empty, _type, _time_viewing, sfx, string.Empty, string.Empty);
 	}
 
-	public static void SetSystemMessage(string _msg, GameDef.eSYSTEM_MESSAGE_TYPE _type = GameDef.eSYSTEM_MESSAGE_TYPE.Notice, long _time_viewing = 0)
+	public static void SetSystemMessage(string _msg, GameDef.eSYSTEM_MESSAGE_TYPE _type = GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, long _time_viewing = 0)
 	{
 		SetSystemMessage(_msg, _type, _time_viewing, null);
 	}

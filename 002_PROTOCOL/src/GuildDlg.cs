@@ -892,7 +892,7 @@ public class GuildDlg : UIForm {
 		if (NrTSingleton<NewGuildManager>.Instance.CanAddMember() == false)
 		{
 			string text = ValtaNix.NTextManager.Instance.GetText("Notify", "189");
-			GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.eSYSTEM_MESSAGE_TYPE_ERROR);
+			GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 		
@@ -1373,7 +1373,7 @@ public class GuildDlg : UIForm {
 				string msgText0 = ValtaNix.NTextManager.Instance.GetText("System", "77");
 				string summary = string.Empty;
 				NrTSingleton<CTextParser>.Instance.ReplaceParam(ref summary, msgText0, "param", pre_guildName);
-				GlobalFunc.SetSystemMessage(summary, GameDef.eSYSTEM_MESSAGE_TYPE.eSYSTEM_MESSAGE_TYPE_ERROR);
+				GlobalFunc.SetSystemMessage(summary, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 				return;
 			}
 			else

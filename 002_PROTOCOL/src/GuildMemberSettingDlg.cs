@@ -34,17 +34,17 @@ public class GuildMemberSettingDlg : UIForm
 	public override void BindUIControls()
 	{
 		Transform relative_win = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
-		BindControl(relative_win,			out btn_close,		"CloseButton",		0);
+		BindControl(relative_win,			ref btn_close,		"CloseButton",		0);
 
 		Transform relative_setting = NkUtil.GetChildNoRecursive(UIObject.transform, "MemberSetting");
 		Transform relative_bg = NkUtil.GetChildNoRecursive(relative_setting, "MemberSetting_BG");
-		BindControl(relative_bg,	out toggle_master,		"Checkbox_Master",		0);
-		BindControl(relative_bg,	out toggle_submaster,	"Checkbox_SubMaster",	0);
+		BindControl(relative_bg,	ref toggle_master,		"Checkbox_Master",		0);
+		BindControl(relative_bg,	ref toggle_submaster,	"Checkbox_SubMaster",	0);
 		Transform relative_setting_grid = NkUtil.GetChildNoRecursive(relative_bg, "SettingGrid");
 		m_grid_toggle = relative_setting_grid.GetComponent<UIGrid>();
-		BindControl(relative_setting_grid,	out toggle_leader,		"Checkbox_Leader",		0);
-		BindControl(relative_setting_grid,	out toggle_member,		"Checkbox_Member",		0);
-		BindControl(relative_setting_grid,	out toggle_new,			"Checkbox_New",			0);
+		BindControl(relative_setting_grid,	ref toggle_leader,		"Checkbox_Leader",		0);
+		BindControl(relative_setting_grid,	ref toggle_member,		"Checkbox_Member",		0);
+		BindControl(relative_setting_grid,	ref toggle_new,			"Checkbox_New",			0);
 		
 		// Each rank toggle carries its own UIButton, so disabling the button is how a rank is made
 		// unselectable without hiding the toggle.
@@ -54,10 +54,10 @@ public class GuildMemberSettingDlg : UIForm
 		btn_member		= toggle_member.GetComponent<UIButton>();
 		btn_new			= toggle_new.GetComponent<UIButton>();
 
-		BindControl(relative_setting,	out btn_ok,			"OKButton",		0);
+		BindControl(relative_setting,	ref btn_ok,			"OKButton",		0);
 
 		Transform relative_out_setting = NkUtil.GetChildNoRecursive(UIObject.transform, "OutSetting");
-		BindControl(relative_out_setting,	out btn_out,	"OutButton",	0);
+		BindControl(relative_out_setting,	ref btn_out,	"OutButton",	0);
 	}
 	public override void BindUIEvents()
 	{
@@ -290,7 +290,7 @@ public class GuildMemberSettingDlg : UIForm
 			// 서브 마스터가 이미 있으면 변경 불가능
 			if( NrTSingleton<NewGuildManager>.Instance.GetMemberNumByRank(NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_SUBMASTER) >= 1 )
 			{
-				GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Notify", "182"), GameDef.eSYSTEM_MESSAGE_TYPE.EXCEPT_BATTLE_NOT_LOG);
+				GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Notify", "182"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 
 				UIToggle fai = get_toggle_by_rank( working_guildMember.GetRank() );
 				fai.value	 = true;

@@ -16,11 +16,11 @@ public class GuildSearchDlg : UIForm
 
 	public override void BindUIControls()
 	{
-		BindControl(UIObject.transform,				out input_guildName,	"Input_SearchGuildName",	0);
-		BindControl(UIObject.transform,				out btn_search	,		"Button_Search"	,			0);
+		BindControl(UIObject.transform,				ref input_guildName,	"Input_SearchGuildName",	0);
+		BindControl(UIObject.transform,				ref btn_search	,		"Button_Search"	,			0);
 		
 		Transform relative_win = NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
-		BindControl(relative_win,			out btn_close,		"CloseButton",	0);
+		BindControl(relative_win,			ref btn_close,		"CloseButton",	0);
 	}
 	public override void BindUIEvents()
 	{

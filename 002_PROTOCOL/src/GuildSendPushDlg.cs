@@ -21,10 +21,10 @@ public class GuildSendPushDlg : UIForm
 	{
 		Transform	relative_win	= NkUtil.GetChildNoRecursive(UIObject.transform, "Win");
 
-		BindControl(relative_win,		out btn_close,				"CloseButton",					0);
-		BindControl(UIObject.transform,	out btn_send_push,			"Guild_SendPush_Button_Yes",	0);
-		BindControl(UIObject.transform, out input_message,			"Input_Message",				0);
-		BindControl(UIObject.transform, out lb_remainedPushCount,	"Label_Count",					0);
+		BindControl(relative_win,		ref btn_close,				"CloseButton",					0);
+		BindControl(UIObject.transform,	ref btn_send_push,			"Guild_SendPush_Button_Yes",	0);
+		BindControl(UIObject.transform, ref input_message,			"Input_Message",				0);
+		BindControl(UIObject.transform, ref lb_remainedPushCount,	"Label_Count",					0);
 	}
 
 	public override void BindUIEvents()
@@ -80,7 +80,7 @@ public class GuildSendPushDlg : UIForm
 		{
 			// 메세지가 올바르지 않습니다.
 			string strMsg	 = ValtaNix.NTextManager.Instance.GetText("Notify", "227");
-			GlobalFunc.SetSystemMessage( strMsg, GameDef.eSYSTEM_MESSAGE_TYPE.EXCEPT_BATTLE_NOT_LOG);
+			GlobalFunc.SetSystemMessage( strMsg, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 
@@ -89,7 +89,7 @@ public class GuildSendPushDlg : UIForm
 		{
 			// 사용가능한 횟수가 없음
 			string strMsg	 = ValtaNix.NTextManager.Instance.GetText("Interface", "1963");
-			GlobalFunc.SetSystemMessage( strMsg, GameDef.eSYSTEM_MESSAGE_TYPE.EXCEPT_BATTLE_NOT_LOG);
+			GlobalFunc.SetSystemMessage( strMsg, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 

@@ -46,27 +46,27 @@ public class HelpInfoCashDlg : UIForm
 		for (i = 0; i < HELP_INFO_CNT; i++)
 		{
 			trans = Help.FindChild(string.Format("Help{0}", i + 1));
-			BindControl(Help, out m_HelpInfo[i].Label_Explain, string.Format("Label_help{0}", i + 1), 0);
+			BindControl(Help, ref m_HelpInfo[i].Label_Explain, string.Format("Label_help{0}", i + 1), 0);
 
 			trans = trans.FindChild(string.Format("Sprite_imageMiddleBg{0}", i + 1));
-			BindControl(trans, out m_HelpInfo[i].Sprite_Main, string.Format("helpimage{0}", i + 1), 0);
+			BindControl(trans, ref m_HelpInfo[i].Sprite_Main, string.Format("helpimage{0}", i + 1), 0);
 		}
 
 		Transform Tip = Help.FindChild("Tip");
 		Transform Tibgg = Tip.FindChild("Sprite_tipBg");
-		BindControl(Tibgg, out m_Label_Tip, "Label_tip", 0);
+		BindControl(Tibgg, ref m_Label_Tip, "Label_tip", 0);
 
-		BindControl(UIObject.transform, out m_ButtonClose, "Button_OK", 0);
+		BindControl(UIObject.transform, ref m_ButtonClose, "Button_OK", 0);
 
 		Transform Port = UIObject.transform.FindChild("Port");
-		BindControl(Port, out m_Sprite_Port, "Sprite_Port", 0);
-		BindControl(Port, out m_Label_Port_Explain, "Label_new", 0);
-		BindControl(Port, out m_Label_Port_Name, "Label_Unitname", 0);
-		BindControl(m_Label_Port_Name.transform, out m_Label_Port_Name_Bg, "Label_Unitname2", 0);
+		BindControl(Port, ref m_Sprite_Port, "Sprite_Port", 0);
+		BindControl(Port, ref m_Label_Port_Explain, "Label_new", 0);
+		BindControl(Port, ref m_Label_Port_Name, "Label_Unitname", 0);
+		BindControl(m_Label_Port_Name.transform, ref m_Label_Port_Name_Bg, "Label_Unitname2", 0);
 
-		BindControl(Port, out m_Label_CashPackage, "Label_CashPackage", 0);
-		BindControl(m_Label_CashPackage.transform, out m_Label_CashPackage2, "Label_CashPackage2", 0);
-		BindControl(m_Label_CashPackage.transform, out m_Label_CashPackage3, "Label_CashPackage3", 0);
+		BindControl(Port, ref m_Label_CashPackage, "Label_CashPackage", 0);
+		BindControl(m_Label_CashPackage.transform, ref m_Label_CashPackage2, "Label_CashPackage2", 0);
+		BindControl(m_Label_CashPackage.transform, ref m_Label_CashPackage3, "Label_CashPackage3", 0);
 
 		// This dialog shows the title through the cash package labels, not the unit name label.
 		m_Label_Port_Name.gameObject.SetActive(false);

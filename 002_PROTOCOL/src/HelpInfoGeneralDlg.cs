@@ -48,25 +48,25 @@ public class HelpInfoGeneralDlg : UIForm
 		for(i=0; i<HELP_INFO_CNT; i++)
 		{
 			trans = Help.FindChild(string.Format("Help{0}", i+1));
-			BindControl(Help, out m_HelpInfo[i].Label_Explain, string.Format("Label_help{0}", i+1), 0);
+			BindControl(Help, ref m_HelpInfo[i].Label_Explain, string.Format("Label_help{0}", i+1), 0);
 
 			Transform SkillBack = trans.FindChild("Sprite_skillBg");
-			BindControl(SkillBack, out m_Sprite_Skill, "Sprite (skill_bac)", 0);
+			BindControl(SkillBack, ref m_Sprite_Skill, "Sprite (skill_bac)", 0);
 
 			Transform SkillName = trans.FindChild("Sprite_skillNameBg");
-			BindControl(SkillName, out m_Label_SkillName, "Label_skillName", 0);
+			BindControl(SkillName, ref m_Label_SkillName, "Label_skillName", 0);
 
 			trans = Help.FindChild("Sprite_FrameInner");
-			BindControl(trans, out m_HelpInfo[i].Sprite_Main, string.Format("helpimage{0}", i+1), 0);
+			BindControl(trans, ref m_HelpInfo[i].Sprite_Main, string.Format("helpimage{0}", i+1), 0);
 		}
 
-		BindControl(UIObject.transform, out m_ButtonClose, "Button_OK", 0);
+		BindControl(UIObject.transform, ref m_ButtonClose, "Button_OK", 0);
 
 		Transform Port = UIObject.transform.FindChild("Port");
-		BindControl(Port, out m_Sprite_Port, "Sprite_Port", 0);
-		BindControl(Port, out m_Label_Port_Explain, "Label_new", 0);
-		BindControl(Port, out m_Label_Port_Name, "Label_Generalname", 0);
-		BindControl(m_Label_Port_Name.transform, out m_Label_Port_Name_Bg, "Label_Generalname2", 0);
+		BindControl(Port, ref m_Sprite_Port, "Sprite_Port", 0);
+		BindControl(Port, ref m_Label_Port_Explain, "Label_new", 0);
+		BindControl(Port, ref m_Label_Port_Name, "Label_Generalname", 0);
+		BindControl(m_Label_Port_Name.transform, ref m_Label_Port_Name_Bg, "Label_Generalname2", 0);
 	}
 
 	public override void BindUIEvents()

@@ -31,7 +31,7 @@ public class HuntUnitController : MonoBehaviour
         CTerritoryBuilding TargetBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding(48);
         if (TargetBuilding == null)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", 1153), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MSG);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", 1153), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
             return;
         }
 

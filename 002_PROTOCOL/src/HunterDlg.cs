@@ -927,7 +927,7 @@ public class HunterDlg : UIForm
             if (select_hunters.Count > Grids[Grid.Hunter].transform.childCount - 1)
             {
                 string msg = ValtaNix.NTextManager.Instance.GetText("System", "430");
-                GlobalFunc.SetSystemMessage(msg, GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_TYPE, 0);
+                GlobalFunc.SetSystemMessage(msg, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
                 return;
             }
             select_hunters.Add(unit_kind, 1);
@@ -974,7 +974,7 @@ public class HunterDlg : UIForm
         if (select_hunters.Count <= 0)
         {
             string msg = ValtaNix.NTextManager.Instance.GetText("Notify", "241");
-            GlobalFunc.SetSystemMessage(msg, GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_TYPE, 0);
+            GlobalFunc.SetSystemMessage(msg, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 

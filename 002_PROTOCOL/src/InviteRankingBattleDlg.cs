@@ -20,7 +20,7 @@ public class InviteRankingBattleDlg : UIForm
 	{
 		base.BindUIControls();
 
-		this.BindControl(this.UIObject.transform, out this.Label_Guide, "Label_Guide");
+		this.BindControl(this.UIObject.transform, ref this.Label_Guide, "Label_Guide");
 		
 		Transform widgetTransform = this.UIObject.transform.FindChild("Button_Yes");
 		// A missing button child stops binding early. The later buttons stay null, and
@@ -28,14 +28,14 @@ public class InviteRankingBattleDlg : UIForm
 		if(null == widgetTransform)
 			return;
 
-		this.BindControl(widgetTransform, out this.Button_Yes, "Sprite_Yes");
-		this.BindControl(widgetTransform, out Label_Yes, "Label_Yes");
+		this.BindControl(widgetTransform, ref this.Button_Yes, "Sprite_Yes");
+		this.BindControl(widgetTransform, ref Label_Yes, "Label_Yes");
 
 		widgetTransform = this.UIObject.transform.FindChild("Button_Hide");
 		if(null == widgetTransform)
 			return;
 
-		this.BindControl(widgetTransform, out this.Button_Hide, "Sprite_No");
+		this.BindControl(widgetTransform, ref this.Button_Hide, "Sprite_No");
 	}
 
 	public override void BindUIEvents()

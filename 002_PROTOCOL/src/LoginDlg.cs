@@ -510,19 +510,19 @@ public class LoginDlg : UIForm
         // reported.
         if (!toggle_terms.value)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "1", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MSG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "1", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
         
         if (!toggle_personalInfo.value)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "2", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MSG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "2", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 
         if (!toggle_personalInfo2.value)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "52", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MSG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "52", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 

@@ -37,13 +37,13 @@ public class LostPWDlg : UIForm
         // Only the exact empty string is caught here; whitespace is left to IsValidEmail.
         if (email == string.Empty)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "3", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MSG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "3", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 
        if (!RegisterDlg.IsValidEmail( input_email.value ))
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "4", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MSG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "4", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 
@@ -55,11 +55,11 @@ public class LostPWDlg : UIForm
             // Any reply other than "SUCCESS" is shown to the player as it stands.
             if (result == "SUCCESS")
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "5", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MSG, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Systemlogin", "5", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             }
             else
             {
-                GlobalFunc.SetSystemMessage(result, GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MSG, 0);
+                GlobalFunc.SetSystemMessage(result, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             }
         }
 

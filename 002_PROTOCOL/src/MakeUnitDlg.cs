@@ -1062,7 +1062,7 @@ public partial class MakeUnitDlg : UIForm
                 // passes selectedBuilding.level.
                 if (!NrTSingleton<CTerritory>.Instance.IsCreateUnitBuildLevel(Convert.ToInt16(PressMakeUnitKind), PressMakeUnitKind))
                 {
-                    GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 264), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                    GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 264), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                     IsMakePress = false;
                     return;
                 }
@@ -1075,11 +1075,11 @@ public partial class MakeUnitDlg : UIForm
                 {
                     if (horse_insufficient)
                     {
-                        GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 265), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                        GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 265), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                     }
                     else
                     {
-                        GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 330), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                        GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 330), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                         NrTSingleton<QuestManager>.Instance.TutorialInfo.DoTutorial(string.Empty);
                     }
                     
@@ -1114,11 +1114,11 @@ public partial class MakeUnitDlg : UIForm
 
                         if (noHorseCamp)
                         {
-                            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", "157", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", "157", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                         }
                         else if (allbuilding_capacity_exceed)
                         {
-                            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 266), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 266), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                         }
                         
                         return;
@@ -1142,11 +1142,11 @@ public partial class MakeUnitDlg : UIForm
 
                         if (noHorseCamp)
                         {
-                            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", "157", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", "157", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                         }
                         else if (allbuilding_capacity_exceed)
                         {
-                            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 266), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 266), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                             NrTSingleton<QuestManager>.Instance.TutorialInfo.DoTutorial(string.Empty);
                         }
 
@@ -1254,7 +1254,7 @@ public partial class MakeUnitDlg : UIForm
         
 		if (!NrTSingleton<CTerritory>.Instance.IsCreateUnitBuildLevel(Convert.ToInt16(selectedBuilding.level), unitInfo.Kind))
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 264), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 264), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
             return;
 		}
 
@@ -1285,12 +1285,12 @@ public partial class MakeUnitDlg : UIForm
         {
             if (horse_insufficient)
             {
-                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 265), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 265), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
             }
             else
             {
                 string strText = NTextManager.Instance.GetText("Interface", "266", string.Empty);
-                GlobalFunc.SetSystemMessage(strText, GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                GlobalFunc.SetSystemMessage(strText, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                 NrTSingleton<QuestManager>.Instance.TutorialInfo.DoTutorial(go.name);
             }
 
@@ -1311,11 +1311,11 @@ public partial class MakeUnitDlg : UIForm
         {
             if (noHorseCamp)
             {
-                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", "157", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", "157", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
             }
             else if (allbuilding_capacity_exceed)
             {
-                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 266), GameDef.eSYSTEM_MESSAGE_TYPE.WARNING_MESSAGE);
+                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 266), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
                 NrTSingleton<QuestManager>.Instance.TutorialInfo.DoTutorial(go.name);
             }
             return;

@@ -589,7 +589,7 @@ public class MarketDlg : UIForm
 		if (NrTSingleton<CTerritory>.Instance.GetRice() < cost)
 		{
 			string message = NTextManager.Instance.GetText("Interface", "266", string.Empty);
-			GlobalFunc.SetSystemMessage(message, GameDef.eSYSTEM_MESSAGE_TYPE.none, 0L);
+			GlobalFunc.SetSystemMessage(message, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
 			return;
 		}
 		int makeNum = NrTSingleton<TableMarketInfo>.Instance.GetMakeNum(this.market_level, this.select_item.ITEM_KIND);
@@ -598,7 +598,7 @@ public class MarketDlg : UIForm
 		if (remain < 0)
 		{
 			string limitMessage = NTextManager.Instance.GetText("Interface", "1622", string.Empty);
-			GlobalFunc.SetSystemMessage(limitMessage, GameDef.eSYSTEM_MESSAGE_TYPE.none, 0L);
+			GlobalFunc.SetSystemMessage(limitMessage, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
 			return;
 		}
 		AudioManager.Instance.PlaySFX(NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.baseGO, "ETC/ui_sfx_gold_use", true, AudioManager.ePlayType.OVERLAP);
@@ -636,7 +636,7 @@ public class MarketDlg : UIForm
 			// The reset cost here must match the "10" written to the reset button's cost label in
 			// BindUIControls.
 			string message = NTextManager.Instance.GetText("Interface", "1620", string.Empty);
-			GlobalFunc.SetSystemMessage(message, GameDef.eSYSTEM_MESSAGE_TYPE.none, 0L);
+			GlobalFunc.SetSystemMessage(message, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
 			return;
 		}
 		AudioManager.Instance.PlaySFX(NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.baseGO, "ETC/ui_sfx_jewel_use", true, AudioManager.ePlayType.OVERLAP);
@@ -659,7 +659,7 @@ public class MarketDlg : UIForm
 		if (!NrTSingleton<ItemMake>.Instance.CanMakeItem(this.select_item.ITEM_KIND, this.select_item.ITEM_LV, this.select_item_num, out result1, out result2, out result3))
 		{
 			string message = NTextManager.Instance.GetText("Interface", "1621", string.Empty);
-			GlobalFunc.SetSystemMessage(message, GameDef.eSYSTEM_MESSAGE_TYPE.none, 0L);
+			GlobalFunc.SetSystemMessage(message, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
 			return;
 		}
 		AudioManager.Instance.PlaySFX(NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.baseGO, "ETC/ui_sfx_exchangs_button", true, AudioManager.ePlayType.OVERLAP);

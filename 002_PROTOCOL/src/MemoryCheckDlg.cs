@@ -84,18 +84,18 @@ public class MemoryCheckDlg : UIForm
 
 	public override void BindUIControls()
 	{
-		BindControl(UIObject.transform, out lb_memoryPSS, "Label_MemoryPSS");
-		BindControl(UIObject.transform, out lb_memoryUnity, "Label_MemoryUnity");
+		BindControl(UIObject.transform, ref lb_memoryPSS, "Label_MemoryPSS");
+		BindControl(UIObject.transform, ref lb_memoryUnity, "Label_MemoryUnity");
 
-		BindControl(UIObject.transform, out lb_fps, "Label_FPS");
-		BindControl(UIObject.transform, out lb_unit, "Label_UnitNum");
-		BindControl(UIObject.transform, out lb_resource, "Label_Resource");
-		BindControl(UIObject.transform, out lb_gc, "Label_GC");
-		BindControl(UIObject.transform, out lb_ping, "Label_Ping");
+		BindControl(UIObject.transform, ref lb_fps, "Label_FPS");
+		BindControl(UIObject.transform, ref lb_unit, "Label_UnitNum");
+		BindControl(UIObject.transform, ref lb_resource, "Label_Resource");
+		BindControl(UIObject.transform, ref lb_gc, "Label_GC");
+		BindControl(UIObject.transform, ref lb_ping, "Label_Ping");
 
-		BindControl(UIObject.transform, out btn_UnityMemRefresh, "RefreshBtn");
+		BindControl(UIObject.transform, ref btn_UnityMemRefresh, "RefreshBtn");
 
-		BindControl(UIObject.transform, out btn_ExportProfile, "Btn_Export"); 
+		BindControl(UIObject.transform, ref btn_ExportProfile, "Btn_Export"); 
 
 		lb_ping.gameObject.SetActive(true);
 	}

@@ -24,20 +24,20 @@ public class MessageBoxDlg : UIForm
 	public override void BindUIControls()
 	{
 		Transform _internalWindow = NkUtil.GetChildNoRecursive( this.UIObject.transform, "Win" );
-		this.BindControl( _internalWindow, out lb_title, "Label_Title");
+		this.BindControl( _internalWindow, ref lb_title, "Label_Title");
 
 		if(null != NkUtil.GetChildNoRecursive( _internalWindow, "CloseButton" ))
 		{
-			this.BindControl(_internalWindow, out btn_close, "CloseButton" );
+			this.BindControl(_internalWindow, ref btn_close, "CloseButton" );
 		}
-		this.BindControl( this.UIObject.transform, out lb_contents, "Label_Contents" );
-		this.BindControl( this.UIObject.transform, out btn_yes, "Button_Yes" );
+		this.BindControl( this.UIObject.transform, ref lb_contents, "Label_Contents" );
+		this.BindControl( this.UIObject.transform, ref btn_yes, "Button_Yes" );
 		Transform _buttonYes = this.UIObject.transform.FindChild("Button_Yes");
-		this.BindControl(_buttonYes, out lb_yes, "Label");
+		this.BindControl(_buttonYes, ref lb_yes, "Label");
 		bool isButtonNO = NkUtil.GetChildNoRecursive( this.UIObject.transform, "Button_No") == null ? false : true;
 		if(isButtonNO)
 		{
-			this.BindControl( this.UIObject.transform, out btn_no, "Button_No" );
+			this.BindControl( this.UIObject.transform, ref btn_no, "Button_No" );
 		}
 
 		// Remembers the yes label's default text, so SetMessge can restore it after

@@ -400,28 +400,28 @@ public class MoneyPromotionDlg : UIForm
 			// These six kinds get a separate limit message from all other kinds.
 			if (buildKind == 26 || buildKind == 42 || buildKind == 44 || buildKind == 25 || buildKind == 43 || buildKind == 45)
 			{
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1539", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MSG, 0L);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1539", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			}
 			else
 			{
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "349", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MSG, 0L);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "349", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			}
 			return;
 		}
 		if (!canBuild && blocked)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "350", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MSG, 0L);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "350", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			return;
 		}
 		if (!canBuild && 0 < shortageA)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "351", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MSG, 0L);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "351", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			AudioManager.Instance.PlaySFX(MainCameraController.FollowTarget, "ETC/UI_SFX_ERROR_MESSAGE", true, AudioManager.ePlayType.OVERLAP);
 			return;
 		}
 		if (!canBuild && 0 < shortageB)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "352", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MSG, 0L);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "352", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			AudioManager.Instance.PlaySFX(MainCameraController.FollowTarget, "ETC/UI_SFX_ERROR_MESSAGE", true, AudioManager.ePlayType.OVERLAP);
 			return;
 		}

@@ -77,9 +77,9 @@ public class NrNotifySystemInfo : ValtaNix.ISetRow
 		switch( temp_color )
 		{
 			case "notice": color = GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE; break;
-			case "bluesky": color = GameDef.eSYSTEM_MESSAGE_TYPE.BLUE; break;
+			case "bluesky": color = GameDef.eSYSTEM_MESSAGE_TYPE.BLUESKY; break;
 			case "white": color = GameDef.eSYSTEM_MESSAGE_TYPE.WHITE; break;
-			default: color = GameDef.eSYSTEM_MESSAGE_TYPE.NONE; break;
+			default: color = GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT; break;
 		}
 
 		if( sfx.ToLower() == "none" )

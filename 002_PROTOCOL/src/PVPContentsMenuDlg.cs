@@ -185,7 +185,7 @@ public class PVPContentsMenuDlg : UIForm
 		// 길드가 있는지 체크함.
 		if( NrTSingleton<NewGuildManager>.Instance.GetGuildID() == 0 )
 		{
-			GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("interface", 2023), GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL );
+			GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("interface", 2023), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE );
 			return;
 		}
 
@@ -257,7 +257,7 @@ public class PVPContentsMenuDlg : UIForm
 		// 길드가 있는지 체크함.
 		if( NrTSingleton<NewGuildManager>.Instance.GetGuildID() == 0 )
 		{
-			GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("interface", 1821), GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL );
+			GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("interface", 1821), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE );
 			return;
 		}
 		
@@ -281,11 +281,11 @@ public class PVPContentsMenuDlg : UIForm
 		}
 		else if( SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_APPLICATION > eMaterType )
 		{
-			GlobalFunc.SetSystemMessage( "지원을 시작 하세요 !! 3 번",  GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL, 0 );
+			GlobalFunc.SetSystemMessage( "지원을 시작 하세요 !! 3 번",  GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 		}
 		else if( SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_START == eMaterType || SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_SAVE == eMaterType )
 		{
-			GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("Notify", 289),  GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL, 0 );
+			GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("Notify", 289),  GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 		}
 		else
 		{
@@ -301,11 +301,11 @@ public class PVPContentsMenuDlg : UIForm
 			{
 				if( false == MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsApplyUser( NrTSingleton<CUser>.Instance.UID ) )
 				{
-					GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("Notify", 273), GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL );
+					GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("Notify", 273), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE );
 				}
 				else if( false == MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsMatching() )
 				{
-					GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("Notify", 271), GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL );
+					GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("Notify", 271), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE );
 				}
 			}
 		}

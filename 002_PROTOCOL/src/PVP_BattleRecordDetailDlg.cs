@@ -269,13 +269,13 @@ public class PVP_BattleRecordDetailDlg : UIForm
 					// time number passes the second field.
 					if(Convert.ToInt32 (strCurTime) <= Convert.ToInt32( strSimData[1]) )
 					{
-						GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("System", 294), GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL, 0 );
+						GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("System", 294), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 						return;
 					}
 				}
 				else
 				{
-					GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("System", 294), GameDef.eSYSTEM_MESSAGE_TYPE.SMT_NORMAL, 0 );
+					GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("System", 294), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 					return;
 				}
 			}

@@ -360,7 +360,7 @@ public class PVP_FreeRoomListDlg : UIForm
 		if (m_CurrRoomInfo.BattleType == 1)
 		{
 			string text = ValtaNix.NTextManager.Instance.GetText("PvP", 641);
-			GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.MAIL_TYPE_GETITEM, 0L);
+			GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 		}
 		else if (m_CurrRoomInfo.IsPassword == 1)
 		{

@@ -330,7 +330,7 @@ public class PVP_GuildBattleDlg : UIForm
 	{
 		// This shares its click lock with the guild join and result buttons, so a pending request
 		// of either kind blocks the others.
-		if( NrTSingleton<PVP_ButtonManager>.Instance.Is_AlreadyClick( (int)GameDef.E_PVP_CLICK_TYPE.E_GUILDBATTLE_ATTACK_GET ) == true )
+		if( NrTSingleton<PVP_ButtonManager>.Instance.Is_AlreadyClick( (int)PVP_ButtonManager.PvP_BtnType.GUILDBATTLE_JOIN ) == true )
 		{
 			return false;
 		}
@@ -354,8 +354,8 @@ public class PVP_GuildBattleDlg : UIForm
 		// 간부 랭크가 아니면.
 		if( !NrTSingleton<NewGuildManager>.Instance.IsOverRank_Officer( NrTSingleton<CUser>.Instance.UID ) )
 		{
-			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("PvP",126), GameDef.eSYSTEM_MESSAGE_TYPE.SM_NONE, 0 );
-			NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck( (int)GameDef.E_PVP_CLICK_TYPE.E_GUILDBATTLE_ATTACK_GET );
+			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("PvP",126), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0 );
+			NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck( (int)PVP_ButtonManager.PvP_BtnType.GUILDBATTLE_JOIN );
 			return;
 		}
 
@@ -456,7 +456,7 @@ public class PVP_GuildBattleDlg : UIForm
 	#region 길드전 참가 및 취소 함수.
 	private void OnClick_GuildBattleJoin()
 	{
-		if( NrTSingleton<PVP_ButtonManager>.Instance.Is_AlreadyClick( (int)GameDef.E_PVP_CLICK_TYPE.E_GUILDBATTLE_ATTACK_GET ) == true )
+		if( NrTSingleton<PVP_ButtonManager>.Instance.Is_AlreadyClick( (int)PVP_ButtonManager.PvP_BtnType.GUILDBATTLE_JOIN ) == true )
 		{
 			return;
 		}
@@ -488,7 +488,7 @@ public class PVP_GuildBattleDlg : UIForm
 
 		if( Check_GeneralCount() == false )
 		{
-			GlobalFunc.SetSystemMessage( "장수가 부족합니다" , GameDef.eSYSTEM_MESSAGE_TYPE.SM_NONE, 0 );
+			GlobalFunc.SetSystemMessage( "장수가 부족합니다" , GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0 );
 		}
 
 		_Send_GuildBattle_GeneralSelect( true );
@@ -547,7 +547,7 @@ public class PVP_GuildBattleDlg : UIForm
 	#endregion
 	private void OnClick_GuildBattleJoin_Cancel()
 	{
-		if( NrTSingleton<PVP_ButtonManager>.Instance.Is_AlreadyClick( (int)GameDef.E_PVP_CLICK_TYPE.E_GUILDBATTLE_ATTACK_GET ) == true )
+		if( NrTSingleton<PVP_ButtonManager>.Instance.Is_AlreadyClick( (int)PVP_ButtonManager.PvP_BtnType.GUILDBATTLE_JOIN ) == true )
 		{
 			return;
 		}
@@ -1081,7 +1081,7 @@ public class PVP_GuildBattleDlg : UIForm
 	private void Open_PVPGuildBattle_ResultDlg(	PROTOCOL.COMMON.PVP_GUILDBATTLE_RESULT_INFO[] a_ResultInfo
 												,List<PROTOCOL.COMMON.PVP_GUILDBATTLE_RESULT_USER_INFO> a_listData )
 	{
-		NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck( (int)GameDef.E_PVP_CLICK_TYPE.E_GUILDBATTLE_ATTACK_GET );
+		NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck( (int)PVP_ButtonManager.PvP_BtnType.GUILDBATTLE_JOIN );
 		Trans_NoData.gameObject.SetActive(false);
 
 		if( a_listData.Count <= 0 )

@@ -370,7 +370,7 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 	{
 		if (a_data.Count <= 0)
 		{
-			GlobalFunc.SetSystemMessage("결과가 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.EVENT_PROGRESS, 0);
+			GlobalFunc.SetSystemMessage("결과가 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 			on_received_Today_Result = null;
 			return;
 		}
@@ -700,7 +700,7 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 		long tempGuildID = NrTSingleton<NewGuildManager>.Instance.GetGuildID();
 		if (tempGuildID <= 0)
 		{
-			GlobalFunc.SetSystemMessage("가입되어있는 동맹이 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.EVENT_PROGRESS, 0);
+			GlobalFunc.SetSystemMessage("가입되어있는 동맹이 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 			Set_State_History(E_HISTORY_STATE.E_NONE);
 			return;
 		}

@@ -76,7 +76,7 @@ public class PVP_GuildBattle_ResultDlg : UIForm
     // member list is not filled.
     if (resultGuildIndex < 0)
     {
-      GlobalFunc.SetSystemMessage("결과를 알 수 없습니다", GameDef.eSYSTEM_MESSAGE_TYPE.WEBGAME_SMSG, 0L);
+      GlobalFunc.SetSystemMessage("결과를 알 수 없습니다", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
     }
     else
     {

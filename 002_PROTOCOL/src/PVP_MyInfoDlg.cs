@@ -402,7 +402,7 @@ public class PVP_MyInfoDlg : UIForm
         int iMaxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(_kind, BaseTable.NrUnitInfoType.UNIT);
         if( info.Level >= iMaxLevel )
         {
-            GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText( "PvP", 609 ), GameDef.eSYSTEM_MESSAGE_TYPE.NONE, 0 );
+            GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText( "PvP", 609 ), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0 );
             return;
         }
 

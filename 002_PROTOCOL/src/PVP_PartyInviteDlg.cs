@@ -174,7 +174,7 @@ public class PVP_PartyInviteDlg : UIForm
 
             PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_INVITE_REQ, Param);
 
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 247), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 247), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
         }
         
         Input_Name.value = string.Empty; 
@@ -473,7 +473,7 @@ public class PVP_PartyInviteDlg : UIForm
         // instead of sending the request.
         if (NrTSingleton<CUser>.Instance.Latitude == 0.0)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("notify", 262), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("notify", 262), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             return;
         }
 

@@ -410,7 +410,7 @@ public class PVP_RankingStartDlg : UIForm
     }
     void Release_ButtonCheck()
     {
-        NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck((int)PVP_ButtonManager.PVP_BUTTON.RELEASE_MYCHOICE_BTN);
+        NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck((int)PVP_ButtonManager.PvP_BtnType.MISSION_BUTTON);
     }
     void SetActiveInfo(bool active)
     {
@@ -497,7 +497,7 @@ public class PVP_RankingStartDlg : UIForm
         // saved and no packet is sent.
         if (0 >= lGuildID)
         {
-            GlobalFunc.SetSystemMessage("가입되어있는 동맹이 없습니다.", eSYSTEM_MESSAGE_TYPE.OK_OPTION);
+            GlobalFunc.SetSystemMessage("가입되어있는 동맹이 없습니다.", eSYSTEM_MESSAGE_TYPE.DEFAULT);
             return;
         }
 

@@ -378,7 +378,7 @@ public class PVP_TargetUserInfoDlg : UIForm
         NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strFinal, strText, "username", strName);
         // The 2000 is passed as the message's display parameter; the guide and the
         // missing-selection messages pass 0.
-        GlobalFunc.SetSystemMessage(strFinal, GameDef.eSYSTEM_MESSAGE_TYPE.NOTIFY_MESSAGE, 2000);
+        GlobalFunc.SetSystemMessage(strFinal, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 2000);
     }
 
     #region Event Function
@@ -387,7 +387,7 @@ public class PVP_TargetUserInfoDlg : UIForm
     public void OnClick_Guide()
     {
         string strText = ValtaNix.NTextManager.Instance.GetText("Notify", 330);
-        GlobalFunc.SetSystemMessage(strText, GameDef.eSYSTEM_MESSAGE_TYPE.YESNO_MESSAGE, 0);
+        GlobalFunc.SetSystemMessage(strText, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
     }
 
     public void OnClick_RecommandCategory()
@@ -428,7 +428,7 @@ public class PVP_TargetUserInfoDlg : UIForm
 
         if (e_RecommandType == E_RECOMMAND_TYPE.E_NONE)
         {
-            GlobalFunc.SetSystemMessage("칭찬 항목을 선택해주세요", GameDef.eSYSTEM_MESSAGE_TYPE.YESNO_MESSAGE, 0);
+            GlobalFunc.SetSystemMessage("칭찬 항목을 선택해주세요", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 

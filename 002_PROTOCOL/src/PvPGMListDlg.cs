@@ -294,7 +294,7 @@ public class PvPGMListDlg : UIForm {
 		// message is shown and nothing is sent.
 		if (NrTSingleton<CUser>.Instance.MasterLevel < 100) 
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "642"), GameDef.eSYSTEM_MESSAGE_TYPE.NOMAL_MSG);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "642"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
 			return;
 		}
 
@@ -313,7 +313,7 @@ public class PvPGMListDlg : UIForm {
 	{
 		if (NrTSingleton<CUser>.Instance.MasterLevel < 100) 
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "642"), GameDef.eSYSTEM_MESSAGE_TYPE.NOMAL_MSG);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "642"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
 			return;
 		}
 
@@ -367,7 +367,7 @@ public class PvPGMListDlg : UIForm {
 	{
 		if (NrTSingleton<CUser>.Instance.MasterLevel < 100) 
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "642"), GameDef.eSYSTEM_MESSAGE_TYPE.NOMAL_MSG);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "642"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
 			return;
 		}
 
@@ -388,7 +388,7 @@ public class PvPGMListDlg : UIForm {
 		GlobalFunc.ViewFPS = !GlobalFunc.ViewFPS;
 		GlobalFunc.ViewFPSInit = true;
 
-		GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "645")+GlobalFunc.ViewFPS, GameDef.eSYSTEM_MESSAGE_TYPE.NOMAL_MSG );
+		GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "645")+GlobalFunc.ViewFPS, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE );
 		MemoryCheckDlg ui = UIFormManager.Instance.GetUIForm<MemoryCheckDlg>("MemoryCheck", "UI Root (2D)", TsLoadRequest.LoadType.None);
 		if( GlobalFunc.ViewFPS )
 		{

@@ -107,7 +107,7 @@ public class PvPMainDlgButtonManager : NrTSingleton<PvPMainDlgButtonManager>
 		// While PVP_MainUI6 exists, every path returns here and no promotion step below is run.
 		PVP_MainUIDlg tempDlg6 = UIFormManager.Instance.FindUIForm<PVP_MainUIDlg> ("PVP_MainUI6");
 		if (null != tempDlg6) {
-			if (NrTSingleton<PVP_ButtonManager>.Instance.Is_ButtonCheck ((int)PVP_ButtonManager.BUTTON_TYPE.MISSION_BUTTON)) {
+			if (NrTSingleton<PVP_ButtonManager>.Instance.Is_ButtonCheck ((int)PVP_ButtonManager.PvP_BtnType.MISSION_BUTTON)) {
 				return;
 			}
 			

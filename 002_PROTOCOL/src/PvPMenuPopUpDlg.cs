@@ -172,7 +172,7 @@ public class PvPMenuPopUpDlg : UIForm
 
 		//만약 변경이 있을 경우만 UI변경을 알린다.
 		if(strtemp != m_strSettingData)
-			GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("System", 260), GameDef.eSYSTEM_MESSAGE_TYPE.NOMAL_MSG );
+			GlobalFunc.SetSystemMessage( NTextManager.Instance.GetText("System", 260), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE );
     }
 
     public override void Hide() { base.Hide(); }

@@ -1464,7 +1464,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
         {
             string str = string.Empty;
             str = ValtaNix.NTextManager.Instance.GetText("System", 269);
-            GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.OK_BUTTON, 0);
+            GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 
@@ -1482,7 +1482,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
         {
             string str = string.Empty;
             str = ValtaNix.NTextManager.Instance.GetText("System", 268);
-            GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.OK_BUTTON, 0);
+            GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
             return;
         }
 
@@ -1565,7 +1565,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
                 string text = ValtaNix.NTextManager.Instance.GetText("System", "105");
                 string answer_remain = string.Empty;
                 NrTSingleton<CTextParser>.Instance.ReplaceParam(ref answer_remain, text, "param", 20);
-                GlobalFunc.SetSystemMessage(answer_remain, GameDef.eSYSTEM_MESSAGE_TYPE.OK_BUTTON, 0);
+                GlobalFunc.SetSystemMessage(answer_remain, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
                 return;
             }
         }
@@ -1663,7 +1663,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
             string AtlasName = (LimitInfo.atlas_name == "none" ? string.Empty : LimitInfo.atlas_name );
             string SpriteName = (LimitInfo.sprite_name == "none" ? string.Empty : LimitInfo.sprite_name );
 
-            GlobalFunc.SetSystemMessage(TemplimitComment, Title, GameDef.eSYSTEM_MESSAGE_TYPE.OK_BUTTON, 0, string.Empty, SpriteName, AtlasName);
+            GlobalFunc.SetSystemMessage(TemplimitComment, Title, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0, string.Empty, SpriteName, AtlasName);
             return false;
         }
 

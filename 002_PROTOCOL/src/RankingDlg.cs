@@ -596,7 +596,7 @@ public class RankingDlg : UIForm
         {
             // An empty result shows a message but still falls through, leaving every row hidden
             // and the page label at 1/1.
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", 288), GameDef.eSYSTEM_MESSAGE_TYPE.SERVER, 0L);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", 288), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
         }
 
         last_page = searchuserranking_rankinginfo.Count / RANKING_NUM_PER_PAGE;
@@ -1048,7 +1048,7 @@ public class RankingDlg : UIForm
         // An empty name is rejected locally with a message and sends no request.
         if (str.Length <= 0)
         {
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", 289), GameDef.eSYSTEM_MESSAGE_TYPE.SERVER, 0L);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", 289), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
             return;
         }
 

@@ -58,34 +58,34 @@ public class RegisterDlg : UIForm
 		
 		if( NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID() == string.Empty )
 		{
-			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "3"), GameDef.eSYSTEM_MESSAGE_TYPE.GENERAL, 0 );
+			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "3"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			return ;
 		}
 		if( false == IsValidEmail( NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID() ) || false == IsValidText(NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID()) )
 		{
-			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "4"), GameDef.eSYSTEM_MESSAGE_TYPE.GENERAL, 0 );
+			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "4"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			return ;
 		}
 		
 		if( NrTSingleton<LoginStageWorker>.Instance.GetUserLoginPW() == string.Empty )
 		{
-			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "6"), GameDef.eSYSTEM_MESSAGE_TYPE.GENERAL, 0 );
+			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "6"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			return ;
 		}
 		if( NrTSingleton<LoginStageWorker>.Instance.GetUserLoginPW().Length < 4 )
 		{
-			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "7"), GameDef.eSYSTEM_MESSAGE_TYPE.GENERAL, 0 );
+			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "7"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			return ;
 		}
 		
 		if( strTempPW == string.Empty )
 		{
-			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "8"), GameDef.eSYSTEM_MESSAGE_TYPE.GENERAL, 0 );
+			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "8"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			return ;
 		}
 		if( NrTSingleton<LoginStageWorker>.Instance.GetUserLoginPW() != strTempPW )
 		{
-			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "9"), GameDef.eSYSTEM_MESSAGE_TYPE.GENERAL, 0 );
+			GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText("Systemlogin", "9"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			return ;
 		}
 		

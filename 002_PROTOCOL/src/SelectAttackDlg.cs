@@ -294,7 +294,7 @@ public class SelectAttackDlg : UIForm
 			string strOriginal = ValtaNix.NTextManager.Instance.GetText("System", "105");
 			string strMessage = string.Empty;
 			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strMessage, strOriginal, "param", minPopulation);
-			GlobalFunc.SetSystemMessage(strMessage, eSYSTEM_MESSAGE_TYPE.IN_GAME_MSG);
+			GlobalFunc.SetSystemMessage(strMessage, eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return false;
 		}
 
@@ -805,7 +805,7 @@ public class SelectAttackDlg : UIForm
 					string t_CategoryName = t_ContentsInfo.m_tTextureInfo[0].strType;
 					int t_Idx = t_ContentsInfo.m_tTextureInfo[0].iIdx;
 					string t_Name = ValtaNix.NTextManager.Instance.GetText(t_CategoryName, t_Idx);
-					GlobalFunc.SetSystemMessage(t_Name, eSYSTEM_MESSAGE_TYPE.IN_GAME_MSG);					
+					GlobalFunc.SetSystemMessage(t_Name, eSYSTEM_MESSAGE_TYPE.DEFAULT);					
 				}
 				return false;
 			}

@@ -2390,11 +2390,11 @@ public class SelectBuildingDlg : UIForm
         {
             if (GameDef.IsGeneral(building.GetWorkKind()) == true)
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1301"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);       // 장수 생산 중에는 건설/업그레이드를 할 수 없습니다.
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1301"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);       // 장수 생산 중에는 건설/업그레이드를 할 수 없습니다.
             }
             else
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "456"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);       // 생산 중에는 건설/업그레이드를 할 수 없습니다.
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "456"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);       // 생산 중에는 건설/업그레이드를 할 수 없습니다.
             }
 
             return;
@@ -2408,12 +2408,12 @@ public class SelectBuildingDlg : UIForm
                 (building.kind == 40) ||
                 (building.kind == 12))
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1155"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);         // 병력생산중에는 건설/업그레이드를 할 수 없습니다.    
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1155"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);         // 병력생산중에는 건설/업그레이드를 할 수 없습니다.    
             }
 
             if ((building.kind == 13))
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1156"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);         // 병기생산중에는 건설/업그레이드를 할 수 없습니다.
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1156"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);         // 병기생산중에는 건설/업그레이드를 할 수 없습니다.
             }
 
             return;
@@ -2424,7 +2424,7 @@ public class SelectBuildingDlg : UIForm
 
         if (unitInfo.istrap > 0 && building.subkind == 0)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "273"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);     // 재충전이 완료되면 보강이 가능합니다.
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "273"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);     // 재충전이 완료되면 보강이 가능합니다.
             return;
         }
 
@@ -2664,7 +2664,7 @@ public class SelectBuildingDlg : UIForm
         int cost = GlobalFunc.GetCostZemFromHorse(retHorseNum);
         if (cost <= 0)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE); // 현재 기마병은 존재하지 않습니다.
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE); // 현재 기마병은 존재하지 않습니다.
             return;
         }
 
@@ -2797,14 +2797,14 @@ public class SelectBuildingDlg : UIForm
         //! 저장 최소량보다 자원이 적으면.
         if (nCurResource < buildingInfo.SAFEMONEY_CAPACITY)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "330"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE); // 저장하기에 {0}량이 부족합니다.
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "330"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE); // 저장하기에 {0}량이 부족합니다.
             return;
         }
 
         //! 최대 저장량이 초과되면
         if ((nCurSafeResource + buildingInfo.SAFEMONEY_CAPACITY) > buildingInfo.CapacityResource)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "280"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE); // 저장 가능량 최대치를 초과하였습니다.
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "280"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE); // 저장 가능량 최대치를 초과하였습니다.
             return;
         }
 
@@ -2850,13 +2850,13 @@ public class SelectBuildingDlg : UIForm
         //! 저장된 양이 없으면
         if (nCurSafeResource <= 0)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "275"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE); // 저장된 {0}이 없습니다.
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "275"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE); // 저장된 {0}이 없습니다.
             return;
         }
 
         if ((nCurResource + nCurSafeResource) > nMaxResource)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "276"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE); // 보유한 {0}량이 최대값을 넘으면 인출이 불가능합니다.
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "276"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE); // 보유한 {0}량이 최대값을 넘으면 인출이 불가능합니다.
             return;
         }
 
@@ -2886,7 +2886,7 @@ public class SelectBuildingDlg : UIForm
     public void OnClickSave_ing() // 저장 중
     {
         string strMsg = string.Format(ValtaNix.NTextManager.Instance.GetText("System", "209"));
-        GlobalFunc.SetSystemMessage(strMsg, GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);
+        GlobalFunc.SetSystemMessage(strMsg, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
     }
 
     /// <summary>
@@ -2906,11 +2906,11 @@ public class SelectBuildingDlg : UIForm
         {
             if (GameDef.IsGeneral(building.GetWorkKind()) == true)
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1302"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);       // 장수 생산 중에는 건물 보강을 할 수 없습니다.
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1302"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);       // 장수 생산 중에는 건물 보강을 할 수 없습니다.
             }
             else
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "272"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);       // 생산 중에는 건물 보강을 할 수 없습니다.
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "272"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);       // 생산 중에는 건물 보강을 할 수 없습니다.
             }
 
             return;
@@ -3023,7 +3023,7 @@ public class SelectBuildingDlg : UIForm
             string strPalaceLvCondition = string.Empty;
             NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strPalaceLvCondition, allText1,
                 "param", info.RequirePalaceLevel);
-            GlobalFunc.SetSystemMessage(strPalaceLvCondition, GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);
+            GlobalFunc.SetSystemMessage(strPalaceLvCondition, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -3108,7 +3108,7 @@ public class SelectBuildingDlg : UIForm
         CTerritoryBuilding palace = NrTSingleton<CTerritory>.Instance.GetBuilding(15);
         if (palace.GetWorkCommand() == GameDef.eCOMMAND_TYPE.COMMAND_RECRUIT_UNIT)
         {
-            GlobalFunc.SetSystemMessage("장수 강화 중에는 전술을 연구할 수 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);
+            GlobalFunc.SetSystemMessage("장수 강화 중에는 전술을 연구할 수 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -3173,11 +3173,11 @@ public class SelectBuildingDlg : UIForm
         {
             if (GameDef.IsGeneral(building.GetWorkKind()) == true)
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1301"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);       // 장수 생산 중에는 건설/업그레이드를 할 수 없습니다.
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1301"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);       // 장수 생산 중에는 건설/업그레이드를 할 수 없습니다.
             }
             else
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "272"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);       // 생산 중에는 건설/업그레이드를 할 수 없습니다.
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "272"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);       // 생산 중에는 건설/업그레이드를 할 수 없습니다.
             }
 
             return;
@@ -3188,7 +3188,7 @@ public class SelectBuildingDlg : UIForm
 
         if (unitInfo.istrap > 0 && building.subkind == 0)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "273"), GameDef.eSYSTEM_MESSAGE_TYPE.RIGHT_TOP_TYPE);     // 재충전이 완료되면 보강이 가능합니다.
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "273"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);     // 재충전이 완료되면 보강이 가능합니다.
             return;
         }
 

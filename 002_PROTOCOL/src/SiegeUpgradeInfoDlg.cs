@@ -420,11 +420,11 @@ public class SiegeUpgradeInfoDlg : UIForm
             string str1 = ValtaNix.NTextManager.Instance.GetText("System", "221");
             string msg = string.Empty;
             CTextParser.Instance.ReplaceParam(ref msg, str1, "param", palace.buildinginfo.Name);
-            GlobalFunc.SetSystemMessage(msg, GameDef.eSYSTEM_MESSAGE_TYPE.NONE, 0);
+            GlobalFunc.SetSystemMessage(msg, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
         }  
         else if (palace.GetWorkCommand() == GameDef.eCOMMAND_TYPE.eCOMMAND_TYPE_CONSTRUCT || palace.GetWorkCommand() == GameDef.eCOMMAND_TYPE.eCOMMAND_TYPE_UPGRADE || palace.GetWorkCommand() == GameDef.eCOMMAND_TYPE.eCOMMAND_TYPE_PLUNDER_VALUE)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1303"), GameDef.eSYSTEM_MESSAGE_TYPE.NONE, 0);//MaxUpGradeCount
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1303"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);//MaxUpGradeCount
         }
     }
 

@@ -512,7 +512,7 @@ public class SimBattleStage : AStage {
 
 		// 현재는 데이터 업데이트시 SERVERLIST에 반영하기 않아 위도우2에서 오류남
 		if( checkMapVersion && mapHash != GlobalFunc.MapVersionHash && NrTSingleton<CUser>.Instance.MasterLevel >= 100) {
-			GlobalFunc.SetSystemMessage("MAP hash value is different!", GameDef.eSYSTEM_MESSAGE_TYPE.BUY_UNIT, 0);
+			GlobalFunc.SetSystemMessage("MAP hash value is different!", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 		}
 		
 		// 정확하지는 않아 보이지만 땜빵으로 복귀

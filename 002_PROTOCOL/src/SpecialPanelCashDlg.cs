@@ -121,7 +121,7 @@ public class SpecialPanelCashDlg : UIForm
                 string msg = ValtaNix.NTextManager.Instance.GetText("System", "453");
                 string str = string.Empty;
                 CTextParser.Instance.ReplaceParam(ref str, msg, "param", billingInfo.MAX_PRODUCTPERIOD_DAY);
-                GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.NONE, 0);
+                GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
                 Close();
                 return;
             }

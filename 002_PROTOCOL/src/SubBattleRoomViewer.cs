@@ -1779,7 +1779,7 @@ class SubBattleRoomViewer
                         requirebuildingnameText,
                         "name",			requiretable.Name);
 
-                    GlobalFunc.SetSystemMessage(ErrorMessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOMAL ,0);
+                    GlobalFunc.SetSystemMessage(ErrorMessage, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE ,0);
 
                     Drag_BuildFailed(forSendBuilding, cID, -4);
                     return;
@@ -1811,7 +1811,7 @@ class SubBattleRoomViewer
                 // exceed SameTimeProduction.
                 if (player.GetBuildUpCount() + 1 > buildingData.SameTimeProduction)
                 {
-                    GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", 601) , GameDef.eSYSTEM_MESSAGE_TYPE.NOMAL, 0);     // 건물 건설 최대개수를 초과하였습니다
+                    GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", 601) , GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);     // 건물 건설 최대개수를 초과하였습니다
                     Drag_BuildFailed(forSendBuilding, cID, -8);
                     return;
                 }

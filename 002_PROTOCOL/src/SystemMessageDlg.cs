@@ -160,7 +160,7 @@ public class SystemMessageDlg : UIForm
     {
         switch (m_workingMessage.messageType)
         {
-            case GameDef.eSYSTEM_MESSAGE_TYPE.ZETNY_MSG: // 노란색
+            case GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE: // 노란색
                 color_BackGround = new Color(1f, 0.905882353f, 0.235294118f);
                 // Text colours carry alpha 0 so the label starts invisible. action_message raises
                 // the alpha during the fade-in.
@@ -172,7 +172,7 @@ public class SystemMessageDlg : UIForm
                 color_OUtLine_Sub = new Color(0.30980393f, 0.21568628f, 0.078431375f);
                 break;
 
-            case GameDef.eSYSTEM_MESSAGE_TYPE.BLUE_MSG: // 파란색
+            case GameDef.eSYSTEM_MESSAGE_TYPE.BLUESKY: // 파란색
                 color_BackGround = new Color(0.145098039f, 0.6392157f, 0.7372549f);
                 color_text = new Color(0.996078431f, 1f, 0.956862745f, 0f);
                 color_OutLine = new Color(0.043137256f, 0.34509805f, 0.40392157f);
@@ -182,7 +182,7 @@ public class SystemMessageDlg : UIForm
                 color_OUtLine_Sub = new Color(0.007843138f, 0.20392157f, 0.28627452f);
                 break;
 
-            case GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_MSG: // 흰색
+            case GameDef.eSYSTEM_MESSAGE_TYPE.WHITE: // 흰색
                 color_BackGround = new Color(1f, 1f, 1f);
                 color_text = new Color(0.28627452f, 0.28627452f, 0.28627452f, 0f);
                 color_OutLine = new Color(0.8745098f, 0.8745098f, 0.8745098f);
@@ -192,7 +192,7 @@ public class SystemMessageDlg : UIForm
                 color_OUtLine_Sub = new Color(0.80784315f, 0.80784315f, 0.80784315f);
                 break;
 
-            default: // 빨간색 /  GameDef.eSYSTEM_MESSAGE_TYPE.POPUP / 기본값
+            default: // 빨간색 /  GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT / 기본값
                 color_BackGround = new Color(0.596078431f, 0.101960786f, 0.101960786f);
                 color_text = new Color(0.996078431f, 1f, 0.956862745f, 0f);
                 color_OutLine = new Color(0.64705884f, 0f, 0f);

@@ -3907,7 +3907,7 @@ public class TBuildingObj : TBaseObj
 				{
 					text = NTextManager.Instance.GetText("Notify", "64", string.Empty);
 				}
-				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.QUEST_OBJECT_UPDATE_PROGRESS, 0L);
+				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			}
 			else
 			{

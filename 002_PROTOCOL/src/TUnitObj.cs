@@ -1992,7 +1992,7 @@ public class TUnitObj : TBaseObj
 				if(isInUI)
 				{
 					// A drop on the bottom UI shows a system message and sends no command.
-					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "281"), GameDef.eSYSTEM_MESSAGE_TYPE.BASIC, 0);
+					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "281"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 					
 					// 어떻게할지 리셋
 					unitDragPosition = Vector3.zero;

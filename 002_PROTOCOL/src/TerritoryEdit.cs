@@ -225,7 +225,7 @@ internal class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
     {
         if (!this._buildingList.ContainsKey(kind) || !this._buildingList[kind].ContainsKey(level))
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1538", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MESSAGE, 0L);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1538", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
         }
         else if (null != NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(kind, level, BaseTable.NrBuildingInfoType.NONE))
         {
@@ -372,7 +372,7 @@ internal class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
                         {
                             if (this._buildingList.ContainsKey(kind) && this._buildingList[kind].ContainsKey(level))
                             {
-                                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "286", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NOTIFY_MESSAGE_CORPS, 0L);
+                                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "286", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0L);
                                 this._isUIIn = false;
                             }
                         }
@@ -431,7 +431,7 @@ internal class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
             string str3 = ValtaNix.NTextManager.Instance.GetText("System", "141", string.Empty);
             string src = string.Empty;
             NrTSingleton<CTextParser>.Instance.ReplaceParam(ref src, new object[] { str3, "param", text });
-            GlobalFunc.SetSystemMessage(src, GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MESSAGE, 0L);
+            GlobalFunc.SetSystemMessage(src, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
         }
         else
         {
@@ -456,7 +456,7 @@ internal class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
                 string str4 = ValtaNix.NTextManager.Instance.GetText("System", "142", string.Empty);
                 string str5 = string.Empty;
                 NrTSingleton<CTextParser>.Instance.ReplaceParam(ref str5, new object[] { str4, "param", text });
-                GlobalFunc.SetSystemMessage(str5, GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MESSAGE, 0L);
+                GlobalFunc.SetSystemMessage(str5, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
                 NrTSingleton<CTerritoryEdit>.Instance.OnRemove(idx, true);
             }
             else
@@ -744,14 +744,14 @@ internal class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
             string str3 = ValtaNix.NTextManager.Instance.GetText("System", "141", string.Empty);
             string src = string.Empty;
             NrTSingleton<CTextParser>.Instance.ReplaceParam(ref src, new object[] { str3, "param", str });
-            GlobalFunc.SetSystemMessage(src, GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MESSAGE, 0L);
+            GlobalFunc.SetSystemMessage(src, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
         }
         else if (flag2)
         {
             string str5 = ValtaNix.NTextManager.Instance.GetText("System", "142", string.Empty);
             string str6 = string.Empty;
             NrTSingleton<CTextParser>.Instance.ReplaceParam(ref str6, new object[] { str5, "param", str });
-            GlobalFunc.SetSystemMessage(str6, GameDef.eSYSTEM_MESSAGE_TYPE.ERROR_MESSAGE, 0L);
+            GlobalFunc.SetSystemMessage(str6, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
             this.OnRemove(buildIdx, true);
         }
         else

@@ -1021,13 +1021,13 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
 		// 원료가 넉넉한지 체크
         if (rice_required > NrTSingleton<CTerritory>.Instance.GetMaxResource(GameDef.eResourceType.E_RESOURCE_GOLD))
         {
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "293"), eSYSTEM_MESSAGE_TYPE.RESOURCE_NOT_ENOUGH);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "293"), eSYSTEM_MESSAGE_TYPE.DEFAULT);
             OnCanceled();
             return;
         }
         if (tree_required > NrTSingleton<CTerritory>.Instance.GetMaxResource(GameDef.eResourceType.E_RESOURCE_TREE))
         {
-            GlobalFunc.SetSystemMessage("목재 보관소의 보관량이 부족합니다. 목재 보관소를 증축하세요", eSYSTEM_MESSAGE_TYPE.RESOURCE_NOT_ENOUGH);
+            GlobalFunc.SetSystemMessage("목재 보관소의 보관량이 부족합니다. 목재 보관소를 증축하세요", eSYSTEM_MESSAGE_TYPE.DEFAULT);
             OnCanceled();
             return;
         }

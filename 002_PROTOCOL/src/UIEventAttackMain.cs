@@ -22,7 +22,7 @@ public class UIEventAttackMain : MonoBehaviour {
 		// When CTerritory says no search is possible, the player gets system message 342 and
 		// nothing else runs, so the unit list and the camera stay as they are.
 		if (false == NrTSingleton<CTerritory>.Instance.CanFindEnemy()) {
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText ("System", "342"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText ("System", "342"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 			return;
 		}
 		
@@ -54,7 +54,7 @@ public class UIEventAttackMain : MonoBehaviour {
 	/// </summary>
 	public void OnClickFindEnemySimulator() {
 		if (false == NrTSingleton<CTerritory>.Instance.CanFindEnemy()) {
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText ("System", "342"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText ("System", "342"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 			return ;
 		}
 		
@@ -138,7 +138,7 @@ public class UIEventAttackMain : MonoBehaviour {
 		// Leaving is blocked while dropped resources or prisoners are still counted, showing
 		// message 343.
 		if (NrTSingleton<BattleRoom>.Instance.DropResourceCnt > 0 || NrTSingleton<BattleRoom>.Instance.DropPrisonerCnt > 0) {
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText ("System", "343"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText ("System", "343"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 
 			return ;
 		}

@@ -59,19 +59,19 @@ public class UIEventBuildSelect : MonoBehaviour
             // 확장 재료 부족
             if (nrGroundInfo.REQUIRE_RESOURCE_TREE > NrTSingleton<CTerritory>.Instance.GetRice())
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "330"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "330"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                 return ;
             }
 
             if (nrGroundInfo.REQUIRE_PALACE_LV > NrTSingleton<CTerritory>.Instance.GetPalaceLevel())
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "344"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "344"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                 return;
             }
 
             if (NrTSingleton<CTerritory>.Instance.MapUniq == index)
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "345"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "345"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                 return;
             }
 
@@ -88,7 +88,7 @@ public class UIEventBuildSelect : MonoBehaviour
         }
         else
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "348"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "348"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
         }
     }
 
@@ -180,11 +180,11 @@ public class UIEventBuildSelect : MonoBehaviour
                  buildingKind == 43 ||
                  buildingKind == 45)
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1539"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Interface", "1539"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
             else
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "349"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "349"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
 
             return ;
@@ -192,13 +192,13 @@ public class UIEventBuildSelect : MonoBehaviour
 
         if (false == bCanBuyBuilding && true == bCanBeaconBuilding )
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "350"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "350"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             return ;
         }
 
         if (false == bCanBuyBuilding && 0 < iOverTowerCount )
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "351"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "351"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             AudioManager.Instance.PlaySFX(MainCameraController.FollowTarget, "ETC/UI_SFX_ERROR_MESSAGE",
                 true, AudioManager.ePlayType.OVERLAP);
             return ;
@@ -206,7 +206,7 @@ public class UIEventBuildSelect : MonoBehaviour
 
         if (false == bCanBuyBuilding && 0 < iOverBatCount)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "352"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "352"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             AudioManager.Instance.PlaySFX(MainCameraController.FollowTarget, "ETC/UI_SFX_ERROR_MESSAGE",
                 true, AudioManager.ePlayType.OVERLAP);
             return ;
@@ -256,7 +256,7 @@ public class UIEventBuildSelect : MonoBehaviour
         {
             if (bLocked)
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "353"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_MESSAGE_BIG, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "353"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
             return ;
         }

@@ -57,7 +57,7 @@ public class UIEventCash : MonoBehaviour
 		// purchase.
 		if (0 >= cost_gold)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
 			return;
 		}
@@ -90,7 +90,7 @@ public class UIEventCash : MonoBehaviour
 		int cost_gold = GlobalFunc.GetCostZemFromResource(iBuyResource);
 		if (0 >= cost_gold)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
 			return;
 		}
@@ -120,7 +120,7 @@ public class UIEventCash : MonoBehaviour
 		int cost_gold = GlobalFunc.GetCostZemFromResource(iBuyResource);
 		if (0 >= cost_gold)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
 			return;
 		}
@@ -150,7 +150,7 @@ public class UIEventCash : MonoBehaviour
 		int cost_gold = GlobalFunc.GetCostZemFromResource(iBuyResource);
 		if (0 >= cost_gold)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
 			return;
 		}
@@ -176,7 +176,7 @@ public class UIEventCash : MonoBehaviour
 		int cost_gold = GlobalFunc.GetCostZemFromResource(iBuyResource);
 		if (0 >= cost_gold)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
 			return;
 		}
@@ -202,7 +202,7 @@ public class UIEventCash : MonoBehaviour
         int cost_gold = GlobalFunc.GetCostZemFromResource(iBuyResource);
         if (0 >= cost_gold)
         {
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
             return;
         }
@@ -251,7 +251,7 @@ public class UIEventCash : MonoBehaviour
 		int cost_gold = GlobalFunc.GetCostZemFromHorse(iBuyResource);
 		if (0 >= cost_gold)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "274"), eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
 			return;
 		}
@@ -394,7 +394,7 @@ public class UIEventCash : MonoBehaviour
 		//마스터 레벨 100이상만 결제 할 수 있다.
 		if (NrTSingleton<CUser>.Instance.MasterLevel < 100)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 308), eSYSTEM_MESSAGE_TYPE.NORMAL);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 308), eSYSTEM_MESSAGE_TYPE.WHITE);
 			return;
 		}
 
@@ -640,7 +640,7 @@ public class UIEventCash : MonoBehaviour
 			// Only a talent shortage shows a message. A currency shortage returns without a
 			// notice.
 			if (notEnoughTalent)
-				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "353"), eSYSTEM_MESSAGE_TYPE.NORMAL, 0);
+				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "353"), eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
 			return;
 		}

@@ -177,7 +177,7 @@ public class UIEventCommon : MonoBehaviour
 		// input for the player to correct.
 		if (control.value == string.Empty)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "409", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_LOW, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "409", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			control.value = string.Empty;
 			control2.value = string.Empty;
 			return;
@@ -186,14 +186,14 @@ public class UIEventCommon : MonoBehaviour
 		bool flag = long.TryParse(control.value, out num);
 		if (!flag)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "410", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_LOW, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "410", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			return;
 		}
 		// The length check runs after the parse, so a value that fails parsing gets message 410
 		// even when it is too long.
 		if (control.value.Length > 11)
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "411", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_LOW, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "411", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			return;
 		}
 		// The second field must match the first exactly before the number is sent; the panel
@@ -206,7 +206,7 @@ public class UIEventCommon : MonoBehaviour
 		}
 		else
 		{
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "412", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_LOW, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "412", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			return;
 		}
 		UITool.ClosePanel(sender);

@@ -227,14 +227,14 @@ public class UIEventFriend : MonoBehaviour {
         // Empty text is refused. A null value would pass this check and fail at Length below.
         if (inputMsg == string.Empty)
         {
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1540"), GameDef.eSYSTEM_MESSAGE_TYPE.IMMEDIATE_NOTICE);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1540"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
             return;
         }
         // Comments may have at most 51 characters; 52 or more are refused with message 1541. Posts
         // allow 201.
         if (inputMsg.Length > 51)
         {
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1541"), GameDef.eSYSTEM_MESSAGE_TYPE.IMMEDIATE_NOTICE);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1541"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
             return;
         }
         CStoryComment_OwnerInfo OwnerInfo = NrTSingleton<CStoryChat>.Instance.GetStoryCommentOwnerInfo();
@@ -355,14 +355,14 @@ public class UIEventFriend : MonoBehaviour {
         inputMsg = BoardUI.GetInputContent();
         if (inputMsg == string.Empty)
         {
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1540"), GameDef.eSYSTEM_MESSAGE_TYPE.IMMEDIATE_NOTICE);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1540"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
             return;
         }
         // At most 201 characters for every write type, so the guild and introduction texts share
         // the post limit.
         if (inputMsg.Length > 201)
         {
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1541"), GameDef.eSYSTEM_MESSAGE_TYPE.IMMEDIATE_NOTICE);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Interface", "1541"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
             return;
         }
         if (BoardUI.WriteType == BoardWriteDlg.eWriteType.BOARD)

@@ -114,7 +114,7 @@ public class UIEventQuest : MonoBehaviour
         bool bResult = NrTSingleton<QuestManager>.Instance.IsQuesetEnable(bykPackageKind, bykGroupKind, iQuestKind);
         if(bResult == false)
         {
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "622"), GameDef.eSYSTEM_MESSAGE_TYPE.eSK_SELECT_ONE);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "622"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
             return;
         }
             
@@ -153,7 +153,7 @@ public class UIEventQuest : MonoBehaviour
         if(NrTSingleton<CTerritory>.Instance.GetTotalUnitCount() == 0)
         {
 			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "267")
-            , GameDef.eSYSTEM_MESSAGE_TYPE.eSK_SELECT_ONE);
+            , GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
             
 			NrTSingleton<QuestManager>.Instance.TutorialInfo.IsShowQuestArrow = false;
 			NrTSingleton<QuestManager>.Instance.TutorialInfo.HideArrow();
@@ -226,7 +226,7 @@ public class UIEventQuest : MonoBehaviour
 		if(0 < NrTSingleton<BattleRoom>.Instance.DropResourceCnt || 0 < NrTSingleton<BattleRoom>.Instance.DropPrisonerCnt)
 		{
 			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "343")
-			, GameDef.eSYSTEM_MESSAGE_TYPE.eSK_SELECT_ONE);
+			, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 

@@ -139,7 +139,7 @@ public class UIEventSupportUnit : MonoBehaviour
         // Asking for support is refused once the total beacon capacity has reached the maximum.
         if (NrTSingleton<CTerritory>.Instance.GetTotalBeaconCapacity() >= NrTSingleton<CTerritory>.Instance.GetMaxBeaconCapacity())
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "623", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "623", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -155,7 +155,7 @@ public class UIEventSupportUnit : MonoBehaviour
             // A request that costs cash needs at least 10 cash; otherwise nothing is sent.
             if (bCash && NrTSingleton<CUser>.Instance.Cash < 10)
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "624", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "624", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
                 return;
             }
 
@@ -166,7 +166,7 @@ public class UIEventSupportUnit : MonoBehaviour
         }
         else
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "625", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "625", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
         }
     }
 
@@ -174,7 +174,7 @@ public class UIEventSupportUnit : MonoBehaviour
     {
         if (NrTSingleton<CTerritory>.Instance.GetTotalBeaconCapacity() >= NrTSingleton<CTerritory>.Instance.GetMaxBeaconCapacity())
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "623", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "623", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -186,7 +186,7 @@ public class UIEventSupportUnit : MonoBehaviour
 
             if (bCash && NrTSingleton<CUser>.Instance.Cash < 10)
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "624", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "624", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
                 return;
             }
 
@@ -197,7 +197,7 @@ public class UIEventSupportUnit : MonoBehaviour
         }
         else
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "625", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", "625", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
         }
     }
 

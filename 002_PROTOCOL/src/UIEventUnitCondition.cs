@@ -53,7 +53,7 @@ public class UIEventUnitCondition : MonoBehaviour
         bool isPossibleCreate = NrTSingleton<CTerritory>.Instance.IsCreateUnit(kind);
         if (isPossibleCreate == false)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -99,7 +99,7 @@ public class UIEventUnitCondition : MonoBehaviour
 
         if (building == null)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -130,7 +130,7 @@ public class UIEventUnitCondition : MonoBehaviour
         bool isPossibleCreate = NrTSingleton<CTerritory>.Instance.IsCreateUnit(kind);
         if (isPossibleCreate == false)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -165,7 +165,7 @@ public class UIEventUnitCondition : MonoBehaviour
 
         if (building == null)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -194,7 +194,7 @@ public class UIEventUnitCondition : MonoBehaviour
         bool isPossibleCreate = NrTSingleton<CTerritory>.Instance.IsCreateUnit(kind);
         if (isPossibleCreate == false)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -229,7 +229,7 @@ public class UIEventUnitCondition : MonoBehaviour
 
         if (building == null)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -258,7 +258,7 @@ public class UIEventUnitCondition : MonoBehaviour
         bool isPossibleCreate = NrTSingleton<CTerritory>.Instance.IsCreateUnit(kind);
         if (isPossibleCreate == false)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 
@@ -292,7 +292,7 @@ public class UIEventUnitCondition : MonoBehaviour
 
         if (building == null)
         {
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.MESSAGE_NORMAL);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager . Instance . GetText( "PvP", "626", string.Empty ), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             return;
         }
 

@@ -153,7 +153,7 @@ public class UIEventUnitUpgrade : MonoBehaviour
 				else if( sel_building.kind == (int)GameDef.eBUILDING_KIND.BARRACK && sel_building.GetWorkCommand() == GameDef.eCOMMAND_TYPE.ARMY_LEVELUP )
 				{
 					string msg = string.Format( NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_233"));
-					GlobalFunc.SetSystemMessage( msg, GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0 );
+					GlobalFunc.SetSystemMessage( msg, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 				}
 			}
 			else if( bNeedPopulation )	// ((120, 0, PU, PU_DEFICIANCY) )  //10326 부족한 인구수는%s명 입니다.
@@ -162,17 +162,17 @@ public class UIEventUnitUpgrade : MonoBehaviour
 				string temp = string.Empty;
 				NrTSingleton<CTextParser>.Instance.ReplaceParam( ref temp, temp0, "param", sel_building.buildinginfo.Name );	//($BUILD$ 인구가 부족)
 				
-				GlobalFunc.SetSystemMessage( temp, GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0 );
+				GlobalFunc.SetSystemMessage( temp, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			}
 			else if( Limit_TODAY_EXTENDED_TERRITORY )
 			{
                 if (sel_building.kind == (int)GameDef.eBUILDING_KIND.DEFENSE_TRAP)
                 {
-                    GlobalFunc.SetSystemMessage(NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_627"), GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0);
+                    GlobalFunc.SetSystemMessage(NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_627"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
                 }
                 else
                 {
-                    GlobalFunc.SetSystemMessage(NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_628"), GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0);
+                    GlobalFunc.SetSystemMessage(NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_628"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
                 }
 			}
 		}
@@ -255,7 +255,7 @@ public class UIEventUnitUpgrade : MonoBehaviour
 			else if( sel_building.GetWorkCommand() == GameDef.eCOMMAND_TYPE.ITEM_LEVELUP )
 			{
 				string msg = string.Format( NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_236"));
-				GlobalFunc.SetSystemMessage( msg, GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0 );
+				GlobalFunc.SetSystemMessage( msg, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			}
 		}
 		else if( NotEnoughPopulation )	// ( 120, 0, PU, PU_DEFICIANCY )   // (10326 부족한 인구수는%s명 입니다.)
@@ -264,11 +264,11 @@ public class UIEventUnitUpgrade : MonoBehaviour
 			string temp = string.Empty;
 			NrTSingleton<CTextParser>.Instance.ReplaceParam( ref temp, temp0, "param", sel_building.buildinginfo.Name  );	//($BUILD$ 인구가 부족)
 			
-			GlobalFunc.SetSystemMessage( temp, GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0 );
+			GlobalFunc.SetSystemMessage( temp, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 		}
 		else if( NotEnoughMaxGrade )
 		{
-			GlobalFunc.SetSystemMessage( NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_629"), GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0 );
+			GlobalFunc.SetSystemMessage( NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_629"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 		}
 	}
 	/// <summary>

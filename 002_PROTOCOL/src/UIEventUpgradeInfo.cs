@@ -42,12 +42,12 @@ public class UIEventUpgradeInfo : MonoBehaviour
 			if( NeedMaxGrade )
 			{
                 string str = string.Format(NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_250"));
-				GlobalFunc.SetSystemMessage( str, GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0 );
+				GlobalFunc.SetSystemMessage( str, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			}
 			else if( NotEnoughPopulation )
 			{
                 string str = string.Format(NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_251"));
-				GlobalFunc.SetSystemMessage( str, GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0 );
+				GlobalFunc.SetSystemMessage( str, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			}
 			else if( NotEnoughRice ) // 양이 부족합니다 - 충전여부물어보기
 			{
@@ -90,7 +90,7 @@ public class UIEventUpgradeInfo : MonoBehaviour
 			else if( WrongTimeError )
 			{
 				string temp = NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_152");
-				GlobalFunc.SetSystemMessage( temp, GameDef.eSYSTEM_MESSAGE_TYPE.INFO_1, 0 );
+				GlobalFunc.SetSystemMessage( temp, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );
 			}
 			
 			return;

@@ -527,7 +527,7 @@ public class UnitConditionDlg : UIForm
         if(nowPopulation > maxPopulation)
         {
             string strString = ValtaNix.NTextManager.Instance.GetText("Notify", "233");
-            GlobalFunc.SetSystemMessage(strString, GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANCE_NOTIFY, 0);
+            GlobalFunc.SetSystemMessage(strString, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             return;
         }
       //  유닛 자동생산 설정 인구 비율 70%
@@ -539,7 +539,7 @@ public class UnitConditionDlg : UIForm
             string strPopulation = ValtaNix.NTextManager.Instance.GetText("Notify", "153");
             string strText = string.Empty;
             NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strText, strPopulation, "param", MinPopulation);
-            GlobalFunc.SetSystemMessage(strText, GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANCE_NOTIFY, 0);
+            GlobalFunc.SetSystemMessage(strText, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             return;
         }
 
@@ -561,7 +561,7 @@ public class UnitConditionDlg : UIForm
             strString = ValtaNix.NTextManager.Instance.GetText("Notify", "231");
         }
 
-        GlobalFunc.SetSystemMessage(strString, GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANCE_NOTIFY, 0);
+        GlobalFunc.SetSystemMessage(strString, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
     }
 
     private void OnClick_Cash()

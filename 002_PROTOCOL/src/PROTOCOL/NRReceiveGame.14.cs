@@ -222,11 +222,11 @@ namespace PROTOCOL
             GS_GM_PUSH_SET_ACK kRecvPacket = kDeserializePacket.GetPacket<GS_GM_PUSH_SET_ACK>();
             if (kRecvPacket.result == 0)
             {
-                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "398"), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_MESSAGE);
+                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "398"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             }
             else
             {
-                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "399"), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_MESSAGE);
+                GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "399"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             }
         }
 
@@ -419,7 +419,7 @@ namespace PROTOCOL
 			GS_PVP_GUILDBATTLE_JOIN_NFY kGS_PVP_GUILDBATTLE_JOIN_NFY = kDeserializePacket.GetPacket<GS_PVP_GUILDBATTLE_JOIN_NFY>();
 
 			string Message = string.Empty;
-			GameDef.eSYSTEM_MESSAGE_TYPE Type = GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_MESSAGE;
+			GameDef.eSYSTEM_MESSAGE_TYPE Type = GameDef.eSYSTEM_MESSAGE_TYPE.WHITE;
 
 			if(NrTSingleton<PVP_ButtonManager>.Instance != null)
 				NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck((int)PVP_ButtonManager.PvP_BtnType.GUILDBATTLE_JOIN);
@@ -438,7 +438,7 @@ namespace PROTOCOL
 
 					if(bCancel == true)
 					{
-						Type = GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANT_MESSAGE;
+						Type = GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT;
 
 						string StringID = NTextManager.Instance.GetText("PvP", 689);
 						NrTSingleton<CTextParser>.Instance.ReplaceParam(ref Message, StringID, "username", GuildName);
@@ -577,7 +577,7 @@ namespace PROTOCOL
 			// Only the JOIN phase sets a text message. The other phases use a system message ID
 			// instead, and 0 means none.
 			if(Message != string.Empty)
-				GlobalFunc.SetSystemMessage(Message, GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANT_MESSAGE, 4000);
+				GlobalFunc.SetSystemMessage(Message, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 4000);
 
 			if(System_MessageID > 0)
 				GlobalFunc.SetSystemMessage(System_MessageID);
@@ -599,7 +599,7 @@ namespace PROTOCOL
 				return;
 
 			string Message = string.Format("GM Control : 동맹대전 상태변환 - {0}", (GameDef.E_PVP_GUILDBATTLE_STATE)kGS_GM_PVP_GUILDBATTLE_NFY.byGuildBattleType);
-			GlobalFunc.SetSystemMessage(Message, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_MESSAGE, 4000);
+			GlobalFunc.SetSystemMessage(Message, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 4000);
 		}
 
         public static void GS_GAME_MESSAGE_NFY(NkDeserializePacket kDeserializePacket)
@@ -642,7 +642,7 @@ namespace PROTOCOL
                     //장수 신청 성공
 					BaseTable.NrUnitInfo UnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kGS_PVP_GUILDBATTLE_USERJOIN_ACK.i32SelectGeneral, BaseTable.NrUnitInfoType.NAME_ID) ;
 					string Message = string.Format("장수 신청 - {0}", UnitInfo.Name);
-					GlobalFunc.SetSystemMessage(Message, GameDef.eSYSTEM_MESSAGE_TYPE.IMPORTANT_MESSAGE);
+					GlobalFunc.SetSystemMessage(Message, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 
 					if(gvgDlg != null)
 					{
@@ -652,13 +652,13 @@ namespace PROTOCOL
 				else
 				{
                     //장수 신청 취소
-                    GlobalFunc.SetSystemMessage("동맹대전 참가 취소", GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_MESSAGE);
+                    GlobalFunc.SetSystemMessage("동맹대전 참가 취소", GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
 				}
 			}
 			else
 			{
                 //장수 신청 실패
-                GlobalFunc.SetSystemMessage("장수 신청 실패", GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_MESSAGE);
+                GlobalFunc.SetSystemMessage("장수 신청 실패", GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
 
                 NDebug.LogError("실패 : {0}", kGS_PVP_GUILDBATTLE_USERJOIN_ACK.i32Result);
 			}

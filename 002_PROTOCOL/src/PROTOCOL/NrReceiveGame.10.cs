@@ -36,11 +36,11 @@ namespace PROTOCOL
             {
                 if (kGS_Recv.i32Result == 5500)
                 {
-                    GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", 765), GameDef.eSYSTEM_MESSAGE_TYPE.CHAR_CREATE, 0);
+                    GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", 765), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
                 }
                 else if (kGS_Recv.i32Result == 5501)
                 {
-                    GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", 757), GameDef.eSYSTEM_MESSAGE_TYPE.CHAR_CREATE, 0);
+                    GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("PvP", 757), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
                 }
 
                 return;
@@ -95,7 +95,7 @@ namespace PROTOCOL
                 string sysName = ValtaNix.NTextManager.Instance.GetText("Interface", 1552);
                 string sysMsg = GlobalFunc.Get_TextMsg("PvP", 769, "username", name);
 
-                ChatManager.tChatInfo subchatinfo = ChatManager.Instance.Add_ChatList_Client((int)UI.eCHAT_MSG_DIVISION_TYPE.CHAT_MSG_DIVISION_CHANNEL, sysName, sysMsg);
+                ChatManager.tChatInfo subchatinfo = ChatManager.Instance.Add_ChatList_Client((int)ChatManager.eChatType.CT_BATTLELOBBY_NOTIFY, sysName, sysMsg);
 
                 RoomDlg.DisplayChatList(subchatinfo);
             }
@@ -156,7 +156,7 @@ namespace PROTOCOL
                     string name = TKString.NEWString(evictedUser.NickName);
                     string sysMsg = GlobalFunc.Get_TextMsg("PvP", 770, "username", name);
 
-                    ChatManager.tChatInfo subchatinfo = ChatManager.Instance.Add_ChatList_Client((int)UI.eCHAT_MSG_DIVISION_TYPE.CHAT_MSG_DIVISION_CHANNEL, sysName, sysMsg);
+                    ChatManager.tChatInfo subchatinfo = ChatManager.Instance.Add_ChatList_Client((int)ChatManager.eChatType.CT_BATTLELOBBY_NOTIFY, sysName, sysMsg);
 
                     RoomDlg.DisplayChatList(subchatinfo);
                 }
@@ -269,7 +269,7 @@ namespace PROTOCOL
                     string str_market_message = ValtaNix.NTextManager.Instance.GetText("System", "184");
                     string str_message = string.Empty;
                     NrTSingleton<CTextParser>.Instance.ReplaceParam(ref str_message, str_market_message, "ItemName", str_item_name);
-                    GlobalFunc.SetSystemMessage(str_message, GameDef.eSYSTEM_MESSAGE_TYPE.STAGE_CLEAR, 0);
+                    GlobalFunc.SetSystemMessage(str_message, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                     // 시스템 메시지에 표시 : ~을(를) 구입 하였습니다.
                 }
 
@@ -308,7 +308,7 @@ namespace PROTOCOL
                     string str_market_message = ValtaNix.NTextManager.Instance.GetText("System", "189");
                     string str_message = string.Empty;
                     NrTSingleton<CTextParser>.Instance.ReplaceParam(ref str_message, str_market_message, "ItemName", str_item_name);
-                    GlobalFunc.SetSystemMessage(str_message, GameDef.eSYSTEM_MESSAGE_TYPE.STAGE_CLEAR, 0);
+                    GlobalFunc.SetSystemMessage(str_message, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                     // 시스템 메시지에 표시 : ~을(를) 제작하였습니다.
                 }
 
@@ -448,7 +448,7 @@ namespace PROTOCOL
             string sysName = ValtaNix.NTextManager.Instance.GetText("Interface", 1552);      //시스템
             string sysMsg = GlobalFunc.Get_TextMsg("PvP", 770, "username", name); //~님이 퇴장하였습니다
 
-            ChatManager.tChatInfo subchatinfo = ChatManager.Instance.Add_ChatList_Client((int)UI.eCHAT_MSG_DIVISION_TYPE.CHAT_MSG_DIVISION_CHANNEL, sysName, sysMsg);
+            ChatManager.tChatInfo subchatinfo = ChatManager.Instance.Add_ChatList_Client((int)ChatManager.eChatType.CT_BATTLELOBBY_NOTIFY, sysName, sysMsg);
 
             PVP_FreeRoomDlg RoomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>("PVP_FreeRoom2");
 

@@ -77,7 +77,7 @@ namespace PROTOCOL
 					// Without a running simulator, an ally leaving only shows a notice and changes
 					// no battle state.
 					string szText = string.Format(NTextManager.Instance.GetText("System", "397"));
-					GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.CORPS_NOTICE, 0);
+					GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 				}
 			}
 		}
@@ -101,7 +101,7 @@ namespace PROTOCOL
 				if (kRecvPacket.UID == CUser.Instance.UID)
 				{
 					string szText = NTextManager.Instance.GetText("PvP", "614");
-					GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.CORPS_NOTICE, 0);
+					GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 				}
 				else
 				{
@@ -290,7 +290,7 @@ namespace PROTOCOL
 			
 			// 시스템 메시지
 			string szText = NTextManager.Instance.GetText("Notify", "155");
-			GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.CORPS_NOTICE, 0);
+			GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 			
 			// 유닛 컨디션 갱신
 			UnitConditionDlg dlg = UIFormManager.Instance.FindUIForm<UnitConditionDlg>("UnitCondition_New2");
@@ -314,7 +314,7 @@ namespace PROTOCOL
 
 			// 시스템 메시지
 			string szText = NTextManager.Instance.GetText("Notify", kRecvPacket.mode > 0 ? "154": "156");
-			GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.CORPS_NOTICE, 0);
+			GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 
 			// 유닛 컨디션 갱신
 			UnitConditionDlg dlg = UIFormManager.Instance.FindUIForm<UnitConditionDlg>("UnitCondition_New2");
@@ -571,7 +571,7 @@ namespace PROTOCOL
 			
 			// 시스템 메시지
 			string szText = NTextManager.Instance.GetText("System", "301");
-			GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.SCROLL_MAIL, 0);
+			GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 
 			// Main UI2
 			PVP_MainUIDlg mainUiDlg = UIFormManager.Instance.GetUIForm<PVP_MainUIDlg>("PVP_MainUI6");
@@ -744,7 +744,7 @@ namespace PROTOCOL
 			{
 				// 정보 없다는 시스템 메시지 - 학교 목록 리스트 자동 갱신 됨 - Cnt != 0
 				string szText = NTextManager.Instance.GetText("Notify", "199");
-				GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.CORPS_NOTICE, 0);
+				GlobalFunc.SetSystemMessage(szText, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 
 			}
 

@@ -13,7 +13,7 @@ namespace PROTOCOL
 			if (kPacket.Result == -5 || kPacket.Result == -6)
 			{
 				string text = ValtaNix.NTextManager.Instance.GetText("Notify", "198", string.Empty);
-				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.GREEN, 0);
+				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.BLUESKY, 0);
 			}
 			// Any nonzero result leaves the school flag and local ID untouched and does not open
 			// the dialog.
@@ -156,7 +156,7 @@ namespace PROTOCOL
 			{
 				szTemp3 = ValtaNix.NTextManager.Instance.GetText("Notify", "239", string.Empty);
 			}
-			GlobalFunc.SetSystemMessage(szTemp2, szTemp3, GameDef.eSYSTEM_MESSAGE_TYPE.BLUE, 0, string.Empty, string.Empty, string.Empty);
+			GlobalFunc.SetSystemMessage(szTemp2, szTemp3, GameDef.eSYSTEM_MESSAGE_TYPE.BLUESKY, 0, string.Empty, string.Empty, string.Empty);
 		}
 
 		public static void GS_PLUNDER_RESET_SET_NFY(NkDeserializePacket kDeserializePacket)

@@ -44,7 +44,7 @@ namespace PROTOCOL
                 return;
             }
             string str = string.Format("전략대전 보상으로 +{0} 공훈을 획득했습니다", gs_pvp_guildbattle_reward_set_ack.i32RewardExploit);
-            GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.EST_GOLD, 0xfa0L);
+            GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0xfa0L);
             // The server's total replaces the local exploit value rather than having the reward
             // added to it, so the client cannot drift from the server.
             NrTSingleton<CUser>.Instance.Exploit = gs_pvp_guildbattle_reward_set_ack.i32TotalExploit;
@@ -107,7 +107,7 @@ namespace PROTOCOL
                         NrTSingleton<EventPackageGoodsInfoManager>.Instance.UpdateInfo(gs_item_purchase_info_set_nfy.i32CashKind, gs_item_purchase_info_set_nfy.i64GoodsExpireDate);
                         UpdateCashUI();
                         string text = ValtaNix.NTextManager.Instance.GetText("Notify", "307", string.Empty);
-                        GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.EST_GOLD, 0L);
+                        GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0L);
                         return;
                     }
                     break;
@@ -157,7 +157,7 @@ namespace PROTOCOL
                 // it rather than queueing behind it.
                 GlobalFunc.CloseSystemMessage();
                 string str = string.Format("{0} 동맹이 매칭 대상이 없어 제외되었습니다.", NrTSingleton<NewGuildManager>.Instance.GetGuildName());
-                GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.EST_DEFAULT, 0L);
+                GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
             }
             // Clearing the matched state and setting the exit flag takes the guild out of the
             // current battle before the screen is redrawn.
@@ -209,7 +209,7 @@ namespace PROTOCOL
                 // The notice is posted last, after state and UI have been updated. It replaces any
                 // message already showing.
                 GlobalFunc.CloseSystemMessage();
-                GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.EST_DEFAULT, 0L);
+                GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
             }
         }
 
@@ -436,7 +436,7 @@ namespace PROTOCOL
             GS_PVP_GUILDBATTLE_HISTORY_DELETE_NFY gs_pvp_guildbattle_history_delete_nfy = kDeserializePacket.GetPacket<GS_PVP_GUILDBATTLE_HISTORY_DELETE_NFY>();
             if (gs_pvp_guildbattle_history_delete_nfy.i32Result >= 0)
             {
-                GlobalFunc.SetSystemMessage("동맹대전 히스토리 삭제", GameDef.eSYSTEM_MESSAGE_TYPE.EST_DEFAULT, 0L);
+                GlobalFunc.SetSystemMessage("동맹대전 히스토리 삭제", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
             }
             else
             {
@@ -504,7 +504,7 @@ namespace PROTOCOL
             }
             else
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 0xf6), GameDef.eSYSTEM_MESSAGE_TYPE.EST_DEFAULT, 0L);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("Notify", 0xf6), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
             }
         }
 
@@ -519,7 +519,7 @@ namespace PROTOCOL
             }
             else
             {
-                GlobalFunc.SetSystemMessage("튜토리얼 실패", GameDef.eSYSTEM_MESSAGE_TYPE.EST_DEFAULT, 0L);
+                GlobalFunc.SetSystemMessage("튜토리얼 실패", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
             }
         }
 

@@ -155,7 +155,7 @@ namespace PROTOCOL
 		{
 			MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.OnRecv_GS_SIEGEGUILDBATTLE_INIT_NFY();
 			
-			GlobalFunc.SetSystemMessage("공성 대전 초기화 완료!!", GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+			GlobalFunc.SetSystemMessage("공성 대전 초기화 완료!!", GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 		}
 	}
 
@@ -242,22 +242,22 @@ namespace PROTOCOL
 		{
 			if(siegeguildbattle_target_search_ack.Result == -9)//어택타입이 아님
 			{
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "297"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "297"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 			}
 
 			if(siegeguildbattle_target_search_ack.Result == -12)//골드 없음
 			{
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "298"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "298"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 			}
 
 			if(siegeguildbattle_target_search_ack.Result == -11)//잘못된 타입
 			{
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "299"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "299"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 			}
 
 			if(siegeguildbattle_target_search_ack.Result == -13)//상대 선정이 안된상태
 			{
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "300"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "300"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 			}
 
 			if(siegeguildbattle_target_search_ack.Result == -14)//상대가 1위
@@ -268,7 +268,7 @@ namespace PROTOCOL
 			// This code reuses text 298, the same message as -12.
 			if(siegeguildbattle_target_search_ack.Result == -15)//적용 예산 생산 없음 
 			{
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "298"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "298"), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 			}
 
 			return;
@@ -516,11 +516,11 @@ namespace PROTOCOL
 		PROTOCOL.GAME.GS_PVP_MAP_ACHIEVE_COMPLETE_ACK GS_PVP_MAP_ACHIEVE_COMPLETE_ACK = kDeserializePacket.GetPacket<PROTOCOL.GAME.GS_PVP_MAP_ACHIEVE_COMPLETE_ACK>();
 
 		// The reward button is released before the result check, so it is unlocked on failure too.
-		NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck((int)UI_BUTTON_TYPE.REWARD_CHECK);
+		NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck((int)PVP_ButtonManager.PvP_BtnType.REWARD_CHECK);
 
 		if(GS_PVP_MAP_ACHIEVE_COMPLETE_ACK.i32Result < 0)
 		{
-			GlobalFunc.SetSystemMessage("보상이 실패했습니다", GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+			GlobalFunc.SetSystemMessage("보상이 실패했습니다", GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 
 			return;
 		}
@@ -529,7 +529,7 @@ namespace PROTOCOL
 		NrTSingleton<CUser>.Instance.Exploit = GS_PVP_MAP_ACHIEVE_COMPLETE_ACK.i32Exploit;
 		NrTSingleton<CUser>.Instance.Cash = GS_PVP_MAP_ACHIEVE_COMPLETE_ACK.i32Cash;
 
-		GlobalFunc.SetSystemMessage("보상을 획득했습니다", GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+		GlobalFunc.SetSystemMessage("보상을 획득했습니다", GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 
 		// Event maps go to the usemap manager. Every other battle type goes to the normal map
 		// manager along with its battle type.
@@ -585,7 +585,7 @@ namespace PROTOCOL
 			// A change of 0 means there was nothing to collect, and gold is left as it is.
 			if(eGS_SIEGEGUILDBATTLE_REWARDGIVE_SET_ACK.i32Gold_Change == 0)
 			{
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 244), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 244), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 			}
 			else
 			{
@@ -598,14 +598,14 @@ namespace PROTOCOL
 				
 				NrTSingleton<CTextParser>.Instance.ReplaceParam(ref ParsingText, Text, "param", eGS_SIEGEGUILDBATTLE_REWARDGIVE_SET_ACK.i32Gold_Change.ToString("n0"));
 
-				GlobalFunc.SetSystemMessage(ParsingText, GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+				GlobalFunc.SetSystemMessage(ParsingText, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 				
 				MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.TakeReward(eGS_SIEGEGUILDBATTLE_REWARDGIVE_SET_ACK.i32Gold_Change);
 			}
 		}
 		else if(eGS_SIEGEGUILDBATTLE_REWARDGIVE_SET_ACK.i32Result == -1)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 288), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("Notify", 288), GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 			
 			// On result -1, IsRewardIng is reset. Other nonzero results leave it unchanged.
 			MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsRewardIng = false;
@@ -627,12 +627,12 @@ namespace PROTOCOL
 		
 		if(GS_GM_PVP_SEASON_INIT_NFY.i32Result != 0)
 		{
-			GlobalFunc.SetSystemMessage("시즌 초기화 실패, 확인해주세요", GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+			GlobalFunc.SetSystemMessage("시즌 초기화 실패, 확인해주세요", GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 
 			return;
 		}
 
-		GlobalFunc.SetSystemMessage("시즌 초기화 성공", GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEM_TYPE_NOTIFY);
+		GlobalFunc.SetSystemMessage("시즌 초기화 성공", GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE);
 	}
 
 	public static void GS_PVP_SEASONINFO_GET_NFY(NkDeserializePacket kDeserializePacket)

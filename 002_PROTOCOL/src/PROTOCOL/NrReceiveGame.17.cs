@@ -21,7 +21,7 @@ namespace PROTOCOL
 			{
 				DISPOSABLE_UNIT_INFO pkInfo = kDeserializePacket.GetPacket<DISPOSABLE_UNIT_INFO>();
 				NrTSingleton<CTerritory>.Instance.AddDisposableUnit((int)pkInfo.unitKind, (int)pkInfo.unitLevel);
-				GlobalFunc.SetSystemMessage(string.Format("ADDED DISPOSABLE UNIT : KIND:{0}/LEVEL:{1}", pkInfo.unitKind, pkInfo.unitLevel), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+				GlobalFunc.SetSystemMessage(string.Format("ADDED DISPOSABLE UNIT : KIND:{0}/LEVEL:{1}", pkInfo.unitKind, pkInfo.unitLevel), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			}
 		}
 
@@ -40,7 +40,7 @@ namespace PROTOCOL
 			// set either way.
 			if (packet.byIsUpGrade == 1)
 			{
-				GlobalFunc.SetSystemMessage("등급이 태왕으로 올랐습니다! 축하합니다!", GameDef.eSYSTEM_MESSAGE_TYPE.DECORATION_EFFECT, 0L);
+				GlobalFunc.SetSystemMessage("등급이 태왕으로 올랐습니다! 축하합니다!", GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0L);
 			}
 		}
 
@@ -102,7 +102,7 @@ namespace PROTOCOL
 					num = 443;
 					break;
 				}
-				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", num), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+				GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", num), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			}
 		}
 
@@ -290,7 +290,7 @@ namespace PROTOCOL
 			NrTSingleton<PVP_ButtonManager>.Instance.Release_ButtonCheck(5);
 			if (packet.i32Result < 0)
 			{
-				GlobalFunc.SetSystemMessage("실패!", GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+				GlobalFunc.SetSystemMessage("실패!", GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				return;
 			}
 			// When the target is the local user, only the user's own best points are updated and
@@ -301,10 +301,10 @@ namespace PROTOCOL
 				NrTSingleton<CUser>.Instance.BestTacticsPoint = packet.i32BestTacticsPoint;
 				NrTSingleton<CUser>.Instance.BestEnemyPoint = packet.i32BestEnemyPoint;
 				string text = NTextManager.Instance.GetText("Notify", 332);
-				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.OATTACK_EFFECT, 2000L);
+				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 2000L);
 				return;
 			}
-			GlobalFunc.SetSystemMessage("칭찬을 했습니다!", GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+			GlobalFunc.SetSystemMessage("칭찬을 했습니다!", GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			int userSlotIndex = NrTSingleton<CPvproom>.Instance.GetUserSlotIndex(packet.i64TargetUID);
 			// A slot index of -1 means the target has no slot in the room, so no slot is marked.
 			if (userSlotIndex != -1)
@@ -329,19 +329,19 @@ namespace PROTOCOL
 			{
 				if (packet.Result == -9)
 				{
-					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "297", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "297", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				if (packet.Result == -12)
 				{
-					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "298", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "298", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				if (packet.Result == -11)
 				{
-					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "299", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "299", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				if (packet.Result == -13)
 				{
-					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "300", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "300", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				if (packet.Result == -14)
 				{
@@ -349,7 +349,7 @@ namespace PROTOCOL
 				}
 				if (packet.Result == -15)
 				{
-					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "298", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "298", string.Empty), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				return;
 			}
@@ -513,7 +513,7 @@ namespace PROTOCOL
 					"param",
 					text
 				});
-				GlobalFunc.SetSystemMessage(text3, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+				GlobalFunc.SetSystemMessage(text3, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				// The creation form is closed before the guild dialog is told, so only the guild
 				// dialog stays open.
 				UIFormManager.Instance.CloseUIForm("GuildOpen_New");
@@ -534,19 +534,19 @@ namespace PROTOCOL
 					case -20:
 					{
 						string text4 = NTextManager.Instance.GetText("Notify", "170", string.Empty);
-						GlobalFunc.SetSystemMessage(text4, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+						GlobalFunc.SetSystemMessage(text4, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 						break;
 					}
 					case -5:
 					{
 						string text5 = NTextManager.Instance.GetText("Notify", "162", string.Empty);
-						GlobalFunc.SetSystemMessage(text5, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+						GlobalFunc.SetSystemMessage(text5, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 						break;
 					}
 					case -30:
 					{
 						string text6 = NTextManager.Instance.GetText("Notify", "171", string.Empty);
-						GlobalFunc.SetSystemMessage(text6, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+						GlobalFunc.SetSystemMessage(text6, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 						break;
 					}
 					}
@@ -554,7 +554,7 @@ namespace PROTOCOL
 				else
 				{
 					string text7 = NTextManager.Instance.GetText("Notify", "172", string.Empty);
-					GlobalFunc.SetSystemMessage(text7, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(text7, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				break;
 			}
@@ -572,7 +572,7 @@ namespace PROTOCOL
 				NrTSingleton<NewGuildManager>.Instance.Clear();
 				NrTSingleton<NewGuildManager>.Instance.Leave();
 				string text = NTextManager.Instance.GetText("Notify", "163", string.Empty);
-				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+				GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				UIFormManager.Instance.CloseUIForm("Guild_New4");
 				UIFormManager.Instance.CloseUIForm("Guild_MemberNews2");
 				ChatManager.Instance.ClearChatList();
@@ -581,7 +581,7 @@ namespace PROTOCOL
 			case 1:
 			{
 				string text2 = NTextManager.Instance.GetText("Notify", "164", string.Empty);
-				GlobalFunc.SetSystemMessage(text2, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+				GlobalFunc.SetSystemMessage(text2, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				break;
 			}
 			}
@@ -609,12 +609,12 @@ namespace PROTOCOL
 				if (packet.i32Result == 6003)
 				{
 					string text = NTextManager.Instance.GetText("Notify", "228", string.Empty);
-					GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(text, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				else if (packet.i32Result == 6004)
 				{
 					string text2 = NTextManager.Instance.GetText("Notify", "229", string.Empty);
-					GlobalFunc.SetSystemMessage(text2, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(text2, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				GuildDlg guildDlg2 = UIFormManager.Instance.FindUIForm<GuildDlg>("Guild_New4");
 				if (guildDlg2 != null)

@@ -412,22 +412,22 @@ namespace PROTOCOL
                 if (result.Result == -9) // 방어자와 매칭실패
                 {
                     String szmessage = NTextManager.Instance.GetText("System", "297");
-                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                 }
                 if (result.Result == -12) //탐색중인 유저 없음
                 {
                     String szmessage = NTextManager.Instance.GetText("System", "298");
-                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                 }
                 if (result.Result == -11) // 본인의 영토에 사람이 있을때
                 {
                     String szmessage = NTextManager.Instance.GetText("System", "299");
-                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                 }
                 if (result.Result == -13) // 상대방이 이미 싸움중
                 {
                     String szmessage = NTextManager.Instance.GetText("System", "300");
-                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                 }
                 if (result.Result == -14)
                 {
@@ -436,13 +436,13 @@ namespace PROTOCOL
                 if (result.Result == -15)
                 {
                     String szmessage = NTextManager.Instance.GetText("System", "298");
-                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
 
                 }
                 if (result.Result == -8)    // 취소된 명령
                 {
                     String szmessage = NTextManager.Instance.GetText("Notify", "322");
-                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                    GlobalFunc.SetSystemMessage(szmessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
                 }
             }
             else
@@ -629,21 +629,21 @@ namespace PROTOCOL
                 string strMessage = NTextManager.Instance.GetText("Interface", "1838");
                 string strReplace = string.Empty;
                 NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strReplace, strMessage, "param1", stealInfos[0].ITEM_NAME, "param2", result.steal_item_num[0]);
-                GlobalFunc.SetSystemMessage(strReplace, GameDef.eSYSTEM_MESSAGE_TYPE.BATTLE_LETTERING, 0);
+                GlobalFunc.SetSystemMessage(strReplace, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
             else if (stealInfos.Count == 2)
             {
                 string strMessage = NTextManager.Instance.GetText("Interface", "1839");
                 string strReplace = string.Empty;
                 NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strReplace, strMessage, "param1", stealInfos[0].ITEM_NAME, "param2", result.steal_item_num[0], "param3", stealInfos[1].ITEM_NAME, "param4", result.steal_item_num[1]);
-                GlobalFunc.SetSystemMessage(strReplace, GameDef.eSYSTEM_MESSAGE_TYPE.BATTLE_LETTERING, 0);
+                GlobalFunc.SetSystemMessage(strReplace, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
             else if (stealInfos.Count == 3)
             {
                 string strMessage = NTextManager.Instance.GetText("Interface", "1840");
                 string strReplace = string.Empty;
                 NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strReplace, strMessage, "param1", stealInfos[0].ITEM_NAME, "param2", result.steal_item_num[0], "param3", stealInfos[1].ITEM_NAME, "param4", result.steal_item_num[1], "param5", stealInfos[2].ITEM_NAME, "param6", result.steal_item_num[2]);
-                GlobalFunc.SetSystemMessage(strReplace, GameDef.eSYSTEM_MESSAGE_TYPE.BATTLE_LETTERING, 0);
+                GlobalFunc.SetSystemMessage(strReplace, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
 
             if (result.horse_getted > 0)
@@ -651,19 +651,19 @@ namespace PROTOCOL
                 string strMessage = NTextManager.Instance.GetText("System", "320");
                 string strReplace = string.Empty;
                 NrTSingleton<CTextParser>.Instance.ReplaceParam(ref strReplace, strMessage, "param", result.horse_getted);
-                GlobalFunc.SetSystemMessage(strReplace, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                GlobalFunc.SetSystemMessage(strReplace, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
 
             if (result.no_prisoncamp_message == true)
             {
                 string strMessage = NTextManager.Instance.GetText("Notify", "224");
-                GlobalFunc.SetSystemMessage(strMessage, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                GlobalFunc.SetSystemMessage(strMessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
 
             if (result.no_horsehouse_message == true)
             {
                 string strMessage = NTextManager.Instance.GetText("Notify", "225");
-                GlobalFunc.SetSystemMessage(strMessage, GameDef.eSYSTEM_MESSAGE_TYPE.LARGE_LETTERING, 0);
+                GlobalFunc.SetSystemMessage(strMessage, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             }
         }
 

@@ -659,7 +659,7 @@ namespace PROTOCOL
 
             // 유저 기반의 도전 과제 퀘스트가 끝났다는 메시지를 출력합니다.
             // 대규모 메시지 출력.
-            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "301"), GameDef.eSYSTEM_MESSAGE_TYPE.SAY, 0);
+            GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", "301"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
             NrTSingleton<NpcGuide>.Instance.CheckCondition();
 
             NrTSingleton<FiveRocksEventManager>.Instance.CustomEvent("jade", "inflow", "castlemode", kPacket.Cash - iCurCash);

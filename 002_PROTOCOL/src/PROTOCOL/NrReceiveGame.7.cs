@@ -48,13 +48,13 @@ namespace PROTOCOL
 						"param3",
 						string.Format("{0:N0}", num)
 					});
-					GlobalFunc.SetSystemMessage(text4, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(text4, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 			}
 			else if (packet.Result == -9)
 			{
 				string text5 = ValtaNix.NTextManager.Instance.GetText("Notify", "200");
-				GlobalFunc.SetSystemMessage(text5, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+				GlobalFunc.SetSystemMessage(text5, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			}
 		}
 
@@ -84,7 +84,7 @@ namespace PROTOCOL
 				"param",
 				text
 			});
-			GlobalFunc.SetSystemMessage(text3, GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+			GlobalFunc.SetSystemMessage(text3, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 		}
 
 		public static void GS_GENERAL_CASH_TREAT_ACK(NkDeserializePacket kDeserializePacket)
@@ -115,7 +115,7 @@ namespace PROTOCOL
 			// saved. Otherwise nothing happens.
 			if (packet.user_saved > 0)
 			{
-				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "303"), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "303"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				NrTSingleton<CTerritory>.Instance.RepositionCampUnit();
 			}
 		}
@@ -134,7 +134,7 @@ namespace PROTOCOL
 				// and without touching the guard time or cash.
 				if (packet.Result == 25)
 				{
-					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 452), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", 452), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 				}
 				return;
 			}
@@ -148,7 +148,7 @@ namespace PROTOCOL
 			}
 			NrTSingleton<CTerritory>.Instance.SetGuardTime(num);
 			NrTSingleton<CTerritory>.Instance.SetCash(packet.cash_cur);
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "304"), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "304"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 			NrTSingleton<FiveRocksEventManager>.Instance.CustomEvent("jade", "consume", "castlemode", 0L);
 		}
 
@@ -567,7 +567,7 @@ namespace PROTOCOL
 			{
 				NrTSingleton<CTerritory>.Instance.BeaconPushTime = packet.BeaconPushTime;
 			}
-			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "305"), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL, 0L);
+			GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "305"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0L);
 		}
 
 		public static void GS_PLUNDER_REWARD_SET_ACK(NkDeserializePacket kDeserializePacket)

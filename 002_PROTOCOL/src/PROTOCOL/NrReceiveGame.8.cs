@@ -130,7 +130,7 @@ namespace PROTOCOL
 			// When the player saved the plan, the full general-control screen is rebuilt and every
 			// camp unit is repositioned. Otherwise only the two named units are moved.
 			if (0 < packet.user_saved) {
-				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "303"), GameDef.eSYSTEM_MESSAGE_TYPE.IN_METTER_FLOATTING);
+				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "303"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 				ControlGeneralNewDlg frag = UIFormManager.Instance.GetUIForm<ControlGeneralNewDlg>("ControlGeneral_New", "UI Root (2D)", TsLoadRequest.LoadType.None);
 				frag.UpdateUI();
 				NrTSingleton< CTerritory >.Instance.RepositionCampUnit();
@@ -327,7 +327,7 @@ namespace PROTOCOL
 				string resultMsg = ValtaNix.NTextManager.Instance.GetText("System", "176");
 				string szMsg = string.Empty;
 				NrTSingleton<CTextParser>.Instance.ReplaceParam( ref szMsg, resultMsg, "param", kInfo.ITEM_NAME, "param1", num );
-				GlobalFunc.SetSystemMessage(szMsg, GameDef.eSYSTEM_MESSAGE_TYPE.IN_METTER_FLOATTING);
+				GlobalFunc.SetSystemMessage(szMsg, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			}
 		}
 
@@ -415,15 +415,15 @@ namespace PROTOCOL
 				// shown as a missing recipient.
 				if (packet.Result == -1)
 				{	// BlockUser
-					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "306"), GameDef.eSYSTEM_MESSAGE_TYPE.IN_METTER_FLOATTING);
+					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "306"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 				}
 				else if (packet.Result == -90)
 				{	// SessionOut
-					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "307"), GameDef.eSYSTEM_MESSAGE_TYPE.IN_METTER_FLOATTING);
+					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "307"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 				}
 				else
 				{	// NonExistUser
-					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "308"), GameDef.eSYSTEM_MESSAGE_TYPE.IN_METTER_FLOATTING);
+					GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "308"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 				}
 			}
 			else
@@ -432,7 +432,7 @@ namespace PROTOCOL
 				string szMsg = string.Empty;
 				string name = TKString.NEWString(packet.CharName_Recv);
 				NrTSingleton<CTextParser>.Instance.ReplaceParam( ref szMsg, resultMsg, "param", name );
-				GlobalFunc.SetSystemMessage(szMsg, GameDef.eSYSTEM_MESSAGE_TYPE.IN_METTER_FLOATTING);
+				GlobalFunc.SetSystemMessage(szMsg, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			}
 		}
 		

@@ -25,14 +25,14 @@ namespace PROTOCOL
             {
 			case MESSAGE.ID.eMESSAGE_ID.MESSAGE_NEW_MAIL:
 			{
-				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "310"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NORMAL_ANI, 0);
+				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "310"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
 				NrTSingleton<MailDetector>.Instance.checkNewMail();
 			}
 			break;
 
 			case MESSAGE.ID.eMESSAGE_ID.MESSAGE_NEW_QUEST_MAIL:
 			{
-				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "311"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NORMAL_ANI, 0);
+				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "311"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
                 NrTSingleton<MailDetector>.Instance.checkNewMail();
 			}
 			break;
@@ -40,13 +40,13 @@ namespace PROTOCOL
 			// This case only shows the text and does not trigger a new-mail check.
 			case MESSAGE.ID.eMESSAGE_ID.MESSAGE_FULL_RICE_STORAGE_GET_MAIL:
 			{
-				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "312"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NORMAL_ANI, 0);                
+				GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "312"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);                
 			}
             break;
 
             case MESSAGE.ID.eMESSAGE_ID.MESSAGE_NEW_BEACON_REWARD_MAIL:
             {
-                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "310"), GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NORMAL_ANI, 0);
+                GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "310"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
                 NrTSingleton<MailDetector>.Instance.checkNewMail();
             }
             break;
@@ -54,7 +54,7 @@ namespace PROTOCOL
             case MESSAGE.ID.eMESSAGE_ID.MESSAGE_NEW_LOCAL_COMMUNITY_JOIN_REWARD_MAIL:
             {
                 string szMessage = ValtaNix.NTextManager.Instance.GetText("Notify", "196");
-                GlobalFunc.SetSystemMessage(szMessage, GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NORMAL_ANI, 0);
+                GlobalFunc.SetSystemMessage(szMessage, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
                 NrTSingleton<MailDetector>.Instance.checkNewMail();
             }
             break;
@@ -62,7 +62,7 @@ namespace PROTOCOL
             case MESSAGE.ID.eMESSAGE_ID.MESSAGE_NEW_TIME_SUBTRACT:
             {
                 string szMessage = ValtaNix.NTextManager.Instance.GetText("Notify", "222");
-                GlobalFunc.SetSystemMessage(szMessage, GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NORMAL_ANI, 0);
+                GlobalFunc.SetSystemMessage(szMessage, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
                 NrTSingleton<MailDetector>.Instance.checkNewMail();
             }
             break;
@@ -77,7 +77,7 @@ namespace PROTOCOL
             case MESSAGE.ID.eMESSAGE_ID.MESSAGE_NEW_GOOGLE_PROMOCODE:
             {
                 string szMessage = ValtaNix.NTextManager.Instance.GetText("Interface", "2056");
-                GlobalFunc.SetSystemMessage(szMessage, GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NORMAL_ANI, 0);
+                GlobalFunc.SetSystemMessage(szMessage, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
                 NrTSingleton<MailDetector>.Instance.checkNewMail();
             }
             break;
@@ -152,7 +152,7 @@ namespace PROTOCOL
             SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgHashkeyFailed(packet.serverframe, packet.failed_uid));            
 
             string szMessage = ValtaNix.NTextManager.Instance.GetText("PvP", 481);
-            GlobalFunc.SetSystemMessage(szMessage, GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NORMAL_ANI, 0);
+            GlobalFunc.SetSystemMessage(szMessage, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
         }
 
 		public static void GS_PVP_PANELTY_REFRESH_NFY(NkDeserializePacket kDeserializePacket)
@@ -301,7 +301,7 @@ namespace PROTOCOL
             // output_mode 0 shows a notice banner; any other value shows a modal box with the same
             // text.
             if (pkRecv.output_mode == 0)
-                GlobalFunc.SetSystemMessage(szMsg, GameDef.eSYSTEM_MESSAGE_TYPE.SYSTEMMSG_NOTICE, 0);
+                GlobalFunc.SetSystemMessage(szMsg, GameDef.eSYSTEM_MESSAGE_TYPE.NOTICE, 0);
             else
                 NrTSingleton<MessageBox>.Instance.SetMessage(MessageBox.Type.MESSAGEBOX_TYPE3, null, null,
                                                 ValtaNix.NTextManager.Instance.GetText("Systemlogin", "43"),

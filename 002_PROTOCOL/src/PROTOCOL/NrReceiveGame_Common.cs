@@ -40,7 +40,7 @@ namespace PROTOCOL
             }
             NrTSingleton<CTerritory>.Instance.UpdateUI();
             NrTSingleton<ResourceUIManager>.Instance.UpdateResourceUI();
-            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "301"), GameDef.eSYSTEM_MESSAGE_TYPE.NORMAL_1);
+            GlobalFunc.SetSystemMessage(ValtaNix.NTextManager.Instance.GetText("System", "301"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);
             PVP_MainUIDlg PVP_MainUIDlg = UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>("PVP_MainUI6");
             if(null != PVP_MainUIDlg)
                 PVP_MainUIDlg.UpdateCash();

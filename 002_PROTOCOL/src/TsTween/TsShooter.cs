@@ -3,7 +3,6 @@ using System;
 
 using TsTween;
 
-using NDebugLog = LOGNDebug.NDebugLog;
 
 namespace TsTween
 {	

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using NDebugLog = LOGNDebug.NDebugLog;
 
 namespace TsTween.Bullet
 {

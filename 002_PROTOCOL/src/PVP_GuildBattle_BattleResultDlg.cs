@@ -77,7 +77,7 @@ public class PVP_GuildBattle_BattleResultDlg : UIForm
     // OpenInitialize.
     if (list_BattleResult_Data.Count <= 0)
     {
-      GlobalFunc.SetSystemMessage("결과가 없습니다", GameDef.eSYSTEM_MESSAGE_TYPE.WEBGAME_SMSG, 0L);
+      GlobalFunc.SetSystemMessage("결과가 없습니다", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
     }
     else
     {

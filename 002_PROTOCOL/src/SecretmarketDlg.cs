@@ -429,7 +429,7 @@ public class SecretmarketDlg : UIForm
 		{
 			string string_buff = ValtaNix.NTextManager.Instance.GetText("Interface", "266", string.Empty);
 
-			GlobalFunc.SetSystemMessage(string_buff, GameDef.eSYSTEM_MESSAGE_TYPE.MB_OK, 0);
+			GlobalFunc.SetSystemMessage(string_buff, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 			return;
 		}
 
@@ -446,7 +446,7 @@ public class SecretmarketDlg : UIForm
             {
                 string string_buff = ValtaNix.NTextManager.Instance.GetText("Interface", "1622", string.Empty);
 
-                GlobalFunc.SetSystemMessage(string_buff, GameDef.eSYSTEM_MESSAGE_TYPE.MB_OK, 0);
+                GlobalFunc.SetSystemMessage(string_buff, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
                 return;
             }
         }
@@ -483,7 +483,7 @@ public class SecretmarketDlg : UIForm
 		{
 			string string_buff = ValtaNix.NTextManager.Instance.GetText("Interface", "1620", string.Empty);
 
-			GlobalFunc.SetSystemMessage(string_buff, GameDef.eSYSTEM_MESSAGE_TYPE.MB_OK, 0);
+			GlobalFunc.SetSystemMessage(string_buff, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 			return;
 		}
 		
@@ -505,7 +505,7 @@ public class SecretmarketDlg : UIForm
 		{
 			string string_buff = ValtaNix.NTextManager.Instance.GetText("Interface", "1621", string.Empty);
 
-			GlobalFunc.SetSystemMessage(string_buff, GameDef.eSYSTEM_MESSAGE_TYPE.MB_OK, 0);
+			GlobalFunc.SetSystemMessage(string_buff, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0);
 			return;
 		}
 

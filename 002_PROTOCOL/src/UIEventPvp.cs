@@ -80,13 +80,13 @@ public class UIEventPvp : MonoBehaviour
 		if(NrTSingleton<CPvproom>.Instance.GetUserCnt()!=2 && NrTSingleton<CPvproom>.Instance.PlayerCountType == 0 ||
 			NrTSingleton<CPvproom>.Instance.GetUserCnt()!=4 && NrTSingleton<CPvproom>.Instance.PlayerCountType == 1)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "283"), GameDef.eSYSTEM_MESSAGE_TYPE.eSK_SELECT_ONE);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "283"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 		
 		if(NrTSingleton<CPvproom>.Instance.ChiefUid!=NrTSingleton<CUser>.Instance.UID)
 		{
-			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "286"), GameDef.eSYSTEM_MESSAGE_TYPE.eSK_SELECT_ONE);
+			GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("PvP", "286"), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 			return;
 		}
 		

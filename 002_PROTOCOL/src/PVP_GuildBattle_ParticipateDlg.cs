@@ -53,7 +53,7 @@ public class PVP_GuildBattle_ParticipateDlg : UIForm
     // grid stays empty.
     if (guildId <= 0L)
     {
-      GlobalFunc.SetSystemMessage("가입되어있는 동맹이 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.WEBGAME_SMSG, 0L);
+      GlobalFunc.SetSystemMessage("가입되어있는 동맹이 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
     }
     else
     {
@@ -89,7 +89,7 @@ public class PVP_GuildBattle_ParticipateDlg : UIForm
   {
     if (a_listData.Count <= 0)
     {
-      GlobalFunc.SetSystemMessage("결과가 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.WEBGAME_SMSG, 0L);
+      GlobalFunc.SetSystemMessage("결과가 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
     }
     else
     {
