@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// "SpecialPanel_Exit": asks whether to leave the game; Yes saves the sound settings and quits.
+/// The exit prompt that the back key opens when no other prompt applies: Yes quits the
+/// application, No closes the prompt.
 /// </summary>
 public class SpecialPanel_ExitDlg : UIForm
 {
@@ -10,24 +11,23 @@ public class SpecialPanel_ExitDlg : UIForm
 
 	public override void BindUIControls()
 	{
-		var transButtonType = NkUtil.GetChildNoRecursive(UIObject.transform, "Button_Type2");
-		if (null != transButtonType)
-		{
-			this.BindControl<UIButtonEx>(transButtonType, ref _buttonYes, "Button_Yes");
-			this.BindControl<UIButtonEx>(transButtonType, ref _buttonNo, "Button_No");
-		}
+		this.BindControl<UIButtonEx>( UIObject.transform, ref _buttonYes, "Button_Yes" );
+		this.BindControl<UIButtonEx>( UIObject.transform, ref _buttonNo, "Button_No" );
 	}
 
 	public override void BindUIEvents()
 	{
-		BindEvent(_buttonYes, OnClickYes);
-		BindEvent(_buttonNo, Close);
+		BindEvent( _buttonYes, OnClickYes );
+		BindEvent( _buttonNo, OnClickNo );
 	}
 
 	void OnClickYes()
 	{
-		Close();
-		NrTSingleton<GameSetting>.Instance.save_music_sfx();
 		Application.Quit();
+	}
+
+	void OnClickNo()
+	{
+		Close();
 	}
 }

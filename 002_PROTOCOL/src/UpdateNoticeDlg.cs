@@ -1,26 +1,8 @@
-using UnityEngine;
-
 /// <summary>
-/// "UpdateNotify_New": the client has been updated; OK ends the application so that the new one
-/// starts.
+/// The notice that a newer client must be installed, opened when the login answer asks for a
+/// client patch. It has no controls of its own: its button is bound by the panel to
+/// UIEventCommon.OnClickUpdate, which opens the download page.
 /// </summary>
 public class UpdateNoticeDlg : UIForm
 {
-	UIButtonEx _buttonOk;
-
-	public override void BindUIControls()
-	{
-		this.BindControl<UIButtonEx>(UIObject.transform, ref _buttonOk, "Button_OK");
-	}
-
-	public override void BindUIEvents()
-	{
-		BindEvent(_buttonOk, OnClickOk);
-	}
-
-	void OnClickOk()
-	{
-		Close();
-		Application.Quit();
-	}
 }
