@@ -19,7 +19,8 @@ public class UIBlink : MonoBehaviour
 			if (null == _widget)
 				return;
 		}
-		_widget.alpha = Mathf.PingPong(Time.time / _blinkTime, 1f);
+		float t = (Time.time / _blinkTime) % 2f;
+		_widget.alpha = (t > 1f) ? 2f - t : t;
 	}
 
 	void OnDisable()
