@@ -164,6 +164,10 @@ namespace UnityEngine
 					found.Add((T)(object)c);
 				}
 			}
+			if (found.Count == 0 && IsPlaceholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+			{
+				found.Add((T)(object)AddComponent(typeof(T)));
+			}
 			return found.ToArray();
 		}
 
