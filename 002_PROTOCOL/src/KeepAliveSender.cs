@@ -1,10 +1,6 @@
-using System;
-using PROTOCOL.GAME;
-using PROTOCOL.GAME.ID;
-
 /// <summary>
-/// Once GS_ENCRYPTKEY_NFY has switched it on, sends GS_KEEP_ALIVE_REQ every
-/// GameDef.SEND_KEEPALIVE_TICK milliseconds so the game server keeps the link; CheckNetAlive also sends one at once to probe the link.
+/// Keeps the game server connection alive: once the connection is set up (SetActivity(true) on the
+/// encrypt key), Update sends a keep-alive request every GameDef.SEND_KEEPALIVE_TICK milliseconds.
 /// </summary>
 public class KeepAliveSender : NrTSingleton<KeepAliveSender>
 {
@@ -15,23 +11,29 @@ public class KeepAliveSender : NrTSingleton<KeepAliveSender>
 	{
 	}
 
-	public void SetActivity(bool bActivity)
+	public void SetActivity( bool activity )
 	{
-		m_bActivity = bActivity;
-		m_lLastSendTick = Environment.TickCount64;
-	}
-
-	public void Update()
-	{
-		if (m_bActivity && Environment.TickCount64 - m_lLastSendTick >= GameDef.SEND_KEEPALIVE_TICK)
-		{
-			SendKeepAliveReq();
-		}
+		m_bActivity = activity;
+		m_lLastSendTick = PublicMethod.GetTick();
 	}
 
 	public void SendKeepAliveReq()
 	{
-		m_lLastSendTick = Environment.TickCount64;
-		PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GS_KEEP_ALIVE_REQ, new GS_KEEP_ALIVE_REQ());
+		m_lLastSendTick = PublicMethod.GetTick();
+		PROTOCOL.GAME.GS_KEEP_ALIVE_REQ req = new PROTOCOL.GAME.GS_KEEP_ALIVE_REQ();
+		PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_KEEP_ALIVE_REQ, req );
+	}
+
+	public void Update()
+	{
+		if ( m_bActivity == false )
+		{
+			return;
+		}
+
+		if ( PublicMethod.GetTick() - m_lLastSendTick >= GameDef.SEND_KEEPALIVE_TICK )
+		{
+			SendKeepAliveReq();
+		}
 	}
 }
