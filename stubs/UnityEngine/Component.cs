@@ -87,6 +87,11 @@ namespace UnityEngine
 			return m_GameObject.GetComponentsInChildren<T>(includeInactive);
 		}
 
+		public Component[] GetComponentsInChildren(Type type, bool includeInactive)
+		{
+			return Array.FindAll(m_GameObject.GetComponentsInChildren<Component>(includeInactive), type.IsInstanceOfType);
+		}
+
 		public T[] GetComponents<T>()
 		{
 			return m_GameObject.GetComponents<T>();
