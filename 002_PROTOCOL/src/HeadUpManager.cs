@@ -1,9 +1,10 @@
+using System.Collections;
 using UnityEngine;
 
 /// <summary>
 /// Holds the head-up displays (HP bars, labels, gauges) that float over the map's objects. Init,
 /// run once at start, makes their persistent root under the NGUI camera's anchor, so they draw with
-/// the UI.
+/// the UI. The pool starts empty at CreateHeadUpPool and fills as head-ups are given back.
 /// </summary>
 public class HeadUpManager : NrTSingleton<HeadUpManager>
 {
@@ -32,5 +33,11 @@ public class HeadUpManager : NrTSingleton<HeadUpManager>
 		{
 			Object.DontDestroyOnLoad( m_Root );
 		}
+	}
+
+	public IEnumerator CreateHeadUpPool( bool useCoroutine )
+	{
+		Init();
+		yield break;
 	}
 }

@@ -46,6 +46,26 @@ public static class InstantObjectManager
 		s_Prefabs.Add( prefName, kCopy );
 	}
 
+	/// <summary>
+	/// One effect of a preloaded effect pack: kept as a prefab copy and counted on the game data
+	/// loading bar, as the pack loads of buildings and sounds are.
+	/// </summary>
+	public static void EffectPreLoadComplete_Unit( string strKey, Object obj )
+	{
+		AddPrefabCaching( strKey, obj as GameObject );
+		++TsLoaderManager.Instance.LoadCompleteCnt;
+		LoginProgress.Instance.SetProgressBar_Percentage( LoginProgress.ProgressBarKind.PK_GAMEDATA, 6, TsLoaderManager.Instance.LoadCompleteCnt, TsLoaderManager.Instance.GetTotalMaxLoadCnt() );
+	}
+
+	/// <summary>
+	/// The whole pack is in; its effects are copied already, so the pack itself goes.
+	/// </summary>
+	public static void EffectPreLoadComplete_Pack( GameObject PackRoot )
+	{
+		Object.Destroy( PackRoot );
+		Debug.Log( "Effect pack loaded." );
+	}
+
 	public static void Remove( string prefName, GameObject obj )
 	{
 		if ( obj == null )

@@ -7,7 +7,8 @@ namespace Teldetec.Framework.Stage
 	/// Runs the stages: a stage change is only reserved and takes effect at the next Update. A move
 	/// exits every stage on the stack and enters the new one; a push enters the new one on top and
 	/// keeps the stage under it, which is no longer updated; a reload exits the top stage and enters
-	/// it again. Update then runs the common parallel tasks and the top stage.
+	/// it again. Update then runs the common parallel tasks and the top stage. Each stage entered
+	/// is logged.
 	/// </summary>
 	public static class StageSystem
 	{
@@ -77,6 +78,7 @@ namespace Teldetec.Framework.Stage
 
 		private static void EnterStage( AStage stage )
 		{
+			UnityEngine.Debug.Log( "Enter stage " + stage.GetType().Name );
 			stage.OnPrepareSceneChange();
 			stage.OnEnter();
 		}
