@@ -433,6 +433,11 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
 		{
+			if (!owner.gameObject.activeInHierarchy)
+			{
+				Debug.LogError("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
+				return null;
+			}
 			Coroutine c = new Coroutine(owner, routine, methodName);
 			s_Coroutines.Add(c);
 			Advance(c);
