@@ -100,4 +100,17 @@ public class FrameworkTests
 		Assert.Equal("Type", dr.GetNextSection().SectionName);
 		Assert.Null(dr.GetNextSection());
 	}
+
+	[Fact]
+	public void TextKeyMessageShowsTheReadersTextWithItsValues()
+	{
+		NTextManager.Instance.AddText("PvP", "689", "@username@ left the guild battle");
+		NParamString message = new NParamString();
+		message.SetFormat("pvp", "689");
+		message.AddParam("@username@", "Kim");
+
+		NParamString reader = new NParamString();
+		Assert.Equal("Kim left the guild battle", reader.ParseParamString(message.ToString(), NTextManager.Instance));
+		Assert.Equal("plain chat", reader.ParseParamString("plain chat", NTextManager.Instance));
+	}
 }
