@@ -1,0 +1,70 @@
+// Stand-in for NGUI's UIInput: a text field (UIInput.selection is the one that has the focus).
+// Setting value shows it on the label and runs the onChange delegates; Submit (the Enter key) runs
+// the onSubmit delegates, each with UIInput.current set to the field.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+	public static UIInput current;
+	public static UIInput selection;
+
+	public UILabel label;
+	public Color caretColor = new Color(1f, 1f, 1f, 0.8f);
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
+	public List<EventDelegate> onChange = new List<EventDelegate>();
+
+	string mValue = string.Empty;
+
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			if (value == null)
+			{
+				value = string.Empty;
+			}
+			if (mValue != value)
+			{
+				mValue = value;
+				if (label != null)
+				{
+					label.text = value;
+				}
+				if (current == null)
+				{
+					current = this;
+					EventDelegate.Execute(onChange);
+					current = null;
+				}
+			}
+		}
+	}
+
+	public bool isSelected
+	{
+		get { return selection == this; }
+		set
+		{
+			if (value)
+			{
+				selection = this;
+			}
+			else if (selection == this)
+			{
+				selection = null;
+			}
+		}
+	}
+
+	public void Submit()
+	{
+		if (current == null)
+		{
+			current = this;
+			EventDelegate.Execute(onSubmit);
+			current = null;
+		}
+	}
+}
