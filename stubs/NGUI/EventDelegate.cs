@@ -84,7 +84,11 @@ public class EventDelegate
 		{
 			return false;
 		}
-		MethodInfo method = mTarget.GetType().GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, System.Type.EmptyTypes, null);
+		MethodInfo method = null;
+		for (System.Type type = mTarget.GetType(); type != null && method == null; type = type.BaseType)
+		{
+			method = type.GetMethod(mMethodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, System.Type.EmptyTypes, null);
+		}
 		if (method == null)
 		{
 			Debug.LogError("Could not find method '" + mMethodName + "' on " + mTarget.GetType());
