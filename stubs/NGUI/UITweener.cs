@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UITweener: moves a value from "from" to "to" over duration seconds of the
-// frame loop, once, looping or back and forth; when a single run ends it runs the onFinished
-// delegates with UITweener.current set to it and switches itself off. The stand-in eases linearly.
+// frame loop (unscaled when ignoreTimeScale), once, looping or back and forth; when a single run
+// ends it runs the onFinished delegates with UITweener.current set to it and switches itself off.
+// The stand-in eases linearly.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -40,7 +41,7 @@ public abstract class UITweener : MonoBehaviour
 
 	void Update()
 	{
-		float delta = Time.deltaTime;
+		float delta = ignoreTimeScale ? EngineLoop.FixedStep : Time.deltaTime;
 		if (!mStarted)
 		{
 			mStarted = true;

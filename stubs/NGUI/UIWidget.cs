@@ -66,7 +66,11 @@ public class UIWidget : UIRect
 
 	public Vector3 worldCenter
 	{
-		get { return transform.position; }
+		get
+		{
+			Vector2 po = NGUIMath.GetPivotOffset(mPivot);
+			return transform.TransformPoint(new Vector3((0.5f - po.x) * mWidth, (0.5f - po.y) * mHeight, 0f));
+		}
 	}
 
 	public void SetDimensions(int w, int h)
