@@ -239,16 +239,16 @@ namespace PROTOCOL
 			GS_RELOGIN_ACK packet = kDeserializePacket.GetPacket<GS_RELOGIN_ACK>();
 			switch (packet.Result)
 			{
-			case eLOGIN_RESULT.SUCCESS:
+			case eLOGIN_RESULT.R_SUCCESS:
 				NrTSingleton<CAutoRelogin>.Instance.OnReloginSuccessed();
 				break;
-			case eLOGIN_RESULT.DB_ERROR:
+			case eLOGIN_RESULT.R_RETRY_CONNECT:
 				NrTSingleton<CAutoRelogin>.Instance.OnReloginFailed();
 				break;
-			case eLOGIN_RESULT.NEED_RETRY:
+			case eLOGIN_RESULT.R_RETRY_LOGIN:
 				NrTSingleton<CAutoRelogin>.Instance.OnReloginRetry();
 				break;
-			case eLOGIN_RESULT.AUTH_BAD_AUTHKEY_RE:
+			case eLOGIN_RESULT.R_LOGIN_BLOCKED:
 				NrTSingleton<CAutoRelogin>.Instance.OnReloginFailed();
 				break;
 			}

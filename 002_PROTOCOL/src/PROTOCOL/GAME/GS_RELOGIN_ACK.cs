@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_RELOGIN_ACK
 	{
-		public int Result;
+		public eLOGIN_RESULT Result;
 	}
 }
