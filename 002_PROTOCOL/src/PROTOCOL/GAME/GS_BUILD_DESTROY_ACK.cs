@@ -5,9 +5,9 @@ namespace PROTOCOL.GAME
 	public class GS_BUILD_DESTROY_ACK
 	{
 		public int Prisoner;
-		[Length(10)]
+		[Length(3)]
 		public int[] steal_item_kind;
-		[Length(10)]
+		[Length(3)]
 		public int[] steal_item_level;
 		[Length(3)]
 		public int[] steal_item_num;

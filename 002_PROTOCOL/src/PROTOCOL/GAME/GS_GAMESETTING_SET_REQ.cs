@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_GAMESETTING_SET_REQ
 	{
-		[Length(10)]
-		public byte[] push = new byte[10];
+		[Length(8)]
+		public byte[] push = new byte[8];
 	}
 }

@@ -24,7 +24,7 @@ namespace PROTOCOL.GAME
 		public int BestTeamWorkPoint;
 		public int BestTacticsPoint;
 		public int BestEnemyPoint;
-		[Length(10)]
+		[Length(8)]
 		public int[] push;
 		public int IsSchoolRegion;
 		public int RegionLocalID;

@@ -7,31 +7,31 @@ namespace PROTOCOL.GAME
 		[Length(65)]
 		public char[] QuestKind;
 		public short MapUniq;
-		[Length(10)]
-		public int[] Kind = new int[10];
-		[Length(10)]
-		public short[] level = new short[10];
-		[Length(10)]
-		public short[] CellX = new short[10];
-		[Length(10)]
-		public short[] CellY = new short[10];
-		[Length(10)]
-		public short[] HpLevel = new short[10];
-		[Length(10)]
-		public byte[] Status = new byte[10];
-		[Length(10)]
-		public byte[] RoofColor = new byte[10];
-		[Length(10)]
-		public short[] Direction = new short[10];
-		[Length(10)]
-		public byte[] ALLY = new byte[10];
-		[Length(10)]
-		public int[] Info_Kind = new int[10];
-		[Length(10)]
-		public short[] Info_Count = new short[10];
-		[Length(10)]
-		public int[] Info_MaxCount = new int[10];
-		[Length(10)]
-		public int[] Info_Ally = new int[10];
+		[Length(250)]
+		public int[] Kind = new int[250];
+		[Length(250)]
+		public short[] level = new short[250];
+		[Length(250)]
+		public short[] CellX = new short[250];
+		[Length(250)]
+		public short[] CellY = new short[250];
+		[Length(250)]
+		public short[] HpLevel = new short[250];
+		[Length(250)]
+		public byte[] Status = new byte[250];
+		[Length(250)]
+		public byte[] RoofColor = new byte[250];
+		[Length(250)]
+		public short[] Direction = new short[250];
+		[Length(250)]
+		public byte[] ALLY = new byte[250];
+		[Length(250)]
+		public int[] Info_Kind = new int[250];
+		[Length(250)]
+		public short[] Info_Count = new short[250];
+		[Length(250)]
+		public int[] Info_MaxCount = new int[250];
+		[Length(250)]
+		public int[] Info_Ally = new int[250];
 	}
 }

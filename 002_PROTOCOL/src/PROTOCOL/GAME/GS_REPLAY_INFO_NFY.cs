@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Init;
 		public byte Cnt;
-		[Length(10)]
-		public REPLAY_INFO[] RePlayInfo = new REPLAY_INFO[10];
+		[Length(200)]
+		public REPLAY_INFO[] RePlayInfo = new REPLAY_INFO[200];
 	}
 }

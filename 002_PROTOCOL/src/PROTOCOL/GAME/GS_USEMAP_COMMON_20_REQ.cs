@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	public class GS_USEMAP_COMMON_20_REQ
 	{
 		public int i32Type;
-		[Length(10)]
-		public byte[] data20 = new byte[10];
+		[Length(20)]
+		public byte[] data20 = new byte[20];
 	}
 }
