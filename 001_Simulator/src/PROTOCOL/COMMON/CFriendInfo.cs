@@ -37,6 +37,15 @@ namespace PROTOCOL.COMMON
 		public byte						i8Status;							//	0:친구상태아님		1:Friend신청	2:Friend완료
 		public byte						i8FriendType;						//	0:서로친구 		  	1:내가일방적으로추가한친구
 		public int						i32RankingKind;						//  랭킹 등급(Grade Kind)
+
+		/// <summary>
+		/// i8Status values: RECOMMAND is 0 (not a friend yet), WAIT is 1 (a request waits).
+		/// </summary>
+		public enum STATUS
+		{
+			RECOMMAND = 0,
+			WAIT = 1,
+		}
 	}
 
     public class BEACON_UNIT_INFO
