@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 		public int rice_cur;
 		public int deposit_cur;
 		public int buildid;
-		public int time_cur;
+		public long time_cur;
 		public enum Result
 		{
 			SUCCESS,

@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int blockMode;
-		public int unblockDate;
+		public long unblockDate;
 		[Length(65)]
 		public char[] NewAuthKey;
 		public byte EventFlag;

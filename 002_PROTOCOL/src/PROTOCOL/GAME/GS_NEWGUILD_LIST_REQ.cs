@@ -8,6 +8,6 @@ namespace PROTOCOL.GAME
 		public bool sortLeagueRanking;
 		[Length(11)]
 		public char[] strGuildName;
-		public int onlyRecruit;
+		public bool onlyRecruit;
 	}
 }

@@ -39,7 +39,7 @@ namespace PROTOCOL.GAME
 		public int TotalTree;
 		public int TotalStone;
 		public int TotalIron;
-		public int ProtectTime_Attack;
+		public long ProtectTime_Attack;
 		public int DefenseGeneralKillCnt;
 		public int ItemNum;
 		public int ActionFlag1;

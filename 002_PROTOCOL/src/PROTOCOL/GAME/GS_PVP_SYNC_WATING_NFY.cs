@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_PVP_SYNC_WATING_NFY
 	{
 		public long UID;
-		public int accumulate_sec;
+		public long accumulate_sec;
 	}
 }

@@ -5,6 +5,6 @@ namespace PROTOCOL.GAME
 		public int result;
 		public int buildID;
 		public int workID;
-		public int new_completeTime;
+		public long new_completeTime;
 	}
 }

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_USEMAP_VALUE_GET_REQ
 	{
 		public long UserID;
-		public int MapKind;
+		public short MapKind;
 		public int i32SoloClientFrame;
 	}
 }

@@ -2,6 +2,6 @@ namespace PROTOCOL.GAME
 {
 	public class GS_USEMAP_VALUE_PARAM_SET_ACK
 	{
-		public int UserID;
+		public long UserID;
 	}
 }

@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	public class GS_USEMAP_VALUE_SET_REQ
 	{
 		public long UserID;
-		public int MapKind;
+		public short MapKind;
 		public int i32SoloClientFrame;
 		[Length(30)]
 		public int[] Param = new int[30];
