@@ -1,7 +1,7 @@
 using System.IO;
 using PROTOCOL;
 using PROTOCOL.COMMON;
-using ValtaNix.AuthServer.PROTOCOL;
+using PROTOCOL.GAME;
 using ValtaNix.Net.Serialization;
 using Xunit;
 
@@ -16,40 +16,40 @@ public class PacketSerializationTests
 	[Fact]
 	public void PacketWithStringsArraysAndCountedRecordsRoundTrips()
 	{
-		SU_SERVERINFO_ACK head = new SU_SERVERINFO_ACK();
-		head.worldListCount = 1;
-		head.worldList = "1\t첫 월드";
-		head.serverListCount = 2;
-		head.serverList = new string('x', 2000);
-		MAILBOX_INFO[] records = new MAILBOX_INFO[2];
-		for (int i = 0; i < records.Length; i++)
-		{
-			records[i] = new MAILBOX_INFO();
-			records[i].MailID = 1000L + i;
-			records[i].Rice = -1;
-			"닉네임".CopyTo(0, records[i].CharName_Send, 18, 3);
-		}
-
+		GS_TERRITORY_VISIT_ACK head = new GS_TERRITORY_VISIT_ACK();
+		head.MapUniq = 3;
+		head.NickName = "방문자".ToCharArray();
+		head.OwnerUID = -7L;
+		head.BuildCnt = 2;
+		head.UnitCnt = 1;
 		MemoryStream stream = new MemoryStream();
 		stream.WriteByte(0xEE);
 		Write(stream, head);
-		foreach (MAILBOX_INFO record in records)
+		for (int i = 0; i < head.BuildCnt; i++)
 		{
-			Write(stream, record);
+			BUILD_INFO building = new BUILD_INFO();
+			building.i64IDX = i + 1;
+			building.i16Cell_X = (short)(10 * i);
+			Write(stream, building);
 		}
+		UNIT_INFO unit = new UNIT_INFO();
+		unit.i32Cnt = 40;
+		Write(stream, unit);
 
 		NkDeserializePacket packet = new NkDeserializePacket(stream.ToArray(), 1);
-		SU_SERVERINFO_ACK readHead = packet.GetPacket<SU_SERVERINFO_ACK>();
-		Assert.Equal("1\t첫 월드", readHead.worldList);
-		Assert.Equal(1559, readHead.serverList.Length);
-		Assert.Equal(2, readHead.serverListCount);
-		for (int i = 0; i < readHead.serverListCount; i++)
+		GS_TERRITORY_VISIT_ACK readHead = packet.GetPacket<GS_TERRITORY_VISIT_ACK>();
+		Assert.Equal(3, readHead.MapUniq);
+		Assert.Equal(21, readHead.NickName.Length);
+		Assert.Equal("방문자", new string(readHead.NickName, 0, 3));
+		Assert.Equal('\0', readHead.NickName[3]);
+		Assert.Equal(-7L, readHead.OwnerUID);
+		for (int i = 0; i < readHead.BuildCnt; i++)
 		{
-			MAILBOX_INFO record = packet.GetPacket<MAILBOX_INFO>();
-			Assert.Equal(1000L + i, record.MailID);
-			Assert.Equal(-1, record.Rice);
-			Assert.Equal("닉네임", new string(record.CharName_Send, 18, 3));
+			BUILD_INFO building = packet.GetPacket<BUILD_INFO>();
+			Assert.Equal(i + 1, building.i64IDX);
+			Assert.Equal(10 * i, building.i16Cell_X);
 		}
+		Assert.Equal(40, packet.GetPacket<UNIT_INFO>().i32Cnt);
 		Assert.Equal(stream.Length - 1, packet.TotalReadByte);
 	}
 }
