@@ -52,4 +52,21 @@ public class PacketSerializationTests
 		Assert.Equal(40, packet.GetPacket<UNIT_INFO>().i32Cnt);
 		Assert.Equal(stream.Length - 1, packet.TotalReadByte);
 	}
+
+	[Fact]
+	public void AStringLongerThanItsLengthIsCutAndKeepsItsTerminator()
+	{
+		ValtaNix.AuthServer.PROTOCOL.SU_AUTO_LOGIN_REQ request = new ValtaNix.AuthServer.PROTOCOL.SU_AUTO_LOGIN_REQ();
+		request.authkey = new string('k', 40);
+		request.userSN = 5L;
+		MemoryStream stream = new MemoryStream();
+		Write(stream, request);
+
+		Assert.Equal(8 + 37 + 4 + 65 + 65, stream.Length);
+		Assert.Equal(0, stream.GetBuffer()[8 + 36]);
+		ValtaNix.AuthServer.PROTOCOL.SU_AUTO_LOGIN_REQ read = new NkDeserializePacket(stream.ToArray(), 0).GetPacket<ValtaNix.AuthServer.PROTOCOL.SU_AUTO_LOGIN_REQ>();
+		Assert.Equal(new string('k', 36), read.authkey);
+		Assert.Equal(5L, read.userSN);
+		Assert.Equal(string.Empty, read.extraDataSection);
+	}
 }
