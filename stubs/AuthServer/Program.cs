@@ -22,7 +22,7 @@ static class Program
 
 	private static void Main(string[] args)
 	{
-		servers = ReadRows(args.Length > 0 ? args[0] : "Resources/serverinfo.txt")[string.Empty].ToDictionary();
+		servers = ReadRows(args.Length > 0 ? args[0] : "stubs/HttpServer/patch/serverinfo.txt")[string.Empty].ToDictionary();
 		data = ReadRows(args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "authdata.txt"));
 		string[] self = servers["AuthServer"];
 		TcpListener listener = new TcpListener(IPAddress.Parse(self[1]), int.Parse(self[2]));

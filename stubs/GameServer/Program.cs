@@ -31,7 +31,7 @@ static class Program
 	private static void Main(string[] args)
 	{
 		string[] self = null;
-		foreach (string line in File.ReadAllLines(args.Length > 0 ? args[0] : "Resources/serverinfo.txt"))
+		foreach (string line in File.ReadAllLines(args.Length > 0 ? args[0] : "stubs/HttpServer/patch/serverinfo.txt"))
 		{
 			string[] row = line.Trim().Split('\t');
 			if (row[0] == "GameServer")
