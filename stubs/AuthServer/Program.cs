@@ -69,22 +69,6 @@ static class Program
 		return sections;
 	}
 
-	private static byte[] ReadExactly(Stream stream, int size)
-	{
-		byte[] buffer = new byte[size];
-		int read = 0;
-		while (read < size)
-		{
-			int n = stream.Read(buffer, read, size - read);
-			if (n <= 0)
-			{
-				return null;
-			}
-			read += n;
-		}
-		return buffer;
-	}
-
 	private static T Read<T>(byte[] body)
 	{
 		T packet = default(T);
@@ -111,14 +95,14 @@ static class Program
 			NetworkStream stream = client.GetStream();
 			while (true)
 			{
-				byte[] head = ReadExactly(stream, Constants.HEADER_SIZE);
-				if (head == null)
+				byte[] head = new byte[Constants.HEADER_SIZE];
+				if (stream.ReadAtLeast(head, head.Length, false) < head.Length)
 				{
 					return;
 				}
 				HEADER header = Read<HEADER>(head);
-				byte[] body = ReadExactly(stream, header.Size - Constants.HEADER_SIZE);
-				if (body == null)
+				byte[] body = new byte[header.Size - Constants.HEADER_SIZE];
+				if (stream.ReadAtLeast(body, body.Length, false) < body.Length)
 				{
 					return;
 				}

@@ -162,22 +162,6 @@ static class Program
 		}
 	}
 
-	private static byte[] ReadExactly(Stream stream, int size)
-	{
-		byte[] buffer = new byte[size];
-		int read = 0;
-		while (read < size)
-		{
-			int n = stream.Read(buffer, read, size - read);
-			if (n <= 0)
-			{
-				return null;
-			}
-			read += n;
-		}
-		return buffer;
-	}
-
 	private static void Serve(TcpClient client)
 	{
 		using (client)
@@ -193,15 +177,15 @@ static class Program
 			Answer(stream, keys, null);
 			while (true)
 			{
-				byte[] head = ReadExactly(stream, PacketHeader.SIZE);
-				if (head == null)
+				byte[] head = new byte[PacketHeader.SIZE];
+				if (stream.ReadAtLeast(head, head.Length, false) < head.Length)
 				{
 					return;
 				}
 				PacketHeader header = new PacketHeader();
 				new RawSerializer(typeof(PacketHeader), false).Deserialize(ref header, new MemoryStream(head));
-				byte[] body = ReadExactly(stream, header.size - PacketHeader.SIZE);
-				if (body == null)
+				byte[] body = new byte[header.size - PacketHeader.SIZE];
+				if (stream.ReadAtLeast(body, body.Length, false) < body.Length)
 				{
 					return;
 				}
