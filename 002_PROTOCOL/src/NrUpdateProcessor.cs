@@ -10,6 +10,6 @@ public class NrUpdateProcessor : NrTSingleton<NrUpdateProcessor>
 
 	public void MainUpdate()
 	{
-		PROTOCOL.BaseNet_Game.GetInstance().Update();
+		PROTOCOL.BaseNet_Game.GetInstance().Update(PROTOCOL.NrReceiveGame.Receive_GamePacket);
 	}
 }

@@ -7,9 +7,9 @@ namespace PROTOCOL
 {
 	/// <summary>
 	/// The TCP link to the game server. Update, once a frame, takes in what has arrived and hands
-	/// each whole packet (PacketHeader, then body) to NrReceiveGame.Receive_GamePacket. When the
-	/// server closes the link the socket is dropped, so GetSocket returns null. The keys from
-	/// GS_ENCRYPTKEY_NFY are kept as given.
+	/// each whole packet (PacketHeader, then body) to the receive function given, the game's
+	/// NrReceiveGame.Receive_GamePacket. When the server closes the link the socket is dropped, so
+	/// GetSocket returns null. The keys from GS_ENCRYPTKEY_NFY are kept as given.
 	/// </summary>
 	public class BaseNet_Game
 	{
@@ -94,7 +94,7 @@ namespace PROTOCOL
 			Quit();
 		}
 
-		public void Update()
+		public void Update(Func<byte[], int, PacketHeader, int> receive)
 		{
 			if (m_kSocket == null)
 			{
@@ -105,7 +105,7 @@ namespace PROTOCOL
 				while (m_kSocket != null && m_kSocket.Available > 0)
 				{
 					m_iRecvSize += m_kSocket.Receive(m_btRecvBuffer, m_iRecvSize, m_btRecvBuffer.Length - m_iRecvSize, SocketFlags.None);
-					Dispatch();
+					Dispatch(receive);
 				}
 				if (m_kSocket != null && m_kSocket.Poll(0, SelectMode.SelectRead) && m_kSocket.Available == 0)
 				{
@@ -118,7 +118,7 @@ namespace PROTOCOL
 			}
 		}
 
-		private void Dispatch()
+		private void Dispatch(Func<byte[], int, PacketHeader, int> receive)
 		{
 			int index = 0;
 			RawSerializer serializer = new RawSerializer(typeof(PacketHeader), false);
@@ -130,7 +130,7 @@ namespace PROTOCOL
 				{
 					break;
 				}
-				NrReceiveGame.Receive_GamePacket(m_btRecvBuffer, index + PacketHeader.SIZE, header);
+				receive(m_btRecvBuffer, index + PacketHeader.SIZE, header);
 				index += header.size;
 				if (m_iRecvSize == 0)
 				{
