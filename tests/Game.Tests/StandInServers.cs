@@ -14,6 +14,7 @@ using System.Threading;
 public static class StandInServers
 {
 	private static string root;
+	private static int gamePort;
 
 	public static string Root
 	{
@@ -26,7 +27,7 @@ public static class StandInServers
 					root = Path.Combine(Path.GetTempPath(), "standins-" + Guid.NewGuid().ToString("N"));
 					Directory.CreateDirectory(root);
 					int authPort = FreePort();
-					int gamePort = FreePort();
+					gamePort = FreePort();
 					File.WriteAllText(Path.Combine(root, "serverinfo.txt"), string.Format("AuthServer\t127.0.0.1\t{0}\nGameServer\t127.0.0.1\t{1}\n", authPort, gamePort));
 					Run("AuthServer", authPort);
 					Run("GameServer", gamePort);
@@ -34,6 +35,11 @@ public static class StandInServers
 				return root;
 			}
 		}
+	}
+
+	public static int GamePort
+	{
+		get { return (Root != null) ? gamePort : 0; }
 	}
 
 	public static string RootUrl
