@@ -45,6 +45,7 @@ namespace Simulator
 
             AddFogSight((int)CenterPos.x, (int)CenterPos.z, (int)sight, teamID);
             simViewer.SetPosition(CenterPos, GetSteeringPosition());
+            createFinish = true;
         }
 
         /// <summary>

@@ -130,6 +130,7 @@ namespace Simulator
 		List<bool[,]> sightTable = new List<bool[,]>();
 		BreakPoint breakPoint = new BreakPoint();
 		List<int> hashList = new List<int>();
+		List<Action> pendingCreates = new List<Action>();
 
 		short lastUnitID;
 		float elapsedTime;
@@ -200,7 +201,7 @@ namespace Simulator
 		/// </summary>
 		public bool IsHuntEndGame
 		{
-			get { return isEndGame || CountLiveUnits(0) == 0 || CountLiveUnits(1) == 0; }
+			get { return isEndGame || CountLiveUnits(0, true) == 0 || CountLiveUnits(1, true) == 0; }
 		}
 		#endregion
 
@@ -332,14 +333,16 @@ namespace Simulator
 			readyWaitTime = elapsedTime;
 		}
 
+		/// <summary>
+		/// Builds the map's objects that the setup messages named (buildings, natural objects,
+		/// rice fields): they wait for the map, which the client loads after those messages.
+		/// </summary>
 		public void CreateDefenseBuildingObject()
 		{
-			List<BattleUnit> units = unitList.GetUnitList();
-			for (int i = 0; i < units.Count; i++)
-			{
-				if (units[i].UnitType == GameDef.eUnitType.Building)
-					units[i].Show(true);
-			}
+			List<Action> creates = new List<Action>(pendingCreates);
+			pendingCreates.Clear();
+			for (int i = 0; i < creates.Count; i++)
+				creates[i]();
 		}
 
 		public void StartBattle()
@@ -583,7 +586,12 @@ namespace Simulator
 		/// A building of a player (defence buildings, PvP start buildings), with its state and
 		/// completion frame from the message.
 		/// </summary>
-		public BattleUnit AddBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo, bool isPvPStartBuilding)
+		public void AddBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo, bool isPvPStartBuilding)
+		{
+			pendingCreates.Add(() => CreateBuilding(uid, viewer, binfo));
+		}
+
+		BattleUnit CreateBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo)
 		{
 			BattlePlayer player = GetPlayer(uid);
 			if (player == null)
@@ -604,6 +612,11 @@ namespace Simulator
 		}
 
 		public void AddRandomUnit(Func<ISimUnitViewer> viewerCtor, int size, int kind, int level, int createcnt)
+		{
+			pendingCreates.Add(() => CreateRandomUnit(viewerCtor, size, kind, level, createcnt));
+		}
+
+		void CreateRandomUnit(Func<ISimUnitViewer> viewerCtor, int size, int kind, int level, int createcnt)
 		{
 			BattlePlayer natural = GetPlayer(GameDef.BATTLE_NATURAL_PLAYER);
 			if (natural == null || navService == null)
@@ -638,6 +651,11 @@ namespace Simulator
 		/// A rice field on each resource site of the map.
 		/// </summary>
 		public void AddRice(Func<ISimUnitViewer> viewerCtor, int size, int kind, int level)
+		{
+			pendingCreates.Add(() => CreateRice(viewerCtor, size, kind, level));
+		}
+
+		void CreateRice(Func<ISimUnitViewer> viewerCtor, int size, int kind, int level)
 		{
 			BattlePlayer natural = GetPlayer(GameDef.BATTLE_NATURAL_PLAYER);
 			if (natural == null)
@@ -799,28 +817,35 @@ namespace Simulator
 		}
 
 		/// <summary>
-		/// The nearest live enemy within the unit's sight (buildings too when withBuilding).
+		/// The enemy the unit should fight: of the live, targetable enemies in its sight (any
+		/// distance when forced), the one of highest battle priority for its kind, the nearest of
+		/// those.
 		/// </summary>
-		public BattleUnit FindEnemy(BattleUnit unit, bool withBuilding)
+		public BattleUnit FindEnemy(BattleUnit unit, bool force)
 		{
-			BattleUnit nearest = null;
-			float best = float.MaxValue;
+			BattleUnit best = null;
+			int bestPriority = 0;
+			float bestDist = float.MaxValue;
 			List<BattleUnit> enemies = unitList.GetEnemyUnitList(unit.TeamID);
 			for (int i = 0; i < enemies.Count; i++)
 			{
 				BattleUnit e = enemies[i];
-				if (GameDef.IsTargetDead(e) || GameDef.IsNonTargetUnit(e.Kind))
-					continue;
-				if (!withBuilding && e.UnitType == GameDef.eUnitType.Building)
+				if (GameDef.IsTargetDead(e) || GameDef.IsNonTargetUnit(e.Kind) || e.invincible)
 					continue;
 				float d = NkUtil.Distance2DFromVec3(e.CenterPos, unit.CenterPos);
-				if (d <= unit.Sight && d < best)
+				if (!force && d > unit.Sight)
+					continue;
+				int priority = NrTSingleton<TableBattlePriority>.Instance.GetPriority(unit.Kind, e.Kind, type);
+				if (priority <= 0)
+					continue;
+				if (priority > bestPriority || (priority == bestPriority && d < bestDist))
 				{
-					best = d;
-					nearest = e;
+					best = e;
+					bestPriority = priority;
+					bestDist = d;
 				}
 			}
-			return nearest;
+			return best;
 		}
 
 		public int GetBuildingCount(long uid, long kind)
@@ -1403,23 +1428,29 @@ namespace Simulator
 			hashList.Add(MakeFrameHash());
 		}
 
-		int CountLiveUnits(int teamID)
+		/// <summary>
+		/// The live units of a team: its fighting units only, or everything but decorations and
+		/// roads.
+		/// </summary>
+		int CountLiveUnits(int teamID, bool fightersOnly)
 		{
 			int count = 0;
 			List<BattleUnit> units = unitList.GetTeamUnitList(teamID);
 			for (int i = 0; i < units.Count; i++)
 			{
 				BattleUnit u = units[i];
-				if (GameDef.IsTargetLive(u) && GameDef.IsCanFightUnit(u.Kind))
+				if (!GameDef.IsTargetLive(u))
+					continue;
+				if (fightersOnly ? GameDef.IsCanFightUnit(u.Kind) : (u.UnitType != GameDef.eUnitType.Decoration && u.UnitType != GameDef.eUnitType.Road))
 					count++;
 			}
 			return count;
 		}
 
 		/// <summary>
-		/// The battle ends when one side has no fighting unit left (the attacker only once he has
-		/// dropped and has nothing in reserve), when every counted building is broken, when a
-		/// side's players are all defeated, or when the play time is over.
+		/// The attacker wins when every counted building is broken or the defence has nothing left
+		/// standing (or its players are out); the defender wins when the attacker, having dropped,
+		/// has no fighting unit on the field and none in reserve, or when the siege time is over.
 		/// </summary>
 		void CheckEndGame()
 		{
@@ -1436,17 +1467,13 @@ namespace Simulator
 				EndGame(defense.teamID);
 				return;
 			}
-			if (defense.GameOver || breakPoint.IsAllBroken())
+			if (defense.GameOver || breakPoint.IsAllBroken() || CountLiveUnits(defense.teamID, false) == 0)
 			{
 				EndGame(offense.teamID);
 				return;
 			}
-			if (CountLiveUnits(defense.teamID) == 0)
-			{
-				EndGame(offense.teamID);
-				return;
-			}
-			if (CountLiveUnits(offense.teamID) == 0 && offense.GetReservedTotalUnitCount(GameDef.eReserveUnitType.RUT_NORMAL, true) == 0)
+			if (isUnitDrop && CountLiveUnits(offense.teamID, true) == 0
+				&& offense.GetReservedTotalUnitCount(GameDef.eReserveUnitType.RUT_NORMAL, true) == 0)
 			{
 				EndGame(defense.teamID);
 				return;
