@@ -63,7 +63,7 @@ public class Action_UnitDrop : EventTriggerSystem.Action
 		}
 		else
 		{
-			Simulator.SimMsgQuestDrop newMsg = new Simulator.SimMsgQuestDrop(SimBattleStage.simulator.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, UnitKind, 0, (float)DropPoint_x, (float)DropPoint_y, false, ExDropLimit);
+			Simulator.SimMsgQuestDrop newMsg = new Simulator.SimMsgQuestDrop(SimBattleStage.simulator.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, UnitKind, 0, (float)DropPoint_x, (float)DropPoint_y, false, ExDropLimit, true);
 			SimBattleStage.simulator.EnqueSyncMessage(newMsg);
 		}
 

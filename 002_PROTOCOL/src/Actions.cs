@@ -827,7 +827,7 @@ public class PvPAction_CreateUnit : EventTriggerSystem.Action
 
             // The message is scheduled two simulation frames ahead instead of the current frame,
             // so every peer can apply it on the same frame through the synchronized queue.
-            SimMsgCreateSoldier msg = new SimMsgCreateSoldier(SimBattleStage.simulator.curSimFrame + 2, uid, UnitKind, SkillLevel, X, Y);
+            SimMsgCreateSoldier msg = new SimMsgCreateSoldier(SimBattleStage.simulator.curSimFrame + 2, uid, UnitKind, SkillLevel, X, Y, false, false);
             SimBattleStage.simulator.EnqueSyncMessage(msg);
         }
         else

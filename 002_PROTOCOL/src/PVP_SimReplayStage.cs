@@ -259,8 +259,8 @@ public class PVP_SimReplayStage : AStage
 		this.isReplayLoaded = true;
 
 		Debug.Log(string.Format("Replay Donwload Complete {0}",replayURL));
-		simulator = new Simulator.Simulator(isServer: false, isReplay: true);
-		simulator.SetInteropCallback(BattleUnitViewer.Creator, BattleViewer.Creator);
+		simulator = new Simulator.Simulator(isServer: false, isReplayMode: true);
+		simulator.SetInteropCallback(BattleUnitViewer.Creator, BattleViewer.Creator, null, null);
 		simulator.InitBattleRoomWithReplayData (rdata);
 	   
 		// When frame hash logging is on, the raw json is saved beside the hash log so both

@@ -423,7 +423,7 @@ public class SimReplayStage : AStage
         Debug.Log(string.Format("Replay Donwload Complete {0}", replayURL));
 
         simulator = new Simulator.Simulator(false, true);
-        simulator.SetInteropCallback(BattleUnitViewer.Creator, BattleViewer.Creator);
+        simulator.SetInteropCallback(BattleUnitViewer.Creator, BattleViewer.Creator, null, null);
         simulator.InitBattleRoomWithReplayData(rdata);
         
         // When frame hash logging is active, the raw JSON is saved to persistentDataPath as

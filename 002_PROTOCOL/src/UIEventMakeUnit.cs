@@ -203,7 +203,7 @@ public class UIEventMakeUnit : MonoBehaviour
             // as the request.
             if (SimBattleStage.battleRoom.IsSoloPlay)
             {
-                SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgAddWaitUnit(SimBattleStage.simulator.curSimFrame + 2, req.Type, pBuilding.ID, iKind));
+                SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgAddWaitUnit(SimBattleStage.simulator.curSimFrame + 2, req.Type, pBuilding.ID, iKind, 1, -1));
             }
 
             AudioManager.Instance.PlayUI(AttackMainDlg.UIObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE);
@@ -286,7 +286,7 @@ public class UIEventMakeUnit : MonoBehaviour
 
             if (SimBattleStage.battleRoom.IsSoloPlay)
             {
-                SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgAddWaitUnit(SimBattleStage.simulator.curSimFrame + 2, req.Type, pBuilding.ID, iKind));
+                SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgAddWaitUnit(SimBattleStage.simulator.curSimFrame + 2, req.Type, pBuilding.ID, iKind, 1, -1));
             }
             AudioManager.Instance.PlayUI(AttackMainDlg.UIObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE);
         }

@@ -22,6 +22,7 @@ namespace Simulator
         public void Create()
         {
             elapsedTime = battleRoom.ElapsedTime;
+            bulletMgr = battleRoom.bulletMgr;
             NavAgentSetting();
             agent.elapsedTime = elapsedTime;
             UnitStatusDataSetting();

@@ -634,7 +634,7 @@ namespace PROTOCOL
 			if (SimBattleStage.battleRoom.recentsyncframe != kGS_Recv.i32SrvFrame)
 			{
 				SimBattleStage.battleRoom.recentsyncframe = kGS_Recv.i32SrvFrame;
-				SimBattleStage.simulator.RecvSyncKeyFrame(kGS_Recv.i32SrvFrame);
+				SimBattleStage.simulator.RecvSyncKeyFrame(kGS_Recv.i32SrvFrame, NrTSingleton<CUser>.Instance.UID);
 
 				// Stays 0 when the local UID is not among i64UIDs, so a missing entry is recorded
 				// as zero latency. i32Ping and i64UIDs are read as parallel arrays of the same
@@ -682,7 +682,8 @@ namespace PROTOCOL
 				kGS_Recv.i32UnitKind,
 				0,
 				kGS_Recv.fX,
-				kGS_Recv.fY));
+				kGS_Recv.fY,
+				false));
 		}
 
         public static void GS_PVP_ATTACK_TARGET_SELECT_ACK(NkDeserializePacket kDeserializePacket)

@@ -56,7 +56,7 @@ namespace PROTOCOL
 			// completes at that frame.
 			MakeTime = ( int )data.maketime * 20 + cs_pvp_build_nfy.i32SrvFrame;
 
-			global::SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimAddBuilding(cs_pvp_build_nfy.i32SrvFrame, MakeTime, cs_pvp_build_nfy.i64OwnerUID, 0 /*containerid*/, cs_pvp_build_nfy.i16PosX, cs_pvp_build_nfy.i16PosY, cs_pvp_build_nfy.i32BuildKind, ( int )Simulator.PacketDefine.BUILD_STATE.CREATING) );
+			global::SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimAddBuilding(cs_pvp_build_nfy.i32SrvFrame, MakeTime, cs_pvp_build_nfy.i64OwnerUID, 0 /*containerid*/, cs_pvp_build_nfy.i16PosX, cs_pvp_build_nfy.i16PosY, cs_pvp_build_nfy.i32BuildKind, 1, (byte)GameDef.eBUILD_STATUS.BUILDING, 0, 0, 1, false) );
 		}
 		
 
