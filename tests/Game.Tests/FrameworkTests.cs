@@ -3,8 +3,17 @@ using BaseTable;
 using ValtaNix;
 using Xunit;
 
-public class DataTableTests
+public class FrameworkTests
 {
+	[Fact]
+	public void SingletonRunsTheSubclassInitializeOnFirstUse()
+	{
+		CStoryChat chat = NrTSingleton<CStoryChat>.Instance;
+
+		Assert.Same(chat, NrTSingleton<CStoryChat>.Instance);
+		Assert.NotNull(chat.GetStoryChatInfo(0));
+	}
+
 	[Fact]
 	public void GenericLoaderFillsGameTableFromItsTableSection()
 	{
@@ -90,5 +99,18 @@ public class DataTableTests
 		Assert.Equal("Server", dr.GetFirstSection().SectionName);
 		Assert.Equal("Type", dr.GetNextSection().SectionName);
 		Assert.Null(dr.GetNextSection());
+	}
+
+	[Fact]
+	public void TextKeyMessageShowsTheReadersTextWithItsValues()
+	{
+		NTextManager.Instance.AddText("PvP", "689", "@username@ left the guild battle");
+		NParamString message = new NParamString();
+		message.SetFormat("pvp", "689");
+		message.AddParam("@username@", "Kim");
+
+		NParamString reader = new NParamString();
+		Assert.Equal("Kim left the guild battle", reader.ParseParamString(message.ToString(), NTextManager.Instance));
+		Assert.Equal("plain chat", reader.ParseParamString("plain chat", NTextManager.Instance));
 	}
 }
