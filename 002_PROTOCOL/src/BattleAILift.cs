@@ -20,7 +20,7 @@ public class BattleAILift : BattleAIOrder
     
     public override bool Execute(IActiveStateContainer asc)
     {
-        if (!NrTSingleton<BattleRoom>.Instance.IsStarted())
+        if (!NrTSingleton<BattleRoom>.Instance.IsBattleStarted())
             return true;
 
         if (_unit.Dead)

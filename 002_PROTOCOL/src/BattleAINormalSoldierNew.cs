@@ -210,7 +210,7 @@ public class BattleAINormalSoldierNew : BattleAIOrder
         if (_unit.Dead)
             return false;
 
-        if (!NrTSingleton<BattleRoom>.Instance.IsStarted())
+        if (!NrTSingleton<BattleRoom>.Instance.IsBattleStarted())
             return true;
 
         _curTime = Time.time;

@@ -242,7 +242,7 @@ public class MainFramework : MonoBehaviour
 		// of checks decides which exit prompt wins.
 		if (m_iEscapeCnt == 0)
 		{
-			if (NrTSingleton<BattleRoom>.Instance.IsStarted() && Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BATTLE)
+			if (NrTSingleton<BattleRoom>.Instance.IsBattleStarted() && Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BATTLE)
 			{
 				NrTSingleton<MessageBox>.Instance.SetMessage(MessageBox.Type.MESSAGEBOX_TYPE1, FinishBattle, null, ValtaNix.NTextManager.Instance.GetText("interface", "600"), ValtaNix.NTextManager.Instance.GetText("System", "374"));
 			}
@@ -297,7 +297,7 @@ public class MainFramework : MonoBehaviour
 	{
 		NrTSingleton<GameSetting>.Instance.save_music_sfx();
 
-		if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.Story)
+		if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_QUEST)
 		{
 			NrTSingleton<QuestManager>.Instance.SendResult_CampainBattle(0);
 			return;

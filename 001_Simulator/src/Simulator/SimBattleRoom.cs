@@ -392,6 +392,20 @@ namespace Simulator
 			return playerList;
 		}
 
+		/// <summary>
+		/// The players that people play (PC), not the computer's.
+		/// </summary>
+		public int GetUserCnt()
+		{
+			int count = 0;
+			for (int i = 0; i < playerList.Count; i++)
+			{
+				if (playerList[i].PLAYERTYPE == BattlePlayer.eType.PC)
+					count++;
+			}
+			return count;
+		}
+
 		public List<long> GetPlayerIdList()
 		{
 			return new List<long>(playerDic.Keys);
