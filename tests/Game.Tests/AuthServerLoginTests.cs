@@ -3,6 +3,7 @@ using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
 using Xunit;
 
+[Collection( "Stages" )]
 public class AuthServerLoginTests
 {
 	private class LoginHandler : AuthServerHandler

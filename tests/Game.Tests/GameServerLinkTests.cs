@@ -6,6 +6,7 @@ using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using Xunit;
 
+[Collection( "Stages" )]
 public class GameServerLinkTests
 {
 	[Fact]
