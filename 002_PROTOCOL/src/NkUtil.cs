@@ -139,7 +139,7 @@ public static class NkUtil
 		return (found != null) ? found.gameObject : null;
 	}
 
-	public static Transform GetChildNoRecursive(Transform parent, string name)
+	public static Transform GetChildNoRecursive(this Transform parent, string name)
 	{
 		return parent.Find(name);
 	}

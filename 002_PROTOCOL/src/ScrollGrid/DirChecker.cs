@@ -69,13 +69,13 @@ namespace ScrollGrid
 			SCROLL_DIR dir = SCROLL_DIR.NOT;
 			if(_scrollInfo.arrangement == Arrangement.Vertical)
 			{
-				// A rising panel y maps to TURN_BOTTOM and any drop to TURN_TOP; an arrangement
+				// A rising panel y maps to UP and any drop to DOWN; an arrangement
 				// other than the two gives NOT.
-				dir = (_panel.transform.localPosition.y > _prevPanelPos.y) ? SCROLL_DIR.TURN_BOTTOM : SCROLL_DIR.TURN_TOP;
+				dir = (_panel.transform.localPosition.y > _prevPanelPos.y) ? SCROLL_DIR.UP : SCROLL_DIR.DOWN;
 			}
 			else if(_scrollInfo.arrangement == Arrangement.Horizontal)
 			{
-				dir = (_panel.transform.localPosition.x < _prevPanelPos.x) ? SCROLL_DIR.TURN_LEFT : SCROLL_DIR.TURN_RIGHT;
+				dir = (_panel.transform.localPosition.x < _prevPanelPos.x) ? SCROLL_DIR.LEFT : SCROLL_DIR.RIGHT;
 			}
 
 			return dir;

@@ -121,11 +121,11 @@ namespace ScrollGrid
 		
 			if(resetSort == RESET_SORT.ADD_DATA)
 			{
-				turnDir = _owner._serializeInfo.arrangement == Arrangement.Horizontal ? SCROLL_DIR.TURN_LEFT : SCROLL_DIR.TURN_BOTTOM;
+				turnDir = _owner._serializeInfo.arrangement == Arrangement.Horizontal ? SCROLL_DIR.LEFT : SCROLL_DIR.UP;
 			}
 			else if(resetSort == RESET_SORT.REMOVE_dATA)
 			{
-				turnDir = _owner._serializeInfo.arrangement == Arrangement.Horizontal ? SCROLL_DIR.TURN_RIGHT : SCROLL_DIR.TURN_TOP;
+				turnDir = _owner._serializeInfo.arrangement == Arrangement.Horizontal ? SCROLL_DIR.RIGHT : SCROLL_DIR.DOWN;
 			}
 
 			_owner._rollingObjManager.ObjDoRolling(_owner._dataManager._TotalDataList, turnDir, ref info);
