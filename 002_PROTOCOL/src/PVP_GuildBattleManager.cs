@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using PROTOCOL;
+using COMMON = PROTOCOL.COMMON;
 
 /// <summary>
 /// Singleton that holds the guild battle phase and times and runs one request state machine per
@@ -185,7 +186,7 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 		{
 			return string.Empty;
 		}
-		return isDigital ? PublicMethod.ConvertTimeDigital(remainTime) : PublicMethod.ConvertTimeShortString(remainTime, true);
+		return isDigital ? PublicMethod.ConvertTimeDigitString(remainTime) : PublicMethod.ConvertTimeShortString(remainTime, true);
 	}
 
 	public void Clear_Time()
