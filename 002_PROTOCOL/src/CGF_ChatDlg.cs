@@ -126,7 +126,7 @@ public class CGF_ChatDlg : CustomGridFunction
 		// The leader layout is used for guild chat posted by the guild master, and for recruit
 		// chat from anyone.
 		bool bIsNotice_Guild = ( NrTSingleton<NewGuildManager>.Instance.IsMaster(m_tChatInfo.UserID) && (ChatManager.eChatType)m_tChatInfo.iType == ChatManager.eChatType.CT_GUILD );
-		bool bIsNotice_War = (ChatManager.eChatType)m_tChatInfo.iType == ChatManager.eChatType.CT_CHAT_RECRUIT; 
+		bool bIsNotice_War = (ChatManager.eChatType)m_tChatInfo.iType == ChatManager.eChatType.CT_NOTICE; 
 		eLineType eLT = (bIsNotice_Guild || bIsNotice_War) ? eLineType.LT_MASTER : eLineType.LT_NORMAL;
 
 		bool bActive = false;
@@ -140,8 +140,8 @@ public class CGF_ChatDlg : CustomGridFunction
 				m_tChatContentInfo.Label_Info[i].Label_Date == null )
 				continue;
 
-			// Limit-break notices hide both label sets, even the one chosen by eLT.
-			bActive = ( i == (int)eLT && ( (ChatManager.eChatType)m_tChatInfo.iType != ChatManager.eChatType.CT_NOTICE_GUILD_LIMITBREAD));
+			// Guild text-key notices hide both label sets, even the one chosen by eLT.
+			bActive = ( i == (int)eLT && ( (ChatManager.eChatType)m_tChatInfo.iType != ChatManager.eChatType.CT_GUILD_TEXT_KEY));
 			m_tChatContentInfo.Label_Info[i].Label_Chat.gameObject.SetActive( bActive ? true:false );
 			m_tChatContentInfo.Label_Info[i].Label_Name.gameObject.SetActive( bActive ? true:false );
 			m_tChatContentInfo.Label_Info[i].Label_Date.gameObject.SetActive( bActive ? true:false );

@@ -1450,9 +1450,9 @@ public class MainDlg : UIForm
             {
                 continue;
             }
-            if (chat.iType == (Int16)ChatManager.eChatType.CT_SERVER_NOTIFY)
+            if (chat.iType == (Int16)ChatManager.eChatType.CT_NOTICE)
             {
-                _strNickText = string.Format("[ {0} ]", this.NTEXT("Interface", "646"));//system
+                _strNickText = string.Format("[ {0} ]", NTextManager.Instance.GetText("Interface", "646"));//system
             }
             else
             {
@@ -1463,7 +1463,7 @@ public class MainDlg : UIForm
             // For plunder entries the message text is the index of a battle result. int.Parse
             // throws if the text is not numeric. The opposing side's name is put in the "param"
             // slot, chosen by whether the sender was the attacker.
-            if (chat.iType == (Int16)ChatManager.eChatType.CT_PLUNDER)
+            if (chat.iType == (Int16)ChatManager.eChatType.CT_REPLAY)
             {
                 // 전투기록
                 PLUNDER_RESULT_INFO2 _plunderReport = ChatManager.Instance.GetPlunderResultList(int.Parse(_strMsgText));

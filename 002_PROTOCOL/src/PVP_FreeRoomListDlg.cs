@@ -177,9 +177,9 @@ public class PVP_FreeRoomListDlg : UIForm
 	{
 		// Every map type used as m_CurrState must have an entry here, or the page handlers throw
 		// KeyNotFoundException on lookup.
-		dic_PageInfo.Add(GameDef.E_PVP_MAPTYPE.NONE, new PageInfo());
-		dic_PageInfo.Add(GameDef.E_PVP_MAPTYPE.FREE, new PageInfo());
-		dic_PageInfo.Add(GameDef.E_PVP_MAPTYPE.SCENARIO, new PageInfo());
+		dic_PageInfo.Add(GameDef.E_PVP_MAPTYPE.E_PVP_MAPTYPE_NONE, new PageInfo());
+		dic_PageInfo.Add(GameDef.E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL, new PageInfo());
+		dic_PageInfo.Add(GameDef.E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP, new PageInfo());
 		BindControl(UIObject.transform, ref Sprite_Map, "Sprite_Map", 0);
 		BindControl(UIObject.transform, ref Label_Info1, "Label_Info1", 0);
 		BindControl(UIObject.transform, ref Label_Info2, "Label_Info2", 0);
@@ -278,7 +278,7 @@ public class PVP_FreeRoomListDlg : UIForm
 		DisplayChatList(currentChatList);
 		// Opening always starts on the all-rooms filter, page 1, with the room search switched
 		// off.
-		Set_Init_Page(GameDef.E_PVP_MAPTYPE.NONE);
+		Set_Init_Page(GameDef.E_PVP_MAPTYPE.E_PVP_MAPTYPE_NONE);
 		Toggle_All.value = true;
 		m_bFindEnterRoom = false;
 		Toggle_FindEnterRoom.value = m_bFindEnterRoom;
@@ -301,7 +301,7 @@ public class PVP_FreeRoomListDlg : UIForm
 			NDebug.LogError("튕김여");
 			return;
 		}
-		Set_Init_Page(GameDef.E_PVP_MAPTYPE.NONE);
+		Set_Init_Page(GameDef.E_PVP_MAPTYPE.E_PVP_MAPTYPE_NONE);
 		Toggle_All.value = true;
 	}
 
@@ -309,7 +309,7 @@ public class PVP_FreeRoomListDlg : UIForm
 	{
 		if (!Toggle_Normal.value)
 		{
-			Set_Init_Page(GameDef.E_PVP_MAPTYPE.FREE);
+			Set_Init_Page(GameDef.E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL);
 			Toggle_Normal.value = true;
 		}
 	}
@@ -318,7 +318,7 @@ public class PVP_FreeRoomListDlg : UIForm
 	{
 		if (!Toggle_Usemap.value)
 		{
-			Set_Init_Page(GameDef.E_PVP_MAPTYPE.SCENARIO);
+			Set_Init_Page(GameDef.E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP);
 			Toggle_Usemap.value = true;
 		}
 	}

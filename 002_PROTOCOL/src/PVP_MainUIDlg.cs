@@ -1323,7 +1323,7 @@ public class PVP_MainUIDlg : UIForm
 		{
 			if (null == Chat_Info.UserName) continue;
 
-			if (Chat_Info.iType == (int)ChatManager.eChatType.CT_GAMESYSTEM)
+			if (Chat_Info.iType == (int)ChatManager.eChatType.CT_NOTICE)
 			{
 				szChatNickName = string.Format("[ {0} ]", NTextManager.Instance.GetText( "Interface", 646 ));
 			}
@@ -1334,7 +1334,7 @@ public class PVP_MainUIDlg : UIForm
 
 			szChatMessage = TKString.NEWString(Chat_Info.szMsg);
 
-			if (Chat_Info.iType == (int)ChatManager.eChatType.CT_NOTIFY)
+			if (Chat_Info.iType == (int)ChatManager.eChatType.CT_REPLAY)
 			{					
 				// For notify lines the message text holds an index into the plunder result list,
 				// so int.Parse throws on any other text.

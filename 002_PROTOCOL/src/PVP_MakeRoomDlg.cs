@@ -94,8 +94,8 @@ public class PVP_MakeRoomDlg : UIForm
     {
         #region Category 셋팅
 
-        dic_MapCategory.Add(E_PVP_MAPTYPE.LEVEL, new UICategoryInfo());
-        dic_MapCategory.Add(E_PVP_MAPTYPE.RAID, new UICategoryInfo());
+        dic_MapCategory.Add(E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL, new UICategoryInfo());
+        dic_MapCategory.Add(E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP, new UICategoryInfo());
         
         #endregion
 
@@ -126,11 +126,11 @@ public class PVP_MakeRoomDlg : UIForm
 
         #region 카테고리 버튼 관련
         Transform Trans_Tab = NkUtil.GetChildNoRecursive(Trans_Win, "Tab");
-        BindControl<UIButtonEx>(Trans_Tab, ref dic_MapCategory[E_PVP_MAPTYPE.LEVEL].Btn_GuildBattle, "Checkbox_Normal");
-        BindControl<UIButtonEx>(Trans_Tab, ref dic_MapCategory[E_PVP_MAPTYPE.RAID].Btn_GuildBattle, "Checkbox_Raid");
+        BindControl<UIButtonEx>(Trans_Tab, ref dic_MapCategory[E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL].Btn_GuildBattle, "Checkbox_Normal");
+        BindControl<UIButtonEx>(Trans_Tab, ref dic_MapCategory[E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP].Btn_GuildBattle, "Checkbox_Raid");
         BindControl<UIButtonEx>(Trans_Tab, ref Btn_Limit_Open, "Checkbox_NormalGuide");
-        BindControl<UIToggle>(Trans_Tab, ref dic_MapCategory[E_PVP_MAPTYPE.LEVEL].Toggle_GuildBattle, "Checkbox_Normal");
-        BindControl<UIToggle>(Trans_Tab, ref dic_MapCategory[E_PVP_MAPTYPE.RAID].Toggle_GuildBattle, "Checkbox_Raid");
+        BindControl<UIToggle>(Trans_Tab, ref dic_MapCategory[E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL].Toggle_GuildBattle, "Checkbox_Normal");
+        BindControl<UIToggle>(Trans_Tab, ref dic_MapCategory[E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP].Toggle_GuildBattle, "Checkbox_Raid");
         #endregion
 
         Transform Trans_Middle = NkUtil.GetChildNoRecursive(UIObject.transform, "DragPanel");
@@ -158,8 +158,8 @@ public class PVP_MakeRoomDlg : UIForm
         BindEvent(m_CurrMapinfo_UI.Btn_ChangeRoomName, OnClickChangeRoomName);
         BindEvent(m_CurrMapinfo_UI.Btn_MapToolTip, OnClick_Open_MapToolTip);
         BindEvent(m_CurrMapinfo_UI.Btn_Close_MapToolTip, OnClick_Close_MapToolTip);
-        BindEvent(dic_MapCategory[E_PVP_MAPTYPE.LEVEL].Btn_GuildBattle, OnClick_Normal);
-        BindEvent(dic_MapCategory[E_PVP_MAPTYPE.RAID].Btn_GuildBattle, OnClick_Raid);
+        BindEvent(dic_MapCategory[E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL].Btn_GuildBattle, OnClick_Normal);
+        BindEvent(dic_MapCategory[E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP].Btn_GuildBattle, OnClick_Raid);
 
         // 레벨 오픈 안내
         BindEvent(Btn_Limit_Open, OnClickLimit);
@@ -228,7 +228,7 @@ public class PVP_MakeRoomDlg : UIForm
             {
                 // Tutorial maps are never listed in this dialog, but their grid slot is still used
                 // up, which keeps the index pairing intact.
-                if (ndt.maptype == (int)E_PVP_MAPTYPE.TUTORIAL)
+                if (ndt.maptype == (int)E_PVP_MAPTYPE.E_PVP_MAPTYPE_QUEST)
                 {
                     Grid_Child.gameObject.SetActive(false);
                     continue;
@@ -236,16 +236,16 @@ public class PVP_MakeRoomDlg : UIForm
 
                 MapSelectList Info = new MapSelectList();
 
-                if (ndt.maptype == (int)E_PVP_MAPTYPE.LEVEL)
+                if (ndt.maptype == (int)E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL)
                 {
                     // The suffix is a per-type running number formatted to three digits, e.g. the
                     // second normal map becomes "name_n002". This keeps each name unique, since
                     // every clone starts with the template's name.
-                    Grid_Child.gameObject.name = string.Format("{0}_n{1:D3}", Grid_Child.gameObject.name, ++MaptypeCount[(int)E_PVP_MAPTYPE.LEVEL]);
+                    Grid_Child.gameObject.name = string.Format("{0}_n{1:D3}", Grid_Child.gameObject.name, ++MaptypeCount[(int)E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL]);
                 }
-                else if (ndt.maptype == (int)E_PVP_MAPTYPE.RAID)
+                else if (ndt.maptype == (int)E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP)
                 {
-                    Grid_Child.gameObject.name = string.Format("{0}_c{1:D3}", Grid_Child.gameObject.name, ++MaptypeCount[(int)E_PVP_MAPTYPE.RAID]);
+                    Grid_Child.gameObject.name = string.Format("{0}_c{1:D3}", Grid_Child.gameObject.name, ++MaptypeCount[(int)E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP]);
                 }
 
                 #region Grid 내부 셋팅
@@ -304,8 +304,8 @@ public class PVP_MakeRoomDlg : UIForm
         // The clone count covers only normal and raid maps. Tutorial rows in the table still use
         // up grid children by index, so the spare template child helps absorb that offset;
         // leftover children with no table row are hidden below.
-        int MaxCount = NrTSingleton<TablePvpMapInfo>.Instance.GetMapDataCnt((int)E_PVP_MAPTYPE.LEVEL) +
-                       NrTSingleton<TablePvpMapInfo>.Instance.GetMapDataCnt((int)E_PVP_MAPTYPE.RAID);
+        int MaxCount = NrTSingleton<TablePvpMapInfo>.Instance.GetMapDataCnt((int)E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL) +
+                       NrTSingleton<TablePvpMapInfo>.Instance.GetMapDataCnt((int)E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP);
 
         for (int i = 0; i < MaxCount; ++i)
         {
@@ -320,7 +320,7 @@ public class PVP_MakeRoomDlg : UIForm
 
     void OnClick_Open_MapToolTip()
     {
-        if (m_CurrMapinfo_UI.Curr_State == E_PVP_MAPTYPE.RAID)
+        if (m_CurrMapinfo_UI.Curr_State == E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP)
         {
             // Raid map kinds carry a prefix above 1000000; the remainder is the key into the
             // use-map table, e.g. 3000042 % 1000000 gives 42. Normal maps instead look up the PVP
@@ -442,13 +442,13 @@ public class PVP_MakeRoomDlg : UIForm
     {
         // Clicking the tab that is already active returns early, so the list is not rebuilt and
         // the tutorial step is not advanced twice.
-        if (dic_MapCategory[E_PVP_MAPTYPE.LEVEL].Toggle_GuildBattle.value)
+        if (dic_MapCategory[E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL].Toggle_GuildBattle.value)
         {
             NDebug.Log("중복클릭");
             return;
         }
 
-        Active_Category(E_PVP_MAPTYPE.LEVEL);
+        Active_Category(E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL);
 
 
         // 튜토리얼 On_Next 넣어주기
@@ -459,13 +459,13 @@ public class PVP_MakeRoomDlg : UIForm
     {
 
         // Same guard as the normal tab. Raid does not advance the tutorial.
-        if (dic_MapCategory[E_PVP_MAPTYPE.RAID].Toggle_GuildBattle.value)
+        if (dic_MapCategory[E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP].Toggle_GuildBattle.value)
         {
             NDebug.Log("중복클릭");
             return;
         }
 
-        Active_Category(E_PVP_MAPTYPE.RAID);
+        Active_Category(E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP);
 
     }
 
@@ -509,7 +509,7 @@ public class PVP_MakeRoomDlg : UIForm
                 }
                 // ~ 튜토리얼 구간
 
-                bool _Raid = (MapLists.Key == E_PVP_MAPTYPE.RAID) ? true : false;
+                bool _Raid = (MapLists.Key == E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP) ? true : false;
 
                 #region 신규 달성 부분
 
@@ -667,7 +667,7 @@ public class PVP_MakeRoomDlg : UIForm
         CreateRoom.byUserType = ((NrTSingleton<CUser>.Instance.IsObserveMode) == false) ? (byte)ePVP_USERTYPE.PLAYER : (byte)ePVP_USERTYPE.OBSERVER;
         // The battle type follows the current tab, not the map: raid rooms are 2vs2 and normal
         // rooms are 3vs3.
-        CreateRoom.byBattleType = (m_CurrMapinfo_UI.Curr_State == E_PVP_MAPTYPE.RAID) ? (byte)ePVP_BATTLETYPE.FORCE_2VS2 : (byte)ePVP_BATTLETYPE.FORCE_3VS3;
+        CreateRoom.byBattleType = (m_CurrMapinfo_UI.Curr_State == E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP) ? (byte)ePVP_BATTLETYPE.FORCE_2VS2 : (byte)ePVP_BATTLETYPE.FORCE_3VS3;
         CreateRoom.byPlayerCountType = 0;
 
         CreateRoom.byRoomType = (byte)ePVP_ROOMTYPE.CUSTOM;
@@ -709,7 +709,7 @@ public class PVP_MakeRoomDlg : UIForm
         IsFirstOpen = true;
         // The dialog always opens on the raid tab. IsFirstOpen must be set just before this call
         // so its scroll reset is skipped.
-        Active_Category(E_PVP_MAPTYPE.RAID);
+        Active_Category(E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP);
 
         // 튜토리얼 UI On/Off 해주기
         Active_TabButton();
@@ -750,7 +750,7 @@ public class PVP_MakeRoomDlg : UIForm
             bool Check = (0 < Count) ? true : false;
 
             // Only the normal tab is gated; the raid tab button is never hidden here.
-            if (MapLists.Key == E_PVP_MAPTYPE.LEVEL)
+            if (MapLists.Key == E_PVP_MAPTYPE.E_PVP_MAPTYPE_NORMAL)
             {
                 dic_MapCategory[MapLists.Key].Btn_GuildBattle.gameObject.SetActive(Check);
                 Btn_Limit_Open.gameObject.SetActive(!Check);
