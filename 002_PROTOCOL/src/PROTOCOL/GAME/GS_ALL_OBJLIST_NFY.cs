@@ -5,9 +5,9 @@ namespace PROTOCOL.GAME
 {
 	public class GS_ALL_OBJLIST_NFY
 	{
-		public ulong BuildCnt;
-		public ulong UnitCnt;
-		public ulong WorkCnt;
+		public uint BuildCnt;
+		public uint UnitCnt;
+		public uint WorkCnt;
 		public int ItemWorkCnt;
 		public int ItemWaitQueCnt;
 		[Length(7)]

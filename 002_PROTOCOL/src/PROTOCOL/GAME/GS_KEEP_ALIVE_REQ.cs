@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_KEEP_ALIVE_REQ
+	{
+	}
+}
