@@ -1,0 +1,136 @@
+using System.IO;
+using BaseTable;
+using Simulator;
+using ValtaNix;
+using Xunit;
+
+/// <summary>
+/// A siege battle set up as SimBattleStage sets one up (init data, two players, the defender's
+/// buildings, the attacker's reserve units and their drop), on a Simulator with the dummy viewers,
+/// with the tables of Resources/ndt and the map Resources/Ndt/@server/tileinfo_1.
+/// </summary>
+public class SimulatorBattleTests
+{
+	const long Attacker = 100;
+	const long Defender = -2;
+	const float Step = 0.05f;
+
+	static SimulatorBattleTests()
+	{
+		string ndt = Path.Combine(UnityEngine.EngineLoop.ResourcesPath, "ndt");
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
+		NDataGenericLoader.Load(Path.Combine(ndt, "unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo(), false);
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
+		NDataGenericLoader.Load(Path.Combine(ndt, "buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false);
+		NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
+		NDataGenericLoader.Load(Path.Combine(ndt, "damageweight.txt"), NrTSingleton<TableDamageWeight>.Instance, () => new NrDamageWeightInfo(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "hitdata.txt"), NrTSingleton<TableHitInfo>.Instance, () => new NrHitInfo(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "pvpfarm.txt"), NrTSingleton<TablePVPFarm>.Instance, () => new NrTablePVPFarm(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
+	}
+
+	static Simulator.Simulator Battle(float playTime, float dropX, float dropY)
+	{
+		NrTSingleton<TableUnitInfo>.Instance.ResetUnitDropLimit();
+		Simulator.Simulator sim = new Simulator.Simulator(false, false);
+		sim.SetInteropCallback(DummyUnitViewer.Creator, DummyBattleViewer.Creator, null, null);
+		sim.EnqueSyncMessage(new SimInitData(GameDef.SIMULATOR_SYNC, Step, 1, 0, 0, 0, true, 1234, 1000, 0, Attacker, false, 0, playTime, 7, string.Empty, 10000, 1000, false));
+		sim.skipSync = true;
+		sim.EnqueSyncMessage(new SimInitScore(10, 5));
+		sim.EnqueSyncMessage(new SimAddPlayer(Attacker, "attacker", 1, (int)BattlePlayer.eType.PC, (int)BattleTeam.eTeamType.Offense, 0, 1, string.Empty, -1, null, 0, 0));
+		sim.EnqueSyncMessage(new SimAddPlayer(Defender, "defender", 1, (int)BattlePlayer.eType.NPC, (int)BattleTeam.eTeamType.Defense, 1, 1, string.Empty, -1, null, 0, 0));
+		sim.EnqueSyncMessage(new SimMsgAfterSetting(-1));
+		sim.EnqueSyncMessage(new SimAddBuilding(-1, 0, Defender, 1, 20, 20, GameDef.KIND_PALACE, 1, 0, 0, 0, 1, false));
+		sim.EnqueSyncMessage(new SimAddBuilding(-1, 0, Defender, 2, 26, 20, GameDef.KIND_TOWER01, 1, 0, 0, 0, 1, false));
+		sim.EnqueSyncMessage(new SimUnitInfo(Attacker, GameDef.KIND_SWORDMAN, 1, 4));
+		sim.EnqueSyncMessage(new SimUnitInfo(Attacker, GameDef.KIND_ARCHER, 1, 2));
+
+		// The scene's map load of the client stage.
+		sim.battleRoom.LoadMap4Server(1);
+		sim.StartClientBattle();
+		for (int i = 0; i < 4; i++)
+			sim.EnqueSyncMessage(new SimMsgDrop(1, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, GameDef.KIND_SWORDMAN, 1, dropX + i, dropY, false));
+		for (int i = 0; i < 2; i++)
+			sim.EnqueSyncMessage(new SimMsgDrop(2, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, GameDef.KIND_ARCHER, 1, dropX + i, dropY + 2, false));
+		return sim;
+	}
+
+	static void RunToEnd(Simulator.Simulator sim)
+	{
+		for (int i = 0; i < 10000 && !sim.battleRoom.IsEndGame; i++)
+			sim.Update(Step);
+	}
+
+	static BattleUnit First(Simulator.Simulator sim, int kind)
+	{
+		return sim.battleRoom.GetAllUnitList().Find(u => u.Kind == kind);
+	}
+
+	[Fact]
+	public void SiegeBattleEndsWithTheAttackersWinAndItsReplayGivesTheSameHashOnServerAndClient()
+	{
+		Simulator.Simulator sim = Battle(180f, 8, 8);
+		RunToEnd(sim);
+
+		Assert.True(sim.battleRoom.IsEndGame);
+		Assert.Equal(0, sim.battleRoom.winTeam);
+		Assert.Equal(100, sim.battleRoom.GetBreakPercent());
+		int hash = sim.battleRoom.GetSimulatorHashValueLast();
+
+		string path = Path.Combine(Path.GetTempPath(), "simulator_battle_test.json");
+		Assert.Equal(string.Empty, sim.SaveReplay(path));
+
+		Simulator.Simulator server = new Simulator.Simulator(true, true);
+		server.SetInteropCallback(DummyUnitViewer.Creator, DummyBattleViewer.Creator, null, null);
+		Assert.Equal(string.Empty, server.RunServerSimulation(File.ReadAllText(path)));
+		Assert.Equal(hash, server.battleRoom.GetSimulatorHashValueLast());
+
+		ReplayData rdata = new ReplayData();
+		Assert.Equal(string.Empty, Simulator.Simulator.LoadReplay(false, path, ref rdata));
+		Simulator.Simulator replay = new Simulator.Simulator(false, true);
+		replay.SetInteropCallback(DummyUnitViewer.Creator, DummyBattleViewer.Creator, null, null);
+		replay.InitBattleRoomWithReplayData(rdata);
+		replay.InitReplayData(rdata);
+		replay.battleRoom.LoadMap4Server(1);
+		replay.StartClientReplay();
+		RunToEnd(replay);
+		Assert.Equal(sim.curSimFrame, replay.curSimFrame);
+		Assert.Equal(hash, replay.battleRoom.GetSimulatorHashValueLast());
+	}
+
+	[Fact]
+	public void HitDealsAttackPowerTimesTheDamageWeightAndKillsAtZero()
+	{
+		Simulator.Simulator sim = Battle(180f, 8, 8);
+		for (int i = 0; i < 3; i++)
+			sim.Update(Step);
+		BattleUnit swordman = First(sim, GameDef.KIND_SWORDMAN);
+		BattleUnit palace = First(sim, GameDef.KIND_PALACE);
+		BattleUnit tower = First(sim, GameDef.KIND_TOWER01);
+		BattleUnit archer = First(sim, GameDef.KIND_ARCHER);
+
+		// damageweight.txt: swordman against palace 1.5, so 20 x 1.5.
+		swordman.Hit(false, palace);
+		Assert.Equal(400 - 30, palace.HP);
+		// No row for the tower: weight 1.
+		tower.Hit(false, archer);
+		Assert.Equal(80 - 10, archer.HP);
+
+		swordman.Hit(true, archer);
+		Assert.True(archer.Dead);
+		sim.Update(Step);
+		Assert.DoesNotContain(archer, sim.battleRoom.GetAllUnitList());
+	}
+
+	[Fact]
+	public void TheDefenceWinsWhenTheSiegeTimeRunsOut()
+	{
+		// Dropped in a far corner with a 2 s siege, the attackers cannot reach a building.
+		Simulator.Simulator sim = Battle(2f, 0, 38);
+		RunToEnd(sim);
+
+		Assert.True(sim.battleRoom.IsEndGame);
+		Assert.Equal(1, sim.battleRoom.winTeam);
+		Assert.Equal(0, sim.battleRoom.GetBreakPercent());
+	}
+}
