@@ -1,4 +1,4 @@
-using PROTOCOL.COMMON;
+using ;
 using ValtaNix.Net.Serialization;
 
 namespace PROTOCOL.GAME
@@ -8,6 +8,6 @@ namespace PROTOCOL.GAME
 		public int cash;
 		public long ProductionStartTime;
 		[Length(10)]
-		public ITEM_ORDER_SHEET_INFO[] order_sheet;
+		public ItemRecipe[] order_sheet;
 	}
 }

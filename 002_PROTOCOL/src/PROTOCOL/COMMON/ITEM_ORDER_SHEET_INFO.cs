@@ -1,7 +1,0 @@
-namespace PROTOCOL.COMMON
-{
-	public class ITEM_ORDER_SHEET_INFO
-	{
-		public int item_kind;
-	}
-}
