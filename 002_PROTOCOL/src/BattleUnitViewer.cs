@@ -8,7 +8,7 @@ using Simulator;
 
 public class BattleUnitViewer :  ISimUnitViewer
 {
-    private BattleUnit		unitData;
+    private Simulator.BattleUnit		unitData;
     private long            UID;
     private short           id;
     private long            idx;
@@ -184,7 +184,7 @@ public class BattleUnitViewer :  ISimUnitViewer
     /// This builds the model for a battle unit. Owner and ally flags decide colour, trailer
     /// visibility and facing, and must be settled before the model is created.
     /// </summary>
-    public void Create( BattleUnit unit )
+    public void Create( Simulator.BattleUnit unit )
     {
         this.UID = unit.UID;
 		this.unitData = unit;
@@ -655,7 +655,7 @@ public class BattleUnitViewer :  ISimUnitViewer
         this.obj.ShowBullet(target, targetPos, hitCode);
     }
 
-    public void ShowBullet( int hitCode, BattleBullet bullet )
+    public void ShowBullet( int hitCode, Simulator.BattleBullet bullet )
     {
         this.obj.ShowBullet(hitCode, bullet);
     }
@@ -1182,7 +1182,7 @@ public class BattleUnitViewer :  ISimUnitViewer
     }
 
     private TBaseObj castLine_src;
-    private BattleUnit castLine_dst;
+    private Simulator.BattleUnit castLine_dst;
     private void UpdateMagicCastLine()
     {
         // With no line, the followed ends are cleared as well, so no stale unit is kept.
@@ -1466,7 +1466,7 @@ public class BattleUnitViewer :  ISimUnitViewer
 		updateselectUI.update_all_select_ui();
 	}
 
-	public void Update_DeSelect_UI( long UID, BattleUnit _unit )
+	public void Update_DeSelect_UI( long UID, Simulator.BattleUnit _unit )
 	{
 		if (UID != NrTSingleton<CUser>.Instance.UID)
 		{
@@ -2342,7 +2342,7 @@ public class BattleUnitViewer :  ISimUnitViewer
         return ( this.unitData.searchTarget.ToString() );
     }
 
-    public List<BattleUnit> GetGeneralSoldier()
+    public List<Simulator.BattleUnit> GetGeneralSoldier()
     {
         return (unitData.generalSoldiers);
     }
@@ -2879,15 +2879,15 @@ public class BattleUnitViewer :  ISimUnitViewer
     private Transform skill_charmSong_target;
     private LineRenderer skill_charmSong_chain;
     private Renderer skill_cahrmSong_renderer;
-    private BattleBullet skill_charmSong_bullet;
-    private BattleUnit skill_charmSong_targetUnit;
+    private Simulator.BattleBullet skill_charmSong_bullet;
+    private Simulator.BattleUnit skill_charmSong_targetUnit;
 
     private float skill_charmSong_offset = 0f;
     /// <summary>
     /// This creates the chain effect on the caster and hands it to Skill_CharmSong_Update. The
     /// effect is dropped if the prefab has no child named "target".
     /// </summary>
-    public void Skill_CharmSong(string prefName, Vector3 targetPos, float time, BattleBullet bullet)
+    public void Skill_CharmSong(string prefName, Vector3 targetPos, float time, Simulator.BattleBullet bullet)
     {
         skill_prefName = prefName;
         skill_charmSongTargetPos = targetPos;

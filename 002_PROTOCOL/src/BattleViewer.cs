@@ -1732,7 +1732,7 @@ public class BattleViewer : ISimBattleViewer
 		}
 	}
 
-	public void Usemap_SelectUnits(long uid, List<BattleUnit> unitList)
+	public void Usemap_SelectUnits(long uid, List<Simulator.BattleUnit> unitList)
 	{
 		if(( !CUser.Instance.IsOwnerUserID(uid) && uid != -1 ) || ( null == unitList || 0 == unitList.Count )) return;
 		MainCameraController cam = GlobalFunc.GetCamera();
