@@ -64,7 +64,18 @@ public static class Program
 		camera.transform.parent = uiRoot.transform;
 		GameObject anchor = new GameObject( "Anchor" );
 		anchor.transform.parent = camera.transform;
-		new GameObject( "UIEvent" );
+		// The dialogs' click handlers: under UIEvent, one object per UIEvent script, named after it,
+		// as UIEventData and the dialogs look them up.
+		GameObject uiEvent = new GameObject( "UIEvent" );
+		foreach ( Type handler in typeof( BS_NPatch ).Assembly.GetTypes() )
+		{
+			if ( handler.Name.StartsWith( "UIEvent" ) && handler.Name != "UIEventData" && typeof( MonoBehaviour ).IsAssignableFrom( handler ) )
+			{
+				GameObject handlerObject = new GameObject( handler.Name );
+				handlerObject.transform.parent = uiEvent.transform;
+				handlerObject.AddComponent( handler );
+			}
+		}
 
 		Type startup = Type.GetType( "Startup, Game" );
 		if ( startup == null )
