@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// "UpgradeNotice_New": tells what an upgrade needs and offers it. The upgrade button carries the
 /// user data ("unit,&lt;kind&gt;", "item,&lt;kind&gt;" or "siege,&lt;kind&gt;") that
-/// UIEventUpgradeNotice.OnClickUpgrade reads from it.
+/// UIEventUpgradeNotice.OnClickUpgrade, bound to it, reads from it.
 /// </summary>
 public class UpgradeNoticeDlg : UIForm
 {
@@ -21,6 +21,13 @@ public class UpgradeNoticeDlg : UIForm
 	public override void BindUIEvents()
 	{
 		BindEvent(_buttonClose, Close);
+
+		// The upgrade is confirmed by the scene's UIEventUpgradeNotice, which reads the button's data.
+		GameObject eventGo = GameObject.Find("UIEventUpgradeNotice");
+		if (null != eventGo && null != _buttonUpgrade)
+		{
+			_buttonUpgrade.onClick.Add(new EventDelegate(eventGo.GetComponent<UIEventUpgradeNotice>(), "OnClickUpgrade"));
+		}
 	}
 
 	public void SetMessageGeneral(CTerritoryBuilding building, int unitKind, string userData, string message)
