@@ -593,6 +593,49 @@ public static class GameDef
         PRE_COMPLETE_ITEMUPGRADE_TYPE = 206, //--장비 업그레이드 즉시 완료
         PRE_COMPLETE_REINFORCE_TYPE = 207, //--건축 강화 즉시 완료
         PRE_COMPLETE_SIEGE_UPGRADE_TYPE = 208, //--기계류 업그레이드 완료
+
+        // The names the territory's works and the command handlers use for the codes above: a
+        // building's upgrade is its extend (the next level is built), a unit's is UPGRADE_TYPE,
+        // a building's reinforce is its enchant.
+        NONE = EMPTY,
+        COMMAND_NONE = EMPTY,
+        BUILD = BUILD_TYPE,
+        CREATE = BUILD_TYPE,
+        COMMAND_BUILDING = BUILD_TYPE,
+        EXTEND = EXTEND_TYPE,
+        UPGRADE = EXTEND_TYPE,
+        COMMAND_EXPANSION = EXTEND_TYPE,
+        BUILDING_UPGRADE = EXTEND_TYPE,
+        REMOVE = REMOVE_TYPE,
+        DESTROY = REMOVE_TYPE,
+        REQUEST_DESTORY = REMOVE_TYPE,
+        REINFORCE_REMOVE = REMOVE_TYPE,
+        COMMAND_REMOVE = REMOVE_TYPE,
+        UNIT_UPGRADE = UPGRADE_TYPE,
+        ENFORCE_UNIT = UPGRADE_TYPE,
+        COMMAND_UPGRADE = UPGRADE_TYPE,
+        ITEM_UPGRADE = ITEMUPGRADE_TYPE,
+        UPGRADE_ITEM = ITEMUPGRADE_TYPE,
+        UPGRADE_UNIT_CLASS = ITEMUPGRADE_TYPE,
+        COMMAND_ITEM_UPGRADE = ITEMUPGRADE_TYPE,
+        REINFORCE = REINFORCE_TYPE,
+        REINFORCE_REQ = REINFORCE_TYPE,
+        ENCHANT = REINFORCE_TYPE,
+        COMMAND_ENCAHNT = REINFORCE_TYPE,
+        SIEGE_UPGRADE = SIEGE_UPGRADE_TYPE,
+        ENFORCE_SIEGE = SIEGE_UPGRADE_TYPE,
+        COMMAND_SIEGE_UPGRADE = SIEGE_UPGRADE_TYPE,
+        BUILD_CANCEL = BUILD_CANCEL_TYPE,
+        EXTEND_CANCEL = EXTEND_CANCEL_TYPE,
+        REINFORCE_CANCEL = REINFORCE_CANCEL_TYPE,
+        REMOVE_CANCEL = REMOVEBUILING_CANCEL_TYPE,
+
+        // Works of the defence buildings and camps that no code above names.
+        TRAP = 9,
+        BARRICADE_UPGRADE = 10,
+        DEFENCE_CAMP_WALL_REPAIR = 11,
+        CAMP_TREATMENT = 12,
+        RELOCATE_BUILDING = 13,
     };
 
     /// <summary>
@@ -1619,6 +1662,15 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		TreeCollect,
 		ItemCollect,
 		HorseCollect,
+		// The territory's names: cash shares the rice maximum and spar the wood maximum; the
+		// gold that a battle can loot is the rice.
+		CASH,
+		SPAR,
+		HORSE,
+		NONE = Invalid,
+		RICE = Rice,
+		TREE = Tree,
+		GOLD = Rice,
 	}
 	public enum eReserveUnitType
 	{

@@ -74,7 +74,7 @@ public class CGF_BattleRecordDlg : CustomGridFunction
 		Trans_Attack.gameObject.SetActive(isOffense);
 		Trans_Defense.gameObject.SetActive(!isOffense);
 		Label_Enemyscore.text = string.Format("{0:N0}", isOffense ? testdata.winScore_Attack : testdata.winScore_Defense);
-		Sprite_Target_RankingGroup.spriteName = BaseTable.TableRankingGroupInfo.Instance.get_rankingIcon(isOffense ? testdata.rankinggroup_defense : testdata.rankinggroup_attack);
+		Sprite_Target_RankingGroup.spriteName = TableRankingGroupInfo.Instance.get_rankingIcon(isOffense ? testdata.rankinggroup_defense : testdata.rankinggroup_attack);
 		Button_Detail.data = testdata;
 		BindEvent(Button_Detail, OnClick_Detail);
 		Label_Resource.text = string.Format("{0:N0}", isOffense ? testdata.winGold_Attack : testdata.winGold_Defense);

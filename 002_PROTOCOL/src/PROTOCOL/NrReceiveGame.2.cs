@@ -252,7 +252,7 @@ namespace PROTOCOL
 					NrTSingleton<CTerritory>.Instance.IncreaseUsageWorkerNum(addKey4);
 				}
 			}
-			else if (packet.CommandType == GameDef.eCOMMAND_TYPE.UPGRADE)
+			else if (packet.CommandType == GameDef.eCOMMAND_TYPE.UPGRADE_TYPE)
 			{
 				CTerritoryBuilding building4 = NrTSingleton<CTerritory>.Instance.GetBuilding(packet.TARGETIDX);
 				if (building4 != null)
@@ -381,7 +381,7 @@ namespace PROTOCOL
 			// is not reopened for the new building.
 			if (!flag)
 			{
-				if (packet.CommandType == GameDef.eCOMMAND_TYPE.BUILD || packet.CommandType == GameDef.eCOMMAND_TYPE.EXTEND || packet.CommandType == GameDef.eCOMMAND_TYPE.REINFORCE || packet.CommandType == GameDef.eCOMMAND_TYPE.UPGRADE || packet.CommandType == GameDef.eCOMMAND_TYPE.ITEM_UPGRADE)
+				if (packet.CommandType == GameDef.eCOMMAND_TYPE.BUILD || packet.CommandType == GameDef.eCOMMAND_TYPE.EXTEND || packet.CommandType == GameDef.eCOMMAND_TYPE.REINFORCE || packet.CommandType == GameDef.eCOMMAND_TYPE.UPGRADE_TYPE || packet.CommandType == GameDef.eCOMMAND_TYPE.ITEM_UPGRADE)
 				{
 					if (NrTSingleton<TSelectBuildingManager>.Instance.SelectObj == null)
 					{
