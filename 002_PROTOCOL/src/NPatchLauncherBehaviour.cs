@@ -76,13 +76,13 @@ public class NPatchLauncherBehaviour : NPatch.LauncherHandler
 
     public override void OnProcessAtMainThread(NPatch.Status status)
     {
-        if (NPatch.Launcher.Instance._status.taskType == NPatch.TASKTYPE.TASK_DOWNLOAD_PACKFILE)
+        if (NPatch.Launcher.Instance._status.taskType == NPatch.TASKTYPE.DOWNLOAD)
         {
             string str_percent = string.Format("{0:F2} MB / {1:F2} MB", (NPatch.Launcher.Instance._status.totalDownloadProcessedSize / 1024f) / 1024f, (NPatch.Launcher.Instance._status.totalDownloadSize / 1024f) / 1024f);
             LoginProgress.Instance.SetProgressBar_Percentage(LoginProgress.ProgressBarKind.PK_PATCH, 0, (NPatch.Launcher.Instance._status.totalDownloadProcessedSize / 1024f) / 1024f, (NPatch.Launcher.Instance._status.totalDownloadSize / 1024f) / 1024f, str_percent);
             LoginProgress.Instance.SetSubProgressBar(0);
         }
-        else if (NPatch.Launcher.Instance._status.taskType == NPatch.TASKTYPE.TASK_INSTALL_PREPACK)
+        else if (NPatch.Launcher.Instance._status.taskType == NPatch.TASKTYPE.INSTALL)
         {
             // Fraction of the prepack installed; a zero pack size gives a non-finite value.
             float fSubProgressBar = ((NPatch.Launcher.Instance._status.packInstallProcessedSize / 1024f) / 1024f) / ((NPatch.Launcher.Instance._status.packInstallSize / 1024f) / 1024f);
@@ -202,31 +202,31 @@ public class NPatchLauncherBehaviour : NPatch.LauncherHandler
     {
         switch (stage)
         {
-            case NPATCHSTAGE.TASK_RUNNING:
+            case NPATCHSTAGE.RUNNINGTASK:
                 {
                     OnCheckStart();
 
                 }
                 break;
-            case NPATCHSTAGE.BEFORE_PROCEED:
+            case NPATCHSTAGE.CHECKTASK:
                 {
                 }
                 break;
-            case NPATCHSTAGE.PREPACK_INSTALLED:
+            case NPATCHSTAGE.STARTPRETASK:
                 {
                     OnEndPrepack();
-                    // Moves off PREPACK_INSTALLED so OnEndPrepack runs once.
-                    stage = NPATCHSTAGE.BEFORE_PROCEED;
+                    // Moves off STARTPRETASK so OnEndPrepack runs once.
+                    stage = NPATCHSTAGE.CHECKTASK;
                 }
                 break;
-            case NPATCHSTAGE.FINISH:
+            case NPATCHSTAGE.ENDALLTASK:
                 {
-                    // FINISH is handled once, then the stage moves to FINAL on both the core and
-                    // this handler.
+                    // ENDALLTASK is handled once, then the stage moves to ENDNPATCH on both the core
+                    // and this handler.
                     isFinish = true;
                     OnFinish(errorLevel, errorString);
-                    LanucherCore.Stage = NPATCHSTAGE.FINAL;
-                    stage = NPATCHSTAGE.FINAL;
+                    LanucherCore.Stage = NPATCHSTAGE.ENDNPATCH;
+                    stage = NPATCHSTAGE.ENDNPATCH;
                 }
                 break;
         }

@@ -101,6 +101,11 @@ namespace UnityEngine
 			return new AudioClip();
 		}
 
+		public AudioClip GetAudioClip(bool threeD, bool stream)
+		{
+			return new AudioClip();
+		}
+
 		public AssetBundle assetBundle
 		{
 			get

@@ -78,7 +78,7 @@ namespace RPU
 
 		private static Dictionary<string, AssetBundle>[] CreateGroupList_()
 		{
-			Dictionary<string, AssetBundle>[] groupList = new Dictionary<string, AssetBundle>[(int)AssetCacheGroup.Max];
+			Dictionary<string, AssetBundle>[] groupList = new Dictionary<string, AssetBundle>[(int)AssetCacheGroup.MAX_COUNT];
 			for( int i = 0; i < groupList.Length; ++i )
 				groupList[i] = new Dictionary<string, AssetBundle>();
 			return groupList;
@@ -198,8 +198,8 @@ namespace RPU
 					}
 						
 
-					// AssetCacheGroup.Max or above means the bundle is not cached.
-					if( assetCacheGroup_ < AssetCacheGroup.Max )
+					// AssetCacheGroup.MAX_COUNT or above means the bundle is not cached.
+					if( assetCacheGroup_ < AssetCacheGroup.MAX_COUNT )
 						AddToAssetCache( assetCacheGroup_ , keySubPath_, www_.assetBundle);
 
 					var ite = 0;
@@ -500,7 +500,7 @@ namespace RPU
 		public static void ClearAllAssetCache( bool unloadAllLoadedObject )
 		{
 			// clear group asset key linker
-			for( AssetCacheGroup grp = AssetCacheGroup.DontDestroy; grp < AssetCacheGroup.Max; ++grp )
+			for( AssetCacheGroup grp = AssetCacheGroup.DontDestroy; grp < AssetCacheGroup.MAX_COUNT; ++grp )
 				dicGroupList[(int)grp].Clear();
 
 			// clear all asset
