@@ -22,6 +22,7 @@ namespace Simulator
         public void Create()
         {
             elapsedTime = battleRoom.ElapsedTime;
+            bulletMgr = battleRoom.bulletMgr;
             NavAgentSetting();
             agent.elapsedTime = elapsedTime;
             UnitStatusDataSetting();
@@ -45,6 +46,7 @@ namespace Simulator
 
             AddFogSight((int)CenterPos.x, (int)CenterPos.z, (int)sight, teamID);
             simViewer.SetPosition(CenterPos, GetSteeringPosition());
+            createFinish = true;
         }
 
         /// <summary>
