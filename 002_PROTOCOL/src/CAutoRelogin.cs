@@ -3,7 +3,7 @@ using ValtaNix;
 
 public class CAutoRelogin : NrTSingleton<CAutoRelogin>
 {
-	public class ReloginData
+	public struct ReloginData
 	{
 		public long uid;
 		public string authkey;

@@ -61,7 +61,7 @@ namespace PROTOCOL
             // The server key is converted from its packet buffer before being passed to the
             // billing base with the item index for this purchase.
             string serverKey = TKString.NEWString(gs_item_purchase_info_get_ack.szServerKey);
-            BillingBase.BillingType billingType = BillingManager.Instance.GetBillingType();
+            BillingManager.eBillingType billingType = BillingManager.Instance.GetBillingType();
             string userLoginID = NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID();
             // long.Parse throws if the stored user serial number is empty or not numeric. In that
             // case the purchase request is never sent.
