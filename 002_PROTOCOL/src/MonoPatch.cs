@@ -156,7 +156,7 @@ public class MonoPatch : MonoBehaviour
         {
             // Skips entries built for another platform; on any other platform every entry is
             // requested.
-            if (TsPlatform.IsAndroid && FinalPatchList.Instance.FilesList[key].ePlatform != Platform.Type.ANDROID)
+            if (TsPlatform.IsAndroid && FinalPatchList.Instance.FilesList[key].ePlatform != Platform.Type.AND)
             {
                 continue;
             }

@@ -9,7 +9,7 @@ namespace NPatch
 {
 	/// <summary>
 	/// The patch: on its own thread it reads the patch list at the remote root (one row a file:
-	/// path, size, version), downloads each file whose version differs from the local list, once
+	/// path, size, version, platform) into FinalPatchList, downloads each file whose version differs from the local list, once
 	/// the handler's check lets it (Wi-Fi), installs the downloaded files under the local root,
 	/// writes the local list and finishes. The handler sees each stage on the main thread.
 	/// </summary>
@@ -24,13 +24,6 @@ namespace NPatch
 				RUNNING,
 				COMPLETE,
 			}
-		}
-
-		class PatchFile
-		{
-			internal string path;
-			internal long size;
-			internal string version;
 		}
 
 		static Launcher _instance = new Launcher();
@@ -87,17 +80,20 @@ namespace NPatch
 				{
 					remoteList = client.GetStringAsync(_remoteRoot + "/" + PATCH_LIST_NAME).Result;
 
-					List<PatchFile> files = ReadList(remoteList);
+					List<FinalPatchList.PatchFile> files = ReadList(remoteList);
+					FinalPatchList.Instance.FilesList.Clear();
+					foreach (FinalPatchList.PatchFile f in files)
+						FinalPatchList.Instance.FilesList[f.path] = f;
 					Dictionary<string, string> localVersions = new Dictionary<string, string>();
 					string localListPath = Path.Combine(_localRoot, PATCH_LIST_NAME);
 					if (File.Exists(localListPath))
 					{
-						foreach (PatchFile f in ReadList(File.ReadAllText(localListPath)))
+						foreach (FinalPatchList.PatchFile f in ReadList(File.ReadAllText(localListPath)))
 							localVersions[f.path] = f.version;
 					}
 
-					List<PatchFile> needed = new List<PatchFile>();
-					foreach (PatchFile f in files)
+					List<FinalPatchList.PatchFile> needed = new List<FinalPatchList.PatchFile>();
+					foreach (FinalPatchList.PatchFile f in files)
 					{
 						string version;
 						if (!localVersions.TryGetValue(f.path, out version) || version != f.version || !File.Exists(Path.Combine(_localRoot, f.path)))
@@ -171,11 +167,12 @@ namespace NPatch
 		}
 
 		/// <summary>
-		/// Rows of path, size and version, split by tabs; other rows are skipped.
+		/// Rows of path, size, version and platform (AND, IOS or WEB; WEB when missing), split by
+		/// tabs; other rows are skipped.
 		/// </summary>
-		static List<PatchFile> ReadList(string text)
+		static List<FinalPatchList.PatchFile> ReadList(string text)
 		{
-			List<PatchFile> files = new List<PatchFile>();
+			List<FinalPatchList.PatchFile> files = new List<FinalPatchList.PatchFile>();
 			foreach (string line in text.Split('\n'))
 			{
 				string[] cols = line.TrimEnd('\r').Split('\t');
@@ -183,10 +180,12 @@ namespace NPatch
 				if (cols.Length < 3 || !long.TryParse(cols[1], out size))
 					continue;
 
-				PatchFile f = new PatchFile();
+				FinalPatchList.PatchFile f = new FinalPatchList.PatchFile();
 				f.path = cols[0];
 				f.size = size;
 				f.version = cols[2];
+				if (cols.Length < 4 || !Enum.TryParse(cols[3], out f.ePlatform))
+					f.ePlatform = Platform.Type.WEB;
 				files.Add(f);
 			}
 			return files;

@@ -13,6 +13,11 @@ namespace RPU
         /// <summary>
         /// MAX_COUNT has the same value as None, so it counts only the four caching groups, 0 to 3.
         /// </summary>
-        MAX_COUNT = 4
+        MAX_COUNT = 4,
+        /// <summary>
+        /// Patch downloads (pre-downloaded patch files, portraits): above MAX_COUNT, so kept in no
+        /// memory cache group.
+        /// </summary>
+        PATCH = 5
     }
 }
