@@ -1,4 +1,3 @@
-using ;
 using ValtaNix.Net.Serialization;
 
 namespace PROTOCOL.GAME
