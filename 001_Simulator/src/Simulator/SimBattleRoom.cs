@@ -105,6 +105,12 @@ namespace Simulator
 		public string DefNickName = string.Empty;
 		public int TargetRankingGroup;
 		public int winTeam = -1;
+		public int recentsyncframe;
+		public bool dbgStopAiBattleUnit;
+		public bool dbgStopAiMoveTo;
+		public Action<BattlePlayer, int> callBackAddPlayer;
+		public Action<int, float> callBackChangeBreakPoint;
+		public Action<float> callBackUpdate;
 
 		eType type;
 		int totPlunderResource;
@@ -316,6 +322,8 @@ namespace Simulator
 			}
 			team.AddPlayer(player);
 			unitList.AddPlayer(uid, teamid);
+			if (callBackAddPlayer != null)
+				callBackAddPlayer(player, teamid);
 		}
 
 		/// <summary>
@@ -369,6 +377,41 @@ namespace Simulator
 				StartBattle();
 		}
 
+		public bool GetUnitDrop()
+		{
+			return isUnitDrop;
+		}
+
+		/// <summary>
+		/// True until the first unit is dropped.
+		/// </summary>
+		public bool IsFirstUnitDrop
+		{
+			get { return !isUnitDrop; }
+		}
+
+		/// <summary>
+		/// Seconds left of the siege's play time.
+		/// </summary>
+		public float LeftPlayTime
+		{
+			get
+			{
+				float playTime = siegePlayTime > 0 ? siegePlayTime : GameDef.PLAYTIME_SEC;
+				return Math.Max(0f, playTime - lastSecPlayTime);
+			}
+		}
+
+		public void QuestBattleComplete()
+		{
+			simBattleViewer.QuestBattleComplete();
+		}
+
+		public void QuestBattleComplete(bool isWin)
+		{
+			simBattleViewer.QuestBattleComplete(isWin);
+		}
+
 		public void InitBattleRoomForUsemap()
 		{
 			isBattleRun = true;
@@ -412,6 +455,34 @@ namespace Simulator
 					return playerList[i];
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The team of a player, -1 for a uid not in the room.
+		/// </summary>
+		public int GetTeamID(long uid)
+		{
+			BattlePlayer player = GetPlayer(uid);
+			return player != null ? player.teamID : -1;
+		}
+
+		/// <summary>
+		/// How many players in the room are played by people.
+		/// </summary>
+		public int GetUserCnt()
+		{
+			int count = 0;
+			for (int i = 0; i < playerList.Count; i++)
+			{
+				if (playerList[i].PLAYERTYPE == BattlePlayer.eType.PC)
+					count++;
+			}
+			return count;
+		}
+
+		public List<long> GetAllPlayerUIDList()
+		{
+			return GetPlayerIdList();
 		}
 
 		public BattlePlayer GetDefensePlayer()
@@ -778,6 +849,23 @@ namespace Simulator
 					result.Add(enemies[i]);
 			}
 			return result;
+		}
+
+		public int GetAllUnitCnt()
+		{
+			return unitList.GetUnitList().Count;
+		}
+
+		public int GetAllBuildingCnt()
+		{
+			int count = 0;
+			List<BattleUnit> units = unitList.GetUnitList();
+			for (int i = 0; i < units.Count; i++)
+			{
+				if (units[i].UnitType == GameDef.eUnitType.Building)
+					count++;
+			}
+			return count;
 		}
 
 		public List<BattleUnit> GetDecoUnitList()
@@ -1300,7 +1388,19 @@ namespace Simulator
 		{
 			NrBuildingInfo info = NrTSingleton<TableBuildingInfo>.Instance.Get(kind, type);
 			if (info != null && info.INCLUDE_DESTROYRATE > 0)
+			{
 				breakPoint.AddPoint(teamID, 1);
+				if (callBackChangeBreakPoint != null)
+					callBackChangeBreakPoint(teamID, breakPoint.GetBreakProgress(teamID));
+			}
+		}
+
+		/// <summary>
+		/// The share (0 to 1) of the counted buildings the team has broken.
+		/// </summary>
+		public float GetBreakPoint(int teamID)
+		{
+			return breakPoint.GetBreakProgress(teamID);
 		}
 
 		/// <summary>
@@ -1426,6 +1526,8 @@ namespace Simulator
 
 			CheckEndGame();
 			hashList.Add(MakeFrameHash());
+			if (callBackUpdate != null)
+				callBackUpdate(elapsedTime);
 		}
 
 		/// <summary>
