@@ -11,6 +11,13 @@ public static class InstantObjectManager
 {
 	private const string ROOT_NAME = "@InstantObject";
 
+	/// <summary>
+	/// The most effects at once in one map cell and in the whole scene; QualityManager sets them
+	/// for the quality level.
+	/// </summary>
+	public static int MAX_CELL_IN_EFFECT_NUM = 0;
+	public static int MAX_HIT_EFFECT_NUM = 0;
+
 	private static GameObject s_Root = null;
 	private static Dictionary<string, GameObject> s_Prefabs = new Dictionary<string, GameObject>();
 	private static Dictionary<string, Stack<GameObject>> s_Removed = new Dictionary<string, Stack<GameObject>>();
@@ -37,6 +44,26 @@ public static class InstantObjectManager
 		kCopy.transform.parent = GetRoot().transform;
 		kCopy.SetActive( false );
 		s_Prefabs.Add( prefName, kCopy );
+	}
+
+	/// <summary>
+	/// One effect of a preloaded effect pack: kept as a prefab copy and counted on the game data
+	/// loading bar, as the pack loads of buildings and sounds are.
+	/// </summary>
+	public static void EffectPreLoadComplete_Unit( string strKey, Object obj )
+	{
+		AddPrefabCaching( strKey, obj as GameObject );
+		++TsLoaderManager.Instance.LoadCompleteCnt;
+		LoginProgress.Instance.SetProgressBar_Percentage( LoginProgress.ProgressBarKind.PK_GAMEDATA, 6, TsLoaderManager.Instance.LoadCompleteCnt, TsLoaderManager.Instance.GetTotalMaxLoadCnt() );
+	}
+
+	/// <summary>
+	/// The whole pack is in; its effects are copied already, so the pack itself goes.
+	/// </summary>
+	public static void EffectPreLoadComplete_Pack( GameObject PackRoot )
+	{
+		Object.Destroy( PackRoot );
+		Debug.Log( "Effect pack loaded." );
 	}
 
 	public static void Remove( string prefName, GameObject obj )

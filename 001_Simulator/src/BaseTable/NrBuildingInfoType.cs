@@ -7,6 +7,11 @@ namespace BaseTable
 	{
 		SIEGE,
 		RTS,
-		USEMAP
+		USEMAP,
+		/// <summary>
+		/// The names the territory and the older battle use for the plain (siege) building table.
+		/// </summary>
+		NORMAL = SIEGE,
+		Normal = SIEGE,
 	}
 }

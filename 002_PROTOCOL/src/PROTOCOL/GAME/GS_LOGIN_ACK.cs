@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int blockMode;
-		public int unblockDate;
+		public long unblockDate;
 		[Length(65)]
 		public char[] NewAuthKey;
 		public byte EventFlag;
@@ -24,7 +24,7 @@ namespace PROTOCOL.GAME
 		public int BestTeamWorkPoint;
 		public int BestTacticsPoint;
 		public int BestEnemyPoint;
-		[Length(10)]
+		[Length(8)]
 		public int[] push;
 		public int IsSchoolRegion;
 		public int RegionLocalID;
