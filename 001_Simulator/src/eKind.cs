@@ -557,6 +557,29 @@ public static class GameDef
     //----------------------------------------------------
     public enum eCoolDieType { AnyUnit = -1, Soldier = -2, General = -3, Mechanic = -4, Building = -5 }    // 유닛 타입.
     /// <summary>
+    /// The building kinds by name, the same codes as the KIND_ constants.
+    /// </summary>
+    public enum eBUILDING_ID
+    {
+        FARM = KIND_FARM,
+        WAREHOUSE = KIND_WAREHOUSE,
+        LUMBER_DEPOT = KIND_LUMBERDEPOT,
+        PRISON = KIND_PRISONCAMP,
+        ARMY_CAMP = KIND_CAMP,
+        BARRACK = KIND_BARRACK,
+        TEMPLE = KIND_TEMPLE,
+        PALACE = KIND_PALACE,
+        GATE = KIND_CASTLEGATE,
+        BEACON = KIND_BEACON,
+        SCHOOL = KIND_SCHOOL,
+        WORKSHOP = KIND_WORKSHOP,
+        ITEM_STORAGE = KIND_ITEMSTORAGE,
+        HORSEHOUSE = KIND_HORSEHOUSE,
+        CAVALRY_CAMP = KIND_CAVALRYCAMP,
+        DOGHOUSE = KIND_DOGHOUSE,
+    }
+
+    /// <summary>
     /// Codes fall in three bands: plain commands below 100, cancels from 101 and instant completes
     /// from 201. Where a command has all three, they keep the same offset, e.g. build 1, cancel
     /// 101, instant complete 201.
@@ -808,6 +831,11 @@ public const int
         SE,
         SW,
         NW,
+        // A building moved by one cell in the edit mode: up the screen is north.
+        RIGHT = E,
+        LEFT = W,
+        UP = N,
+        DOWN = S,
     } ;
 
 
@@ -1623,7 +1651,17 @@ public enum eMAIL_TIMESUBTRACT_TYPE
         MAIL_TIMESUBTRACT_TYPE_GENERALTREAT = 0x0002,	// [0x0002] 미사용
         MAIL_TIMESUBTRACT_TYPE_SIEGEUPGRADE = 0x0004,	// [0x0004] 시즈 업그레이드 시간 단축
         MAIL_TIMESUBTRACT_TYPE_UNITUPGRADE = 0x0008,	// [0x0008] 병력 업그레이드 시간 단축
-        MAIL_TIMESUBTRACT_TYPE_UNITTRAINING = 0x0010	// [0x0010] 병력 훈련 시간 단축
+        MAIL_TIMESUBTRACT_TYPE_UNITTRAINING = 0x0010,	// [0x0010] 병력 훈련 시간 단축
+
+        // The names the territory's time reductions use: a building's create, upgrade and delete
+        // are its build time, the camp's and the general's treatment the treatment time.
+        NONE = MAIL_TIMESUBTRACT_TYPE_ALL,
+        BUILDING_CREATE = MAIL_TIMESUBTRACT_TYPE_BUILD,
+        BUILDING_UPGRADE = MAIL_TIMESUBTRACT_TYPE_BUILD,
+        BUILDING_DELETE = MAIL_TIMESUBTRACT_TYPE_BUILD,
+        CAMP_TREATMENT = MAIL_TIMESUBTRACT_TYPE_GENERALTREAT,
+        GENERAL_TREATMENT = MAIL_TIMESUBTRACT_TYPE_GENERALTREAT,
+        SOLDIER_CREATE = MAIL_TIMESUBTRACT_TYPE_UNITTRAINING,
     };
 
 //=================================================================================
@@ -1671,6 +1709,16 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		RICE = Rice,
 		TREE = Tree,
 		GOLD = Rice,
+		E_RESOURCE_GOLD = Rice,
+		E_RESOURCE_TREE = Tree,
+		eRESOURCE_FOOD = Rice,
+		RESOURCE_RICE = Rice,
+		RESOURCE_TYPE_RICE = Rice,
+		// A visited territory's storage: the stored rice and wood and the newly produced.
+		TYPE_FOOD = Rice,
+		TYPE_WOOD = Tree,
+		NEW_FOOD = RiceCollect,
+		NEW_WOOD = TreeCollect,
 	}
 	public enum eReserveUnitType
 	{

@@ -992,7 +992,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
     public void AddCampGeneral(int kind)
     {
-        CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_KIND.PALACE);
+        CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
         AddCampUnit(kind, building, true);
     }
 
@@ -4005,11 +4005,11 @@ class CTerritory : NrTSingleton<CTerritory>
         UnitUpgradeDlg unitUpgradeDlg = UIFormManager.Instance.GetUIForm<UnitUpgradeDlg>("UnitUpgrade_New");
         if (null != unitUpgradeDlg)
         {
-            if (selBuilding.kind == (int)GameDef.eBUILDING_KIND.SCHOOL)
+            if (selBuilding.kind == (int)GameDef.eBUILDING_ID.SCHOOL)
             {
                 unitUpgradeDlg.UpdateData(UnitUpgradeDlg.eType.SCHOOL);
             }
-            else if (selBuilding.kind == (int)GameDef.eBUILDING_KIND.WORKSHOP)
+            else if (selBuilding.kind == (int)GameDef.eBUILDING_ID.WORKSHOP)
             {
                 unitUpgradeDlg.UpdateData(UnitUpgradeDlg.eType.WORKSHOP);
             }
@@ -4923,9 +4923,9 @@ class CTerritory : NrTSingleton<CTerritory>
 
         // set building
         if (null == building) return false;
-        if (building.kind != (int)GameDef.eBUILDING_KIND.WORKSHOP
-            && building.kind != (int)GameDef.eBUILDING_KIND.SCHOOL
-            && building.kind != (int)GameDef.eBUILDING_KIND.PALACE)
+        if (building.kind != (int)GameDef.eBUILDING_ID.WORKSHOP
+            && building.kind != (int)GameDef.eBUILDING_ID.SCHOOL
+            && building.kind != (int)GameDef.eBUILDING_ID.PALACE)
             return false;
 
         // is already working?
@@ -5018,7 +5018,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
         // set building
         if (null == building) return false;
-        if (building.kind != (int)GameDef.eBUILDING_KIND.PALACE)
+        if (building.kind != (int)GameDef.eBUILDING_ID.PALACE)
             return false;
 
         // is already working?

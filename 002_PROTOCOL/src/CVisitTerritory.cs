@@ -623,11 +623,11 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 		{
 			case GameDef.eResourceType.TYPE_FOOD:
 			case GameDef.eResourceType.NEW_FOOD:
-				kind = (int)GameDef.eBUILDING_KIND.WAREHOUSE;
+				kind = (int)GameDef.eBUILDING_ID.WAREHOUSE;
 				break;
 			case GameDef.eResourceType.TYPE_WOOD:
 			case GameDef.eResourceType.NEW_WOOD:
-				kind = (int)GameDef.eBUILDING_KIND.LUMBER_DEPOT;
+				kind = (int)GameDef.eBUILDING_ID.LUMBER_DEPOT;
 				break;
 			default:
 				return 0;

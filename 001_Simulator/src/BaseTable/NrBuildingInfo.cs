@@ -372,6 +372,22 @@ namespace BaseTable
 			return Get( kind, 1, type );
 		}
 
+		/// <summary>
+		/// The row of the kind at the level in the current mode's table (the territory's calls).
+		/// </summary>
+		public NrBuildingInfo Get( int kind, int level )
+		{
+			return Get( kind, level, useInfoType );
+		}
+
+		/// <summary>
+		/// The level 1 row of the kind in the current mode's table.
+		/// </summary>
+		public NrBuildingInfo Get( int kind )
+		{
+			return Get( kind, 1, useInfoType );
+		}
+
         public int FindBuildingKIndByCode(string code, NrBuildingInfoType type)
         {
 			useInfoType = type;

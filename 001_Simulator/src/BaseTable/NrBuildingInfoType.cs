@@ -13,5 +13,6 @@ namespace BaseTable
 		/// </summary>
 		NORMAL = SIEGE,
 		Normal = SIEGE,
+		NONE = SIEGE,
 	}
 }

@@ -14,5 +14,6 @@ namespace BaseTable
 		/// </summary>
 		NORMAL = SIEGE,
 		Normal = SIEGE,
+		NONE = SIEGE,
 	}
 }
