@@ -1509,7 +1509,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
                 string Title = ValtaNix.NTextManager.Instance.GetText("Interface", "776");
                 // The Yes callback sends the cooldown-complete request for SelectedQuest, not for
                 // the arguments of this call. SelectedQuest must already name this quest.
-                NrTSingleton<MessageBox>.Instance.SetCashMessage(new ButtnEventDelegate(on_quest_cooltime_complete_yes), null, Title, messagebody, RuleZem);
+                NrTSingleton<MessageBox>.Instance.SetCashMessage(new ButtnEventDelegate(on_quest_cooltime_complete_yes), null, Title, messagebody, RuleZem, null);
                 return;
             }
         }
@@ -1526,7 +1526,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
         {
             int rewardvalue = quest.RewardRice - quest.TakeRice;
             int count = CTerritory.Instance.GetRice();
-            int maxValue = CTerritory.Instance.GetMaxResource(GameDef.eResourceType.eRESOURCE_FOOD);
+            int maxValue = CTerritory.Instance.GetMaxResource(GameDef.eResourceType.Rice);
             // This is the amount by which the reward would overflow storage, and it is shown to
             // the player. For example, reward 500, stored 900, max 1000 gives 400.
             int msgvalue = rewardvalue - (maxValue - count);
@@ -1555,7 +1555,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
         }
 
 		// 캠페인 자원 병사 수 제한
-        int UnitTotalCount = CTerritory.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.eSOLIDER_HORSE);
+        int UnitTotalCount = CTerritory.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.CAVALRY);
         // The 20-unit minimum capacity applies only to siege quests, and only after the quest
         // named by E_SOLDIER_LIMIT has been completed.
         if (20 > UnitTotalCount)
