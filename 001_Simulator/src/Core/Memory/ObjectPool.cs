@@ -1,42 +1,49 @@
-using System;
 using System.Collections.Generic;
 
 namespace Core.Memory
 {
 	/// <summary>
-	/// Reuses objects of one class: Acquire takes a released one (making Grow new ones when none
-	/// is left), Release gives it back, keeping at most Capacity of them.
+	/// Reuses objects of one type: Acquire hands out a free one (making growSize new ones when
+	/// none is free), Release takes it back; past capacity free objects a released one is dropped.
+	/// Each gets OnAcquire and OnRelease as it goes out and comes back.
 	/// </summary>
 	public class ObjectPool<T> where T : class, IPoolable, new()
 	{
-		private Stack<T> free_ = new Stack<T>();
-		private int capacity_;
-		private int grow_;
+		readonly Stack<T> free = new Stack<T>();
+		readonly int capacity;
+		readonly int growSize;
 
-		public ObjectPool(int capacity, int grow)
+		public ObjectPool(int capacity, int growSize)
 		{
-			capacity_ = capacity;
-			grow_ = Math.Max(1, grow);
+			this.capacity = capacity;
+			this.growSize = growSize < 1 ? 1 : growSize;
 		}
 
 		public T Acquire()
 		{
-			if (free_.Count == 0)
+			if (free.Count == 0)
 			{
-				for (int i = 0; i < grow_; ++i)
-					free_.Push(new T());
+				for (int i = 0; i < growSize; ++i)
+				{
+					free.Push(new T());
+				}
 			}
-
-			T obj = free_.Pop();
-			obj.OnAcquire();
-			return obj;
+			T item = free.Pop();
+			item.OnAcquire();
+			return item;
 		}
 
-		public void Release(T obj)
+		public void Release(T item)
 		{
-			obj.OnRelease();
-			if (free_.Count < capacity_)
-				free_.Push(obj);
+			if (item == null)
+			{
+				return;
+			}
+			item.OnRelease();
+			if (free.Count < capacity)
+			{
+				free.Push(item);
+			}
 		}
 	}
 }

@@ -4,32 +4,33 @@ using System.Collections.Generic;
 namespace Core.Memory
 {
 	/// <summary>
-	/// One ObjectPool per class, sized by the class's PoolAttribute, made on first use.
+	/// One ObjectPool for each poolable class, made on first use with the size its Pool attribute
+	/// gives (or 16, 1 without one).
 	/// </summary>
 	public static class ObjectPools
 	{
-		private static Dictionary<Type, object> pools_ = new Dictionary<Type, object>();
+		static readonly Dictionary<Type, object> pools = new Dictionary<Type, object>();
 
-		private static ObjectPool<T> GetPool<T>() where T : class, IPoolable, new()
+		static ObjectPool<T> Get<T>() where T : class, IPoolable, new()
 		{
 			object pool;
-			if (!pools_.TryGetValue(typeof(T), out pool))
+			if (!pools.TryGetValue(typeof(T), out pool))
 			{
-				PoolAttribute attr = (PoolAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(PoolAttribute));
-				pool = new ObjectPool<T>(attr.Capacity, attr.Grow);
-				pools_.Add(typeof(T), pool);
+				PoolAttribute size = (PoolAttribute)Attribute.GetCustomAttribute(typeof(T), typeof(PoolAttribute));
+				pool = size == null ? new ObjectPool<T>(16, 1) : new ObjectPool<T>(size.Capacity, size.GrowSize);
+				pools.Add(typeof(T), pool);
 			}
 			return (ObjectPool<T>)pool;
 		}
 
 		public static T Acquire<T>() where T : class, IPoolable, new()
 		{
-			return GetPool<T>().Acquire();
+			return Get<T>().Acquire();
 		}
 
-		public static void Release<T>(T obj) where T : class, IPoolable, new()
+		public static void Release<T>(T item) where T : class, IPoolable, new()
 		{
-			GetPool<T>().Release(obj);
+			Get<T>().Release(item);
 		}
 	}
 }

@@ -3,19 +3,18 @@ using System;
 namespace Core.Memory
 {
 	/// <summary>
-	/// The pool size of a poolable class, for ObjectPools: how many released objects the pool
-	/// keeps, and how many it makes at once when it runs empty.
+	/// The size of the pool that ObjectPools keeps for a poolable class.
 	/// </summary>
 	[AttributeUsage(AttributeTargets.Class, Inherited = false)]
 	public class PoolAttribute : Attribute
 	{
-		public int Capacity { get; private set; }
-		public int Grow { get; private set; }
+		public readonly int Capacity;
+		public readonly int GrowSize;
 
-		public PoolAttribute(int capacity, int grow)
+		public PoolAttribute(int capacity, int growSize)
 		{
 			Capacity = capacity;
-			Grow = grow;
+			GrowSize = growSize;
 		}
 	}
 }
