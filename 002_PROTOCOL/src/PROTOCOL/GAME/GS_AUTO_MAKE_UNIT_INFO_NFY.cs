@@ -4,9 +4,9 @@ namespace PROTOCOL.GAME
 {
 	public class GS_AUTO_MAKE_UNIT_INFO_NFY
 	{
-		[Length(10)]
+		[Length(30)]
 		public int[] unitkind;
-		[Length(10)]
+		[Length(30)]
 		public int[] unitnum;
 		public int mode;
 	}

@@ -4,8 +4,8 @@ namespace PROTOCOL.GAME
 {
 	public class GS_TRAP_RECHARGE_REQ
 	{
-		[Length(10)]
-		public long[] buildid = new long[10];
+		[Length(30)]
+		public long[] buildid = new long[30];
 		public int cash_use;
 	}
 }

@@ -10,9 +10,9 @@ namespace PROTOCOL.GAME
 		public int horse;
 		public long latestTrainingCompleted;
 		public long beginTrainingTime;
-		[Length(10)]
+		[Length(30)]
 		public int[] unitkind;
-		[Length(10)]
+		[Length(30)]
 		public int[] unitnum;
 	}
 }
