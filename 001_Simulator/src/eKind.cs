@@ -557,6 +557,29 @@ public static class GameDef
     //----------------------------------------------------
     public enum eCoolDieType { AnyUnit = -1, Soldier = -2, General = -3, Mechanic = -4, Building = -5 }    // 유닛 타입.
     /// <summary>
+    /// The building kinds by name, the same codes as the KIND_ constants.
+    /// </summary>
+    public enum eBUILDING_ID
+    {
+        FARM = KIND_FARM,
+        WAREHOUSE = KIND_WAREHOUSE,
+        LUMBER_DEPOT = KIND_LUMBERDEPOT,
+        PRISON = KIND_PRISONCAMP,
+        ARMY_CAMP = KIND_CAMP,
+        BARRACK = KIND_BARRACK,
+        TEMPLE = KIND_TEMPLE,
+        PALACE = KIND_PALACE,
+        GATE = KIND_CASTLEGATE,
+        BEACON = KIND_BEACON,
+        SCHOOL = KIND_SCHOOL,
+        WORKSHOP = KIND_WORKSHOP,
+        ITEM_STORAGE = KIND_ITEMSTORAGE,
+        HORSEHOUSE = KIND_HORSEHOUSE,
+        CAVALRY_CAMP = KIND_CAVALRYCAMP,
+        DOGHOUSE = KIND_DOGHOUSE,
+    }
+
+    /// <summary>
     /// Codes fall in three bands: plain commands below 100, cancels from 101 and instant completes
     /// from 201. Where a command has all three, they keep the same offset, e.g. build 1, cancel
     /// 101, instant complete 201.
@@ -593,6 +616,49 @@ public static class GameDef
         PRE_COMPLETE_ITEMUPGRADE_TYPE = 206, //--장비 업그레이드 즉시 완료
         PRE_COMPLETE_REINFORCE_TYPE = 207, //--건축 강화 즉시 완료
         PRE_COMPLETE_SIEGE_UPGRADE_TYPE = 208, //--기계류 업그레이드 완료
+
+        // The names the territory's works and the command handlers use for the codes above: a
+        // building's upgrade is its extend (the next level is built), a unit's is UPGRADE_TYPE,
+        // a building's reinforce is its enchant.
+        NONE = EMPTY,
+        COMMAND_NONE = EMPTY,
+        BUILD = BUILD_TYPE,
+        CREATE = BUILD_TYPE,
+        COMMAND_BUILDING = BUILD_TYPE,
+        EXTEND = EXTEND_TYPE,
+        UPGRADE = EXTEND_TYPE,
+        COMMAND_EXPANSION = EXTEND_TYPE,
+        BUILDING_UPGRADE = EXTEND_TYPE,
+        REMOVE = REMOVE_TYPE,
+        DESTROY = REMOVE_TYPE,
+        REQUEST_DESTORY = REMOVE_TYPE,
+        REINFORCE_REMOVE = REMOVE_TYPE,
+        COMMAND_REMOVE = REMOVE_TYPE,
+        UNIT_UPGRADE = UPGRADE_TYPE,
+        ENFORCE_UNIT = UPGRADE_TYPE,
+        COMMAND_UPGRADE = UPGRADE_TYPE,
+        ITEM_UPGRADE = ITEMUPGRADE_TYPE,
+        UPGRADE_ITEM = ITEMUPGRADE_TYPE,
+        UPGRADE_UNIT_CLASS = ITEMUPGRADE_TYPE,
+        COMMAND_ITEM_UPGRADE = ITEMUPGRADE_TYPE,
+        REINFORCE = REINFORCE_TYPE,
+        REINFORCE_REQ = REINFORCE_TYPE,
+        ENCHANT = REINFORCE_TYPE,
+        COMMAND_ENCAHNT = REINFORCE_TYPE,
+        SIEGE_UPGRADE = SIEGE_UPGRADE_TYPE,
+        ENFORCE_SIEGE = SIEGE_UPGRADE_TYPE,
+        COMMAND_SIEGE_UPGRADE = SIEGE_UPGRADE_TYPE,
+        BUILD_CANCEL = BUILD_CANCEL_TYPE,
+        EXTEND_CANCEL = EXTEND_CANCEL_TYPE,
+        REINFORCE_CANCEL = REINFORCE_CANCEL_TYPE,
+        REMOVE_CANCEL = REMOVEBUILING_CANCEL_TYPE,
+
+        // Works of the defence buildings and camps that no code above names.
+        TRAP = 9,
+        BARRICADE_UPGRADE = 10,
+        DEFENCE_CAMP_WALL_REPAIR = 11,
+        CAMP_TREATMENT = 12,
+        RELOCATE_BUILDING = 13,
     };
 
     /// <summary>
@@ -765,6 +831,11 @@ public const int
         SE,
         SW,
         NW,
+        // A building moved by one cell in the edit mode: up the screen is north.
+        RIGHT = E,
+        LEFT = W,
+        UP = N,
+        DOWN = S,
     } ;
 
 
@@ -1580,7 +1651,17 @@ public enum eMAIL_TIMESUBTRACT_TYPE
         MAIL_TIMESUBTRACT_TYPE_GENERALTREAT = 0x0002,	// [0x0002] 미사용
         MAIL_TIMESUBTRACT_TYPE_SIEGEUPGRADE = 0x0004,	// [0x0004] 시즈 업그레이드 시간 단축
         MAIL_TIMESUBTRACT_TYPE_UNITUPGRADE = 0x0008,	// [0x0008] 병력 업그레이드 시간 단축
-        MAIL_TIMESUBTRACT_TYPE_UNITTRAINING = 0x0010	// [0x0010] 병력 훈련 시간 단축
+        MAIL_TIMESUBTRACT_TYPE_UNITTRAINING = 0x0010,	// [0x0010] 병력 훈련 시간 단축
+
+        // The names the territory's time reductions use: a building's create, upgrade and delete
+        // are its build time, the camp's and the general's treatment the treatment time.
+        NONE = MAIL_TIMESUBTRACT_TYPE_ALL,
+        BUILDING_CREATE = MAIL_TIMESUBTRACT_TYPE_BUILD,
+        BUILDING_UPGRADE = MAIL_TIMESUBTRACT_TYPE_BUILD,
+        BUILDING_DELETE = MAIL_TIMESUBTRACT_TYPE_BUILD,
+        CAMP_TREATMENT = MAIL_TIMESUBTRACT_TYPE_GENERALTREAT,
+        GENERAL_TREATMENT = MAIL_TIMESUBTRACT_TYPE_GENERALTREAT,
+        SOLDIER_CREATE = MAIL_TIMESUBTRACT_TYPE_UNITTRAINING,
     };
 
 //=================================================================================
@@ -1619,6 +1700,25 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		TreeCollect,
 		ItemCollect,
 		HorseCollect,
+		// The territory's names: cash shares the rice maximum and spar the wood maximum; the
+		// gold that a battle can loot is the rice.
+		CASH,
+		SPAR,
+		HORSE,
+		NONE = Invalid,
+		RICE = Rice,
+		TREE = Tree,
+		GOLD = Rice,
+		E_RESOURCE_GOLD = Rice,
+		E_RESOURCE_TREE = Tree,
+		eRESOURCE_FOOD = Rice,
+		RESOURCE_RICE = Rice,
+		RESOURCE_TYPE_RICE = Rice,
+		// A visited territory's storage: the stored rice and wood and the newly produced.
+		TYPE_FOOD = Rice,
+		TYPE_WOOD = Tree,
+		NEW_FOOD = RiceCollect,
+		NEW_WOOD = TreeCollect,
 	}
 	public enum eReserveUnitType
 	{

@@ -8,6 +8,12 @@ namespace BaseTable
 		/// <summary>
 		/// MAX is 3, the number of kinds listed before it.
 		/// </summary>
-		MAX
+		MAX,
+		/// <summary>
+		/// The names the territory and the older battle use for the plain (siege) unit table.
+		/// </summary>
+		NORMAL = SIEGE,
+		Normal = SIEGE,
+		NONE = SIEGE,
 	}
 }

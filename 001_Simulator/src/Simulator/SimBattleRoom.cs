@@ -105,6 +105,12 @@ namespace Simulator
 		public string DefNickName = string.Empty;
 		public int TargetRankingGroup;
 		public int winTeam = -1;
+		public int recentsyncframe;
+		public bool dbgStopAiBattleUnit;
+		public bool dbgStopAiMoveTo;
+		public Action<BattlePlayer, int> callBackAddPlayer;
+		public Action<int, float> callBackChangeBreakPoint;
+		public Action<float> callBackUpdate;
 
 		eType type;
 		int totPlunderResource;
@@ -130,6 +136,7 @@ namespace Simulator
 		List<bool[,]> sightTable = new List<bool[,]>();
 		BreakPoint breakPoint = new BreakPoint();
 		List<int> hashList = new List<int>();
+		List<Action> pendingCreates = new List<Action>();
 
 		short lastUnitID;
 		float elapsedTime;
@@ -200,7 +207,7 @@ namespace Simulator
 		/// </summary>
 		public bool IsHuntEndGame
 		{
-			get { return isEndGame || CountLiveUnits(0) == 0 || CountLiveUnits(1) == 0; }
+			get { return isEndGame || CountLiveUnits(0, true) == 0 || CountLiveUnits(1, true) == 0; }
 		}
 		#endregion
 
@@ -315,6 +322,8 @@ namespace Simulator
 			}
 			team.AddPlayer(player);
 			unitList.AddPlayer(uid, teamid);
+			if (callBackAddPlayer != null)
+				callBackAddPlayer(player, teamid);
 		}
 
 		/// <summary>
@@ -332,14 +341,16 @@ namespace Simulator
 			readyWaitTime = elapsedTime;
 		}
 
+		/// <summary>
+		/// Builds the map's objects that the setup messages named (buildings, natural objects,
+		/// rice fields): they wait for the map, which the client loads after those messages.
+		/// </summary>
 		public void CreateDefenseBuildingObject()
 		{
-			List<BattleUnit> units = unitList.GetUnitList();
-			for (int i = 0; i < units.Count; i++)
-			{
-				if (units[i].UnitType == GameDef.eUnitType.Building)
-					units[i].Show(true);
-			}
+			List<Action> creates = new List<Action>(pendingCreates);
+			pendingCreates.Clear();
+			for (int i = 0; i < creates.Count; i++)
+				creates[i]();
 		}
 
 		public void StartBattle()
@@ -366,6 +377,41 @@ namespace Simulator
 				StartBattle();
 		}
 
+		public bool GetUnitDrop()
+		{
+			return isUnitDrop;
+		}
+
+		/// <summary>
+		/// True until the first unit is dropped.
+		/// </summary>
+		public bool IsFirstUnitDrop
+		{
+			get { return !isUnitDrop; }
+		}
+
+		/// <summary>
+		/// Seconds left of the siege's play time.
+		/// </summary>
+		public float LeftPlayTime
+		{
+			get
+			{
+				float playTime = siegePlayTime > 0 ? siegePlayTime : GameDef.PLAYTIME_SEC;
+				return Math.Max(0f, playTime - lastSecPlayTime);
+			}
+		}
+
+		public void QuestBattleComplete()
+		{
+			simBattleViewer.QuestBattleComplete();
+		}
+
+		public void QuestBattleComplete(bool isWin)
+		{
+			simBattleViewer.QuestBattleComplete(isWin);
+		}
+
 		public void InitBattleRoomForUsemap()
 		{
 			isBattleRun = true;
@@ -389,6 +435,20 @@ namespace Simulator
 			return playerList;
 		}
 
+		/// <summary>
+		/// The players that people play (PC), not the computer's.
+		/// </summary>
+		public int GetUserCnt()
+		{
+			int count = 0;
+			for (int i = 0; i < playerList.Count; i++)
+			{
+				if (playerList[i].PLAYERTYPE == BattlePlayer.eType.PC)
+					count++;
+			}
+			return count;
+		}
+
 		public List<long> GetPlayerIdList()
 		{
 			return new List<long>(playerDic.Keys);
@@ -409,6 +469,34 @@ namespace Simulator
 					return playerList[i];
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// The team of a player, -1 for a uid not in the room.
+		/// </summary>
+		public int GetTeamID(long uid)
+		{
+			BattlePlayer player = GetPlayer(uid);
+			return player != null ? player.teamID : -1;
+		}
+
+		/// <summary>
+		/// How many players in the room are played by people.
+		/// </summary>
+		public int GetUserCnt()
+		{
+			int count = 0;
+			for (int i = 0; i < playerList.Count; i++)
+			{
+				if (playerList[i].PLAYERTYPE == BattlePlayer.eType.PC)
+					count++;
+			}
+			return count;
+		}
+
+		public List<long> GetAllPlayerUIDList()
+		{
+			return GetPlayerIdList();
 		}
 
 		public BattlePlayer GetDefensePlayer()
@@ -583,7 +671,12 @@ namespace Simulator
 		/// A building of a player (defence buildings, PvP start buildings), with its state and
 		/// completion frame from the message.
 		/// </summary>
-		public BattleUnit AddBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo, bool isPvPStartBuilding)
+		public void AddBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo, bool isPvPStartBuilding)
+		{
+			pendingCreates.Add(() => CreateBuilding(uid, viewer, binfo));
+		}
+
+		BattleUnit CreateBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo)
 		{
 			BattlePlayer player = GetPlayer(uid);
 			if (player == null)
@@ -604,6 +697,11 @@ namespace Simulator
 		}
 
 		public void AddRandomUnit(Func<ISimUnitViewer> viewerCtor, int size, int kind, int level, int createcnt)
+		{
+			pendingCreates.Add(() => CreateRandomUnit(viewerCtor, size, kind, level, createcnt));
+		}
+
+		void CreateRandomUnit(Func<ISimUnitViewer> viewerCtor, int size, int kind, int level, int createcnt)
 		{
 			BattlePlayer natural = GetPlayer(GameDef.BATTLE_NATURAL_PLAYER);
 			if (natural == null || navService == null)
@@ -638,6 +736,11 @@ namespace Simulator
 		/// A rice field on each resource site of the map.
 		/// </summary>
 		public void AddRice(Func<ISimUnitViewer> viewerCtor, int size, int kind, int level)
+		{
+			pendingCreates.Add(() => CreateRice(viewerCtor, size, kind, level));
+		}
+
+		void CreateRice(Func<ISimUnitViewer> viewerCtor, int size, int kind, int level)
 		{
 			BattlePlayer natural = GetPlayer(GameDef.BATTLE_NATURAL_PLAYER);
 			if (natural == null)
@@ -762,6 +865,23 @@ namespace Simulator
 			return result;
 		}
 
+		public int GetAllUnitCnt()
+		{
+			return unitList.GetUnitList().Count;
+		}
+
+		public int GetAllBuildingCnt()
+		{
+			int count = 0;
+			List<BattleUnit> units = unitList.GetUnitList();
+			for (int i = 0; i < units.Count; i++)
+			{
+				if (units[i].UnitType == GameDef.eUnitType.Building)
+					count++;
+			}
+			return count;
+		}
+
 		public List<BattleUnit> GetDecoUnitList()
 		{
 			return unitList.GetResourceUnitList();
@@ -799,28 +919,35 @@ namespace Simulator
 		}
 
 		/// <summary>
-		/// The nearest live enemy within the unit's sight (buildings too when withBuilding).
+		/// The enemy the unit should fight: of the live, targetable enemies in its sight (any
+		/// distance when forced), the one of highest battle priority for its kind, the nearest of
+		/// those.
 		/// </summary>
-		public BattleUnit FindEnemy(BattleUnit unit, bool withBuilding)
+		public BattleUnit FindEnemy(BattleUnit unit, bool force)
 		{
-			BattleUnit nearest = null;
-			float best = float.MaxValue;
+			BattleUnit best = null;
+			int bestPriority = 0;
+			float bestDist = float.MaxValue;
 			List<BattleUnit> enemies = unitList.GetEnemyUnitList(unit.TeamID);
 			for (int i = 0; i < enemies.Count; i++)
 			{
 				BattleUnit e = enemies[i];
-				if (GameDef.IsTargetDead(e) || GameDef.IsNonTargetUnit(e.Kind))
-					continue;
-				if (!withBuilding && e.UnitType == GameDef.eUnitType.Building)
+				if (GameDef.IsTargetDead(e) || GameDef.IsNonTargetUnit(e.Kind) || e.invincible)
 					continue;
 				float d = NkUtil.Distance2DFromVec3(e.CenterPos, unit.CenterPos);
-				if (d <= unit.Sight && d < best)
+				if (!force && d > unit.Sight)
+					continue;
+				int priority = NrTSingleton<TableBattlePriority>.Instance.GetPriority(unit.Kind, e.Kind, type);
+				if (priority <= 0)
+					continue;
+				if (priority > bestPriority || (priority == bestPriority && d < bestDist))
 				{
-					best = d;
-					nearest = e;
+					best = e;
+					bestPriority = priority;
+					bestDist = d;
 				}
 			}
-			return nearest;
+			return best;
 		}
 
 		public int GetBuildingCount(long uid, long kind)
@@ -1275,7 +1402,19 @@ namespace Simulator
 		{
 			NrBuildingInfo info = NrTSingleton<TableBuildingInfo>.Instance.Get(kind, type);
 			if (info != null && info.INCLUDE_DESTROYRATE > 0)
+			{
 				breakPoint.AddPoint(teamID, 1);
+				if (callBackChangeBreakPoint != null)
+					callBackChangeBreakPoint(teamID, breakPoint.GetBreakProgress(teamID));
+			}
+		}
+
+		/// <summary>
+		/// The share (0 to 1) of the counted buildings the team has broken.
+		/// </summary>
+		public float GetBreakPoint(int teamID)
+		{
+			return breakPoint.GetBreakProgress(teamID);
 		}
 
 		/// <summary>
@@ -1401,25 +1540,33 @@ namespace Simulator
 
 			CheckEndGame();
 			hashList.Add(MakeFrameHash());
+			if (callBackUpdate != null)
+				callBackUpdate(elapsedTime);
 		}
 
-		int CountLiveUnits(int teamID)
+		/// <summary>
+		/// The live units of a team: its fighting units only, or everything but decorations and
+		/// roads.
+		/// </summary>
+		int CountLiveUnits(int teamID, bool fightersOnly)
 		{
 			int count = 0;
 			List<BattleUnit> units = unitList.GetTeamUnitList(teamID);
 			for (int i = 0; i < units.Count; i++)
 			{
 				BattleUnit u = units[i];
-				if (GameDef.IsTargetLive(u) && GameDef.IsCanFightUnit(u.Kind))
+				if (!GameDef.IsTargetLive(u))
+					continue;
+				if (fightersOnly ? GameDef.IsCanFightUnit(u.Kind) : (u.UnitType != GameDef.eUnitType.Decoration && u.UnitType != GameDef.eUnitType.Road))
 					count++;
 			}
 			return count;
 		}
 
 		/// <summary>
-		/// The battle ends when one side has no fighting unit left (the attacker only once he has
-		/// dropped and has nothing in reserve), when every counted building is broken, when a
-		/// side's players are all defeated, or when the play time is over.
+		/// The attacker wins when every counted building is broken or the defence has nothing left
+		/// standing (or its players are out); the defender wins when the attacker, having dropped,
+		/// has no fighting unit on the field and none in reserve, or when the siege time is over.
 		/// </summary>
 		void CheckEndGame()
 		{
@@ -1436,17 +1583,13 @@ namespace Simulator
 				EndGame(defense.teamID);
 				return;
 			}
-			if (defense.GameOver || breakPoint.IsAllBroken())
+			if (defense.GameOver || breakPoint.IsAllBroken() || CountLiveUnits(defense.teamID, false) == 0)
 			{
 				EndGame(offense.teamID);
 				return;
 			}
-			if (CountLiveUnits(defense.teamID) == 0)
-			{
-				EndGame(offense.teamID);
-				return;
-			}
-			if (CountLiveUnits(offense.teamID) == 0 && offense.GetReservedTotalUnitCount(GameDef.eReserveUnitType.RUT_NORMAL, true) == 0)
+			if (isUnitDrop && CountLiveUnits(offense.teamID, true) == 0
+				&& offense.GetReservedTotalUnitCount(GameDef.eReserveUnitType.RUT_NORMAL, true) == 0)
 			{
 				EndGame(defense.teamID);
 				return;
