@@ -119,19 +119,19 @@ namespace BaseTable
 		{
 			switch(info.buildingkind)
 			{
-			case (int)eType.PALACE:
+			case GameDef.KIND_PALACE:
 				pvpPalaceList.Add(index, info);
 				break;
-			case (int)eType.FARM:
+			case GameDef.KIND_FARM:
 				pvpFarmList.Add(index, info);
 				break;
-			case (int)eType.BARRACK:
+			case GameDef.KIND_BARRACK:
 				pvpBarrackList.Add(index, info);
 				break;
-			case (int)eType.TOWER:
+			case GameDef.KIND_TOWER01:
 				pvpTowerList.Add(index, info);
 				break;
-			case (int)eType.MILL:
+			case GameDef.KIND_MILL:
 				pvpMillList.Add(index, info);
 				break;
 			default:
