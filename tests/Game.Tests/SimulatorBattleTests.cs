@@ -24,6 +24,9 @@ public class SimulatorBattleTests
 		NDataGenericLoader.Load(Path.Combine(ndt, "buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false);
 		NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
 		NDataGenericLoader.Load(Path.Combine(ndt, "damageweight.txt"), NrTSingleton<TableDamageWeight>.Instance, () => new NrDamageWeightInfo(), false);
+		NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
+		NDataGenericLoader.Load(Path.Combine(ndt, "battlepriority.txt"), NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "charaniinfo.txt"), NrTSingleton<TableCharAniInfo>.Instance, () => new NrCharAniInfo(), false);
 		NDataGenericLoader.Load(Path.Combine(ndt, "hitdata.txt"), NrTSingleton<TableHitInfo>.Instance, () => new NrHitInfo(), false);
 		NDataGenericLoader.Load(Path.Combine(ndt, "pvpfarm.txt"), NrTSingleton<TablePVPFarm>.Instance, () => new NrTablePVPFarm(), false);
 		NDataGenericLoader.Load(Path.Combine(ndt, "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
