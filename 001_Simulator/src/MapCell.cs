@@ -32,6 +32,7 @@ public class MapCell
 	public int Y;
 	public ushort ATB;
 	public bool Block;
+	public bool Barricade;
 	public GridCell gridCell;
 
 	public MapCell(int x, int y)
@@ -56,6 +57,22 @@ public class MapCell
 		if ((ATB & (int)atb) != 0)
 			return true;
 		return gridCell != null && gridCell.GetFlagMask((int)atb);
+	}
+
+	/// <summary>
+	/// True inside the castle (a cell marked inside).
+	/// </summary>
+	public bool IsInside()
+	{
+		return !IsBattleOutside();
+	}
+
+	/// <summary>
+	/// True inside the castle or on its wall floor.
+	/// </summary>
+	public bool IsBattleInsideWithWall()
+	{
+		return IsInside() || IsATB(eCELLATB.CELLATB_WALLFLOOR);
 	}
 
 	/// <summary>

@@ -115,7 +115,7 @@ namespace Simulator
 		eType type;
 		int totPlunderResource;
 		int bonusResource;
-		bool isDefenseMode;
+		public bool isDefenseMode;
 		byte pvpBattleType;
 		float siegePlayTime;
 		long defenseUid;

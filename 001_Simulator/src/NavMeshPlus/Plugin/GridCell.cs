@@ -37,6 +37,11 @@ namespace NavMeshPlus.Plugin
 			flag |= mask;
 		}
 
+		public void SetWeight(int value)
+		{
+			weight = value;
+		}
+
 		public void SetNavigable(bool navigable)
 		{
 			isNavigable = navigable;

@@ -32,6 +32,55 @@ namespace NavMeshPlus.Plugin
 			return current == null ? null : current.GetCell(pos);
 		}
 
+		public static int GetSize()
+		{
+			return current == null ? 0 : current.GetSize();
+		}
+
+		public static float GetXOrigin()
+		{
+			return current == null ? 0f : current.GetXOrigin();
+		}
+
+		public static float GetZOrigin()
+		{
+			return current == null ? 0f : current.GetZOrigin();
+		}
+
+		public static Vector3 GetWorldPosition(Point p)
+		{
+			return current == null ? Vector3.zero : current.GetWorldPosition(p);
+		}
+
+		/// <summary>
+		/// The world position of the map's middle cell.
+		/// </summary>
+		public static Vector3 GetCenterWorldPos()
+		{
+			return GetWorldPosition(new Point(GetSize() / 2, GetSize() / 2));
+		}
+
+		public static bool CanGo(Vector3 from, Vector3 to)
+		{
+			return current != null && current.CanGo(from, to);
+		}
+
+		public static bool IsNavigable(Vector3 pos)
+		{
+			GridCell cell = GetCell(pos);
+			return cell != null && cell.isNavigable && cell.weight < 255;
+		}
+
+		/// <summary>
+		/// Puts an obstacle of the given path weight (1: none) with the object's id on the cell at
+		/// world (x, z), or takes it off.
+		/// </summary>
+		public static void EnableObstacle(float x, float z, bool isEnable, int id, int weight)
+		{
+			if (current != null)
+				current.EnableObstacle(x, z, isEnable, (short)id, -1, (byte)weight);
+		}
+
 		public static bool GetGridCoord(Vector3 pos, out Point p)
 		{
 			p = new Point();

@@ -44,6 +44,25 @@ namespace NavMeshPlus.Plugin
 		public NavGridService navGridSearcher { get { return this; } }
 
 		public int GetSize() { return gridCells.size; }
+
+		/// <summary>
+		/// True when a map with cells is loaded.
+		/// </summary>
+		public bool isMapExist { get { return gridCells != null && gridCells.cells.Count > 0; } }
+
+		/// <summary>
+		/// Forgets every agent and every queued path request (a battle is over).
+		/// </summary>
+		public void ClearNavAgent()
+		{
+			for (int i = 0; i < agents.Count; i++)
+			{
+				if (agents[i].Cell != null)
+					agents[i].Cell.cellAgentList.Remove(agents[i]);
+			}
+			agents.Clear();
+			pathRequests.Clear();
+		}
 		public float GetXOrigin() { return gridCells.xOrigin; }
 		public float GetZOrigin() { return gridCells.zOrigin; }
 
