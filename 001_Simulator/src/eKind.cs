@@ -442,7 +442,17 @@ public static class GameDef
         IMMEDIATE_NOT_USED		= 6,	// 선불금으로 보급 (Obsolete)
         IMMEDIATE_MAKEITEM		= 7,	// 선불금으로 아이템 제조
 		IMMEDIATE_HORSE			= 8,	// 선불금으로 용병 고용
-		IMMEDIATE_SIEGE_UPGRADE	= 9		// 선불금으로 기계류 업그레이드
+		IMMEDIATE_SIEGE_UPGRADE	= 9,	// 선불금으로 기계류 업그레이드
+
+		// The territory worker's names for the same cash uses: finishing a build, a unit upgrade,
+		// a siege upgrade or an equipment upgrade at once, and buying rice, wood or horses.
+		CASH_USE_GOLD_BUY			= IMMEDIATE_RICE,
+		CASH_USE_TREE_BUY			= IMMEDIATE_TREE,
+		CASH_USE_BUILD_END			= IMMEDIATE_BUILD,
+		CASH_USE_UPGRADE_END		= IMMEDIATE_UNITUPGRADE,
+		CASH_USE_ITEM_EQUIP_END		= IMMEDIATE_WEAPONUPGRADE,
+		CASH_USE_HORSE_BUY			= IMMEDIATE_HORSE,
+		CASH_USE_SIEGE_UPGRADE_END	= IMMEDIATE_SIEGE_UPGRADE,
     }
     
     /// <summary>
@@ -1777,6 +1787,11 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		NORMAL = 1,
 		CAVALRY = 2,
 		MECHANIC = 3,
+		// The territory's names: foot soldiers of the army camp, horsemen of the cavalry camp,
+		// the workshop's machines.
+		MEN = NORMAL,
+		HORSE = CAVALRY,
+		SPECIAL = MECHANIC,
     };
 	// 시스템 메세지
 	public enum eSYSTEM_MESSAGE_TYPE : byte	//	서버에서 보내온 시스템 메세지가 어떤 색상이냐..

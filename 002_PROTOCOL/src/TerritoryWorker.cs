@@ -650,7 +650,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
 					else if (worktype == eWorkType.FINISH_BUILD)
 					{
 						GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-						req.Type = (byte)CASH_USE_TYPE.CASH_USE_BUILD_END;
+						req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_BUILD_END;
 						// The building index and the unit kind it is working on let the server
 						// identify which job to finish.
 						req.BIDX = building_finish_build.IDX;
@@ -663,7 +663,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
 					else if (worktype == eWorkType.FINISH_UNITUPGRADE)
 					{
 						GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-						req.Type = (byte)CASH_USE_TYPE.CASH_USE_UPGRADE_END;
+						req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_UPGRADE_END;
 						req.BIDX = building_finish_unitupgrade.IDX;
 						req.KIND = building_finish_unitupgrade.GetWorkUnitKind();
 						req.CostCash = use_cash;
@@ -673,7 +673,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
                     else if (worktype == eWorkType.FINISH_SIEGE_UPGRADE)
                     {
                         GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-                        req.Type = (byte)CASH_USE_TYPE.CASH_USE_SIEGE_UPGRADE_END;
+                        req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_SIEGE_UPGRADE_END;
                         req.BIDX = building_finish_siege_upgrade.IDX;
                         req.KIND = building_finish_siege_upgrade.GetWorkUnitKind();
                         req.CostCash = use_cash;
@@ -685,7 +685,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
 						GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
 						// Finishing an item upgrade uses the same cash-use type as finishing a
 						// build.
-						req.Type = (byte)CASH_USE_TYPE.CASH_USE_BUILD_END;
+						req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_BUILD_END;
 						req.BIDX = building_finish_itemupgrade.IDX;
 						req.KIND = building_finish_itemupgrade.GetWorkUnitKind();
 						req.CostCash = use_cash;
@@ -708,7 +708,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
                     else if (worktype == eWorkType.FINISH_ITEMMAKE)
                     {
                         GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-                        req.Type = (byte)CASH_USE_TYPE.CASH_USE_ITEM_EQUIP_END;
+                        req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_ITEM_EQUIP_END;
                         req.BIDX = 0;
                         req.KIND = 0;
                         // The cost is recomputed from the remaining item-making time at send time,
@@ -725,11 +725,11 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
 						// leaves Type at its default.
 						if (buy_resource_type == GameDef.eResourceType.E_RESOURCE_GOLD)
 						{
-							req.Type = (byte)CASH_USE_TYPE.CASH_USE_GOLD_BUY;
+							req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_GOLD_BUY;
 						}
 						else if (buy_resource_type == GameDef.eResourceType.E_RESOURCE_TREE)
 						{
-							req.Type = (byte)CASH_USE_TYPE.CASH_USE_TREE_BUY;
+							req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_TREE_BUY;
 						}
 						req.BIDX = 0;
 						req.KIND = 0;
@@ -741,7 +741,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
                     else if (worktype == eWorkType.BUY_HORSE)
                     {
                         GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-                        req.Type = (byte)CASH_USE_TYPE.CASH_USE_HORSE_BUY;
+                        req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_HORSE_BUY;
                         req.BIDX = 0;
                         req.KIND = 0;
                         req.BuyResourceCnt = (int)buy_horse_amount;
@@ -1389,7 +1389,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
 		}
 		//
 		GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-		req.Type = (byte)CASH_USE_TYPE.CASH_USE_UPGRADE_END;
+		req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_UPGRADE_END;
 		req.BIDX = building_finish_unitupgrade.IDX;
 		req.KIND = building_finish_unitupgrade.GetWorkUnitKind();
 		req.CostCash = cash_needed_for_finish_unitupgrade;
@@ -1409,7 +1409,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
         }
         //
         GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-        req.Type = (byte)CASH_USE_TYPE.CASH_USE_SIEGE_UPGRADE_END;
+        req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_SIEGE_UPGRADE_END;
         req.BIDX = building_finish_siege_upgrade.IDX;
         req.KIND = building_finish_siege_upgrade.GetWorkUnitKind();
         req.CurCash = NrTSingleton<CUser>.Instance.Cash;
@@ -1427,7 +1427,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
         }
         //
         GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-        req.Type = (byte)CASH_USE_TYPE.CASH_USE_BUILD_END;
+        req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_BUILD_END;
         req.BIDX = building_finish_itemupgrade.IDX;
         req.KIND = building_finish_itemupgrade.GetWorkUnitKind();
         req.CostCash = cash_needed_for_finish_itemupgrade;
@@ -1446,7 +1446,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
 		}
 		//
 		GS_CASH_USE_SET_REQ req = new GS_CASH_USE_SET_REQ();
-		req.Type = (byte)CASH_USE_TYPE.CASH_USE_BUILD_END;
+		req.Type = (byte)eCASHCOMMAND_TYPE.CASH_USE_BUILD_END;
 		req.BIDX = building_finish_build.IDX;
 		req.KIND = building_finish_build.GetWorkUnitKind();
 		req.CostCash = cash_needed_for_finish_build;

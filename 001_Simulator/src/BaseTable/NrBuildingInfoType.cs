@@ -14,5 +14,6 @@ namespace BaseTable
 		NORMAL = SIEGE,
 		Normal = SIEGE,
 		NONE = SIEGE,
+		BuildingField = SIEGE,
 	}
 }

@@ -15,5 +15,6 @@ namespace BaseTable
 		NORMAL = SIEGE,
 		Normal = SIEGE,
 		NONE = SIEGE,
+		UnitField = SIEGE,
 	}
 }

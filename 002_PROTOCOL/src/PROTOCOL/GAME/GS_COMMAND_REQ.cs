@@ -6,7 +6,7 @@ namespace PROTOCOL.GAME
 		public short Cell_Y;
 		public int Kind;
 		public int SkillKind;
-		public int CommandType;
+		public GameDef.eCOMMAND_TYPE CommandType;
 		public int Level;
 		public byte UserPrisonerCnt;
 		public byte IsLackResource;
