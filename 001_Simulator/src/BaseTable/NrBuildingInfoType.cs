@@ -15,5 +15,8 @@ namespace BaseTable
 		Normal = SIEGE,
 		NONE = SIEGE,
 		BuildingField = SIEGE,
+		None = SIEGE,
+		ORIGINAL = SIEGE,
+		Level = SIEGE,
 	}
 }

@@ -16,5 +16,10 @@ namespace BaseTable
 		Normal = SIEGE,
 		NONE = SIEGE,
 		UnitField = SIEGE,
+		None = SIEGE,
+		/// <summary>
+		/// The PvP units are the RTS table (pvpunitinfo.txt loads as RTS).
+		/// </summary>
+		PVP = RTS,
 	}
 }

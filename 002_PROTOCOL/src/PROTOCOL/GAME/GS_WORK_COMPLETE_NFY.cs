@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_WORK_COMPLETE_NFY
 	{
-		public int CommandType;
+		public GameDef.eCOMMAND_TYPE CommandType;
 		public long Target_IDX;
 		public int Kind;
 		public int IsPrisoner;
