@@ -110,7 +110,7 @@ public class CTerritoryBuilding
 		
 		time_resourceicon = 0;
 
-		if(BaseTable.TableBuildingInfo.IsCamp(kind) == true || kind == (int)BaseTable.TableBuildingInfo.BuildingKind.BEACON)
+		if(BaseTable.TableBuildingInfo.IsCamp(kind) == true || kind == (int)GameDef.eBUILDING_ID.BEACON)
 		{
 			// Camps and beacons need a capacity row for this kind and level, because defense_num
 			// is read straight from it.
@@ -328,7 +328,7 @@ public class CTerritoryBuilding
 
 		// A palace whose upgrade time has already passed hides the upgrade visual even while
 		// status is still EXTENDING.
-		if (status == Status.EXTENDING && GetCompleteTime() - PublicMethod.time() <= 0 && GetWorkKind() == (int)BaseTable.TableBuildingInfo.BuildingKind.PALACE)
+		if (status == Status.EXTENDING && GetCompleteTime() - PublicMethod.time() <= 0 && GetWorkKind() == (int)GameDef.eBUILDING_ID.PALACE)
 		{
 			buildingObj.ShowUpgrade(false);
 		}
@@ -451,7 +451,7 @@ public class CTerritoryBuilding
 			return;
 		
 		
-		if ( kind == (int)BaseTable.TableBuildingInfo.BuildingKind.RESOURCE_1 && buildingObj != null ) {		// 쌀
+		if ( kind == (int)GameDef.eBUILDING_ID.FARM && buildingObj != null ) {		// 쌀
 			buildingObj.SetCollectCapacity( (float)CollectCount / (float)buildinginfo.CapacityResource );
 		} 
 	}
@@ -537,7 +537,7 @@ public class CTerritoryBuilding
 
 	public bool GetCampUnitPos( out float x, out float y, CTerritoryUnit _unit)
 	{
-		if( kind == (int)BaseTable.TableBuildingInfo.BuildingKind.BEACON )
+		if( kind == (int)GameDef.eBUILDING_ID.BEACON )
 			return beaconUnitPos(out x, out y, _unit);
 		else
 			return campUnitPos(out x, out y, _unit);
@@ -1080,7 +1080,7 @@ public class CTerritoryBuilding
 		
 		// While the palace upgrade button is visible, the work gauge is hidden so the two do not
 		// overlap.
-		if( buildingObj.kind == (int)BaseTable.TableBuildingInfo.BuildingKind.PALACE && buildingObj.Btn_PalaceUpagrade.gameObject.activeInHierarchy )
+		if( buildingObj.kind == (int)GameDef.eBUILDING_ID.PALACE && buildingObj.Btn_PalaceUpagrade.gameObject.activeInHierarchy )
 		{
 			workshow	= false;
 		}

@@ -701,7 +701,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	{
 		int sum = 0;
 
-		List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_KIND.PALACE, true, false, false);
+		List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_ID.PALACE, true, false, false);
 		if (buildings == null) return 0;
 					
 		foreach( CTerritoryBuilding building in buildings )
