@@ -250,6 +250,20 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 	}
 
 	/// <summary>
+	/// Pausing stops scaled time, as the tutorial's battle pause action does; resuming sets it
+	/// back to 1.
+	/// </summary>
+	public static void Pause(bool pause)
+	{
+		Time.timeScale = pause ? 0f : 1f;
+	}
+
+	public static bool IsPaused()
+	{
+		return Time.timeScale == 0f;
+	}
+
+	/// <summary>
 	/// A quest battle ends as any other; the quest flag is dropped with it.
 	/// </summary>
 	public void QuestBattleEnd()

@@ -6,6 +6,19 @@ using UnityEngine;
 /// </summary>
 public class MainCameraController : MonoBehaviour
 {
+	// While locked, the player's own camera moves (drag, PvP camera buttons) are refused.
+	bool _isCameraLock = false;
+
+	public void SetCameraLock( bool isLock )
+	{
+		_isCameraLock = isLock;
+	}
+
+	public bool IsCameraLock()
+	{
+		return _isCameraLock;
+	}
+
 	public void SetCameraPosForce( float x, float z )
 	{
 		Vector3 kPos = transform.position;
