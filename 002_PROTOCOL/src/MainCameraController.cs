@@ -6,6 +6,15 @@ using UnityEngine;
 /// </summary>
 public class MainCameraController : MonoBehaviour
 {
+	// The point the camera is over; the interface's sounds play there. Made with the camera.
+	public static GameObject FollowTarget;
+
+	void Awake()
+	{
+		FollowTarget = new GameObject( "FollowTarget" );
+		FollowTarget.transform.position = transform.position;
+	}
+
 	// While locked, the player's own camera moves (drag, PvP camera buttons) are refused.
 	bool _isCameraLock = false;
 
