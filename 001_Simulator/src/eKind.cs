@@ -534,7 +534,8 @@ public static class GameDef
     public enum eCONQUEST_STATE
     {
         E_CONQUEST_STATE_WAITING = 0,	// 예약중. 아직 출진대상이 아니다.
-        E_CONQUEST_STATE_INPROGESS = 1		// 점령 가능 상태. 출진가능 상태
+        E_CONQUEST_STATE_INPROGESS = 1,		// 점령 가능 상태. 출진가능 상태
+        E_CONQUEST_STATE_FINISHED = 2		// A run that has ended: the next waits out the cooldown (ConquestWorker.CanStart)
     };
 
     public enum eOTPRequestType
@@ -1749,6 +1750,7 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		SUCCESS = 0,
 		COOLTIME,
 		NO_TARGET,
-		MISS 
+		MISS,
+		NOT_ENOUGH_RESOURCE,	// the caster lacks the resource the magic costs (GeneralMagicSpeak)
 	}
 }//클래스

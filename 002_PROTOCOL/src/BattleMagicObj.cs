@@ -221,7 +221,7 @@ public class BattleMagicObj
 		elapsedTime = Time.time;
 		if( time_usemagic + magicinfo.REUSETIME > elapsedTime )
 		{
-			return GameDef.eMAGIC_RESULT.REMAIN_COOLTIME;
+			return GameDef.eMAGIC_RESULT.COOLTIME;
 		}
 
 		GetTargets();

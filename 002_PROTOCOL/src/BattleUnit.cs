@@ -877,7 +877,7 @@ public class BattleUnit
 			Vector3 magicPos = this.CenterPos;
 			GameDef.eMAGIC_RESULT result = this.magics[1].UseActiveMagic(ref magticTargetUnit);
 
-			if( result == GameDef.eMAGIC_RESULT._OK )
+			if( result == GameDef.eMAGIC_RESULT.SUCCESS )
 			{
 				if(this.Info.Is3D > 0)
 				{
@@ -2927,7 +2927,7 @@ public class BattleUnit
 			Vector3 magicPos = this.CenterPos;
 			GameDef.eMAGIC_RESULT result = magics[buttonNum].UseActiveMagic(ref magticTargetUnit);
 
-			if (result == GameDef.eMAGIC_RESULT._OK)
+			if (result == GameDef.eMAGIC_RESULT.SUCCESS)
 			{
 				if (magticTargetUnit != null)
 				{

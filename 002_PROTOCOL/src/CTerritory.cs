@@ -275,7 +275,7 @@ class CTerritory : NrTSingleton<CTerritory>
 		long curTime = PublicMethod.time_inms();
 
 		//성 업글
-		CTerritoryBuilding castle = GetBuilding((int)GameDef.eBUILDING_ID.PALACE);
+		CTerritoryBuilding castle = GetBuilding(GameDef.KIND_PALACE);
 		// When a palace upgrade is complete and its button is hidden, the button is shown once.
 		// The two click flags stop it from reappearing after the player has acted on it.
 		if (castle != null && castle.IsPalaceUpgradeComplete () && !castle.buildingObj.Btn_PalaceUpagrade.gameObject.activeInHierarchy)
@@ -786,7 +786,7 @@ class CTerritory : NrTSingleton<CTerritory>
     {
         int maxUnitCapacity = 0;
 
-        BaseTable.NrBuildingInfo beaconData = NrTSingleton<TableBuildingInfo>.Instance.Get((int)GameDef.eBUILDING_ID.BEACON, beaconLevel);
+        BaseTable.NrBuildingInfo beaconData = NrTSingleton<TableBuildingInfo>.Instance.Get(GameDef.KIND_BEACON, beaconLevel);
         if (null != beaconData)
         {
             maxUnitCapacity = beaconData.CapacitySoldier;
@@ -992,7 +992,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
     public void AddCampGeneral(int kind)
     {
-        CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_KIND.PALACE);
+        CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(GameDef.KIND_PALACE);
         AddCampUnit(kind, building, true);
     }
 
@@ -1045,9 +1045,9 @@ class CTerritory : NrTSingleton<CTerritory>
 			// Cavalry are assigned to cavalry camps and every other unit to army camps. Camps
 			// under construction are excluded.
 			if (NrTSingleton<BaseTable.TableUnitInfo>.Instance.IsCavalryman(kind))
-				camps = GetBuildings((int)GameDef.eBUILDING_ID.CAVALRY_CAMP, true, false, false);
+				camps = GetBuildings(GameDef.KIND_CAVALRYCAMP, true, false, false);
 			else
-				camps = GetBuildings((int)GameDef.eBUILDING_ID.ARMY_CAMP, true, false, false);
+				camps = GetBuildings(GameDef.KIND_CAMP, true, false, false);
 			if (camps != null)
 			{
 				CTerritoryBuilding bd = CTerritoryUnitGroup.GetCamp(camps, NrTSingleton<CampUnitPlan>.Instance.GetCampUnitDatas (), kind, ref bAlreadyExist);
@@ -1121,7 +1121,7 @@ class CTerritory : NrTSingleton<CTerritory>
         int iCount = 0;
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (buildingList[i].kind == (int)GameDef.eBUILDING_ID.WALL)
+            if (buildingList[i].kind == GameDef.KIND_BARRICADE)
                 continue;
             if (GameDef.IsCanRemoveNaturalObj(buildingList[i].kind))
                 continue;
@@ -1195,7 +1195,7 @@ class CTerritory : NrTSingleton<CTerritory>
         int result = 0;
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (BuildingList[i].kind == (int)GameDef.eBUILDING_ID.BARRACK)
+            if (BuildingList[i].kind == GameDef.KIND_BARRACK)
             {
                 if (BuildingList[i].IsBuilding() == true)
                     continue;
@@ -1212,7 +1212,7 @@ class CTerritory : NrTSingleton<CTerritory>
         int result = 0;
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (BuildingList[i].kind == (int)GameDef.eBUILDING_ID.HORSEHOUSE)
+            if (BuildingList[i].kind == GameDef.KIND_HORSEHOUSE)
             {
                 if (BuildingList[i].IsBuilding() == true)
                     continue;
@@ -1229,7 +1229,7 @@ class CTerritory : NrTSingleton<CTerritory>
         int result = 0;
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (BuildingList[i].kind == (int)GameDef.eBUILDING_ID.WORKSHOP)
+            if (BuildingList[i].kind == GameDef.KIND_WORKSHOP)
             {
                 if (BuildingList[i].IsBuilding() == true)
                     continue;
@@ -1246,7 +1246,7 @@ class CTerritory : NrTSingleton<CTerritory>
         int result = 0;
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (BuildingList[i].kind == (int)GameDef.eBUILDING_ID.TEMPLE)
+            if (BuildingList[i].kind == GameDef.KIND_TEMPLE)
             {
                 if (BuildingList[i].IsBuilding() == true)
                     continue;
@@ -1302,24 +1302,24 @@ class CTerritory : NrTSingleton<CTerritory>
         int buildingType = -1;
         if (table.RequireSoldierMakeLevel != 0)
         {
-            buildingType = (int)GameDef.eBUILDING_ID.BARRACK;
+            buildingType = GameDef.KIND_BARRACK;
             curMobilizationLevel = GetMaxBuildLevel_Barrack();
         }
         // When several requirements are set, the horse house, temple or workshop requirement
         // overrides the barracks.
         if (table.RequireHorseHouseMakeLevel != 0)
         {
-            buildingType = (int)GameDef.eBUILDING_ID.HORSEHOUSE;
+            buildingType = GameDef.KIND_HORSEHOUSE;
             curMobilizationLevel = GetMaxBuildLevel_HorseHouse();
         }
         else if (table.RequireTempleLevel != 0)
         {
-            buildingType = (int)GameDef.eBUILDING_ID.TEMPLE;
+            buildingType = GameDef.KIND_TEMPLE;
             curMobilizationLevel = GetMaxBuildLevel_Temple();
         }
         else if (table.RequireSpecialMakeLevel != 0)
         {
-            buildingType = (int)GameDef.eBUILDING_ID.WORKSHOP;
+            buildingType = GameDef.KIND_WORKSHOP;
             curMobilizationLevel = GetMaxBuildLevel_Forge();
         }
 
@@ -1331,19 +1331,19 @@ class CTerritory : NrTSingleton<CTerritory>
 
             if (curMobilizationLevel >= unitMobilizationLevel)
             {
-                if (buildingType == (int)GameDef.eBUILDING_ID.BARRACK)
+                if (buildingType == GameDef.KIND_BARRACK)
                 {
                     unitMobilizationLevel = iter.RequireSoldierMakeLevel;
                 }
-                if (buildingType == (int)GameDef.eBUILDING_ID.HORSEHOUSE)
+                if (buildingType == GameDef.KIND_HORSEHOUSE)
                 {
                     unitMobilizationLevel = iter.RequireHorseHouseMakeLevel;
                 }
-                else if (buildingType == (int)GameDef.eBUILDING_ID.TEMPLE)
+                else if (buildingType == GameDef.KIND_TEMPLE)
                 {
                     unitMobilizationLevel = iter.RequireTempleLevel;
                 }
-                else if (buildingType == (int)GameDef.eBUILDING_ID.WORKSHOP)
+                else if (buildingType == GameDef.KIND_WORKSHOP)
                 {
                     unitMobilizationLevel = iter.RequireSpecialMakeLevel;
                 }
@@ -1549,10 +1549,10 @@ class CTerritory : NrTSingleton<CTerritory>
                 switch (NrTSingleton<CTerritory>.Instance.direction_build)
                 {
                     // Map Y grows downward, so UP decreases the row.
-                    case GameDef.eDIRECTION.RIGHT: _cell_x++; break;
-                    case GameDef.eDIRECTION.UP: _cell_y--; break;
-                    case GameDef.eDIRECTION.LEFT: _cell_x--; break;
-                    case GameDef.eDIRECTION.DOWN: _cell_y++; break;
+                    case GameDef.eDIRECTION.E: _cell_x++; break;
+                    case GameDef.eDIRECTION.N: _cell_y--; break;
+                    case GameDef.eDIRECTION.W: _cell_x--; break;
+                    case GameDef.eDIRECTION.S: _cell_y++; break;
                 }
 
                 CreateTempBuilding(_ack.Kind, info.i32SubKind, _cell_x, _cell_y);
@@ -1818,7 +1818,7 @@ class CTerritory : NrTSingleton<CTerritory>
             }
             else
             {
-                if (BaseTable.TableBuildingInfo.IsCamp(BuildingList[i].kind) == false && BuildingList[i].kind != (int)GameDef.eBUILDING_ID.BEACON)
+                if (BaseTable.TableBuildingInfo.IsCamp(BuildingList[i].kind) == false && BuildingList[i].kind != GameDef.KIND_BEACON)
                 {
                     continue;
                 }
@@ -1837,7 +1837,7 @@ class CTerritory : NrTSingleton<CTerritory>
         List<CTerritoryBuilding> buildings = new List<CTerritoryBuilding>();
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (BuildingList[i].kind != (int)GameDef.eBUILDING_ID.DOGHOUSE)
+            if (BuildingList[i].kind != GameDef.KIND_DOGHOUSE)
                 continue;
             buildings.Add(BuildingList[i]);
         }
@@ -2205,7 +2205,7 @@ class CTerritory : NrTSingleton<CTerritory>
     /// </summary>
     public void CreateBeaconUnitObject()
     {
-        CTerritoryBuilding building = GetBuilding((int)GameDef.eBUILDING_ID.BEACON);
+        CTerritoryBuilding building = GetBuilding(GameDef.KIND_BEACON);
         if (null == building)
             return;
 
@@ -2318,7 +2318,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
     public void DestroyBeaconInfo()
     {
-        CTerritoryBuilding building = GetBuilding((int)GameDef.eBUILDING_ID.BEACON);
+        CTerritoryBuilding building = GetBuilding(GameDef.KIND_BEACON);
         if (null == building) return;
 
         CTerritoryCampData camp_data = building.GetCampData();
@@ -2412,7 +2412,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
         info.i32Rice = (rice);
 
-        List<CTerritoryBuilding> _buildings = GetBuildings((int)GameDef.eBUILDING_ID.WAREHOUSE);
+        List<CTerritoryBuilding> _buildings = GetBuildings(GameDef.KIND_WAREHOUSE);
         foreach (CTerritoryBuilding bld in _buildings)
         {
             bld.ChangeResourceCapacity();
@@ -2421,7 +2421,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
     public void AllChangeResourceCapacity()
     {
-        List<CTerritoryBuilding> _buildings = GetBuildings((int)GameDef.eBUILDING_ID.WAREHOUSE);
+        List<CTerritoryBuilding> _buildings = GetBuildings(GameDef.KIND_WAREHOUSE);
         foreach (CTerritoryBuilding bld in _buildings)
         {
             bld.ChangeResourceCapacity();
@@ -2450,7 +2450,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
         info.i32Tree = (tree);
 
-        List<CTerritoryBuilding> _buildings = GetBuildings((int)GameDef.eBUILDING_ID.LUMBER_DEPOT);
+        List<CTerritoryBuilding> _buildings = GetBuildings(GameDef.KIND_LUMBERDEPOT);
         foreach (CTerritoryBuilding bld in _buildings)
         {
             bld.ChangeResourceCapacity();
@@ -3445,7 +3445,7 @@ class CTerritory : NrTSingleton<CTerritory>
             return;
         }
 
-        CTerritoryBuilding building = GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
+        CTerritoryBuilding building = GetBuildingFromKind(GameDef.KIND_PALACE);
         if (null == building)
             return;
 
@@ -3850,7 +3850,7 @@ class CTerritory : NrTSingleton<CTerritory>
     /// </summary>
     public void UpdatePrisonCountUI()
     {
-        List<CTerritoryBuilding> prisons = GetBuildings((int)GameDef.eBUILDING_ID.PRISON, true, false, false);
+        List<CTerritoryBuilding> prisons = GetBuildings(GameDef.KIND_PRISONCAMP, true, false, false);
         if (null == prisons)
             return;
 
@@ -3895,7 +3895,7 @@ class CTerritory : NrTSingleton<CTerritory>
             CTerritoryBuilding curBuilding = BuildingList[i];
             if (curBuilding != null && curBuilding.get_production_start_time() > 0)
             {
-                if (curBuilding.kind == (int)GameDef.eBUILDING_ID.FARM || curBuilding.kind == (int)GameDef.eBUILDING_ID.HORSEHOUSE)
+                if (curBuilding.kind == GameDef.KIND_FARM || curBuilding.kind == GameDef.KIND_HORSEHOUSE)
                 {
                     diff = PublicMethod.time() - curBuilding.get_production_start_time();
                     // Skips updates shorter than a second so no fraction of a second is counted
@@ -3928,7 +3928,7 @@ class CTerritory : NrTSingleton<CTerritory>
     public void UpdateHorseCountUI()
     {
         {
-            List<CTerritoryBuilding> horses = GetBuildings((int)GameDef.eBUILDING_ID.HORSEHOUSE, true, false, false);
+            List<CTerritoryBuilding> horses = GetBuildings(GameDef.KIND_HORSEHOUSE, true, false, false);
             if (null == horses)
                 return;
 
@@ -3962,7 +3962,7 @@ class CTerritory : NrTSingleton<CTerritory>
     public void UpdateBeaconUnitCountUI()
     {
         {
-            CTerritoryBuilding building = GetBuildingFromKind((int)GameDef.eBUILDING_ID.BEACON);
+            CTerritoryBuilding building = GetBuildingFromKind(GameDef.KIND_BEACON);
             if (null == building)
                 return;
 
@@ -4005,11 +4005,11 @@ class CTerritory : NrTSingleton<CTerritory>
         UnitUpgradeDlg unitUpgradeDlg = UIFormManager.Instance.GetUIForm<UnitUpgradeDlg>("UnitUpgrade_New");
         if (null != unitUpgradeDlg)
         {
-            if (selBuilding.kind == (int)GameDef.eBUILDING_KIND.SCHOOL)
+            if (selBuilding.kind == GameDef.KIND_SCHOOL)
             {
                 unitUpgradeDlg.UpdateData(UnitUpgradeDlg.eType.SCHOOL);
             }
-            else if (selBuilding.kind == (int)GameDef.eBUILDING_KIND.WORKSHOP)
+            else if (selBuilding.kind == GameDef.KIND_WORKSHOP)
             {
                 unitUpgradeDlg.UpdateData(UnitUpgradeDlg.eType.WORKSHOP);
             }
@@ -4171,19 +4171,19 @@ class CTerritory : NrTSingleton<CTerritory>
 
             if (info.RequireSoldierMakeLevel >= 1)
             {
-                unitBuildingKind = (int)GameDef.eBUILDING_ID.BARRACK;
+                unitBuildingKind = GameDef.KIND_BARRACK;
             }
             else if (info.RequireTempleLevel >= 1)
             {
-                unitBuildingKind = (int)GameDef.eBUILDING_ID.TEMPLE;
+                unitBuildingKind = GameDef.KIND_TEMPLE;
             }
             else if (info.RequireSpecialMakeLevel >= 1)
             {
-                unitBuildingKind = (int)GameDef.eBUILDING_ID.WORKSHOP;
+                unitBuildingKind = GameDef.KIND_WORKSHOP;
             }
             else if (info.RequireHorseHouseMakeLevel >= 1)
             {
-                unitBuildingKind = (int)GameDef.eBUILDING_ID.HORSEHOUSE;
+                unitBuildingKind = GameDef.KIND_HORSEHOUSE;
             }
 
 
@@ -4268,13 +4268,13 @@ class CTerritory : NrTSingleton<CTerritory>
 
     public int GetTotalPrisonCampLevel()
     {
-        return GetBuildingTotalLevel((int)GameDef.eBUILDING_ID.PRISON);
+        return GetBuildingTotalLevel(GameDef.KIND_PRISONCAMP);
     }
 
     public int GetMaxBeaconCapacity()
     {
         int total = 0;
-        List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_ID.BEACON, true, false, false);
+        List<CTerritoryBuilding> buildings = GetBuildings(GameDef.KIND_BEACON, true, false, false);
         if (null == buildings) return 0;
 
         foreach (CTerritoryBuilding bd in buildings)
@@ -4328,7 +4328,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (BuildingList[i].kind != (int)GameDef.eBUILDING_ID.FARM)
+            if (BuildingList[i].kind != GameDef.KIND_FARM)
                 continue;
 
             CTerritoryBuilding tmp = BuildingList[i];
@@ -4379,9 +4379,9 @@ class CTerritory : NrTSingleton<CTerritory>
         {
             case GameDef.eSOLIDER_TYPE.ALL:
                 {
-                    List<CTerritoryBuilding> buildings1 = GetBuildings((int)GameDef.eBUILDING_ID.ARMY_CAMP, true, false, false);
-                    List<CTerritoryBuilding> buildings2 = GetBuildings((int)GameDef.eBUILDING_ID.CAVALRY_CAMP, true, false, false);
-                    List<CTerritoryBuilding> buildings3 = GetBuildings((int)GameDef.eBUILDING_ID.WORKSHOP, true, false, false);
+                    List<CTerritoryBuilding> buildings1 = GetBuildings(GameDef.KIND_CAMP, true, false, false);
+                    List<CTerritoryBuilding> buildings2 = GetBuildings(GameDef.KIND_CAVALRYCAMP, true, false, false);
+                    List<CTerritoryBuilding> buildings3 = GetBuildings(GameDef.KIND_WORKSHOP, true, false, false);
                     buildings = new List<CTerritoryBuilding>();
                     if (null != buildings1)
                     {
@@ -4397,19 +4397,19 @@ class CTerritory : NrTSingleton<CTerritory>
                     }
                 }
                 break;
-            case GameDef.eSOLIDER_TYPE.MEN:
+            case GameDef.eSOLIDER_TYPE.NORMAL:
                 {
-                    buildings = GetBuildings((int)GameDef.eBUILDING_ID.ARMY_CAMP, true, false, false);
+                    buildings = GetBuildings(GameDef.KIND_CAMP, true, false, false);
                 }
                 break;
-            case GameDef.eSOLIDER_TYPE.HORSE:
+            case GameDef.eSOLIDER_TYPE.CAVALRY:
                 {
-                    buildings = GetBuildings((int)GameDef.eBUILDING_ID.CAVALRY_CAMP, true, false, false);
+                    buildings = GetBuildings(GameDef.KIND_CAVALRYCAMP, true, false, false);
                 }
                 break;
-            case GameDef.eSOLIDER_TYPE.SPECIAL:
+            case GameDef.eSOLIDER_TYPE.MECHANIC:
                 {
-                    buildings = GetBuildings((int)GameDef.eBUILDING_ID.WORKSHOP, true, false, false);
+                    buildings = GetBuildings(GameDef.KIND_WORKSHOP, true, false, false);
                 }
                 break;
         }
@@ -4482,7 +4482,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
     public int GetPalaceLevel()
     {
-        CTerritoryBuilding palaceBuilding = GetBuilding((int)GameDef.eBUILDING_ID.PALACE);
+        CTerritoryBuilding palaceBuilding = GetBuilding(GameDef.KIND_PALACE);
         if (null == palaceBuilding)
             return 0;
         return palaceBuilding.level;
@@ -4490,7 +4490,7 @@ class CTerritory : NrTSingleton<CTerritory>
     
     public int GetItemStorageLevel()
     {
-        CTerritoryBuilding palaceBuilding = GetBuilding((int)GameDef.eBUILDING_ID.ITEM_STORAGE);
+        CTerritoryBuilding palaceBuilding = GetBuilding(GameDef.KIND_ITEMSTORAGE);
         if (null == palaceBuilding)
             return 0;
         return palaceBuilding.level;
@@ -4500,7 +4500,7 @@ class CTerritory : NrTSingleton<CTerritory>
     {
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (BuildingList[i].kind != (int)GameDef.eBUILDING_ID.DOGHOUSE)
+            if (BuildingList[i].kind != GameDef.KIND_DOGHOUSE)
                 continue;
             BuildingList[i].UpdateDogHouse();
         }
@@ -4523,7 +4523,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
     public void UpdateShowSoliderMake()
     {
-        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings((int)GameDef.eBUILDING_ID.BARRACK);
+        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings(GameDef.KIND_BARRACK);
         if (null != buildings)
         {
             int totalCapacity = GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.ALL);
@@ -4545,7 +4545,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
 	public void UpdateShowGeneralInjured()
 	{
-		CTerritoryBuilding castle = NrTSingleton<CTerritory>.Instance.GetBuilding((int)GameDef.eBUILDING_ID.PALACE);
+		CTerritoryBuilding castle = NrTSingleton<CTerritory>.Instance.GetBuilding(GameDef.KIND_PALACE);
 		
 		if (null == castle)
 		{
@@ -4586,16 +4586,16 @@ class CTerritory : NrTSingleton<CTerritory>
 
             switch (bd.kind)
             {
-                case (int)GameDef.eBUILDING_ID.ARMY_CAMP:
+                case GameDef.KIND_CAMP:
                     {
-                        totalPop = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.MEN);
-                        maxCapacity = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.MEN);
+                        totalPop = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.NORMAL);
+                        maxCapacity = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.NORMAL);
                     }
                     break;
-                case (int)GameDef.eBUILDING_ID.CAVALRY_CAMP:
+                case GameDef.KIND_CAVALRYCAMP:
                     {
-                        totalPop = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.HORSE);
-                        maxCapacity = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.HORSE);
+                        totalPop = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.CAVALRY);
+                        maxCapacity = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.CAVALRY);
                     }
                     break;
             }
@@ -4654,7 +4654,7 @@ class CTerritory : NrTSingleton<CTerritory>
         need_farm_num = 0;
         need_warehouse_num = 0;
 
-        CTerritoryBuilding _palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
+        CTerritoryBuilding _palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(GameDef.KIND_PALACE);
         if (null == _palace) return false;
 
         BaseTable.NrBuildingInfo _info = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(_buildkind);
@@ -4667,14 +4667,14 @@ class CTerritory : NrTSingleton<CTerritory>
         {
             // Farms and warehouses that are still under construction do not count towards the
             // requirement.
-            nowCount = GetBuildingCountWithoutBuild((int)GameDef.eBUILDING_ID.FARM);
+            nowCount = GetBuildingCountWithoutBuild(GameDef.KIND_FARM);
             if (palaceInfo.NeedFarmNum > nowCount)
             {
                 need_farm_num = palaceInfo.NeedFarmNum;
                 return false;
             }
 
-            nowCount = GetBuildingCountWithoutBuild((int)GameDef.eBUILDING_ID.WAREHOUSE);
+            nowCount = GetBuildingCountWithoutBuild(GameDef.KIND_WAREHOUSE);
             if (palaceInfo.NeedWarehouseNum > nowCount)
             {
                 need_warehouse_num = palaceInfo.NeedWarehouseNum;
@@ -4753,7 +4753,7 @@ class CTerritory : NrTSingleton<CTerritory>
         }
 
         // 종족 건물 갯수 구하기
-        CTerritoryBuilding _palace = GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
+        CTerritoryBuilding _palace = GetBuildingFromKind(GameDef.KIND_PALACE);
         if (null != _palace)
         {
             foreach (int kind in buildSelectUIBuildingKind)
@@ -4923,9 +4923,9 @@ class CTerritory : NrTSingleton<CTerritory>
 
         // set building
         if (null == building) return false;
-        if (building.kind != (int)GameDef.eBUILDING_KIND.WORKSHOP
-            && building.kind != (int)GameDef.eBUILDING_KIND.SCHOOL
-            && building.kind != (int)GameDef.eBUILDING_KIND.PALACE)
+        if (building.kind != GameDef.KIND_WORKSHOP
+            && building.kind != GameDef.KIND_SCHOOL
+            && building.kind != GameDef.KIND_PALACE)
             return false;
 
         // is already working?
@@ -5018,7 +5018,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
         // set building
         if (null == building) return false;
-        if (building.kind != (int)GameDef.eBUILDING_KIND.PALACE)
+        if (building.kind != GameDef.KIND_PALACE)
             return false;
 
         // is already working?
@@ -5366,7 +5366,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
                         // In edit mode gates skip the cell attribute rules. Their legal positions
                         // come from the ground table below.
-                        if (targetBuilding.kind != (int)GameDef.eBUILDING_ID.GATE)
+                        if (targetBuilding.kind != GameDef.KIND_CASTLEGATE)
                         {
                             if (false == cell.IsATB(MapCell.eCELLATB.ATB_BLOCK))
                             {
@@ -5432,7 +5432,7 @@ class CTerritory : NrTSingleton<CTerritory>
         }
 
 		// 문 특정 readonly 위치엔 못놓게
-        if(NrTSingleton<CQuestTerritoryEdit>.Instance.IsEditMode && targetBuilding.kind == (int)GameDef.eBUILDING_ID.GATE)
+        if(NrTSingleton<CQuestTerritoryEdit>.Instance.IsEditMode && targetBuilding.kind == GameDef.KIND_CASTLEGATE)
         {
             short mapUniq = NrTSingleton<CQuestTerritoryEdit>.Instance.GetMapUniq();
             // Quest edit map numbers from 10000 up map back onto ground table rows by subtracting
@@ -5497,7 +5497,7 @@ class CTerritory : NrTSingleton<CTerritory>
 		targetBuilding = NrTSingleton<CQuestTerritoryEdit>.Instance.GetBuilding(_BIDX);
 		if (targetBuilding == null)
 			return;
-		if (!	(targetBuilding.kind == (int)GameDef.eBUILDING_ID.GATE))
+		if (!	(targetBuilding.kind == GameDef.KIND_CASTLEGATE))
 			return;
 		
 		bool isNotRotate = true;
@@ -5593,7 +5593,7 @@ class CTerritory : NrTSingleton<CTerritory>
         {
             switch (buildingKind)
             {
-                case (int)GameDef.eBUILDING_ID.BARRACK:
+                case GameDef.KIND_BARRACK:
                     {
                         string msg = ValtaNix.NTextManager.Instance.GetText("System", "109");
                         string message = string.Empty;
@@ -5601,7 +5601,7 @@ class CTerritory : NrTSingleton<CTerritory>
                         level = message;
                     }
                     break;
-                case (int)GameDef.eBUILDING_ID.TEMPLE:
+                case GameDef.KIND_TEMPLE:
                     {
                         string msg = ValtaNix.NTextManager.Instance.GetText("System", "110");
                         string message = string.Empty;
@@ -5609,7 +5609,7 @@ class CTerritory : NrTSingleton<CTerritory>
                         level = message;
                     }
                     break;
-                case (int)GameDef.eBUILDING_ID.WORKSHOP:
+                case GameDef.KIND_WORKSHOP:
                     {
                         string msg = ValtaNix.NTextManager.Instance.GetText("System", "111");
                         string message = string.Empty;
@@ -5691,22 +5691,22 @@ class CTerritory : NrTSingleton<CTerritory>
 
         if (_info.RequireSoldierMakeLevel > 0)
         {
-            requireBuildingCode = (int)GameDef.eBUILDING_ID.BARRACK;
+            requireBuildingCode = GameDef.KIND_BARRACK;
             requireBuildingLevel = _info.RequireSoldierMakeLevel;
         }
         else if (_info.RequireHorseHouseMakeLevel > 0)
         {
-            requireBuildingCode = (int)GameDef.eBUILDING_ID.HORSEHOUSE;
+            requireBuildingCode = GameDef.KIND_HORSEHOUSE;
             requireBuildingLevel = _info.RequireHorseHouseMakeLevel;
         }
         else if (_info.RequireTempleLevel > 0)
         {
-            requireBuildingCode = (int)GameDef.eBUILDING_ID.TEMPLE;
+            requireBuildingCode = GameDef.KIND_TEMPLE;
             requireBuildingLevel = _info.RequireTempleLevel;
         }
         else if (_info.RequireSpecialMakeLevel > 0)
         {
-            requireBuildingCode = (int)GameDef.eBUILDING_ID.WORKSHOP;
+            requireBuildingCode = GameDef.KIND_WORKSHOP;
             requireBuildingLevel = _info.RequireSpecialMakeLevel;
         }
         if (requireBuildingCode == 0)
@@ -5733,7 +5733,7 @@ class CTerritory : NrTSingleton<CTerritory>
         int requireBuildingCode = 0;
         int requireBuildingLevel = 0;
 
-        requireBuildingCode = (int)GameDef.eBUILDING_ID.ITEM_STORAGE;
+        requireBuildingCode = GameDef.KIND_ITEMSTORAGE;
         requireBuildingLevel = _info.STORAGE_LV;
 
         List<CTerritoryBuilding> requireBuilding = GetBuildings(requireBuildingCode, true, false, false);
@@ -6205,7 +6205,7 @@ class CTerritory : NrTSingleton<CTerritory>
     public bool isWaitingManualExtend(CTerritoryBuilding building)
     {
         CWork work = building.GetWork();
-        if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.UPGRADE && building.kind == (int)GameDef.eBUILDING_ID.PALACE && work.GetCompleteTime() < PublicMethod.time())
+        if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.UPGRADE && building.kind == GameDef.KIND_PALACE && work.GetCompleteTime() < PublicMethod.time())
         {
             //수동확장 대기중.
             return true;
@@ -6241,16 +6241,16 @@ class CTerritory : NrTSingleton<CTerritory>
 			{
 				// Building create, upgrade and destroy requests share the create and upgrade
 				// flags.
-				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.BUILDING_CREATE | GameDef.eMAIL_TIMESUBTRACT_TYPE.BUILDING_UPGRADE)) == 0 ) continue;
+				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_BUILD | GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_BUILD)) == 0 ) continue;
 			}
 			else if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.RELOCATE_BUILDING)
 			{
 				// Relocation is matched by the building delete flag.
-				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.BUILDING_DELETE)) == 0 ) continue;
+				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_BUILD)) == 0 ) continue;
 			}
 			else if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.CAMP_TREATMENT)
 			{
-				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.CAMP_TREATMENT)) == 0 ) continue;
+				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.CAMP_TREATMENT)) == 0 ) continue;
 			}
             
 			if (isWaitingManualExtend(building) == true)
@@ -6263,14 +6263,14 @@ class CTerritory : NrTSingleton<CTerritory>
 
 		foreach (var mm in UnitList.Values)
 		{
-			if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.GENERAL_TREATMENT)) == 0 ) continue;
+			if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_GENERALTREAT)) == 0 ) continue;
 			if (mm.GetTreatmentCompleteSec() == 0) continue;
 			generalKind.Add(mm);
 		}
 
 		for (int i = 0; i < BuildingList.Count; ++i) 
 		{
-			if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.SOLDIER_CREATE)) == 0 ) continue;
+			if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_UNITTRAINING)) == 0 ) continue;
 			CTerritoryBuilding building = BuildingList[i];
 			TerritoryUnitTrainingWorker worker = building.getUnitTrainingWorker ();
 			if( worker == null) continue;
@@ -6295,15 +6295,15 @@ class CTerritory : NrTSingleton<CTerritory>
 				|| work.GetCommandType() == GameDef.eCOMMAND_TYPE.UPGRADE
 				|| work.GetCommandType() == GameDef.eCOMMAND_TYPE.REQUEST_DESTORY )
 			{
-				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.BUILDING_CREATE | GameDef.eMAIL_TIMESUBTRACT_TYPE.BUILDING_UPGRADE)) == 0 ) continue;
+				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_BUILD | GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_BUILD)) == 0 ) continue;
 			}
 			else if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.RELOCATE_BUILDING)
 			{
-				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.BUILDING_DELETE)) == 0 ) continue;
+				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_BUILD)) == 0 ) continue;
 			}
 			else if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.CAMP_TREATMENT)
 			{
-				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.CAMP_TREATMENT)) == 0 ) continue;
+				if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.CAMP_TREATMENT)) == 0 ) continue;
 			}
 
 			return true;
@@ -6311,14 +6311,14 @@ class CTerritory : NrTSingleton<CTerritory>
 
 		foreach (var mm in UnitList.Values)
 		{
-			if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.GENERAL_TREATMENT)) == 0 ) continue;
+			if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_GENERALTREAT)) == 0 ) continue;
 			if (mm.GetTreatmentCompleteSec() == 0) continue;
 			return true;
 		}
 
 		for (int i = 0; i < BuildingList.Count; ++i) 
 		{
-			if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.NONE && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.SOLDIER_CREATE)) == 0 ) continue;
+			if (timeSubtractType != GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_ALL && ((int)timeSubtractType & (int)(GameDef.eMAIL_TIMESUBTRACT_TYPE.MAIL_TIMESUBTRACT_TYPE_UNITTRAINING)) == 0 ) continue;
 			CTerritoryBuilding building = BuildingList[i];
 			TerritoryUnitTrainingWorker worker = building.getUnitTrainingWorker ();
 			if( worker == null) continue;

@@ -366,7 +366,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 			}
 			else
 			{
-				if (!TableBuildingInfo.IsCamp(building.kind) && building.kind != (int)GameDef.eBUILDING_KIND.BARRACKS) continue;
+				if (!TableBuildingInfo.IsCamp(building.kind) && building.kind != GameDef.KIND_BARRACK) continue;
 			}
 
 			buildings.Add(building);
@@ -484,7 +484,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	//다른유저 거점에 보내진 부대(파수병)
 	public void CreateBeaconUnitObject()
 	{
-		CTerritoryBuilding camp = GetBuilding((int)GameDef.eBUILDING_KIND.EVENT_BEACON_TOWER);//20121219 뉴거점
+		CTerritoryBuilding camp = GetBuilding(GameDef.KIND_BEACON);//20121219 뉴거점
 		if (camp == null) return;
 
 		if (BeaconUnitList.Count <= 0) return;
@@ -623,11 +623,11 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 		{
 			case GameDef.eResourceType.TYPE_FOOD:
 			case GameDef.eResourceType.NEW_FOOD:
-				kind = (int)GameDef.eBUILDING_KIND.WAREHOUSE;
+				kind = GameDef.KIND_WAREHOUSE;
 				break;
 			case GameDef.eResourceType.TYPE_WOOD:
 			case GameDef.eResourceType.NEW_WOOD:
-				kind = (int)GameDef.eBUILDING_KIND.LUMBER_DEPOT;
+				kind = GameDef.KIND_LUMBERDEPOT;
 				break;
 			default:
 				return 0;
@@ -684,7 +684,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	{
 		Int64 sum = 0;
 
-		List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_KIND.BARRACKS, true, false, false);
+		List<CTerritoryBuilding> buildings = GetBuildings(GameDef.KIND_BARRACK, true, false, false);
 		if (buildings == null) return 0;
 		
 		foreach( CTerritoryBuilding building in buildings )
@@ -701,7 +701,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	{
 		int sum = 0;
 
-		List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_KIND.PALACE, true, false, false);
+		List<CTerritoryBuilding> buildings = GetBuildings(GameDef.KIND_PALACE, true, false, false);
 		if (buildings == null) return 0;
 					
 		foreach( CTerritoryBuilding building in buildings )
@@ -729,7 +729,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	}
 	public void DestroyBeaconInfo()
 	{
-		CTerritoryBuilding building = GetBuilding((int)GameDef.eBUILDING_KIND.EVENT_BEACON_TOWER);//20121219 뉴거점
+		CTerritoryBuilding building = GetBuilding(GameDef.KIND_BEACON);//20121219 뉴거점
 		if(building == null)	return;
 		
 		CTerritoryCampData camp = building.GetCampData();

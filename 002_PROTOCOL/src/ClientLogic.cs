@@ -62,12 +62,12 @@ public class ClientLogic : NrTSingleton<ClientLogic>
 
         // Guild mark keys are issued for the guild ID with the GUILD extra type; every other type
         // uses the user's UID with DEFAULT.
-        if (_reqType == GameDef.eOTPRequestType.CHANGE_CHARACTER_IMAGE)
+        if (_reqType == GameDef.eOTPRequestType.OTPREQ_CHARPORTRAIT)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
                 ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(),OTP_EXTRATYPE.USER_FACE);
         }
-        else if (_reqType == GameDef.eOTPRequestType.CHANGE_GUILD_MARK)
+        else if (_reqType == GameDef.eOTPRequestType.OTPREQ_GUILDMARK)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
             {
@@ -80,12 +80,12 @@ public class ClientLogic : NrTSingleton<ClientLogic>
             if (ValtaNix.AuthServer.Connector.Instance != null)
                 ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.USER_FACE);
         }
-        else if (_reqType == GameDef.eOTPRequestType.CS)
+        else if (_reqType == GameDef.eOTPRequestType.OTPREQ_CS)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
                 ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.USER_FACE);
         }
-        else if (_reqType == GameDef.eOTPRequestType.REPORT)
+        else if (_reqType == GameDef.eOTPRequestType.OTPREQ_REPORT)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
                 ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.USER_FACE);
@@ -102,7 +102,7 @@ public class ClientLogic : NrTSingleton<ClientLogic>
     {        
         if( localID <= 0 ) return;
 
-        _reqType = GameDef.eOTPRequestType.SCHOOL_SIDE;
+        _reqType = GameDef.eOTPRequestType.OTPREQ_REGION_SCHOOL_BBS;
         // Kept for the school board URL, which needs the board's ID as its sid parameter.
         _selectedLocalID = localID;
 
@@ -132,19 +132,19 @@ public class ClientLogic : NrTSingleton<ClientLogic>
         // view.
         if (false == string.IsNullOrEmpty(otpAuthKey[reqType]))
         {
-            if (_reqType == GameDef.eOTPRequestType.CHANGE_CHARACTER_IMAGE)
+            if (_reqType == GameDef.eOTPRequestType.OTPREQ_CHARPORTRAIT)
             {
                 _sbTempString.Length = 0;
                 _sbTempString.AppendFormat(URL_FORMAT_CHARACTER_PORTRAIT, NBuildSettings.Instance.GetApplier<BS_ProjectTT>().WebURL, otpAuthKey[(int)_reqType]);
                 Application.OpenURL(_sbTempString.ToString());
             }
-            else if (_reqType == GameDef.eOTPRequestType.CHANGE_GUILD_MARK)
+            else if (_reqType == GameDef.eOTPRequestType.OTPREQ_GUILDMARK)
             {
                 _sbTempString.Length = 0;
                 _sbTempString.AppendFormat(URL_FORMAT_GUILD_MARK, NBuildSettings.Instance.GetApplier<BS_ProjectTT>().WebURL, otpAuthKey[(int)_reqType]);
                 Application.OpenURL(_sbTempString.ToString());
             }
-            else if (_reqType == GameDef.eOTPRequestType.SCHOOL_SIDE)
+            else if (_reqType == GameDef.eOTPRequestType.OTPREQ_REGION_SCHOOL_BBS)
             {
                 _sbTempString.Length = 0;
                 _sbTempString.AppendFormat(URL_FORMAT_REGION_SCHOOL_BBS, NBuildSettings.Instance.GetApplier<BS_ProjectTT>().WebURL, _selectedLocalID, otpAuthKey[(int)_reqType]);
@@ -157,7 +157,7 @@ public class ClientLogic : NrTSingleton<ClientLogic>
                 _sbTempString.AppendFormat(URL_FORMAT_NEWS, NBuildSettings.Instance.GetApplier<BS_ProjectTT>().WebURL, otpAuthKey[(int)_reqType]);
                 _isShowWebView = true;
             }
-            else if (_reqType == GameDef.eOTPRequestType.CS)
+            else if (_reqType == GameDef.eOTPRequestType.OTPREQ_CS)
             {
                 _sbTempString.Length = 0;
                 _sbTempString.AppendFormat(URL_FORMAT_CS,
@@ -169,7 +169,7 @@ public class ClientLogic : NrTSingleton<ClientLogic>
                     SystemInfo.operatingSystem);
                 _isShowWebView = true;
             }
-            else if (_reqType == GameDef.eOTPRequestType.REPORT)
+            else if (_reqType == GameDef.eOTPRequestType.OTPREQ_REPORT)
             {
                 _sbTempString.Length = 0;
                 _sbTempString.AppendFormat(URL_FORMAT_REPORT,

@@ -167,7 +167,7 @@ public class ConquestDlg : UIForm
 
 		// When idle, the result panel is forced on without its claim button, which overrides the
 		// CanReward choice above.
-		if (NrTSingleton<ConquestWorker>.Instance.conquest_state == GameDef.eCONQUEST_STATE.eCONQUEST_IDLE)
+		if (NrTSingleton<ConquestWorker>.Instance.conquest_state == GameDef.eCONQUEST_STATE.E_CONQUEST_STATE_WAITING)
 		{
 			go_condition_result.SetActive(true);
 			btn_reward.gameObject.SetActive(false);

@@ -84,13 +84,13 @@ public class ConquestWorker : NrTSingleton<ConquestWorker>
 	}
 	public bool CanStart()
     {
-		if (m_state == GameDef.eCONQUEST_STATE.CONQUEST_STATE_PROCESSING)
+		if (m_state == GameDef.eCONQUEST_STATE.E_CONQUEST_STATE_INPROGESS)
         {
 			return false;
 		}
 
 		long now = PublicMethod.time();
-		if (m_state == GameDef.eCONQUEST_STATE.CONQUEST_STATE_FINISHED)
+		if (m_state == GameDef.eCONQUEST_STATE.E_CONQUEST_STATE_FINISHED)
         {
 			// A finished run stays blocked until the cooldown after m_finishTime has passed; any
 			// other state can start at once.
@@ -106,7 +106,7 @@ public class ConquestWorker : NrTSingleton<ConquestWorker>
     {
 		remained = 0;
 
-		if (m_state != GameDef.eCONQUEST_STATE.CONQUEST_STATE_FINISHED)
+		if (m_state != GameDef.eCONQUEST_STATE.E_CONQUEST_STATE_FINISHED)
         {
 			return false;
 		}
@@ -142,7 +142,7 @@ public class ConquestWorker : NrTSingleton<ConquestWorker>
 	}
 	public bool isConquestInProess()
     {
-		return GameDef.eCONQUEST_STATE.CONQUEST_STATE_PROCESSING == m_state;
+		return GameDef.eCONQUEST_STATE.E_CONQUEST_STATE_INPROGESS == m_state;
 	}
 	public void OnFinished(GameDef.eCONQUEST_STATE state, long finishTime, int rewardCnt, long rewardDate)
     {
@@ -153,7 +153,7 @@ public class ConquestWorker : NrTSingleton<ConquestWorker>
 	}
 	public bool CanReward()
     {
-		if (m_state != GameDef.eCONQUEST_STATE.CONQUEST_STATE_PROCESSING)
+		if (m_state != GameDef.eCONQUEST_STATE.E_CONQUEST_STATE_INPROGESS)
         {
 			return false;
 		}
@@ -171,7 +171,7 @@ public class ConquestWorker : NrTSingleton<ConquestWorker>
 	}
 	public int GetCompleteCount()
     {
-		if (m_state != GameDef.eCONQUEST_STATE.CONQUEST_STATE_PROCESSING)
+		if (m_state != GameDef.eCONQUEST_STATE.E_CONQUEST_STATE_INPROGESS)
         {
 			return 0;
 		}

@@ -396,7 +396,7 @@ public class GMListDlg : UIForm
 			}
 			else {
 				BaseTable.NrBuildingInfo rfTemp = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(
-					(byte)GameDef.eBuilding.Palace, Int32.Parse(input.value), BaseTable.NrBuildingInfoType.Kind);
+					GameDef.KIND_PALACE, Int32.Parse(input.value), BaseTable.NrBuildingInfoType.Kind);
 
 				if (rfTemp == null) {
 					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 262), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);

@@ -781,7 +781,7 @@ public class GuildDlg : UIForm {
 	
 	private void OnClickChangeGuildMark()
 	{
-		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.eOTPRT_GUILD_IMAGE);
+		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.OTPREQ_GUILDMARK);
 	}
 
 	private void OnClickRefreshGuildMark()

@@ -495,7 +495,7 @@ public class GuildMemberNewsDlg : UIForm
 	
 	void OnClick_ChangePortrait()
 	{
-		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.PORTRAIT);
+		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.OTPREQ_CHARPORTRAIT);
 	}
 
 	void send_gs_newguild_member_news_get_req(long targetID, int page)

@@ -1848,7 +1848,7 @@ public class MainDlg : UIForm
     {
         // Requests the news link; hiding the button and clearing the notice keeps the alarm from
         // coming back until a new notice is set.
-        NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.NEWS);
+        NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.OTPREQ_NEWS);
         this.ShowNewsButton(false);
         NrTSingleton<MenuNoticeManager>.Instance.set_menu_notice(MenuNoticeManager.eNoticeType.NEWS, false);
     }

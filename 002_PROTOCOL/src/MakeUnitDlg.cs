@@ -1442,7 +1442,7 @@ public partial class MakeUnitDlg : UIForm
 
         // For the horse type, a maximum of 0 means there is no horse camp. Adding a unit is
         // already blocked by the castle-wide limit, and this flag picks the message shown.
-        if (solidType == GameDef.eSOLIDER_TYPE.HORSE && can_capcity == 0)        
+        if (solidType == GameDef.eSOLIDER_TYPE.CAVALRY && can_capcity == 0)        
             noHorseCamp = true;           
 
         return !allbuilding_capacity_exceed && !selectedbuilding_capacity_exceed;

@@ -46,7 +46,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 					if( territoryBuilding.IsBuilding() == true)
 						continue;
 
-					if( territoryBuilding.kind == (int)GameDef.E_BUILDING_KIND.BARRACK)
+					if( territoryBuilding.kind == GameDef.KIND_BARRACK)
 					{
 						// A required level of 0 means this building type never unlocks the unit.
 						if( 0 != unitInfo.RequireSoldierMakeLevel && unitInfo.RequireSoldierMakeLevel <= territoryBuilding.level)
@@ -58,7 +58,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 						}
 					}
 
-					if( territoryBuilding.kind == (int)GameDef.E_BUILDING_KIND.LAB)
+					if( territoryBuilding.kind == GameDef.KIND_WORKSHOP)
 					{
 						if( 0 != unitInfo.RequireSpecialMakeLevel && unitInfo.RequireSpecialMakeLevel <= territoryBuilding.level)
 						{
@@ -69,7 +69,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 						}
 					}								
 
-					if( territoryBuilding.kind == (int)GameDef.E_BUILDING_KIND.SHRINE)
+					if( territoryBuilding.kind == GameDef.KIND_TEMPLE)
 					{
 						if( 0 != unitInfo.RequireTempleLevel && unitInfo.RequireTempleLevel <= territoryBuilding.level)
 						{
@@ -80,7 +80,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 						}
 					}									
 
-					if( territoryBuilding.kind == (int)GameDef.E_BUILDING_KIND.HORSE_HOUSE)
+					if( territoryBuilding.kind == GameDef.KIND_HORSEHOUSE)
 					{
 						if( 0 != unitInfo.RequireHorseHouseMakeLevel && unitInfo.RequireHorseHouseMakeLevel <= territoryBuilding.level)
 						{
@@ -159,7 +159,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 			if( territoryBuilding.IsBuilding() == true)
 				continue;
 
-			if( territoryBuilding.kind == (int)GameDef.E_BUILDING_KIND.BARRACK)
+			if( territoryBuilding.kind == GameDef.KIND_BARRACK)
 			{
 				if( 0 != unitInfo.RequireSoldierMakeLevel && unitInfo.RequireSoldierMakeLevel <= territoryBuilding.level)
 				{
@@ -177,7 +177,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 				}
 			}
 
-			if( territoryBuilding.kind == (int)GameDef.E_BUILDING_KIND.LAB)
+			if( territoryBuilding.kind == GameDef.KIND_WORKSHOP)
 			{
 				if( 0 != unitInfo.RequireSpecialMakeLevel && unitInfo.RequireSpecialMakeLevel <= territoryBuilding.level)
 				{
@@ -192,7 +192,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 				}
 			}								
 
-			if( territoryBuilding.kind == (int)GameDef.E_BUILDING_KIND.SHRINE)
+			if( territoryBuilding.kind == GameDef.KIND_TEMPLE)
 			{
 				if( 0 != unitInfo.RequireTempleLevel && unitInfo.RequireTempleLevel <= territoryBuilding.level)
 				{
@@ -208,7 +208,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 				}
 			}									
 
-			if( territoryBuilding.kind == (int)GameDef.E_BUILDING_KIND.HORSE_HOUSE)
+			if( territoryBuilding.kind == GameDef.KIND_HORSEHOUSE)
 			{
 				if( 0 != unitInfo.RequireHorseHouseMakeLevel && unitInfo.RequireHorseHouseMakeLevel <= territoryBuilding.level)
 				{

@@ -1050,7 +1050,7 @@ public class PVP_MainUIDlg : UIForm
 		if ( NrTSingleton<PVP_ButtonManager>.Instance.Is_ButtonCheck(ID_CHECK_AREA))
 			return;
 
-		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.EOT_NEWS);
+		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.OTPREQ_NEWS);
 		ShowNewsButton(false);
 
 		NrTSingleton<MenuNoticeManager>.Instance.set_menu_notice(MenuNoticeManager.eNoticeType.NEWS, false);

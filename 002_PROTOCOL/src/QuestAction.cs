@@ -50,7 +50,7 @@ public class Action_SupportUnitReserve : EventTriggerSystem.Action
 				}
 				else 
 				{
-					if (BattleRoomViewer.Instance.GetReserveUnitCount( GameDef.eReserveUnitType.Quest, UnitKind ) > 0)
+					if (BattleRoomViewer.Instance.GetReserveUnitCount( GameDef.eReserveUnitType.RUT_QUEST, UnitKind ) > 0)
 						return;		// 이미 예약되어 있는 기본유닛이면 또다시 예약하지 않는다
 				}
 			}
@@ -862,7 +862,7 @@ public class Action_UnitAnimation : EventTriggerSystem.Action
             {
                 int aniStat;
                 if (is3DChar)
-                    aniStat = (int)GameDef.eAni.IDLE;
+                    aniStat = (int)GameDef.eAni.Idle;
                 else
                     aniStat = (int)AnimationController.eState.Idle;
                 Simulator.SimMsgUnitAnimation syncMsg = new Simulator.SimMsgUnitAnimation( SimBattleStage.simulator.curSimFrame + 2, DescriptionUnitID, aniStat, AllUnitEnd );

@@ -1555,7 +1555,7 @@ public class QuestManager : NrTSingleton<QuestManager>, ValtaNix.ITable {
         }
 
 		// 캠페인 자원 병사 수 제한
-        int UnitTotalCount = CTerritory.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.eSOLIDER_HORSE);
+        int UnitTotalCount = CTerritory.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.CAVALRY);
         // The 20-unit minimum capacity applies only to siege quests, and only after the quest
         // named by E_SOLDIER_LIMIT has been completed.
         if (20 > UnitTotalCount)

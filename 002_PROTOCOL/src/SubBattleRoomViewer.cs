@@ -629,7 +629,7 @@ class SubBattleRoomViewer
         if(SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).CanGeneralDeploy(kind) == false && info.Type == (int)BaseTable.NrUnitInfoType.GENERAL)
             return false;
 
-        if(BattleRoomViewer.GetSelectReserveUnitType() != GameDef.eReserveUnitType.NONE)
+        if(BattleRoomViewer.GetSelectReserveUnitType() != GameDef.eReserveUnitType.RUT_NONE)
         {
             if (info.Type != (int)BaseTable.NrUnitInfoType.GENERAL)
                 NrTSingleton<CTerritory>.Instance.RemoveUnitForBattle(kind);

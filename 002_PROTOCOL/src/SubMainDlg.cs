@@ -543,7 +543,7 @@ public class SubMainDlg : UIForm
 
 	private void OnClickNews()
 	{
-		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.NEWS);
+		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.OTPREQ_NEWS);
 	}
 
 	private void OnClickCs()
@@ -554,13 +554,13 @@ public class SubMainDlg : UIForm
 		}
 		else
 		{
-			NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.CUSTOMERCENTER);
+			NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.OTPREQ_CS);
 		}
 	}
 
 	private void OnClickReport()
 	{
-		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.REPORT);
+		NrTSingleton<ClientLogic>.Instance.SetOTPRequestInfo(GameDef.eOTPRequestType.OTPREQ_REPORT);
 	}
 
 	private void OnClickCoupon()

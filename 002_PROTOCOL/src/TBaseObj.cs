@@ -746,7 +746,7 @@ public abstract class TBaseObj
 		{
 			// Legacy Animation rigs ignore attack and cast requests here, and a playing Die or
 			// Skill clip blocks all changes, except Skill2 over Skill.
-			if(animation == GameDef.eAni.Cast || animation == GameDef.eAni.Attack ||animation == GameDef.eAni.Attack2)
+			if(animation == GameDef.eAni.Casting || animation == GameDef.eAni.Attack ||animation == GameDef.eAni.Attack2)
 				return;
 
 			// 죽는 애 일땐 취소 안됨
@@ -813,7 +813,7 @@ public abstract class TBaseObj
 	/// <param name="animation"></param>
 	public void SpecialAnimationProcess( ref GameDef.eAni animation )
 	{
-		if( IsGeneral() && animation == GameDef.eAni.Cast )
+		if( IsGeneral() && animation == GameDef.eAni.Casting )
 		{
 			AudioManager.Instance.PlaySFX(baseGO, "CHAR/sfx_cast_red", true, AudioManager.ePlayType.OVERLAP);
 		}

@@ -1693,7 +1693,7 @@ public class TUnitObj : TBaseObj
 	//---------------------------------------------------------------------------
 	public void GeneralUseSkill(GameDef.eMAGIC_RESULT result, Vector3 magicTargetPos, int aniMotionNum)
 	{
-		if(result == GameDef.eMAGIC_RESULT.OK)
+		if(result == GameDef.eMAGIC_RESULT.SUCCESS)
 		{
 			// 3D 캐릭터
 			if(unitInfo.Is3D > 0)
@@ -2296,15 +2296,15 @@ public class TUnitObj : TBaseObj
 			return;
 		
 		NrGeneralSpeakInfo info = NrTSingleton<TableGeneralSpeak>.Instance.Get(this.kind);
-		if(result == GameDef.eMAGIC_RESULT.OK)
+		if(result == GameDef.eMAGIC_RESULT.SUCCESS)
 		{
 			GeneralText(NTextManager.Instance.GetText("GeneralSpeak", info.SuccessTextKey), 3.0f);
 		}
-		else if(result == GameDef.eMAGIC_RESULT.ECOOLTIME_UNEXPIRED)
+		else if(result == GameDef.eMAGIC_RESULT.COOLTIME)
 		{
 			GeneralText(NTextManager.Instance.GetText("GeneralSpeak", info.CoolTimeTextKey), 3.0f);
 		}
-		else if(result == GameDef.eMAGIC_RESULT.ENOT_ENOUGH_RESOURCE)
+		else if(result == GameDef.eMAGIC_RESULT.NOT_ENOUGH_RESOURCE)
 		{
 		}
 		else

@@ -252,21 +252,21 @@ internal class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
             {
                 switch (_direction)
                 {
-                    case GameDef.eDIRECTION.RIGHT:
+                    case GameDef.eDIRECTION.E:
                         selectObjOrgPos.x += 1f;
                         break;
 
-                    case GameDef.eDIRECTION.UP:
+                    case GameDef.eDIRECTION.N:
                         // UP moves toward smaller z and DOWN toward larger z, so z is inverted
                         // relative to the screen.
                         selectObjOrgPos.z -= 1f;
                         break;
 
-                    case GameDef.eDIRECTION.LEFT:
+                    case GameDef.eDIRECTION.W:
                         selectObjOrgPos.x -= 1f;
                         break;
 
-                    case GameDef.eDIRECTION.DOWN:
+                    case GameDef.eDIRECTION.S:
                         selectObjOrgPos.z += 1f;
                         break;
                 }

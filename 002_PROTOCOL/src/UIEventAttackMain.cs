@@ -342,9 +342,9 @@ public class UIEventAttackMain : MonoBehaviour {
 			// Drop-range markers show only while this kind still has a nonzero normal reserve
 			// count. Kind 1018 always shows its range. Other mechanics show it only for a type 4
 			// unit while the mechanic is idle.
-			if(player.GetReserveUnit(GameDef.eReserveUnitType.NORMAL).ContainsKey(kind))
+			if(player.GetReserveUnit(GameDef.eReserveUnitType.RUT_NORMAL).ContainsKey(kind))
 			{
-				if (player.GetReserveUnit(GameDef.eReserveUnitType.NORMAL)[kind].value != 0)
+				if (player.GetReserveUnit(GameDef.eReserveUnitType.RUT_NORMAL)[kind].value != 0)
 				{
 					//--정비공
 					for (int i = 0; i < player.MechanicList.Count; ++i)

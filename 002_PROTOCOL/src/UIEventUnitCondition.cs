@@ -136,7 +136,7 @@ public class UIEventUnitCondition : MonoBehaviour
 
         CTerritoryBuilding building = null;
         long targetRemainTime = 0;
-        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings((int)GameDef.eBUILDING_TYPE.eBUILDING_TYPE_STABLE);
+        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings(GameDef.KIND_HORSEHOUSE);
 
         foreach (CTerritoryBuilding each in buildings)
         {
@@ -264,7 +264,7 @@ public class UIEventUnitCondition : MonoBehaviour
 
         CTerritoryBuilding building = null;
         long targetRemainTime = 0;
-        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings((int)GameDef.eBUILDING_TYPE.eBUILDING_TYPE_ACADEMY);
+        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings(GameDef.KIND_SCHOOL);
 
         foreach (CTerritoryBuilding each in buildings)
         {

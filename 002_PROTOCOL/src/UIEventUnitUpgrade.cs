@@ -80,7 +80,7 @@ public class UIEventUnitUpgrade : MonoBehaviour
 
         // Barracks and defense traps take the barracks notice text, and the tech tree takes the
         // research text. Any other selected building kind makes this click do nothing.
-        if (sel_building.kind == (int)GameDef.eBUILDING_KIND.BARRACK ||
+        if (sel_building.kind == GameDef.KIND_BARRACK ||
             sel_building.kind == (int)GameDef.eBUILDING_KIND.DEFENSE_TRAP)
             bBarrSpeedUp = true;
         else if (sel_building.kind == (int)GameDef.eBUILDING_KIND.TECHTREE)
@@ -150,7 +150,7 @@ public class UIEventUnitUpgrade : MonoBehaviour
 					// The finish request goes out at once, with no confirmation shown first.
 					on_unitupgrade_complete_yes( msg );
 				}
-				else if( sel_building.kind == (int)GameDef.eBUILDING_KIND.BARRACK && sel_building.GetWorkCommand() == GameDef.eCOMMAND_TYPE.ARMY_LEVELUP )
+				else if( sel_building.kind == GameDef.KIND_BARRACK && sel_building.GetWorkCommand() == GameDef.eCOMMAND_TYPE.ARMY_LEVELUP )
 				{
 					string msg = string.Format( NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_233"));
 					GlobalFunc.SetSystemMessage( msg, GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0 );

@@ -322,9 +322,9 @@ public class CGF_PVP_GuildBattleDlg_LeagueTable : CustomGridFunction
 			// hidden.
 			switch( (GameDef.E_PVP_GUILDBATTLE_WIN)isWin)
 			{
-			case GameDef.E_PVP_GUILDBATTLE_WIN.IsWin:	Trans_Win.gameObject.SetActive( true );		break;
-			case GameDef.E_PVP_GUILDBATTLE_WIN.IsLose:	Trans_Lose.gameObject.SetActive( true );	break;
-			case GameDef.E_PVP_GUILDBATTLE_WIN.IsDraw:
+			case GameDef.E_PVP_GUILDBATTLE_WIN.E_WIN:	Trans_Win.gameObject.SetActive( true );		break;
+			case GameDef.E_PVP_GUILDBATTLE_WIN.E_LOSE:	Trans_Lose.gameObject.SetActive( true );	break;
+			case GameDef.E_PVP_GUILDBATTLE_WIN.E_DRAW:
 				NDebug.LogError( "IsDraw" );
 				break;
 			}

@@ -284,7 +284,7 @@ public class UnitConditionDlg : UIForm
                 UpdateUnit(eUnitConditionType.SPECIAL, unitKind);
                 UpdateUnit(eUnitConditionType.HORSE, unitKind);
             }
-            else if (unitInfo.Type == (int)GameDef.eSOLIDER_TYPE.SOLIDER)
+            else if (unitInfo.Type == (int)GameDef.eSOLIDER_TYPE.NORMAL)
             {
                 UpdateUnit(eUnitConditionType.WEAPON, unitKind);
             }
@@ -327,8 +327,8 @@ public class UnitConditionDlg : UIForm
         }
         _labelCommonUnitCount.text = string.Format("{0:N0}[-]/{1:N0}[-]", NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.EMPIRE), NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.NORMAL));
         _labelWeaponUnitCount.text = string.Format("{0:N0}[-]/{1:N0}[-]", NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.WEAPON), NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.WEAPON));
-        _labelHorseUnitCount.text = string.Format("{0:N0}[-]/{1:N0}[-]", NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.MOUNT), NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.MOUNT));
-        _labelSpecialUnitCount.text = string.Format("{0:N0}[-]/{1:N0}[-]", NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.SPECIAL), NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.NORMAL));
+        _labelHorseUnitCount.text = string.Format("{0:N0}[-]/{1:N0}[-]", NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.CAVALRY), NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.CAVALRY));
+        _labelSpecialUnitCount.text = string.Format("{0:N0}[-]/{1:N0}[-]", NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.MECHANIC), NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.NORMAL));
     }
 
     public void UpdateUnit(eUnitConditionType type, int unitKind)

@@ -552,7 +552,7 @@ namespace PROTOCOL
 
 			switch((GameDef.E_PVP_GUILDBATTLE_STATE)kGS_PVP_GUILDBATTLE_LEAGUE_NFY.byType)
 			{
-				case GameDef.E_PVP_GUILDBATTLE_STATE.JOIN:
+				case GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN:
 					// When a new signup phase starts, the previous league data is cleared.
 					NrTSingleton<PVP_GuildBattleManager>.Instance.ClearAll();
 					
@@ -569,7 +569,7 @@ namespace PROTOCOL
 					System_MessageID = 7;
 					break;
 				
-				case GameDef.E_PVP_GUILDBATTLE_STATE.END:
+				case GameDef.E_PVP_GUILDBATTLE_STATE.E_END:
 					System_MessageID = 8;
 					break;
 			}
@@ -595,7 +595,7 @@ namespace PROTOCOL
 			GS_GM_PVP_GUILDBATTLE_NFY kGS_GM_PVP_GUILDBATTLE_NFY = kDeserializePacket.GetPacket<GS_GM_PVP_GUILDBATTLE_NFY>();
 			
 			// Values at or above NONE are not valid states and are ignored.
-			if(kGS_GM_PVP_GUILDBATTLE_NFY.byGuildBattleType >= (int)GameDef.E_PVP_GUILDBATTLE_STATE.NONE)
+			if(kGS_GM_PVP_GUILDBATTLE_NFY.byGuildBattleType >= (int)GameDef.E_PVP_GUILDBATTLE_STATE.E_NONE)
 				return;
 
 			string Message = string.Format("GM Control : 동맹대전 상태변환 - {0}", (GameDef.E_PVP_GUILDBATTLE_STATE)kGS_GM_PVP_GUILDBATTLE_NFY.byGuildBattleType);
