@@ -252,21 +252,21 @@ internal class CTerritoryEdit : NrTSingleton<CTerritoryEdit>
             {
                 switch (_direction)
                 {
-                    case GameDef.eDIRECTION.E:
+                    case GameDef.eDIRECTION.RIGHT:
                         selectObjOrgPos.x += 1f;
                         break;
 
-                    case GameDef.eDIRECTION.N:
+                    case GameDef.eDIRECTION.UP:
                         // UP moves toward smaller z and DOWN toward larger z, so z is inverted
                         // relative to the screen.
                         selectObjOrgPos.z -= 1f;
                         break;
 
-                    case GameDef.eDIRECTION.W:
+                    case GameDef.eDIRECTION.LEFT:
                         selectObjOrgPos.x -= 1f;
                         break;
 
-                    case GameDef.eDIRECTION.S:
+                    case GameDef.eDIRECTION.DOWN:
                         selectObjOrgPos.z += 1f;
                         break;
                 }
