@@ -24,7 +24,7 @@ public class Action_UnitKilling : EventTriggerSystem.Action
 		{
 			List<GameDef.eUnitType> unitTypeList = new List<GameDef.eUnitType>();
 			unitTypeList.Add(GameDef.eUnitType.Common);
-			unitTypeList.Add(GameDef.eUnitType.Hero);
+			unitTypeList.Add(GameDef.eUnitType.General);
 			List<GameDef.eUnitType> unitTypes = unitTypeList;
 
 			foreach (var ally in NrTSingleton<BattleRoom>.Instance.ALLIES)
@@ -44,7 +44,7 @@ public class Action_UnitKilling : EventTriggerSystem.Action
 		{
 			List<int> unitTypeList = new List<int>();
 			unitTypeList.Add(1); // GameDef.eUnitType.Common
-			unitTypeList.Add(2); // GameDef.eUnitType.Hero
+			unitTypeList.Add(2); // GameDef.eUnitType.General
 			List<int> unitTypes = unitTypeList;
 
 			// In the simulator a side becomes a player id: offense is the local user's UID, any

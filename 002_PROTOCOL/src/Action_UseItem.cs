@@ -45,7 +45,7 @@ public class Action_UseItem : EventTriggerSystem.Action
 			int allyTeamID = team.ID;
 			List<GameDef.eUnitType> unitTypeList = new List<GameDef.eUnitType>();
 			unitTypeList.Add(GameDef.eUnitType.Common);
-			unitTypeList.Add(GameDef.eUnitType.Hero);
+			unitTypeList.Add(GameDef.eUnitType.General);
 			unitTypeList.Add(GameDef.eUnitType.All);
 			List<GameDef.eUnitType> unitTypes = unitTypeList;
 

@@ -946,15 +946,15 @@ public partial class AttackMainPvPDlg : UIForm
             float MakeTime = 0.0f;
             switch (_info.Type)
             {
-                case (int)GameDef.eUnitType.CORPS:
-                case (int)GameDef.eUnitType.GENERAL:
-                case (int)GameDef.eUnitType.MECHANIC:
+                case (int)GameDef.eUnitType.Soldier:
+                case (int)GameDef.eUnitType.General:
+                case (int)GameDef.eUnitType.Mechanic:
                 {
                     BaseTable.NrPvPMakeUnitInfo UnitInfo = NrTSingleton<BaseTable.TablePvPMakeUnitInfo>.Instance.Get(_kind, SimBattleStage.battleRoom.Type);
                     if (UnitInfo != null)
                         MakeTime = UnitInfo.makeTime;
                 } break;
-                case (int)GameDef.eUnitType.BUILDING:
+                case (int)GameDef.eUnitType.Building:
                 {
                     BaseTable.NrPvpBuilding BuildInfo = NrTSingleton<BaseTable.TablePvpBuildingInfo>.Instance.Get(_kind, SimBattleStage.battleRoom.Type);
                     if (BuildInfo != null)

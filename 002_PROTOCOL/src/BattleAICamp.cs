@@ -43,7 +43,7 @@ public class BattleAICamp : BattleAIOrder
                 BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pair.Key, BaseTable.NrUnitInfoType.COUNT);
                 if (info == null)
                     continue;
-                if (info.Type == (int)GameDef.eUnitType.HERO)
+                if (info.Type == (int)GameDef.eUnitType.General)
                     continue;
 
                 reservedUnit += pair.Value;

@@ -715,7 +715,7 @@ public class BattleAlly
 				continue;
 			if (unit == targetunit)
 				continue;
-			if (targetunit.UnitType != eUnitType.HERO && targetunit.UnitType != eUnitType.PC)
+			if (targetunit.UnitType != eUnitType.General && targetunit.UnitType != eUnitType.PC)
 				continue;
 			// Only wounded heroes and PCs within attack range, other than the healer, are
 			// candidates.
@@ -743,7 +743,7 @@ public class BattleAlly
 			BattleUnit targetunit = UnitList[i];
 			if (targetunit.Dead)
 				continue;
-			if (targetunit.UnitType != eUnitType.HERO)
+			if (targetunit.UnitType != eUnitType.General)
 				continue;
 			if (targetunit.Kind == 1023)	// circle damage unit
 				continue;
@@ -786,7 +786,7 @@ public class BattleAlly
 		List<BattleUnit> targetlist;
 
 		List<eUnitType> templist = new List<eUnitType>();
-		templist.Add(eUnitType.HERO);
+		templist.Add(eUnitType.General);
 		templist.Add(eUnitType.PC);
 		unittypes = templist;
 			
@@ -810,7 +810,7 @@ public class BattleAlly
 		List<BattleUnit> targetlist;
 
 		List<eUnitType> templist = new List<eUnitType>();
-		templist.Add(eUnitType.HERO);
+		templist.Add(eUnitType.General);
 		templist.Add(eUnitType.PC);
 		unittypes = templist;
 			
@@ -839,7 +839,7 @@ public class BattleAlly
 		List<BattleUnit> targetlist;
 
 		List<eUnitType> templist = new List<eUnitType>();
-		templist.Add(eUnitType.HERO);
+		templist.Add(eUnitType.General);
 		templist.Add(eUnitType.PC);
 		unittypes = templist;
 

@@ -644,9 +644,9 @@ public class BattleMagicObj
 
 				// && binds tighter than ||, so each line is one type pair. Check the pairs as
 				// written: ONLY_MONSTER matches BUILD and ONLY_BUILD matches MONSTER.
-				if( typeParam[ j ] == NrMagicInfo.eSelectTargetType.ONLY_HERO && unitList[ i ].UnitType == GameDef.eUnitType.GENERAL || 
-					typeParam[ j ] == NrMagicInfo.eSelectTargetType.ONLY_MONSTER && unitList[ i ].UnitType == GameDef.eUnitType.BUILD || 
-					typeParam[ j ] == NrMagicInfo.eSelectTargetType.ONLY_BUILD && unitList[ i ].UnitType == GameDef.eUnitType.MONSTER || 
+				if( typeParam[ j ] == NrMagicInfo.eSelectTargetType.ONLY_HERO && unitList[ i ].UnitType == GameDef.eUnitType.General || 
+					typeParam[ j ] == NrMagicInfo.eSelectTargetType.ONLY_MONSTER && unitList[ i ].UnitType == GameDef.eUnitType.Building || 
+					typeParam[ j ] == NrMagicInfo.eSelectTargetType.ONLY_BUILD && unitList[ i ].UnitType == GameDef.eUnitType.HuntMonster || 
 					typeParam[ j ] == NrMagicInfo.eSelectTargetType.ONLY_DUMMY && unitList[ i ].UnitType == GameDef.eUnitType.DUMMY )
 				{
 					selecttargets.Add( unitList[ i ] );

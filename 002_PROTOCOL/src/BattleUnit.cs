@@ -740,7 +740,7 @@ public class BattleUnit
 
 		if (unitType == GameDef.eUnitType.SOLDIER_OFFENSE ||
 			unitType == GameDef.eUnitType.SOLDIER_DEFENSE ||
-			unitType == GameDef.eUnitType.GENERAL)
+			unitType == GameDef.eUnitType.General)
 		{
 			((TUnitObj)baseObj).ClickEvent = this.ClickEvent;
 			((TUnitObj)baseObj).DragEvent = this.DragEvent;
@@ -1605,7 +1605,7 @@ public class BattleUnit
 
         strikeback = NrTSingleton<BaseTable.TableKnockbackSpeed>.Instance.Get(kind, ref distance, ref speed);
 
-        if (strikeback && this.target.UnitType == GameDef.eUnitType.GENERAL)     // 대장이 피격되었습니다 넉백처리 패스
+        if (strikeback && this.target.UnitType == GameDef.eUnitType.General)     // 대장이 피격되었습니다 넉백처리 패스
             strikeback = false;
 
         if(strikeback)
@@ -3291,7 +3291,7 @@ public class BattleUnit
     private void UpdateMechanicOverLap()                        // 전투를 위해 멈추어 있을 때 병사간 겹침 임시 해결
     {
 
-        if (unitType != GameDef.eUnitType.GENERAL)
+        if (unitType != GameDef.eUnitType.General)
             return;
 
         if (this.state != eState.Buildup)
@@ -3317,7 +3317,7 @@ public class BattleUnit
         {
             count += 1;
 
-            if (u.unitType == GameDef.eUnitType.GENERAL)
+            if (u.unitType == GameDef.eUnitType.General)
             {
                 if (u != this)
                 {

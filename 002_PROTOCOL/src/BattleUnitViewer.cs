@@ -163,8 +163,8 @@ public class BattleUnitViewer :  ISimUnitViewer
             //살아 있는 유닛이면서 RTS 타입의 모드에서만 체력바를 강제로 묻히게 보이게 해준다
             if ( (BattleRoomViewer.IsRTS == true) &&  (obj.isVisible ==true) )
             {
-                if (obj.unitInfo.Type == (int)GameDef.eUnitType.UNIT ||
-                    obj.unitInfo.Type == (int)GameDef.eUnitType.GENERAL ||
+                if (obj.unitInfo.Type == (int)GameDef.eUnitType.Soldier ||
+                    obj.unitInfo.Type == (int)GameDef.eUnitType.General ||
                     obj.unitInfo.Type == (int)GameDef.eUnitType.WORKER   )
                 {
                     // A duration of 1,000,000 seconds keeps the bar shown for the rest of any
@@ -228,7 +228,7 @@ public class BattleUnitViewer :  ISimUnitViewer
             bAlly = true;
         }
         
-        if ( unit.UnitType == GameDef.eUnitType.BUILDING || unit.UnitType == GameDef.eUnitType.WALL ||
+        if ( unit.UnitType == GameDef.eUnitType.Building || unit.UnitType == GameDef.eUnitType.WALL ||
             unit.UnitType == GameDef.eUnitType.SUPPLY_DEPOT)
         {
             NrBuildingInfoType type = NrBuildingInfoType.Warfare;
@@ -346,7 +346,7 @@ public class BattleUnitViewer :  ISimUnitViewer
                 }
             }
 
-            if (unit.UnitType == GameDef.eUnitType.GENERAL )
+            if (unit.UnitType == GameDef.eUnitType.General )
             {
                 NrTSingleton<PvPGeneralUnitPlan>.Instance.AddGeneral(obj.ID);
 
@@ -457,10 +457,10 @@ public class BattleUnitViewer :  ISimUnitViewer
 
                 // The total sent to the server adds kills of units, generals, workers and
                 // buildings, as counted on the owning player.
-                kill_count.KillCnt = UserData.GetKillUnit(GameDef.eUnitType.UNIT) +
-                                    UserData.GetKillUnit(GameDef.eUnitType.GENERAL) +
+                kill_count.KillCnt = UserData.GetKillUnit(GameDef.eUnitType.Soldier) +
+                                    UserData.GetKillUnit(GameDef.eUnitType.General) +
                                     UserData.GetKillUnit(GameDef.eUnitType.WORKER) +
-                                    UserData.GetKillUnit(GameDef.eUnitType.BUILDING);
+                                    UserData.GetKillUnit(GameDef.eUnitType.Building);
 
                 PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_KILLCOUNT_NFY, kill_count);
             }
@@ -522,7 +522,7 @@ public class BattleUnitViewer :  ISimUnitViewer
 		// These packets are only sent in ONLY_BASE battles, during the battle scene.
 		if( SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.ONLY_BASE )
 		{
-			if (unit_info.Type == ( int )GameDef.eUnitType.BUILDING)
+			if (unit_info.Type == ( int )GameDef.eUnitType.Building)
 			{
 				GS_BUILD_DESTROY_REQ req = new GS_BUILD_DESTROY_REQ();
 				req.Idx = this.obj.IDX;
@@ -2092,9 +2092,9 @@ public class BattleUnitViewer :  ISimUnitViewer
             if (SimBattleStage.battleRoom.Type == SimBattleRoom.eType.FOREST )
 			{
 				BaseTable.TableColorInfo.eColorType eType = BaseTable.TableColorInfo.eColorType.SPEC;
-				if (cBattleunit.UnitType == GameDef.eUnitType.BUILDING)
+				if (cBattleunit.UnitType == GameDef.eUnitType.Building)
 				{
-					eType = BaseTable.TableColorInfo.eColorType.Building;
+					eType = BaseTable.TableColorInfo.eColorType.CT_BUILDING;
 				}
 				pColor = GlobalFunc.GetColor(eType, cPlayer.userColor );				
 			}
@@ -2102,11 +2102,11 @@ public class BattleUnitViewer :  ISimUnitViewer
 			{
 				if (TeamManager.Instance.GetMultiTeam())
 				{
-					pColor = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.Building, cPlayer);
+					pColor = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, cPlayer);
 				}
 				else
 				{
-					pColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Building, cPlayer.userNum);
+					pColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, cPlayer.userNum);
 				}
 			}
 

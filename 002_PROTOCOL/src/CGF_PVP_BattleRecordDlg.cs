@@ -195,7 +195,7 @@ public class CGF_PVP_BattleRecordDlg : CustomGridFunction
 		if(null != Dlg)
 		{
 			Dlg.Open();
-			Dlg.Set_PVP_BATTLE_RECORD_INFO(recordInfo, GameDef.E_PVP_BattleType.RankedBattle);
+			Dlg.Set_PVP_BATTLE_RECORD_INFO(recordInfo, GameDef.E_PVP_BattleType.eRankBattle);
 		}
 	}
 

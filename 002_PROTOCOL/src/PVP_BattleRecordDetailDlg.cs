@@ -344,7 +344,7 @@ public class PVP_BattleRecordDetailDlg : UIForm
 					UserInfoUI.Set_Team( UserInfo.TeamID );
 				}
 				else
-				if( a_nPVP_BattleType == E_PVP_BattleType.GuildBattle )
+				if( a_nPVP_BattleType == E_PVP_BattleType.eGuildBattle )
 				{
 					//	길드전
 					UserInfoUI.Set_GuildName( UserInfo.UserID, UserInfo.szGuildName );

@@ -315,16 +315,16 @@ public class PVP_BattleResultAllDlg : UIForm
 		string result = string.Empty;
 		switch ((GameDef.E_PVP_BattleType)NrTSingleton<CPvproom>.Instance.BattleType)
 		{
-		case GameDef.E_PVP_BattleType.PVP_BATTLE_FREE:
+		case GameDef.E_PVP_BattleType.eFreeBattle:
 			result = "자유전투";
 			break;
-		case GameDef.E_PVP_BattleType.PVP_BATTLE_RANKING:
+		case GameDef.E_PVP_BattleType.eRankBattle:
 			result = "랭킹전투";
 			break;
 		case GameDef.E_PVP_BattleType.PVP_BATTLE_STRATEGY:
 			result = "전략대전";
 			break;
-		case GameDef.E_PVP_BattleType.PVP_BATTLE_CUSTOM:
+		case GameDef.E_PVP_BattleType.eUseMapBattle:
 			result = "커스텀전투";
 			break;
 		}
@@ -556,7 +556,7 @@ public class PVP_BattleResultAllDlg : UIForm
 			{
 				// The kill total sums bosses, helpers, soldiers and towers. For example, 1 + 2 +
 				// 10 + 1 gives 14.
-				int num = player.GetKillUnit(GameDef.eUnitType.BOSS) + player.GetKillUnit(GameDef.eUnitType.HELPER) + player.GetKillUnit(GameDef.eUnitType.SOLDIER) + player.GetKillUnit(GameDef.eUnitType.TOWER);
+				int num = player.GetKillUnit(GameDef.eUnitType.BOSS) + player.GetKillUnit(GameDef.eUnitType.HELPER) + player.GetKillUnit(GameDef.eUnitType.Soldier) + player.GetKillUnit(GameDef.eUnitType.TOWER);
 				memberInfo.Label_Num.text = $"{num}";
 				if (NrTSingleton<CPvproom>.Instance.BattleType == 1)
 				{

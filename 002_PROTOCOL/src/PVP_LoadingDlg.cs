@@ -518,13 +518,13 @@ public class PVP_LoadingDlg : UIForm
 		if (bMultiTeam
 			&& NrTSingleton<CUser>.Instance.IsObserveMode == true)
 		{
-			SetColor = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.NickName
+			SetColor = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.CT_NICKNAME
 													   , TeamInfo.iTeamIdx
 													   , TeamInfo.iPlayerIdx);
 		}
 		else
 		{
-			SetColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.NickName
+			SetColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_NICKNAME
 										 , userinfo.m_nOriginalIndex);
 		}
 

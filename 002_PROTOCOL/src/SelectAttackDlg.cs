@@ -286,7 +286,7 @@ public class SelectAttackDlg : UIForm
 			return false;
 
 		const int minPopulation = 20;
-		int total = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(eSOLIDER_TYPE.INFANTRY);
+		int total = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(eSOLIDER_TYPE.NORMAL);
 		// Conquest also needs at least 20 infantry capacity. Below that, a system message shows
 		// the required amount.
 		if (minPopulation > total)
@@ -649,8 +649,8 @@ public class SelectAttackDlg : UIForm
     private void ShowData()
     {
         // LEFT
-        int total = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(eSOLIDER_TYPE.INFANTRY);
-        long max = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(eSOLIDER_TYPE.INFANTRY);
+        int total = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(eSOLIDER_TYPE.NORMAL);
+        long max = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(eSOLIDER_TYPE.NORMAL);
         _labelPopulationNum.text = string.Format("{0:N0}", total) + "/" + string.Format("{0:N0}", max); // 현재인구수/최대인구수
 
         _labelInformation.text = ValtaNix.NTextManager.Instance.GetText("Interface", "1157");

@@ -224,7 +224,7 @@ public class SpellObject
                 {
                     continue;
                 }               
-                if (target.UnitType != GameDef.eUnitType.GENERAL && target.UnitType != GameDef.eUnitType.ARMY)
+                if (target.UnitType != GameDef.eUnitType.General && target.UnitType != GameDef.eUnitType.ARMY)
                 {
                     continue;
                 }

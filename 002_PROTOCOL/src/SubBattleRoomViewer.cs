@@ -884,7 +884,7 @@ class SubBattleRoomViewer
             if (nList == null || nBaseObj == null || nBaseObj.baseGO == null) continue;
             if (nBaseObj.createFinish == false) continue;
 
-            if (nBaseObj.unitType == GameDef.eUnitType.BUILDING)
+            if (nBaseObj.unitType == GameDef.eUnitType.Building)
             {
                 float distance = NkUtil.Distance2DFromVec3(m_goCamtarget.transform.position, nBaseObj.CenterPos);
                 // A building within 18 units of the camera target is shown once its position is
@@ -2645,7 +2645,7 @@ class SubBattleRoomViewer
             BattleUnitViewer battleUnit = listUnits[ii];
             TBaseObj obj = battleUnit.get_obj();
             if (battleUnit == null || obj == null ||
-                    obj.baseGO == null || obj.createFinish == false || obj.unitType != GameDef.eUnitType.UNIT)
+                    obj.baseGO == null || obj.createFinish == false || obj.unitType != GameDef.eUnitType.Soldier)
             {
                 continue;
             }

@@ -126,9 +126,9 @@ public static class TObjectManager
 			Simulator.BattlePlayer player = SimBattleStage.battleRoom.GetPlayer( owner_uid );
 			if (SimBattleStage.battleRoom.Type == SimBattleRoom.eType.PVP)
 			{
-				BaseTable.TableColorInfo.eColorType type = BaseTable.TableColorInfo.eColorType.Unit;
+				BaseTable.TableColorInfo.eColorType type = BaseTable.TableColorInfo.eColorType.CT_CHAR;
 				if ( isbuilding )
-					type = BaseTable.TableColorInfo.eColorType.Building;
+					type = BaseTable.TableColorInfo.eColorType.CT_BUILDING;
 
 				dyeColor = GlobalFunc.GetColor(type, player.userColor);
 			}
@@ -137,48 +137,48 @@ public static class TObjectManager
 				if ( isbuilding )
 				{
 					switch (player.userNum+1) {
-						case 1: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Building, (int)BaseTable.TableColorInfo.eBuildingColor.Blue); break;
-						case 2: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Building, (int)BaseTable.TableColorInfo.eBuildingColor.Green); break;
-						case 3: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Building, (int)BaseTable.TableColorInfo.eBuildingColor.Red); break;
-						case 4: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Building, (int)BaseTable.TableColorInfo.eBuildingColor.Purple); break;
-						default: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Building, (int)BaseTable.TableColorInfo.eBuildingColor.Blue); break;
+						case 1: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, (int)BaseTable.TableColorInfo.eColorName.CN_BLUE); break;
+						case 2: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, (int)BaseTable.TableColorInfo.eColorName.CN_GREEN); break;
+						case 3: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, (int)BaseTable.TableColorInfo.eColorName.CN_RED); break;
+						case 4: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, (int)BaseTable.TableColorInfo.eColorName.CN_PURPLE); break;
+						default: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, (int)BaseTable.TableColorInfo.eColorName.CN_BLUE); break;
 					}
 				}
 				else
 				{
 					switch (player.userNum+1) {
-						case 1: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Unit, (int)BaseTable.TableColorInfo.eUnitColor.Blue); break;
-						case 2: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Unit, (int)BaseTable.TableColorInfo.eUnitColor.Green); break;
-						case 3: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Unit, (int)BaseTable.TableColorInfo.eUnitColor.Red); break;
-						case 4: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Unit, (int)BaseTable.TableColorInfo.eUnitColor.Purple); break;
-						default: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.Building, (int)BaseTable.TableColorInfo.eUnitColor.Blue); break;
+						case 1: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_CHAR, (int)BaseTable.TableColorInfo.eColorName.CN_BLUE); break;
+						case 2: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_CHAR, (int)BaseTable.TableColorInfo.eColorName.CN_GREEN); break;
+						case 3: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_CHAR, (int)BaseTable.TableColorInfo.eColorName.CN_RED); break;
+						case 4: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_CHAR, (int)BaseTable.TableColorInfo.eColorName.CN_PURPLE); break;
+						default: dyeColor = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, (int)BaseTable.TableColorInfo.eColorName.CN_BLUE); break;
 					}
 				}
 			}
 		}
 		else if ( GameDef.IsSoldier( kind ) && subKind == 1 ) {
 			if ( bAlly ) {
-				dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.Unit, (int)BaseTable.TableColorInfo.eUnitColor.Ally );
+				dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.CT_CHAR, (int)BaseTable.TableColorInfo.eUnitColor.Ally );
 			}
 			else {
-				dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.Unit, (int)BaseTable.TableColorInfo.eUnitColor.Enemy );
+				dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.CT_CHAR, (int)BaseTable.TableColorInfo.eUnitColor.Enemy );
 			}
 		}
 		else {
 			if ( bAlly ) {
 				if ( isbuilding ) {
-					dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.Building, (int)BaseTable.TableColorInfo.eBuildingColor.Blue );
+					dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.CT_BUILDING, (int)BaseTable.TableColorInfo.eColorName.CN_BLUE );
 				}
 				else {
-					dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.Unit, (int)BaseTable.TableColorInfo.eUnitColor.Blue );
+					dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.CT_CHAR, (int)BaseTable.TableColorInfo.eColorName.CN_BLUE );
 				}
 			}
 			else {
 				if ( isbuilding ) {
-					dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.Building, (int)BaseTable.TableColorInfo.eBuildingColor.Red );
+					dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.CT_BUILDING, (int)BaseTable.TableColorInfo.eColorName.CN_RED );
 				}
 				else {
-					dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.Unit, (int)BaseTable.TableColorInfo.eUnitColor.Red );
+					dyeColor = GlobalFunc.GetColor( BaseTable.TableColorInfo.eColorType.CT_CHAR, (int)BaseTable.TableColorInfo.eColorName.CN_RED );
 				}
 			}
 		}
@@ -204,10 +204,10 @@ public static class TObjectManager
 		Simulator.BattlePlayer player = SimBattleStage.battleRoom.GetPlayer( owner_uid );
 
 		if (isBuilding == true) {
-			color = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.Building, player);
+			color = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.CT_BUILDING, player);
 		}
 		else {
-			color = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.Unit, player);
+			color = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.CT_CHAR, player);
 		}
 	}
 

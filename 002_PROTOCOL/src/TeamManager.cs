@@ -61,7 +61,7 @@ public class TeamManager : MonoBehaviour
     //관전모드 색상 초기화
     public static void InitializeColor()
     {
-        BaseTable.TableColorInfo.eColorName eColorName = TableColorInfo.eColorName._0;
+        BaseTable.TableColorInfo.eColorName eColorName = TableColorInfo.eColorName.CN_BLUE;
 
         for ( int i = 0; i < (int)TEAM_COLOR_CNT; i++ )
         {
@@ -70,10 +70,10 @@ public class TeamManager : MonoBehaviour
                 // Slot order picks table colour entries _0, _4, _2, _5 in turn.
                 switch ( j )
                 {
-                    case 0: eColorName = TableColorInfo.eColorName._0; break;
-                    case 1: eColorName = TableColorInfo.eColorName._4; break;
-                    case 2: eColorName = TableColorInfo.eColorName._2; break;
-                    case 3: eColorName = TableColorInfo.eColorName._5; break;
+                    case 0: eColorName = TableColorInfo.eColorName.CN_BLUE; break;
+                    case 1: eColorName = TableColorInfo.eColorName.CN_SKYBLUE; break;
+                    case 2: eColorName = TableColorInfo.eColorName.CN_RED; break;
+                    case 3: eColorName = TableColorInfo.eColorName.CN_ORANGE; break;
 
                 }
 

@@ -480,20 +480,6 @@ namespace Simulator
 			return player != null ? player.teamID : -1;
 		}
 
-		/// <summary>
-		/// How many players in the room are played by people.
-		/// </summary>
-		public int GetUserCnt()
-		{
-			int count = 0;
-			for (int i = 0; i < playerList.Count; i++)
-			{
-				if (playerList[i].PLAYERTYPE == BattlePlayer.eType.PC)
-					count++;
-			}
-			return count;
-		}
-
 		public List<long> GetAllPlayerUIDList()
 		{
 			return GetPlayerIdList();

@@ -341,7 +341,7 @@ namespace PROTOCOL
 
             // After a use-map battle, the achievement list is requested again so it reflects the
             // battle just finished.
-            if(NrTSingleton<CPvproom>.Instance.BattleType == (int) GameDef.E_PVP_BattleType.USEMAP)
+            if(NrTSingleton<CPvproom>.Instance.BattleType == (int) GameDef.E_PVP_BattleType.eUseMapBattle)
             {
                 NDebug.Log("유즈맵 달성도 재요청");
 

@@ -257,7 +257,7 @@ namespace PROTOCOL
                 // The dialog is opened before the record is set. Set_PVP_BATTLE_RECORD_INFO then
                 // fills a form that is already open, tagged as a guild battle record.
                 dlg.Open();
-                dlg.Set_PVP_BATTLE_RECORD_INFO(gs_pvp_guildbattle_result_battle_detail_get_ack.RecordInfo, GameDef.E_PVP_BattleType.E_PVP_GUILD);
+                dlg.Set_PVP_BATTLE_RECORD_INFO(gs_pvp_guildbattle_result_battle_detail_get_ack.RecordInfo, GameDef.E_PVP_BattleType.eGuildBattle);
             }
         }
 
