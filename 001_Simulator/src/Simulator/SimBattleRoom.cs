@@ -1464,19 +1464,6 @@ namespace Simulator
 			return false;
 		}
 
-		/// <summary>
-		/// A quest battle is over: the viewer reports its result to the server.
-		/// </summary>
-		public void QuestBattleComplete()
-		{
-			simBattleViewer.QuestBattleComplete();
-		}
-
-		public void QuestBattleComplete(bool iswin)
-		{
-			simBattleViewer.QuestBattleComplete(iswin);
-		}
-
 		public void MakeMapRevealer(long uid, int teamID, Vector3 pos, float time, int sight)
 		{
 			MapRevealer r = new MapRevealer();
