@@ -21,11 +21,11 @@ public class Action_DescriptionEnd : EventTriggerSystem.Action
 
         switch (BattleRoomViewer.BattleType)
         {
-            case Simulator.SimBattleRoom.eBattleType.DOMINATION_INVASION:
+            case Simulator.SimBattleRoom.eBattleType.SIEGE:
                 type = BaseTable.NrUnitInfoType.NORMAL;
                 break;
-            case Simulator.SimBattleRoom.eBattleType.DOMINATION_RAID:
-                type = BaseTable.NrUnitInfoType.RAID;
+            case Simulator.SimBattleRoom.eBattleType.USEMAP:
+                type = BaseTable.NrUnitInfoType.USEMAP;
                 break;
             default:
                 type = BaseTable.NrUnitInfoType.NORMAL;

@@ -42,7 +42,7 @@ public class Action_UnitDeploy : EventTriggerSystem.Action
 
 		// Unit may hold a table code or a plain number; a negative kind from the lookup falls back
 		// to parsing it, so a non-numeric unknown code throws here.
-		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(Unit);
+		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(Unit, BaseTable.NrUnitInfoType.SIEGE);
 
 		if (UnitKind < 0 && !string.IsNullOrEmpty(Unit))
 		{

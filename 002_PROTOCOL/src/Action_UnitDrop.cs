@@ -25,7 +25,7 @@ public class Action_UnitDrop : EventTriggerSystem.Action
 		_DroppedCount = 0;
 		// Same lookup rule as the deploy action: an unknown code is parsed as a number if it is
 		// not empty.
-		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(Unit);
+		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(Unit, BaseTable.NrUnitInfoType.SIEGE);
 
 		if (UnitKind < 0 && !string.IsNullOrEmpty(Unit))
 		{
@@ -53,7 +53,7 @@ public class Action_UnitDrop : EventTriggerSystem.Action
 			if (ExDropLimit == true)
 			{
 				int unitlevel = NrTSingleton<BattleRoom>.Instance.GetAlly(BattleRoom.eAlly.Offense).GetLevelByKind(UnitKind);
-				var untilinfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(UnitKind, unitlevel);
+				var untilinfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(UnitKind, unitlevel, BaseTable.NrUnitInfoType.SIEGE);
 				if (untilinfo != null)
 				{
 					NrTSingleton<BattleRoom>.Instance.ChangeUnitDropLimit(untilinfo.Space);

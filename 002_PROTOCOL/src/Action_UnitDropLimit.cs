@@ -18,7 +18,7 @@ public class Action_UnitDropLimit : EventTriggerSystem.Action
 
 	public override void Init()
 	{
-		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitName);
+		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitName, BaseTable.NrUnitInfoType.SIEGE);
 
         // Get is used without a null check, so an unknown UnitName fails here.
         _unitinfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(UnitKind);

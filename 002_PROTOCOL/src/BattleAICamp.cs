@@ -40,7 +40,7 @@ public class BattleAICamp : BattleAIOrder
                 if (pair.Value <= 0)
                     continue;
 
-                BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pair.Key, BaseTable.NrUnitInfoType.COUNT);
+                BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(pair.Key, BaseTable.NrUnitInfoType.SIEGE);
                 if (info == null)
                     continue;
                 if (info.Type == (int)GameDef.eUnitType.General)

@@ -42,7 +42,7 @@ internal class BattleRoomViewer
             // instead of throwing.
             if (SimBattleStage.battleRoom == null)
             {
-                return Simulator.SimBattleRoom.eBattleType.DEFAULT;
+                return Simulator.SimBattleRoom.eBattleType.NONE;
             }
             return SimBattleStage.battleRoom.BattleType;
         }

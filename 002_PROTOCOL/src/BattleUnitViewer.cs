@@ -1782,7 +1782,7 @@ public class BattleUnitViewer :  ISimUnitViewer
 
     public void ChangeResourceCapacity(int totalcollectcnt, int total_farm)
     {
-        if (SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.ONLY_BASE)
+        if (SimBattleStage.battleRoom.Type != SimBattleRoom.eType.ONLY_BASE)
             return;
 
         if (null == this.obj.body)

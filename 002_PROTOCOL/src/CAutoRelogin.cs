@@ -271,7 +271,7 @@ public class CAutoRelogin : NrTSingleton<CAutoRelogin>
 			NDebug.LogError("GS_RELOGIN_SIEGEBATTLE_VAILD_REQ");
 		}
 
-        if (BattleRoomViewer.BattleType == Simulator.SimBattleRoom.eBattleType.PVP 
+        if (BattleRoomViewer.BattleType == Simulator.SimBattleRoom.eBattleType.RTS 
             && SimBattleStage.battleRoom != null
             && SimBattleStage.battleRoom.IsSoloPlay == false )
         {//PVP 재접속 패킷을 날림

@@ -61,7 +61,7 @@ public class CMerchant
 	public bool check_cell(float x, float y)
 	{
 		MapCell cell = NrTSingleton<TerritoryMap>.Instance.GetCell(x, y);
-		if (null != cell && cell.IsATB(MapCell.eCELLATB.ATB) && !cell.IsATB(MapCell.eCELLATB.OBJECT_EXIST))
+		if (null != cell && cell.IsATB(MapCell.eCELLATB.CELLATB_BUILD_LAND) && !cell.IsATB(MapCell.eCELLATB.CELLATB_BUFF_OBJECT))
 		{
 			return !cell.Block;
 		}

@@ -188,7 +188,7 @@ public class TerritoryUnitTrainingWorker
 
 			// This reads the row for the current unit level, unlike GetTrainingUnitCapacity, which
 			// looks it up by RTS or normal type.
-			BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, level);
+			BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, level, BaseTable.NrUnitInfoType.SIEGE);
 
 			riceCost += (unitInfo.MakeCostRice * unitNum);
 			horse += (unitInfo.useHorse * unitNum);

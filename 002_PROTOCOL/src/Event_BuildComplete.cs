@@ -33,14 +33,14 @@ public class Event_BuildComplete : EventTriggerSystem.Event
 		// Any battle type other than Siege keeps the Normal building table.
 		switch (type)
 		{
-		case Simulator.SimBattleRoom.eBattleType.Survival:
+		case Simulator.SimBattleRoom.eBattleType.RTS:
 			{
 				buildingType = NrBuildingInfoType.Normal;
 			}
 			break;
-		case Simulator.SimBattleRoom.eBattleType.Siege:
+		case Simulator.SimBattleRoom.eBattleType.SIEGE:
 			{
-				buildingType = NrBuildingInfoType.Siege;
+				buildingType = NrBuildingInfoType.SIEGE;
 			}
 			break;
 		}

@@ -51,14 +51,14 @@ public class Event_BuildingDestroyed : EventTriggerSystem.Event
 		NrBuildingInfoType buildingType = NrBuildingInfoType.Normal;
 		switch (type)
 		{
-		case Simulator.SimBattleRoom.eBattleType.Survival:
+		case Simulator.SimBattleRoom.eBattleType.RTS:
 			{
 				buildingType = NrBuildingInfoType.Normal;
 			}
 			break;
-		case Simulator.SimBattleRoom.eBattleType.Siege:
+		case Simulator.SimBattleRoom.eBattleType.SIEGE:
 			{
-				buildingType = NrBuildingInfoType.Siege;
+				buildingType = NrBuildingInfoType.SIEGE;
 			}
 			break;
 		}

@@ -44,7 +44,7 @@ public class Event_EnableSkillCheck : EventTriggerSystem.Event
 	public override void OnActive()
 	{
 		// Looks up in the General unit table, so UnitCode must be a general's code.
-		UnitKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode( UnitCode, NrUnitInfoType.General);
+		UnitKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode( UnitCode, NrUnitInfoType.SIEGE);
 
 		byte selectQuestPackageKind = NrTSingleton<QuestManager>.Instance.SelectQuestPackageKind;
 		byte selectQuestGroupKind = NrTSingleton<QuestManager>.Instance.SelectQuestGroupKind;

@@ -43,7 +43,7 @@ public class Event_LastBuildingMakeTimeCheck : EventTriggerSystem.Event
 	public override void OnActive()
 	{
 		// Always looks up in the Siege table, whatever the battle type.
-		BuildingKind = NrTSingleton<TableBuildingInfo>.Instance.FindBuildingKIndByCode( BuildingCode, NrBuildingInfoType.Siege);
+		BuildingKind = NrTSingleton<TableBuildingInfo>.Instance.FindBuildingKIndByCode( BuildingCode, NrBuildingInfoType.SIEGE);
 
 		byte selectQuestPackageKind = NrTSingleton<QuestManager>.Instance.SelectQuestPackageKind;
 		byte selectQuestGroupKind = NrTSingleton<QuestManager>.Instance.SelectQuestGroupKind;

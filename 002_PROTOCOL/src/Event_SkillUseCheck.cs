@@ -39,7 +39,7 @@ public class Event_SkillUseCheck : EventTriggerSystem.Event
 	public override void OnActive()
 	{
 		// Resolved from the General table, so UnitCode must be a general.
-		UnitKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode( UnitCode, NrUnitInfoType.General);
+		UnitKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode( UnitCode, NrUnitInfoType.SIEGE);
 
 		byte selectQuestPackageKind = NrTSingleton<QuestManager>.Instance.SelectQuestPackageKind;
 		byte selectQuestGroupKind = NrTSingleton<QuestManager>.Instance.SelectQuestGroupKind;

@@ -11,7 +11,7 @@ public class Event_UnitDrop : Event
 
     public override void OnActive()
     {
-        UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode, BaseTable.NrUnitInfoType.TEMPLATE);
+        UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode, BaseTable.NrUnitInfoType.SIEGE);
 
         byte PackageKind = NrTSingleton<QuestManager>.Instance.SelectQuestPackageKind;
         byte GroupKind = NrTSingleton<QuestManager>.Instance.SelectQuestGroupKind;

@@ -16,7 +16,7 @@ public class Event_UnitKilling : Event
 
     public override void OnActive()
     {
-        _UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitName, BaseTable.NrUnitInfoType.TEMPLATE);
+        _UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitName, BaseTable.NrUnitInfoType.SIEGE);
         _KilledCount = 0;
 
         byte PackageKind = NrTSingleton<QuestManager>.Instance.SelectQuestPackageKind;

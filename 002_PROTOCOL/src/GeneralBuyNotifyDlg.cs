@@ -89,7 +89,7 @@ public class GeneralBuyNotifyDlg : UIForm
 		_labelName.text = contents1;
 		_labeExplain.text = contents2;
 
-		NrUnitInfo table = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.CODE);
+		NrUnitInfo table = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.SIEGE);
 		// An unknown kind leaves the previous portrait in place, while the name and text are still
 		// updated.
 		if(null == table) return;

@@ -20,7 +20,7 @@ public class HelpUnitUIManager : NrTSingleton<HelpUnitUIManager>
     /// Optional attributes stand in for a default argument on .NET 3.5; callers that omit the mode
     /// get GM_SHOW_HERO_INFO.
     /// </summary>
-    public void ShowUI(int iKind, [Optional, DefaultParameterValue(BaseTable.NrUnitInfoType.GM_SHOW_HERO_INFO)] BaseTable.NrUnitInfoType eInfoType)
+    public void ShowUI(int iKind, [Optional, DefaultParameterValue(BaseTable.NrUnitInfoType.SIEGE)] BaseTable.NrUnitInfoType eInfoType)
     {
         if (GameDef.IsGeneral(iKind) == true)
         {

@@ -159,7 +159,7 @@ public partial class MakeUnitDlg : UIForm
 
             for (int i = 0; i < trainingUnitData.Count; i++)
             {
-                tinfo = NrTSingleton<TableUnitInfo>.Instance.Get(trainingUnitData[i].unitKind, NrUnitInfoType.UNIT);
+                tinfo = NrTSingleton<TableUnitInfo>.Instance.Get(trainingUnitData[i].unitKind, NrUnitInfoType.SIEGE);
                 totalCapacity += (tinfo.Space * trainingUnitData[i].unitNum);
             }
 
@@ -190,7 +190,7 @@ public partial class MakeUnitDlg : UIForm
             for (int i = 0; i < trainingUnitData.Count; i++)
             {
                 int trainingUnitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(trainingUnitData[i].unitKind);
-                NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(trainingUnitData[i].unitKind, trainingUnitLevel, NrUnitInfoType.UNIT);
+                NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(trainingUnitData[i].unitKind, trainingUnitLevel, NrUnitInfoType.SIEGE);
 
                 gold += (int)unitInfo.MakeCostRice * trainingUnitData[i].unitNum;
                 horse += unitInfo.useHorse * trainingUnitData[i].unitNum;

@@ -258,7 +258,7 @@ public class MoneyPromotionDlg : UIForm
 				continue;
 			}
 			contents._go.SetActive(true);
-			BaseTable.NrBuildingInfo nrBuildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(order._buildKind, order._buildLv, BaseTable.NrBuildingInfoType.AbsoluteLv);
+			BaseTable.NrBuildingInfo nrBuildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(order._buildKind, order._buildLv, BaseTable.NrBuildingInfoType.SIEGE);
 			// A missing table row leaves the slot active with its previous contents and does not
 			// advance count, so the next order reuses the same slot.
 			if (nrBuildingInfo == null)

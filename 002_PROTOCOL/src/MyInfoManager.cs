@@ -44,7 +44,7 @@ public class MyInfoManager : NrTSingleton<MyInfoManager>
 		// 해당레벨의 최대 경험치도 올바르지 않고, 
 		// 최대레벨인 경우에 음수가 들어옴
 		// 레벨은 근본적으로 잘못 넘어올수 있음
-		int MAX_LEVEL = NrTSingleton<TableUnitInfo>.Instance.GetMaxLevel(info.Kind, NrUnitInfoType.GENERAL);
+		int MAX_LEVEL = NrTSingleton<TableUnitInfo>.Instance.GetMaxLevel(info.Kind, NrUnitInfoType.SIEGE);
 		// Levels at or above the max are clamped and their experience set to 0, which also covers
 		// the negative experience sent at max level.
 		if( info.Level >= MAX_LEVEL )
@@ -75,7 +75,7 @@ public class MyInfoManager : NrTSingleton<MyInfoManager>
 		}
 
 		// 보유하고 있지 않은 무장은 제일 낮은 레벨로 설정한다
-		NrUnitInfo _info = NrTSingleton<TableUnitInfo>.Instance.Get( _kind , NrUnitInfoType.GENERAL );
+		NrUnitInfo _info = NrTSingleton<TableUnitInfo>.Instance.Get( _kind , NrUnitInfoType.SIEGE );
 		
 		if( _info == null )
 			return null;

@@ -272,7 +272,7 @@ public class PVP_BuildSelectDlg : UIForm
 				transform2.name = current.ObjectName;
 				transform2.parent = transform.parent;
 				transform2.localScale = transform.localScale;
-				nrUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(current.TargetKind, 1, NrUnitInfoType.NPC);
+				nrUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(current.TargetKind, 1, NrUnitInfoType.RTS);
 				PVP_BuildSelectDlg.tGeneralInfo tGeneralInfo = new PVP_BuildSelectDlg.tGeneralInfo();
 				base.BindControl<UILabel>(transform2, ref tGeneralInfo.Label_Name, "Label_Name", 0);
 				base.BindControl<UISprite>(transform2, ref tGeneralInfo.Sprite_Face, "Sprite_body", 0);
@@ -292,7 +292,7 @@ public class PVP_BuildSelectDlg : UIForm
 					tGeneralInfo.Label_Cost.text = string.Format("{0:N0}", nrPvpUnitBasicInfo.m_i32Cash);
 					int num = 0;
 					int num2 = 0;
-					NrTSingleton<QuestManager>.Instance.GetQuestRewardGeneralInfo(current.TargetKind, ref num, ref num2, NrUnitInfoType.NPC);
+					NrTSingleton<QuestManager>.Instance.GetQuestRewardGeneralInfo(current.TargetKind, ref num, ref num2, NrUnitInfoType.RTS);
 					string text2 = ValtaNix.NTextManager.Instance.GetText("Interface", "1421", string.Empty);
 					string empty = string.Empty;
 					NrPvpUnitBasicInfo nrPvpUnitBasicInfo2 = NrTSingleton<TablePvpUnitBasicInfo>.Instance.Get(current.TargetKind);
@@ -599,7 +599,7 @@ public class PVP_BuildSelectDlg : UIForm
 	private void OnClickHelpInfo()
 	{
 		int key = (int)UIButtonEx.current.data;
-		NrTSingleton<HelpUnitUIManager>.Instance.ShowUI(key, NrUnitInfoType.NPC);
+		NrTSingleton<HelpUnitUIManager>.Instance.ShowUI(key, NrUnitInfoType.RTS);
 	}
 
 	private void OnClickWin_Cash()
@@ -628,7 +628,7 @@ public class PVP_BuildSelectDlg : UIForm
 			string text = ValtaNix.NTextManager.Instance.GetText("Interface", "178", string.Empty);
 			int num2 = 0;
 			int num3 = 0;
-			NrTSingleton<QuestManager>.Instance.GetQuestRewardGeneralInfo(num, ref num2, ref num3, NrUnitInfoType.NPC);
+			NrTSingleton<QuestManager>.Instance.GetQuestRewardGeneralInfo(num, ref num2, ref num3, NrUnitInfoType.RTS);
 			string text2 = ValtaNix.NTextManager.Instance.GetText("Interface", "1678", string.Empty);
 			string strText = string.Empty;
 			NrPvpUnitBasicInfo nrPvpUnitBasicInfo2 = NrTSingleton<TablePvpUnitBasicInfo>.Instance.Get(num);

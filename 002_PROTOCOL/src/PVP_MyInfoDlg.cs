@@ -163,13 +163,13 @@ public class PVP_MyInfoDlg : UIForm
 
             Simulator.PVP_REINFORCEMENT_INFO info = NrTSingleton<MyInfoManager>.Instance.GetInfo(iKind);
             int iLevel = info.Level;
-            BaseTable.NrUnitInfo nrInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(iKind, iLevel, BaseTable.NrUnitInfoType.UNIT);
+            BaseTable.NrUnitInfo nrInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(iKind, iLevel, BaseTable.NrUnitInfoType.RTS);
             // A row with no unit table entry for this level stays active, but none of its labels
             // or buttons are updated.
             if (null == nrInfo)
                 continue;
 
-            int iMaxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(iKind, BaseTable.NrUnitInfoType.UNIT);
+            int iMaxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(iKind, BaseTable.NrUnitInfoType.RTS);
             bool bMaxLevel = iLevel >= iMaxLevel ? true : false;
 
             NrPvPLevelUp nPvPLevelUp = NrTSingleton<TablePvPLevelUp>.Instance.Get(iLevel);
@@ -399,7 +399,7 @@ public class PVP_MyInfoDlg : UIForm
         // Refuses to send a request for a kind already at or above its max level and shows a
         // system message instead.
         PVP_REINFORCEMENT_INFO info = NrTSingleton<MyInfoManager>.Instance.GetInfo(_kind);
-        int iMaxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(_kind, BaseTable.NrUnitInfoType.UNIT);
+        int iMaxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(_kind, BaseTable.NrUnitInfoType.RTS);
         if( info.Level >= iMaxLevel )
         {
             GlobalFunc.SetSystemMessage( ValtaNix.NTextManager.Instance.GetText( "PvP", 609 ), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0 );

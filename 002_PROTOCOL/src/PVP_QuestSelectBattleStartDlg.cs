@@ -147,8 +147,8 @@ public class PVP_QuestSelectBattleStartDlg : UIForm
             trans_Event.gameObject.SetActive(true);
 
             Sprite_RewardGeneral.spriteName = string.Format("Pot_{0}_attackMain", generalCode);
-            int rewardGeneralKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(generalCode, BaseTable.NrUnitInfoType.POT);
-            BaseTable.NrUnitInfo u1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(rewardGeneralKind, BaseTable.NrUnitInfoType.POT);
+            int rewardGeneralKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(generalCode, BaseTable.NrUnitInfoType.RTS);
+            BaseTable.NrUnitInfo u1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(rewardGeneralKind, BaseTable.NrUnitInfoType.RTS);
 
             Label_RewardGeneral.text = u1.Name;
         }

@@ -10,7 +10,7 @@ public class PvPAction_BuildDisEnable : EventTriggerSystem.Action
 
 	public override void OnActive()
 	{
-		BuildingKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode(BuildingCode, BaseTable.NrBuildingInfoType.PVP);
+		BuildingKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode(BuildingCode, BaseTable.NrBuildingInfoType.RTS);
 	}
 
 	public override void Init()

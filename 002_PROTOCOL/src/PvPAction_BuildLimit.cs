@@ -11,7 +11,7 @@ public class PvPAction_BuildLimit : EventTriggerSystem.Action
 	public override void OnActive()
 	{
 		//건물 코드로 건물 종류를 얻어 온다
-		BuildingKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode(BuildingCode, BaseTable.NrBuildingInfoType.PVP);
+		BuildingKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode(BuildingCode, BaseTable.NrBuildingInfoType.RTS);
 	}
 
 	public override void Init()

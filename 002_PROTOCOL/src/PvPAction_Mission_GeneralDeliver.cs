@@ -45,11 +45,11 @@ public class PvPAction_Mission_GeneralDeliver : EventTriggerSystem.Action
 	public override void OnActive()
 	{
 		// Kind is resolved once here; Execute looks the unit up by this kind every frame.
-		this._Kind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(UnitCode, NrUnitInfoType.BASE);
+		this._Kind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(UnitCode, NrUnitInfoType.RTS);
 
 		this.player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 		dlg = UIFormManager.Instance.GetUIForm<AttackMainPvPDlg>("AttackMain_PVP10");
-		info = NrTSingleton<TableUnitInfo>.Instance.Get(_Kind, NrUnitInfoType.BASE);
+		info = NrTSingleton<TableUnitInfo>.Instance.Get(_Kind, NrUnitInfoType.RTS);
 		TextMsg = ValtaNix.NTextManager.Instance.GetText("PvP", TextKey);
 		TextMsgInfo = ValtaNix.NTextManager.Instance.GetText("PvP", TextKey_Info);
 	}

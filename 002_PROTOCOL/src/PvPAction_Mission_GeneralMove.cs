@@ -38,7 +38,7 @@ public class PvPAction_Mission_GeneralMove : EventTriggerSystem.Action
 	{
 		// Setup runs in Init, not OnActive, so the general's view object exists before MoveCount
 		// is reset.
-		GeneralKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(GeneralCode, NrUnitInfoType.BASE);
+		GeneralKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(GeneralCode, NrUnitInfoType.RTS);
 		this.player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
 		Simulator.BattleUnit _Unit = player.GetGeneral(GeneralKind);

@@ -53,9 +53,9 @@ public class PvPAction_Mission_GeneralSelect : EventTriggerSystem.Action
 	public override void OnActive()
 	{
 		cam = GlobalFunc.GetCamera();
-		UnitKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(UnitCode, NrUnitInfoType.BASE);
+		UnitKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(UnitCode, NrUnitInfoType.RTS);
 		dlg = UIFormManager.Instance.GetUIForm<AttackMainPvPDlg>("AttackMain_PVP10");
-		info = NrTSingleton<TableUnitInfo>.Instance.Get(UnitKind, NrUnitInfoType.BASE);
+		info = NrTSingleton<TableUnitInfo>.Instance.Get(UnitKind, NrUnitInfoType.RTS);
 
 		TextMsgInfo = ValtaNix.NTextManager.Instance.GetText("PvP", TextKey_Info);
 	}

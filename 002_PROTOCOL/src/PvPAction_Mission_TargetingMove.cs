@@ -38,7 +38,7 @@ public class PvPAction_Mission_TargetingMove : EventTriggerSystem.Action
 	{
 		// Setup runs in Init so the general's view object exists; a missing general throws on
 		// _Unit.ID.
-		GeneralKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(GeneralCode, NrUnitInfoType.BASE);
+		GeneralKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(GeneralCode, NrUnitInfoType.RTS);
 		this.player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
 		Simulator.BattleUnit _Unit = player.GetGeneral(GeneralKind);

@@ -60,7 +60,7 @@ public class PvPAction_Mission_TechUpgarde : EventTriggerSystem.Action
 
 		TextMsgInfo = ValtaNix.NTextManager.Instance.GetText("PvP", TextKey_Info);
 
-		buildingkind = NrTSingleton<TableBuildingInfo>.Instance.FindBuildingKIndByCode(UpgradeBuilding, NrBuildingInfoType.BASE);
+		buildingkind = NrTSingleton<TableBuildingInfo>.Instance.FindBuildingKIndByCode(UpgradeBuilding, NrBuildingInfoType.RTS);
 	}
 
 	public override void Init()

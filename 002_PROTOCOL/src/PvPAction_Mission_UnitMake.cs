@@ -50,11 +50,11 @@ public class PvPAction_Mission_UnitMake : EventTriggerSystem.Action
     {
         // Codes are resolved once when the step becomes active; Execute compares against these
         // kinds every frame.
-        UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode, BaseTable.NrUnitInfoType.Friend);
-        BuildingKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode(BuildingCode, BaseTable.NrBuildingInfoType.Friend);
+        UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode, BaseTable.NrUnitInfoType.RTS);
+        BuildingKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode(BuildingCode, BaseTable.NrBuildingInfoType.RTS);
         player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
         dlg = UIFormManager.Instance.GetUIForm<AttackMainPvPDlg>("AttackMain_PVP10", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(UnitKind, BaseTable.NrUnitInfoType.Friend);
+        info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(UnitKind, BaseTable.NrUnitInfoType.RTS);
         TextMsgInfo = NTextManager.Instance.GetText("PvP", TextKey_Info, string.Empty);
     }
 

@@ -15,7 +15,7 @@ public class PvPAction_SelectLimit : EventTriggerSystem.Action {
 	{
 		// The kind is resolved once on activation, so later changes to Code take effect only after
 		// the next OnActive.
-		_kind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(Code, BaseTable.NrUnitInfoType.ORIGIN);
+		_kind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(Code, BaseTable.NrUnitInfoType.RTS);
 	}
 	public override void Init()
 	{

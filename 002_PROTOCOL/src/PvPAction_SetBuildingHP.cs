@@ -14,7 +14,7 @@ public class PvPAction_SetBuildingHP : EventTriggerSystem.Action {
 	}
 	public override void OnActive()
 	{
-		BuildKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode(BuildCode, BaseTable.NrBuildingInfoType.ORIGIN);
+		BuildKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode(BuildCode, BaseTable.NrBuildingInfoType.RTS);
 		player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 	}
 	public override void Init()

@@ -25,13 +25,13 @@ public class PvPAction_SetDistributionRate : EventTriggerSystem.Action {
 	}
 	public override void OnActive()
 	{
-		GeneralKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(GeneralCode, BaseTable.NrUnitInfoType.ORIGIN);
+		GeneralKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(GeneralCode, BaseTable.NrUnitInfoType.RTS);
 		
-		Unitkind[0] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_1, BaseTable.NrUnitInfoType.ORIGIN);
-		Unitkind[1] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_2, BaseTable.NrUnitInfoType.ORIGIN);
-		Unitkind[2] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_3, BaseTable.NrUnitInfoType.ORIGIN);
-		Unitkind[3] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_4, BaseTable.NrUnitInfoType.ORIGIN);
-		Unitkind[4] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_5, BaseTable.NrUnitInfoType.ORIGIN);
+		Unitkind[0] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_1, BaseTable.NrUnitInfoType.RTS);
+		Unitkind[1] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_2, BaseTable.NrUnitInfoType.RTS);
+		Unitkind[2] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_3, BaseTable.NrUnitInfoType.RTS);
+		Unitkind[3] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_4, BaseTable.NrUnitInfoType.RTS);
+		Unitkind[4] = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode_5, BaseTable.NrUnitInfoType.RTS);
 		
 		dlg = UIFormManager.Instance.GetUIForm<AttackMainPvPDlg>("AttackMain_PVP10", "UI Root (2D)", TsLoadRequest.LoadType.None);
 	}

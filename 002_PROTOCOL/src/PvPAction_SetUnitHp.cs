@@ -15,7 +15,7 @@ public class PvPAction_SetUnitHp : EventTriggerSystem.Action {
 	}
 	public override void OnActive()
 	{
-		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode, BaseTable.NrUnitInfoType.ORIGIN);
+		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode, BaseTable.NrUnitInfoType.RTS);
 	}
 	public override void Init()
 	{
@@ -43,7 +43,7 @@ public class PvPAction_SetUnitHp : EventTriggerSystem.Action {
 		// room.
 		player = SimBattleStage.battleRoom.GetPlayer(UID);
 		
-		BaseTable.NrUnitInfo UnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(UnitKind, BaseTable.NrUnitInfoType.ORIGIN);
+		BaseTable.NrUnitInfo UnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(UnitKind, BaseTable.NrUnitInfoType.RTS);
 		// An unknown UnitCode stops the action here before any unit is changed.
 		if(UnitInfo == null)
 			return;

@@ -17,7 +17,7 @@ public class PvPAction_UnitMakeLimit : EventTriggerSystem.Action {
 	}
 	public override void OnActive()
 	{
-		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode, BaseTable.NrUnitInfoType.ORIGIN);
+		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(UnitCode, BaseTable.NrUnitInfoType.RTS);
 	}
 	public override void Init()
 	{

@@ -13,7 +13,7 @@ public class PvPGeneralUnitPlan : NrTSingleton<PvPGeneralUnitPlan>
 	/// </summary>
 	public void AddGeneralUnitData(long generalid, int kind, int rate)
 	{
-		BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, BaseTable.NrUnitInfoType.eNUT_Unit);
+		BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, BaseTable.NrUnitInfoType.RTS);
 		if (nrUnitInfo == null)
 		{
 			return;

@@ -209,7 +209,7 @@ public class PvPMenuPopUpDlg : UIForm
 
 		// PVC rooms only report the campaign result with 0 and return, so the quest-talk hide and
 		// main UI release below do not run for them.
-		if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVC)
+		if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVE)
 		{
 			NrTSingleton<QuestManager>.Instance.SendResult_CampainBattle(0);
 			return;

@@ -84,7 +84,7 @@ public class SmartPingManager : MonoBehaviour {
 	public void SendPingPacket(Vector3 vTargetPos)
     {
         if (SimBattleStage.battleRoom.BattleType
-                            == Simulator.SimBattleRoom.eBattleType.eBATTLE_PVP)
+                            == Simulator.SimBattleRoom.eBattleType.RTS)
         {
 
             m_vTargetPos = vTargetPos;

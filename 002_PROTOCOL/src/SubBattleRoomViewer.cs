@@ -2526,7 +2526,7 @@ class SubBattleRoomViewer
 
     public void Dbg_KillOtherBuilding(long uid) 
     {
-        SimBattleStage.battleRoom.DbgKillOtherBuilding(uid);
+        SimBattleStage.battleRoom.DbgKillOtherBuildingAll(uid);
     }
     
     public void Dbg_CpuNonMagic()

@@ -142,7 +142,7 @@ public class TerritoryAIBelongCamp : TerritoryAIOrder
                     // exits of STATE_MOVETO_WALLFLOOR do so.
                     NrTSingleton<TerritoryMap>.Instance.IncreaseMoveUnit();
 
-                    NrUnitInfo campInfo = NrTSingleton<TableUnitInfo>.Instance.Get(camp.kind, 0);
+                    NrUnitInfo campInfo = NrTSingleton<TableUnitInfo>.Instance.Get(camp.kind, NrUnitInfoType.SIEGE);
                     MapCell cell;
                     // Keeps drawing random wall floors within the camp's maximum attack range
                     // until one is not flagged REVERSE, or none is found.
@@ -151,7 +151,7 @@ public class TerritoryAIBelongCamp : TerritoryAIOrder
                         cell = NrTSingleton<TerritoryMap>.Instance.FindRandomWallFloor(camp.cell.X, camp.cell.Y, campInfo.AttackRangeMax);
                         if (cell == null)
                             break;
-                    } while (cell.IsATB(MapCell.eCELLATB.REVERSE));
+                    } while (cell.IsATB(MapCell.eCELLATB.ATB_BLOCK));
 
                     if (cell != null)
                     {

@@ -15,7 +15,7 @@ public class TerritoryAIPoongSan : TerritoryAIOrder
 
         // Wander radius is half the maximum attack range for unit kind 58 at the dog's level, read
         // once at creation.
-        move_range = NrTSingleton<TableUnitInfo>.Instance.Get(58, _unit.level, 0).AttackRangeMax / 2;
+        move_range = NrTSingleton<TableUnitInfo>.Instance.Get(58, _unit.level, NrUnitInfoType.SIEGE).AttackRangeMax / 2;
     }
 
     public override bool Execute(IActiveStateContainer asc)

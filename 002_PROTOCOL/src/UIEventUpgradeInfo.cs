@@ -58,7 +58,7 @@ public class UIEventUpgradeInfo : MonoBehaviour
 				// The cost comes from the next level's row. With CostRice 5000 and 3200 rice held,
 				// needRice is 1800, shown with group separators. If the row is missing, the dialog
 				// shows a shortfall of 0 at 0 zem.
-				BaseTable.NrBuildingInfo info = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get ( building_selected.kind, building_selected.level + 1, BaseTable.NrBuildingInfoType.eBase );
+				BaseTable.NrBuildingInfo info = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get ( building_selected.kind, building_selected.level + 1, BaseTable.NrBuildingInfoType.SIEGE );
 				if (info != null)
 				{
 					if (0 < info.CostRice)

@@ -40,7 +40,7 @@ public class UIEventUpgradeNotice : MonoBehaviour
 		{
 			return;
 		}
-		BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitkind, BaseTable.NrUnitInfoType.eBase);
+		BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitkind, BaseTable.NrUnitInfoType.SIEGE);
 		// Type 2 units go through the general upgrade request, which takes no building. Both paths
 		// target the current unit level + 1.
 		if(info.Type == 2)	// 지휘관

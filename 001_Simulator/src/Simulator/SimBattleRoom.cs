@@ -139,6 +139,7 @@ namespace Simulator
 		List<Action> pendingCreates = new List<Action>();
 
 		short lastUnitID;
+		int dbgFogSightTeamID = -1;
 		float elapsedTime;
 		int simFrame;
 		float readyWaitTime;
@@ -558,6 +559,79 @@ namespace Simulator
 			{
 				if (units[i].UnitType == GameDef.eUnitType.Building && (player == null || units[i].TeamID != player.teamID))
 					units[i].Die(player);
+			}
+		}
+
+		public void DbgMakeUnit(long uid, int kind, float x, float z)
+		{
+			CreateUnit(uid, kind, 1, x, z, false, null);
+		}
+
+		/// <summary>
+		/// Gives every player one unit of each kind of the room's unit table, in the middle of the
+		/// map.
+		/// </summary>
+		public void DbgUnitSetting()
+		{
+			List<int> kinds = NrTSingleton<TableUnitInfo>.Instance.KindList(GetUnitInfoType());
+			float center = navService.GetSize() * 0.5f;
+			for (int i = 0; i < playerList.Count; i++)
+			{
+				for (int k = 0; k < kinds.Count; k++)
+					DbgMakeUnit(playerList[i].uid, kinds[k], center, center);
+			}
+		}
+
+		/// <summary>
+		/// The fog is then shown as this team sees it (-1 for each team its own).
+		/// </summary>
+		public void SetDbgFogSightTeamID(int teamID)
+		{
+			dbgFogSightTeamID = teamID;
+		}
+
+		public void DbgUserImmortal(long uid)
+		{
+			List<BattleUnit> units = GetUserUnitList(uid);
+			for (int i = 0; i < units.Count; i++)
+				units[i].BeImmortalTime = float.MaxValue;
+		}
+
+		public void DbgVictory(long uid)
+		{
+			BattlePlayer player = GetPlayer(uid);
+			if (player != null)
+				EndGame(player.teamID);
+		}
+
+		public void DbgKillUnit(short id)
+		{
+			BattleUnit unit = GetUnit(id);
+			if (GameDef.IsTargetLive(unit))
+				unit.Die();
+		}
+
+		/// <summary>
+		/// Kills the fighting units (not the buildings) of the other teams.
+		/// </summary>
+		public void DbgKillOtherUnit(long uid)
+		{
+			BattlePlayer player = GetPlayer(uid);
+			List<BattleUnit> units = new List<BattleUnit>(unitList.GetUnitList());
+			for (int i = 0; i < units.Count; i++)
+			{
+				if (units[i].UnitType != GameDef.eUnitType.Building && GameDef.IsTargetLive(units[i]) && (player == null || units[i].TeamID != player.teamID))
+					units[i].Die(player);
+			}
+		}
+
+		public void DbgKillUserUnit(long uid)
+		{
+			List<BattleUnit> units = new List<BattleUnit>(GetUserUnitList(uid));
+			for (int i = 0; i < units.Count; i++)
+			{
+				if (units[i].UnitType != GameDef.eUnitType.Building && GameDef.IsTargetLive(units[i]))
+					units[i].Die();
 			}
 		}
 
@@ -1414,6 +1488,95 @@ namespace Simulator
 			return (int)(breakPoint.GetBreakProgress(offense.teamID) * 100f);
 		}
 
+		/// <summary>
+		/// The resource the attacker may plunder in this battle.
+		/// </summary>
+		public int ResourceTotal
+		{
+			get { return totPlunderResource; }
+		}
+
+		/// <summary>
+		/// The rice the base has stored (its farms' collected total).
+		/// </summary>
+		public int ResourceSaved
+		{
+			get { return ownRice; }
+		}
+
+		/// <summary>
+		/// How much the players have farmed off it.
+		/// </summary>
+		public int FarmTotal
+		{
+			get
+			{
+				int total = 0;
+				for (int i = 0; i < playerList.Count; i++)
+					total += playerList[i].FarmCnt;
+				return total;
+			}
+		}
+
+		/// <summary>
+		/// The coin the attacker has gathered so far: his loot and the battle's bonus.
+		/// </summary>
+		public void GetAccrueCoin(ref int accrueCoin)
+		{
+			BattlePlayer offense = GetOffensePlayer();
+			accrueCoin = (offense != null ? offense.LootAmount : 0) + bonusResource;
+		}
+
+		/// <summary>
+		/// The buildings standing in a quest siege.
+		/// </summary>
+		public List<BattleUnit> Siege_quest_buildings
+		{
+			get
+			{
+				List<BattleUnit> buildings = new List<BattleUnit>();
+				List<BattleUnit> units = unitList.GetUnitList();
+				for (int i = 0; i < units.Count; i++)
+				{
+					if (units[i].UnitType == GameDef.eUnitType.Building)
+						buildings.Add(units[i]);
+				}
+				return buildings;
+			}
+		}
+
+		/// <summary>
+		/// Draws, from simRandom, the palace places of the four teams: four different indexes of
+		/// posCnt places while there are as many, else repeating.
+		/// </summary>
+		public void SetRandPalacePos(ref int pos0, ref int pos1, ref int pos2, ref int pos3, int posCnt)
+		{
+			List<int> free = new List<int>();
+			for (int i = 0; i < posCnt; i++)
+				free.Add(i);
+			int[] pos = new int[4];
+			for (int i = 0; i < pos.Length; i++)
+			{
+				if (free.Count == 0)
+				{
+					pos[i] = pos[i - posCnt];
+					continue;
+				}
+				int at = simRandom.Range(0, free.Count);
+				pos[i] = free[at];
+				free.RemoveAt(at);
+			}
+			pos0 = pos[0];
+			pos1 = pos[1];
+			pos2 = pos[2];
+			pos3 = pos[3];
+		}
+
+		public void ChangeWeather(string weatherID)
+		{
+			battleWeather.SetWeather(weatherID);
+		}
+
 		public float GetLastSecPlayTime()
 		{
 			return lastSecPlayTime;
@@ -1441,6 +1604,8 @@ namespace Simulator
 		/// </summary>
 		public bool IsPosFog(Vector3 pos, int teamID)
 		{
+			if (dbgFogSightTeamID >= 0)
+				teamID = dbgFogSightTeamID;
 			if (BattleType != eBattleType.RTS || !InMap(pos) || teamID < 0 || teamID >= teamSight.Count)
 				return false;
 			return teamSight[teamID][(int)pos.x, (int)pos.z] <= 0 && !IsRevealed(pos, teamID);
@@ -1448,6 +1613,8 @@ namespace Simulator
 
 		public bool IsPosExploreFog(Vector3 pos, int teamID)
 		{
+			if (dbgFogSightTeamID >= 0)
+				teamID = dbgFogSightTeamID;
 			if (BattleType != eBattleType.RTS || !InMap(pos) || teamID < 0 || teamID >= teamSight.Count)
 				return false;
 			return !teamExploreSight[teamID][(int)pos.x, (int)pos.z];
@@ -1622,6 +1789,32 @@ namespace Simulator
 		public int GetSimulatorHashValueLast()
 		{
 			return hashList.Count > 0 ? hashList[hashList.Count - 1] : 0;
+		}
+
+		/// <summary>
+		/// What the server compares between the clients for a frame: that frame's hash, and the
+		/// room's unit places, states, players' resources, live units, messages and random seed now.
+		/// </summary>
+		public void GetSimulatorHashValue(int frame, ref long hashValue, ref float hashPos, ref int hashState, ref int hashAmount,
+			ref int hashUsemap, ref int hashMsgcnt, ref int hashRandNum)
+		{
+			hashValue = frame >= 0 && frame < hashList.Count ? hashList[frame] : GetSimulatorHashValueLast();
+			hashPos = 0f;
+			hashState = 0;
+			hashUsemap = 0;
+			List<BattleUnit> units = unitList.GetUnitList();
+			for (int i = 0; i < units.Count; i++)
+			{
+				hashPos += units[i].Pos.x + units[i].Pos.z;
+				hashState += (int)units[i].State;
+				if (GameDef.IsTargetLive(units[i]))
+					hashUsemap++;
+			}
+			hashAmount = 0;
+			for (int i = 0; i < playerList.Count; i++)
+				hashAmount += playerList[i].GetAmount();
+			hashMsgcnt = simMessageCount;
+			hashRandNum = simRandom != null ? simRandom.GetSeedValue() : 0;
 		}
 
 		public void SendEndSim(int endFrame)

@@ -492,7 +492,7 @@ namespace PROTOCOL
 
 				// The make time depends on the unit's current level, so the level lookup must
 				// return the level in effect now.
-				BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kPacket.unitkind[i], NrTSingleton<CTerritory>.Instance.GetUnitLevel(kPacket.unitkind[i]));
+				BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kPacket.unitkind[i], NrTSingleton<CTerritory>.Instance.GetUnitLevel(kPacket.unitkind[i]), BaseTable.NrUnitInfoType.SIEGE);
 				pWorker.AddUnit(kPacket.unitkind[i], kPacket.unitnum[i], info.MakeTime);
 			}
 
@@ -578,7 +578,7 @@ namespace PROTOCOL
 				if (kPacket.unitKind_training[i] == 0)
 					break;
 
-				BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kPacket.unitKind_training[i], NrTSingleton<CTerritory>.Instance.GetUnitLevel(kPacket.unitKind_training[i]));
+				BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kPacket.unitKind_training[i], NrTSingleton<CTerritory>.Instance.GetUnitLevel(kPacket.unitKind_training[i]), BaseTable.NrUnitInfoType.SIEGE);
 				pWorker.AddUnit(kPacket.unitKind_training[i], kPacket.unitNum_training[i], info.MakeTime);
 			}
 

@@ -26,9 +26,9 @@ namespace Quest
 			NrBuildingInfoType type;
 			switch ( BattleRoomViewer.BattleType )
 			{
-			case Simulator.SimBattleRoom.eBattleType.SIEGE_MODE:	type = NrBuildingInfoType.PB4;	break;
-			case Simulator.SimBattleRoom.eBattleType.CAMPAIN_MODE:	type = NrBuildingInfoType.CM;	break;
-			default:												type = NrBuildingInfoType.PB4;	break;
+			case Simulator.SimBattleRoom.eBattleType.SIEGE:	type = NrBuildingInfoType.SIEGE;	break;
+			case Simulator.SimBattleRoom.eBattleType.RTS:	type = NrBuildingInfoType.RTS;	break;
+			default:												type = NrBuildingInfoType.SIEGE;	break;
 			}
 			// A negative result means the code was not found, and Param2 is then left at 0.
 			out_param1 = NrTSingleton<TableBuildingInfo>.Instance.FindBuildingKIndByCode( param1.ToLower(), type );
@@ -70,9 +70,9 @@ namespace Quest
 			NrBuildingInfoType type;
 			switch ( BattleRoomViewer.BattleType )
 			{
-			case Simulator.SimBattleRoom.eBattleType.SIEGE_MODE:	type = NrBuildingInfoType.PB4;	break;
-			case Simulator.SimBattleRoom.eBattleType.CAMPAIN_MODE:	type = NrBuildingInfoType.CM;	break;
-			default:												type = NrBuildingInfoType.PB4;	break;
+			case Simulator.SimBattleRoom.eBattleType.SIEGE:	type = NrBuildingInfoType.SIEGE;	break;
+			case Simulator.SimBattleRoom.eBattleType.RTS:	type = NrBuildingInfoType.RTS;	break;
+			default:												type = NrBuildingInfoType.SIEGE;	break;
 			}
 			NrBuildingInfo info = NrTSingleton<TableBuildingInfo>.Instance.Get( data.Param1, type );
 			if ( info == null )

@@ -20,7 +20,7 @@ namespace Quest
 
 			// Units killed are looked up in the same table choice as the player's own units, ATK
 			// in siege and DEF otherwise.
-			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.ATK : NrUnitInfoType.DEF;
+			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.SIEGE : NrUnitInfoType.RTS;
  			out_param1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( param1.ToLower(), type );
 			if ( out_param1 < 0 )
 				return;
@@ -51,7 +51,7 @@ namespace Quest
 
 		public override string Comment( QuestMissionData data, int count )
 		{
-			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.ATK : NrUnitInfoType.DEF;
+			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.SIEGE : NrUnitInfoType.RTS;
 			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get( data.Param1, type );
 			if ( info == null )
 				return string.Empty;

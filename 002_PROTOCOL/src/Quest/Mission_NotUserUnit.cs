@@ -22,7 +22,7 @@ namespace Quest
 			out_param1 = 0;
 			out_param2 = 0;
 
-			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.ATK : NrUnitInfoType.DEF;
+			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.SIEGE : NrUnitInfoType.RTS;
 			out_param1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( param1.ToLower(), type );
 			if ( out_param1 < 0 )
 				return;
@@ -54,7 +54,7 @@ namespace Quest
 
 		public override string Comment( QuestMissionData data, int count )
 		{
-			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.ATK : NrUnitInfoType.DEF;
+			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.SIEGE : NrUnitInfoType.RTS;
 			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get( data.Param1, type );
 			if ( info == null )
 				return string.Empty;

@@ -24,9 +24,9 @@ namespace Quest
 			NrBuildingInfoType type;
 			switch ( BattleRoomViewer.BattleType )
 			{
-			case Simulator.SimBattleRoom.eBattleType.SIEGE_MODE:	type = NrBuildingInfoType.PB4;	break;
-			case Simulator.SimBattleRoom.eBattleType.CAMPAIN_MODE:	type = NrBuildingInfoType.CM;	break;
-			default:												type = NrBuildingInfoType.PB4;	break;
+			case Simulator.SimBattleRoom.eBattleType.SIEGE:	type = NrBuildingInfoType.SIEGE;	break;
+			case Simulator.SimBattleRoom.eBattleType.RTS:	type = NrBuildingInfoType.RTS;	break;
+			default:												type = NrBuildingInfoType.SIEGE;	break;
 			}
 			int index = NrTSingleton<TableBuildingInfo>.Instance.FindBuildingKIndByCode( code, type );
 			if ( index < 0 )

@@ -21,7 +21,7 @@ namespace Quest
 			int count = int.Parse( (string)param[ 1 ] );
 
 			//SIEGE <--> CAMPAIN 반대로 가져옴
-			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.ATK : NrUnitInfoType.DEF;
+			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.SIEGE : NrUnitInfoType.RTS;
 			int kind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( code, type );
 			if ( kind < 0 )
 				return false;
@@ -38,7 +38,7 @@ namespace Quest
 			int count = int.Parse( (string)param[ 1 ] );
 
 			//SIEGE <--> CAMPAIN 반대로 가져옴
-			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.ATK : NrUnitInfoType.DEF;
+			NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? NrUnitInfoType.SIEGE : NrUnitInfoType.RTS;
 			int kind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( code, type );
 			if ( kind < 0 )
 				return string.Empty;
