@@ -811,8 +811,8 @@ public class AttackMainDlg : UIForm {
 		
 
 
-		for(int gi = 0; gi < NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.Discovered).Count; ++gi) {
-			int kind = NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.Discovered)[gi];
+		for(int gi = 0; gi < NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.SIEGE).Count; ++gi) {
+			int kind = NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.SIEGE)[gi];
 			if (kind == 1022)
 			{
 				continue;
@@ -824,7 +824,7 @@ public class AttackMainDlg : UIForm {
 				continue;
 			}			
 			
-			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.Discovered);
+			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.SIEGE);
 			if (info == null)
 			{
 				continue;
@@ -932,7 +932,7 @@ public class AttackMainDlg : UIForm {
 			ReserveUnitInfo reservedunit = reservedtotalunitlist[i];
 			if( reservedunit.ReserveUnitType == "Unit" )
 			{
-				NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(reservedunit.kind, NrUnitInfoType.Discovered);
+				NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(reservedunit.kind, NrUnitInfoType.SIEGE);
 				// Type-2 units are left out of the bottom grid; the slot counter is not advanced
 				// for them.
 				if( unitinfo != null && unitinfo.Type == 2 )
@@ -1006,7 +1006,7 @@ public class AttackMainDlg : UIForm {
 
 			if(reservedunit.ReserveUnitType == "Unit")
 			{
-				NrUnitInfo tmpUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.Discovered);
+				NrUnitInfo tmpUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.SIEGE);
 				if(null == tmpUnitInfo) {
 					continue;
 				}
@@ -1110,8 +1110,8 @@ public class AttackMainDlg : UIForm {
 			generalCnt = gridGeneralTransform.childCount;
 		}
 		
-		for(int gi = 0; gi < NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.Discovered).Count; ++gi) {
-			int kind = NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.Discovered)[gi];
+		for(int gi = 0; gi < NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.SIEGE).Count; ++gi) {
+			int kind = NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.SIEGE)[gi];
 			if (kind == 1022)
 			{
 				continue;
@@ -1123,7 +1123,7 @@ public class AttackMainDlg : UIForm {
 				continue;
 			}
 
-			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.Discovered);
+			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.SIEGE);
 			if (info == null)
 			{
 				continue;
@@ -1243,7 +1243,7 @@ public class AttackMainDlg : UIForm {
 			{
 				continue;
 			}
-			NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(reservedunit.kind, NrUnitInfoType.Discovered);
+			NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(reservedunit.kind, NrUnitInfoType.SIEGE);
 			if( unitinfo == null )
 			{
 				continue;
@@ -1924,7 +1924,7 @@ public class AttackMainDlg : UIForm {
 		TopRightCtrl ctrl = _topRightCtrlList[(int)_type];
 
 		int count = 1;
-		foreach (int kind in NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.Discovered))
+		foreach (int kind in NrTSingleton<TableUnitInfo>.Instance.GeneralKindList(NrUnitInfoType.SIEGE))
 		{
 			if (kind == 1022)
 			{
@@ -1935,7 +1935,7 @@ public class AttackMainDlg : UIForm {
 				continue;
 			}
 
-			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.Discovered);
+			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(kind, NrUnitInfoType.SIEGE);
 			if (info == null)
 			{
 				continue;

@@ -630,7 +630,7 @@ public partial class AttackMainPvPDlg : UIForm
         this.InitGridList(AttackMainPvPDlg.eGridType.DEFAULT);
         AttackMainPvPDlg.BottomLeftCtrl bottomLeftCtrl = this._bottomLeftCtrl;
         bottomLeftCtrl.Gameobj_BuildingCancel.SetActive(true);
-        BaseTable.NrBuildingInfoType infoType = BaseTable.NrBuildingInfoType.SOLO_PVP;
+        BaseTable.NrBuildingInfoType infoType = BaseTable.NrBuildingInfoType.RTS;
         if (Simulator.SimBattleStage.battleRoom != null)
         {
             infoType = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(Simulator.SimBattleStage.battleRoom.Type);
@@ -696,7 +696,7 @@ public partial class AttackMainPvPDlg : UIForm
             return;
         }
         this._bottomLeftCtrl.Gameobj_BuildingCancel.SetActive(false);
-        BaseTable.NrBuildingInfoType infoType = BaseTable.NrBuildingInfoType.SOLO_PVP;
+        BaseTable.NrBuildingInfoType infoType = BaseTable.NrBuildingInfoType.RTS;
         if (Simulator.SimBattleStage.battleRoom != null)
         {
             infoType = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(Simulator.SimBattleStage.battleRoom.Type);

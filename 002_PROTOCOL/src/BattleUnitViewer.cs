@@ -223,7 +223,7 @@ public class BattleUnitViewer :  ISimUnitViewer
         }
 
         // Observer mode unit alley check
-        if (NrTSingleton<CUser>.Instance.IsObserveMode && SimBattleStage.battleRoom.Type == SimBattleRoom.eType.tutorial && unit.UID != -1L)
+        if (NrTSingleton<CUser>.Instance.IsObserveMode && SimBattleStage.battleRoom.Type == SimBattleRoom.eType.eTUTORIAL_RTS && unit.UID != -1L)
         {
             bAlly = true;
         }
@@ -231,7 +231,7 @@ public class BattleUnitViewer :  ISimUnitViewer
         if ( unit.UnitType == GameDef.eUnitType.Building || unit.UnitType == GameDef.eUnitType.WALL ||
             unit.UnitType == GameDef.eUnitType.SUPPLY_DEPOT)
         {
-            NrBuildingInfoType type = NrBuildingInfoType.Warfare;
+            NrBuildingInfoType type = NrBuildingInfoType.SIEGE;
             if( SimBattleStage.battleRoom != null )
                 type = NrTSingleton<TableBuildingInfo>.Instance.GetInfoType( SimBattleStage.battleRoom.Type );
 
@@ -266,7 +266,7 @@ public class BattleUnitViewer :  ISimUnitViewer
 
             if( unit.isTrap )
             {
-                if (BattleRoomViewer.BattleType == SimBattleRoom.eBattleType.ONLY_BASE)
+                if (BattleRoomViewer.Type == SimBattleRoom.eType.ONLY_BASE)
                 {
 	                // Traps stay hidden in ONLY_BASE battles. Enemy traps in RTS battles are drawn
 	                // at 40 percent visibility.
@@ -520,7 +520,7 @@ public class BattleUnitViewer :  ISimUnitViewer
         NrUnitInfo unit_info = NrTSingleton<TableUnitInfo>.Instance.Get(obj.kind, SimBattleStage.battleRoom.Type);
 
 		// These packets are only sent in ONLY_BASE battles, during the battle scene.
-		if( SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.ONLY_BASE )
+		if( SimBattleStage.battleRoom.Type == SimBattleRoom.eType.ONLY_BASE )
 		{
 			if (unit_info.Type == ( int )GameDef.eUnitType.Building)
 			{
@@ -1792,7 +1792,7 @@ public class BattleUnitViewer :  ISimUnitViewer
 
         Simulator.BattleUnit BattleUnitData = SimBattleStage.battleRoom.GetUnit(this.obj.ID);
         float percent = 0.0f;
-        NrBuildingInfo Building = NrTSingleton<TableBuildingInfo>.Instance.Get(this.obj.kind, this.obj.level, NrBuildingInfoType.Warfare);
+        NrBuildingInfo Building = NrTSingleton<TableBuildingInfo>.Instance.Get(this.obj.kind, this.obj.level, NrBuildingInfoType.SIEGE);
         if( this.obj.kind == 0 ) 
         {
             percent = (float)BattleUnitData.LootResource / (float)Building.CapacityResource;
@@ -1835,7 +1835,7 @@ public class BattleUnitViewer :  ISimUnitViewer
 
     public void ShowAlert(bool show)
     {
-        if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.ONLY_BASE)
+        if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.Type != SimBattleRoom.eType.ONLY_BASE)
         {
             return;
         }
@@ -2066,7 +2066,7 @@ public class BattleUnitViewer :  ISimUnitViewer
         }
 
         Color TeamColor = Color.black;
-        if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.ONLY_BASE)
+        if (SimBattleStage.battleRoom.Type == SimBattleRoom.eType.ONLY_BASE)
         {
             if (obj.clientObj)
             {

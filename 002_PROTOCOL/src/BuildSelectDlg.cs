@@ -767,7 +767,7 @@ public class BuildSelectDlg : UIForm  {
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.BUILDINGINFO);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 
@@ -796,7 +796,7 @@ public class BuildSelectDlg : UIForm  {
 			UIButtonEx buttonEx = uiInfo._button;
 			int buildingType = (int)(buttonEx.data);
 
-			BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(buildingType, BaseTable.NrBuildingInfoType.BUILDINGINFO);
+			BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(buildingType, BaseTable.NrBuildingInfoType.SIEGE);
 			if( null == buildingInfo )
 				continue;
 
@@ -1027,7 +1027,7 @@ public class BuildSelectDlg : UIForm  {
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.BUILDINGINFO);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 
@@ -1054,7 +1054,7 @@ public class BuildSelectDlg : UIForm  {
 			UIButtonEx buttonEx = uiInfo._button;
 			int buildingType = (int)(buttonEx.data);
 
-			BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(buildingType, BaseTable.NrBuildingInfoType.BUILDINGINFO);
+			BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(buildingType, BaseTable.NrBuildingInfoType.SIEGE);
 			if( null == buildingInfo )
 				continue;
 
@@ -1220,7 +1220,7 @@ public class BuildSelectDlg : UIForm  {
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.BUILDINGINFO);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 
@@ -1247,7 +1247,7 @@ public class BuildSelectDlg : UIForm  {
 			UIButtonEx buttonEx = uiInfo._button;
 			int buildingType = (int)(buttonEx.data);
 
-			BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(buildingType, BaseTable.NrBuildingInfoType.BUILDINGINFO);
+			BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(buildingType, BaseTable.NrBuildingInfoType.SIEGE);
 			if( null == buildingInfo )
 				continue;
 
@@ -1464,7 +1464,7 @@ public class BuildSelectDlg : UIForm  {
 			UIButtonEx buttonEx = uiInfo._button;
 			int generalIndex = (int)(buttonEx.data);
 
-			BaseTable.NrUnitInfo generalTableInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalIndex, 1, BaseTable.NrUnitInfoType.UNITINFO);
+			BaseTable.NrUnitInfo generalTableInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalIndex, 1, BaseTable.NrUnitInfoType.SIEGE);
 			if (generalTableInfo == null)
 				continue;
 				

@@ -323,7 +323,7 @@ public class BuildingInfoDlg : UIForm
 		// "body_12_03.png".
 		spr_portrait.mainTexture = load_portrait_png(string.Format("body_{0}_{1:D2}.png", buildinginfo.Code, buildinginfo.IMG_NUM));
 		
-        BaseTable.NrBuildingInfo max_buildinginfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel(buildinginfo.Kind, BaseTable.NrBuildingInfoType.DEFAULT);
+        BaseTable.NrBuildingInfo max_buildinginfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel(buildinginfo.Kind, BaseTable.NrBuildingInfoType.SIEGE);
 
         List<InfoObjectValue> infoObjectValues = make_infoobject_values(buildinginfo, max_buildinginfo);
         int infoObject_cnt = infoObjectValues.Count;

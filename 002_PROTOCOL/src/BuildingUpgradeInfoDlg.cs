@@ -195,10 +195,10 @@ public class BuildingUpgradeInfoDlg : UIForm
 #region Init
     void make_new_available_unit()
     {
-        var list = NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.Basic);
+        var list = NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.SIEGE);
         foreach (int index in list)
         {
-            var unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(index, BaseTable.NrUnitInfoType.Basic);
+            var unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(index, BaseTable.NrUnitInfoType.SIEGE);
 
             int kind = 0;
             int level = 0;
@@ -268,9 +268,9 @@ public class BuildingUpgradeInfoDlg : UIForm
     {
         List<InfoObjectValue> values = new List<InfoObjectValue>();
 
-        BaseTable.NrUnitInfo current_unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(current.Kind, current.Level, BaseTable.NrUnitInfoType.Basic);
-        BaseTable.NrUnitInfo next_unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(next.Kind, next.Level, BaseTable.NrUnitInfoType.Basic);
-        BaseTable.NrUnitInfo max_unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(max.Kind, max.Level, BaseTable.NrUnitInfoType.Basic);
+        BaseTable.NrUnitInfo current_unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(current.Kind, current.Level, BaseTable.NrUnitInfoType.SIEGE);
+        BaseTable.NrUnitInfo next_unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(next.Kind, next.Level, BaseTable.NrUnitInfoType.SIEGE);
+        BaseTable.NrUnitInfo max_unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(max.Kind, max.Level, BaseTable.NrUnitInfoType.SIEGE);
 
         switch (current.Kind)
         {
@@ -335,12 +335,12 @@ public class BuildingUpgradeInfoDlg : UIForm
                 break;
             case 998:
                 {
-                    BaseTable.NrUnitInfo wallBonusAttribute_unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1023, current.Level, BaseTable.NrUnitInfoType.Basic);
+                    BaseTable.NrUnitInfo wallBonusAttribute_unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1023, current.Level, BaseTable.NrUnitInfoType.SIEGE);
                     // The next and max lookups use the levels of the unit rows, while the current
                     // lookup uses the building level. They only agree if the unit and building
                     // tables share level numbering for kind 998.
-                    BaseTable.NrUnitInfo wallBonusAttribute_unit_info_next = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1023, next_unit_info.Level, BaseTable.NrUnitInfoType.Basic);
-                    BaseTable.NrUnitInfo wallBonusAttribute_unit_info_max = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1023, max_unit_info.Level, BaseTable.NrUnitInfoType.Basic);
+                    BaseTable.NrUnitInfo wallBonusAttribute_unit_info_next = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1023, next_unit_info.Level, BaseTable.NrUnitInfoType.SIEGE);
+                    BaseTable.NrUnitInfo wallBonusAttribute_unit_info_max = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1023, max_unit_info.Level, BaseTable.NrUnitInfoType.SIEGE);
 
                     values.Add(new InfoObjectValue("274", "0", current.HP, next.HP, max.HP));   // 방어력.
                     // The wall's attack is taken from unit kind 1023 at the building's level and
@@ -366,9 +366,9 @@ public class BuildingUpgradeInfoDlg : UIForm
 
                     // int.Parse throws if the "100TIME" effect value is missing or not an integer,
                     // and that would abort the whole dialog setup.
-                    int BufInfo_current = int.Parse(NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetAttackEffectValue(current_unit_info.Kind, current_unit_info.Level, BaseTable.NrUnitInfoType.Basic, "100TIME"));
-                    int BufInfo_next = int.Parse(NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetAttackEffectValue(next_unit_info.Kind, next_unit_info.Level, BaseTable.NrUnitInfoType.Basic, "100TIME"));
-                    int BufInfo_max = int.Parse(NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetAttackEffectValue(max_unit_info.Kind, max_unit_info.Level, BaseTable.NrUnitInfoType.Basic, "100TIME"));
+                    int BufInfo_current = int.Parse(NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetAttackEffectValue(current_unit_info.Kind, current_unit_info.Level, BaseTable.NrUnitInfoType.SIEGE, "100TIME"));
+                    int BufInfo_next = int.Parse(NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetAttackEffectValue(next_unit_info.Kind, next_unit_info.Level, BaseTable.NrUnitInfoType.SIEGE, "100TIME"));
+                    int BufInfo_max = int.Parse(NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetAttackEffectValue(max_unit_info.Kind, max_unit_info.Level, BaseTable.NrUnitInfoType.SIEGE, "100TIME"));
                     values.Add(new InfoObjectValue("1884", "0", BufInfo_current, BufInfo_next, BufInfo_max));
                 }
                 break;
@@ -396,14 +396,14 @@ public class BuildingUpgradeInfoDlg : UIForm
             case 58:
                 {
                     //공격력
-                    var Jade_attack_current = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, current.Level, BaseTable.NrUnitInfoType.Basic).AttackPower;
-                    var Jade_attack_next = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, next.Level, BaseTable.NrUnitInfoType.Basic).AttackPower;
-                    var Jade_attack_max = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, max.Level, BaseTable.NrUnitInfoType.Basic).AttackPower;
+                    var Jade_attack_current = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, current.Level, BaseTable.NrUnitInfoType.SIEGE).AttackPower;
+                    var Jade_attack_next = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, next.Level, BaseTable.NrUnitInfoType.SIEGE).AttackPower;
+                    var Jade_attack_max = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, max.Level, BaseTable.NrUnitInfoType.SIEGE).AttackPower;
 
                     //방어력
-                    var Jade_defence_current = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, current.Level, BaseTable.NrUnitInfoType.Basic).HP;
-                    var Jade_defence_next = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, next.Level, BaseTable.NrUnitInfoType.Basic).HP;
-                    var Jade_defence_max = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, max.Level, BaseTable.NrUnitInfoType.Basic).HP;
+                    var Jade_defence_current = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, current.Level, BaseTable.NrUnitInfoType.SIEGE).HP;
+                    var Jade_defence_next = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, next.Level, BaseTable.NrUnitInfoType.SIEGE).HP;
+                    var Jade_defence_max = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(1054, max.Level, BaseTable.NrUnitInfoType.SIEGE).HP;
 
                     values.Add(new InfoObjectValue("1899", "0", Jade_attack_current, Jade_attack_next, Jade_attack_max));
                     values.Add(new InfoObjectValue("1900", "0", Jade_defence_current, Jade_defence_next, Jade_defence_max));
@@ -449,8 +449,8 @@ public class BuildingUpgradeInfoDlg : UIForm
     {
         // Assumes a row exists for level + 1. At max level this may return null, and the image,
         // time and cost accesses below would throw.
-        var NextLevel_building = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(NowLevel_building.kind, NowLevel_building.level + 1, BaseTable.NrBuildingInfoType.Basic);
-        var Max_building = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel(NowLevel_building.kind, BaseTable.NrBuildingInfoType.Basic);
+        var NextLevel_building = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(NowLevel_building.kind, NowLevel_building.level + 1, BaseTable.NrBuildingInfoType.SIEGE);
+        var Max_building = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel(NowLevel_building.kind, BaseTable.NrBuildingInfoType.SIEGE);
 
         lb_title.text = NowLevel_building.buildinginfo.Name;
         lb_level.text = string.Format("Lv.{0}", NowLevel_building.level);
@@ -507,7 +507,7 @@ public class BuildingUpgradeInfoDlg : UIForm
             trans_new_available_unit.gameObject.SetActive(true);
             // Only the first unit that unlocks at this kind and level is shown. The lists are
             // never empty, because one is created only when an index is added.
-            var unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(new_available_unit[key][0], BaseTable.NrUnitInfoType.Basic);
+            var unit_info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(new_available_unit[key][0], BaseTable.NrUnitInfoType.SIEGE);
 
             var small_atlas_obj = TsLoaderManager.Instance.Load_Object("ArtResources/UI/Atlas/NewImageAtlas_Attack");
             spr_new_portrait.atlas = small_atlas_obj.GetComponent<UIAtlas>();
@@ -789,7 +789,7 @@ public class BuildingUpgradeInfoDlg : UIForm
                 string rice_caption = string.Empty;
                 int needMissingZem = 0;
 
-                BaseTable.NrBuildingInfo tBuildingNext = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building_selected.kind, building_selected.level + 1, BaseTable.NrBuildingInfoType.Basic);
+                BaseTable.NrBuildingInfo tBuildingNext = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building_selected.kind, building_selected.level + 1, BaseTable.NrBuildingInfoType.SIEGE);
                 if (tBuildingNext != null)
                 {
                     // Only the rice cost is counted toward the shortfall. If CostRice is zero,

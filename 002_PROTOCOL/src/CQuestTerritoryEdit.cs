@@ -200,7 +200,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 	private void PvPInitInvBuildingList()
 	{
 		// The PvP inventory lists every PvP defence kind at level 1 with a count of 0.
-		foreach (int key2 in NrTSingleton<TableBuildingInfo>.Instance.GetBuildingTable(NrBuildingInfoType.PVP_DEFENCE).Keys)
+		foreach (int key2 in NrTSingleton<TableBuildingInfo>.Instance.GetBuildingTable(NrBuildingInfoType.RTS).Keys)
 		{
 			if (!_invBuildingList.ContainsKey(key2))
 			{
@@ -217,7 +217,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 
 	private void InitInvBuildingList()
 	{
-        NrBuildingInfoType _type = (ispvp ? NrBuildingInfoType.PVP_DEFENCE : NrBuildingInfoType.QUEST_DEFENCE);
+        NrBuildingInfoType _type = (ispvp ? NrBuildingInfoType.RTS : NrBuildingInfoType.SIEGE);
 		foreach (int key in NrTSingleton<TableBuildingInfo>.Instance.GetBuildingTable(_type).Keys)
 		{
 			// Kind 8 never appears in the quest inventory.
@@ -324,7 +324,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		}
 		int kind = Convert.ToInt32(dataSplit[0]);
 		int level = Convert.ToInt32(dataSplit[1]);
-        NrBuildingInfoType _type = (ispvp ? NrBuildingInfoType.PVP_DEFENCE : NrBuildingInfoType.QUEST_DEFENCE);
+        NrBuildingInfoType _type = (ispvp ? NrBuildingInfoType.RTS : NrBuildingInfoType.SIEGE);
         NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(kind, level, _type);
 		if (buildingInfo == null)
 		{
@@ -496,7 +496,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 	{
 		bool errBuilding = false;
 		string buildingName = string.Empty;
-        NrBuildingInfoType _type = (ispvp ? NrBuildingInfoType.PVP_DEFENCE : NrBuildingInfoType.QUEST_DEFENCE);
+        NrBuildingInfoType _type = (ispvp ? NrBuildingInfoType.RTS : NrBuildingInfoType.SIEGE);
 		foreach (CTerritoryBuilding building in GetBuildingList().Values)
 		{
 			if (building == null)
@@ -846,7 +846,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		}
 		int kind = Convert.ToInt32(array[0]);
 		int level = Convert.ToInt32(array[1]);
-        NrBuildingInfoType _type = (ispvp ? NrBuildingInfoType.PVP_DEFENCE : NrBuildingInfoType.QUEST_DEFENCE);
+        NrBuildingInfoType _type = (ispvp ? NrBuildingInfoType.RTS : NrBuildingInfoType.SIEGE);
 		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(kind, level, _type);
 		if (buildingInfo == null)
 		{
@@ -932,7 +932,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 			return false;
 		}
 		_buildingList.Remove(building.IDX);
-		NrBuildingInfoType buildType = (!ispvp ? NrBuildingInfoType.QUEST_DEFENCE : NrBuildingInfoType.PVP_DEFENCE);
+		NrBuildingInfoType buildType = (!ispvp ? NrBuildingInfoType.SIEGE : NrBuildingInfoType.RTS);
 		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level, buildType);
 		if (buildingInfo != null)
 		{
@@ -1046,7 +1046,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		// The level can go up only while the table has a row for the next level. The editor's
 		// level counter goes up, not the building's own level, and the two stay equal only after
 		// SetBuildingLevelUI.
-		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level + 1, NrBuildingInfoType.QUEST_DEFENCE);
+		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level + 1, NrBuildingInfoType.SIEGE);
 		if (buildingInfo == null)
 		{
 			return;
@@ -1063,7 +1063,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		{
 			return;
 		}
-		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level - 1, NrBuildingInfoType.QUEST_DEFENCE);
+		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level - 1, NrBuildingInfoType.SIEGE);
 		if (buildingInfo == null)
 		{
 			return;
@@ -1100,7 +1100,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		}
 		// The HP level is checked against the building table using the HP level as a level, so it
 		// is limited to the levels that exist for that kind.
-		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, _buildingHpLevel + 1, NrBuildingInfoType.QUEST_DEFENCE);
+		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, _buildingHpLevel + 1, NrBuildingInfoType.SIEGE);
 		if (buildingInfo == null)
 		{
 			return;
@@ -1144,7 +1144,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		{
 			return;
 		}
-		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, _buildingHpLevel - 1, NrBuildingInfoType.QUEST_DEFENCE);
+		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, _buildingHpLevel - 1, NrBuildingInfoType.SIEGE);
 		if (buildingInfo == null)
 		{
 			return;
@@ -1173,7 +1173,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		{
 			return;
 		}
-		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level, NrBuildingInfoType.QUEST_DEFENCE);
+		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level, NrBuildingInfoType.SIEGE);
 		if (buildingInfo == null)
 		{
 			return;
@@ -1198,7 +1198,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		{
 			return;
 		}
-		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level, NrBuildingInfoType.QUEST_DEFENCE);
+		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level, NrBuildingInfoType.SIEGE);
 		if (buildingInfo == null)
 		{
 			return;
@@ -1251,7 +1251,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		{
 			return;
 		}
-        NrBuildingInfoType buildType = (!ispvp ? NrBuildingInfoType.QUEST_DEFENCE : NrBuildingInfoType.PVP_DEFENCE);
+        NrBuildingInfoType buildType = (!ispvp ? NrBuildingInfoType.SIEGE : NrBuildingInfoType.RTS);
         NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, buildType);
 		if (buildingInfo == null)
 		{

@@ -6162,7 +6162,7 @@ class CTerritory : NrTSingleton<CTerritory>
                             continue;
                         }
 
-                        BaseTable.NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? BaseTable.NrUnitInfoType.BATTLE_TABLE : BaseTable.NrUnitInfoType.BASIC_TABLE;
+                        BaseTable.NrUnitInfoType type = NrTSingleton<QuestManager>.Instance.IsSIEGE() ? BaseTable.NrUnitInfoType.SIEGE : BaseTable.NrUnitInfoType.RTS;
                         int unitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(reward.Param1, type);
                         BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, type);
                         if (null == unitInfo)

@@ -162,7 +162,7 @@ public class CheckNetAlive : MonoBehaviour
 
         if(Scene.CurScene != Scene.Type.BATTLE || SimBattleStage.battleRoom == null || SimBattleStage.simulator == null || SimBattleStage.simulator.curSimFrame <= 1) return;
         if(SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.DUMMY) return;
-        if(SimBattleStage.battleRoom.BattleType != Simulator.SimBattleRoom.eBattleType.PVP) return;
+        if(SimBattleStage.battleRoom.BattleType != Simulator.SimBattleRoom.eBattleType.RTS) return;
         if(AC.Instance.Count <= 0) return;
         if(GlobalFunc.battle_mode == "pvp_test") return;
 

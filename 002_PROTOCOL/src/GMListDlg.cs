@@ -396,7 +396,7 @@ public class GMListDlg : UIForm
 			}
 			else {
 				BaseTable.NrBuildingInfo rfTemp = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(
-					GameDef.KIND_PALACE, Int32.Parse(input.value), BaseTable.NrBuildingInfoType.Kind);
+					GameDef.KIND_PALACE, Int32.Parse(input.value), BaseTable.NrBuildingInfoType.SIEGE);
 
 				if (rfTemp == null) {
 					GlobalFunc.SetSystemMessage(NTextManager.Instance.GetText("System", 262), GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
@@ -676,7 +676,7 @@ public class GMListDlg : UIForm
 
 		// Unit kind 1030 is fixed here.
 		int nKind = 1030;
-		int nMaxLv = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetTargetMaxLevel(nKind, BaseTable.NrUnitInfoType.Kind);
+		int nMaxLv = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetTargetMaxLevel(nKind, BaseTable.NrUnitInfoType.SIEGE);
 
 		int nLv = Int32.Parse(input.value);
 		// The level must be between 1 and the table's max level for that unit.

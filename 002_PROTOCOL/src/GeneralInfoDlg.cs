@@ -388,8 +388,8 @@ public class GeneralInfoDlg : UIForm
 	int sort_general(CTerritoryUnitGroup group1, CTerritoryUnitGroup group2)
 	{
 
-        BaseTable.NrUnitInfo unitInfoFromTable1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(group1.kind, BaseTable.NrUnitInfoType.FIXED);
-        BaseTable.NrUnitInfo unitInfoFromTable2 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(group2.kind, BaseTable.NrUnitInfoType.FIXED);
+        BaseTable.NrUnitInfo unitInfoFromTable1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(group1.kind, BaseTable.NrUnitInfoType.SIEGE);
+        BaseTable.NrUnitInfo unitInfoFromTable2 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(group2.kind, BaseTable.NrUnitInfoType.SIEGE);
 
         return unitInfoFromTable1.sortnum - unitInfoFromTable2.sortnum;
 	}
@@ -407,7 +407,7 @@ public class GeneralInfoDlg : UIForm
 		{
 			if( current_group.Count <= 0 ) continue;
 
-            if (NrTSingleton<BaseTable.TableUnitInfo>.Instance.IsGeneral(current_group.kind, BaseTable.NrUnitInfoType.FIXED) == false) continue;
+            if (NrTSingleton<BaseTable.TableUnitInfo>.Instance.IsGeneral(current_group.kind, BaseTable.NrUnitInfoType.SIEGE) == false) continue;
 
 			sorting_group_array.Add( current_group );
 		}
@@ -429,7 +429,7 @@ public class GeneralInfoDlg : UIForm
 
             int Lv = NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitgr.kind);
 
-            BaseTable.NrUnitInfo unitInfoFromTable = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitgr.kind, BaseTable.NrUnitInfoType.FIXED);
+            BaseTable.NrUnitInfo unitInfoFromTable = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitgr.kind, BaseTable.NrUnitInfoType.SIEGE);
 
             //테이블에 아무것도 없으면 넘어간다.
             if (unitInfoFromTable == null)
@@ -552,7 +552,7 @@ public class GeneralInfoDlg : UIForm
                 gen.btn_item.gameObject.SetActive(false);
                 gen.btn_wating.gameObject.SetActive(false);
 
-                int maxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(unitgr.kind, BaseTable.NrUnitInfoType.FIXED);
+                int maxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(unitgr.kind, BaseTable.NrUnitInfoType.SIEGE);
                 if (LeftSec > CurrentSec)
                 {
                     gen.Active_SliderBar(true);
@@ -663,7 +663,7 @@ public class GeneralInfoDlg : UIForm
 			
 			gen.slider_exp.value = (float)lSliderExp / (float)lSliderMaxExp;	
 
-			int maxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(unitgr.kind, BaseTable.NrUnitInfoType.FIXED);
+			int maxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(unitgr.kind, BaseTable.NrUnitInfoType.SIEGE);
 			gen.trans_max_level.gameObject.SetActive(maxLevel == Lv);
 		}
 	}
@@ -700,7 +700,7 @@ public class GeneralInfoDlg : UIForm
 		{
 			if( current_group.Count <= 0 ) continue;
 
-            if (NrTSingleton<BaseTable.TableUnitInfo>.Instance.IsGeneral(current_group.kind, BaseTable.NrUnitInfoType.FIXED) == false) continue;
+            if (NrTSingleton<BaseTable.TableUnitInfo>.Instance.IsGeneral(current_group.kind, BaseTable.NrUnitInfoType.SIEGE) == false) continue;
 
 			sorting_group_array.Add( current_group );
 		}
@@ -738,7 +738,7 @@ public class GeneralInfoDlg : UIForm
 	{
 		int Lv = NrTSingleton<CTerritory>.Instance.GetUnitLevel(generalkind);
 
-        BaseTable.NrUnitInfo unitInfoFromTable = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, Lv, BaseTable.NrUnitInfoType.FIXED);
+        BaseTable.NrUnitInfo unitInfoFromTable = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, Lv, BaseTable.NrUnitInfoType.SIEGE);
 
 		selected_general_kind = generalkind;
 
@@ -784,8 +784,8 @@ public class GeneralInfoDlg : UIForm
 	void UpdateParameter( int generalkind, int page )
 	{
 		int Lv = NrTSingleton<CTerritory>.Instance.GetUnitLevel(generalkind);
-        BaseTable.NrUnitInfo current_level = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, Lv, BaseTable.NrUnitInfoType.FIXED);
-        BaseTable.NrUnitInfo next_level = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, Lv + 1, BaseTable.NrUnitInfoType.FIXED);
+        BaseTable.NrUnitInfo current_level = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, Lv, BaseTable.NrUnitInfoType.SIEGE);
+        BaseTable.NrUnitInfo next_level = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, Lv + 1, BaseTable.NrUnitInfoType.SIEGE);
 		// A missing next-level row means the maximum level, so only current values are shown,
 		// without the "(+n)" delta.
 		bool bIsMax = next_level == null? true:false;
@@ -865,7 +865,7 @@ public class GeneralInfoDlg : UIForm
 		set_selected_general_common();
 
 		int Lv = NrTSingleton<CTerritory>.Instance.GetUnitLevel(generalkind);
-        BaseTable.NrUnitInfo unitInfoFromTable = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, Lv, BaseTable.NrUnitInfoType.FIXED);
+        BaseTable.NrUnitInfo unitInfoFromTable = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, Lv, BaseTable.NrUnitInfoType.SIEGE);
 
 
 		// This must run after selected_general_kind is set, since UpdateParameter reads that field
@@ -882,7 +882,7 @@ public class GeneralInfoDlg : UIForm
 			skillName = NTextManager.Instance.GetText( skillInfo.NAME_LANG_TYPE, skillInfo.NAME_LANG_IDX, string.Empty );
 			selected_general_info.lb_skill_name.text = skillName;
 
-			BaseTable.NrHelpInfo helpInfo = NrTSingleton<BaseTable.TableHelpInfo>.Instance.Get(generalkind, BaseTable.NrUnitInfoType.FIXED);
+			BaseTable.NrHelpInfo helpInfo = NrTSingleton<BaseTable.TableHelpInfo>.Instance.Get(generalkind, BaseTable.NrUnitInfoType.SIEGE);
 			if (helpInfo != null)
 			{
 				skillName = NTextManager.Instance.GetText("Interface", helpInfo.iLang_Id_Help1);
@@ -903,7 +903,7 @@ public class GeneralInfoDlg : UIForm
 			return;
 		}
 
-        BaseTable.NrUnitInfo unitInfoFromTable = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, BaseTable.NrUnitInfoType.FIXED);
+        BaseTable.NrUnitInfo unitInfoFromTable = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, BaseTable.NrUnitInfoType.SIEGE);
 		if(unitInfoFromTable == null) return;
 
 		AudioManager.Instance.PlaySFX(MainCameraController.FollowTarget, string.Format("CHAR/{0}_click", unitInfoFromTable.Code.ToLower() ), true, AudioManager.ePlayType.FORCE );
@@ -1003,7 +1003,7 @@ public class GeneralInfoDlg : UIForm
 				guinfo.btn_item.gameObject.SetActive(false);
 				guinfo.btn_wating.gameObject.SetActive(false);
 
-				int maxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(unitgr.kind, BaseTable.NrUnitInfoType.FIXED);
+				int maxLevel = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetMaxLevel(unitgr.kind, BaseTable.NrUnitInfoType.SIEGE);
 				if (LeftSec > CurrentSec)
 				{
 					guinfo.Active_SliderBar(true);

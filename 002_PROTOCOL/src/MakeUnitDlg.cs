@@ -506,7 +506,7 @@ public partial class MakeUnitDlg : UIForm
 				continue;
 			}
 
-			NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(iIdx, NrUnitInfoType.UNIT);
+			NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(iIdx, NrUnitInfoType.SIEGE);
 			if (unitInfo == null)
 			{
 				continue;
@@ -700,7 +700,7 @@ public partial class MakeUnitDlg : UIForm
 
             btnCancel._buttonCancel.gameObject.SetActive(true);
 
-			NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(tud.unitKind, NrUnitInfoType.UNIT);
+			NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(tud.unitKind, NrUnitInfoType.SIEGE);
 			if (unitInfo == null)
 			{
 				continue;
@@ -743,7 +743,7 @@ public partial class MakeUnitDlg : UIForm
 		foreach (MakeUnitCtrl unitCtrl in _makeCtrl[_uiType].Values)
 		{
 			int				unitKind        = (int)unitCtrl._buttonMakeUnit.data;
-			NrUnitInfo		unitInfo        = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), NrUnitInfoType.UNIT);
+			NrUnitInfo		unitInfo        = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), NrUnitInfoType.SIEGE);
 			if (unitInfo == null)
 			{
 				continue;
@@ -828,7 +828,7 @@ public partial class MakeUnitDlg : UIForm
 	{
 		int							resultLevel     = 0;
 
-		NrUnitInfo					unitInfo        = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrUnitInfoType.UNIT);
+		NrUnitInfo					unitInfo        = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrUnitInfoType.SIEGE);
 		if (unitInfo == null)
 		{
 			return 0;
@@ -861,7 +861,7 @@ public partial class MakeUnitDlg : UIForm
 		foreach (UnitConditionCtrl unitCtrl in _unitConditionCtrl.Values)
 		{
 			int unitKind = (int)unitCtrl._buttonReused.data;
-			NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrUnitInfoType.UNIT);
+			NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrUnitInfoType.SIEGE);
 			if (unitInfo == null)
 			{
 				continue;
@@ -898,7 +898,7 @@ public partial class MakeUnitDlg : UIForm
         foreach (UnitConditionCtrl unitCtrl in _unitConditionCtrl.Values)
         {
             int unitKind = (int)unitCtrl._buttonReused.data;
-            NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrUnitInfoType.UNIT);
+            NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrUnitInfoType.SIEGE);
             if (unitInfo == null)
             {
                 continue;
@@ -1087,7 +1087,7 @@ public partial class MakeUnitDlg : UIForm
                     return;
                 }
 
-                NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(PressMakeUnitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(PressMakeUnitKind), NrUnitInfoType.UNIT);
+                NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(PressMakeUnitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(PressMakeUnitKind), NrUnitInfoType.SIEGE);
                 if (unitInfo == null)
                 {
                     return;
@@ -1188,7 +1188,7 @@ public partial class MakeUnitDlg : UIForm
             {
                 PressTick = PublicMethod.GetTick();
 
-                NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(PressReleaseUnitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(PressReleaseUnitKind), NrUnitInfoType.UNIT);
+                NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(PressReleaseUnitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(PressReleaseUnitKind), NrUnitInfoType.SIEGE);
                 if (unitInfo == null)
                 {
                     return;
@@ -1245,7 +1245,7 @@ public partial class MakeUnitDlg : UIForm
 
 		int unitKind = (int)btn.data;
 
-		NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), NrUnitInfoType.UNIT);
+		NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), NrUnitInfoType.SIEGE);
 		if (unitInfo == null)
 		{
 			return;
@@ -1267,7 +1267,7 @@ public partial class MakeUnitDlg : UIForm
 				// and returns; nothing is queued.
 				if (bCheck == false)
 				{
-					NrTSingleton<HelpUnitUIManager>.Instance.ShowUI(unitKind, NrUnitInfoType.UNIT);
+					NrTSingleton<HelpUnitUIManager>.Instance.ShowUI(unitKind, NrUnitInfoType.SIEGE);
 
 					// New 표시 해제
 					PROTOCOL.GAME.GS_USER_ACTION_FLAG_SET_REQ req = new PROTOCOL.GAME.GS_USER_ACTION_FLAG_SET_REQ();
@@ -1341,7 +1341,7 @@ public partial class MakeUnitDlg : UIForm
         {
             // This reads the level-1 table row, not the player's unit level, so the make time can
             // differ from what UpdateEventProc uses. Resources are not checked here.
-            NrUnitInfo tinfo = NrTSingleton<TableUnitInfo>.Instance.Get(PressMakeUnitKind, 1, NrUnitInfoType.UNIT);
+            NrUnitInfo tinfo = NrTSingleton<TableUnitInfo>.Instance.Get(PressMakeUnitKind, 1, NrUnitInfoType.SIEGE);
 
             bool allbuilding_capacity_exceed = false;
             bool selectedbuilding_capacity_exceed = false;
@@ -1406,7 +1406,7 @@ public partial class MakeUnitDlg : UIForm
             int num = Math.Min(trainingUnitEditData.GetTrainingUnitNum(PressReleaseUnitKind), 1);
             if(num > 0)
             {
-                NrUnitInfo tinfo = NrTSingleton<TableUnitInfo>.Instance.Get(PressReleaseUnitKind, 1, NrUnitInfoType.UNIT);
+                NrUnitInfo tinfo = NrTSingleton<TableUnitInfo>.Instance.Get(PressReleaseUnitKind, 1, NrUnitInfoType.SIEGE);
                 trainingUnitEditData.Remove(PressReleaseUnitKind, num, tinfo.MakeTime);
                 UpdateData();
             }
@@ -1595,7 +1595,7 @@ public partial class MakeUnitDlg : UIForm
             int unitKind = training_data[i].unitKind;
             int unitNum = training_data[i].unitNum;
             int unitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind);
-            NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, unitLevel, NrUnitInfoType.UNIT);
+            NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, unitLevel, NrUnitInfoType.SIEGE);
             
             // The unit table is assumed to have a row for each queued kind; a null row throws
             // here.
@@ -1693,7 +1693,7 @@ public partial class MakeUnitDlg : UIForm
         horse_insufficient = false;
 
         int unitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind);
-        NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, unitLevel, NrUnitInfoType.UNIT);
+        NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, unitLevel, NrUnitInfoType.SIEGE);
         if(unitInfo == null)
         {
             return false;

@@ -56,7 +56,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
 			if( GameDef.IsNaturalObject( kind ) == true )
 				continue;
 
-			BaseTable.NrBuildingInfo buildingInfo  = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(kind,BaseTable.NrBuildingInfoType.ADVICE);
+			BaseTable.NrBuildingInfo buildingInfo  = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(kind,BaseTable.NrBuildingInfoType.SIEGE);
 			
 			if( null == buildingInfo)
 				continue;
@@ -125,7 +125,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
 
 			// The advice row is looked up at the building's current level, so the sort order can
 			// differ per level.
-			BaseTable.NrBuildingInfo buildingInfoAdv = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get( kind, Lv, BaseTable.NrBuildingInfoType.ADVICE );
+			BaseTable.NrBuildingInfo buildingInfoAdv = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get( kind, Lv, BaseTable.NrBuildingInfoType.SIEGE );
 			if( null == buildingInfoAdv)
 				continue;
 
@@ -206,7 +206,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
 			if( GameDef.IsCanRemoveNaturalObj( kind ) == false )
 				continue;
 
-			BaseTable.NrBuildingInfo buildingInfo  = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(kind,BaseTable.NrBuildingInfoType.ADVICE);
+			BaseTable.NrBuildingInfo buildingInfo  = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(kind,BaseTable.NrBuildingInfoType.SIEGE);
 			
 			if( null == buildingInfo)
 				continue;

@@ -27,10 +27,10 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 		_newArrivalsUnit.Clear();
 
 
-		List<int> listUnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.UI);
+		List<int> listUnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.SIEGE);
 		foreach( int unitKind in listUnitKind)
 		{
-			BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), BaseTable.NrUnitInfoType.UI);
+			BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), BaseTable.NrUnitInfoType.SIEGE);
 			if(unitInfo == null)
 				continue;
 
@@ -114,7 +114,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 	/// </summary>
 	public void UpdateNewArrivals()
 	{
-		List<int> listUnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.UI);
+		List<int> listUnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.SIEGE);
 		foreach( int unitKind in listUnitKind)
 		{
 			if( unitKind == (int)GameDef.E_UNIT_KIND.GOLD 
@@ -141,7 +141,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 	public bool UpdateNewArrivalUnit(int unitKind)
 	{
 		// 기본 정보 확인
-		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), BaseTable.NrUnitInfoType.UI);
+		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), BaseTable.NrUnitInfoType.SIEGE);
 		if(unitInfo == null)
 			return false;
 
@@ -232,7 +232,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 
 	public bool UpdateNewArrivalBuilding(int unitKind)
 	{
-		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), BaseTable.NrUnitInfoType.UI);
+		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), BaseTable.NrUnitInfoType.SIEGE);
 		if(unitInfo == null)
 			return false;
 
@@ -279,7 +279,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 
 	public bool UpdateNewArrivalGeneral( int unitKind)
 	{
-		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), BaseTable.NrUnitInfoType.UI);
+		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind), BaseTable.NrUnitInfoType.SIEGE);
 		if(unitInfo == null)
 			return false;
 
@@ -340,7 +340,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 
 		// The first queued kind is looked up without a level; if the row is missing the entry
 		// stays at the head of the queue.
-		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(_newArrivalsUnit[0], BaseTable.NrUnitInfoType.UI);
+		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(_newArrivalsUnit[0], BaseTable.NrUnitInfoType.SIEGE);
 		if( null == unitInfo)
 			return;
 
@@ -362,7 +362,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 		bool isOpenExtendUI = false;
 
 		// This loop only skips gold and stone and sets nothing, so isOpenExtendUI stays false.
-		List<int> listUnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.UI);
+		List<int> listUnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.SIEGE);
 		foreach( int iUnitKind in listUnitKind)
 		{
 			if( iUnitKind == (int)GameDef.E_UNIT_KIND.GOLD 
@@ -375,7 +375,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 
 		// The head of the queue is removed only after ShowUI, so arrivals are introduced in the
 		// order they were found.
-		NrTSingleton<HelpUnitUIManager>.Instance.ShowUI(_newArrivalsUnit[0], BaseTable.NrUnitInfoType.UI);
+		NrTSingleton<HelpUnitUIManager>.Instance.ShowUI(_newArrivalsUnit[0], BaseTable.NrUnitInfoType.SIEGE);
 		_newArrivalsUnit.RemoveAt(0);
 	}
 

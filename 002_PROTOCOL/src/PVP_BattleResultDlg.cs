@@ -247,7 +247,7 @@ public class PVP_BattleResultDlg : UIForm
     public void Event_Quest_Result()
     {
 		// Only quest battles continue; other room types are logged and skipped.
-		if (SimBattleStage.battleRoom.Type != SimBattleRoom.eType.Quest)
+		if (SimBattleStage.battleRoom.Type != SimBattleRoom.eType.QUEST)
 		{
 			NDebug.LogError("퀘스트가 아닙니다");
 			return;
@@ -566,7 +566,7 @@ public class PVP_BattleResultDlg : UIForm
         if (GameDef.IsGeneral(rewardunit_kind))
         {
             Trans_Reward_General.gameObject.SetActive(true);
-            BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(rewardunit_kind, BaseTable.NrUnitInfoType.SPECIFIC);
+            BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(rewardunit_kind, BaseTable.NrUnitInfoType.RTS);
             Sprite_RewardUnit.spriteName = string.Format("Pot_{0}_attackMain", info.Code);
             Label_RewardUnit.text = string.Format("{0} 획득!", info.Name);
         }

@@ -141,7 +141,7 @@ public class PVP_FreeRoomDlg : UIForm
 			bool flag = NrTSingleton<CUser>.Instance.TeamID == _team && UID > 0;
 			if (flag)
 			{
-				NrUnitInfo nrUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(_kind, NrUnitInfoType.eAttackHexa);
+				NrUnitInfo nrUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(_kind, NrUnitInfoType.RTS);
 				if (nrUnitInfo != null)
 				{
 					Sprite_General.spriteName = string.Format("Pot_{0}_attackMain", nrUnitInfo.Code);

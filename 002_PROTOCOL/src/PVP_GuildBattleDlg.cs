@@ -502,7 +502,7 @@ public class PVP_GuildBattleDlg : UIForm
 		for( int i = (int)GameDef.E_UnitGradeType.GradeType_1; i < (int)GameDef.E_UnitGradeType.GradeType_3; ++i )
 		{
 			int nCount = 0 ;
-			List<int> GeneralList = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GeneralKindList( BaseTable.NrUnitInfoType.UNIT, i );
+			List<int> GeneralList = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GeneralKindList( BaseTable.NrUnitInfoType.RTS, i );
 			
 			if( GeneralList != null )
 			{
@@ -1194,7 +1194,7 @@ public class PVP_GuildBattleDlg : UIForm
 			dic_UITypeInfo[ E_UI_TYPE.E_LEAGUE_INFO ].Toggle_GuildBattle.value = true;
 		}
 		
-		BaseTable.NrUnitInfo		unitInfo	= NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( a_nSelectGeneral, BaseTable.NrUnitInfoType.UNIT );
+		BaseTable.NrUnitInfo		unitInfo	= NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( a_nSelectGeneral, BaseTable.NrUnitInfoType.RTS );
 		// The skill and nation come from the SOLDIERWAR tables, and unitInfo is used without a
 		// null check.
 		BaseTable.NrMagicInfo		magicInfo	= NrTSingleton<BaseTable.TableMagicInfo>.Instance.Get( unitInfo.GeneralSkill1, GameDef.eBattleType.SOLDIERWAR );

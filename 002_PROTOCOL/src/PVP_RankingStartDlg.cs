@@ -305,7 +305,7 @@ public class PVP_RankingStartDlg : UIForm
                 continue;
             }
 
-            BaseTable.NrUnitInfo pvp_unit = NrTSingleton<TableUnitInfo>.Instance.Get(nkind, BaseTable.NrUnitInfoType.BY_KIND);
+            BaseTable.NrUnitInfo pvp_unit = NrTSingleton<TableUnitInfo>.Instance.Get(nkind, BaseTable.NrUnitInfoType.RTS);
 
             UILabel Label_name = null;
             BindControl<UILabel>(Button_Select, ref Label_name, "Label_name");
@@ -370,7 +370,7 @@ public class PVP_RankingStartDlg : UIForm
         if (recent_pot_image != string.Empty && e_DlgType != E_DlgType.E_GUILD_BATTLE)
             TsLoaderManager.Instance.Unload(Path.GetFileName(recent_pot_image).ToLower());
 
-        BaseTable.NrUnitInfo pvp_unit = NrTSingleton<TableUnitInfo>.Instance.Get(_kind, BaseTable.NrUnitInfoType.BY_KIND);
+        BaseTable.NrUnitInfo pvp_unit = NrTSingleton<TableUnitInfo>.Instance.Get(_kind, BaseTable.NrUnitInfoType.RTS);
 
         BaseTable.NrMagicInfo tbl_magic = NrTSingleton<TableMagicInfo>.Instance.Get(pvp_unit.GeneralSkill1, eBattleType.BATTLETYPE_PVP);
         BaseTable.NrPvPMakeUnitInfo pvp_make_unit = NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get((int)_kind, eBattleType.BATTLETYPE_PVP);

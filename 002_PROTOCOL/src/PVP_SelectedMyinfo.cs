@@ -138,7 +138,7 @@ public class PVP_SelectedMyinfo : UIForm
 
 		Simulator.PVP_REINFORCEMENT_INFO MyInfo = MyInfoManager.Instance.GetInfo(m_iKind);
 		int iLevel = MyInfo.Level;
-		NrUnitInfo UnitLevel = TableUnitInfo.Instance.Get(iKind, iLevel, BaseTable.NrUnitInfoType._GACHA);
+		NrUnitInfo UnitLevel = TableUnitInfo.Instance.Get(iKind, iLevel, BaseTable.NrUnitInfoType.RTS);
 		if (null == UnitLevel)
 		{
 			Debug.LogError(string.Format("UnitInfo Not Find : {0}", m_iKind));
@@ -199,7 +199,7 @@ public class PVP_SelectedMyinfo : UIForm
 			}
 		}
 
-		int iMaxLevel = TableUnitInfo.Instance.GetMaxLevel(m_iKind, BaseTable.NrUnitInfoType._GACHA);
+		int iMaxLevel = TableUnitInfo.Instance.GetMaxLevel(m_iKind, BaseTable.NrUnitInfoType.RTS);
 		// Computed from the stored level, before any bLevelUp step back. A level above the table's
 		// maximum hides every next-level cell.
 		bool bMaxLevel = iLevel > iMaxLevel ? true : false;
@@ -210,7 +210,7 @@ public class PVP_SelectedMyinfo : UIForm
 		if (bLevelUp)
 		{
 			iLevel -= 1;
-			UnitLevel = TableUnitInfo.Instance.Get(iKind, iLevel, BaseTable.NrUnitInfoType._GACHA);
+			UnitLevel = TableUnitInfo.Instance.Get(iKind, iLevel, BaseTable.NrUnitInfoType.RTS);
 		}
 		
 		// Level 1 with bLevelUp steps back to 0, and that is rejected here.
@@ -238,7 +238,7 @@ public class PVP_SelectedMyinfo : UIForm
 			if (false == bMaxLevel)
 			{
 				// 한단계 위에 것을 more 에 세팅 해준다.
-				NrUnitInfo UnitLevelUP = TableUnitInfo.Instance.Get(iKind, iLevel, BaseTable.NrUnitInfoType._GACHA);
+				NrUnitInfo UnitLevelUP = TableUnitInfo.Instance.Get(iKind, iLevel, BaseTable.NrUnitInfoType.RTS);
 				if (null != UnitLevelUP)
 				{
 					tNextStateInfo stNextInfo = new tNextStateInfo();

@@ -321,14 +321,14 @@ public class PalaceUpgradeInfoDlg : UIForm
                     }
                     else
                     {
-                        BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(data.innerData[i].BuildingUnitKind, BaseTable.NrUnitInfoType.NRUNE);
+                        BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(data.innerData[i].BuildingUnitKind, BaseTable.NrUnitInfoType.SIEGE);
                         isBuilding = ((int)BaseTable.NrUnitInfo.UNITTYPE.BUILDING == unitInfo.Type);
                         if (isBuilding)
                         {
                             // Building art always comes from the level 1 entry, e.g. code
                             // "barrack" with IMG_NUM 3 gives "body_barrack_03.png".
                             int buildingLevel = 1;
-                            BaseTable.NrBuildingInfo buildInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(data.innerData[i].BuildingUnitKind, buildingLevel, BaseTable.NrBuildingInfoType.NRUNE);
+                            BaseTable.NrBuildingInfo buildInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(data.innerData[i].BuildingUnitKind, buildingLevel, BaseTable.NrBuildingInfoType.SIEGE);
                             spriteName = string.Format("body_{0}_{1:D2}.png", buildInfo.Code, buildInfo.IMG_NUM);
                         }
                         else

@@ -315,9 +315,9 @@ public class PvpBattleResultDlg : UIForm
 		// This is a 1-based slot number. With cellWidth 80 the third slot sits at x 160 and is
 		// named BattleResultUsedUnitList_03 by the D2 format.
 		int count = 1;
-		foreach( int key in NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList( BaseTable.NrUnitInfoType.BASE ) )
+		foreach( int key in NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList( BaseTable.NrUnitInfoType.RTS ) )
 		{
-			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( key, BaseTable.NrUnitInfoType.BASE );
+			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( key, BaseTable.NrUnitInfoType.RTS );
 			if( null == unitInfo )
 			{
 				continue;
@@ -802,7 +802,7 @@ public class PvpBattleResultDlg : UIForm
 				continue;
 			}
 
-			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( usedUnitData._unitKind, usedUnitData._unitLevel, BaseTable.NrUnitInfoType.BASE );
+			NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( usedUnitData._unitKind, usedUnitData._unitLevel, BaseTable.NrUnitInfoType.RTS );
 			if( null == unitInfo )
 			{
 				continue;
@@ -875,7 +875,7 @@ public class PvpBattleResultDlg : UIForm
                     UsedUnitData usedUnitData = _uiInfo[selectteam].UsedUnitData[count];
                     ++count;
 
-                    NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(usedUnitData._unitKind, usedUnitData._unitLevel, BaseTable.NrUnitInfoType.BASE);
+                    NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(usedUnitData._unitKind, usedUnitData._unitLevel, BaseTable.NrUnitInfoType.RTS);
                     int unitCount = usedUnitData._unitCnt;
 
                     if (null == usedUnitCtrl._spriteFace)
@@ -892,7 +892,7 @@ public class PvpBattleResultDlg : UIForm
                     usedUnitCtrl._labelLevel.text = string.Format("Lv.{0:N0}", usedUnitData._unitLevel);
                     // The face sprite uses the BASE unit's Code whatever the level, for example
                     // Pot_{Code}_attackMain.
-                    usedUnitCtrl._spriteFace.spriteName = string.Format("Pot_{0}_attackMain", NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(usedUnitData._unitKind, BaseTable.NrUnitInfoType.BASE).Code);
+                    usedUnitCtrl._spriteFace.spriteName = string.Format("Pot_{0}_attackMain", NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(usedUnitData._unitKind, BaseTable.NrUnitInfoType.RTS).Code);
 
                     ++usedUnitCtrlListCount;
                     continue;
@@ -935,8 +935,8 @@ public class PvpBattleResultDlg : UIForm
     // 부대의 정렬 순서에 따라 정렬. Comparison 를 쓰기 위함.
     int SortUnitKind(UsedUnitData unit1, UsedUnitData unit2)
     {
-        BaseTable.NrUnitInfo unitInfo1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unit1._unitKind, BaseTable.NrUnitInfoType.BASE);
-        BaseTable.NrUnitInfo unitInfo2 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unit2._unitKind, BaseTable.NrUnitInfoType.BASE);
+        BaseTable.NrUnitInfo unitInfo1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unit1._unitKind, BaseTable.NrUnitInfoType.RTS);
+        BaseTable.NrUnitInfo unitInfo2 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unit2._unitKind, BaseTable.NrUnitInfoType.RTS);
 
         if (null == unitInfo1 || null == unitInfo2)
         {
@@ -951,8 +951,8 @@ public class PvpBattleResultDlg : UIForm
     // 지원 부대의 정렬 순서에 따라 정렬. Comparison 를 쓰기 위함.
     int SortSupportUnitKind(SupportUnitData unit1, SupportUnitData unit2)
     {
-        BaseTable.NrUnitInfo unitInfo1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unit1._unitKind, BaseTable.NrUnitInfoType.BASE);
-        BaseTable.NrUnitInfo unitInfo2 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unit2._unitKind, BaseTable.NrUnitInfoType.BASE);
+        BaseTable.NrUnitInfo unitInfo1 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unit1._unitKind, BaseTable.NrUnitInfoType.RTS);
+        BaseTable.NrUnitInfo unitInfo2 = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unit2._unitKind, BaseTable.NrUnitInfoType.RTS);
 
         if (null == unitInfo1 || null == unitInfo2)
         {
@@ -1006,7 +1006,7 @@ public class PvpBattleResultDlg : UIForm
                     SupportUnitData supportUnitData = _uiInfo[selectteam].SupportUnitData[count];
                     ++count;
 
-                    NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(supportUnitData._unitKind, supportUnitData._unitLevel, BaseTable.NrUnitInfoType.BASE);
+                    NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(supportUnitData._unitKind, supportUnitData._unitLevel, BaseTable.NrUnitInfoType.RTS);
                     int unitCount = supportUnitData._unitCnt;
 
                     if (null == supportUnitCtrl._spriteFace)
@@ -1021,7 +1021,7 @@ public class PvpBattleResultDlg : UIForm
 
                     supportUnitCtrl._labelCount.text = string.Format("{0:N0}", unitCount);
                     supportUnitCtrl._labelLevel.text = string.Format("Lv.{0:N0}", supportUnitData._unitLevel);
-                    supportUnitCtrl._spriteFace.spriteName = string.Format("Pot_{0}_attackMain", NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(supportUnitData._unitKind, BaseTable.NrUnitInfoType.BASE).Code);
+                    supportUnitCtrl._spriteFace.spriteName = string.Format("Pot_{0}_attackMain", NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(supportUnitData._unitKind, BaseTable.NrUnitInfoType.RTS).Code);
                     ++SupportUnitCtrlListCount;
                 }
                 else

@@ -17,8 +17,8 @@ public class Action_SupportUnitReserve : EventTriggerSystem.Action
 	{
 		// FindKindByCode gives -1 for an unknown code, and Init checks for that value. OnActive
 		// must run before Init so that UnitKind is filled.
-		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( Unit, BaseTable.NrUnitInfoType._DEFAULT );
-		BaseTable.NrUnitInfo ui = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( UnitKind, BaseTable.NrUnitInfoType._DEFAULT );
+		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( Unit, BaseTable.NrUnitInfoType.SIEGE );
+		BaseTable.NrUnitInfo ui = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( UnitKind, BaseTable.NrUnitInfoType.SIEGE );
 		if (ui != null)
 		{
 			// Type 2 units are always reserved one at a time, whatever Count was set to in the
@@ -36,7 +36,7 @@ public class Action_SupportUnitReserve : EventTriggerSystem.Action
 			return;
 		}
 
-		BaseTable.NrUnitInfo uiInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( UnitKind, BaseTable.NrUnitInfoType._DEFAULT );
+		BaseTable.NrUnitInfo uiInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( UnitKind, BaseTable.NrUnitInfoType.SIEGE );
 		if (uiInfo != null)
 		{
 			if (uiInfo.Type == 2)
@@ -700,7 +700,7 @@ public class Action_UIPointShow : EventTriggerSystem.Action
 
 		// When BuildingCode gives a valid kind, the arrow is shown only while a building of that
 		// kind is selected.
-		SelectBuildng = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode( BuildingCode, BaseTable.NrBuildingInfoType._SYSTEM );
+		SelectBuildng = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.FindBuildingKIndByCode( BuildingCode, BaseTable.NrBuildingInfoType.SIEGE );
 	}
 
 	public override bool	Execute()
@@ -988,7 +988,7 @@ public class Action_UnitCreate : EventTriggerSystem.Action
 		Y = Point_y;
 		ID = DescriptionUnitID;
 
-		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( Unit, BaseTable.NrUnitInfoType._DEFAULT );
+		UnitKind = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode( Unit, BaseTable.NrUnitInfoType.SIEGE );
 		// If the code is unknown, Unit is read as a plain kind number. int.Parse throws if it is
 		// not numeric.
 		if (UnitKind < 0 && Unit != null && Unit != string.Empty)

@@ -113,7 +113,7 @@ public class SearchEnemy : NrTSingleton<SearchEnemy>
 		if (!a_bIsShow)
 			return;
 
-		NrUnitInfo unit_info = TableUnitInfo.Instance.Get(a_nWound_GeneralKind, NrUnitInfoType.SHORT);
+		NrUnitInfo unit_info = TableUnitInfo.Instance.Get(a_nWound_GeneralKind, NrUnitInfoType.SIEGE);
 
 		string strContents = null;
 		string strChange = NTextManager.Instance.GetText("interface", 114);

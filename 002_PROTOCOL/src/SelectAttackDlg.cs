@@ -723,8 +723,8 @@ public class SelectAttackDlg : UIForm
                         _rewardUnitInfoList[index]._spriteRewardUnitFace.spriteName = strSpritename;
                         _rewardUnitInfoList[index]._labelRewardUnitCnt.text = strCount;
 
-                        int type = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(reward.Param1, BaseTable.NrUnitInfoType.Unit);
-                        BaseTable.NrUnitInfo t_NrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(type, BaseTable.NrUnitInfoType.Unit);
+                        int type = NrTSingleton<BaseTable.TableUnitInfo>.Instance.FindKindByCode(reward.Param1, BaseTable.NrUnitInfoType.SIEGE);
+                        BaseTable.NrUnitInfo t_NrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(type, BaseTable.NrUnitInfoType.SIEGE);
                         if (null != t_NrUnitInfo)
                         {
                             _rewardUnitInfoList[index]._labelRewardUnitPopulation.text = string.Format("{0:N0}", t_NrUnitInfo.Space);

@@ -556,13 +556,13 @@ class SubBattleRoomViewer
         // UID -10000 is also treated as the local player.
         if (player.uid == NrTSingleton<CUser>.Instance.UID || player.uid == -10000)
         {
-            if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.QUEST)
+            if (SimBattleStage.battleRoom.Type == SimBattleRoom.eType.QUEST)
             {
                 myTeamID = teamID;
                 dropLimit = player.dropLimit;
                 readOnly_ReserveUnitList = player.GetReserveUnitList();
             }
-            else if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP)
+            else if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS)
             {
 
             }
@@ -711,7 +711,7 @@ class SubBattleRoomViewer
                 if(Math.Abs(SelectUnit_StartTime - Time.realtimeSinceStartup) > 0.3f)
                     seledtedUnitDlg.Close();
         
-        if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.QUEST)
+        if (SimBattleStage.battleRoom.Type == SimBattleRoom.eType.QUEST)
         {
             // 강제로 셋팅해줌.
             if (readOnly_DropLimit == null)
@@ -2151,7 +2151,7 @@ class SubBattleRoomViewer
 		if(lastCamUpdateTime > Time.time)
 			return;
 
-        if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP)
+        if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS)
         {
             if (alertAttackAlarmCnt > 0)
             {

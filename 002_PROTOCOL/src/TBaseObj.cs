@@ -599,7 +599,7 @@ public abstract class TBaseObj
             if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.sim_2Team)
                 return GameDef.eBattleType.TEAM;
 
-            if (SimBattleStage.battleRoom.BattleType == Simulator.SimBattleRoom.eBattleType.Practice)
+            if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)
             {
                 return GameDef.eBattleType.PRACTICE;
             }
@@ -859,7 +859,7 @@ public abstract class TBaseObj
 				return;
 		}
 
-		if (BattleRoomViewer.Instance != null && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType == Simulator.SimBattleRoom.eBattleType.Practice)
+		if (BattleRoomViewer.Instance != null && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)
 		{
 			if (BattleRoomViewer.Instance.minimapobjectlist == null)
 				BattleRoomViewer.Instance.AttachMinimapObject();
@@ -1235,7 +1235,7 @@ public abstract class TBaseObj
             || unitInfo.Type == (int)GameDef.eUnitType.UNIT_GIANT)
         {
             //2이상의 크기를 가지는 캐릭터는 들어오는 위치가 (x.0, z.0) 이 되므로 보정해준다
-            if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType == Simulator.SimBattleRoom.eBattleType.Practice && unitInfo.Size > 1 && unitInfo.Size % 2 == 0)
+            if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE && unitInfo.Size > 1 && unitInfo.Size % 2 == 0)
             {
                 pos.x += 0.5f;
                 pos.z += 0.5f;
@@ -1337,7 +1337,7 @@ public abstract class TBaseObj
                 reserveMinimapUnit = false;
                 AddMinimapUnit(reserveMinimapKind, reserveMinimapAlly);
             }
-            else if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType == Simulator.SimBattleRoom.eBattleType.Practice)
+            else if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)
             {
                 BattleRoomViewer.Instance.AttachMinimapObject();
             }
@@ -1651,7 +1651,7 @@ public abstract class TBaseObj
 					// complete.
 					if (Scene.CurScene == Scene.Type.PVP_NEW || Scene.CurScene == Scene.Type.PVP_PRACTICE)
 					{
-						if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType == Simulator.SimBattleRoom.eBattleType.Practice)
+						if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)
 						{
 							string limNum = NrTSingleton<QuestManager>.Instance.Get_OpenLimitNum(10002);
 							showName = NrTSingleton<QuestManager>.Instance.IsQuestComplete(limNum);
@@ -2091,7 +2091,7 @@ public abstract class TBaseObj
 
         // Units in practice battles keep their HP bar on screen, so the timed hide is skipped for
         // them.
-        if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType == Simulator.SimBattleRoom.eBattleType.Practice)
+        if (SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)
         {
             if (this is TUnitObj)
                 return;
@@ -3447,7 +3447,7 @@ public abstract class TBaseObj
     public void UseMagic(int magicNum, float posX, float posY, short targetID)
     {
         // Spell requests are only sent in practice battles.
-        if (SimBattleStage.battleRoom.BattleType == Simulator.SimBattleRoom.eBattleType.Practice)
+        if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)
         {
             PROTOCOL.GAME.GS_USE_MAGIC_REQ req = new PROTOCOL.GAME.GS_USE_MAGIC_REQ();
             // The request is stamped two simulation frames ahead so every client applies it on the

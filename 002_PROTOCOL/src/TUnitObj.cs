@@ -162,7 +162,7 @@ public class TUnitObj : TBaseObj
 		bornTime = Time.time;
 
 		// PVP 유닛 사이즈 조정.
-		if(BattleRoomViewer.BattleType == SimBattleRoom.eBattleType.PVP)
+		if(BattleRoomViewer.BattleType == SimBattleRoom.eBattleType.RTS)
 		{ 
 			// PVP units are shrunk to 85% after the animation-controller scaling above, so the two
 			// factors multiply.
@@ -1713,7 +1713,7 @@ public class TUnitObj : TBaseObj
 	
 	public void SoldierAggro()
 	{
-		if(SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.PVP 
+		if(SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.RTS 
 		   && SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.PVE_R )
 			return;
 		
@@ -1755,7 +1755,7 @@ public class TUnitObj : TBaseObj
 			float aspect = 1;
 
 			// PVP 의 경우 크기 축소
-			if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP)
+			if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS)
 			{
 				if(GameDef.IsGeneral(kind))
 				{
@@ -1802,7 +1802,7 @@ public class TUnitObj : TBaseObj
 		// always run.
 		if (true == select && this.selectObject == null)
 		{
-			if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP)
+			if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS)
 			{
 				if( attackMainPvPDlg != null)
 				{
@@ -1839,7 +1839,7 @@ public class TUnitObj : TBaseObj
 		}
 		else	if (false == select && this.selectObject != null )
 		{
-			if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP)
+			if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS)
 			{
 				// The shared dialog selection is cleared only when it still points at this unit.
 				if(this.attackMainPvPDlg != null && this.attackMainPvPDlg.selObj is TUnitObj
@@ -1868,7 +1868,7 @@ public class TUnitObj : TBaseObj
 		if(!GameDef.IsGeneral(this.kind))
 			return;
 		
-		if(SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP )
+		if(SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS )
 		{
 			BattleUnit bu = SimBattleStage.battleRoom.GetUnit(this.ID) ;
 			if(bu != null)
@@ -1976,7 +1976,7 @@ public class TUnitObj : TBaseObj
 			lastGeneralControlTime = Time.time + 0.3f;
 
 			if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVE_R 
-			    || SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP)
+			    || SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS)
 			{
 				// -10000 means no target was picked, -1 means the move came from a move click, and
 				// any other value is the picked unit's ID. The effect type and colour chosen below
@@ -2001,7 +2001,7 @@ public class TUnitObj : TBaseObj
 
 				// A release over the PVP minimap takes the ground x and z from the minimap point
 				// instead of the world drag.
-				if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP && UICamera.hoveredObject == PvpMiniMap.Instance.UiMiniMap.gameObject)
+				if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS && UICamera.hoveredObject == PvpMiniMap.Instance.UiMiniMap.gameObject)
 				{
 					Vector3 pos = PvpMiniMap.Instance.UIScreenToWorld3D(UICamera.lastWorldPosition);
 					
@@ -2062,7 +2062,7 @@ public class TUnitObj : TBaseObj
 						{
 							// In PVP, targets hidden by fog are dropped unless they are
 							// structures, so the command becomes a plain move.
-							if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP &&
+							if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS &&
 								FOWSystem.IsActiveVisible(affectObj.CenterPos) == false && 
 								affectObj.unitType != GameDef.eUnitType.Structure)
 							{
@@ -2209,7 +2209,7 @@ public class TUnitObj : TBaseObj
 
 	private bool IsUnitDragPosInUI()
 	{
-		if(SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.PVP)
+		if(SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.RTS)
 			return false;
 		
 		AttackMainPvPDlg attackMainPvPDlg = UIFormManager.Instance.GetUIForm<AttackMainPvPDlg>("AttackMain_PVP10", "UI Root (2D)", TsLoadRequest.LoadType.None);	
@@ -2245,7 +2245,7 @@ public class TUnitObj : TBaseObj
 		{
 			SimBattleStage.battleRoom.UseCall(int.Parse(splited[0]));
 		}
-		else if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PVP)
+		else if(SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS)
 		{
 			PROTOCOL.GAME.GS_UNIT_CALL_REQ req = new PROTOCOL.GAME.GS_UNIT_CALL_REQ();
 			req.UnitID = int.Parse(splited[0]);

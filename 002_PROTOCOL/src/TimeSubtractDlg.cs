@@ -431,7 +431,7 @@ public class TimeSubtractDlg : UIForm
 					|| work.GetCommandType() == GameDef.eCOMMAND_TYPE.BUILDING_LEVELUP
 					|| work.GetCommandType() == GameDef.eCOMMAND_TYPE.BUILDING_ENCHANT)
 				{
-					BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building.kind, building.level, BaseTable.NrBuildingInfoType.eTable);
+					BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building.kind, building.level, BaseTable.NrBuildingInfoType.SIEGE);
 
 					name = buildingInfo.Name;
 					level = string.Format("Lv.{0}", building.level);
@@ -444,7 +444,7 @@ public class TimeSubtractDlg : UIForm
 					{
 						// A level-up is timed by the next level's entry, because the building
 						// still reports its current level while upgrading.
-						BaseTable.NrBuildingInfo nextBuildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building.kind, building.level + 1, BaseTable.NrBuildingInfoType.eTable);
+						BaseTable.NrBuildingInfo nextBuildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building.kind, building.level + 1, BaseTable.NrBuildingInfoType.SIEGE);
 						workTime = (long)nextBuildingInfo.BuildTime;
 					}
 					else if (work.GetCommandType() == GameDef.eCOMMAND_TYPE.BUILDING_ENCHANT)
@@ -456,7 +456,7 @@ public class TimeSubtractDlg : UIForm
 				{
 					int kind = work.GetKind();
 					int unitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(kind);
-					BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, unitLevel, BaseTable.NrUnitInfoType.eTable);
+					BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, unitLevel, BaseTable.NrUnitInfoType.SIEGE);
 					// Unit and siege upgrades are likewise timed by the table row for level + 1.
 					NrUpgradeInfo upgradeInfo = NrTSingleton<TableUpgradeInfo>.Instance.Get(work.GetKind(), unitLevel + 1);
 
@@ -523,7 +523,7 @@ public class TimeSubtractDlg : UIForm
 			}
 			else if (building != null && worker != null)
 			{
-				BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building.kind, building.level, BaseTable.NrBuildingInfoType.eTable);
+				BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(building.kind, building.level, BaseTable.NrBuildingInfoType.SIEGE);
 
 				name = buildingInfo.Name;
 				level = string.Format("Lv.{0}", building.level);
@@ -550,7 +550,7 @@ public class TimeSubtractDlg : UIForm
 			{
 				int kind = group.kind;
 				int unitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(kind);
-				BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, unitLevel, BaseTable.NrUnitInfoType.eTable);
+				BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, unitLevel, BaseTable.NrUnitInfoType.SIEGE);
 
 				name = unitInfo.Name;
 				level = string.Format("Lv.{0}", unitLevel);
@@ -620,7 +620,7 @@ public class TimeSubtractDlg : UIForm
 		}
 
 		// 로딩
-		BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(buildkind, buildlevel, BaseTable.NrBuildingInfoType.eTable);
+		BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(buildkind, buildlevel, BaseTable.NrBuildingInfoType.SIEGE);
 
 		BuildingPortraitData bpData = new BuildingPortraitData();
 		bpData.buildKind = buildkind;
@@ -638,7 +638,7 @@ public class TimeSubtractDlg : UIForm
 
 	string get_unit_portrait(int unitKind)
 	{
-		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, BaseTable.NrUnitInfoType.eTable);
+		BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, BaseTable.NrUnitInfoType.SIEGE);
 		return string.Format("Pot_{0}_attackMain", unitInfo.Code);
 	}
 

@@ -627,7 +627,7 @@ public class UIEventCash : MonoBehaviour
 		UIButtonEx pButton = UIButtonEx.current;
 		int GeneralIdx = (int)pButton.data;
 
-		BaseTable.NrUnitInfo pUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(GeneralIdx, BaseTable.NrUnitInfoType.TABLE_1);
+		BaseTable.NrUnitInfo pUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(GeneralIdx, BaseTable.NrUnitInfoType.SIEGE);
 		if (null == pUnitInfo) return;
 		// The hero's pick voice plays before the affordability check, so it sounds even when the
 		// purchase is refused.

@@ -141,7 +141,7 @@ public class UIEventGeneralUpgrade : MonoBehaviour
 			
 			// The unit name and explanation come from the classic table whatever the game mode,
 			// unlike the refresh methods, which pick the table by IsRTS.
-			NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitkind, NrUnitInfoType.CLASSIC);
+			NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitkind, NrUnitInfoType.SIEGE);
 			string messageFormat1 = NTextManager.Instance.GetText("System", requireBuyGeneral.ToString());
 			string message = string.Empty;
 			NrTSingleton<CTextParser>.Instance.ReplaceParam(ref message, messageFormat1, "generalname", unitinfo.Name);
@@ -250,7 +250,7 @@ public class UIEventGeneralUpgrade : MonoBehaviour
 			
 			buygeneralbtn.data = unitkind;
 
-            NrUnitInfoType unitTableType = (BattleRoomViewer.IsRTS) ? NrUnitInfoType.MobileRTS : NrUnitInfoType.CLASSIC;
+            NrUnitInfoType unitTableType = (BattleRoomViewer.IsRTS) ? NrUnitInfoType.RTS : NrUnitInfoType.SIEGE;
             NrUnitInfo unitinfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitkind, 1, unitTableType);
 
             UILabel buygeneral_zem = UITool.GetControl<UILabel>(buygeneralbtn.gameObject, "Label_Cost");
@@ -355,7 +355,7 @@ public class UIEventGeneralUpgrade : MonoBehaviour
 		}
 
         // Stats are read from the RTS or the classic table to match the current battle mode.
-        NrUnitInfoType unitTableType = (BattleRoomViewer.IsRTS) ? NrUnitInfoType.MobileRTS : NrUnitInfoType.CLASSIC;
+        NrUnitInfoType unitTableType = (BattleRoomViewer.IsRTS) ? NrUnitInfoType.RTS : NrUnitInfoType.SIEGE;
         NrUnitInfo curunitinfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, unitlevel, unitTableType);
 		// At max level this row may not exist; it is read only in the non-max branch.
 		NrUnitInfo nextunitinfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(generalkind, unitlevel + 1, unitTableType);

@@ -159,7 +159,7 @@ public class UIEventMakeUnit : MonoBehaviour
             if (pBuilding.GetBuildingState() == TBuildingObj.eBuildingState.BS_REMOVE)
                 return;
 
-            BaseTable.NrBuildingInfoType _kBuildType = BaseTable.NrBuildingInfoType.PVP_SOLO;
+            BaseTable.NrBuildingInfoType _kBuildType = BaseTable.NrBuildingInfoType.RTS;
             if (SimBattleStage.battleRoom != null)
             {
                 _kBuildType = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(SimBattleStage.battleRoom.Type);
@@ -171,7 +171,7 @@ public class UIEventMakeUnit : MonoBehaviour
                 NDebug.LogError("Error Type!! {0}", pBuilding.kind);
             }
 
-            BaseTable.NrUnitInfoType _kUnitType = BaseTable.NrUnitInfoType.PVP_SOLO;
+            BaseTable.NrUnitInfoType _kUnitType = BaseTable.NrUnitInfoType.RTS;
             if (SimBattleStage.battleRoom != null)
             {
                 _kUnitType = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetInfoType(SimBattleStage.battleRoom.Type);
@@ -266,7 +266,7 @@ public class UIEventMakeUnit : MonoBehaviour
 
             // Cancel always looks the building up as PVP_SOLO, unlike the make path, which uses
             // the room's type.
-            BaseTable.NrBuildingInfo _kBuild = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(pBuilding.kind, BaseTable.NrBuildingInfoType.PVP_SOLO);
+            BaseTable.NrBuildingInfo _kBuild = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(pBuilding.kind, BaseTable.NrBuildingInfoType.RTS);
             if (_kBuild == null)
             {
                 NDebug.LogError("Error Type!! {0}", pBuilding.kind);

@@ -40,7 +40,7 @@ public class UIEventUnitUpgrade : MonoBehaviour
 		{
 			Form.UpdateSelectedInfo(unitkind);
 		
-			NrUnitInfo UnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitkind, NrUnitInfoType.eBase);
+			NrUnitInfo UnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitkind, NrUnitInfoType.SIEGE);
             if (UnitInfo != null)
             {
                 // Only unit types 1 and 2, plus kind 1016, play a selection voice clip. The clip

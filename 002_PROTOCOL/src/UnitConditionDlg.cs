@@ -270,9 +270,9 @@ public class UnitConditionDlg : UIForm
 
         UpdatePopulation();
 
-        foreach (int unitKind in NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.DATA_ONLY))
+        foreach (int unitKind in NrTSingleton<BaseTable.TableUnitInfo>.Instance.KindList(BaseTable.NrUnitInfoType.SIEGE))
         {
-            BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, BaseTable.NrUnitInfoType.DATA_ONLY);
+            BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, BaseTable.NrUnitInfoType.SIEGE);
             if (null == unitInfo)
             {
                 continue;
@@ -348,7 +348,7 @@ public class UnitConditionDlg : UIForm
         }
 
         // 유닛 정보
-        BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, BaseTable.NrUnitInfoType.DATA_ONLY);
+        BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitKind, BaseTable.NrUnitInfoType.SIEGE);
         if (null == unitInfo)
         {
             return;

@@ -154,7 +154,7 @@ public class UnitUpgradeDlg : UIForm
 		CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetSelectedBuilding();
 		if (building != null)
 		{
-			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(building.GetWorkUnitKind(), NrUnitInfoType.INGAME);
+			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(building.GetWorkUnitKind(), NrUnitInfoType.SIEGE);
 			if (info != null && (info.Type == 1 || info.Type == 4))
 			{
 				_selectedUnitKind = building.GetWorkUnitKind();
@@ -362,7 +362,7 @@ public class UnitUpgradeDlg : UIForm
 		CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetSelectedBuilding();
 		if (building == null) return;
 
-		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level, NrBuildingInfoType.INGAME);
+		NrBuildingInfo buildingInfo = NrTSingleton<TableBuildingInfo>.Instance.Get(building.kind, building.level, NrBuildingInfoType.SIEGE);
 		if (buildingInfo == null) return;
 
 		string buildingName = buildingInfo.Name;
@@ -372,12 +372,12 @@ public class UnitUpgradeDlg : UIForm
 		int cellIndex = 1;
 		// First pass: only units not blocked by building level. The filtering here must stay
 		// identical to the second pass, or a unit could be listed twice or not at all.
-		foreach (int unitKind in NrTSingleton<TableUnitInfo>.Instance.KindList(NrUnitInfoType.INGAME))
+		foreach (int unitKind in NrTSingleton<TableUnitInfo>.Instance.KindList(NrUnitInfoType.SIEGE))
 		{
 			int curUnitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind);
 			int nextUnitLevel = curUnitLevel + 1;
 
-			NrUnitInfo curUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, curUnitLevel, NrUnitInfoType.INGAME);
+			NrUnitInfo curUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, curUnitLevel, NrUnitInfoType.SIEGE);
 			if (curUnitInfo == null)
 				continue;
 
@@ -482,12 +482,12 @@ public class UnitUpgradeDlg : UIForm
 		// Second pass over the same kinds, keeping only units whose next level needs a higher
 		// building level. Together with the first pass this lists upgradable and maxed units first
 		// and locked units after, numbering cells on from where the first pass stopped.
-		foreach (int unitKind in NrTSingleton<TableUnitInfo>.Instance.KindList(NrUnitInfoType.INGAME))
+		foreach (int unitKind in NrTSingleton<TableUnitInfo>.Instance.KindList(NrUnitInfoType.SIEGE))
 		{
 			int curUnitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind);
 			int nextUnitLevel = curUnitLevel + 1;
 
-			NrUnitInfo curUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, curUnitLevel, NrUnitInfoType.INGAME);
+			NrUnitInfo curUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, curUnitLevel, NrUnitInfoType.SIEGE);
 			if (curUnitInfo == null)
 				continue;
 
@@ -601,11 +601,11 @@ public class UnitUpgradeDlg : UIForm
 		int curUnitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind);
 		int nextUnitLevel = curUnitLevel + 1;
 
-		NrUnitInfo curUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, curUnitLevel, NrUnitInfoType.INGAME);
+		NrUnitInfo curUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, curUnitLevel, NrUnitInfoType.SIEGE);
 		if (curUnitInfo == null)
 			return;
 
-		NrUnitInfo nextUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, nextUnitLevel, NrUnitInfoType.INGAME);
+		NrUnitInfo nextUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, nextUnitLevel, NrUnitInfoType.SIEGE);
 		// At max level the current row is reused as the next one, so the differences become 0. The
 		// next-level texts are then blanked anyway, because nextUpgradeInfo is null.
 		if (nextUnitInfo == null)
@@ -824,11 +824,11 @@ public class UnitUpgradeDlg : UIForm
 		int curUnitLevel = NrTSingleton<CTerritory>.Instance.GetUnitLevel(unitKind);
 		int nextUnitLevel = curUnitLevel + 1;
 
-		NrUnitInfo curUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, curUnitLevel, NrUnitInfoType.INGAME);
+		NrUnitInfo curUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, curUnitLevel, NrUnitInfoType.SIEGE);
 		if (curUnitInfo == null)
 			return;
 
-		NrUnitInfo nextUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, nextUnitLevel, NrUnitInfoType.INGAME);
+		NrUnitInfo nextUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unitKind, nextUnitLevel, NrUnitInfoType.SIEGE);
 
 		if (nextUnitInfo == null)
 			nextUnitInfo = curUnitInfo;

@@ -640,7 +640,7 @@ namespace PROTOCOL
                 if (kGS_PVP_GUILDBATTLE_USERJOIN_ACK.byCancel == 0)
 				{
                     //장수 신청 성공
-					BaseTable.NrUnitInfo UnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kGS_PVP_GUILDBATTLE_USERJOIN_ACK.i32SelectGeneral, BaseTable.NrUnitInfoType.NAME_ID) ;
+					BaseTable.NrUnitInfo UnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kGS_PVP_GUILDBATTLE_USERJOIN_ACK.i32SelectGeneral, BaseTable.NrUnitInfoType.RTS) ;
 					string Message = string.Format("장수 신청 - {0}", UnitInfo.Name);
 					GlobalFunc.SetSystemMessage(Message, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT);
 

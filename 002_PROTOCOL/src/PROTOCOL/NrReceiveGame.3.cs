@@ -495,7 +495,7 @@ namespace PROTOCOL
                 if (result.Result == 11) // 본진점수 : 배치 실패
                 {
                     string kind = null;
-                    NrUnitInfoType unitInfoType = (BattleRoomViewer.IsRTS) ? NrUnitInfoType.RTS : NrUnitInfoType.TBS;
+                    NrUnitInfoType unitInfoType = (BattleRoomViewer.IsRTS) ? NrUnitInfoType.RTS : NrUnitInfoType.SIEGE;
                     NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(result.UnitKind, unitInfoType);
                     if (null != unitInfo)
                     {
