@@ -856,7 +856,7 @@ public class AttackMainDlg : UIForm {
 			}
 			else
 			{
-				Dictionary<int, ACInt32> reserveGeneral = player.GetReserveUnit(GameDef.eReserveUnitType.BASIC);
+				Dictionary<int, ACInt32> reserveGeneral = player.GetReserveUnit(GameDef.eReserveUnitType.RUT_NORMAL);
 				if( reserveGeneral.ContainsKey(kind) )
 				{
 					// A general still in the basic reserve has not been deployed yet, so its slot
@@ -979,7 +979,7 @@ public class AttackMainDlg : UIForm {
 			UISprite facesprite =ctrl._unitCtrlList[strUnit]._spriteFace;
 			UISprite populationbonusSprite = ctrl._unitCtrlList[strUnit]._spriteBonus;
 			UILabel unitLevelLabel = ctrl._unitCtrlList[strUnit].Label_level;
-			if(reservedunit.SupportUnitTypeCheck(eReserveUnitType.BASIC) || reservedunit.SupportUnitTypeCheck(eReserveUnitType.SPECIAL))
+			if(reservedunit.SupportUnitTypeCheck(eReserveUnitType.RUT_NORMAL) || reservedunit.SupportUnitTypeCheck(eReserveUnitType.SPECIAL))
 			{
 				populationbonusSprite.gameObject.SetActive(true);
 				unitLevelLabel.gameObject.SetActive(false);
@@ -1055,9 +1055,9 @@ public class AttackMainDlg : UIForm {
 			{
 				// Items with a BASIC support type come from the quest item worker; all others come
 				// from the regular one.
-				ItemWorker w = (reservedunit.SupportUnitTypeCheck(eReserveUnitType.BASIC)) ? questitemworker : itemworker;
+				ItemWorker w = (reservedunit.SupportUnitTypeCheck(eReserveUnitType.RUT_NORMAL)) ? questitemworker : itemworker;
 
-				ItemWorkerObject o = w.get_object(kind, unitLevel, reservedunit.SupportUnitTypeCheck(eReserveUnitType.BASIC));
+				ItemWorkerObject o = w.get_object(kind, unitLevel, reservedunit.SupportUnitTypeCheck(eReserveUnitType.RUT_NORMAL));
 				
 				NrItemInfo tmpItemInfo = NrTSingleton<TableItem>.Instance.Get(kind, unitLevel);
 				facesprite.spriteName = string.Format("{0}", tmpItemInfo.ITEM_IMAGE);
@@ -1160,7 +1160,7 @@ public class AttackMainDlg : UIForm {
 
 			if (reserveinfo != null)
 			{
-				string strData = string.Format("{0},{1},{2},{3}", kind, reserveinfo.ReserveUnitType, (int)eReserveUnitType.BASIC, 0);
+				string strData = string.Format("{0},{1},{2},{3}", kind, reserveinfo.ReserveUnitType, (int)eReserveUnitType.RUT_NORMAL, 0);
 				btnExt.data = strData;
 			}
 			else

@@ -1121,7 +1121,7 @@ class CTerritory : NrTSingleton<CTerritory>
         int iCount = 0;
         for (int i = 0; i < BuildingList.Count; ++i)
         {
-            if (buildingList[i].kind == (int)GameDef.eBUILDING_ID.WALL)
+            if (buildingList[i].kind == GameDef.KIND_BARRICADE)
                 continue;
             if (GameDef.IsCanRemoveNaturalObj(buildingList[i].kind))
                 continue;
@@ -6002,7 +6002,7 @@ class CTerritory : NrTSingleton<CTerritory>
 			if( prey == bird || prey.baseObj.kind == (int)GameDef.eHUNT_TYPE.HUNT_TYPE_BIRD )
 				continue;
 			if( prey.baseObj.kind != (int)GameDef.eHUNT_TYPE.HUNT_TYPE_DOG &&
-				prey.baseObj.kind != (int)GameDef.eHUNT_TYPE.HUNT_TYPE_RABBIT )
+				prey.baseObj.kind != GameDef.KIND_RABBIT )
 				continue;
 
             float d = Vector3.Distance(bird.baseObj.CenterPos, prey.baseObj.CenterPos);

@@ -34,7 +34,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 			if(unitInfo == null)
 				continue;
 
-			if( unitInfo.Type == (int)GameDef.E_UNIT_TYPE.SOLDIER
+			if( unitInfo.Type == (int)GameDef.eUnitType.Soldier
 				|| unitInfo.Type == (int)GameDef.E_UNIT_TYPE.SPY	)
 			{
 				List<CTerritoryBuilding> buildingList = NrTSingleton<CTerritory>.Instance.GetBuildingList();
@@ -145,7 +145,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 		if(unitInfo == null)
 			return false;
 
-		if( unitInfo.Type != (int)GameDef.E_UNIT_TYPE.SOLDIER
+		if( unitInfo.Type != (int)GameDef.eUnitType.Soldier
 			&& unitInfo.Type != (int)GameDef.E_UNIT_TYPE.SPY	)
 			return false;
 
@@ -236,7 +236,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 		if(unitInfo == null)
 			return false;
 
-		if( unitInfo.Type != (int)GameDef.E_UNIT_TYPE.BUILDING)
+		if( unitInfo.Type != (int)GameDef.eUnitType.Building)
 			return false;
 
 		// Farms are never announced.

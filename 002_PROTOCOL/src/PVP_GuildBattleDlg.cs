@@ -383,7 +383,7 @@ public class PVP_GuildBattleDlg : UIForm
 	{
 		// Closing during conscription after the user has joined asks for confirmation first,
 		// because confirming also withdraws the joined hero.
-		if( NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() == GameDef.E_PVP_GUILDBATTLE_STATE.E_CONSCRIPT_ANNOUNCE && NrTSingleton<PVP_GuildBattleManager>.Instance.IsUserJoin == true )
+		if( NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() == GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN && NrTSingleton<PVP_GuildBattleManager>.Instance.IsUserJoin == true )
 		{
 			string strContent = ValtaNix.NTextManager.Instance.GetText("PvP", 2);
 			string strTitle = ValtaNix.NTextManager.Instance.GetText("PvP", 170);
@@ -466,12 +466,12 @@ public class PVP_GuildBattleDlg : UIForm
 		GameDef.E_PVP_GUILDBATTLE_STATE eBattleState	= NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State();
 		switch( eBattleState )
 		{
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_SELECT:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHING:
 			{
 				_Send_GuildBattleJoin( true );
 			}
 			break;
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_WAITING_RESULT:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_END:
 			{
 				_Send_GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_REQ();
 			}
@@ -481,7 +481,7 @@ public class PVP_GuildBattleDlg : UIForm
 
 	private void OnClick_UserJoin()
 	{
-		if( NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() != GameDef.E_PVP_GUILDBATTLE_STATE.E_CONSCRIPT_ANNOUNCE )
+		if( NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() != GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN )
 		{
 			return;
 		}
@@ -864,15 +864,15 @@ public class PVP_GuildBattleDlg : UIForm
 		switch( ( GameDef.E_PVP_GUILDBATTLE_STATE )e_GuildBattleState )
 		{
 		// 길드전 요일 귀환
-		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_SELECT:
-		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_PREPARE:
-		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_WAITING_RESULT:
+		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHING:
+		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED:
+		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_END:
 			{			
 				Set_LeagueInfo_Preparing( e_GuildBattleState, strTime );
 			}
 			break;
 		// 징집 공고
-		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_CONSCRIPT_ANNOUNCE:		
+		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN:		
 			{
 				// Guilds that did not sign up see the preparing panel even during conscription or
 				// the war itself.
@@ -886,7 +886,7 @@ public class PVP_GuildBattleDlg : UIForm
 				}
 			}		
 			break;
-		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_WAR:
+		case	GameDef.E_PVP_GUILDBATTLE_STATE.E_BATTLE_START:
 			{
 				if( NrTSingleton<PVP_GuildBattleManager>.Instance.IsMyGuildJoin  == true )
 				{
@@ -910,7 +910,7 @@ public class PVP_GuildBattleDlg : UIForm
 	
 		switch( ( GameDef.E_PVP_GUILDBATTLE_STATE)e_GuildBattleState )
 		{
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_SELECT:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHING:
 			{
 				State_RemainTime_Setting( "PvP", 124, true );		// 길드전 잔여기간
 				State_Active_Setting( false, false, true, false);	// 길드전 참여
@@ -918,21 +918,21 @@ public class PVP_GuildBattleDlg : UIForm
 			}
 			break;
 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_PREPARE:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED:
 			{
 				State_RemainTime_Setting( string.Empty, 0, false);
 				State_Active_Setting( false, false, false, false );
 			}
 			break;
 	 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_CONSCRIPT_ANNOUNCE:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN:
 			{
 				State_RemainTime_Setting( "PvP", 124, true );		// 길드전 잔여기간 
 				State_Active_Setting( false, false, false, false );	// 길드전 참여 
 			}
 			break;
 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_WAR:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_BATTLE_START:
 			{
 				State_RemainTime_Setting( "PvP",	202, true);
 				State_Active_Setting( false, false, false, false);
@@ -940,7 +940,7 @@ public class PVP_GuildBattleDlg : UIForm
 			}
 			break;
 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_WAITING_RESULT:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_END:
 			{
 				m_League_Info_UI.Preparing_UI.Label_Join.text = "결과 확인";
 
@@ -968,7 +968,7 @@ public class PVP_GuildBattleDlg : UIForm
 		m_League_Info_UI.Set_Active_UI( true );
 		switch( ( GameDef.E_PVP_GUILDBATTLE_STATE )e_GuildBattleState )
 		{
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_CONSCRIPT_ANNOUNCE:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN:
 			{
 				State_RemainTime_Setting( "PvP", 124, true );	// 길드전 잔여기간
 				Set_SelectGeneral_Info();
@@ -980,7 +980,7 @@ public class PVP_GuildBattleDlg : UIForm
 			}
 			break;
 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_WAR:
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_BATTLE_START:
 			{
 				State_RemainTime_Setting( "PvP", 124, true );	// 길드전 잔여기간
 

@@ -228,7 +228,7 @@ public class PVP_GuildBattleManager : NrTSingleton<PVP_GuildBattleManager>
 	/// </summary>
 	public SpecialMsgBoxDlg OpenHelpMsgBox(string a_strEnemyGuildName)
 	{
-		if (Get_State() != GameDef.E_PVP_GUILDBATTLE_STATE.BATTLE)
+		if (Get_State() != GameDef.E_PVP_GUILDBATTLE_STATE.E_BATTLE_START)
 		{
 			return null;
 		}

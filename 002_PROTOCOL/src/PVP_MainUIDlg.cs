@@ -1408,7 +1408,7 @@ public class PVP_MainUIDlg : UIForm
 
 	private void Update_PVP_Notify()
 	{	
-		if ( NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() != GameDef.E_PVP_GUILDBATTLE_STATE.E_PVP_GUILDBATTLE_BATTLING )
+		if ( NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() != GameDef.E_PVP_GUILDBATTLE_STATE.E_BATTLE_START )
 		{	
 			return;
 		}	

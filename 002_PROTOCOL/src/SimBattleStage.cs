@@ -2511,7 +2511,7 @@ public class SimBattleStage : AStage {
         sim.EnqueSyncMessage(new SimInitData(GameDef.SIMULATOR_SYNC, GameDef.SIMULATOR_UPDATETIME,
 			(short) usemapControl.mapKind, (short) usemapUnique,
 			GlobalFunc.init_rid, 7, isCPUBattle, randSeed, 0, 0, GlobalFunc.init_cuid, false,
-			(byte)GameDef.eUseMapBattleType.USEMAP, GameDef.PLAYTIME_SEC_PVP,
+			(byte)GameDef.E_PVP_BattleType.eUseMapBattle, GameDef.PLAYTIME_SEC_PVP,
 			-10000, groundMapKind.ToString(), 0, 0, NrTSingleton<CUser>.Instance.HashLogWrite));
         
         sim.skipSync = isCPUBattle;

@@ -623,7 +623,7 @@ class SubBattleRoomViewer
         BaseTable.NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(kind, BaseTable.NrUnitInfoType.NONE);
         // 드랍 리밋.
         if (readOnly_DropLimit.CanDrop(info.Space) == false &&
-            eType != GameDef.eReserveUnitType.ITEM)
+            eType != GameDef.eReserveUnitType.RUT_BEACON_ATTACKER)
             return false;
 
         if(SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).CanGeneralDeploy(kind) == false && info.Type == (int)BaseTable.NrUnitInfoType.GENERAL)
@@ -1368,7 +1368,7 @@ class SubBattleRoomViewer
 
                 // Quest items come first in the list and normal items last; supported items are
                 // tagged SUPPORT and all others QUEST_ITEM.
-                GameDef.eReserveUnitType type = obj.supported ? GameDef.eReserveUnitType.SUPPORT : GameDef.eReserveUnitType.QUEST_ITEM;
+                GameDef.eReserveUnitType type = obj.supported ? GameDef.eReserveUnitType.SUPPORT : GameDef.eReserveUnitType.RUT_QUEST;
                 repunit.SetSupportUnitType(type);
                 reservedtotalunitlist.Add(repunit);
             }
@@ -1415,7 +1415,7 @@ class SubBattleRoomViewer
                     continue;
 
                 ReserveUnitInfo repunit = new ReserveUnitInfo(obj.itemkind, obj.itemlevel, obj.itemnum, "Item");
-                GameDef.eReserveUnitType type = obj.supported ? GameDef.eReserveUnitType.SUPPORT : GameDef.eReserveUnitType.QUEST_ITEM;
+                GameDef.eReserveUnitType type = obj.supported ? GameDef.eReserveUnitType.SUPPORT : GameDef.eReserveUnitType.RUT_QUEST;
                 repunit.SetSupportUnitType(type);
                 reservedtotalunitlist.Add(repunit);
             }

@@ -64,7 +64,7 @@ public class UIEventUnitCondition : MonoBehaviour
 
         // Only workshops are searched. The other unit handlers differ only in building type:
         // stable, siege or academy.
-        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings((int)GameDef.eBUILDING_TYPE.eBUILDING_TYPE_WORKSHOP);
+        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings(GameDef.KIND_WORKSHOP);
         foreach (CTerritoryBuilding each in buildings)
         {
             // Buildings that are under construction, being upgraded or being repaired are skipped,
@@ -200,7 +200,7 @@ public class UIEventUnitCondition : MonoBehaviour
 
         CTerritoryBuilding building = null;
         long targetRemainTime = 0;
-        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings((int)GameDef.eBUILDING_TYPE.eBUILDING_TYPE_SIEGE);
+        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings(GameDef.KIND_FORGE);
 
         foreach (CTerritoryBuilding each in buildings)
         {
@@ -316,7 +316,7 @@ public class UIEventUnitCondition : MonoBehaviour
     {
         CTerritoryBuilding building = null;
 
-        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings((int)GameDef.eBUILDING_TYPE.eBUILDING_TYPE_INN);
+        List<CTerritoryBuilding> buildings = NrTSingleton<CTerritory>.Instance.GetBuildings(GameDef.KIND_MARKET);
 
         foreach (CTerritoryBuilding each in buildings)
         {

@@ -113,7 +113,7 @@ public class UIEventUnitInfo : MonoBehaviour
             return;
 
         //유닛이면
-        if (ui.Type == (int)GameDef.eUNIT_TYPE.eUNIT_TYPE_WARRIOR || ui.Type == (int)GameDef.eUNIT_TYPE.eUNIT_TYPE_DECORATION || ui.Type == (int)GameDef.eUNIT_TYPE.eUNIT_TYPE_HERO)
+        if (ui.Type == (int)GameDef.eUnitType.Soldier || ui.Type == (int)GameDef.eUnitType.Decoration || ui.Type == (int)GameDef.eUnitType.General)
         {
             NrTSingleton<HelpUnitUIManager>.Instance.ShowUI(kind);
         }

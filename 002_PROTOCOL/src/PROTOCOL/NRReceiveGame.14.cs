@@ -565,7 +565,7 @@ namespace PROTOCOL
 					NrTSingleton<PVP_GuildBattleManager>.Instance.Send_GuildBattle_IsJoin_MyGuild();
 					break;
 
-				case GameDef.E_PVP_GUILDBATTLE_STATE.IN_PROGRESS:
+				case GameDef.E_PVP_GUILDBATTLE_STATE.E_BATTLE_START:
 					System_MessageID = 7;
 					break;
 				
@@ -595,7 +595,7 @@ namespace PROTOCOL
 			GS_GM_PVP_GUILDBATTLE_NFY kGS_GM_PVP_GUILDBATTLE_NFY = kDeserializePacket.GetPacket<GS_GM_PVP_GUILDBATTLE_NFY>();
 			
 			// Values at or above NONE are not valid states and are ignored.
-			if(kGS_GM_PVP_GUILDBATTLE_NFY.byGuildBattleType >= (int)GameDef.E_PVP_GUILDBATTLE_STATE.E_NONE)
+			if(kGS_GM_PVP_GUILDBATTLE_NFY.byGuildBattleType >= (int)GameDef.E_PVP_GUILDBATTLE_STATE.E_MAX_SIZE)
 				return;
 
 			string Message = string.Format("GM Control : 동맹대전 상태변환 - {0}", (GameDef.E_PVP_GUILDBATTLE_STATE)kGS_GM_PVP_GUILDBATTLE_NFY.byGuildBattleType);

@@ -310,7 +310,7 @@ namespace PROTOCOL
 				}
 				else if (null != BattleRoomViewer.Instance)
 				{
-					foreach (KeyValuePair<int, ACInt32> unit in BattleRoomViewer.Instance.GetReservedUnitList(GameDef.eReserveUnitType.QUEST_BACKUP))
+					foreach (KeyValuePair<int, ACInt32> unit in BattleRoomViewer.Instance.GetReservedUnitList(GameDef.eReserveUnitType.RUT_QUEST))
 					{
 						// 난입 장수가 시뮬레이터 통합 테이블에 없다면 추가하지 않는다.
 						NrUnitInfo kTempInfo = NrTSingleton<TableUnitInfo>.Instance.Get(unit.Key, kKind);
