@@ -15,5 +15,11 @@ namespace BaseTable
 		NORMAL = SIEGE,
 		Normal = SIEGE,
 		NONE = SIEGE,
+		UnitField = SIEGE,
+		None = SIEGE,
+		/// <summary>
+		/// The PvP units are the RTS table (pvpunitinfo.txt loads as RTS).
+		/// </summary>
+		PVP = RTS,
 	}
 }

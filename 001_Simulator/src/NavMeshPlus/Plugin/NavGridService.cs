@@ -44,6 +44,25 @@ namespace NavMeshPlus.Plugin
 		public NavGridService navGridSearcher { get { return this; } }
 
 		public int GetSize() { return gridCells.size; }
+
+		/// <summary>
+		/// True when a map with cells is loaded.
+		/// </summary>
+		public bool isMapExist { get { return gridCells != null && gridCells.cells.Count > 0; } }
+
+		/// <summary>
+		/// Forgets every agent and every queued path request (a battle is over).
+		/// </summary>
+		public void ClearNavAgent()
+		{
+			for (int i = 0; i < agents.Count; i++)
+			{
+				if (agents[i].Cell != null)
+					agents[i].Cell.cellAgentList.Remove(agents[i]);
+			}
+			agents.Clear();
+			pathRequests.Clear();
+		}
 		public float GetXOrigin() { return gridCells.xOrigin; }
 		public float GetZOrigin() { return gridCells.zOrigin; }
 
@@ -147,6 +166,16 @@ namespace NavMeshPlus.Plugin
 			GridCell cell = agent.Cell;
 			if (cell != null)
 				cell.cellAgentList.Remove(agent);
+		}
+
+		/// <summary>
+		/// Drops every agent and its pending path request, as a stage leaves its battle.
+		/// </summary>
+		public void ClearNavAgent()
+		{
+			for (int i = agents.Count - 1; i >= 0; --i)
+				RemoveNavAgent(agents[i]);
+			pathRequests.Clear();
 		}
 
 		public void RequestFindPath(INavAgent agent)
