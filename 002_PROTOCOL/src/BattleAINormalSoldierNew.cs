@@ -263,7 +263,7 @@ public class BattleAINormalSoldierNew : BattleAIOrder
                         _searchATB = 0;
                     }
 
-                    var target = NrTSingleton<BattleRoom>.Instance.FindEnemy(_unit, null, null, GameDef.eUnitType.__NULL_UNITTYPE__, _searchATB);
+                    var target = NrTSingleton<BattleRoom>.Instance.FindEnemy(_unit, null, null, GameDef.eUnitType.Invalid, _searchATB);
                     if (target == null)
                     {
                         _unit.Target = null;

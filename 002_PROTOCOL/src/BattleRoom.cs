@@ -442,7 +442,7 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 		{
 			return null;
 		}
-		if (unitType != eUnitType.__NULL_UNITTYPE__ && found.UnitType != unitType)
+		if (unitType != eUnitType.Invalid && found.UnitType != unitType)
 		{
 			return null;
 		}

@@ -18,7 +18,7 @@ public class ModeChangeAdviceManager : NrTSingleton<ModeChangeAdviceManager>
 	public void CheckModeChangeAdvice()
 	{
 		// 자동 전쟁
-		if (CanShowModeChangeAdvice(GameDef.E_USER_ACTION_FLAG.ACTIONFLAG_ADVICE_AUTO_WAR))
+		if (CanShowModeChangeAdvice(GameDef.E_USER_ACTION_FLAG.E_USER_ACTION_FLAG_SHOW_ADVICE))
 		{
 			// Entry 10005 of the contents constant table gives the quest that must be complete for
 			// the auto war notice.
@@ -33,7 +33,7 @@ public class ModeChangeAdviceManager : NrTSingleton<ModeChangeAdviceManager>
 		}
 
 		// PVP
-		if (CanShowModeChangeAdvice(GameDef.E_USER_ACTION_FLAG.ACTIONFLAG_ADVICE_AUTO_WAR))
+		if (CanShowModeChangeAdvice(GameDef.E_USER_ACTION_FLAG.E_USER_ACTION_FLAG_SHOW_ADVICE))
 		{
 			// Entry 10004 gives the PVP quest. The PVP tutorial flag must also be set.
 			NrContentsConstant constant = NrTSingleton<TableContentsConstant>.Instance.Get(10004);

@@ -280,7 +280,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
 	{
 		// Each promotion shows only while its user action flag is unset; sending the flag set
 		// request makes it a one-time dialog.
-		if( CanShowMoneyPromotion(GameDef.E_USER_ACTION_FLAG.VIEW_MONEY_PROMOTION3) == true )
+		if( CanShowMoneyPromotion(GameDef.E_USER_ACTION_FLAG.E_USER_ACTION_FLAG_SHOW_MONEY_PROMOTION_FIRST) == true )
 		{
 			// Table row 20000 supplies the quest whose completion unlocks this promotion; a
 			// missing row skips it.
@@ -293,7 +293,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
 					if( GetTotalCount() > 0)
 					{
 						MoneyPromotionDlg dlg = UIFormManager.Instance.OpenUIForm<MoneyPromotionDlg>("MoneyPromotion3",TsLoadRequest.LoadType.None, "UI Root (2D)"); 
-						ShowMoneyPromotion(GameDef.E_USER_ACTION_FLAG.VIEW_MONEY_PROMOTION3);
+						ShowMoneyPromotion(GameDef.E_USER_ACTION_FLAG.E_USER_ACTION_FLAG_SHOW_MONEY_PROMOTION_FIRST);
 					}
 				}
 			}
@@ -302,7 +302,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
 
 		// Both checks run in one call, so if both conditions hold the dialog is opened twice and
 		// both flags are sent.
-		if( CanShowMoneyPromotion(GameDef.E_USER_ACTION_FLAG.VIEW_MONEY_PROMOTION4) == true )
+		if( CanShowMoneyPromotion(GameDef.E_USER_ACTION_FLAG.E_USER_ACTION_FLAG_SHOW_MONEY_PROMOTION_SECOND) == true )
 		{
 			NrPvpComingSoon nrComingSoft =  NrTSingleton<TablePvpComingSoon>.Instance.Get(20001);
 			if( nrComingSoft != null)
@@ -312,7 +312,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
 					if( GetTotalCount() > 0)
 					{
 						MoneyPromotionDlg dlg = UIFormManager.Instance.OpenUIForm<MoneyPromotionDlg>("MoneyPromotion3",TsLoadRequest.LoadType.None, "UI Root (2D)"); 
-						ShowMoneyPromotion(GameDef.E_USER_ACTION_FLAG.VIEW_MONEY_PROMOTION4);
+						ShowMoneyPromotion(GameDef.E_USER_ACTION_FLAG.E_USER_ACTION_FLAG_SHOW_MONEY_PROMOTION_SECOND);
 					}
 				}
 			}

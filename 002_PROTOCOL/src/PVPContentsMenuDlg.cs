@@ -142,11 +142,11 @@ public class PVPContentsMenuDlg : UIForm
 		// An unlisted state leaves nStringKind at 0, and text 0 is requested.
 		switch( (GameDef.E_PVP_GUILDBATTLE_STATE)e_GuildBattleState )
 		{
-		case GameDef.E_PVP_GUILDBATTLE_STATE.PGS_APPLICATION			: nStringKind = 184; break; // “지원 하기” 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.PGS_MATCHING_START			: nStringKind = 186; break; // “매칭 중” 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.PGS_MATCHING_SAVE			: nStringKind = 187; break; // “매칭 중” 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.PGS_LEAGUE					: nStringKind = 188; break; // “리그전 중” 
-		case GameDef.E_PVP_GUILDBATTLE_STATE.PGS_LEAGUE_RESULT			: nStringKind = 189; break; // “리그 결과”
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN			: nStringKind = 184; break; // “지원 하기” 
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHING			: nStringKind = 186; break; // “매칭 중” 
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHED			: nStringKind = 187; break; // “매칭 중” 
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_BATTLE_START					: nStringKind = 188; break; // “리그전 중” 
+		case GameDef.E_PVP_GUILDBATTLE_STATE.E_END			: nStringKind = 189; break; // “리그 결과”
 		}
 
 		UpdateInfo.Label_Condition.text = NTextManager.Instance.GetText( "PVP", nStringKind );
