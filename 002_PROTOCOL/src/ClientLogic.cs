@@ -75,7 +75,7 @@ public class ClientLogic : NrTSingleton<ClientLogic>
                 ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(guildID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.ALLI_FACE);
             }
         }
-        else if (_reqType == GameDef.eOTPRequestType.NOTICE)
+        else if (_reqType == GameDef.eOTPRequestType.OTPREQ_NEWS)
         {
             if (ValtaNix.AuthServer.Connector.Instance != null)
                 ValtaNix.AuthServer.Connector.Instance.OTP_AuthKey(NrTSingleton<CUser>.Instance.UID.ToString(), masterID, loginTryType, NrTSingleton<LoginStageWorker>.Instance.GetRecentConnectWorldID().ToString(), OTP_EXTRATYPE.USER_FACE);
@@ -151,7 +151,7 @@ public class ClientLogic : NrTSingleton<ClientLogic>
                 // Only the URL is built here; the web view opens on the next Update call.
                 _isShowWebView = true;
             }
-            else if (_reqType == GameDef.eOTPRequestType.NOTICE)
+            else if (_reqType == GameDef.eOTPRequestType.OTPREQ_NEWS)
             {
                 _sbTempString.Length = 0;
                 _sbTempString.AppendFormat(URL_FORMAT_NEWS, NBuildSettings.Instance.GetApplier<BS_ProjectTT>().WebURL, otpAuthKey[(int)_reqType]);
