@@ -183,17 +183,17 @@ public class CGF_GuildDlg_MemberList :  CustomGridFunction
 			lb_other_news_available.text = iNewsNum.ToString();
 
 			// For other members, the rank label is hidden only for M_RULE.
-			lb_other_position.gameObject.SetActive(( kData.GetRank() != GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.M_RULE) );
+			lb_other_position.gameObject.SetActive(( kData.GetRank() != GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_NEW) );
 			lb_other_position.text = kData.GetRankText();
 
 			// The balloon is hidden first and then set again below, so a reused row never keeps
 			// the previous member's state.
 			trans_other_ballon.gameObject.SetActive(false);
 
-			bool bboss = kData.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.OWNER;
+			bool bboss = kData.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER;
 			spr_other_boss.gameObject.SetActive (bboss);
 
-			bool bhaba = kData.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NEW ;
+			bool bhaba = kData.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_NEW ;
 			trans_other_ballon.gameObject.SetActive(bhaba);
 
 			// The item balloon shows when GuildItemManager reports an entry for this member.
@@ -239,12 +239,12 @@ public class CGF_GuildDlg_MemberList :  CustomGridFunction
 
 			// For your own row the rank label shows for ENGINEER and above. This relies on the
 			// rank enum's numeric order.
-			lb_mine_position.gameObject.SetActive( ( kData.GetRank() >= GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.ENGINEER ) );
+			lb_mine_position.gameObject.SetActive( ( kData.GetRank() >= GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MEMBER ) );
 			lb_mine_position.text = kData.GetRankText();
 
 			trans_mine_ballon.gameObject.SetActive(false);
 
-			bool bboss = kData.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.OWNER;
+			bool bboss = kData.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER;
 
 			spr_mine_boss.gameObject.SetActive (bboss);
 

@@ -73,7 +73,7 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
 
         lb_name.text = member.GetCharName();
         // Temporary members have no rank label shown, though its text is still set.
-        lb_position.gameObject.SetActive(member.GetRank() != NewGuildDefine.eNEWGUILD_MEMBER_RANK.TEMP);
+        lb_position.gameObject.SetActive(member.GetRank() != NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_NEW);
         lb_position.text = NrTSingleton<NewGuildManager>.Instance.GetRankText(member.GetRank());
 
         System.DateTime due = PublicMethod.GetDueDate(member.GetLoginDate());
@@ -84,7 +84,7 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
         NrTSingleton<CTextParser>.Instance.ReplaceParam(ref str_param, str, "param1", due.Year, "param2", due.Month, "param3", due.Day);
         lb_lastlogin.text = str_param;
 
-        bool check_boss = (member.GetRank() == NewGuildDefine.eNEWGUILD_MEMBER_RANK.BOSS);
+        bool check_boss = (member.GetRank() == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER);
         spr_boss.gameObject.SetActive(check_boss);
 
         // 방출 버튼
@@ -92,9 +92,9 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
 
         // Expel is offered only when the viewer's rank compares greater than the target's, so it
         // depends on the rank enum's numeric order.
-        if (my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.BOSS ||
-            my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.ELDER ||
-            my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.NORMAL)
+        if (my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER ||
+            my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_SUBMASTER ||
+            my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MEMBER)
         {
             if (my_rank > member.GetRank())
             {
@@ -103,7 +103,7 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
         }
 
         // Boss and elder rows never get an expel button, whatever the viewer's rank.
-        if (member.GetRank() == NewGuildDefine.eNEWGUILD_MEMBER_RANK.BOSS || member.GetRank() == NewGuildDefine.eNEWGUILD_MEMBER_RANK.ELDER)
+        if (member.GetRank() == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER || member.GetRank() == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_SUBMASTER)
         {
             btn_out_show = false;
         }
@@ -115,11 +115,11 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
         // 보직자 임명 버튼
         var btn_setposition_show = false;
 
-        if (my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.BOSS || my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.ELDER)
+        if (my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER || my_rank == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_SUBMASTER)
         {
             // A newbie can only be appointed once the newbie limit time has passed since joining;
             // other ranks follow the same greater-than rank rule as expel.
-            if (member.GetRank() == NewGuildDefine.eNEWGUILD_MEMBER_RANK.NEWBIE)
+            if (member.GetRank() == NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_NEW)
             {
                 //길드 가입후 limitTime가 지난 길드원만 보직자 임명 가능함.
                 btn_setposition_show = (PublicMethod.time() > (member.GetJoinDate() + NrTSingleton<NewGuildManager>.Instance.GetNewbieLimitTime()));

@@ -408,9 +408,9 @@ public class GuildDlg : UIForm {
 			NewGuildMember mine = NrTSingleton<NewGuildManager>.Instance.GetMemberInfoFromPersonID(NrTSingleton<CUser>.Instance.UID);
 			GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK myRank = mine.GetRank();
 			// Only boss, vice boss and steward see the applicant tab.
-			if (myRank == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NEWGUILD_MEMBER_RANK_BOSS
-				|| myRank == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NEWGUILD_MEMBER_RANK_VICE_BOSS
-				|| myRank == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NEWGUILD_MEMBER_RANK_STEWARD)
+			if (myRank == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER
+				|| myRank == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_SUBMASTER
+				|| myRank == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_LEADER)
 			{
 				toggle_joinList.gameObject.SetActive(true);
 			}
@@ -1317,7 +1317,7 @@ public class GuildDlg : UIForm {
 		{
 			NewGuildMember mine = NrTSingleton<NewGuildManager>.Instance.GetMemberInfoFromPersonID(NrTSingleton<CUser>.Instance.UID);
 			// Push is allowed for steward rank and above, meaning enum values at or above STEWARD.
-			can_push = (mine.GetRank() >= GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NEWGUILD_MEMBER_RANK_STEWARD);
+			can_push = (mine.GetRank() >= GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_LEADER);
 		}
 		guildInfoData.btn_push.gameObject.SetActive(can_push);
 
@@ -1328,7 +1328,7 @@ public class GuildDlg : UIForm {
 			NewGuildMember me = NrTSingleton<NewGuildManager>.Instance.GetMemberInfoFromPersonID(NrTSingleton<CUser>.Instance.UID);
 			if (me != null)
 			{
-				can_policy = (me.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.NEWGUILD_MEMBER_RANK_BOSS);
+				can_policy = (me.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER);
 			}
 		}
 		guildInfoData.btn_editNotice.gameObject.SetActive(can_policy);

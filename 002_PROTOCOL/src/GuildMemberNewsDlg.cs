@@ -331,7 +331,7 @@ public class GuildMemberNewsDlg : UIForm
 		// 내 계급이 부길드장 이상이어야 하고,
 		// 내 계급이 targetRank보다 높아야겠다.
 		// - 5는 길드장. 길드장은 누구도 수정할 수 없으므로 제외한다.
-		if( myRank >= NewGuildDefine.eNEWGUILD_MEMBER_RANK.GUILD_MEMBER_RANK_VICEMASTER && 
+		if( myRank >= NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_SUBMASTER && 
 			myRank > targetRank )
 		{
 			included = true;
@@ -427,7 +427,7 @@ public class GuildMemberNewsDlg : UIForm
 			return;
 		
 		// 내 계급이 길드장이면 길드 해체
-		if( member.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.GUILD_MEMBER_RANK_GUILDMASTER )
+		if( member.GetRank() == GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER )
 		{
 			string title = ValtaNix.NTextManager.Instance.GetText("Interface", "395");
 			string message = ValtaNix.NTextManager.Instance.GetText("Interface", "175");                    // 정말로 해체하시겠습니까?

@@ -222,7 +222,7 @@ public static class InstantObjectManager
 		return Make( prefName, pos, time, 0f, parent, Vector3.zero, 0f, scale, false, true, false );
 	}
 
-	public static GameObject MakeWideMagic( string prefName, Vector3 pos, float time, float endTime, GameObject parent, float scale, bool bSingle )
+	public static GameObject MakeWideMagic( string prefName, Vector3 pos, float time, float endTime, GameObject parent, float scale, bool bSingle = false )
 	{
 		return Make( prefName, pos, time, endTime, parent, Vector3.zero, 0f, scale, false, true, bSingle );
 	}

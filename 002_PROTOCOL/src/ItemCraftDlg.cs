@@ -256,15 +256,15 @@ public class ItemCraftDlg : NrTSingleton<ItemCraftDlg> {
 	//--------------------------------------------------------------------------
 	private void UpdateCancelButton()
 	{
-		CItemWaitQue itemwaitque = NrTSingleton<ItemMake>.Instance.GetItemWaitQue();
-		List<CItemWaitQue.ObjWait> ques = itemwaitque.waitQue;
+		CWaitQue itemwaitque = NrTSingleton<ItemMake>.Instance.GetItemWaitQue();
+		List<CWaitQue.ObjWait> ques = itemwaitque.waitQue;
 		int idx = 0;
 		// Queue entries fill buttons from the first; entries past the number of buttons are not
 		// shown.
 		for (int i = 0; i < ques.Count; ++i) {
 			CancelButton button = cancel_buttons[idx];
 			button.transform.gameObject.SetActive(true);
-			CItemWaitQue.ObjWait wait = ques[i];
+			CWaitQue.ObjWait wait = ques[i];
 			int level = NrTSingleton<Inventory>.Instance.GetItemLevel(wait.Kind);
 			BaseTable.NrItemInfo item = NrTSingleton<BaseTable.TableItem>.Instance.Get(wait.Kind, level);
 			button.button.data = wait.Kind;

@@ -7,6 +7,6 @@ namespace PROTOCOL.GAME
 		[Length(11)]
 		public char[] strGuildName;
 		public int i32Result;
-		public int ApplicantInfo;
+		public PROTOCOL.COMMON.NEWGUILDMEMBER_APPLICANT_INFO ApplicantInfo = new PROTOCOL.COMMON.NEWGUILDMEMBER_APPLICANT_INFO();
 	}
 }

@@ -9,7 +9,7 @@ namespace PROTOCOL.GAME
 		public int bApprove;
 		[Length(21)]
 		public char[] strName_NewMember;
-		public int NewGuildMemberInfo;
+		public PROTOCOL.COMMON.NEWGUILDMEMBER_INFO NewGuildMemberInfo = new PROTOCOL.COMMON.NEWGUILDMEMBER_INFO();
 		[Length(11)]
 		public char[] strGuildName;
 		public long i64CurGuildID;
