@@ -4397,17 +4397,17 @@ class CTerritory : NrTSingleton<CTerritory>
                     }
                 }
                 break;
-            case GameDef.eSOLIDER_TYPE.MEN:
+            case GameDef.eSOLIDER_TYPE.NORMAL:
                 {
                     buildings = GetBuildings((int)GameDef.eBUILDING_ID.ARMY_CAMP, true, false, false);
                 }
                 break;
-            case GameDef.eSOLIDER_TYPE.HORSE:
+            case GameDef.eSOLIDER_TYPE.CAVALRY:
                 {
                     buildings = GetBuildings((int)GameDef.eBUILDING_ID.CAVALRY_CAMP, true, false, false);
                 }
                 break;
-            case GameDef.eSOLIDER_TYPE.SPECIAL:
+            case GameDef.eSOLIDER_TYPE.MECHANIC:
                 {
                     buildings = GetBuildings((int)GameDef.eBUILDING_ID.WORKSHOP, true, false, false);
                 }
@@ -4588,14 +4588,14 @@ class CTerritory : NrTSingleton<CTerritory>
             {
                 case (int)GameDef.eBUILDING_ID.ARMY_CAMP:
                     {
-                        totalPop = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.MEN);
-                        maxCapacity = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.MEN);
+                        totalPop = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.NORMAL);
+                        maxCapacity = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.NORMAL);
                     }
                     break;
                 case (int)GameDef.eBUILDING_ID.CAVALRY_CAMP:
                     {
-                        totalPop = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.HORSE);
-                        maxCapacity = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.HORSE);
+                        totalPop = NrTSingleton<CTerritory>.Instance.GetTotalUnitCapacity(GameDef.eSOLIDER_TYPE.CAVALRY);
+                        maxCapacity = NrTSingleton<CTerritory>.Instance.GetMaxSoldier(GameDef.eSOLIDER_TYPE.CAVALRY);
                     }
                     break;
             }

@@ -366,7 +366,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 			}
 			else
 			{
-				if (!TableBuildingInfo.IsCamp(building.kind) && building.kind != (int)GameDef.eBUILDING_KIND.BARRACKS) continue;
+				if (!TableBuildingInfo.IsCamp(building.kind) && building.kind != (int)GameDef.eBUILDING_ID.BARRACK) continue;
 			}
 
 			buildings.Add(building);
@@ -484,7 +484,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	//다른유저 거점에 보내진 부대(파수병)
 	public void CreateBeaconUnitObject()
 	{
-		CTerritoryBuilding camp = GetBuilding((int)GameDef.eBUILDING_KIND.EVENT_BEACON_TOWER);//20121219 뉴거점
+		CTerritoryBuilding camp = GetBuilding((int)GameDef.eBUILDING_ID.BEACON);//20121219 뉴거점
 		if (camp == null) return;
 
 		if (BeaconUnitList.Count <= 0) return;
@@ -684,7 +684,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	{
 		Int64 sum = 0;
 
-		List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_KIND.BARRACKS, true, false, false);
+		List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_ID.BARRACK, true, false, false);
 		if (buildings == null) return 0;
 		
 		foreach( CTerritoryBuilding building in buildings )
@@ -701,7 +701,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	{
 		int sum = 0;
 
-		List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_KIND.PALACE, true, false, false);
+		List<CTerritoryBuilding> buildings = GetBuildings((int)GameDef.eBUILDING_ID.PALACE, true, false, false);
 		if (buildings == null) return 0;
 					
 		foreach( CTerritoryBuilding building in buildings )
@@ -729,7 +729,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 	}
 	public void DestroyBeaconInfo()
 	{
-		CTerritoryBuilding building = GetBuilding((int)GameDef.eBUILDING_KIND.EVENT_BEACON_TOWER);//20121219 뉴거점
+		CTerritoryBuilding building = GetBuilding((int)GameDef.eBUILDING_ID.BEACON);//20121219 뉴거점
 		if(building == null)	return;
 		
 		CTerritoryCampData camp = building.GetCampData();

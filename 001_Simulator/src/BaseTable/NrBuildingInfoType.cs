@@ -14,5 +14,9 @@ namespace BaseTable
 		NORMAL = SIEGE,
 		Normal = SIEGE,
 		NONE = SIEGE,
+		BuildingField = SIEGE,
+		None = SIEGE,
+		ORIGINAL = SIEGE,
+		Level = SIEGE,
 	}
 }

@@ -115,7 +115,7 @@ namespace Simulator
 		eType type;
 		int totPlunderResource;
 		int bonusResource;
-		bool isDefenseMode;
+		public bool isDefenseMode;
 		byte pvpBattleType;
 		float siegePlayTime;
 		long defenseUid;
@@ -478,20 +478,6 @@ namespace Simulator
 		{
 			BattlePlayer player = GetPlayer(uid);
 			return player != null ? player.teamID : -1;
-		}
-
-		/// <summary>
-		/// How many players in the room are played by people.
-		/// </summary>
-		public int GetUserCnt()
-		{
-			int count = 0;
-			for (int i = 0; i < playerList.Count; i++)
-			{
-				if (playerList[i].PLAYERTYPE == BattlePlayer.eType.PC)
-					count++;
-			}
-			return count;
 		}
 
 		public List<long> GetAllPlayerUIDList()
