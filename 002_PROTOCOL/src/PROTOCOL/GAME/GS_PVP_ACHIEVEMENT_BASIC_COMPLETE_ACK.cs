@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int Cash;
-		public int IsComplete;
+		public bool IsComplete;
 		public int Kind;
 	}
 }

@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public int Kind;
-		public int Step;
+		public byte Step;
 		public int Rice;
 		public int Tree;
 		public int Exp;

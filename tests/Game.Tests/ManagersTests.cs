@@ -1,0 +1,48 @@
+using PROTOCOL.COMMON;
+using UnityEngine;
+using Xunit;
+
+public class ManagersTests
+{
+	[Fact]
+	public void TheSchoolSearchNamesThePickedSchoolOfItsKindOnly()
+	{
+		LocalCommunityManager kManager = NrTSingleton<LocalCommunityManager>.Instance;
+		kManager.ClearAllInfo();
+
+		LOCAL_COMMUNITY_SCHOOL_INFO kSchool = new LOCAL_COMMUNITY_SCHOOL_INFO();
+		kSchool.i32SchoolBNum = (int)LocalCommunityManager.eSchoolType.MIDDLE;
+		kSchool.i32SchoolSNum = 7;
+		TKString.StringChar( "Hill Middle", ref kSchool.SchoolName );
+		kManager.AddSchoolInfo( kSchool.i32SchoolBNum, kSchool.i32SchoolSNum, kSchool );
+		kManager.AddSchoolInfo( 9, 1, new LOCAL_COMMUNITY_SCHOOL_INFO() );
+
+		kManager.SetSelectSiNum( 3 );
+		Assert.False( kManager.IsValidSiGuNum() );
+		kManager.SetSelectGuNum( 5 );
+		kManager.SetSelectSchoolBNum( kSchool.i32SchoolBNum );
+		kManager.SetSelectSchoolSNum( 7 );
+
+		Assert.True( kManager.IsValidSiGuSchoolBNum() );
+		Assert.Equal( "Hill Middle", kManager.GetSelectSchoolName() );
+		Assert.Single( kManager.GetSchoolInfoList( LocalCommunityManager.eSchoolType.MIDDLE ) );
+		Assert.Empty( kManager.GetSchoolInfoList( LocalCommunityManager.eSchoolType.HIGH ) );
+	}
+
+	[Fact]
+	public void AGroupMoveStandsTheSelectedUnitsInASquareAroundTheDestination()
+	{
+		MainCameraController kCamera = new GameObject( "Main Camera" ).AddComponent<MainCameraController>();
+		GameObject[] kUnits = new GameObject[4];
+		for ( int i = 0; i < kUnits.Length; ++i )
+		{
+			kUnits[i] = new GameObject( "Unit" + i );
+			kCamera.Add_SelectGameObj( kUnits[i] );
+		}
+		Vector3 kDest = new Vector3( 10f, 0f, 10f );
+
+		Assert.Equal( new Vector3( 9f, 0f, 9f ), kCamera.GetUnitGroupMovePos( kUnits[0], kDest, 2f ) );
+		Assert.Equal( new Vector3( 11f, 0f, 11f ), kCamera.GetUnitGroupMovePos( kUnits[3], kDest, 2f ) );
+		Assert.Equal( kDest, kCamera.GetUnitGroupMovePos( new GameObject( "Other" ), kDest, 2f ) );
+	}
+}
