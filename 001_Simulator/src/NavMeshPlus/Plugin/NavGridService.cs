@@ -168,16 +168,6 @@ namespace NavMeshPlus.Plugin
 				cell.cellAgentList.Remove(agent);
 		}
 
-		/// <summary>
-		/// Drops every agent and its pending path request, as a stage leaves its battle.
-		/// </summary>
-		public void ClearNavAgent()
-		{
-			for (int i = agents.Count - 1; i >= 0; --i)
-				RemoveNavAgent(agents[i]);
-			pathRequests.Clear();
-		}
-
 		public void RequestFindPath(INavAgent agent)
 		{
 			pathRequests.Enqueue(agent);
