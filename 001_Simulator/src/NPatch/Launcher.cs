@@ -32,8 +32,34 @@ namespace NPatch
 		// The Android notification that shows the patch's download; cancelled when the app quits.
 		public static AndroidJavaObject _npatchNoti;
 
+		/// <summary>
+		/// The patch's thread. Abort asks it to stop: it stops at its next wait or file, without
+		/// finishing.
+		/// </summary>
+		public class PatchThread
+		{
+			Thread _thread;
+			volatile bool _aborted;
+
+			internal PatchThread(ThreadStart start)
+			{
+				_thread = new Thread(start);
+				_thread.IsBackground = true;
+			}
+
+			internal void Start() { _thread.Start(); }
+			public bool IsAlive { get { return _thread.IsAlive; } }
+			public void Abort() { _aborted = true; }
+
+			internal void CheckAbort()
+			{
+				if (_aborted)
+					throw new OperationCanceledException();
+			}
+		}
+
 		public Status _status = new Status();
-		public Thread thread;
+		public PatchThread thread;
 
 		LauncherHandler _handler;
 		string _localRoot;
@@ -62,8 +88,7 @@ namespace NPatch
 			_handler.status = _status;
 			_npatchNoti = new AndroidJavaObject("com.teldetec.npatch.PatchNotification", title);
 
-			thread = new Thread(Run);
-			thread.IsBackground = true;
+			thread = new PatchThread(Run);
 			thread.Start();
 			return true;
 		}
@@ -107,7 +132,10 @@ namespace NPatch
 					_handler.taskResult = Task.TaskResult.RUNNING;
 					Stage = NPATCHSTAGE.RUNNINGTASK;
 					while (_handler.taskResult != Task.TaskResult.COMPLETE)
+					{
+						thread.CheckAbort();
 						Thread.Sleep(10);
+					}
 					Stage = NPATCHSTAGE.CHECKTASK;
 
 					error = ERRORLEVEL.ERR_NETWORKEXCEPTION;
@@ -115,6 +143,7 @@ namespace NPatch
 					string tempRoot = Path.Combine(_localRoot, "patchtemp");
 					for (int i = 0; i < needed.Count; ++i)
 					{
+						thread.CheckAbort();
 						_handler.OnStartDownloadPack(needed[i].path, i);
 						byte[] content = client.GetByteArrayAsync(_remoteRoot + "/" + needed[i].path).Result;
 						string tempPath = Path.Combine(tempRoot, needed[i].path);
@@ -129,6 +158,7 @@ namespace NPatch
 					_status.packInstallSize = _status.totalDownloadProcessedSize;
 					for (int i = 0; i < needed.Count; ++i)
 					{
+						thread.CheckAbort();
 						_handler.OnStartInstallPack(needed[i].path, i);
 						string path = Path.Combine(_localRoot, needed[i].path);
 						Directory.CreateDirectory(Path.GetDirectoryName(path));
@@ -148,10 +178,16 @@ namespace NPatch
 				{
 					Stage = NPATCHSTAGE.STARTPRETASK;
 					while (Stage == NPATCHSTAGE.STARTPRETASK)
+					{
+						thread.CheckAbort();
 						Thread.Sleep(10);
+					}
 				}
 
 				Finish(ERRORLEVEL.SUCCESS, string.Empty);
+			}
+			catch (OperationCanceledException)
+			{
 			}
 			catch (Exception e)
 			{
