@@ -14,7 +14,7 @@ public partial class AttackMainPvPDlg : UIForm
             return;
         }
         // In practice mode, an active quest selection limit blocks siege-unit selection.
-        if (Simulator.SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)
+        if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)
         {
             List<int> selectLimitList = NrTSingleton<QuestManager>.Instance.GetSelectLimitList();
             if (selectLimitList.Count > 0)
@@ -506,7 +506,7 @@ public partial class AttackMainPvPDlg : UIForm
                 else
                 {
                     int kind = battleUnit.Kind;
-                    BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, Simulator.SimBattleStage.battleRoom.Type);
+                    BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, SimBattleStage.battleRoom.Type);
                     child.gameObject.SetActive(true);
                     UISprite uISprite = null;
                     this.BindControl<UISprite>(child, ref uISprite, "Sprite_Face", 0);
@@ -569,7 +569,7 @@ public partial class AttackMainPvPDlg : UIForm
                     }
                     child.gameObject.SetActive(true);
                     int kind = battleUnit.Kind;
-                    BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, Simulator.SimBattleStage.battleRoom.Type);
+                    BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind, SimBattleStage.battleRoom.Type);
                     BaseTable.NrMagicInfo useMagicInfo = battleUnit.GetUseMagicInfo();
                     if (useMagicInfo == null)
                     {
@@ -631,9 +631,9 @@ public partial class AttackMainPvPDlg : UIForm
         AttackMainPvPDlg.BottomLeftCtrl bottomLeftCtrl = this._bottomLeftCtrl;
         bottomLeftCtrl.Gameobj_BuildingCancel.SetActive(true);
         BaseTable.NrBuildingInfoType infoType = BaseTable.NrBuildingInfoType.SOLO_PVP;
-        if (Simulator.SimBattleStage.battleRoom != null)
+        if (SimBattleStage.battleRoom != null)
         {
-            infoType = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(Simulator.SimBattleStage.battleRoom.Type);
+            infoType = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(SimBattleStage.battleRoom.Type);
         }
         BaseTable.NrBuildingInfo nrBuildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(_kind, infoType);
         bottomLeftCtrl.Button_BuildingCanel.data = _kind;
@@ -653,7 +653,7 @@ public partial class AttackMainPvPDlg : UIForm
         {
             return;
         }
-        BaseTable.NrPvpTech nrPvpTech = NrTSingleton<BaseTable.TablePvpTech>.Instance.Get(_kind, Simulator.SimBattleStage.battleRoom.Type);
+        BaseTable.NrPvpTech nrPvpTech = NrTSingleton<BaseTable.TablePvpTech>.Instance.Get(_kind, SimBattleStage.battleRoom.Type);
         bottomLeftCtrl.Button_BuildingCanel.data = _kind;
         bottomLeftCtrl.Sprite_BuildingCancel.spriteName = nrPvpTech.imageName;
         bottomLeftCtrl.Label_BuildingCancel.gameObject.SetActive(false);
@@ -677,7 +677,7 @@ public partial class AttackMainPvPDlg : UIForm
         {
             return;
         }
-        BaseTable.NrPvpTech nrPvpTech = NrTSingleton<BaseTable.TablePvpTech>.Instance.Get(_kind, Simulator.SimBattleStage.battleRoom.Type);
+        BaseTable.NrPvpTech nrPvpTech = NrTSingleton<BaseTable.TablePvpTech>.Instance.Get(_kind, SimBattleStage.battleRoom.Type);
         bottomLeftCtrl.Button_BuildingCanel.data = _kind;
         bottomLeftCtrl.Sprite_BuildingCancel.spriteName = nrPvpTech.imageName;
         bottomLeftCtrl.Label_BuildingCancel.gameObject.SetActive(false);
@@ -697,9 +697,9 @@ public partial class AttackMainPvPDlg : UIForm
         }
         this._bottomLeftCtrl.Gameobj_BuildingCancel.SetActive(false);
         BaseTable.NrBuildingInfoType infoType = BaseTable.NrBuildingInfoType.SOLO_PVP;
-        if (Simulator.SimBattleStage.battleRoom != null)
+        if (SimBattleStage.battleRoom != null)
         {
-            infoType = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(Simulator.SimBattleStage.battleRoom.Type);
+            infoType = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(SimBattleStage.battleRoom.Type);
         }
         BaseTable.NrBuildingInfo nrBuildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(num, infoType);
         // Type is 0 when the kind is found in the building table and 1 otherwise, so the one
@@ -707,19 +707,19 @@ public partial class AttackMainPvPDlg : UIForm
         byte type = (nrBuildingInfo != null) ? (byte)0 : (byte)1;
         PROTOCOL.GAME.GS_PVP_BUILD_CANCEL_REQ gS_PVP_BUILD_CANCEL_REQ = new PROTOCOL.GAME.GS_PVP_BUILD_CANCEL_REQ();
         gS_PVP_BUILD_CANCEL_REQ.Type = type;
-        gS_PVP_BUILD_CANCEL_REQ.i32RoomID = Simulator.SimBattleStage.battleRoom.RoomID;
+        gS_PVP_BUILD_CANCEL_REQ.i32RoomID = SimBattleStage.battleRoom.RoomID;
         gS_PVP_BUILD_CANCEL_REQ.i64BuildID = selectObj.ID;
         gS_PVP_BUILD_CANCEL_REQ.i32TechKind = num;
         // The request is stamped two simulation frames ahead of the current one; the solo-play
         // message below uses the same frame so the local simulator applies it at the frame the
         // server copy names.
-        gS_PVP_BUILD_CANCEL_REQ.i32SoloClientFrame = Simulator.SimBattleStage.simulator.curSimFrame + 2;
+        gS_PVP_BUILD_CANCEL_REQ.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
         PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_BUILD_CANCEL_REQ, gS_PVP_BUILD_CANCEL_REQ);
-        if (Simulator.SimBattleStage.battleRoom.IsSoloPlay)
+        if (SimBattleStage.battleRoom.IsSoloPlay)
         {
             // Solo play has no server round trip to drive the simulator, so the same cancel is
             // queued locally with the same frame, type, building ID and kind.
-            Simulator.SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgBuildCancle(Simulator.SimBattleStage.simulator.curSimFrame + 2, type, selectObj.ID, num));
+            SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgBuildCancle(SimBattleStage.simulator.curSimFrame + 2, type, selectObj.ID, num));
         }
         if (selectObj is TBuildingObj)
         {
@@ -732,7 +732,7 @@ public partial class AttackMainPvPDlg : UIForm
     {
         // In practice mode, quest control takes over the remove-building button, and these calls
         // do nothing.
-        if (Simulator.SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE && this.IsQuestControl_RemoveBuilding)
+        if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE && this.IsQuestControl_RemoveBuilding)
         {
             return;
         }
@@ -742,7 +742,7 @@ public partial class AttackMainPvPDlg : UIForm
 
     public void ShowRemoveBuilding(TBuildingObj BuildingObj, bool bActive)
     {
-        if (Simulator.SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE && this.IsQuestControl_RemoveBuilding)
+        if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE && this.IsQuestControl_RemoveBuilding)
         {
             return;
         }
@@ -820,17 +820,17 @@ public partial class AttackMainPvPDlg : UIForm
             return;
         }
         PROTOCOL.GAME.GS_PVP_BUILD_REMOVE_REQ gS_PVP_BUILD_REMOVE_REQ = new PROTOCOL.GAME.GS_PVP_BUILD_REMOVE_REQ();
-        gS_PVP_BUILD_REMOVE_REQ.i32RoomID = Simulator.SimBattleStage.battleRoom.RoomID;
+        gS_PVP_BUILD_REMOVE_REQ.i32RoomID = SimBattleStage.battleRoom.RoomID;
         gS_PVP_BUILD_REMOVE_REQ.i32BuildID = selectObj.ID;
         // Type 0 starts a demolish; RemoveBuildingCancel sends the same packet with type 1 to undo
         // it.
         gS_PVP_BUILD_REMOVE_REQ.Type = 0;
-        gS_PVP_BUILD_REMOVE_REQ.i32SoloClientFrame = Simulator.SimBattleStage.simulator.curSimFrame + 2;
+        gS_PVP_BUILD_REMOVE_REQ.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
         PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_BUILD_REMOVE_REQ, gS_PVP_BUILD_REMOVE_REQ);
         // The remove button is held off for half a second so repeated taps do not send several
         // requests in a row.
         ButtonDelayManager.Instance.StartDelay(0.5f, this._bottomLeftCtrl.Button_RemoveBuilding);
-        if (Simulator.SimBattleStage.battleRoom.IsSoloPlay)
+        if (SimBattleStage.battleRoom.IsSoloPlay)
         {
             BaseTable.NrBattleConstant nrBattleConstant = NrTSingleton<BaseTable.TableBattleConstant>.Instance.Get("PVP_DEMOLISH_TIME");
             // Without the constant, the request has already gone to the server, but no local
@@ -842,8 +842,8 @@ public partial class AttackMainPvPDlg : UIForm
             // The demolish delay is a table value in seconds turned into frames. For example, a
             // value of 5 at 30 frames per second executes 150 frames after the current one. The
             // value is cast to int before the multiply, so any fraction of a second is dropped.
-            int executeSimFrame = (int)nrBattleConstant.Value * GameDef.SIMULATOR_FPS + Simulator.SimBattleStage.simulator.curSimFrame;
-            Simulator.SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgBuildRemove(Simulator.SimBattleStage.simulator.curSimFrame + 2, gS_PVP_BUILD_REMOVE_REQ.Type, executeSimFrame, selectObj.ID));
+            int executeSimFrame = (int)nrBattleConstant.Value * GameDef.SIMULATOR_FPS + SimBattleStage.simulator.curSimFrame;
+            SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgBuildRemove(SimBattleStage.simulator.curSimFrame + 2, gS_PVP_BUILD_REMOVE_REQ.Type, executeSimFrame, selectObj.ID));
         }
     }
 
@@ -856,21 +856,21 @@ public partial class AttackMainPvPDlg : UIForm
             return;
         }
         PROTOCOL.GAME.GS_PVP_BUILD_REMOVE_REQ gS_PVP_BUILD_REMOVE_REQ = new PROTOCOL.GAME.GS_PVP_BUILD_REMOVE_REQ();
-        gS_PVP_BUILD_REMOVE_REQ.i32RoomID = Simulator.SimBattleStage.battleRoom.RoomID;
+        gS_PVP_BUILD_REMOVE_REQ.i32RoomID = SimBattleStage.battleRoom.RoomID;
         gS_PVP_BUILD_REMOVE_REQ.i32BuildID = BuildingObj.ID;
         gS_PVP_BUILD_REMOVE_REQ.Type = 1;
-        gS_PVP_BUILD_REMOVE_REQ.i32SoloClientFrame = Simulator.SimBattleStage.simulator.curSimFrame + 2;
+        gS_PVP_BUILD_REMOVE_REQ.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
         PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_BUILD_REMOVE_REQ, gS_PVP_BUILD_REMOVE_REQ);
         ButtonDelayManager.Instance.StartDelay(0.5f, this._bottomLeftCtrl.Button_RemoveBuilding);
-        if (Simulator.SimBattleStage.battleRoom.IsSoloPlay)
+        if (SimBattleStage.battleRoom.IsSoloPlay)
         {
             BaseTable.NrBattleConstant nrBattleConstant = NrTSingleton<BaseTable.TableBattleConstant>.Instance.Get("PVP_DEMOLISH_TIME");
             if (nrBattleConstant == null)
             {
                 return;
             }
-            int executeSimFrame = (int)nrBattleConstant.Value * GameDef.SIMULATOR_FPS + Simulator.SimBattleStage.simulator.curSimFrame;
-            Simulator.SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgBuildRemove(Simulator.SimBattleStage.simulator.curSimFrame + 2, gS_PVP_BUILD_REMOVE_REQ.Type, executeSimFrame, BuildingObj.ID));
+            int executeSimFrame = (int)nrBattleConstant.Value * GameDef.SIMULATOR_FPS + SimBattleStage.simulator.curSimFrame;
+            SimBattleStage.simulator.EnqueSyncMessage(new Simulator.SimMsgBuildRemove(SimBattleStage.simulator.curSimFrame + 2, gS_PVP_BUILD_REMOVE_REQ.Type, executeSimFrame, BuildingObj.ID));
         }
     }
 

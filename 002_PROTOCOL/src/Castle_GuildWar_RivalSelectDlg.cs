@@ -242,11 +242,11 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 		m_Label_RemainTime.text = MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetRemainTime();
 
 		// 보상 버튼 활성화
-		m_Btn_Reward.gameObject.SetActive( MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetState() == DEFINE.eSTATE.SGS_REWARD_END || MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsRewardIng );
+		m_Btn_Reward.gameObject.SetActive( MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetState() == SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_REWARD_END || MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsRewardIng );
 
 		// Markers are only ever turned on and never reset. If the score order changes while the
 		// form is open, both victory and defeat could show on one side.
-		if( MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetState() == DEFINE.eSTATE.SGS_REWARD_END || MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsRewardIng )
+		if( MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetState() == SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_REWARD_END || MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsRewardIng )
 		{
 			if(NrTSingleton<NewGuildManager>.Instance.GetDailySiegeBattleScore() > MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetTargetSiegeBattleScore())
 			{
@@ -611,7 +611,7 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 			return;
 		}
 
-		if (MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetState() >= DEFINE.eSTATE.SGS_BATTLE_END
+		if (MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetState() >= SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_BATTLE_END
 			|| MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.IsRewardIng)
 		{
 			// 시즈 길드 완료

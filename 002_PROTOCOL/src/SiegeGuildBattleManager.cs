@@ -8,7 +8,7 @@ using SIEGE_GUILDBATTLE;
 
 public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleManager>
 {
-    private DEFINE.eSTATE			m_eState = DEFINE.eSTATE.SGS_NONE;
+    private SIEGE_GUILDBATTLE.DEFINE.eSTATE			m_eState = SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_NONE;
     private bool					m_bSiegeGuildBattleJoin = false;
     private bool					m_bRewardIng = false;
     
@@ -293,7 +293,7 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
         // the full computed reward; in any other state the computed amounts cancel out and
         // GetTotalReward equals m_i32Reward. Example: attack 100, defense 50, m_i32Reward 30 gives
         // 150 inside that window and 30 outside it.
-        if (GetState() > DEFINE.eSTATE.SGS_BATTLE_END && GetState() < DEFINE.eSTATE.SGS_REWARD_END)
+        if (GetState() > SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_BATTLE_END && GetState() < SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_REWARD_END)
             return 0;
 
         for (int i = 0; i < m_ResultList.Count; i++)
@@ -325,7 +325,7 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
 
         // Outside REWARD_END and outside an active reward the factor stays 1.0, so gold is shown
         // at full value.
-        if (GetState() == DEFINE.eSTATE.SGS_REWARD_END || SiegeGuildBattleManager.Instance.IsRewardIng)
+        if (GetState() == SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_REWARD_END || SiegeGuildBattleManager.Instance.IsRewardIng)
         {
             // Full gold needs a daily score strictly above the target guild's. A tie or a lower
             // score both give 10%. Example: 500 gold pays 50.
@@ -515,18 +515,18 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
 
     public void SetState(byte byState)
     {
-        DEFINE.eSTATE eState = (DEFINE.eSTATE)byState;
+        SIEGE_GUILDBATTLE.DEFINE.eSTATE eState = (SIEGE_GUILDBATTLE.DEFINE.eSTATE)byState;
 
         // Skipped while the previous state is NONE, so the first state received after init or a
         // clear does not announce the match.
-        if (m_eState != DEFINE.eSTATE.SGS_NONE && eState == DEFINE.eSTATE.SGS_MATCHING_END)
+        if (m_eState != SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_NONE && eState == SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_END)
             GlobalFunc.SetSystemMessage("공성대전 매칭이 완료되었습니다. 이제 전투가 시작됩니다.");
 
         m_eState = eState;
         DEBUG_LOG("SiegeGuildBattle SetState : {0}", m_eState);
     }
 
-    public DEFINE.eSTATE GetState()
+    public SIEGE_GUILDBATTLE.DEFINE.eSTATE GetState()
     {
         return m_eState;
     }
@@ -585,10 +585,10 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
         // other state yields an empty string.
         switch (m_eState)
         {
-            case DEFINE.eSTATE.SGS_APPLICATION:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_APPLICATION:
                 strTime = GlobalFunc.GetRemainTime(14, 0);
                 break;
-            case DEFINE.eSTATE.SGS_MATCHING_END:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_END:
                 strTime = GlobalFunc.GetRemainTime(21, 0);
                 break;
             default:                
@@ -604,26 +604,26 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
         int iTextID = 0;
         switch(m_eState)
         {
-            case DEFINE.eSTATE.SGS_APPLICATION:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_APPLICATION:
                 iTextID = 184;
                 break;
-            case DEFINE.eSTATE.SGS_MATCHING_START:
-            case DEFINE.eSTATE.SGS_MATCHING_SAVE:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_START:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_SAVE:
                 iTextID = 186;
                 break;
-            case DEFINE.eSTATE.SGS_MATCHING_END:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_END:
                 iTextID = 188;
                 break;
-            case DEFINE.eSTATE.SGS_BATTLE_END:
-            case DEFINE.eSTATE.SGS_REWARD_START:
-            case DEFINE.eSTATE.SGS_REWARD_END:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_BATTLE_END:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_REWARD_START:
+            case SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_REWARD_END:
                 iTextID = 189;
                 break;
         }
 
         return ValtaNix.NTextManager.Instance.GetText("PVP", iTextID);
     }
-    public void Clear(DEFINE.eSTATE eState)
+    public void Clear(SIEGE_GUILDBATTLE.DEFINE.eSTATE eState)
     {
         // The reward amount and the reward flag are left untouched, so a pending reward survives a
         // clear.
@@ -680,7 +680,7 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
     {
         // The state is reset directly instead of through SetState, so no announcement is shown.
         // Matching and result lists are kept.
-        m_eState = DEFINE.eSTATE.SGS_NONE;
+        m_eState = SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_NONE;
         NrTSingleton<NewGuildManager>.Instance.SetSiegeBattleAllMemberApply(false);
         NrTSingleton<NewGuildManager>.Instance.SetSiegeBattleApply(false);
         ClearApplyUserList();
@@ -818,9 +818,9 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
         // Application phase: show the notice when the guild has joined but this user has not
         // applied. Matching end: show it when this user applied and targets exist. Otherwise it
         // follows the reward flag.
-        if (GetState() == DEFINE.eSTATE.SGS_APPLICATION)
+        if (GetState() == SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_APPLICATION)
             bShow = IsSiegeGuildBattleJoin && !GetIsApply(NrTSingleton<CUser>.Instance.UID);
-        else if (GetState() == DEFINE.eSTATE.SGS_MATCHING_END)
+        else if (GetState() == SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_END)
             bShow = GetIsApply(NrTSingleton<CUser>.Instance.UID) && m_MatchingUserList.Count > 0;
         else if (IsRewardIng)
             bShow = IsRewardIng;
