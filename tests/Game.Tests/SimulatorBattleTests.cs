@@ -136,4 +136,21 @@ public class SimulatorBattleTests
 		Assert.Equal(1, sim.battleRoom.winTeam);
 		Assert.Equal(0, sim.battleRoom.GetBreakPercent());
 	}
+
+	[Fact]
+	public void DebugCommandsKillTheOtherTeamsUnitsAndGiveTheVictory()
+	{
+		Simulator.Simulator sim = Battle(180f, 8, 8);
+		for (int i = 0; i < 3; i++)
+			sim.Update(Step);
+
+		// The attacker's units are not buildings of the defender: only the defender's own survive.
+		sim.battleRoom.DbgKillOtherUnit(Defender);
+		Assert.True(First(sim, GameDef.KIND_SWORDMAN).Dead);
+		Assert.False(First(sim, GameDef.KIND_PALACE).Dead);
+
+		sim.battleRoom.DbgVictory(Defender);
+		Assert.True(sim.battleRoom.IsEndGame);
+		Assert.Equal(1, sim.battleRoom.winTeam);
+	}
 }
