@@ -299,17 +299,17 @@ public static class TObjectManager
 	public static TBuildingObj CreateBuilding( long owner_uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly, bool bOwner, int battleType, bool isDragTempObject )
 	{
 		// 1. 건물 데이터의 경로를 구한다.
-		BaseTable.NrUnitInfoType eUnitInfoType = BaseTable.NrUnitInfoType.eInfoDefense;
+		BaseTable.NrUnitInfoType eUnitInfoType = BaseTable.NrUnitInfoType.SIEGE;
 		if ( battleType == (int)GameDef.eBattleType.BATTLE_TYPE_RTS )
-			eUnitInfoType = BaseTable.NrUnitInfoType.eInfoRTS_PVE;
+			eUnitInfoType = BaseTable.NrUnitInfoType.RTS;
 		else if ( battleType == (int)GameDef.eBattleType.BATTLE_TYPE_RTS_PVP )
-			eUnitInfoType = BaseTable.NrUnitInfoType.eInfoRTS_PVP;
+			eUnitInfoType = BaseTable.NrUnitInfoType.RTS;
 
-		BaseTable.NrBuildingInfoType eBuildingInfoType = BaseTable.NrBuildingInfoType.eInfoDefense;
-		if ( eUnitInfoType == BaseTable.NrUnitInfoType.eInfoRTS_PVE )
-			eBuildingInfoType = BaseTable.NrBuildingInfoType.eInfoRTS_PVE;
-		else if ( eUnitInfoType == BaseTable.NrUnitInfoType.eInfoRTS_PVP )
-			eBuildingInfoType = BaseTable.NrBuildingInfoType.eInfoRTS_PVP;
+		BaseTable.NrBuildingInfoType eBuildingInfoType = BaseTable.NrBuildingInfoType.SIEGE;
+		if ( eUnitInfoType == BaseTable.NrUnitInfoType.RTS )
+			eBuildingInfoType = BaseTable.NrBuildingInfoType.RTS;
+		else if ( eUnitInfoType == BaseTable.NrUnitInfoType.RTS )
+			eBuildingInfoType = BaseTable.NrBuildingInfoType.RTS;
 		BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get( kind, level, eBuildingInfoType );
 		if ( buildingInfo == null ) {
 			NDebug.Log( "CreateBuilding info is null : {0}, {1}", kind, level );
@@ -372,14 +372,14 @@ public static class TObjectManager
 		// fall back to the defence table.
 		switch ( BattleRoomViewer.BattleType )
 		{
-			case SimBattleRoom.eBattleType.BATTLE_TYPE_4_VS_4: 
-				eBuildingInfoType = BaseTable.NrBuildingInfoType.eInfoDefense;
+			case SimBattleRoom.eBattleType.USEMAP: 
+				eBuildingInfoType = BaseTable.NrBuildingInfoType.SIEGE;
 				break;
-			case SimBattleRoom.eBattleType.BATTLE_TYPE_RTS:
-				eBuildingInfoType = BaseTable.NrBuildingInfoType.eInfoRTS_PVE;
+			case SimBattleRoom.eBattleType.RTS:
+				eBuildingInfoType = BaseTable.NrBuildingInfoType.RTS;
 				break;
 			default:
-				eBuildingInfoType = BaseTable.NrBuildingInfoType.eInfoDefense;
+				eBuildingInfoType = BaseTable.NrBuildingInfoType.SIEGE;
 				break;
 		}
 		BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get( kind, level, eBuildingInfoType );
@@ -452,11 +452,11 @@ public static class TObjectManager
 	public static TBaseObj CreateUnit( long uid, short id, float x, float y, int kind, int subKind, int level, bool bAlly, bool bOwner, int battleType )
 	{
 		// 1. 유닛 데이터의 경로를 구한다.
-		BaseTable.NrUnitInfoType eUnitInfoType = BaseTable.NrUnitInfoType.eInfoDefense;
+		BaseTable.NrUnitInfoType eUnitInfoType = BaseTable.NrUnitInfoType.SIEGE;
 		if ( battleType == (int)GameDef.eBattleType.BATTLE_TYPE_RTS )
-			eUnitInfoType = BaseTable.NrUnitInfoType.eInfoRTS_PVE;
+			eUnitInfoType = BaseTable.NrUnitInfoType.RTS;
 		else if ( battleType == (int)GameDef.eBattleType.BATTLE_TYPE_RTS_PVP )
-			eUnitInfoType = BaseTable.NrUnitInfoType.eInfoRTS_PVP;
+			eUnitInfoType = BaseTable.NrUnitInfoType.RTS;
 		BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( kind, eUnitInfoType );
 		if ( nrUnitInfo == null ) 
 			return null;

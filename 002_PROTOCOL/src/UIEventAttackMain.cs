@@ -74,7 +74,7 @@ public class UIEventAttackMain : MonoBehaviour {
 	/// </summary>
 	void DeleDropoutBattle(string userdata) {
 		NDebug.Log("UIEventAttackMain DeleDropoutBattle");
-		if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.PLUNDER) {
+		if (SimBattleStage.battleRoom.Type == SimBattleRoom.eType.NORMAL) {
 			if (SimBattleStage.battleRoom.GetUserCnt () == 1 || SimBattleStage.battleRoom.IsSoloPlay) {
 				NDebug.Log("UIEventAttackMain GS_PVP_PLUNDER_RESULT_SET_REQ");
 				SimBattleStage.forceQuit = true;
