@@ -13,6 +13,20 @@ public static class UITool
 		return UIControlCache.GetControl<T>( obj, name );
 	}
 
+	public static T GetControl<T>( Component obj, string name ) where T : Component
+	{
+		return obj == null ? null : UIControlCache.GetControl<T>( obj.gameObject, name );
+	}
+
+	/// <summary>
+	/// A control by child name inside the panel of the given name; null where either is missing.
+	/// </summary>
+	public static T GetControl<T>( string panelName, string name ) where T : Component
+	{
+		UIPanel panel = GetPanel( panelName );
+		return panel == null ? null : UIControlCache.GetControl<T>( panel.gameObject, name );
+	}
+
 	public static UIPanel GetPanel( string name )
 	{
 		return UIPanelCache.GetPanel( name );
