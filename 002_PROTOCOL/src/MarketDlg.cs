@@ -127,17 +127,17 @@ public class MarketDlg : UIForm
 		Transform closeTrans = NkUtil.GetChildNoRecursive(this.trans_win, "CloseButton");
 		UIButton closeButton = null;
 		this.BindControl<UIButton>(closeTrans, ref closeButton, "CloseButton", 0);
-		this.BindEvent(closeButton, new EventDelegate.Callback(this.Close), 0, new EventDelegate.Parameter[0]);
+		this.BindEvent(closeButton, new EventDelegate.Callback(this.Close));
 		Transform titleTrans = NkUtil.GetChildNoRecursive(this.trans_win, "Title");
 		this.BindControl<UILabel>(titleTrans, ref this.label_level, "Label_level", 0);
 		Transform checkBoxTrans = NkUtil.GetChildNoRecursive(base.UIObject.transform, "CheckBox");
 		UIButtonEx marketCheckbox = null;
 		this.BindControl<UIButtonEx>(checkBoxTrans, ref marketCheckbox, "Checkbox_RandomMarket", 0);
-		this.BindEvent(marketCheckbox, new EventDelegate.Callback(this.OnClickMarket), 0, new EventDelegate.Parameter[0]);
+		this.BindEvent(marketCheckbox, new EventDelegate.Callback(this.OnClickMarket));
 		this.BindControl<UIToggle>(checkBoxTrans, ref this.toggle_market_checkbox, "Checkbox_RandomMarket", 0);
 		UIButtonEx inventoryCheckbox = null;
 		this.BindControl<UIButtonEx>(checkBoxTrans, ref inventoryCheckbox, "Checkbox_inventory", 0);
-		this.BindEvent(inventoryCheckbox, new EventDelegate.Callback(this.OnClickInventory), 0, new EventDelegate.Parameter[0]);
+		this.BindEvent(inventoryCheckbox, new EventDelegate.Callback(this.OnClickInventory));
 		this.BindControl<UIToggle>(checkBoxTrans, ref this.toggle_inventory, "Checkbox_inventory", 0);
 		GameObject marketObj = NkUtil.GetChildNoRecursive(base.UIObject.transform, "RandomMarket").gameObject;
 		this.shops.Add(MarketDlg.shop.market, marketObj);
@@ -147,7 +147,7 @@ public class MarketDlg : UIForm
 		this.BindControl<UILabel>(marketObj.transform, ref this.label_soldout, "Label_Soldout", 0);
 		Transform startTrans = NkUtil.GetChildNoRecursive(marketObj.transform, "Button_Start");
 		UIButtonEx startButton = startTrans.GetComponent<UIButtonEx>();
-		this.BindEvent(startButton, new EventDelegate.Callback(this.OnClickStartMaking), 0, new EventDelegate.Parameter[0]);
+		this.BindEvent(startButton, new EventDelegate.Callback(this.OnClickStartMaking));
 		this.BindControl<UIScrollView>(marketObj.transform, ref this.scrl_market_ingredient, "IngredientsDragPanel", 0);
 		this.BindControl<UIGrid>(marketObj.transform, ref this.grid_market_ingredient, "Grid_Ingredients", 0);
 		GameObject inventoryObj = NkUtil.GetChildNoRecursive(base.UIObject.transform, "Inventory").gameObject;
@@ -156,7 +156,7 @@ public class MarketDlg : UIForm
 		this.BindControl<UIGrid>(inventoryObj.transform, ref this.grid_inventory, "Grid_Inventory", 0);
 		Transform resetTrans = NkUtil.GetChildNoRecursive(marketObj.transform, "Button_reset");
 		UIButtonEx resetButton = resetTrans.GetComponent<UIButtonEx>();
-		this.BindEvent(resetButton, new EventDelegate.Callback(this.OnClickReset), 0, new EventDelegate.Parameter[0]);
+		this.BindEvent(resetButton, new EventDelegate.Callback(this.OnClickReset));
 		UILabel costLabel = null;
 		this.BindControl<UILabel>(resetTrans, ref costLabel, "Label_Cost", 0);
 		costLabel.text = "10";
@@ -321,10 +321,10 @@ public class MarketDlg : UIForm
 				// The button carries its item info in data, which OnClickMarketGood and
 				// onclick_help read back through UIButtonEx.current.
 				goodButton.data = nrItemInfo;
-				this.BindEvent(goodButton, new EventDelegate.Callback(this.OnClickMarketGood), 0, new EventDelegate.Parameter[0]);
+				this.BindEvent(goodButton, new EventDelegate.Callback(this.OnClickMarketGood));
 				UIButtonEx helpButton = null;
 				this.BindControl<UIButtonEx>(child, ref helpButton, "Button_Help", 0);
-				this.BindEvent(helpButton, new EventDelegate.Callback(this.onclick_help), 0, new EventDelegate.Parameter[0]);
+				this.BindEvent(helpButton, new EventDelegate.Callback(this.onclick_help));
 				helpButton.data = nrItemInfo;
 			}
 		}
@@ -406,7 +406,7 @@ public class MarketDlg : UIForm
 				nameLabel.text = nrItemInfo.ITEM_NAME;
 				UIButtonEx helpButton = null;
 				this.BindControl<UIButtonEx>(child, ref helpButton, "Button_Help", 0);
-				this.BindEvent(helpButton, new EventDelegate.Callback(this.onclick_help), 0, new EventDelegate.Parameter[0]);
+				this.BindEvent(helpButton, new EventDelegate.Callback(this.onclick_help));
 				helpButton.data = nrItemInfo;
 				if (itemNum < needNum)
 				{
@@ -470,7 +470,7 @@ public class MarketDlg : UIForm
 				levelLabel.text = string.Format("Lv.{0}", item.level);
 				levelLabel.gameObject.SetActive(nrItemInfo.SHOW_ITEM_LV > 0);
 				UIButtonEx component = child.GetComponent<UIButtonEx>();
-				this.BindEvent(component, new EventDelegate.Callback(this.onclick_help), 0, new EventDelegate.Parameter[0]);
+				this.BindEvent(component, new EventDelegate.Callback(this.onclick_help));
 				component.data = nrItemInfo;
 			}
 		}

@@ -210,7 +210,7 @@ class MessageBox : NrTSingleton<MessageBox>
 	                           string title, 
 	                           string contents,
 	                           Int64 value,
-	                           string userData, 
+	                           string userData = null, 
 	                           bool isGold = false, 
 	                           float fButtonDelayTime = 0f)
 	{

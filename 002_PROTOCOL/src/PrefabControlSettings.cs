@@ -20,7 +20,7 @@ public class PrefabControlSettings : NrTSingleton<PrefabControlSettings>
 	/// <summary>
 	/// 로드
 	/// </summary>
-	public bool Load(string uiName, string subCtrlName, string uiEventObjName, bool isActive = true)
+	public bool Load(string uiName, string subCtrlName, string uiEventObjName = null, bool isActive = true)
 	{
 		// A (uiName, subCtrlName) pair that is already built is skipped, so repeated calls do not
 		// add duplicate controls until UnLoad clears it.

@@ -21,6 +21,29 @@ public class PublicMethod
 		return tickWatch.ElapsedMilliseconds;
 	}
 
+	/// <summary>
+	/// Turns the touch of every control of a dialog off or on, as the tutorial guides one control:
+	/// the control named enableControlName (under checkControlParent, when one is named) keeps it.
+	/// </summary>
+	public static void SetWidgetEnable(string uiName, bool enable, string checkControlParent = "", string enableControlName = "")
+	{
+		GameObject ui = GameObject.Find(uiName);
+		if (null != ui)
+		{
+			SetWidgetEnable(ui, enable, enableControlName, checkControlParent);
+		}
+	}
+
+	public static void SetWidgetEnable(GameObject ui, bool enable, string enableControlName, string checkControlParent = "")
+	{
+		foreach (Collider collider in ui.GetComponentsInChildren<Collider>(true))
+		{
+			bool keep = !string.IsNullOrEmpty(enableControlName) && collider.name == enableControlName
+				&& (string.IsNullOrEmpty(checkControlParent) || (null != collider.transform.parent && collider.transform.parent.name == checkControlParent));
+			collider.enabled = enable || keep;
+		}
+	}
+
 	public static long time()
 	{
 		return DateTimeOffset.UtcNow.ToUnixTimeSeconds();

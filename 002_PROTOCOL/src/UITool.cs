@@ -13,6 +13,11 @@ public static class UITool
 		return UIControlCache.GetControl<T>( obj, name );
 	}
 
+	public static T GetControl<T>( Component obj, string name ) where T : Component
+	{
+		return UIControlCache.GetControl<T>( obj.gameObject, name );
+	}
+
 	public static UIPanel GetPanel( string name )
 	{
 		return UIPanelCache.GetPanel( name );

@@ -13,6 +13,10 @@ namespace UnityEngine
 		{
 		}
 
+		public void Play(string stateName, int layer, float normalizedTime)
+		{
+		}
+
 		public void CrossFade(string stateName, float transitionDuration)
 		{
 		}

@@ -214,6 +214,16 @@ namespace UnityEngine
 			m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulerAngles);
 		}
 
+		public void Rotate(float xAngle, float yAngle, float zAngle)
+		{
+			Rotate(new Vector3(xAngle, yAngle, zAngle));
+		}
+
+		public void Rotate(Vector3 axis, float angle)
+		{
+			m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle, axis);
+		}
+
 		public void RotateAroundLocal(Vector3 axis, float angle)
 		{
 			m_LocalRotation = m_LocalRotation * Quaternion.AngleAxis(angle * Mathf.Rad2Deg, axis);
