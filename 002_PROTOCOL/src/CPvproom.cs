@@ -700,7 +700,7 @@ internal class CPvproom : NrTSingleton<CPvproom>
 			BaseTable.NrTableUsemapPlayerSetting nrTableUsemapPlayerSetting = NrTSingleton<BaseTable.TableUsemapPlayerSetting>.Instance.Get(i);
 			if (nrTableUsemapPlayerSetting != null)
 			{
-				pVP_USER_INFO.Team = (byte)nrTableUsemapPlayerSetting.teamID;
+				pVP_USER_INFO.Team = (byte)nrTableUsemapPlayerSetting.groupID;
 			}
 			else
 			{

@@ -927,11 +927,11 @@ public class PvPAchievementDlg : UIForm
 					{
 						// Map info for custom maps is keyed as usemapKind + 1000000. Only rows
 						// with maptype 3 that have passed the tutorial gates are listed.
-						BaseTable.NrPvpMapInfo t_data = NrTSingleton<BaseTable.TablePvpMapInfo>.Instance.Get(data.usemapKind + 1000000 );
+						BaseTable.NrPvpMapInfo t_data = NrTSingleton<BaseTable.TablePvpMapInfo>.Instance.Get(data.kind + 1000000 );
 
 						if (null == t_data)
 						{
-							NDebug.LogWarning("NrPvpMapInfo is null - kind {0}", data.usemapKind + 1000000);
+							NDebug.LogWarning("NrPvpMapInfo is null - kind {0}", data.kind + 1000000);
 							continue;
 						}
 
@@ -948,13 +948,13 @@ public class PvPAchievementDlg : UIForm
 						CommonAchieve_Info commondata = new CommonAchieve_Info();
 						commondata.BattleType = 4;
 						commondata.DataIndex = DataIndex;
-						commondata.MapKind = data.usemapKind;
+						commondata.MapKind = data.kind;
 						commondata.RewardIndex = Index;
-						commondata.IsAchievement = NrTSingleton<UsemapAchieveManager>.Instance.Is_Complete_Achieve(data.usemapKind, Index);
-						commondata.IsCompleteReward = NrTSingleton<UsemapAchieveManager>.Instance.Is_Complete_Reward(data.usemapKind, (byte)Index );
+						commondata.IsAchievement = NrTSingleton<UsemapAchieveManager>.Instance.Is_Complete_Achieve(data.kind, Index);
+						commondata.IsCompleteReward = NrTSingleton<UsemapAchieveManager>.Instance.Is_Complete_Reward(data.kind, (byte)Index );
 						commondata.IsCanReward = (commondata.IsAchievement == true && commondata.IsCompleteReward == false);
 						float RewardValue = data.reward_Value[Index];
-						commondata.CurrValue = NrTSingleton<UsemapAchieveManager>.Instance.Get_CurrentAchieve_Value(data.usemapKind, Index);
+						commondata.CurrValue = NrTSingleton<UsemapAchieveManager>.Instance.Get_CurrentAchieve_Value(data.kind, Index);
 
 						// Claimable goals are counted for the tab badge. Claimed goals are counted
 						// toward the completion rate. The rest are ranked "soon" when progress is

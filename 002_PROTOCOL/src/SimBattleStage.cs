@@ -2555,18 +2555,18 @@ public class SimBattleStage : AStage {
                     }
 
                     sim.EnqueSyncMessage(new SimAddPlayer(userInfos[i].UID, TKString.NEWString(userInfos[i].NickName), 1, 0, 0,
-                        PlayerSettingList[i].teamID, (int) PlayerSettingList[i].nation, "NONE", -1, rlist, 0, 0f) );
+                        PlayerSettingList[i].groupID, (int) PlayerSettingList[i].nation, "NONE", -1, rlist, 0, 0f) );
                 }
 				else if( userInfos[i].IsSlotInPlayer && userInfos[i].UID < 0 ) {
                     string cpuName = ValtaNix.NTextManager.Instance.GetText("usemap", PlayerSettingList[i].cpuName, string.Empty);
 					// Non-user slots get UID -(i + 2). Slot 0 becomes -2, which keeps them clear
 					// of the neutral -1.
 					sim.EnqueSyncMessage(new SimAddPlayer(-(i+2), cpuName, 1, 1, 0,
-                        PlayerSettingList[i].teamID, (int) PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f) );
+                        PlayerSettingList[i].groupID, (int) PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f) );
 				} else {
 					// 빈슬롯
 					sim.EnqueSyncMessage(new SimAddPlayer(-(i+2), "EMPTY", 1, 3, 0,
-                        PlayerSettingList[i].teamID, (int) PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f) );
+                        PlayerSettingList[i].groupID, (int) PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f) );
 				}
 			} else {
                 if (userInfos.Length <= i || !userInfos[i].IsSlotInPlayer || userInfos[i].UID == 0 || PlayerSettingList[i].playerType == BattlePlayer.eType.NPC)
@@ -2574,7 +2574,7 @@ public class SimBattleStage : AStage {
                     // 빈슬롯 또는 CPU
                     string cpuName = ValtaNix.NTextManager.Instance.GetText("usemap", PlayerSettingList[i].cpuName, string.Empty);
                     sim.EnqueSyncMessage(new SimAddPlayer(-(i + 2), cpuName, 1, 1, 0,
-                            PlayerSettingList[i].teamID, (int)PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f));
+                            PlayerSettingList[i].groupID, (int)PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f));
                 }
                 else
                 {
@@ -2582,7 +2582,7 @@ public class SimBattleStage : AStage {
                     string cpuName = ValtaNix.NTextManager.Instance.GetText("usemap", PlayerSettingList[i].cpuName, string.Empty);
                     // This branch gives every such slot UID -1, the same as the neutral player.
                     sim.EnqueSyncMessage(new SimAddPlayer(-1, cpuName, 1, 2, 0,
-                        PlayerSettingList[i].teamID, (int) PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f));
+                        PlayerSettingList[i].groupID, (int) PlayerSettingList[i].nation, "NONE", -1, null, 0, 0f));
                 }
             }
         }

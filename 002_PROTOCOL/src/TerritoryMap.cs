@@ -30,6 +30,17 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
         GK_MOAT		= 2,
         GK_MAX,
     }
+
+    /// <summary>
+    /// The nav grid cell flags by their role on the wall: the floor beside it, the walkable top
+    /// edge (the only flag IsWallCell lets through) and the wall itself.
+    /// </summary>
+    public enum eAttribute : ushort
+    {
+        WALL_FLOOR = (ushort)MAPCELLATB.CELLATB_WALLFLOOR,
+        EDGE_FLOOR = (ushort)MAPCELLATB.CELLATB_DEFENSETOWER,
+        WALL = (ushort)MAPCELLATB.CELLATB_BRRICADE,
+    }
     #endregion
 
     public static readonly int CELL_NUM = 150;

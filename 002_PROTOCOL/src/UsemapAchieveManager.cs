@@ -210,11 +210,11 @@ public class UsemapAchieveManager : NrTSingleton<UsemapAchieveManager>
 			for( int i = 0; i < 3; ++i )
             {
 				// The PvP map info uses the custom-map kind offset by 1000000.
-				NrPvpMapInfo MapInfo = NrTSingleton<TablePvpMapInfo>.Instance.Get( item.usemapKind + 1000000 );
+				NrPvpMapInfo MapInfo = NrTSingleton<TablePvpMapInfo>.Instance.Get( item.kind + 1000000 );
 
 				if( null == MapInfo )
 				{
-					NDebug.LogWarning( "NrPvpMapInfo is null - kind {0}", item.usemapKind + 1000000 );
+					NDebug.LogWarning( "NrPvpMapInfo is null - kind {0}", item.kind + 1000000 );
 					continue;
 				}
 				
@@ -224,7 +224,7 @@ public class UsemapAchieveManager : NrTSingleton<UsemapAchieveManager>
 				if( NrTSingleton<PVP_UITutorial_Manager>.Instance.Limit_Open_UI( MapInfo.close_tutorial_kind, true ) == true )
 					continue;
 					
-				if( Is_Complete_Achieve( item.usemapKind, i ) == true && Is_Complete_Reward( item.usemapKind, (byte)i ) == false )
+				if( Is_Complete_Achieve( item.kind, i ) == true && Is_Complete_Reward( item.kind, (byte)i ) == false )
 					nCount++;
             }
 		}

@@ -12,6 +12,17 @@ namespace BaseTable
 	public class NrUnitInfo : ISetRow
 	{
 		#region Enum
+		/// <summary>
+		/// The Type column's values for the units a battle result lists: soldiers, officers and
+		/// heroes (the codes GameDef.eUnitType calls Soldier, General and Mechanic).
+		/// </summary>
+		public static class eType
+		{
+			public const int LEGION = 1;
+			public const int OFFICER = 2;
+			public const int HERO = 4;
+		}
+
 		public enum eAttackType
 		{
 			Melee,	// 근접
