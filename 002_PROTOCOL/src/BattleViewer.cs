@@ -354,7 +354,7 @@ public class BattleViewer : ISimBattleViewer
 				continue;
 			}
 
-			if( info.Type != (int)NrMainSystem.eCharType_PS.GENERAL) continue;
+			if( info.Type != (int)GameDef.eUnitType.General) continue;
 
 			msg.UsedGeneralKind[nIndex] = info.Kind;
 			msg.UsedGeneralHP[nIndex] = (float)info.HP;
@@ -439,7 +439,7 @@ public class BattleViewer : ISimBattleViewer
 				continue;
 			}
 
-			if (info.Type != (int)NrMainSystem.eCharType_PS.GENERAL) continue;
+			if (info.Type != (int)GameDef.eUnitType.General) continue;
 
 			msg.UsedGeneralKind[nIndex] = info.Kind;
 			msg.UsedGeneralHP[nIndex] = (float)info.HP;
@@ -529,7 +529,7 @@ public class BattleViewer : ISimBattleViewer
 			if (null == info) 
 				continue;
 
-			if( info.Type != (int)NrMainSystem.eCharType_PS.GENERAL) continue;
+			if( info.Type != (int)GameDef.eUnitType.General) continue;
 
 			msg.UsedGeneralKind[nIndex] = info.Kind;
 			msg.UsedGeneralHP[nIndex] = (float)info.HP;
@@ -738,7 +738,7 @@ public class BattleViewer : ISimBattleViewer
 			if (null == info) 
 				continue;
 
-			if( info.Type != (int)NrMainSystem.eCharType_PS.GENERAL) continue;
+			if( info.Type != (int)GameDef.eUnitType.General) continue;
 
 			msg.UsedGeneralKind[nIndex] = info.Kind;
 			msg.UsedGeneralHP[nIndex] = (float)info.HP;
@@ -778,7 +778,7 @@ public class BattleViewer : ISimBattleViewer
 			if (null == info) 
 				continue;
 
-			if( info.Type != (int)NrMainSystem.eCharType_PS.GENERAL) continue;
+			if( info.Type != (int)GameDef.eUnitType.General) continue;
 
 			msg.UsedGeneralKind[nIndex] = info.Kind;
 			msg.UsedGeneralHP[nIndex] = (float)info.HP;
