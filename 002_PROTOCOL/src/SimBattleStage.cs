@@ -622,7 +622,7 @@ public class SimBattleStage : AStage {
                     TsLoadRequest.LoadType.None, "UI Root (2D)");
                 if (null != MainPVPDlg)
                 {
-                    MainPVPDlg.SetUI();
+                    MainPVPDlg.InitData();
                 }
                 TempForm = MainPVPDlg;
 			}
