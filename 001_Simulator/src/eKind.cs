@@ -43,6 +43,10 @@ public static class GameDef
 		E_DB_MATCHING_LOADING,
 		E_DB_MATCHED_LOADING,
 		E_DB_USERJOIN_LOADING,
+		// The league's phases before the battle: signing up is over and the join is checked
+		// (PRE), and waiting for the match (E_WAITING); both come from the server like the others.
+		PRE,
+		E_WAITING,
 		E_MAX_SIZE
 	}
 	
@@ -56,13 +60,14 @@ public static class GameDef
 	}
 
 	/// <summary>
-	/// Indexed by (int)eAni, so the order and count (23 names) must match eAni exactly; adding an
+	/// Indexed by (int)eAni, so the order and count (33 names) must match eAni exactly; adding an
 	/// animation means adding it to both in the same position.
 	/// </summary>
 	public static string[] strAniName = new string[]	{
 		"None", "Start" , "Idle" , "Idle2" , "Idle3" , "Walk" , "Walk2" , "Run" , "Attack" ,
 		"Skill" , "Skill2" , "Skill3" , "Skill4" , "Skill5" , "Casting" ,
-		"Casting2" , "Casting3" , "Casting4" , "Casting5", "Freezing", "Trap", "Work", "Die" };
+		"Casting2" , "Casting3" , "Casting4" , "Casting5", "Freezing", "Trap", "Work", "Die",
+		"Attack2", "WalkBase", "Delay", "DelayBase", "Victory", "Victory2", "FLY_UP", "Die_2", "ABILITY_FOLLOW", "DEACTIVE" };
 
 	/// <summary>
 	/// Each value is the index of its clip name in strAniName; None = 0 maps to "None".
@@ -91,7 +96,23 @@ public static class GameDef
 		Freezing,
 		Trap,
 		Work,
-		Die
+		Die,
+		// The old battle's and the viewers' animations.
+		Attack2,
+		WalkBase,
+		Delay,
+		DelayBase,
+		Victory,
+		Victory2,
+		FLY_UP,
+		Die_2,
+		ABILITY_FOLLOW,
+		DEACTIVE,
+		// A magic's casting and use play the n-th casting and skill motion (ABILITY_START + n,
+		// ABILITY_IDLE + n); the win pose of a battle's end is the victory.
+		ABILITY_START = Casting,
+		ABILITY_IDLE = Skill,
+		BATTLE_RESULT_WIN = Victory,
 	}
 
     /// <summary>
@@ -404,10 +425,33 @@ public static class GameDef
 		E_USER_ACTION_FLAG_SHOW_REVIEW_UI				= 70,		// APP 평가하기 UI 출력 관련 정보
 		E_USER_ACTION_FLAG_SHOW_HELP_FIREBAT			= 71,		// 불곰병 도움말
 
+		ACTIONFLAG_TUTORIAL_PVP							= 72,		// the PvP tutorial is done
+		ACTION_FLAG_FIELD_QUEST_UNLOCKING				= 73,		// the siege battle's unlock was shown
+		ACTION_FLAG_PVP_UNLOCKING						= 74,		// the PvP's unlock was shown
+
 		/// <summary>
-		/// One past the last flag (71), usable as the flag count.
+		/// One past the last flag (74), usable as the flag count.
 		/// </summary>
-		E_USER_ACTION_FLAG_END                   = 72
+		E_USER_ACTION_FLAG_END                   = 75,
+
+		// The unit making dialog's names for the help flags of the unit kinds it lists, by kind:
+		// 1005 archer, 1006 heavy man, 1019 engineer, 1008 cavalryman, 1009 gaemamusa, 1007 monk,
+		// 1016 four devas, 1010 flag man, 1017 soldier mover, 1018 catapult, 1020 gate destroyer,
+		// 1029 spy, 1052 siege tower, 1055 firebat.
+		CHECK_MEDIC = E_USER_ACTION_FLAG_SHOW_HELP_ARCHER,
+		CHECK_ARCHER = E_USER_ACTION_FLAG_SHOW_HELP_HEAVYMAN,
+		CHECK_ARMORED_SOLDIER = E_USER_ACTION_FLAG_SHOW_HELP_ENGINEER,
+		CHECK_PIKEMAN = E_USER_ACTION_FLAG_SHOW_HELP_CAVALRYMAN,
+		CHECK_SWORDMAN = E_USER_ACTION_FLAG_SHOW_HELP_GAMAMUSA,
+		CHECK_CATAPULT = E_USER_ACTION_FLAG_SHOW_HELP_MONK,
+		CHECK_BLADEMAN = E_USER_ACTION_FLAG_SHOW_HELP_FOURDEVAS,
+		CHECK_BUCCANEER = E_USER_ACTION_FLAG_SHOW_HELP_FLAGMAN,
+		CHECK_SCOUT = E_USER_ACTION_FLAG_SHOW_HELP_SOLDIERMOVER,
+		CHECK_ASSASSIN = E_USER_ACTION_FLAG_SHOW_HELP_CATAPULT,
+		CHECK_SPEARMAN = E_USER_ACTION_FLAG_SHOW_HELP_GATEDESTROYER,
+		CHECK_CARNIVAL = E_USER_ACTION_FLAG_SHOW_HELP_SPY,
+		CHECK_KNIGHT = E_USER_ACTION_FLAG_SHOW_HELP_SIEGETOWER,
+		CHECK_HORSE_MESSAGER = E_USER_ACTION_FLAG_SHOW_HELP_FIREBAT,
     } ;
 
     public enum E_USER_ACTION_FLAG_TYPE : byte
@@ -564,7 +608,18 @@ public static class GameDef
     /// Negative values so they cannot collide with real kind codes, which are all zero or positive.
     /// </summary>
     public enum eUsemapUnitType { AnyUnit = -1, Soldier = -2, General = -3, Mechanic = -4, Building = -5, Man = -6, ManButNotEtcUnit = -7, GetServerValueChecker = -10 }        // 용병맵 전용 타입.
-    public enum eUnitType { Invalid = -1, Soldier = 1, General = 2, Building = 3, Mechanic = 4, Decoration = 5, Road = 6, HuntMonster = 7, SubUnit = 8 }
+    public enum eUnitType { Invalid = -1, Soldier = 1, General = 2, Building = 3, Mechanic = 4, Decoration = 5, Road = 6, HuntMonster = 7, SubUnit = 8,
+        // Types that the old battle, its AIs and the result dialogs name and that no table row
+        // has: they come after SubUnit, so no unit of the tables is of them.
+        SOLDIER_DEFENSE, DEFENSE_MAG_OBJECT, PC, DUMMY, FLYER, GROUND, PENETRATE, BUILDING_GOLDMINE, BUILDING_GOLDCREATOR,
+        WORKER, WALL, SUPPLY_DEPOT, Carry, Healer, Slave, BOSS, HELPER, TOWER, ACCUMULATOR, ARMY, BYNARY, CARRIER,
+        NONATTACK_OBJECT, BUNKER, RESOURCE, Defender, UT_OCCUPATION, UT_CORE, All, SPY, GREDNOT, RANGER, Beacon,
+        // The old battle's names for the table's types: its attacking (common) soldiers, the
+        // defence buildings (structures), the natural objects, and the foot, mounted (the
+        // generals) and giant (the machines) units whose attack voices it plays.
+        SOLDIER_OFFENSE = Soldier, Common = Soldier, Attacker = Soldier, UNIT_INFANTRY = Soldier,
+        BUILDING_DEFENSE = Building, Structure = Building, NATURAL_RESOURCES = Decoration, Prop = Decoration,
+        UNIT_CAVALRY = General, UNIT_GIANT = Mechanic }
     //----------------------------------------------------
     public enum eCoolDieType { AnyUnit = -1, Soldier = -2, General = -3, Mechanic = -4, Building = -5 }    // 유닛 타입.
     /// <summary>
@@ -588,6 +643,28 @@ public static class GameDef
         HORSEHOUSE = KIND_HORSEHOUSE,
         CAVALRY_CAMP = KIND_CAVALRYCAMP,
         DOGHOUSE = KIND_DOGHOUSE,
+
+        // The callers' other names for these kinds: the defence tent and camp are the cavalry
+        // and army camps, the castle and the govern centre the palace, the base camp where
+        // soldiers are made the barrack, the lookout tower the turret, the defence trap the trap.
+        DEFENCE_TENT = CAVALRY_CAMP,
+        DEFENCE_CAMP = ARMY_CAMP,
+        CASTLE = PALACE,
+        GovernCenter = PALACE,
+        BASECAMP = BARRACK,
+        LookoutTower = KIND_TURRET,
+        DEFENSE_TRAP = KIND_TRAP,
+
+        // Kinds the callers name that no building of the tables has; negative, so that they
+        // match no kind (a commander's upgrade takes no building).
+        OBSTACLE = -1,
+        Fixture = -2,
+        QuestOnly_Obstacle = -3,
+        GUILD_HOUSE = -4,
+        TECHTREE = -5,
+        RTS_Settlement = -6,
+        UPGRADE2 = -7,
+        BUNKER = -8,
     }
 
     /// <summary>
@@ -670,6 +747,44 @@ public static class GameDef
         DEFENCE_CAMP_WALL_REPAIR = 11,
         CAMP_TREATMENT = 12,
         RELOCATE_BUILDING = 13,
+
+        // Works of the territory's buildings that no code above names: the item works of the
+        // armoury, the weapon smith and the pharmacy, the recruiting of units, weapons and war
+        // horses, the skill, research and general upgrades, the collecting upgrade and the
+        // plunder value of the palace.
+        COMMAND_ARMOR = 14,
+        COMMAND_WEAPON = 15,
+        COMMAND_PHARMACY = 16,
+        COMMAND_RECRUIT_UNIT = 17,
+        COMMAND_RECRUIT_WEAPON = 18,
+        COMMAND_RECRUIT_WARHORSE = 19,
+        COMMAND_SKILL_UPGRADE = 20,
+        COM_RESEARCH_UPGRADE = 21,
+        WORK_UPGRADE_GENERAL = 22,
+        COM_UPGRADE_COLLECT = 23,
+        eCOMMAND_TYPE_PLUNDER_VALUE = 24,
+
+        // More names for the codes above, as the time reductions, the push settings and the
+        // building dialogs use them (a building's level up is its extend, its repair its
+        // reinforce; an army's level up is the unit upgrade).
+        COMMAND_IDLE = EMPTY,
+        BUILDING_SET = BUILD_TYPE,
+        COM_CONSTRUCT = BUILD_TYPE,
+        COMMAND_BUILD = BUILD_TYPE,
+        eCOMMAND_TYPE_CONSTRUCT = BUILD_TYPE,
+        BUILDING_LEVELUP = EXTEND_TYPE,
+        COMMAND_BUILD_UPGRADE = EXTEND_TYPE,
+        eCOMMAND_TYPE_UPGRADE = EXTEND_TYPE,
+        UNIT_LEVELUP = UPGRADE_TYPE,
+        ARMY_LEVELUP = UPGRADE_TYPE,
+        COM_UPGRADE = UPGRADE_TYPE,
+        ITEM_LEVELUP = ITEMUPGRADE_TYPE,
+        BUILDING_ENCHANT = REINFORCE_TYPE,
+        COMMAND_REINFORCE_BUILDING = REINFORCE_TYPE,
+        SIEGE_LEVELUP = SIEGE_UPGRADE_TYPE,
+        BuildCancle = BUILD_CANCEL_TYPE,
+        UpgradeCancle = EXTEND_CANCEL_TYPE,
+        RepairCancle = REINFORCE_CANCEL_TYPE,
     };
 
     /// <summary>
@@ -691,6 +806,18 @@ public static class GameDef
         eSiegeQuest,
         eSiegeGuild,
         eConquest,
+
+        // The modes the PvP result and record dialogs name besides the ones above.
+        NORMAL,
+        NORMALBATTLE = NORMAL,
+        TeamDeathMath,
+        PVP_BATTLE_STRATEGY,
+        GUILD_POINT_BATTLE,
+        DEATH_MATCH,
+        GUILD_LEAGUE_BATTLE,
+        SURVIVAL,
+        // The season battle of the custom map stage is the ranking battle.
+        RANK_ATTACK = eRankBattle,
     };
 
     /// <summary>
@@ -703,6 +830,18 @@ public static class GameDef
         SIEGE = 1,
         RTS = 2,
         USEMAP = 3,
+
+        // Modes of the old battle and the unit viewers that no table is kept for.
+        TEAM, PRACTICE, SOLO, FRONTLINE, SKIRMISH, Arena, Tag, INFINITE, BATTLE_TYPE_4_VS_4,
+
+        // The names the dialogs give the two tables they look units and magic up in: the PvP
+        // and RTS modes read the RTS tables, the territory, its generals and the campaign the
+        // siege tables.
+        PVP = RTS, BATTLETYPE_PVP = RTS, BT_TEAM_PVP = RTS, RAID_PVP = RTS, THREE_THREE = RTS,
+        FORCE_3VS3 = RTS, Pvp_open = RTS, eBaseTable_PVPMODE_ADULT = RTS, SOLDIERWAR = RTS,
+        RTS_NORMAL = RTS, BATTLE_TYPE_RTS = RTS, BATTLE_TYPE_RTS_PVP = RTS,
+        PVE = SIEGE, NORMAL = SIEGE, DEPLOY = SIEGE, SIEGE_BATTLE = SIEGE, SEIZE_BATTLE = SIEGE,
+        FIELD = SIEGE, Simulator = SIEGE, PVP_NAKLD_TYPE = SIEGE,
     }
 
     public enum ePlunderGrade
@@ -1738,7 +1877,14 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		RUT_BEACON_ATTACKER,
 		RUT_BEACON_DEFENDER,
 		RUT_NORMAL,
-		RUT_MAX
+		RUT_MAX,
+		// The battle dialogs' names for the reserves (each indexes a player's reserve lists, so
+		// it must be one of the four above): the reserve the player deploys from, the support
+		// units a beacon sends (free of the drop limit) and the beacon's defenders.
+		RSUTYPE_USE = RUT_NORMAL,
+		SPECIAL = RUT_BEACON_ATTACKER,
+		SUPPORT = RUT_BEACON_ATTACKER,
+		SPONSOR = RUT_BEACON_DEFENDER,
 	}
 	/// <summary>
 	/// Path cost of a nav grid cell: None is free ground, Max cannot be passed; the buildings'
@@ -1793,6 +1939,11 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		MEN = NORMAL,
 		HORSE = CAVALRY,
 		SPECIAL = MECHANIC,
+		// The unit condition dialog's common units are the foot soldiers; its weapon units and
+		// the enemy search's commanders have no camp of their own above.
+		EMPIRE = NORMAL,
+		WEAPON = 4,
+		GENERAL = 5,
     };
 	// 시스템 메세지
 	public enum eSYSTEM_MESSAGE_TYPE : byte	//	서버에서 보내온 시스템 메세지가 어떤 색상이냐..
@@ -1806,6 +1957,8 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 	public enum eNation
 	{
 		Natural = 0, Koguryu, BaekJe, SilLa, HouYan,
+		// The battle viewer's names, by the win voice each gets (Koguryu's is the common one).
+		Panda = Koguryu, Moo = BaekJe, Mouse = SilLa,
 	}
 
 	public enum eMAGIC_RESULT
@@ -1816,4 +1969,91 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		MISS,
 		NOT_ENOUGH_RESOURCE,	// the caster lacks the resource the magic costs (GeneralMagicSpeak)
 	}
+
+	/// <summary>
+	/// Unit kinds that the dialogs name: the gold box and the standing stone that the unit
+	/// table lists among the units, the two mounted kinds that a defence tent trains, the hawk
+	/// of the hunting ground; GAT_KONGMING and HUNT_TYPE_DOG are of no kind in the tables, so
+	/// negative. NONE is no unit.
+	/// </summary>
+	public enum E_UNIT_KIND
+	{
+		NONE = 0,
+		GOLD = KIND_GOLDBOX,
+		STONE = KIND_STONETOWER,
+		BARRACK_GENERAL = KIND_CAVALRYMAN,
+		BARRACK_GENERAL2 = KIND_GAEMAMUSA,
+		HUNT_TYPE_BIRD = KIND_HAWK,
+		GAT_KONGMING = -1,
+		HUNT_TYPE_DOG = -2,
+	}
+
+	/// <summary>
+	/// The writer of a mail box mail (MailType); a mail of a user to a user is the first.
+	/// </summary>
+	public enum eMailBoxType : byte
+	{
+		Mail_user2user = 0,
+		Mail_online_event,
+		Mail_clan_donation,
+		Mail_clan_toostrongmaster,
+		Mail_police,
+		trapBuildHarvest,
+		Mail_defenceRankingReward,
+		Mail_clan_GM_Support,
+	}
+
+	/// <summary>
+	/// An attendance request: the day's check or the reward of the whole count.
+	/// </summary>
+	public enum ATTENDANCE_SET_TYPE
+	{
+		NORMAL = 0,
+		TOTAL_REWARD = 1,
+	}
+
+	/// <summary>
+	/// An item's ATTACKTYPE column: 1 a fixed damage, 2 a rate of the target's max HP.
+	/// </summary>
+	public enum eItem_AttackType
+	{
+		PBA_REGION_DMG = 1,
+		PBA_REGION_DMGRATE = 2,
+	}
+
+	/// <summary>
+	/// The quest package and group of the first quests (package 1, group 1).
+	/// </summary>
+	public enum ePACKAGE_QUEST
+	{
+		BASIC = 1,
+	}
+
+	public enum eQUEST_GROUP
+	{
+		BASIC = 1,
+	}
+
+	/// <summary>
+	/// The delay of a state message put on the battle's message queue.
+	/// </summary>
+	public enum eMESSAGE_TYPE
+	{
+		STATE_MESSAGE = 0,
+	}
+
+	/// <summary>
+	/// The commander grades of the RTS table, from 1.
+	/// </summary>
+	public enum E_UnitGradeType
+	{
+		GradeType_1 = 1,
+		GradeType_3 = 3,
+	}
+
+	/// <summary>
+	/// How many frames ahead a client schedules what it sends to the battle, as the other
+	/// messages it queues (SimFrame + 2).
+	/// </summary>
+	public const int FRAME_SYNC_WAIT = 2;
 }//클래스

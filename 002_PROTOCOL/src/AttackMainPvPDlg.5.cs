@@ -735,12 +735,12 @@ public partial class AttackMainPvPDlg : UIForm {
                     }
                     else if (selectTargets[selIdx] == BaseTable.NrMagicInfo.eSelectTargetType.BUILDING)
                     {
-                        if (checkUnit.UnitType == GameDef.eUnitType.UT_BUILDING)
+                        if (checkUnit.UnitType == GameDef.eUnitType.Building)
                             isFind = true;
                     }
                     else if (selectTargets[selIdx] == BaseTable.NrMagicInfo.eSelectTargetType.CAPTAIN)
                     {
-                        if (checkUnit.UnitType == GameDef.eUnitType.UT_GENERAL)
+                        if (checkUnit.UnitType == GameDef.eUnitType.General)
                             isFind = true;
                     }
                     else if (selectTargets[selIdx] == BaseTable.NrMagicInfo.eSelectTargetType.CORE)

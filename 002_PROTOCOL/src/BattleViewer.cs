@@ -1009,7 +1009,7 @@ public class BattleViewer : ISimBattleViewer
 		if( buildobj == null ) return;
 
 		//유닛 변경창에서 재생상.
-		if( buildobj.kind != (int)GameDef.eTribeUnit.GovernCenter ) return;
+		if( buildobj.kind != (int)GameDef.eBUILDING_ID.GovernCenter ) return;
 		
 		if( attackMainPvpDlg != null )
 		{

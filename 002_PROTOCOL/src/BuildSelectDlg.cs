@@ -763,11 +763,11 @@ public class BuildSelectDlg : UIForm  {
 
 	void UpdateResourceInfo()
 	{
-		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDING_KIND.KIND_PALACE);
+		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)GameDef.eBUILDING_ID.PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 
@@ -1023,11 +1023,11 @@ public class BuildSelectDlg : UIForm  {
 
 	void UpdateDefenseInfo()
 	{
-		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDING_KIND.KIND_PALACE);
+		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)GameDef.eBUILDING_ID.PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 
@@ -1216,11 +1216,11 @@ public class BuildSelectDlg : UIForm  {
 
 	void UpdateArmyInfo()
 	{
-		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDING_KIND.KIND_PALACE);
+		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)GameDef.eBUILDING_ID.PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 

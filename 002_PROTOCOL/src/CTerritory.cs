@@ -1036,7 +1036,7 @@ class CTerritory : NrTSingleton<CTerritory>
 			unit.Create(baseObj);
 			if (playsound)
 			{
-				if (info.Type == 2 || info.Type == 1 || kind == (int)GameDef.eSOLIDER_KIND.GAT_KONGMING)
+				if (info.Type == 2 || info.Type == 1 || kind == (int)GameDef.E_UNIT_KIND.GAT_KONGMING)
 					AudioManager.Instance.PlaySFX(baseObj.baseGO, string.Format("CHAR/{0}_vox_choice_01", info.Code), true, AudioManager.ePlayType.OVERLAP);
 			}
 
@@ -5906,7 +5906,7 @@ class CTerritory : NrTSingleton<CTerritory>
     public void NickNameInput()
     {
         if (NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) == false && NrTSingleton<QuestManager>.Instance.TutorialInfo.IsTutorial() == false
-		    && NrTSingleton<CUser>.Instance.UserStatus == (byte)CUser.PLAYER_USER_STATUS.NICKNAME_EMPTY) // 퀘스트 완료 되면 안 올림
+		    && NrTSingleton<CUser>.Instance.UserStatus == (byte)USER_STATUS.NICKNAME_EMPTY) // 퀘스트 완료 되면 안 올림
         {
             CharacterNameInsertDlg nameInputDlg = UIFormManager.Instance.OpenUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
             if (null != nameInputDlg)
@@ -5999,9 +5999,9 @@ class CTerritory : NrTSingleton<CTerritory>
 		float minDist = float.MaxValue;
 		foreach (CHuntUnit prey in HuntUnitList)
         {
-			if( prey == bird || prey.baseObj.kind == (int)GameDef.eHUNT_TYPE.HUNT_TYPE_BIRD )
+			if( prey == bird || prey.baseObj.kind == (int)GameDef.E_UNIT_KIND.HUNT_TYPE_BIRD )
 				continue;
-			if( prey.baseObj.kind != (int)GameDef.eHUNT_TYPE.HUNT_TYPE_DOG &&
+			if( prey.baseObj.kind != (int)GameDef.E_UNIT_KIND.HUNT_TYPE_DOG &&
 				prey.baseObj.kind != GameDef.KIND_RABBIT )
 				continue;
 

@@ -392,7 +392,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 			building.SetObject(buildingObj);
 
 
-			if (buildingObj.kind == (int)global::GameDef.eBUILDING_KIND.GUILD_HOUSE)
+			if (buildingObj.kind == (int)global::GameDef.eBUILDING_ID.GUILD_HOUSE)
 			{
 				// Looks up the guild item by the visited owner's UID, so UID must be set before
 				// this call.

@@ -236,8 +236,8 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
 
             // The two general barrack kinds go to the tent list, and every other kind goes to the
             // camp list.
-            if (kind == (int)GameDef.eBARRACK_TYPE.BARRACK_GENERAL ||
-                kind == (int)GameDef.eBARRACK_TYPE.BARRACK_GENERAL2)
+            if (kind == (int)GameDef.E_UNIT_KIND.BARRACK_GENERAL ||
+                kind == (int)GameDef.E_UNIT_KIND.BARRACK_GENERAL2)
             {
                 available_unit_cavalryman.Add(kind);
             }
@@ -373,11 +373,11 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
 
             // Tents take the general-barrack kinds and camps take the others; any other building
             // is skipped.
-            if (building.kind == (int)GameDef.eKIND_BUILDING.DEFENCE_TENT)
+            if (building.kind == (int)GameDef.eBUILDING_ID.DEFENCE_TENT)
             {
                 available_unitlist = available_unit_cavalrymans;
             }
-            else if (building.kind == (int)GameDef.eKIND_BUILDING.DEFENCE_CAMP)
+            else if (building.kind == (int)GameDef.eBUILDING_ID.DEFENCE_CAMP)
             {
                 available_unitlist = available_unit_normals;
             }

@@ -170,7 +170,7 @@ public class CheckNetAlive : MonoBehaviour
         bool all = (FOWSystem.instance != null && FOWSystem.instance.gameObject.activeInHierarchy == true && FOWSystem.instance.activateFog == true && FOWSystem.instance.enabled == true);
         if(all == false)
         {
-            AC.Instance.ReportAC(AC.ACTYPE.MH_PASSED);
+            AC.Instance.ReportAC(AC.ACTYPE.MAP);
             return;
         }
 
@@ -185,14 +185,14 @@ public class CheckNetAlive : MonoBehaviour
         }
         if(all == false)
         {
-            AC.Instance.ReportAC(AC.ACTYPE.MH_PASSED);
+            AC.Instance.ReportAC(AC.ACTYPE.MAP);
             return;
         }
 
         // More than 5 failed CheckACMP results are reported. One passing result resets the count.
         if(AC.Instance.CntMH > 5)
         {
-            AC.Instance.ReportAC(AC.ACTYPE.MH_PASSED);
+            AC.Instance.ReportAC(AC.ACTYPE.MAP);
         }
         else if(FOWSystem.instance.CheckACMP() == true)
         {

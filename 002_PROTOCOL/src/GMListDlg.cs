@@ -218,7 +218,7 @@ public class GMListDlg : UIForm
 			foreach (BaseTable.NrPvPMakeUnitInfo unitInfo in NrTSingleton<BaseTable.TablePvPMakeUnitInfo>.Instance.GetUnitList(GameDef.eBattleType.RTS_NORMAL).Values)
 			{
 				// Only units whose required building is the RTS settlement get reinforced.
-				if (unitInfo.requireBuildingKind != (short)GameDef.eBuilding.RTS_Settlement) continue;	/// 영지 건물 추가
+				if (unitInfo.requireBuildingKind != (short)GameDef.eBUILDING_ID.RTS_Settlement) continue;	/// 영지 건물 추가
 
 				GS_PVP_REINFORCEMENT_SET_REQ sendPacket = new GS_PVP_REINFORCEMENT_SET_REQ();
 				sendPacket.Kind			= unitInfo.unitKind;

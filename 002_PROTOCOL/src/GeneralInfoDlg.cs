@@ -263,7 +263,7 @@ public class GeneralInfoDlg : UIForm
 		int Unit_Lv = NrTSingleton<CTerritory>.Instance.GetUnitLevel(Unit_Kind);
         
 		//내실 여부
-		CTerritoryBuilding City_Building = NrTSingleton<CTerritory>.Instance.GetBuilding((int)BUILDING_INDEX.BI_PALACE);
+		CTerritoryBuilding City_Building = NrTSingleton<CTerritory>.Instance.GetBuilding((int)GameDef.eBUILDING_ID.PALACE);
 		bool check = false;
 		if (City_Building != null && City_Building.IsBuilding() == false)
 			check = true;
@@ -499,7 +499,7 @@ public class GeneralInfoDlg : UIForm
             }
             else
             {
-                CTerritoryBuilding City_Building = NrTSingleton<CTerritory>.Instance.GetBuilding((int)BUILDING_INDEX.BI_PALACE);
+                CTerritoryBuilding City_Building = NrTSingleton<CTerritory>.Instance.GetBuilding((int)GameDef.eBUILDING_ID.PALACE);
                 bool palaceReady = City_Building != null && City_Building.IsBuilding() == false;
 
                 // The info button shows only when the palace is missing or still being built; the
@@ -612,13 +612,13 @@ public class GeneralInfoDlg : UIForm
 	}
 
 	/// <summary>
-	/// Returns the commander kind being upgraded in the BI_UPGRADE2 building, or 0 when no such
+	/// Returns the commander kind being upgraded in the UPGRADE2 building, or 0 when no such
 	/// work is running. Hidden rows also carry 0, so update_upgrading compares them against this
 	/// value.
 	/// </summary>
 	int get_upgrading_general()
 	{
-		CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuilding((int)BUILDING_INDEX.BI_UPGRADE2);
+		CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuilding((int)GameDef.eBUILDING_ID.UPGRADE2);
 		if(building == null)	return 0;
 		if( building.GetWorkCommand() != GameDef.eCOMMAND_TYPE.WORK_UPGRADE_GENERAL ) return 0;
 
@@ -674,7 +674,7 @@ public class GeneralInfoDlg : UIForm
 			return;
 		}
 		
-		CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuilding((int)BUILDING_INDEX.BI_UPGRADE2);
+		CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuilding((int)GameDef.eBUILDING_ID.UPGRADE2);
 		if(building == null)	return;
 	}
 

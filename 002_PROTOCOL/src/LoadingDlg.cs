@@ -84,7 +84,7 @@ public class LoadingDlg : UIForm
             _transRTS.gameObject.SetActive( false );
         }
 
-        CTerritoryBuilding TCastle = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( (int)BUILDING_KIND.CASTLE );
+        CTerritoryBuilding TCastle = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( (int)GameDef.eBUILDING_ID.CASTLE );
 
         // With no castle or no tip for its level the markers are already switched but the old
         // picture and text stay.

@@ -590,21 +590,21 @@ public partial class MakeUnitDlg : UIForm
 	private void SetActionFlagInfo()
 	{
 		_actionFlagInfo.Clear();
-        _actionFlagInfo.Add(1005, (int)GameDef.eUSERACTION_FLAG.CHECK_MEDIC);//의원
-        _actionFlagInfo.Add(1006, (int)GameDef.eUSERACTION_FLAG.CHECK_ARCHER);//궁병
-        _actionFlagInfo.Add(1019, (int)GameDef.eUSERACTION_FLAG.CHECK_ARMORED_SOLDIER);//갑옷병
-        _actionFlagInfo.Add(1008, (int)GameDef.eUSERACTION_FLAG.CHECK_PIKEMAN);//창병
-        _actionFlagInfo.Add(1009, (int)GameDef.eUSERACTION_FLAG.CHECK_SWORDMAN);//검병
-        _actionFlagInfo.Add(1007, (int)GameDef.eUSERACTION_FLAG.CHECK_CATAPULT);//노포병
-        _actionFlagInfo.Add(1016, (int)GameDef.eUSERACTION_FLAG.CHECK_BLADEMAN);//도병
-        _actionFlagInfo.Add(1010, (int)GameDef.eUSERACTION_FLAG.CHECK_BUCCANEER); //해적
-        _actionFlagInfo.Add(1017, (int)GameDef.eUSERACTION_FLAG.CHECK_SCOUT);//매복병
-        _actionFlagInfo.Add(1018, (int)GameDef.eUSERACTION_FLAG.CHECK_ASSASSIN);//자객
+        _actionFlagInfo.Add(1005, (int)GameDef.E_USER_ACTION_FLAG.CHECK_MEDIC);//의원
+        _actionFlagInfo.Add(1006, (int)GameDef.E_USER_ACTION_FLAG.CHECK_ARCHER);//궁병
+        _actionFlagInfo.Add(1019, (int)GameDef.E_USER_ACTION_FLAG.CHECK_ARMORED_SOLDIER);//갑옷병
+        _actionFlagInfo.Add(1008, (int)GameDef.E_USER_ACTION_FLAG.CHECK_PIKEMAN);//창병
+        _actionFlagInfo.Add(1009, (int)GameDef.E_USER_ACTION_FLAG.CHECK_SWORDMAN);//검병
+        _actionFlagInfo.Add(1007, (int)GameDef.E_USER_ACTION_FLAG.CHECK_CATAPULT);//노포병
+        _actionFlagInfo.Add(1016, (int)GameDef.E_USER_ACTION_FLAG.CHECK_BLADEMAN);//도병
+        _actionFlagInfo.Add(1010, (int)GameDef.E_USER_ACTION_FLAG.CHECK_BUCCANEER); //해적
+        _actionFlagInfo.Add(1017, (int)GameDef.E_USER_ACTION_FLAG.CHECK_SCOUT);//매복병
+        _actionFlagInfo.Add(1018, (int)GameDef.E_USER_ACTION_FLAG.CHECK_ASSASSIN);//자객
 
-        _actionFlagInfo.Add(1020, (int)GameDef.eUSERACTION_FLAG.CHECK_SPEARMAN);//장창병
-        _actionFlagInfo.Add(1029, (int)GameDef.eUSERACTION_FLAG.CHECK_CARNIVAL);//축제
-        _actionFlagInfo.Add(1052, (int)GameDef.eUSERACTION_FLAG.CHECK_KNIGHT);//기사
-        _actionFlagInfo.Add(1055, (int)GameDef.eUSERACTION_FLAG.CHECK_HORSE_MESSAGER);//마병
+        _actionFlagInfo.Add(1020, (int)GameDef.E_USER_ACTION_FLAG.CHECK_SPEARMAN);//장창병
+        _actionFlagInfo.Add(1029, (int)GameDef.E_USER_ACTION_FLAG.CHECK_CARNIVAL);//축제
+        _actionFlagInfo.Add(1052, (int)GameDef.E_USER_ACTION_FLAG.CHECK_KNIGHT);//기사
+        _actionFlagInfo.Add(1055, (int)GameDef.E_USER_ACTION_FLAG.CHECK_HORSE_MESSAGER);//마병
 	}
 
 	/// <summary>
@@ -809,7 +809,7 @@ public partial class MakeUnitDlg : UIForm
 			unitCtrl._labelRequireLevel.text				= string.Format("Lv.{0:N0}[-]", bildMaxLevel);
 			unitCtrl._buttonHelp.data                       = unitKind;
 
-			if (bCreateAble && unitKind != (int)GameDef.eSOLIDER.NONE)
+			if (bCreateAble && unitKind != (int)GameDef.E_UNIT_KIND.NONE)
 			{
 				if (_actionFlagInfo.ContainsKey(unitKind) == true)
 				{
@@ -1258,7 +1258,7 @@ public partial class MakeUnitDlg : UIForm
             return;
 		}
 
-		if (unitKind != (int)GameDef.eSOLIDER.NONE)
+		if (unitKind != (int)GameDef.E_UNIT_KIND.NONE)
 		{
 			if (_actionFlagInfo.ContainsKey(unitKind) == true)
 			{

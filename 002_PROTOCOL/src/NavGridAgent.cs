@@ -446,7 +446,7 @@ public class NavGridAgent : MonoBehaviour
     /// <summary>
     /// 패스 파인딩에 사용할 알고리즘
     /// </summary>
-    public AgentSearchAlgorithm algorithm = AgentSearchAlgorithm.Astar;
+    public AgentSearchAlgorithm algorithm = AgentSearchAlgorithm.AStar;
     /// <summary>
     /// 패스 파인딩 최대 깊이
     /// </summary>

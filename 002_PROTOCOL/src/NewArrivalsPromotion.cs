@@ -35,7 +35,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 				continue;
 
 			if( unitInfo.Type == (int)GameDef.eUnitType.Soldier
-				|| unitInfo.Type == (int)GameDef.E_UNIT_TYPE.SPY	)
+				|| unitInfo.Type == (int)GameDef.eUnitType.SPY	)
 			{
 				List<CTerritoryBuilding> buildingList = NrTSingleton<CTerritory>.Instance.GetBuildingList();
 				foreach( CTerritoryBuilding territoryBuilding in buildingList)
@@ -92,7 +92,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 					}									
 				}			
 			}
-			else if( unitInfo.Type == (int)GameDef.E_UNIT_TYPE.GREDNOT)
+			else if( unitInfo.Type == (int)GameDef.eUnitType.GREDNOT)
 			{
 				CTerritoryUnitGroup territoryUnitGroup = NrTSingleton<CTerritory>.Instance.GetUnitGroup(unitKind);
 				if( territoryUnitGroup == null)
@@ -146,7 +146,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 			return false;
 
 		if( unitInfo.Type != (int)GameDef.eUnitType.Soldier
-			&& unitInfo.Type != (int)GameDef.E_UNIT_TYPE.SPY	)
+			&& unitInfo.Type != (int)GameDef.eUnitType.SPY	)
 			return false;
 
 
@@ -283,7 +283,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 		if(unitInfo == null)
 			return false;
 
-		if( unitInfo.Type != (int)GameDef.E_UNIT_TYPE.GREDNOT)
+		if( unitInfo.Type != (int)GameDef.eUnitType.GREDNOT)
 			return false;
 
 		CTerritoryUnitGroup territoryUnitGroup = NrTSingleton<CTerritory>.Instance.GetUnitGroup(unitKind);

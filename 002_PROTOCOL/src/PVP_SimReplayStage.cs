@@ -162,7 +162,7 @@ public class PVP_SimReplayStage : AStage
 	private void OnClickPVPStage(string strData)
 	{
 		GS_MOVE_SCENE_POS_NFY dataMoveRqst = new GS_MOVE_SCENE_POS_NFY();
-		dataMoveRqst.ScenePos = (byte)VILLAGE_TYPE.VT_PVP_VILLAGE;
+		dataMoveRqst.ScenePos = (byte)eCHANNEL_KIND.CK_PVP;
 		SendPacket.GetInstance().SendObject(ePACKET_ID.GS_MOVE_SCENE_POS_NFY, dataMoveRqst);
 		
 		StageSystem.ReserveMoveStage(new PvPStage());

@@ -298,7 +298,7 @@ public class QuestTutorial
 							if (trainingUnitNum + unitCount < step.CheckUnitNum)
 							{
 								// 병력생산
-								CTerritoryBuilding b = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDING_KIND.BASECAMP);
+								CTerritoryBuilding b = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.BASECAMP);
 								if (b != null)
 								{
 									b.buildingObj.Select();

@@ -835,7 +835,7 @@ public class SelectAttackDlg : UIForm
 			return;
 		}
 			
-		int iActionFlag = (int)eActionFlag.ACTION_FLAG_FIELD_QUEST_UNLOCKING;
+		int iActionFlag = (int)GameDef.E_USER_ACTION_FLAG.ACTION_FLAG_FIELD_QUEST_UNLOCKING;
 		bool t_Check = NrTSingleton<CUser>.Instance.GetActionFlag(iActionFlag);
 		if (t_Check)	// 획득
 		{
@@ -859,7 +859,7 @@ public class SelectAttackDlg : UIForm
 			return;
 		}
 		
-		int iActionFlag = (int)eActionFlag.ACTION_FLAG_PVP_UNLOCKING;
+		int iActionFlag = (int)GameDef.E_USER_ACTION_FLAG.ACTION_FLAG_PVP_UNLOCKING;
 		bool t_Check = NrTSingleton<CUser>.Instance.GetActionFlag(iActionFlag);
 		if (t_Check)	// 획득
 		{

@@ -70,7 +70,7 @@ public class SimBattleStage : AStage {
         else
         {
             string sLabelText = string.Empty;
-            if (NrTSingleton<CPvproom>.Instance.BattleType == (byte)GameDef.eUseMapBattleType.RANK_ATTACK)// 시즌베틀
+            if (NrTSingleton<CPvproom>.Instance.BattleType == (byte)GameDef.E_PVP_BattleType.RANK_ATTACK)// 시즌베틀
             {
                 sLabelText = NTextManager.Instance.GetText("PvP", 333);
             }
@@ -1768,7 +1768,7 @@ public class SimBattleStage : AStage {
         int iDisableBuildDefense = 0;
         // Survival mode sets the first argument of the CPU AI lookup to 1. Every other mode passes
         // 0.
-        if (NrTSingleton<CPvproom>.Instance.BattleType == (int)GameDef.eUseMapBattleType.SURVIVAL)
+        if (NrTSingleton<CPvproom>.Instance.BattleType == (int)GameDef.E_PVP_BattleType.SURVIVAL)
         {
             iDisableBuildDefense = 1;
         }

@@ -295,7 +295,7 @@ public abstract class TBaseObj
 
         bool bMesh = false;
         // Buildings and barricades load as mesh prefabs.
-        if (unitInfo.Type == (int)GameDef.eUnitType.UNIT_BUID)
+        if (unitInfo.Type == (int)GameDef.eUnitType.Building)
             bMesh = true;
         if (GameDef.IsBarricade(unitInfo.Kind))
             bMesh = true;
@@ -689,7 +689,7 @@ public abstract class TBaseObj
 
             fowRenderer = baseGO.AddComponent<FOWRenderers>();
 
-            if(unitInfo.Type == (int)GameDef.eUnitType.UNIT_BUID)
+            if(unitInfo.Type == (int)GameDef.eUnitType.Building)
             {
                 // Enemy buildings render as ghosts in the fog.
                 fowRenderer.isGhost = true;
@@ -908,7 +908,7 @@ public abstract class TBaseObj
 			{
 				prefName = string.Format("Interface/Img_PvpMinimap_Rice");
 			}
-			else if (unitInfo.Type == (int)GameDef.eUnitType.UNIT_BUID)
+			else if (unitInfo.Type == (int)GameDef.eUnitType.Building)
             {
 				prefName = string.Format("Interface/Img_PvpMinimap_{0}_Building", teamColor);
 			}
@@ -987,7 +987,7 @@ public abstract class TBaseObj
                 return;
         }
 
-        if( _unitType == GameDef.eUnitType.UNIT_BUID )
+        if( _unitType == GameDef.eUnitType.Building )
         {
             strPrefabPath = string.Format( "{0}_building", strPrefabPath );
         }
@@ -3151,7 +3151,7 @@ public abstract class TBaseObj
 		if (bBurn == true )
         {
             // Buildings never show the burn effect.
-            if (burnObj == null && unitInfo.Type != (int)GameDef.eUnitType.UNIT_BUID)
+            if (burnObj == null && unitInfo.Type != (int)GameDef.eUnitType.Building)
             {
                 string pref = string.Format("Prefabs/Effects/eff_debuff_burn_{0}", GetUnitSize());
                 float weight = 1;

@@ -327,7 +327,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
                     )
                 {
                     mapCell.Block = true;
-                    if (GameDef.IsDefenseTower(kind) || GameDef.IsMoat(kind) || kind == (int)GameDef.eBuildings.Fixture || kind == (int)GameDef.eBuildings.QuestOnly_Obstacle || kind == (int)GameDef.eBuildings.LookoutTower)
+                    if (GameDef.IsDefenseTower(kind) || GameDef.IsMoat(kind) || kind == (int)GameDef.eBUILDING_ID.Fixture || kind == (int)GameDef.eBUILDING_ID.QuestOnly_Obstacle || kind == (int)GameDef.eBUILDING_ID.LookoutTower)
                     {
                         if (null != cellArray[cell.X + i, cell.Y + k].gridCell)
                         {
@@ -444,7 +444,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
     /// Only Arena and Tag battles use the RTS rule; every other battle type, including the default
     /// None, uses the territory rule.
     /// </summary>
-    static public bool IsEmptyCell(MapCell cell, int sizeX, int sizeY, int kind, GameDef.eBattleType battleType = GameDef.eBattleType.None ) 
+    static public bool IsEmptyCell(MapCell cell, int sizeX, int sizeY, int kind, GameDef.eBattleType battleType = GameDef.eBattleType.NONE ) 
     {
         if(battleType == GameDef.eBattleType.Arena ||
            battleType == GameDef.eBattleType.Tag)

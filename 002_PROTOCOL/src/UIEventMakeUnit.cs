@@ -181,7 +181,7 @@ public class UIEventMakeUnit : MonoBehaviour
             {
                 // Soldiers, rangers and kind 1016 play a selection voice built from the unit code,
                 // for example CHAR/{Code}_vox_choice_01.
-                if (unit.Type == (int)GameDef.eUnitType.Soldier || unit.Type == (int)GameDef.eCHAR_TYPE.RANGER || iKind == 1016)
+                if (unit.Type == (int)GameDef.eUnitType.Soldier || unit.Type == (int)GameDef.eUnitType.RANGER || iKind == 1016)
                 {
                     string voice = string.Format("CHAR/{0}_vox_choice_01", unit.Code);
                     AudioManager.Instance.PlayUIIntervalOverlap(AttackMainDlg.UIObject, voice);

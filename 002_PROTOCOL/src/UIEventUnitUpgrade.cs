@@ -81,9 +81,9 @@ public class UIEventUnitUpgrade : MonoBehaviour
         // Barracks and defense traps take the barracks notice text, and the tech tree takes the
         // research text. Any other selected building kind makes this click do nothing.
         if (sel_building.kind == GameDef.KIND_BARRACK ||
-            sel_building.kind == (int)GameDef.eBUILDING_KIND.DEFENSE_TRAP)
+            sel_building.kind == (int)GameDef.eBUILDING_ID.DEFENSE_TRAP)
             bBarrSpeedUp = true;
-        else if (sel_building.kind == (int)GameDef.eBUILDING_KIND.TECHTREE)
+        else if (sel_building.kind == (int)GameDef.eBUILDING_ID.TECHTREE)
             bBarrSpeedUp = false;
         else
             return;
@@ -134,7 +134,7 @@ public class UIEventUnitUpgrade : MonoBehaviour
 					int zem = GlobalFunc.GetCostZemFromBuild( sel_building.GetCompleteTime() - PublicMethod.time() );
 
                     string str;
-                    if (sel_building.kind == (int)GameDef.eBUILDING_KIND.DEFENSE_TRAP)
+                    if (sel_building.kind == (int)GameDef.eBUILDING_ID.DEFENSE_TRAP)
                     {
                         str = string.Format(NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_366"));
                     }
@@ -166,7 +166,7 @@ public class UIEventUnitUpgrade : MonoBehaviour
 			}
 			else if( Limit_TODAY_EXTENDED_TERRITORY )
 			{
-                if (sel_building.kind == (int)GameDef.eBUILDING_KIND.DEFENSE_TRAP)
+                if (sel_building.kind == (int)GameDef.eBUILDING_ID.DEFENSE_TRAP)
                 {
                     GlobalFunc.SetSystemMessage(NrTSingleton<NKCStringTable>.Instance.GetString("SystemMessage_627"), GameDef.eSYSTEM_MESSAGE_TYPE.WHITE, 0);
                 }

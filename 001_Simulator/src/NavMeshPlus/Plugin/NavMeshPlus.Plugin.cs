@@ -55,6 +55,8 @@ namespace NavMeshPlus.Plugin {
         Unit,
         Building,
         Air,
+        DEFENSE_TOWER,
+        TRAP,
     }
 
     /// <summary>
@@ -71,7 +73,8 @@ namespace NavMeshPlus.Plugin {
 
     public enum BlockCondition {
         FowardCheck,    // only forward
-        StopCheck       // include current cell
+        StopCheck,      // include current cell
+        Both,           // forward and current cell
     }
 
     /// <summary>

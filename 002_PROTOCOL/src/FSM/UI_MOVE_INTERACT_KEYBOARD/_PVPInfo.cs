@@ -86,6 +86,9 @@ public enum E_NationType
 	eKoguryu	= 1,
 	eBaekJe		= 2,
 	eSilLa		= 3,
+	// The first and the last of the three kingdoms, the range the ranking start dialog walks.
+	E_SAMGUK	= eKoguryu,
+	E_ONODE		= eSilLa,
 }
 
 /// <summary>
