@@ -654,9 +654,11 @@ public static class GameDef
         BASECAMP = BARRACK,
         LookoutTower = KIND_TURRET,
         DEFENSE_TRAP = KIND_TRAP,
+        // The barn that item orders are traded in is the market.
+        BUILDING_POS_TRADE_BARN = KIND_MARKET,
 
         // Kinds the callers name that no building of the tables has; negative, so that they
-        // match no kind (a commander's upgrade takes no building).
+        // match no kind (a commander's upgrade, UPGRADE2 or RESIDENT, takes no building).
         OBSTACLE = -1,
         Fixture = -2,
         QuestOnly_Obstacle = -3,
@@ -665,6 +667,7 @@ public static class GameDef
         RTS_Settlement = -6,
         UPGRADE2 = -7,
         BUNKER = -8,
+        RESIDENT = UPGRADE2,
     }
 
     /// <summary>

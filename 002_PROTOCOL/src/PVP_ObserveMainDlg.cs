@@ -612,7 +612,7 @@ public partial class PVP_ObserveMainDlg : UIForm
         GS_MOVE_SCENE_POS_NFY tSend = new GS_MOVE_SCENE_POS_NFY();
 
         {
-            tSend.ScenePos = (int)GlobalDef.SCENE_POS.SP_PVP;
+            tSend.ScenePos = (int)eCHANNEL_KIND.CK_PVP;
             SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, tSend);
         }
         BattleRoomViewer.IsRTS = false;

@@ -104,7 +104,7 @@ public class UIEventGeneralUpgrade : MonoBehaviour
     {
         // The cash price comes from the time left on the resident building: its completion time
         // minus now, converted to the premium cost.
-        CTerritoryBuilding curbuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDINGKIND.KIND_RESIDENT);
+        CTerritoryBuilding curbuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.RESIDENT);
         int cost = GlobalFunc.GetCostZemFromBuild(curbuilding.GetCompleteTime() - PublicMethod.time());
         const int requireFinishUnitUpgrade = 776;
 
