@@ -32,6 +32,18 @@ public class MapCell
 		MOAT = CELLATB_MOAT,
 		ATB_BLOCK = CELLATB_BLOCK,
 		ATB_ROAD = CELLATB_STREET,
+		CELL_INSIDE = CELLATB_UNITDROPLIMIT,
+		CELL_OUTSIDE = CELLATB_BUILD_LAND,
+		CELL_CAN_BUILDING_FIELD = CELLATB_BUILD_LAND,
+		CELL_EMPTY = CELLATB_MOAT,
+		/// <summary>
+		/// The territory's marks that no bit of the tile files carries: IsATB is false for them.
+		/// </summary>
+		CELL_HIDE = 1 << 16,
+		ATB_OBSTACLE = 1 << 17,
+		ATB_BONBULDINGABLE = 1 << 18,
+		ATB_RNG_ATTACK = 1 << 19,
+		ATB_GATE = 1 << 20,
 	}
 
 	public int X;

@@ -671,7 +671,7 @@ public class BattleAlly
 			NrUnitInfo info = NrTSingleton<TableUnitInfo>.Instance.Get(reserved.Key);
 			if (null == info)
 				continue;
-			if (info.Type != (int)TableUnitInfo.UnitType.General)
+			if (info.Type != (int)GameDef.eUnitType.General)
 				continue;
 			reservedlist.Add(reserved.Key);
 		}

@@ -2940,7 +2940,8 @@ class CTerritory : NrTSingleton<CTerritory>
                     }
                     else
                     {
-                        long cost = NrTSingleton<TableGroundExtendInfo>.Instance.GetCost(targetMapUniq);
+                        NrGroundInfo targetGround = NrTSingleton<TableGroundInfo>.Instance.Get((int)targetMapUniq);
+                        long cost = (null == targetGround) ? 0 : targetGround.REQUIRE_RESOURCE_TREE;
                         if (cost <= 0)
                         {
                             costLabel.text = "-";

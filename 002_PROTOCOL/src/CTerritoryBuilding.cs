@@ -17,6 +17,7 @@ public class CTerritoryBuilding
 		REMOVEING = 5,
 		REMOVEED = 6,
 		UPGRADING = 7,
+		NONE = BUILDED,
 
 
 	};
@@ -681,7 +682,7 @@ public class CTerritoryBuilding
 		_fail_resource	            	= false;
 		_fail_item_not_available		= false;
 		
-		if (kind != (int)BaseTable.TableBuildingInfo.BuildingKind.SUPPORT)
+		if (kind != GameDef.KIND_WORKSHOP)
 			return false;
 		
 		// With notcheck_upgrading, a running item upgrade of a different item is allowed and the

@@ -24,6 +24,22 @@ public static class CampUnitTool
 	}
 
 	/// <summary>
+	/// Spreads total (of 100) over the datas in proportion to their rates, evenly when all are
+	/// zero (rate_float exact, rate rounded down).
+	/// </summary>
+	public static void arrange(List<CampUnitData> datas, int total)
+	{
+		float sum = 0f;
+		for (int i = 0; i < datas.Count; i++)
+			sum += datas[i].rate_float;
+		for (int i = 0; i < datas.Count; i++)
+		{
+			datas[i].rate_float = sum > 0f ? datas[i].rate_float * total / sum : (float)total / datas.Count;
+			datas[i].rate = (int)datas[i].rate_float;
+		}
+	}
+
+	/// <summary>
 	/// The camps (in camp order) whose set general is not among the available ones get one of the
 	/// available generals that no camp has yet, in list order, while some are left.
 	/// </summary>

@@ -16,7 +16,11 @@ public class MyInfoManager : NrTSingleton<MyInfoManager>
     {
         General = 0,
         Soldier,
-        Building
+        Building,
+        // The PvP unit types (TablePvpUnitBasicInfo.eUnitType) of the buildings: the defence
+        // towers and the other buildings.
+        Building_AD = (int)TablePvpUnitBasicInfo.eUnitType.UT_DEFENCETOWER,
+        Building_BG = (int)TablePvpUnitBasicInfo.eUnitType.UT_BUILDING,
     }
 	
 	private MyInfoManager()

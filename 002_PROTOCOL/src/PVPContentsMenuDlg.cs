@@ -47,8 +47,8 @@ public class PVPContentsMenuDlg : UIForm
 			NewObject.name = string.Format("{0}_{1}", CONTENTS_PREFABNAME, PVPContentsInfo.m_iSort);
 
 			Transform Category = NewObject.transform.FindChild( "Category" );
-			Category.FindChild("Sprite_Castle").gameObject.SetActive(PVPContentsInfo.m_iMode == (int)BaseTable.NrPvpContentsInfo.eContentsMode.eBaseTable_CONTENTS_MODE_SUB_CASTLE );
-			Category.FindChild("Sprite_PVP").gameObject.SetActive(PVPContentsInfo.m_iMode == (int)BaseTable.NrPvpContentsInfo.eContentsMode.eBaseTable_CONTENTS_MODE_SUB_PVP );
+			Category.FindChild("Sprite_Castle").gameObject.SetActive(PVPContentsInfo.m_iMode == (int)BaseTable.NrPvpContentsInfo.eContentsType.CT_SIEGE );
+			Category.FindChild("Sprite_PVP").gameObject.SetActive(PVPContentsInfo.m_iMode == (int)BaseTable.NrPvpContentsInfo.eContentsType.CT_RTS );
 		
 			UILabel Label_ContentsTitle = NewObject.transform.FindChild("Label_ContentsTitle").GetComponent<UILabel>();
 			Label_ContentsTitle.text = NTextManager.Instance.GetText(PVPContentsInfo.m_strTitleType, PVPContentsInfo.m_strTitleIdx);

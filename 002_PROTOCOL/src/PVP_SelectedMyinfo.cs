@@ -306,7 +306,7 @@ public class PVP_SelectedMyinfo : UIForm
 		bool bNeed = false;
 		switch ((TablePvpUnitBasicInfo.eUnitType)iType)
 		{
-			case TablePvpUnitBasicInfo.eUnitType.BUILDING:
+			case TablePvpUnitBasicInfo.eUnitType.UT_BUILDING:
 				{
 					// 필요하지 않은 거라면 Power State 에 있는 것을 Inactive 해준다.
 					bNeed = false;

@@ -322,7 +322,7 @@ public class PalaceUpgradeInfoDlg : UIForm
                     else
                     {
                         BaseTable.NrUnitInfo unitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(data.innerData[i].BuildingUnitKind, BaseTable.NrUnitInfoType.SIEGE);
-                        isBuilding = ((int)BaseTable.NrUnitInfo.UNITTYPE.BUILDING == unitInfo.Type);
+                        isBuilding = ((int)GameDef.eUnitType.Building == unitInfo.Type);
                         if (isBuilding)
                         {
                             // Building art always comes from the level 1 entry, e.g. code

@@ -676,7 +676,7 @@ public class PvP_RankingDlg : UIForm
 	{
 		// A new request is made only while that category's manager is idle, which keeps repeat
 		// clicks from stacking requests.
-		if( PVP_RankingManager.eSTATE.IDLE != NrTSingleton<PVP_RankingManager>.Instance.Get_State_TopGrade() )
+		if( PVP_RankingManager.E_PVP_TopGrade.NONE != NrTSingleton<PVP_RankingManager>.Instance.Get_State_TopGrade() )
 			return ;
 
 		// NGUI calls toggle handlers on uncheck too; only the toggle turning on switches category.
@@ -687,7 +687,7 @@ public class PvP_RankingDlg : UIForm
 	}
 	public void	OnClick_MyRanking()
 	{
-		if( PVP_RankingManager.eSTATE.IDLE != NrTSingleton<PVP_RankingManager>.Instance.Get_State_MyRanking() )
+		if( PVP_RankingManager.E_PVP_MyRanking.NONE != NrTSingleton<PVP_RankingManager>.Instance.Get_State_MyRanking() )
 			return ;
 
 		if( false == UIToggle.current.value )
@@ -697,7 +697,7 @@ public class PvP_RankingDlg : UIForm
 	}
 	public void	OnClick_TopRanking()
 	{
-		if( PVP_RankingManager.eSTATE.IDLE != NrTSingleton<PVP_RankingManager>.Instance.Get_State_TopRanking() )
+		if( PVP_RankingManager.E_PVP_TopRanking.NONE != NrTSingleton<PVP_RankingManager>.Instance.Get_State_TopRanking() )
 			return ;
 
 		if( false == UIToggle.current.value )

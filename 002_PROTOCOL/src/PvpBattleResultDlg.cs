@@ -325,9 +325,9 @@ public class PvpBattleResultDlg : UIForm
 
 			// 병과라면 출력
 			// 정예부대도 쌓인 승무원수는 출력 해준다.
-			if( unitInfo.Type != (int)NrCharType.NORMAL &&
-				unitInfo.Type != (int)NrCharType.ELITE &&
-				unitInfo.Type != (int)NrCharType.HERO )
+			if( unitInfo.Type != BaseTable.NrUnitInfo.eType.LEGION &&
+				unitInfo.Type != BaseTable.NrUnitInfo.eType.OFFICER &&
+				unitInfo.Type != BaseTable.NrUnitInfo.eType.HERO )
 			{
 				continue;
 			}
@@ -809,8 +809,8 @@ public class PvpBattleResultDlg : UIForm
 			}
 
 			// HERO units are shown in the list but cost no rice here.
-			if( unitInfo.Type == (int)NrCharType.NORMAL ||
-				unitInfo.Type == (int)NrCharType.ELITE )
+			if( unitInfo.Type == BaseTable.NrUnitInfo.eType.LEGION ||
+				unitInfo.Type == BaseTable.NrUnitInfo.eType.OFFICER )
 			{
 				usedRice = usedRice + (int)unitInfo.MakeCostRice * usedUnitData._unitCnt;
 			}

@@ -217,7 +217,7 @@ public class QuestCompleteDlg : UIForm
 
 
 
-			if ( RewardData.eRewardType.UNIT == rewardData[index]._Type )
+			if ( RewardData.RewardType.Unit == rewardData[index]._Type )
 			{
 				ctrl._labelCount.text = string.Format("{0:N0}", rewardData[index]._Count);
 

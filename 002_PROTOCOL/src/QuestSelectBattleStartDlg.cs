@@ -184,7 +184,7 @@ public class QuestSelectBattleStartDlg : UIForm
 						{
 							_rewardUnitInfoList[iCount]._labelRewardUnitPopulation.text = string.Format("{0:N0}", unitInfo.Space);
 							_rewardUnitInfoList[iCount]._labelRewardUnitPopulation.gameObject.SetActive(
-							    !(unitInfo.Type == (int)BaseTable.NrUnitInfo.UnitType.THIRD_UNIT));
+							    !(unitInfo.Type == BaseTable.NrUnitInfo.eType.HERO));
 						}
 						_rewardUnitInfoList[iCount]._go.SetActive(true);
 					}

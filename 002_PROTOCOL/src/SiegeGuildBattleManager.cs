@@ -8,6 +8,17 @@ using SIEGE_GUILDBATTLE;
 
 public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleManager>
 {
+    /// <summary>
+    /// The states of GS_SIEGEGUILDBATTLE_SET_NFY that start follow-up work: a new matching, the
+    /// end of the battles (the results are asked for) and the start of the rewards.
+    /// </summary>
+    public enum eSTATE_TYPE : byte
+    {
+        STATE_TYPE_SET = (byte)SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_MATCHING_START,
+        STATE_TYPE_REWARD = (byte)SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_BATTLE_END,
+        STATE_TYPE_REWARD_START = (byte)SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_REWARD_START,
+    }
+
     private SIEGE_GUILDBATTLE.DEFINE.eSTATE			m_eState = SIEGE_GUILDBATTLE.DEFINE.eSTATE.SGS_NONE;
     private bool					m_bSiegeGuildBattleJoin = false;
     private bool					m_bRewardIng = false;

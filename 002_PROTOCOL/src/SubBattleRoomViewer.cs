@@ -626,12 +626,12 @@ class SubBattleRoomViewer
             eType != GameDef.eReserveUnitType.RUT_BEACON_ATTACKER)
             return false;
 
-        if(SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).CanGeneralDeploy(kind) == false && info.Type == (int)BaseTable.NrUnitInfoType.GENERAL)
+        if(SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).CanGeneralDeploy(kind) == false && info.Type == (int)GameDef.eUnitType.General)
             return false;
 
         if(BattleRoomViewer.GetSelectReserveUnitType() != GameDef.eReserveUnitType.RUT_NONE)
         {
-            if (info.Type != (int)BaseTable.NrUnitInfoType.GENERAL)
+            if (info.Type != (int)GameDef.eUnitType.General)
                 NrTSingleton<CTerritory>.Instance.RemoveUnitForBattle(kind);
         }
 

@@ -2116,7 +2116,7 @@ public abstract class TBaseObj
 
         if (this is TBuildingObj)
         {
-            if (player == BattleAlly.ePlayer.ePlayer)
+            if (player == BattleAlly.ePlayer.ME)
                 showHpGuage.color = new Color(0f, 1f, 0f);
             else
                 showHpGuage.color = new Color(1f, 0f, 0f);

@@ -18,5 +18,11 @@ namespace BaseTable
 		None = SIEGE,
 		ORIGINAL = SIEGE,
 		Level = SIEGE,
+		eBUILDINGINFOTYPE_NONE = SIEGE,
+		/// <summary>
+		/// The PvP tutorial actions and the lobby (outside battles) read the RTS building table.
+		/// </summary>
+		Code = RTS,
+		Lobby = RTS,
 	}
 }

@@ -50,6 +50,24 @@ namespace BaseTable
 			CT_HP			= 2,
 			CT_NICKNAME		= 3,
 			CT_MAX			= 4,
+			// The battle screens' names: the hp bars, the units in a forest room and their
+			// effects, the PvP buildings' dye.
+			BASE			= CT_HP,
+			SELECTBAR		= CT_HP,
+			SPEC			= CT_CHAR,
+			Combat			= CT_CHAR,
+			Pvp_Team		= CT_BUILDING,
+			STAND_RANGE		= 5,
+			POT_FRAME		= 6,
+		};
+
+		/// <summary>
+		/// A soldier's dye: blue for the own side, red for the enemy, as the other units.
+		/// </summary>
+		public enum eUnitColor
+		{
+			Ally = (int)eColorName.CN_BLUE,
+			Enemy = (int)eColorName.CN_RED,
 		};
 
 		public enum eColorName

@@ -92,6 +92,10 @@ namespace BaseTable
             ALLY,
             ENEMY,
             SELF,
+            // The older battle's names: its own team, both teams, the caster's own units.
+            TEAM_ME = ALLY,
+            TEAM_ALL = ALL,
+            PARTY = OWNER,
         }
 
         public enum eSelectTargetOption
@@ -103,6 +107,8 @@ namespace BaseTable
             FAR,
             MUSTUNIT,
             MONK_ONLY,
+            FRONT,
+            LOW_HP = HP_LOW,
         }
 
         public enum eSelectTargetType
@@ -120,6 +126,21 @@ namespace BaseTable
             SELF,
             FIRST,
             NONTARGET,
+            ALL,
+            ONLY_MONSTER,
+            ONLY_DUMMY,
+            OCCUPATION_POINT,
+            CORE,
+            // The older battle's and the PvP screen's names for the same selections.
+            MYSELF_SELF = EXCLUDE_OWNER,
+            SELECT_SELF = EXCLUDE_OWNER,
+            MYSELF_ONLY = SELF,
+            SELECT_MY_TROOPERS = SELF,
+            SELECT_SAME_TROOPER = EXCLUDE_SAME_KIND,
+            SELECT_EXCLUDE = EXCLUDE_SPECIAL,
+            ONLY_HERO = GENERAL,
+            CAPTAIN = GENERAL,
+            ONLY_BUILD = BUILDING,
         }
 
 		public enum eParamType
@@ -203,6 +224,16 @@ namespace BaseTable
 			DETECT_TRAP,
 			ATTACKPOWER_UP,
 			HP_UP,
+			// The older battle's names for the same parameters.
+			CHANGEHP = HP,
+			CHANGEHP_PER = HP_PER,
+			SUMMONKIND = SUMMON,
+			OPACITY = BLINK,
+			KEYKIND_REPEAT = BUFF_REPEAT_ON,
+			KEYKIND_NOREPEAT = BUFF_REPEAT_OFF,
+			MAXHP_POWER = ATTACKWEIGHT,
+			SUMMON_ATTACK = ATTACKPOWER_UP,
+			SUMMON_HP = HP_UP,
 		}
 
 		public enum eUseType
@@ -213,6 +244,8 @@ namespace BaseTable
 			SECTOR,
 			STRAIGHT,
 			TARGET,
+			TIMEAREA,
+			HIGHLIGHT_TARGET = TARGET,
 		}
 
 		// 투사체 형태
@@ -247,6 +280,10 @@ namespace BaseTable
         /// Stays -1 unless a CHANGE_MAGIC_BACK parameter supplies a second value.
         /// </summary>
         public float	CHANGE_MAGIC_BACK = -1;
+        /// <summary>
+        /// Stays 0 unless a SUMMON parameter supplies the summoned kind.
+        /// </summary>
+        public int		Summon;
 
         /// <summary>
         /// Reads columns strictly by position, so the order of these calls must match the column
@@ -553,6 +590,8 @@ namespace BaseTable
 				CHANGE_MAGIC = int.Parse(changesplit[0]);
 				CHANGE_MAGIC_BACK = float.Parse(changesplit[1]);
 			}
+			// "kind;count;time;...": the kind (a TableSummonInfo kind) is kept.
+			else if (param == eParamType.SUMMON) Summon = int.Parse(paramValue.Split(';')[0]);
 			else if (param == eParamType.UNCANCEL) UNCANCEL = true;
 			else if (param == eParamType.CANCEL_BREAK) CANCEL_BREAK = true;
 		}

@@ -26,6 +26,8 @@ public class NrPvpContentsInfo : ISetRow
 		/// </summary>
 		CK_SIEGE_GUILD_BATTLE,
 		CK_MAX,
+		GuildBattle = CK_GUILD_BATTLE,
+		SiegeGuildBattle = CK_SIEGE_GUILD_BATTLE,
 	}
 	
 	public int m_iKind;

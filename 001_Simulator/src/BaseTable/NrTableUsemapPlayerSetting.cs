@@ -3,7 +3,8 @@ using ValtaNix;
 namespace BaseTable
 {
 	/// <summary>
-	/// One player slot of a custom map: its group (team), start position and colour.
+	/// One player slot of a custom map: its group (team), start position and colour, who plays it
+	/// (a player or the computer), its nation and the computer player's name (a usemap text key).
 	/// </summary>
 	public class NrTableUsemapPlayerSetting : ISetRow
 	{
@@ -12,6 +13,9 @@ namespace BaseTable
 		public float startPosX;
 		public float startPosZ;
 		public string color = string.Empty;
+		public Simulator.BattlePlayer.eType playerType;
+		public int nation;
+		public string cpuName = string.Empty;
 
 		public void SetData(NDataReader.Row row)
 		{
@@ -21,6 +25,11 @@ namespace BaseTable
 			row.GetColumn(index++, out startPosX);
 			row.GetColumn(index++, out startPosZ);
 			row.GetColumn(index++, out color);
+			int type;
+			row.GetColumn(index++, out type);
+			playerType = (Simulator.BattlePlayer.eType)type;
+			row.GetColumn(index++, out nation);
+			row.GetColumn(index++, out cpuName);
 		}
 	}
 }

@@ -27,6 +27,10 @@ namespace BaseTable
 		{
 			Melee,	// 근접
 			Range,	// 원거리
+			// The older battle's names: a ground (near) attacker fights in melee, an air one shoots.
+			GROUND = Melee,
+			NEARBY = Melee,
+			AIR = Range,
 		}
 
 		public enum eMoveType
@@ -36,6 +40,8 @@ namespace BaseTable
 			Air,		// 공중
 			Water,		// 물
 			Fixed, // 이동하지 않음 
+			AIR = Air,
+			eMoveType_Air = Air,
 		}
 
 		public enum eAttackMoveType
@@ -135,6 +141,11 @@ namespace BaseTable
 			row.GetColumn(index++, out Regist_Freeze);
 			row.GetColumn(index++, out Regist_Bind);
 			row.GetColumn(index++, out Regist_Deceive);
+			row.GetColumn(index++, out TalentPoint);
+			row.GetColumn(index++, out MagicID);
+			row.GetColumn(index++, out CallSkill);
+			row.GetColumn(index++, out CallCardID);
+			row.GetColumn(index++, out CallInfo);
 		}
 
 		#endregion
@@ -320,6 +331,18 @@ namespace BaseTable
 		public int Regist_Freeze;
 		public int Regist_Bind;
 		public int Regist_Deceive;
+		/// <summary>
+		/// The talent a general costs to buy.
+		/// </summary>
+		public int TalentPoint;
+		/// <summary>
+		/// A general's magic (its skill button) and call (the unit it summons: a TableCallInfo kind),
+		/// the card shown on the call button and the text of its tooltip.
+		/// </summary>
+		public int MagicID;
+		public int CallSkill;
+		public int CallCardID;
+		public string CallInfo = string.Empty;
 		/// <summary>
 		/// SetData never reads this field, so it stays false unless set elsewhere.
 		/// </summary>

@@ -26,7 +26,11 @@ namespace BaseTable {
 			NONE = 0,
 			ATTACKPOWER_UP = 1,
 			HP_UP = 2,
-			HEAL_PERCENT = 3
+			HEAL_PERCENT = 3,
+			// The older battle's names for the same buffs.
+			HP_MAX_VAL = HP_UP,
+			STR_VAL = ATTACKPOWER_UP,
+			RECOV_VAL = HEAL_PERCENT,
 		};
 		
 		public eParamType PARAMTYPE;

@@ -132,6 +132,14 @@ namespace BaseTable
 		}
 
 		/// <summary>
+		/// The row of the kind at the level in the current mode's table.
+		/// </summary>
+		public NrUnitInfo Get(int kind, int level)
+		{
+			return Get(kind, level, useInfoType);
+		}
+
+		/// <summary>
 		/// The highest level in the table for the kind, 0 when the kind has no rows.
 		/// </summary>
 		public int GetMaxLevel(int kind, NrUnitInfoType type)
@@ -184,7 +192,7 @@ namespace BaseTable
 		/// <summary>
 		/// The general kinds of a nation (nation 0: of every nation), in table order.
 		/// </summary>
-		public List<int> GeneralKindList(NrUnitInfoType type, int nation)
+		public List<int> GeneralKindList(NrUnitInfoType type, int nation = 0)
 		{
 			List<int> list = new List<int>();
 			foreach (KeyValuePair<int, NrUnitInfo[]> pair in unitTable[(int)type])
@@ -196,9 +204,108 @@ namespace BaseTable
 			return list;
 		}
 
+		public List<int> GeneralKindList()
+		{
+			return GeneralKindList(useInfoType);
+		}
+
 		public List<int> KindList(NrUnitInfoType type)
 		{
 			return new List<int>(unitTable[(int)type].Keys);
+		}
+
+		public List<int> KindList()
+		{
+			return KindList(useInfoType);
+		}
+
+		/// <summary>
+		/// The building that trains the kind and the level it needs, as the make-unit dialog reads
+		/// them: the barrack, the temple, the forge or the horse house, the first whose level the row
+		/// requires. Both stay as given when the kind has no row or needs none.
+		/// </summary>
+		public void GetTrainingBuild(int kind, ref int buildingKind, ref int buildingLevel)
+		{
+			NrUnitInfo info = Get(kind);
+			if (info == null)
+				return;
+			if (info.RequireSoldierMakeLevel != 0)
+			{
+				buildingKind = GameDef.KIND_BARRACK;
+				buildingLevel = info.RequireSoldierMakeLevel;
+			}
+			else if (info.RequireTempleLevel != 0)
+			{
+				buildingKind = GameDef.KIND_TEMPLE;
+				buildingLevel = info.RequireTempleLevel;
+			}
+			else if (info.RequireSpecialMakeLevel != 0)
+			{
+				buildingKind = GameDef.KIND_FORGE;
+				buildingLevel = info.RequireSpecialMakeLevel;
+			}
+			else if (info.RequireHorseHouseMakeLevel != 0)
+			{
+				buildingKind = GameDef.KIND_HORSEHOUSE;
+				buildingLevel = info.RequireHorseHouseMakeLevel;
+			}
+		}
+
+		/// <summary>
+		/// The soldier type of the kind: that of the building that trains it.
+		/// </summary>
+		public GameDef.eSOLIDER_TYPE get_soldier_type(int kind)
+		{
+			int buildingKind = 0, buildingLevel = 0;
+			GetTrainingBuild(kind, ref buildingKind, ref buildingLevel);
+			return TableBuildingInfo.get_soldier_type(buildingKind);
+		}
+
+		/// <summary>
+		/// A unit of one cell (Size 1 or less) in the current mode's table.
+		/// </summary>
+		public bool is_smallsize_unit(int kind)
+		{
+			NrUnitInfo info = Get(kind);
+			return info != null && info.Size <= 1;
+		}
+
+		/// <summary>
+		/// A unit of two cells (Size 2).
+		/// </summary>
+		public bool is_middlesize_unit(int kind, NrUnitInfoType type)
+		{
+			NrUnitInfo info = Get(kind, type);
+			return info != null && info.Size == 2;
+		}
+
+		/// <summary>
+		/// The value (EffectParam1) of the named attack effect of the row, empty when the row has no
+		/// such effect.
+		/// </summary>
+		public string GetAttackEffectValue(int kind, int level, NrUnitInfoType type, string effectName)
+		{
+			NrUnitInfo info = Get(kind, level, type);
+			if (info == null || Array.IndexOf(info.GetAttackEffect(), effectName) < 0)
+				return string.Empty;
+			return info.EffectParam1.ToString();
+		}
+
+		/// <summary>
+		/// The magic kinds (GeneralSkill1 to 3, those set) of the kind at the level.
+		/// </summary>
+		public List<int> GetMagicKinds(int kind, int level)
+		{
+			List<int> list = new List<int>();
+			NrUnitInfo info = Get(kind, level);
+			if (info == null)
+				return list;
+			foreach (int magic in new int[] { info.GeneralSkill1, info.GeneralSkill2, info.GeneralSkill3 })
+			{
+				if (magic > 0)
+					list.Add(magic);
+			}
+			return list;
 		}
 
 		/// <summary>

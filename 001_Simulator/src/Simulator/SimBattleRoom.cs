@@ -41,6 +41,25 @@ namespace Simulator
 			E_BATTLEROOM_HIVE,
 			E_BATTLEROOM_DESTROY,
 			NONE,
+			/// <summary>
+			/// The PvP (RTS) field, as the stage names it when it opens the PvP main dialog.
+			/// </summary>
+			FIELD = PVP,
+			/// <summary>
+			/// Room types the screens test for that no room is made as.
+			/// </summary>
+			PVP2 = NONE + 1,
+			MAIN_QUEST_BATTLE,
+			Catch,
+			Station,
+			FOREST,
+			DUMMY,
+			BATTLE_OF_COMRADES,
+			COMPETITION,
+			DOOM,
+			NEXUS,
+			GVG,
+			GRADE_PVP_ATTACK,
 		}
 
 		public enum eBattleType
@@ -49,6 +68,23 @@ namespace Simulator
 			SIEGE,
 			RTS,
 			USEMAP,
+			/// <summary>
+			/// Battle types the screens test for; BattleType is never one of them.
+			/// </summary>
+			NORMAL_TERRITORY,
+			NATION_TERRITORY,
+			BT_1x1,
+			BT_100x100,
+			BT_PVP,
+			TYPE_DUMMY_START,
+			TYPE_DUMMY_ATTACK,
+			SOLO,
+			Solo = SOLO,
+			ADVENTURE,
+			PVE_R,
+			BOSSRAID,
+			PVP_TEAM,
+			PVP_SOLO,
 		}
 
 		/// <summary>

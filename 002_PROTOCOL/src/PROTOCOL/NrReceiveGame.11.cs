@@ -321,7 +321,7 @@ namespace PROTOCOL
             if(NrTSingleton<CPvproom>.Instance.BattleType == (int) GameDef.E_PVP_BattleType.NORMAL && (true == IsWin))
             {
                 NrTSingleton<SocialServiceManager>.Instance.AchievementSetting(BaseTable.TableAchievement.eAchievementKind.PVP_WIN, 1);
-                NrTSingleton<SocialServiceManager>.Instance.LeaderboardSetting(BaseTable.TableLeaderboard.eLeaderboardKind.PVP_WIN, 1);
+                NrTSingleton<SocialServiceManager>.Instance.LeaderboardSetting(BaseTable.TableLeaderboard.eLeaderboardKind.LK_BATTLE_RTS_RANKING_WIN, 1);
             }
 
             if (userinfo != null)

@@ -200,6 +200,14 @@ namespace TGrid {
 			return pos;
 		}
 
+		/// <summary>
+		/// The tile under world (x, z); false outside the grid.
+		/// </summary>
+		public bool		GetGridCoord(float x, float z, out Point pnt) {
+			pnt = new Point((int)System.Math.Floor((x - xorg) / cellsize), (int)System.Math.Floor((z - zorg) / cellsize));
+			return pnt.x >= 0 && pnt.x < w && pnt.y >= 0 && pnt.y < h;
+		}
+
 		public Vector3	GetWorldPosition(int x, int y) {
 			Vector3	pos;
 			pos.x = x * cellsize + cellsize * 0.5f + xorg;

@@ -14,6 +14,15 @@ namespace NavMeshPlus.Plugin
 		public const ushort GRID_FLAG_ONTHEFLOOR = (ushort)MAPCELLATB.CELLATB_TESTSIGHT;
 		public const ushort GRID_FLAG_FOLLOWING = (ushort)MAPCELLATB.CELLATB_TESTSIGHT2;
 
+		/// <summary>
+		/// Flags the agents test beside the terrain mask. No bit of the tile files marks a ladder, so
+		/// no cell has it.
+		/// </summary>
+		public static class GridCellFlag
+		{
+			public const int Ladder = 1 << 16;
+		}
+
 		public Point coord;
 		public float height;
 		public int weight = 1;

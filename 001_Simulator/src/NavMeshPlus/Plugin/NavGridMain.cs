@@ -81,6 +81,14 @@ namespace NavMeshPlus.Plugin
 				current.EnableObstacle(x, z, isEnable, (short)id, -1, (byte)weight);
 		}
 
+		/// <summary>
+		/// The path requests waiting for the next update.
+		/// </summary>
+		public static int GetRequirePathCnt()
+		{
+			return current == null ? 0 : current.GetRequirePathCnt();
+		}
+
 		public static bool GetGridCoord(Vector3 pos, out Point p)
 		{
 			p = new Point();

@@ -168,6 +168,11 @@ namespace NavMeshPlus.Plugin
 				cell.cellAgentList.Remove(agent);
 		}
 
+		public int GetRequirePathCnt()
+		{
+			return pathRequests.Count;
+		}
+
 		public void RequestFindPath(INavAgent agent)
 		{
 			pathRequests.Enqueue(agent);
