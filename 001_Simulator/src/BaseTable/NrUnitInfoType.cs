@@ -22,7 +22,8 @@ namespace BaseTable
 		/// </summary>
 		PVP = RTS,
 		/// <summary>
-		/// The PvP tutorial actions, the lobby and the PvP rewards look their units up in the RTS table.
+		/// The PvP tutorial actions and the quest rewards' PvP characters look their units up in the
+		/// RTS table.
 		/// </summary>
 		Code = RTS,
 		BUILDING = RTS,
@@ -37,9 +38,10 @@ namespace BaseTable
 		NPC = SIEGE,
 		TYPE_NPC_AI_HUMAN_LEFT = SIEGE,
 		/// <summary>
-		/// The help dialog tells a general from a soldier by these; neither names a table.
+		/// The general help dialog's names for the table it is opened with (the only type it holds):
+		/// the siege table shows the general's siege skill, the RTS (PvP) table its first skill.
 		/// </summary>
-		GENERAL = MAX + 1,
-		SOLDIER,
+		GENERAL = SIEGE,
+		SOLDIER = RTS,
 	}
 }
