@@ -64,6 +64,11 @@ public class AnimationController : MonoBehaviour
 		m_iDirection = (int)Mathf.Floor( fAngle / fStep + 0.5f ) % DIRECTION_NUM;
 	}
 
+	public void SetDirection( Vector3 dir, int kind )
+	{
+		SetDirection( Mathf.Atan2( dir.x, dir.z ) * Mathf.Rad2Deg, kind );
+	}
+
 	public void LookAt( Vector3 pos, int kind )
 	{
 		Vector3 kDir = pos - transform.position;

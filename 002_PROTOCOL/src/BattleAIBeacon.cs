@@ -24,7 +24,7 @@ public class BattleAIBeacon : BattleAIOrder
         _unit = unit;
         _interval = interval;
 
-        if (unit.BuildStatus == GameDef.eBUILD_STATUS.BUILDED)
+        if (unit.BuildStatus == (byte)GameDef.eBUILD_STATUS.BUILDED)
         {
             time_recharge = NrTSingleton<BaseTable.TableCampCapacity>.Instance.GetRechargeTime(unit.Kind, unit.Level());
             state = eState.INIT_DEPLOY;

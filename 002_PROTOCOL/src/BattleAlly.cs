@@ -412,7 +412,7 @@ public class BattleAlly
 			pos += dir;
 			mc = NrTSingleton<TerritoryMap>.Instance.GetCell(pos.x, pos.z);
 			BattleUnit bu = NrTSingleton<BattleRoom>.Instance.GetBuilding(mc.X, mc.Y);
-			bbuilding = ((bu != null && bu.Kind == 17 && bu.State < BattleUnit.eState.BATTLESTATE_DIE_PRE) ? true : false);
+			bbuilding = ((bu != null && bu.Kind == 17 && bu.State < BattleUnit.eState.Dead) ? true : false);
 			// Once a high cell or a standing kind 17 building is crossed, reaching low ground
 			// beyond it means the line passes over a wall.
 			if (mc.gridCell.height > 2 || bbuilding)

@@ -38,6 +38,12 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 		public float Range;
 		public float delay;
 		public int waitUnitNum;
+		public float nextUseTime;
+
+		public void SetNextUseTime(float time)
+		{
+			nextUseTime = time;
+		}
 	}
 
 	/// <summary>
@@ -543,13 +549,13 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 	/// <summary>
 	/// The share of the defender's counted buildings destroyed, 0 to 100.
 	/// </summary>
-	public float BreakPercent()
+	public int BreakPercent()
 	{
 		if (totalBreakPoint <= 0)
 		{
-			return 0f;
+			return 0;
 		}
-		return Mathf.Min(100f, breakPoint * 100f / totalBreakPoint);
+		return (int)Mathf.Min(100f, breakPoint * 100f / totalBreakPoint);
 	}
 
 	public void OnBuildingDestroyed(int kind, int level)

@@ -11,9 +11,9 @@ public class BattleUnit
 	TBaseObj baseObj_prev;
 	public TBaseObj	baseObj = null;
 	BattleAIBehaviour aiBehavior = new BattleAIBehaviour();
-	BattleOrderBehavior orderBehavior = new BattleOrderBehavior();
+	BattleAIBehaviour orderBehavior = new BattleAIBehaviour();
 
-	public enum eState : int { Buildup,Idle, Move, Attack, Dead, ReserveDestroy, EndBattle };
+	public enum eState : int { Buildup,Idle, Move, Attack, Dead, ReserveDestroy, EndBattle, ShowTime };
 	eState state = eState.Idle;
 
 	public BattleAIBehaviour AIBehvior
@@ -205,7 +205,7 @@ public class BattleUnit
 		angle = subkind;
 
         if (kind == 1001)
-            NDebug.Log(subkind);
+            NDebug.Log(subkind.ToString());
 
 		this.createPosX = x;
 		this.createPosY = y;
@@ -1036,9 +1036,9 @@ public class BattleUnit
 		}
 	}
 
-	public void AddOrder(BattleOrder order)
+	public void AddOrder(BattleAIOrder order)
 	{
-		orderBehavior.Push(order);
+		orderBehavior.Add(order);
 	}
 
 	public bool CanAttack( BattleUnit _target )
@@ -1359,7 +1359,7 @@ public class BattleUnit
 			attacklimit--;
 		}
 
-		baseObj.Attack(target.baseObj);
+		baseObj.Attack(target.baseObj, true);
 
 		if (this.Kind == 1000)
 			AudioManager.Instance.PlaySFX(this.gameObject, "BUILDING/sfx_watchtower_attack_01", true, AudioManager.ePlayType.OVERLAP);
@@ -1432,18 +1432,18 @@ public class BattleUnit
             {
                 // Kind 1000 keeps a single persistent projectile, replaced only when the target
                 // changes.
-                if (this.curBullet && this.target != this.curBullet.target)
+                if (this.curBullet && this.target != this.curBullet.get_target())
                 {
                     this.curBullet.Remove();
                     this.curBullet = null;
                 }
 
                 if (this.curBullet == null)
-                    NrTSingleton<BattleBulletManager>.Instance.Create(this, target);
+                    NrTSingleton<BattleBulletManager>.Instance.Create(this, target, false);
             }
             else
             {
-                NrTSingleton<BattleBulletManager>.Instance.Create(this, target);
+                NrTSingleton<BattleBulletManager>.Instance.Create(this, target, false);
             }
 		}
 		else
@@ -1684,7 +1684,7 @@ public class BattleUnit
 		if (attacker != null)
 			attackerid = attacker.kind;
 
-		baseObj.Hit(attackerid, hp, maxhp, damage);
+		baseObj.Hit(attackerid, hp, maxhp, damage, true);
 		AddRePlay(eReplayHead.Hit, Pos.x, Pos.y, Pos.z, id, HP, MaxHP, 0, 0, 0);
 
 		if (hp <= 0)
@@ -3122,7 +3122,7 @@ public class BattleUnit
                 NavMeshPlus.Plugin.Point moveThis;
                 moveThis = new NavMeshPlus.Plugin.Point();
 
-                if (NavMeshPlus.Plugin.NavGridMain.GetGridCoord(CenterPos, ref point))
+                if (NavMeshPlus.Plugin.NavGridMain.GetGridCoord(CenterPos, out point))
                 {
                     // The neighbour cells are used without a null check, so this assumes the unit
                     // is never on the outermost grid column.
@@ -3672,7 +3672,7 @@ public class BattleUnit
 			if (Kind == 1009 || Kind == 1008) //파수될&새창병은 안 넘어가도록
 				return false;
 
-			if (!NavMeshPlus.Plugin.NavGridMain.GetGridCoord(_target.CenterPos, ref wallPoint))
+			if (!NavMeshPlus.Plugin.NavGridMain.GetGridCoord(_target.CenterPos, out wallPoint))
 				return false;
 
 			if (!NrTSingleton<TerritoryMap>.Instance.GetCloseATBPoint(wallPoint, 10, out wallPoint, (ushort)TerritoryMap.eAttribute.EDGE_FLOOR, (ushort)TerritoryMap.eAttribute.WALL))

@@ -10,10 +10,10 @@ public class BulletSimulator : BulletViewer
 {
 	GameObject bulletGo;
 	Vector3 startPos;
-	BattleBullet simBullet;
+	Simulator.BattleBullet simBullet;
 	NrMagicInfo magicInfo;
 
-	public BulletSimulator(int hitCode, BattleBullet _bullet) : base(hitCode)
+	public BulletSimulator(int hitCode, Simulator.BattleBullet _bullet) : base(hitCode)
 	{
 		simBullet = _bullet;
 		startPos = _bullet.startPosition;

@@ -43,6 +43,8 @@ public abstract class TBaseObj
 
     public GameDef.eUnitType unitType = GameDef.eUnitType.UNIT_INFANTRY;
 
+    public AnimationController aniControl;
+
     public GameObject aggro_eff { get; private set; }
 
     private AttackMainPvPDlg _attackMainPvPDlg = null;

@@ -1637,7 +1637,7 @@ public class TBuildingObj : TBaseObj
 			if (flag && BattleRoomViewer.IsRTS && (this.kind == 0 || this.kind == 46))
 			{
 				flag = false;
-				List<BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
+				List<Simulator.BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
 				for (int i = 0; i < decoUnitList.Count; i++)
 				{
 					BattleUnit battleUnit = decoUnitList[i];
@@ -3829,7 +3829,7 @@ public class TBuildingObj : TBaseObj
 			if (this.kind == 0 || this.kind == 46)
 			{
 				bool flag = false;
-				List<BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
+				List<Simulator.BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
 				for (int i = 0; i < decoUnitList.Count; i++)
 				{
 					BattleUnit battleUnit = decoUnitList[i];

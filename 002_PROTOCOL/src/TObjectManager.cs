@@ -611,7 +611,7 @@ public static class TObjectManager
 				go = NrTSingleton< HeadUpManager >.Instance.GetHeadUp(build_obj.baseGO, "Building/Capacity_Camp", false);
 				go.gameObject.SetActive(false);
 				
-				build_obj.Show_BuildHeadup(false);
+				build_obj.Show_BuildHeadup(false, 0L, 0L, string.Empty, false);
 
 				build_obj.HP_Bar_Initialize_Defense(true); 
 

@@ -16,7 +16,6 @@ public class TUnitObj : TBaseObj
 	}
 
 	public UnitController unitController;
-	public AnimationController aniControl;
 	private NavGridAgent agent;
 	private GameObject moveEffect;
 	private GameObject eff_betrapped;
@@ -781,7 +780,7 @@ public class TUnitObj : TBaseObj
 		}
 		else if(body != null)
 		{
-			BattleUnit bu = SimBattleStage.battleRoom.GetUnit(ID);
+			Simulator.BattleUnit bu = SimBattleStage.battleRoom.GetUnit(ID);
 			if(unitInfo.Is3D > 0)
 			{
 				float speed = 1.0f;
@@ -912,7 +911,7 @@ public class TUnitObj : TBaseObj
 		{
 			if(SimBattleStage.battleRoom != null)
 			{
-				BattleUnit bu = SimBattleStage.battleRoom.GetUnit(ID);
+				Simulator.BattleUnit bu = SimBattleStage.battleRoom.GetUnit(ID);
 				float speed = 1;
 				if(bu != null && bu.AniMoveSpeed > 0)
 					speed = bu.AniMoveSpeed;
@@ -1573,7 +1572,7 @@ public class TUnitObj : TBaseObj
 		float x=0; float y=0;
 		// Each free neighbour cell adds its direction, and the sum is halved. If only +x and +x+y
 		// are free, the sum is (2, 1), which becomes an offset of (1, 0.5).
-		if (NavMeshPlus.Plugin.NavGridMain.GetGridCoord(CenterPos, ref pos))
+		if (NavMeshPlus.Plugin.NavGridMain.GetGridCoord(CenterPos, out pos))
 		{
 			if(NavMeshPlus.Plugin.NavGridMain.GetCell(pos.x+1, pos.y).GetUserInfoFlag() == 0) 
 				x += 1;
@@ -1791,7 +1790,7 @@ public class TUnitObj : TBaseObj
 		if (0 == this.canControl)
 			return;
 
-		BattleUnit bu = null;
+		Simulator.BattleUnit bu = null;
 		if(SimBattleStage.battleRoom != null)
 			bu = SimBattleStage.battleRoom.GetUnit(this.ID);
 		
@@ -1870,10 +1869,10 @@ public class TUnitObj : TBaseObj
 		
 		if(SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.RTS )
 		{
-			BattleUnit bu = SimBattleStage.battleRoom.GetUnit(this.ID) ;
+			Simulator.BattleUnit bu = SimBattleStage.battleRoom.GetUnit(this.ID) ;
 			if(bu != null)
 			{
-				List<BattleUnit> arr = bu.generalSoldiers;
+				List<Simulator.BattleUnit> arr = bu.generalSoldiers;
 				if(arr != null)
 				{
 					for(int i=0; i<arr.Count; ++i)
@@ -2008,7 +2007,7 @@ public class TUnitObj : TBaseObj
 					unitDragPosition.x = pos.x;
 					unitDragPosition.z = pos.z;
 					
-					PvpMiniMap.Instance.ShowMinimapEffect(unitDragPosition, "eff_ui_PvpMinimap_alarm01");
+					PvpMiniMap.Instance.ShowMinimapEffect(unitDragPosition, "eff_ui_PvpMinimap_alarm01", 1f);
 					
 					if (this.clientObj)
 					{
@@ -2465,6 +2464,17 @@ public class TUnitObj : TBaseObj
 
 		}
 
+	}
+
+	// The skill and call buttons of the general's panel do what its head-up sub buttons do.
+	private void BTN_GENERAL_SKILL()
+	{
+		PressSubButton("btn_general_skill");
+	}
+
+	private void BTN_GENERAL_CALL()
+	{
+		PressSubButton("btn_general_call");
 	}
 
 

@@ -9,6 +9,10 @@ namespace UnityEngine
 		{
 		}
 
+		public void Play(int stateNameHash)
+		{
+		}
+
 		public void Play(string stateName, int layer)
 		{
 		}

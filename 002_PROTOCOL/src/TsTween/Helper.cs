@@ -32,6 +32,12 @@ namespace TsTween
 			shooter.Fire();
 		}
 
+		/// <summary> With no duration the shooter takes the distance over its Velocity. </summary>
+		public static void BulletMoveTo(GameObject target, string pathName, Vector3 departure, Vector3 destination, Action onFinish)
+		{
+			BulletMoveTo(target, pathName, departure, destination, 0f, onFinish);
+		}
+
 		public static void BulletStop(GameObject target)
 		{
 			TsBulletShooter shooter = target.GetComponent<TsBulletShooter>();

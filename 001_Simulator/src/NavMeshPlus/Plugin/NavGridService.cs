@@ -398,14 +398,15 @@ namespace NavMeshPlus.Plugin
 		}
 
 		/// <summary>
-		/// The first cell of the found path that another object blocks (weight above 1).
+		/// The first cell of the found path that another object blocks (weight above 1); with no
+		/// agent, any blocking object counts.
 		/// </summary>
-		public bool Get1stObstacle(ref ObstacleInfo obstacle, INavAgent agent)
+		public bool Get1stObstacle(ref ObstacleInfo obstacle, INavAgent agent = null)
 		{
 			for (int i = 0; i < resultPath.Count; i++)
 			{
 				GridCell cell = GetCell(resultPath[i]);
-				if (cell.weight > 1 && !cell.isIgnoreObstacle && cell.obstacleID >= 0 && cell.obstacleID != agent.Id)
+				if (cell.weight > 1 && !cell.isIgnoreObstacle && cell.obstacleID >= 0 && (agent == null || cell.obstacleID != agent.Id))
 				{
 					obstacle = new ObstacleInfo(cell.obstacleID, resultPath[i]);
 					return true;
