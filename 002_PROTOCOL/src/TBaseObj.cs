@@ -2949,7 +2949,7 @@ public abstract class TBaseObj
 
 	public virtual Vector3 GetDirection() { return baseGO.transform.forward; }
 
-	public virtual void SetDirection(float angle, bool forceupdate) { }
+	public virtual void SetDirection(float angle, bool forceupdate = false) { }
 	public virtual void SetDirection(Vector3 dir, bool forceupdate) { }
 
 	public virtual void SetFireDirection(float angle) { }
@@ -3446,7 +3446,7 @@ public abstract class TBaseObj
     }
     #endregion [FOW 처리]
 
-    public void UseMagic(int magicNum, float posX, float posY, short targetID)
+    public void UseMagic(int magicNum, float posX, float posY, short targetID = -1)
     {
         // Spell requests are only sent in practice battles.
         if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)

@@ -1640,7 +1640,7 @@ public class TBuildingObj : TBaseObj
 				List<Simulator.BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
 				for (int i = 0; i < decoUnitList.Count; i++)
 				{
-					BattleUnit battleUnit = decoUnitList[i];
+					Simulator.BattleUnit battleUnit = decoUnitList[i];
 					float num = NkUtil.Distance2DFromVec3(this.CenterPos, battleUnit.CenterPos);
 					if (num < 7f)
 					{
@@ -3832,7 +3832,7 @@ public class TBuildingObj : TBaseObj
 				List<Simulator.BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
 				for (int i = 0; i < decoUnitList.Count; i++)
 				{
-					BattleUnit battleUnit = decoUnitList[i];
+					Simulator.BattleUnit battleUnit = decoUnitList[i];
 					float num = NkUtil.Distance2DFromVec3(this.CenterPos, battleUnit.CenterPos);
 					if (num < 7f)
 					{

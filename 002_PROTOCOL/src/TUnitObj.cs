@@ -1442,7 +1442,7 @@ public class TUnitObj : TBaseObj
 		}
 	}
 
-	public override void SetDirection(float angle,  bool forceUpdate )
+	public override void SetDirection(float angle,  bool forceUpdate = false )
 	{
 		if(this.is3DChar)
 		{
