@@ -320,7 +320,7 @@ public static class TObjectManager
 		BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( kind, eUnitInfoType );
 		if ( nrUnitInfo != null )
 		{
-			if ( nrUnitInfo.Type == (int)BaseTable.eUnitType.Prop || nrUnitInfo.Type == (int)BaseTable.eUnitType.Beacon )
+			if ( nrUnitInfo.Type == (int)GameDef.eUnitType.Prop || nrUnitInfo.Type == (int)GameDef.eUnitType.Beacon )
 			{
 				// A bunker keeps its normal building path even when its unit type is Prop or
 				// Beacon.
