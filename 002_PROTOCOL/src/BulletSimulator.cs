@@ -98,12 +98,12 @@ public class BulletSimulator : BulletViewer
             }
         }
 
-		// Any result other than REUSE or REMOVE leaves bulletState unchanged.
-		if (simBullet.result == STATE_BULLET.REUSE)
+		// Any result other than PROGRESS or RELEASE leaves bulletState unchanged.
+		if (simBullet.result == STATE_BULLET.PROGRESS)
 		{
 			bulletState = BulletState.REUSE;
 		}
-		else if (simBullet.result == STATE_BULLET.REMOVE)
+		else if (simBullet.result == STATE_BULLET.RELEASE)
 		{
 			NrTSingleton<BulletViewManager>.Instance.RemoveBullet(hitCode, bulletGo);
 			bulletState = BulletState.RELEASE;
