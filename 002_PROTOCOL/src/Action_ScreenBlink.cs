@@ -26,8 +26,8 @@ public class Action_ScreenBlink : EventTriggerSystem.Action
     public override void Init()
     {
         QuestWarningDlg Dlg = UIFormManager.Instance.OpenUIForm<QuestWarningDlg>("Quest_Warning_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
-        Dlg.selectPotrait_widget_color = new Color(R, G, B);
-        Dlg.selectPotrait_widget_alpha = 0;
+        Dlg.set_selectPotrait_widget_color(new Color(R, G, B));
+        Dlg.set_selectPotrait_widget_alpha(0);
 
         _StartTime = Time.realtimeSinceStartup;
 
@@ -62,7 +62,7 @@ public class Action_ScreenBlink : EventTriggerSystem.Action
         }
 
         QuestWarningDlg Dlg = UIFormManager.Instance.GetUIForm<QuestWarningDlg>("Quest_Warning_New", "UI Root (2D)", TsLoadRequest.LoadType.None);
-        Dlg.selectPotrait_widget_alpha = _Alphalinear.Evaluate(Time.realtimeSinceStartup);
+        Dlg.set_selectPotrait_widget_alpha(_Alphalinear.Evaluate(Time.realtimeSinceStartup));
         return true;
     }
 

@@ -19,8 +19,8 @@ public class Action_ScreenFade : EventTriggerSystem.Action
         UIFormManager.Instance.CloseUIForm<AttackMainDlg>(string.Empty);
 
         QuestWarningDlg Dlg = UIFormManager.Instance.OpenUIForm<QuestWarningDlg>("Quest_Warning_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
-        Dlg.selectPotrait_widget_color = new Color(R, G, B);
-        Dlg.selectPotrait_widget_alpha = 1;
+        Dlg.set_selectPotrait_widget_color(new Color(R, G, B));
+        Dlg.set_selectPotrait_widget_alpha(1);
 
         _StartTime = Time.realtimeSinceStartup;
     }
@@ -30,7 +30,7 @@ public class Action_ScreenFade : EventTriggerSystem.Action
         if (Math.Abs(_StartTime - Time.realtimeSinceStartup) >= PlayTime)
         {
             QuestWarningDlg Dlg = UIFormManager.Instance.GetUIForm<QuestWarningDlg>("Quest_Warning_New", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            Dlg.selectPotrait_widget_alpha = 0.0f;
+            Dlg.set_selectPotrait_widget_alpha(0.0f);
             UIFormManager.Instance.OpenUIForm<AttackMainDlg>("AttackMain_New5", TsLoadRequest.LoadType.None, "UI Root (2D)");
             return false;
         }

@@ -26,7 +26,7 @@ public class Action_ScreenFadeInOut : EventTriggerSystem.Action
         UIFormManager.Instance.CloseUIForm<AttackMainDlg>(string.Empty);
 
 		QuestWarningDlg Dlg = UIFormManager.Instance.OpenUIForm<QuestWarningDlg>("Quest_Warning_New", TsLoadRequest.LoadType.None, "UI Root (2D)");
-        Dlg.selectPotrait_widget_color = new Color(R, G, B);
+        Dlg.set_selectPotrait_widget_color(new Color(R, G, B));
 
         _StartTime = Time.realtimeSinceStartup;
 

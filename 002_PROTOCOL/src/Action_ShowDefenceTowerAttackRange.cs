@@ -18,10 +18,10 @@ public class Action_ShowDefenceTowerAttackRange : EventTriggerSystem.Action
 		BattlePlayer mainPlayer = SimBattleStage.battleRoom.GetPlayer(-1);
 		for( int i=0; i<mainPlayer.GetBuildingList(Kind).Count; i++ )
 		{
-			BattleUnit unit = mainPlayer.GetBuildingList(Kind)[i];
+			Simulator.BattleUnit unit = mainPlayer.GetBuildingList(Kind)[i];
 			if( GameDef.IsDefenseTower(unit.Kind) )
 			{
-				BattleRoomViewer.Instance.GetUnit(unit.ID).obj.ShowRangeForQuest( isShow );
+				BattleRoomViewer.Instance.GetUnit(unit.ID).get_obj().ShowRangeForQuest( isShow );
 			}
 		}
     }

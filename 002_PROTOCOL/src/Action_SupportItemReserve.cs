@@ -44,9 +44,10 @@ public class Action_SupportItemReserve : EventTriggerSystem.Action
             var player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
             ItemWorker itemWorker = new ItemWorker(initItemList, SimBattleStage.battleRoom, player);
-            NewBattleRoomViewer.BattleRoomViewer.Instance.questitemworker = player.questitemworker = itemWorker;
+            player.set_questitemworker(itemWorker);
+            BattleRoomViewer.Instance.set_questitemworker(itemWorker);
 
-            NewBattleRoomViewer.BattleRoomViewer.Instance.UpdateReservedUnitCountUI(false);
+            BattleRoomViewer.Instance.UpdateReservedUnitCountUI(false);
         }
 
     }

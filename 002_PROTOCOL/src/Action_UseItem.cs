@@ -73,7 +73,7 @@ public class Action_UseItem : EventTriggerSystem.Action
 				units[i].DamagedByItem(damage);
 			}
 
-			unit.simViewer.ShowLookDmAttackEffect("Prefabs/Effects/eff_item_guardstone", "Etc/sfx_item_defendersstone", unit.CenterPos);
+			unit.simViewer.ShowLookDmAttackEffect("Prefabs/Effects/eff_item_guardstone", "Etc/sfx_item_defendersstone", unit.CenterPos, 1f, 5f, -1);
 
 			return;
 		}

@@ -457,7 +457,7 @@ public class PvPAction_Mission_CancelSelect : EventTriggerSystem.Action
         // when the step starts.
         GeneralKind = NrTSingleton<TableUnitInfo>.Instance.FindKindByCode(GeneralCode, NrUnitInfoType.Code);
         player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
-        BattleUnit Bunit_general = player.GetGeneral(GeneralKind);
+        Simulator.BattleUnit Bunit_general = player.GetGeneral(GeneralKind);
         Tobj_General = BattleRoomViewer.Instance.GetUnit(Bunit_general.ID).get_obj();
         dlg = UIFormManager.Instance.GetUIForm<AttackMainPvPDlg>("AttackMain_PVP10", "UI Root (2D)");
         TextMsgInfo = ValtaNix.NTextManager.Instance.GetText("PvP", TextKey_Info);
@@ -694,7 +694,7 @@ public class PvPAction_InitSkillCoolTime : EventTriggerSystem.Action
     {
         BattlePlayer player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
-        BattleUnit Bunit_general = player.GetGeneral(generalkind);
+        Simulator.BattleUnit Bunit_general = player.GetGeneral(generalkind);
 
         for (int i = 0; i < Bunit_general.magics.Count; ++i)
         {
@@ -1024,7 +1024,7 @@ public class PvPAction_GeneralSelect : EventTriggerSystem.Action
     {
         BattlePlayer player = SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 
-        BattleUnit Bunit_general = player.GetGeneral(UnitKind);
+        Simulator.BattleUnit Bunit_general = player.GetGeneral(UnitKind);
 
         BattleUnitViewer unit = BattleRoomViewer.Instance.GetUnit(Bunit_general.ID);
         if (unit == null)

@@ -84,7 +84,7 @@ public partial class AttackMainPvPDlg : UIForm
 			}
 
 			{
-				BattleUnit unitdata = player.GetGeneral( kind );
+				Simulator.BattleUnit unitdata = player.GetGeneral( kind );
 
 				if ( null != unitdata )
 				{
@@ -966,7 +966,7 @@ public partial class AttackMainPvPDlg : UIForm
 			ActiveDistribution(true);
 			_ctrl.GameObj_SelectedInfo.gameObject.SetActive( false );
 			_ctrl.Label_RemainTime.gameObject.SetActive( false );
-			BattleUnit unit = SimBattleStage.battleRoom.GetUnit( unitObj.ID );
+			Simulator.BattleUnit unit = SimBattleStage.battleRoom.GetUnit( unitObj.ID );
 			
 			if ( null == unit )
 			{

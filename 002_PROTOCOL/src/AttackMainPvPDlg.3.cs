@@ -649,15 +649,15 @@ public partial class AttackMainPvPDlg : UIForm
         List<int> CanProductionGeneralist = new List<int>();
 
         // 결정된 생산대상 General
-        BattleUnit Call_GeneralUnit = null;
+        Simulator.BattleUnit Call_GeneralUnit = null;
 
         // 자신의 General 중 가장 낮은 생산율을 가진 General 을 찾음
-        List<BattleUnit> _bulist = player.GetGeneralList();
+        List<Simulator.BattleUnit> _bulist = player.GetGeneralList();
 
         int Min_ProductionValue = 99999;
         for (int i = 0; i < _bulist.Count; ++i)
         {
-            BattleUnit _bu = _bulist[i];
+            Simulator.BattleUnit _bu = _bulist[i];
             if (_bu.isAutoMaker() == false)
                 continue;
 
@@ -782,11 +782,11 @@ public partial class AttackMainPvPDlg : UIForm
 
         // 올 클리어 - 이 아래에서는 실패시 생산을 시도 하려하지 않는다.
         // 생산대상 건물이 선택되었으니 
-        BattleUnit ValidBuiding = player.FindNearbyBuilding(_upm_info.requireBuildingKind, Call_GeneralUnit.Pos, true);
+        Simulator.BattleUnit ValidBuiding = player.FindNearbyBuilding(_upm_info.requireBuildingKind, Call_GeneralUnit.Pos, true);
         if (ValidBuiding == null)
             return;
 
-        TBuildingObj tBuildingObj = (TBuildingObj)BattleRoomViewer.Instance.GetUnit(ValidBuiding.ID).obj;
+        TBuildingObj tBuildingObj = (TBuildingObj)BattleRoomViewer.Instance.GetUnit(ValidBuiding.ID).get_obj();
         if (tBuildingObj == null)
             return;
 
@@ -1058,7 +1058,7 @@ public partial class AttackMainPvPDlg : UIForm
                 return;
         }
 
-        List<BattleUnit> bulist = player.GetGeneralList();
+        List<Simulator.BattleUnit> bulist = player.GetGeneralList();
         if (bulist.Count <= 0)
             return;
 

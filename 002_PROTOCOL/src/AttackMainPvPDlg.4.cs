@@ -227,7 +227,7 @@ public partial class AttackMainPvPDlg : UIForm
         // The buildings fetched with kind 15 are walked until the first one that acts. If the
         // palace is already selected, the camera centers on it, but a camera already on its center
         // skips it. Otherwise the palace is selected.
-        List<BattleUnit> buildingList = this.player.GetBuildingList(15);
+        List<Simulator.BattleUnit> buildingList = this.player.GetBuildingList(15);
         for (int i = 0; i < buildingList.Count; i++)
         {
             BattleUnitViewer unit = BattleRoomViewer.Instance.GetUnit(buildingList[i].ID);
@@ -325,7 +325,7 @@ public partial class AttackMainPvPDlg : UIForm
         return -1;
     }
 
-    bool GeneralSelectUI_UpdateCheck(List<BattleUnit> general_list)
+    bool GeneralSelectUI_UpdateCheck(List<Simulator.BattleUnit> general_list)
     {
         bool result = false;
         List<GameObject> selectGameObjList = this.cam.Get_SelectGameObjList();
@@ -385,7 +385,7 @@ public partial class AttackMainPvPDlg : UIForm
     void AllGeneralSelect()
     {
         this.cam = GlobalFunc.GetCamera();
-        List<BattleUnit> generalList = this.player.GetGeneralList();
+        List<Simulator.BattleUnit> generalList = this.player.GetGeneralList();
         if (generalList.Count < 1)
         {
             return;
@@ -401,7 +401,7 @@ public partial class AttackMainPvPDlg : UIForm
         this.cam.GroupSelect(generalList);
     }
 
-    public void Open_AllSelect_UI(List<BattleUnit> sel_list)
+    public void Open_AllSelect_UI(List<Simulator.BattleUnit> sel_list)
     {
         // The all-select panel opens only for at least two heroes that are not deceived.
         if (sel_list.Count - this.player.Deceived_GeneralList.Count < 2)
@@ -443,7 +443,7 @@ public partial class AttackMainPvPDlg : UIForm
         this.update_all_select_ui(sel_list);
     }
 
-    public void update_deselect_ui(BattleUnit _unit)
+    public void update_deselect_ui(Simulator.BattleUnit _unit)
     {
         if (this.ui_select_list == null)
         {
@@ -462,13 +462,13 @@ public partial class AttackMainPvPDlg : UIForm
         this.update_all_select_ui(this.ui_select_list);
     }
 
-    public void update_all_select_ui(List<BattleUnit> sel_list)
+    public void update_all_select_ui(List<Simulator.BattleUnit> sel_list)
     {
         this.update_all_select_info_ui(sel_list);
         this.update_all_select_skill_ui(sel_list);
     }
 
-    private void update_all_select_info_ui(List<BattleUnit> sel_list)
+    private void update_all_select_info_ui(List<Simulator.BattleUnit> sel_list)
     {
         if (this.player == null || sel_list == null)
         {
@@ -488,7 +488,7 @@ public partial class AttackMainPvPDlg : UIForm
             }
             else
             {
-                BattleUnit battleUnit = sel_list[i];
+                Simulator.BattleUnit battleUnit = sel_list[i];
                 // sel_list[i] is read for Kind before the null check below, so a null entry throws
                 // here.
                 if (GameDef.IsGeneral(battleUnit.Kind) && sel_list.Count > 2)
@@ -533,7 +533,7 @@ public partial class AttackMainPvPDlg : UIForm
         gird_GeneralAll_Info.Reposition();
     }
 
-    private void update_all_select_skill_ui(List<BattleUnit> sel_list)
+    private void update_all_select_skill_ui(List<Simulator.BattleUnit> sel_list)
     {
         if (this.player == null || sel_list == null)
         {
@@ -550,7 +550,7 @@ public partial class AttackMainPvPDlg : UIForm
             }
             else
             {
-                BattleUnit battleUnit = sel_list[i];
+                Simulator.BattleUnit battleUnit = sel_list[i];
                 if (battleUnit == null)
                 {
                     child.gameObject.SetActive(false);

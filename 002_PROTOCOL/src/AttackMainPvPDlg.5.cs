@@ -155,7 +155,7 @@ public partial class AttackMainPvPDlg : UIForm {
             return;
         }
 
-		BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit( unitObj.ID );
+		Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit( unitObj.ID );
 		// A dead unit returns early and leaves the button as it was, without hiding it.
 		if ( GameDef.IsTargetDead(battleUnit) )
 			return;
@@ -193,7 +193,7 @@ public partial class AttackMainPvPDlg : UIForm {
 				return;
 			}
 
-			BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit( _obj.ID );
+			Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit( _obj.ID );
 			if ( battleUnit == null )
 			{
 				NDebug.LogError( "해당 유닛이 없습니다."+_obj.ID);
@@ -225,7 +225,7 @@ public partial class AttackMainPvPDlg : UIForm {
 		// and moves through the air. If there is none, the icon and label are left unchanged.
 		if ( magicinfo.MAGIC_NAME == "shuttle_GetOff" )
 		{
-			BattleUnit btlUnit = SimBattleStage.battleRoom.GetUnit(_obj.ID);
+			Simulator.BattleUnit btlUnit = SimBattleStage.battleRoom.GetUnit(_obj.ID);
 			if ( btlUnit != null )
 			{
 				for (int i = 0; i < btlUnit.vehicleRide.Count; ++i)
@@ -274,7 +274,7 @@ public partial class AttackMainPvPDlg : UIForm {
 		if (selObj == null)
 			return;
 
-		BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
+		Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
 		if (battleUnit == null)
 		{
 			NDebug.LogError("해당 유닛이 없습니다." + selObj.ID);
@@ -385,7 +385,7 @@ public partial class AttackMainPvPDlg : UIForm {
 			GameObject unitBtn = UIButtonEx.current.gameObject;
 			UIButtonEx buttonEx = unitBtn.GetComponent<UIButtonEx>();
 			if (buttonEx.data == null) return;
-			BattleUnit battleUnit = buttonEx.data as BattleUnit;
+			Simulator.BattleUnit battleUnit = buttonEx.data as Simulator.BattleUnit;
 			selObj = BattleRoomViewer.Instance.GetUnit(battleUnit.ID).get_obj();
 		}
 
@@ -418,7 +418,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 		BaseTable.NrUnitInfo unitData = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(selObj.kind, SimBattleStage.battleRoom.Type);
 
-		BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
+		Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
 		if (battleUnit == null)
 		{
 			NDebug.LogError("해당 유닛이 없습니다." + selObj.ID);
@@ -506,7 +506,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 	void UpdateUnitMagicCoolTime()
 	{
-		BattleUnit bu = SimBattleStage.battleRoom.GetUnit(selObj.ID);
+		Simulator.BattleUnit bu = SimBattleStage.battleRoom.GetUnit(selObj.ID);
 		
 		if (bu == null)
 			return;
@@ -550,7 +550,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 			InstantObjectManager.Make("Prefabs/Effects/eff_grid_target_green", destPos, 0.6f);
 
-			BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
+			Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
 
 			BaseTable.NrMagicInfo magicInfo = battleUnit.GetUseMagicInfo();
 			if (magicInfo == null)
@@ -562,7 +562,7 @@ public partial class AttackMainPvPDlg : UIForm {
 			// The cast point always sits TARGET_AREA along the drag direction. With a source of
 			// (0,0,0), a touch at (10,0,0) and TARGET_AREA 4, the point is (4,0,0).
 			destPos = (destPos - sourcePos).normalized * magicInfo.TARGET_AREA + sourcePos;
-			selObj.UseMagic(0, destPos.x, destPos.z);
+			selObj.UseMagic(0, destPos.x, destPos.z, -1);
 
 			touchdist = 0;
 
@@ -610,7 +610,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 			// The stand cast uses the touch point, while the indicator stays centered on the
 			// caster.
-			selObj.UseMagic(0, destPos.x, destPos.z);
+			selObj.UseMagic(0, destPos.x, destPos.z, -1);
 
 			touchdist = 0;
 
@@ -657,7 +657,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
             MagicRangeDye(mr_color);
 
-            BattleUnit battle_unit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
+            Simulator.BattleUnit battle_unit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
             BaseTable.NrMagicInfo magicInfo = battle_unit.GetUseMagicInfo();
             if (magicInfo == null)
             {
@@ -667,13 +667,13 @@ public partial class AttackMainPvPDlg : UIForm {
 
             // Only units within 3 of the touch are considered, and the nearest valid one below 3
             // snaps the aim.
-            List<BattleUnit> findUnits = SimBattleStage.battleRoom.GetUnitInDivideDist(dest_pos, 3);
+            List<Simulator.BattleUnit> findUnits = SimBattleStage.battleRoom.GetUnitInDivideDist(dest_pos, 3);
 
-            BattleUnit target_unit = null;
+            Simulator.BattleUnit target_unit = null;
             float near_distance2D = 3.0f;
             for (int i = 0; i < findUnits.Count; ++i)
             {
-                BattleUnit checkUnit = findUnits[i];
+                Simulator.BattleUnit checkUnit = findUnits[i];
 
                 if (GameDef.IsNonTargetUnit(checkUnit.Kind) || GameDef.IsTargetDead(checkUnit) == true)
                     continue;
@@ -833,7 +833,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 			InstantObjectManager.Make("Prefabs/Effects/eff_grid_target_green", destPos, 0.6f);
 
-			BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
+			Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
 
 			BaseTable.NrMagicInfo magicInfo = battleUnit.GetUseMagicInfo();
 			if (magicInfo == null)
@@ -843,7 +843,7 @@ public partial class AttackMainPvPDlg : UIForm {
 			}
 
 			destPos = (destPos - sourcePos).normalized * magicInfo.TARGET_AREA + sourcePos;
-			selObj.UseMagic(0, destPos.x, destPos.z);
+			selObj.UseMagic(0, destPos.x, destPos.z, -1);
 
 			touchdist = 0;
 
@@ -879,7 +879,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 		BaseTable.NrUnitInfo unitData = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(selObj.kind, SimBattleStage.battleRoom.Type);
 
-		BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
+		Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(selObj.ID);
 		if (battleUnit == null)
 		{
 			NDebug.LogError("해당 유닛이 없습니다." + selObj.ID);
@@ -901,7 +901,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 			InstantObjectManager.Make("Prefabs/Effects/eff_grid_target_green", destPos, 0.6f);
 
-			selObj.UseMagic(0, destPos.x, destPos.z);
+			selObj.UseMagic(0, destPos.x, destPos.z, -1);
 
 			touchdist = 0;
 
@@ -980,7 +980,7 @@ public partial class AttackMainPvPDlg : UIForm {
                 InstantObjectManager.Make("Prefabs/Effects/eff_grid_target_green", dest_pos, 0.6f);
             }
 
-            selObj.UseMagic(0, dest_pos.x, dest_pos.z);
+            selObj.UseMagic(0, dest_pos.x, dest_pos.z, -1);
 
             touchdist = 0;
 

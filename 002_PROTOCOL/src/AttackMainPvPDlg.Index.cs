@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-using Security = GameMessage.Private.Security;
 using SimpleJSON;
 using Simulator;
 
@@ -680,7 +679,7 @@ public partial class AttackMainPvPDlg : UIForm
     void UpdateCancelUnitButton(TBuildingObj _building)
     {
         Transform transChildTrans = _bottomLeftCtrl.CancelGirdList[gridtype].transform;
-        BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit( _building.ID );
+        Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit( _building.ID );
         if( player == null || battleUnit == null )
             return;
 
@@ -857,7 +856,7 @@ public partial class AttackMainPvPDlg : UIForm
 
         temp.Label_RemainTime.gameObject.SetActive( active );
 
-        BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit( _building.ID );
+        Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit( _building.ID );
         if( battleUnit == null ) return;
 
 

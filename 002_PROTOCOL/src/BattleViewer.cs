@@ -1338,7 +1338,7 @@ public class BattleViewer : ISimBattleViewer
 		// A ping is shown only to teammates, and not to the player who placed it.
 		if (player.teamID != i32TeamID || i64UID == CUser.Instance.UID)
 			return;
-		SmartPingManager.Instance.SetPingType(type: (SmartPingManager.ePingType)i32Type);
+		SmartPingManager.Instance.SetPingType((SmartPingManager.ePingType)i32Type);
 		SmartPingManager.Instance.ShowSmartPingEffect(new Vector3(fPosX, 0f, fPosY));
 	}
 

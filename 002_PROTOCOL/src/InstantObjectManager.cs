@@ -93,6 +93,28 @@ public static class InstantObjectManager
 		kRemoved.Push( obj );
 	}
 
+	/// <summary>
+	/// Takes back every effect of the prefab that stands on the ground area from (x, y) to
+	/// (x + width, y + height).
+	/// </summary>
+	public static void Remove( string prefName, float x, float y, float width, float height )
+	{
+		foreach ( GameObject kObj in new List<GameObject>( s_Active ) )
+		{
+			InstantObject kIO = kObj.GetComponent<InstantObject>();
+			if ( kIO == null || kIO.prefName != prefName )
+			{
+				continue;
+			}
+
+			Vector3 pos = kObj.transform.position;
+			if ( pos.x >= x && pos.x <= x + width && pos.z >= y && pos.z <= y + height )
+			{
+				Remove( prefName, kObj );
+			}
+		}
+	}
+
 	public static void Delete( string prefName, GameObject obj )
 	{
 		if ( obj != null )
@@ -117,6 +139,19 @@ public static class InstantObjectManager
 	public static GameObject Make( string prefName, Vector3 pos, float time = 0f, GameObject gameObject = null, float scale = 1f, float angle = 0f )
 	{
 		return Make( prefName, pos, time, 0f, gameObject, Vector3.zero, angle, scale, false, false, false );
+	}
+
+	/// <summary>
+	/// As Make, with a scale of its own on each axis.
+	/// </summary>
+	public static GameObject Make( string prefName, Vector3 pos, float time, GameObject gameObject, Vector3 scale, float angle )
+	{
+		GameObject kObj = Make( prefName, pos, time, 0f, gameObject, Vector3.zero, angle, 1f, false, false, false );
+		if ( kObj != null )
+		{
+			kObj.transform.localScale = scale;
+		}
+		return kObj;
 	}
 
 	public static GameObject Make( string prefName, Vector3 pos, float time, GameObject gameObject, float scale, bool bForce )

@@ -51,6 +51,7 @@ public partial class MainCameraController : MonoBehaviour
 	private eDragMode m_eDragMode = eDragMode.None;
 	private Rect m_CamArea = new Rect( 0f, 0f, 0f, 0f );
 	private float m_fShakeAmount = 0f;
+	private float m_fShakeFade = 1f;
 
 	private List<GameObject> m_SelectGameObjList = new List<GameObject>();
 	private List<GameObject> m_PrevSelectGameObjList = new List<GameObject>();
@@ -103,7 +104,7 @@ public partial class MainCameraController : MonoBehaviour
 		{
 			Vector3 kTarget = FollowTarget.transform.position;
 			transform.position = new Vector3( kTarget.x + Random.Range( -m_fShakeAmount, m_fShakeAmount ), m_fHeight, kTarget.z + Random.Range( -m_fShakeAmount, m_fShakeAmount ) );
-			m_fShakeAmount = Mathf.Max( 0f, m_fShakeAmount - Time.deltaTime );
+			m_fShakeAmount = Mathf.Max( 0f, m_fShakeAmount - Time.deltaTime * m_fShakeFade );
 			if ( m_fShakeAmount <= 0f )
 			{
 				SetCameraPos( kTarget.x, kTarget.z );
@@ -192,6 +193,19 @@ public partial class MainCameraController : MonoBehaviour
 	public void Shake( float amount )
 	{
 		m_fShakeAmount = Mathf.Max( m_fShakeAmount, amount );
+		m_fShakeFade = 1f;
+	}
+
+	/// <summary>
+	/// A shake of radius that dies away in time seconds.
+	/// </summary>
+	public void Shake( float radius, float time )
+	{
+		Shake( radius );
+		if ( time > 0f )
+		{
+			m_fShakeFade = m_fShakeAmount / time;
+		}
 	}
 
 	/// <summary>
@@ -204,6 +218,18 @@ public partial class MainCameraController : MonoBehaviour
 		if ( Vector2.Distance( pos, new Vector2( kTarget.x, kTarget.z ) ) <= m_fHeight )
 		{
 			Shake( power );
+		}
+	}
+
+	/// <summary>
+	/// As Shake( radius, time ), felt only where the camera sees the map point.
+	/// </summary>
+	public void Shake( Vector2 pos, float radius, float time )
+	{
+		Vector3 kTarget = FollowTarget.transform.position;
+		if ( Vector2.Distance( pos, new Vector2( kTarget.x, kTarget.z ) ) <= m_fHeight )
+		{
+			Shake( radius, time );
 		}
 	}
 

@@ -193,6 +193,16 @@ public static class NkUtil
 			SetAllChildLayer(child.gameObject, fromLayer, toLayer);
 	}
 
+	/// <summary>
+	/// Puts go and everything below it on layer.
+	/// </summary>
+	public static void SetAllChildLayer(GameObject go, int layer)
+	{
+		go.layer = layer;
+		foreach (Transform child in go.transform)
+			SetAllChildLayer(child.gameObject, layer);
+	}
+
 	private static Transform FindInChildren(Transform parent, string name)
 	{
 		foreach (Transform child in parent)

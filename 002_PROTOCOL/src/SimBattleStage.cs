@@ -782,7 +782,7 @@ public class SimBattleStage : AStage {
 		
 		BattlePlayer DefensePlayer = battleRoom.GetDefensePlayer();
 		if(DefensePlayer != null) {
-			List<BattleUnit> UnitList = DefensePlayer.GetUnitList();
+			List<Simulator.BattleUnit> UnitList = DefensePlayer.GetUnitList();
 			// Moats are listed from the defender's units before the manager initializes, so
 			// Initialize sees the full list.
 			for (int i = 0; i < UnitList.Count; i++ ) {
@@ -2196,7 +2196,7 @@ public class SimBattleStage : AStage {
 
             List<Simulator.ItemWorkerObject> listItemObject = new List<Simulator.ItemWorkerObject>();
 
-            DefensePlayer.itemworker = new Simulator.ItemWorker(listItemObject, battleRoom, DefensePlayer);
+            DefensePlayer.set_itemworker(new Simulator.ItemWorker(listItemObject, battleRoom, DefensePlayer));
 		}
 	}
 

@@ -934,7 +934,7 @@ class SubBattleRoomViewer
             }
             else
             {
-                BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(nList.ID);
+                Simulator.BattleUnit battleUnit = SimBattleStage.battleRoom.GetUnit(nList.ID);
 
                 float distance = NkUtil.Distance2DFromVec3(m_goCamtarget.transform.position, nList.get_obj().CenterPos);
                 if (distance < CheckShowUnitCullingDist)
@@ -1354,7 +1354,7 @@ class SubBattleRoomViewer
 
         if (questitemworker != null)
         {
-            List<ItemWorkerObject> objects = questitemworker.objects;
+            List<ItemWorkerObject> objects = questitemworker.get_objects();
 
             for (int ii = 0; ii < objects.Count; ++ii)
             {
@@ -1405,7 +1405,7 @@ class SubBattleRoomViewer
         if (itemworker != null)
         {
             // 아이템까지 묶어준다.
-            List<ItemWorkerObject> objects = itemworker.objects;
+            List<ItemWorkerObject> objects = itemworker.get_objects();
             for (int ii = 0; ii < objects.Count; ++ii)
             {
                 ItemWorkerObject obj = objects[ii];

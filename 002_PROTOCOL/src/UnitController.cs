@@ -134,13 +134,13 @@ public class UnitController : MonoBehaviour {
             // The aim moves one degree per update. After the target search, it is wrapped: below 0
             // becomes 360 and above 360 becomes 0.
             obj.lastAngle++;
-            obj.SetDirection(obj.lastAngle);
+            obj.SetDirection(obj.lastAngle, false);
             obj.SetFireDirection(obj.lastAngle);
         }
         else if (isPressedRight)
         {
             obj.lastAngle--;
-            obj.SetDirection(obj.lastAngle);
+            obj.SetDirection(obj.lastAngle, false);
             obj.SetFireDirection(obj.lastAngle);
         }
 
@@ -224,7 +224,7 @@ public class UnitController : MonoBehaviour {
     /// </summary>
     short FindEnemyForCatapult(TUnitObj Catapultobj)
     {
-        BattleUnit BattleObj = SimBattleStage.battleRoom.GetUnit(Catapultobj.ID);
+        Simulator.BattleUnit BattleObj = SimBattleStage.battleRoom.GetUnit(Catapultobj.ID);
 
         short result = -1;
 
@@ -263,7 +263,7 @@ public class UnitController : MonoBehaviour {
 
         for (int i = 0; i < targetObjs.Count; i++)
         {
-            BattleUnit objObjs = targetObjs[i];
+            Simulator.BattleUnit objObjs = targetObjs[i];
             if (objObjs == null || objObjs.createFinish == false)
                 continue;
 
@@ -347,7 +347,7 @@ public class UnitController : MonoBehaviour {
                     Vector2 AttackPoly0 = new Vector2(Catapultobj.CenterPos.x, Catapultobj.CenterPos.z);
                     Vector2 AttackPoly1 = new Vector2(Catapultobj.GetEndPos().x, Catapultobj.GetEndPos().z);
 
-                    if (objObjs.IsInLine(AttackPoly0, AttackPoly1) == false)
+                    if (objObjs.IsInLine(AttackPoly0, AttackPoly1, 0f) == false)
                     {
                         if (GameDef.IsDefenseTower(objObjs.Kind) == true && objObjs.Kind != 999)
                         {
