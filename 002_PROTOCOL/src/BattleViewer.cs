@@ -1935,7 +1935,7 @@ public class BattleViewer : ISimBattleViewer
 		int nAscore = 0;
 		// attackMainPvpDlg is used without a null check here, so this requires the PVP dialog to
 		// exist.
-		attackMainPvpDlg.UpdateMainPvPUI(SimBattleStage.battleRoom.WinScore, 0, 0, 0, out nAscore, SimBattleStage.battleRoom.ElapsedTime);
+		attackMainPvpDlg.UpdateMainPvPUI(SimBattleStage.battleRoom.WinScore, 0, 0, 0, ref nAscore, SimBattleStage.battleRoom.ElapsedTime);
 
 		++DbgCallCheckCnt;
 	}

@@ -270,6 +270,39 @@ public partial class PVP_ObserveMainDlg : UIForm
         BottomLeft_BindUIControls();
     }
 
+    // Interface - the generals of each team: team A on the upper left, team B on the upper right,
+    // a grid per member ("Team1", "Team2") and a toggle per general in it ("Pot1" to "Pot3").
+    private void TeamInfo_BindUIControls()
+    {
+        Transform[] teamRoots = { m_tTopLeft.Trans_TopLeftRoot, m_tTopRight.Trans_TopRightRoot };
+
+        for (int i = 0; i < TEAM_MAX; ++i)
+        {
+            for (int j = 0; j < TEAM_MEMBER_MAX; ++j)
+            {
+                BindControl(teamRoots[i], ref m_tTeamInfo[i].Trans_Root[j], string.Format("Team{0}", j + 1));
+                BindControl(m_tTeamInfo[i].Trans_Root[j], ref m_tTeamInfo[i].Grid[j], "Grid");
+
+                for (int k = 0; k < TEAM_POT_MAX; ++k)
+                {
+                    string strPot = string.Format("Pot{0}", k + 1);
+                    Transform trPot = m_tTeamInfo[i].Grid[j].transform;
+                    BindControl(trPot, ref m_tTeamInfo[i].Toggle[j, k], strPot);
+                    BindControl(trPot, ref m_tTeamInfo[i].ButtonEx[j, k], strPot);
+                    trPot = m_tTeamInfo[i].Toggle[j, k].transform;
+                    BindControl(trPot, ref m_tTeamInfo[i].Sprite_Pot[j, k], "Pot_General");
+                    BindControl(trPot, ref m_tTeamInfo[i].Pot_Frame[j, k], "Pot_Frame");
+                    BindControl(trPot, ref m_tTeamInfo[i].ProgressBar_HP[j, k], "ProgressBar_HP");
+                    BindControl(trPot, ref m_tTeamInfo[i].FilledSprite_SkillTime[j, k], "FilledSprite (GaugeBlackBack)");
+
+                    // A general's slot stays hidden until UpdateTeamInfoSetting finds him.
+                    m_tTeamInfo[i].Toggle[j, k].gameObject.SetActive(false);
+                    BindEvent(m_tTeamInfo[i].ButtonEx[j, k], OnClickGeneral);
+                }
+            }
+        }
+    }
+
 	// Interface - the upper center
 	private void TopCenter_BindUIControls()
 	{
@@ -612,7 +645,7 @@ public partial class PVP_ObserveMainDlg : UIForm
         GS_MOVE_SCENE_POS_NFY tSend = new GS_MOVE_SCENE_POS_NFY();
 
         {
-            tSend.ScenePos = (int)GlobalDef.SCENE_POS.SP_PVP;
+            tSend.ScenePos = (int)Teldetec.Framework.Stage.Scene.Type.PVP;
             SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, tSend);
         }
         BattleRoomViewer.IsRTS = false;

@@ -186,7 +186,7 @@ public class PvPStage : AStage
 			if (MovieQueue.Count > 0)
 			{
 				string movieName = MovieQueue.Dequeue();
-				NrTSingleton<MoviePlayer>.Instance.PlayFromAsset(movieName);
+				NrTSingleton<MoviePlayer>.Instance.PlayFromAsset(movieName, false, null);
 			}
 		}
 		
