@@ -63,8 +63,8 @@ public class BuildSelectDlg : UIForm  {
 	Dictionary<int, TreasureCashUIInfo>	_billingItemList = new Dictionary<int, TreasureCashUIInfo>();
 
 	// 각 재화 정보 UI, 아이콘, 증감프레임
-	ResourceUIData riceUIData = new ResourceUIData();
-	ResourceUIData cashUIData = new ResourceUIData();
+	public ResourceUIData riceUIData = new ResourceUIData();
+	public ResourceUIData cashUIData = new ResourceUIData();
 
 	// 선택했던 섹션명
 	string _selectedSectionName = string.Empty;

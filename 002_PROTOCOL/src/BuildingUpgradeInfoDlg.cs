@@ -839,7 +839,7 @@ public class BuildingUpgradeInfoDlg : UIForm
             (short)building_selected.cell.X,
             (short)building_selected.cell.Y,
             building_selected.kind,
-            building_selected.level + 1);
+            building_selected.level + 1, null, null, false);
 
         //업그레이드 시작후 모달 없애기
         UIFormManager.Instance.CloseUIForm<BuildingUpgradeInfoDlg>();

@@ -985,7 +985,7 @@ class CTerritory : NrTSingleton<CTerritory>
         if (info == null)
             return null;
 
-        TBaseObj unitObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, kind);
+        TBaseObj unitObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, kind, 0, 1, true, true, 1);
 
         return unitObj;
     }
@@ -1032,7 +1032,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
 		if (info.Type == 1 || info.Type == 2)
 		{
-			TBaseObj baseObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, kind);
+			TBaseObj baseObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, kind, 0, 1, true, true, 1);
 			unit.Create(baseObj);
 			if (playsound)
 			{
@@ -1158,6 +1158,21 @@ class CTerritory : NrTSingleton<CTerritory>
         }
 
         return UnitList[kind].Count;
+    }
+
+    /// <summary>
+    /// How many units of the territory have the unit code.
+    /// </summary>
+    public int GetPopulation(string code)
+    {
+        int count = 0;
+        foreach (CTerritoryUnitGroup unitGroup in UnitList.Values)
+        {
+            BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitGroup.kind);
+            if (null != info && info.Code == code)
+                count += unitGroup.Count;
+        }
+        return count;
     }
 
     public int GetUnitCount()
@@ -1470,7 +1485,7 @@ class CTerritory : NrTSingleton<CTerritory>
         }
 
         GlobalFunc.GetCamera().MoveCamera(cell.X + info.SizeX / 2f + 1f, cell.Y + info.SizeX / 2f + 1f);
-        TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, building.IDX, cell.X, cell.Y, kind, subkind, 1);
+        TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, building.IDX, cell.X, cell.Y, kind, subkind, 1, true, true, 1);
         if (buildingObj == null)
         {
             NDebug.LogWarning("Can't find Building Obj" + building.IDX);
@@ -1516,7 +1531,7 @@ class CTerritory : NrTSingleton<CTerritory>
             build_continue = false;
         }
 
-        TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, info.i64IDX, _ack.Cell_X, _ack.Cell_Y, _ack.Kind, info.i32SubKind, 1);
+        TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, info.i64IDX, _ack.Cell_X, _ack.Cell_Y, _ack.Kind, info.i32SubKind, 1, true, true, 1);
         if (buildingObj == null)
         {
             NDebug.LogError("Failed create buliding : Idx:{0}, Kind:{1}", info.i64IDX, _ack.Kind);
@@ -1933,7 +1948,7 @@ class CTerritory : NrTSingleton<CTerritory>
             if (null == tInfo) continue;
 
 			TBuildingObj buildingObj = null;
-			buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, curBuilding.IDX, curBuilding.cell.X, curBuilding.cell.Y, curBuilding.kind, curBuilding.subkind, curBuilding.level);
+			buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, curBuilding.IDX, curBuilding.cell.X, curBuilding.cell.Y, curBuilding.kind, curBuilding.subkind, curBuilding.level, true, true, 1);
 
             if (this.info.isDestory > 0)
             {
@@ -1976,7 +1991,7 @@ class CTerritory : NrTSingleton<CTerritory>
 			if (null == tInfo) continue;
 			
 			TBuildingObj buildingObj = null;
-			buildingObj = TObjectManager.CreateBuildingWithoutMap(NrTSingleton<CUser>.Instance.UID, -1, curBuilding.IDX, curBuilding.cell.X, curBuilding.cell.Y, curBuilding.kind, curBuilding.subkind, curBuilding.level);
+			buildingObj = TObjectManager.CreateBuildingWithoutMap(NrTSingleton<CUser>.Instance.UID, -1, curBuilding.IDX, curBuilding.cell.X, curBuilding.cell.Y, curBuilding.kind, curBuilding.subkind, curBuilding.level, true, true, 1);
 			if (null == buildingObj)
 				continue;
 			
@@ -2008,7 +2023,7 @@ class CTerritory : NrTSingleton<CTerritory>
                                                         fbInfos[i].i16PosY, 
                                                         fbInfos[i].i32BuildingKind, 
                                                         0,
-                                                        1);
+                                                        1, true, true, 1);
 
                 BaseTable.NrBuildingInfo curBuildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(fbInfos[i].i32BuildingKind);
                 
@@ -5142,6 +5157,28 @@ class CTerritory : NrTSingleton<CTerritory>
 
         return IsBuildOver(_BIDX, _targetBuilding1.cell.X, _targetBuilding1.cell.Y, _targetBuilding1.buildingObj.sizeX, _targetBuilding1.buildingObj.sizeY);
      }
+
+    /// <summary>
+    /// True when a cell of the building's footprint lies off the territory map (as after an
+    /// expansion changed the map), so the building must be placed again; IsBuildOver passes such
+    /// cells.
+    /// </summary>
+    public bool IsRepairOver(long _BIDX)
+    {
+        CTerritoryBuilding building = GetBuilding(_BIDX);
+        if (building == null || building.cell == null || building.buildingObj == null)
+            return false;
+
+        for (int i = 0; i < building.buildingObj.sizeX; ++i)
+        {
+            for (int j = 0; j < building.buildingObj.sizeY; ++j)
+            {
+                if (NrTSingleton<TerritoryMap>.Instance.GetCell(building.cell.X + i, building.cell.Y + j) == null)
+                    return true;
+            }
+        }
+        return false;
+    }
     
     /// <summary>
     /// Tests whether a footprint can be placed at (_posX, _posY). It returns true when the spot is
@@ -5906,7 +5943,7 @@ class CTerritory : NrTSingleton<CTerritory>
     public void NickNameInput()
     {
         if (NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) == false && NrTSingleton<QuestManager>.Instance.TutorialInfo.IsTutorial() == false
-		    && NrTSingleton<CUser>.Instance.UserStatus == (byte)CUser.PLAYER_USER_STATUS.NICKNAME_EMPTY) // 퀘스트 완료 되면 안 올림
+		    && NrTSingleton<CUser>.Instance.UserStatus == (byte)USER_STATUS.NICKNAME_EMPTY) // 퀘스트 완료 되면 안 올림
         {
             CharacterNameInsertDlg nameInputDlg = UIFormManager.Instance.OpenUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
             if (null != nameInputDlg)

@@ -438,7 +438,7 @@ public class CTerritoryBuilding
 
 	//수확된 행동 데이터베이스를 읽는 Set(collectCout, 0)이고,
 	//수확된 행동 서버에 보내는 건, collectCount, addCount)이다.
-	public void SetCollectCount(long collectCout, long addCount) {
+	public void SetCollectCount(long collectCout, long addCount = 0) {
 		CollectCount = collectCout;
 		
 		if ( 0 < addCount  && buildingObj != null) {

@@ -396,7 +396,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 			{
 				// Looks up the guild item by the visited owner's UID, so UID must be set before
 				// this call.
-				GuildItem item = GuildItemManager.Instance.GetInfoByOwnerUID(NrTSingleton<CVisitTerritory>.Instance.UID);
+				GUILDITEM_INFO item = GuildItemManager.Instance.GetInfoByOwnerUID(NrTSingleton<CVisitTerritory>.Instance.UID);
 				if ( item.i64ItemID != 0 )
 				{
 					GuildItemManager.Instance.CreateItemObject(NrTSingleton<CVisitTerritory>.Instance.UID, buildingObj.baseGO);

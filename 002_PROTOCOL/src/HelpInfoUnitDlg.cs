@@ -184,7 +184,7 @@ public class HelpInfoUnitDlg : UIForm
 		CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuilding(48);
 		if (building != null)
 		{
-			building.buildingObj.Select(bSelect: true);
+			building.buildingObj.Select(true);
 		}
 		MarketDlg uIForm = UIFormManager.Instance.GetUIForm<MarketDlg>(MarketDlg.PREFNAME);
 		uIForm.Open();

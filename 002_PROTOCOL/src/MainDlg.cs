@@ -171,8 +171,8 @@ public class MainDlg : UIForm
     private UIButtonEx _buttonOpenChatFromList = null;
     private UILabel _labelChatAvailable = null;
 
-    private ResourceUIData riceUIData = new ResourceUIData();
-    private ResourceUIData cashUIData = new ResourceUIData();
+    public ResourceUIData riceUIData = new ResourceUIData();
+    public ResourceUIData cashUIData = new ResourceUIData();
 
     // 발전에 필요한 데이터 개수
     private UILabel _labelExtend = null;

@@ -71,10 +71,10 @@ public partial class MakeUnitDlg : UIForm
 	private Dictionary<eMakeUnitType, Dictionary<int, MakeUnitCtrl>>		_makeCtrl	 	      = new Dictionary<eMakeUnitType, Dictionary<int, MakeUnitCtrl>>();
 	private Dictionary<int, UnitConditionCtrl>                          _unitConditionCtrl     = new Dictionary<int, UnitConditionCtrl>();
 
-	private ResourceUIData							riceUIData					            = new ResourceUIData();
+	public ResourceUIData							riceUIData					            = new ResourceUIData();
 
 
-	private ResourceUIData							cashUIData					            = new ResourceUIData();
+	public ResourceUIData							cashUIData					            = new ResourceUIData();
 
 	private DateTime lastUpdated;
 	private DateTime lastUpdated1000;

@@ -83,9 +83,9 @@ public class MoneyPromotionDlg : UIForm
 
 	private string _strRemove = string.Empty;
 
-	private ResourceUIData riceUIData = new ResourceUIData();
+	public ResourceUIData riceUIData = new ResourceUIData();
 
-	private ResourceUIData cashUIData = new ResourceUIData();
+	public ResourceUIData cashUIData = new ResourceUIData();
 
 	public override void BindUIControls()
 	{

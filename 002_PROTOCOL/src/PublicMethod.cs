@@ -152,7 +152,7 @@ public class PublicMethod
 	/// The two largest units from the first that is not zero: 3725 gives "1h 2m", or "1시간 2분"
 	/// with addKorStr.
 	/// </summary>
-	public static string ConvertTimeShortString(int seconds, bool addKorStr = false)
+	public static string ConvertTimeShortString(long seconds, bool addKorStr = false)
 	{
 		return UnitString(seconds, 2, addKorStr);
 	}
@@ -174,6 +174,19 @@ public class PublicMethod
 	{
 		seconds = Math.Max(seconds, 0L);
 		return string.Format("{0}:{1:00}:{2:00}", seconds / 3600L, seconds / 60L % 60L, seconds % 60L);
+	}
+
+	/// <summary>
+	/// Moves the main camera over the terrain point (x, y), shifted by offsetX and offsetY, in time
+	/// seconds (at once when time is 0).
+	/// </summary>
+	public static void CameraMoveToTerrainPos(float x, float y, float offsetX = 0f, float offsetY = 0f, float time = 0f)
+	{
+		MainCameraController camera = Camera.main != null ? Camera.main.GetComponent<MainCameraController>() : null;
+		if (camera != null)
+		{
+			camera.MoveCamera(x + offsetX, y + offsetY, time);
+		}
 	}
 
 	private static string UnitString(long seconds, int maxUnits, bool addKorStr)

@@ -2266,7 +2266,7 @@ public class SelectBuildingDlg : UIForm
 
         // 튜토리얼 진행중이면 유료 아이템 구매 메시지 박스를 끈다
         if (NrTSingleton<QuestManager>.Instance.TutorialInfo.IsTutorial())
-            NrTSingleton<MessageBox>.Instance.ActiveCloseButton(MessageBox.Type.MESSAGEBOX_CASH);
+            NrTSingleton<MessageBox>.Instance.ActiveCloseButton(MessageBox.Type.MESSAGEBOX_CASH, false);
 
         if (NrTSingleton<QuestManager>.Instance.TutorialInfo.IsTutorial())
             UIFormManager.Instance.CloseUIForm<QuestLabelDlg>(string.Empty);
@@ -3029,7 +3029,7 @@ public class SelectBuildingDlg : UIForm
 
         // Cell coordinates are cast to short for the request, so values outside the short range
         // would wrap.
-        NrTSingleton<TerritoryWorker>.Instance.tryToRemove((short)building.cell.X, (short)building.cell.Y, building.kind, building.level);
+        NrTSingleton<TerritoryWorker>.Instance.tryToRemove((short)building.cell.X, (short)building.cell.Y, building.kind, building.level, null, null);
         NrTSingleton<CTerritory>.Instance.ReleaseSelectedBuilding();
         _labelRemoveBuilding.text = ValtaNix.NTextManager.Instance.GetText("Interface", "1011"); // 업그레이드 중
     }
@@ -3091,7 +3091,7 @@ public class SelectBuildingDlg : UIForm
             return;
         }
 
-        NrTSingleton<TerritoryWorker>.Instance.tryToReinforce((short)building.cell.X, (short)building.cell.Y, building.kind, building.level);
+        NrTSingleton<TerritoryWorker>.Instance.tryToReinforce((short)building.cell.X, (short)building.cell.Y, building.kind, building.level, null, null, false);
         NrTSingleton<CTerritory>.Instance.ReleaseSelectedBuilding();
     }
 

@@ -471,7 +471,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
                 if (null == gimme)
                     return false;
 
-				BattleUnit building_at_pos = SimBattleStage.battleRoom.GetBuildingPos(cell.X+x, cell.Y+y);
+				Simulator.BattleUnit building_at_pos = SimBattleStage.battleRoom.GetBuildingPos(cell.X+x, cell.Y+y);
 				// A border cell may overlap a resource object only for footprints larger than the
 				// grid, so decorations can touch; any other blocked cell, or any cell off the map,
 				// rejects the spot.

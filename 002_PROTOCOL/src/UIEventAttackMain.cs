@@ -361,7 +361,7 @@ public class UIEventAttackMain : MonoBehaviour {
 						{
 							((TUnitObj)to).ShowDropLimitRange(
 								(nrCharKindInfo.Type == 4) &&
-								(unit.State == Simulator.BattleUnit.eState.IDLE));
+								(unit.State == Simulator.BattleUnit.eState.Idle));
 						}
 					}
 				}

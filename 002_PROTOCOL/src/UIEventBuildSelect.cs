@@ -4,6 +4,7 @@ using Teldetec.Framework.Stage;
 using PROTOCOL;
 using PROTOCOL.GAME;
 using ValtaNix;
+using DEFINE;
 
 /// <summary>
 /// NGUI handlers for the build selection panel: moving the castle to another map, placing

@@ -4,9 +4,7 @@ using PROTOCOL;
 using BaseTable;
 using ValtaNix;
 
-using drawQ = CPlayerDrawInfo.PLAYER_DRAW_INFO;
 using UnitKind = NrCharKindInfo.eCHARKIND;
-using GameState = ForceNextGenServer.NkGameStateNode.GAME_STATE;
 using UI_ANCHOR = UICenterOnChildEX.CENTER_ON_TYPE;
 
 /// <summary>

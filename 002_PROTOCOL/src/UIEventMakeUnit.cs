@@ -184,7 +184,7 @@ public class UIEventMakeUnit : MonoBehaviour
                 if (unit.Type == (int)GameDef.eUnitType.Soldier || unit.Type == (int)GameDef.eCHAR_TYPE.RANGER || iKind == 1016)
                 {
                     string voice = string.Format("CHAR/{0}_vox_choice_01", unit.Code);
-                    AudioManager.Instance.PlayUIIntervalOverlap(AttackMainDlg.UIObject, voice);
+                    AudioManager.Instance.PlayUIIntervalOverlap(AttackMainDlg.UIObject, voice, false);
                 }
             }
 

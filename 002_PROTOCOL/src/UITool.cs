@@ -61,4 +61,12 @@ public static class UITool
 	{
 		UIPanelCache.ClosePanel( panel );
 	}
+
+	/// <summary>
+	/// Closes the building info panel that a selected building opens, as the building is let go.
+	/// </summary>
+	public static void ClosePanelOnBuildRelease()
+	{
+		ClosePanel( "BuildingInfo2_New" );
+	}
 }
