@@ -985,7 +985,7 @@ class CTerritory : NrTSingleton<CTerritory>
         if (info == null)
             return null;
 
-        TBaseObj unitObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, kind, 0, 1, true, true, 1);
+        TBaseObj unitObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, kind);
 
         return unitObj;
     }
@@ -1032,7 +1032,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
 		if (info.Type == 1 || info.Type == 2)
 		{
-			TBaseObj baseObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, kind, 0, 1, true, true, 1);
+			TBaseObj baseObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y, kind);
 			unit.Create(baseObj);
 			if (playsound)
 			{
@@ -1485,7 +1485,7 @@ class CTerritory : NrTSingleton<CTerritory>
         }
 
         GlobalFunc.GetCamera().MoveCamera(cell.X + info.SizeX / 2f + 1f, cell.Y + info.SizeX / 2f + 1f);
-        TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, building.IDX, cell.X, cell.Y, kind, subkind, 1, true, true, 1);
+        TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, building.IDX, cell.X, cell.Y, kind, subkind, 1);
         if (buildingObj == null)
         {
             NDebug.LogWarning("Can't find Building Obj" + building.IDX);
@@ -1531,7 +1531,7 @@ class CTerritory : NrTSingleton<CTerritory>
             build_continue = false;
         }
 
-        TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, info.i64IDX, _ack.Cell_X, _ack.Cell_Y, _ack.Kind, info.i32SubKind, 1, true, true, 1);
+        TBuildingObj buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, info.i64IDX, _ack.Cell_X, _ack.Cell_Y, _ack.Kind, info.i32SubKind, 1);
         if (buildingObj == null)
         {
             NDebug.LogError("Failed create buliding : Idx:{0}, Kind:{1}", info.i64IDX, _ack.Kind);
@@ -1948,7 +1948,7 @@ class CTerritory : NrTSingleton<CTerritory>
             if (null == tInfo) continue;
 
 			TBuildingObj buildingObj = null;
-			buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, curBuilding.IDX, curBuilding.cell.X, curBuilding.cell.Y, curBuilding.kind, curBuilding.subkind, curBuilding.level, true, true, 1);
+			buildingObj = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, -1, curBuilding.IDX, curBuilding.cell.X, curBuilding.cell.Y, curBuilding.kind, curBuilding.subkind, curBuilding.level);
 
             if (this.info.isDestory > 0)
             {
@@ -1991,7 +1991,7 @@ class CTerritory : NrTSingleton<CTerritory>
 			if (null == tInfo) continue;
 			
 			TBuildingObj buildingObj = null;
-			buildingObj = TObjectManager.CreateBuildingWithoutMap(NrTSingleton<CUser>.Instance.UID, -1, curBuilding.IDX, curBuilding.cell.X, curBuilding.cell.Y, curBuilding.kind, curBuilding.subkind, curBuilding.level, true, true, 1);
+			buildingObj = TObjectManager.CreateBuildingWithoutMap(NrTSingleton<CUser>.Instance.UID, -1, curBuilding.IDX, curBuilding.cell.X, curBuilding.cell.Y, curBuilding.kind, curBuilding.subkind, curBuilding.level);
 			if (null == buildingObj)
 				continue;
 			
@@ -2023,7 +2023,7 @@ class CTerritory : NrTSingleton<CTerritory>
                                                         fbInfos[i].i16PosY, 
                                                         fbInfos[i].i32BuildingKind, 
                                                         0,
-                                                        1, true, true, 1);
+                                                        1);
 
                 BaseTable.NrBuildingInfo curBuildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(fbInfos[i].i32BuildingKind);
                 

@@ -216,7 +216,7 @@ public class CTerritoryUnitGroup
 		int bookID = (camp.kind == 19) ? 1 : 0;
 
 		TBaseObj baseObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y,
-			unit.Kind, bookID, unitLevel, true, true, 1);
+			unit.Kind, bookID, unitLevel);
 		unit.Create(baseObj);
 		
         camp.SetCampUnit(unit, false, false);
@@ -277,7 +277,7 @@ public class CTerritoryUnitGroup
 				// Unlike the static CreateUnitObject, this always uses book 0 and level 1,
 				// whatever the camp kind or the stored unit level.
 				TBaseObj baseObj = TObjectManager.CreateUnit(NrTSingleton<CUser>.Instance.UID, -1, x, y,
-					unit.Kind, 0, 1, true, true, 1);
+					unit.Kind, 0, 1);
 				unit.Create(baseObj);
 				
 				camp.SetCampUnit(unit, false, false);

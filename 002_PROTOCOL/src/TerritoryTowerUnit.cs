@@ -29,7 +29,7 @@ public class TerritoryTowerUnit
 	
 	public TBaseObj CreateUnit(int x, int y)
 	{
-		baseObj = TObjectManager.CreateUnit(owner_uid, -1, x + adjustX, y + adjustY, kind, 0, 1, true, true, 1);
+		baseObj = TObjectManager.CreateUnit(owner_uid, -1, x + adjustX, y + adjustY, kind, 0, 1);
 		// The height is fixed at 3.5 and overrides whatever CreateUnit set, so tower units always
 		// sit at the same height above the ground.
 		baseObj.CenterPos.y = 3.5f;

@@ -132,14 +132,6 @@ namespace BaseTable
 		}
 
 		/// <summary>
-		/// The row of the kind at the level in the current mode's table.
-		/// </summary>
-		public NrUnitInfo Get(int kind, int level)
-		{
-			return Get(kind, level, useInfoType);
-		}
-
-		/// <summary>
 		/// The highest level in the table for the kind, 0 when the kind has no rows.
 		/// </summary>
 		public int GetMaxLevel(int kind, NrUnitInfoType type)
