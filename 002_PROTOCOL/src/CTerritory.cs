@@ -1160,6 +1160,21 @@ class CTerritory : NrTSingleton<CTerritory>
         return UnitList[kind].Count;
     }
 
+    /// <summary>
+    /// How many units of the territory have the unit code.
+    /// </summary>
+    public int GetPopulation(string code)
+    {
+        int count = 0;
+        foreach (CTerritoryUnitGroup unitGroup in UnitList.Values)
+        {
+            BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitGroup.kind);
+            if (null != info && info.Code == code)
+                count += unitGroup.Count;
+        }
+        return count;
+    }
+
     public int GetUnitCount()
     {
         int count = 0;
@@ -5143,6 +5158,28 @@ class CTerritory : NrTSingleton<CTerritory>
 
         return IsBuildOver(_BIDX, _targetBuilding1.cell.X, _targetBuilding1.cell.Y, _targetBuilding1.buildingObj.sizeX, _targetBuilding1.buildingObj.sizeY);
      }
+
+    /// <summary>
+    /// True when a cell of the building's footprint lies off the territory map (as after an
+    /// expansion changed the map), so the building must be placed again; IsBuildOver passes such
+    /// cells.
+    /// </summary>
+    public bool IsRepairOver(long _BIDX)
+    {
+        CTerritoryBuilding building = GetBuilding(_BIDX);
+        if (building == null || building.cell == null || building.buildingObj == null)
+            return false;
+
+        for (int i = 0; i < building.buildingObj.sizeX; ++i)
+        {
+            for (int j = 0; j < building.buildingObj.sizeY; ++j)
+            {
+                if (NrTSingleton<TerritoryMap>.Instance.GetCell(building.cell.X + i, building.cell.Y + j) == null)
+                    return true;
+            }
+        }
+        return false;
+    }
     
     /// <summary>
     /// Tests whether a footprint can be placed at (_posX, _posY). It returns true when the spot is

@@ -219,7 +219,7 @@ public class CTerritoryUnitGroup
 			unit.Kind, bookID, unitLevel);
 		unit.Create(baseObj);
 		
-        camp.SetCampUnit(unit);
+        camp.SetCampUnit(unit, false, false);
 	}
 	
 	/// <summary>
@@ -280,7 +280,7 @@ public class CTerritoryUnitGroup
 					unit.Kind, 0, 1);
 				unit.Create(baseObj);
 				
-				camp.SetCampUnit(unit);
+				camp.SetCampUnit(unit, false, false);
 			}
 		}
 	}
