@@ -44,6 +44,22 @@ public class PublicMethod
 		}
 	}
 
+	/// <summary>
+	/// Checks or unchecks every toggle of a dialog, as the tutorial guides one control: the toggle
+	/// named checkControlName is checked whatever check says.
+	/// </summary>
+	public static void SetWidgetChecked(string uiName, bool check, string checkControlName)
+	{
+		GameObject ui = GameObject.Find(uiName);
+		if (null == ui)
+			return;
+
+		foreach (UIToggle toggle in ui.GetComponentsInChildren<UIToggle>(true))
+		{
+			toggle.value = check || toggle.name == checkControlName;
+		}
+	}
+
 	public static long time()
 	{
 		return DateTimeOffset.UtcNow.ToUnixTimeSeconds();
@@ -68,6 +84,15 @@ public class PublicMethod
 	public static long GetDueDay(long days)
 	{
 		return time() + days * 86400L;
+	}
+
+	/// <summary>
+	/// A span in seconds, as GetDueDay counts them: a month is 30 days and a year 365.
+	/// </summary>
+	public static long CalcDueDayTerm(int hours, int minutes, int seconds, int years, int months, int days, int weeks)
+	{
+		long dayCount = years * 365L + months * 30L + weeks * 7L + days;
+		return dayCount * 86400L + hours * 3600L + minutes * 60L + seconds;
 	}
 
 	/// <summary>

@@ -6,6 +6,13 @@ using UnityEngine;
 
 public class UIInput : MonoBehaviour
 {
+	public enum OnReturnKey
+	{
+		Default,
+		Submit,
+		NewLine,
+	}
+
 	public static UIInput current;
 	public static UIInput selection;
 
@@ -13,8 +20,26 @@ public class UIInput : MonoBehaviour
 	public Color caretColor = new Color(1f, 1f, 1f, 0.8f);
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();
+	public OnReturnKey onReturnKey = OnReturnKey.Default;
 
 	string mValue = string.Empty;
+	string mDefaultText = string.Empty;
+
+	/// <summary>
+	/// The hint the label shows while the value is empty.
+	/// </summary>
+	public string defaultText
+	{
+		get { return mDefaultText; }
+		set
+		{
+			mDefaultText = value;
+			if (label != null && string.IsNullOrEmpty(mValue))
+			{
+				label.text = value;
+			}
+		}
+	}
 
 	public string value
 	{
