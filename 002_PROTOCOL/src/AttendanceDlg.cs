@@ -141,7 +141,7 @@ public class AttendanceDlg : UIForm
 	/// </summary>
 	void GetRewardItem(int type, int attendance_count, ref string sprite_name, ref string label_name, ref string label_num)
 	{
-		NrAttendanceInfo attendanceInfo = BaseTable.TableAttendance.Instance.Get(type, attendance_count);
+		NrAttendanceInfo attendanceInfo = TableAttendance.Instance.Get(type, attendance_count);
 		if (attendanceInfo == null)
 			return;
 

@@ -391,7 +391,7 @@ public class BeaconSettingDlg : UIForm
 						}
 						// This writes into the shared BEACON_FRIEND_INFO instance, so
 						// OnClickSupportBeaconUnit later reads this same required count.
-						current.i32BeaconUnitLimitCount = (long)nrUnitInfo.i32BeaconUnitNum;
+						current.i32BeaconUnitLimitCount = nrUnitInfo.i32BeaconUnitNum;
 						bool flag = NrTSingleton<CTerritory>.Instance.IsOverBeaconSupportedTime(current.i64FriendUID);
 						if (flag)
 						{

@@ -21,4 +21,13 @@ public class CTextParser : NrTSingleton<CTextParser>
 		}
 		result = text;
 	}
+
+	/// <summary>
+	/// The mark that turns a text back to its label's own colour after a coloured part, as in
+	/// "[ff0000]3[-] wins".
+	/// </summary>
+	public string GetBaseColor()
+	{
+		return "[-]";
+	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-using Protocol_Item = Protocol_ITEM.DATA;
 using ProtocolEnum = PROTOCOL.ENUM;
 using PROTOCOL;
 using PROTOCOL.COMMON;

@@ -1793,7 +1793,7 @@ public class MainDlg : UIForm
 
     private void OnClickChatUIOpen()
     {
-        ChatManager.Instance.RenderChatList( ChatManager.eChatMode.CM_FULL, bForce:true );
+        ChatManager.Instance.RenderChatList( ChatManager.eChatMode.CM_FULL, bReposition:true );
     }
 
     // 가이드

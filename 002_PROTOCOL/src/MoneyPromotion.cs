@@ -45,7 +45,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
     {
 		_newBuildingList.Clear();
 
-		List< int> listKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetKindList();
+		IEnumerable< int> listKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetKindList();
 		foreach( int kind in listKind)
 		{
 			// Removable natural objects and other natural objects are never suggested for
@@ -199,7 +199,7 @@ public class MoneyPromotion : NrTSingleton<MoneyPromotion>
     {
 		_removableBuildingList.Clear();
 
-		List< int> listKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetKindList();
+		IEnumerable< int> listKind = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetKindList();
 		foreach( int kind in listKind)
 		{
 			// Only kinds that are removable natural objects are considered here.

@@ -240,7 +240,7 @@ public class NewArrivalsPromotion : NrTSingleton<NewArrivalsPromotion>
 			return false;
 
 		// Farms are never announced.
-		if( unitKind == (int)BasePathDefine.E_BUILDING_KIND.FARM)
+		if( unitKind == (int)GameDef.eBUILDING_ID.FARM)
 			return false;
 
 		bool bBlackSmith = false;

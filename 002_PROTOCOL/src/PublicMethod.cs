@@ -175,11 +175,12 @@ public class PublicMethod
 
 	/// <summary>
 	/// The two largest units from the first that is not zero: 3725 gives "1h 2m", or "1시간 2분"
-	/// with addKorStr.
+	/// with addKorStr. Without b_HasSeconds the seconds are cut off first: 3725 gives "1h 2m" and
+	/// 125 gives "2m".
 	/// </summary>
-	public static string ConvertTimeShortString(int seconds, bool addKorStr = false)
+	public static string ConvertTimeShortString(int seconds, bool addKorStr = false, bool b_HasSeconds = true)
 	{
-		return UnitString(seconds, 2, addKorStr);
+		return UnitString(b_HasSeconds ? seconds : seconds - seconds % 60, 2, addKorStr);
 	}
 
 	/// <summary>
