@@ -1,0 +1,45 @@
+using System.IO;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using ValtaNix.Net.Serialization;
+using Xunit;
+
+public class GuildNewsTests
+{
+	private static void Write(Stream stream, object packet)
+	{
+		int size;
+		new RawSerializer(packet.GetType(), false).Serialize(packet, stream, out size);
+	}
+
+	[Fact]
+	public void TheNewsListCountsEachMembersNewsAndOnlyAClaimThatWentThroughUsesADaysReward()
+	{
+		GS_NEWGUILD_NEWS_LIST_GET_ACK head = new GS_NEWGUILD_NEWS_LIST_GET_ACK();
+		head.reward_baseTime = (int)PublicMethod.time();
+		head.reward_count = 1;
+		head.reward_max = 3;
+		head.num = 3;
+		MemoryStream stream = new MemoryStream();
+		Write(stream, head);
+		foreach (long target in new long[] { 11L, 12L, 11L })
+		{
+			NEWGUILD_MEMBER_NEWS_LIST_INFO info = new NEWGUILD_MEMBER_NEWS_LIST_INFO();
+			info.targetID = target;
+			Write(stream, info);
+		}
+
+		NewGuildNewsManager manager = NrTSingleton<NewGuildNewsManager>.Instance;
+		manager.OnReceived_NewsLists(new NkDeserializePacket(stream.ToArray(), 0));
+		Assert.Equal(2, manager.GetNewsNum(11L));
+		Assert.Equal(3, manager.GetNewsNum());
+		Assert.Equal(2, manager.GetRemainedRewardCount());
+
+		GS_NEWGUILD_MEMBER_NEWS_DEL_ACK failed = new GS_NEWGUILD_MEMBER_NEWS_DEL_ACK();
+		failed.result = 1;
+		Assert.False(manager.OnNewsRemoved(failed));
+		Assert.True(manager.OnNewsRemoved(new GS_NEWGUILD_MEMBER_NEWS_DEL_ACK()));
+		Assert.Equal(1, manager.GetRemainedRewardCount());
+	}
+}
