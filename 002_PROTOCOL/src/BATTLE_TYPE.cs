@@ -8,4 +8,11 @@ public enum BATTLE_TYPE
 	GUILD,
 	GUILD_ANNIHILATION,
 	CUSTOM,
+	/// <summary>
+	/// The types PVP_MakeRoomDlg creates rooms with: a room on a normal map is 3 against 3, a
+	/// CUSTOM room; a room on a custom (usemap) map is 2 against 2 and is type 4, the one whose
+	/// slots CPvproom lays out from the usemap tables.
+	/// </summary>
+	FORCE_3VS3 = CUSTOM,
+	FORCE_2VS2 = 4,
 }

@@ -167,7 +167,7 @@ public class BeginnerPvPAchievementDlg : UIForm
 		}
 		this.HideAllCtrl();
 		int index = 0;
-		List<int> keys = NrTSingleton<TablePvPAchievementBasic>.Instance.GetKeys();
+		List<int> keys = new List<int>(NrTSingleton<TablePvPAchievementBasic>.Instance.GetKeys());
 		// Goals are shown in table key order; only enabled, not yet completed goals with a table
 		// row take a slot, and at most three are filled.
 		for (int i = 0; i < keys.Count; i++)

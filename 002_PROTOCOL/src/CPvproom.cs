@@ -190,7 +190,7 @@ internal class CPvproom : NrTSingleton<CPvproom>
 		}
 		set
 		{
-			NDebug.LogWarning(value);
+			NDebug.LogWarning(value.ToString());
 			this.pvpmapkind = value;
 		}
 	}

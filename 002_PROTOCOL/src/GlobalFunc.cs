@@ -8,7 +8,6 @@ using Teldetec.Framework.Stage;
 using BaseTable;
 using Simulator;
 using PACKETID = PROTOCOL.GAME.ID.ePACKET_ID;
-using c = BaseTable.NrDefineInfo.EKIND;
 using ICSharpCode.SharpZipLib.Zip;
 
 public static class GlobalFunc

@@ -137,7 +137,7 @@ public class PVPContentsMenuDlg : UIForm
 
 		tUpdateInfo UpdateInfo = m_UpdateInfoList[0];
 
-		UpdateInfo.Label_Time.text = NrTSingleton<PVP_GuildBattleManager>.Instance.Get_RemainTime();
+		UpdateInfo.Label_Time.text = NrTSingleton<PVP_GuildBattleManager>.Instance.Get_RemainTime(true);
 		int nStringKind = 0;
 		// An unlisted state leaves nStringKind at 0, and text 0 is requested.
 		switch( (GameDef.E_PVP_GUILDBATTLE_STATE)e_GuildBattleState )

@@ -543,7 +543,7 @@ public class PVP_LoadingDlg : UIForm
 			// UID 0 marks an empty seat; such seats and observers get no row. m_nOriginalIndex
 			// keeps the 1-based seat number, so the nickname colour stays tied to the seat after
 			// sorting.
-			if (userinfos[index].UID == 0 || userinfos[index].byUserType == (byte)PVP_USERTYPE_FLAG.OBSERVER)
+			if (userinfos[index].UID == 0 || userinfos[index].byUserType == (byte)E_UserType.UT_OBSERVE)
 			{
 				continue;
 			}

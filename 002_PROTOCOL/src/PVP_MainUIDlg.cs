@@ -1064,7 +1064,7 @@ public class PVP_MainUIDlg : UIForm
 		DayAchievementDlg achievementDlg = UIFormManager.Instance.OpenUIForm<DayAchievementDlg>("DayAchievement");
 		if ( null != achievementDlg )
 		{
-			achievementDlg.SetData();
+			achievementDlg.SetData(true);
 		}
 	}
 

@@ -362,7 +362,7 @@ public class PVP_MakeRoomDlg : UIForm
         {
             // The reward text is read for the attack-unit type only.
             int MapKind = m_CurrMapinfo_UI.Curr_Select_MapKind;
-            int UnitNum = (int)IGlobal.UnitNumType.AttackUnit;  // 공격 유닛을 기반으로 택함
+            int UnitNum = (int)ContentsMode.Battle_Map;  // 공격 유닛을 기반으로 택함
 
             // 툴팁 활성화
             m_CurrMapinfo_UI.Trans_MapToolTip.gameObject.SetActive(true);
@@ -664,13 +664,13 @@ public class PVP_MakeRoomDlg : UIForm
 
         GS_PVP_CREATEROOM_REQ CreateRoom = new GS_PVP_CREATEROOM_REQ();
         CreateRoom.i64ChiefUID = NrTSingleton<CUser>.Instance.UID;
-        CreateRoom.byUserType = ((NrTSingleton<CUser>.Instance.IsObserveMode) == false) ? (byte)ePVP_USERTYPE.PLAYER : (byte)ePVP_USERTYPE.OBSERVER;
+        CreateRoom.byUserType = ((NrTSingleton<CUser>.Instance.IsObserveMode) == false) ? (byte)E_UserType.UT_NORMAL : (byte)E_UserType.UT_OBSERVE;
         // The battle type follows the current tab, not the map: raid rooms are 2vs2 and normal
         // rooms are 3vs3.
-        CreateRoom.byBattleType = (m_CurrMapinfo_UI.Curr_State == E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP) ? (byte)ePVP_BATTLETYPE.FORCE_2VS2 : (byte)ePVP_BATTLETYPE.FORCE_3VS3;
+        CreateRoom.byBattleType = (m_CurrMapinfo_UI.Curr_State == E_PVP_MAPTYPE.E_PVP_MAPTYPE_USEMAP) ? (byte)BATTLE_TYPE.FORCE_2VS2 : (byte)BATTLE_TYPE.FORCE_3VS3;
         CreateRoom.byPlayerCountType = 0;
 
-        CreateRoom.byRoomType = (byte)ePVP_ROOMTYPE.CUSTOM;
+        CreateRoom.byRoomType = (byte)ROOM_TYPE.CUSTOM;
         CreateRoom.i32SelectGroundKind = m_CurrMapinfo_UI.Curr_Select_MapKind;
         // The room capacity comes from the map table, not from the battle type.
         CreateRoom.i32MaxRoomUser = PvpMapInfo.maxroomuser;

@@ -482,7 +482,7 @@ public class PVP_RankingStartDlg : UIForm
         PlayerPrefs.Save();
 
         GS_PVP_TYPE_CHANGE_REQ packet = new GS_PVP_TYPE_CHANGE_REQ();
-        packet.i32RoomChangeType = (int)E_PVP_ROOM_CHANGE_TYPE.PVP_READY_CHANGE;
+        packet.i32RoomChangeType = (int)E_RoomChageType.eReady;
         // An unset slot is -1, and casting it to byte gives 255.
         packet.bySlotPos = (byte)UserSlotPos;
         packet.i32SelectIndex = SelectGeneral;

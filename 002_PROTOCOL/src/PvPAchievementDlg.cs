@@ -939,7 +939,7 @@ public class PvPAchievementDlg : UIForm
 							continue;
 
 
-						if( NrTSingleton<PVP_UITutorial_Manager>.Instance.Limit_Open_UI(t_data.open_tutorial_kind) ||
+						if( NrTSingleton<PVP_UITutorial_Manager>.Instance.Limit_Open_UI(t_data.open_tutorial_kind, false) ||
 							NrTSingleton<PVP_UITutorial_Manager>.Instance.Limit_Open_UI(t_data.close_tutorial_kind, true) )
 						{
 							continue;
@@ -1236,7 +1236,7 @@ public class PvPAchievementDlg : UIForm
 						continue;
 					}
 
-					if( NrTSingleton<PVP_UITutorial_Manager>.Instance.Limit_Open_UI(t_data.open_tutorial_kind) ||
+					if( NrTSingleton<PVP_UITutorial_Manager>.Instance.Limit_Open_UI(t_data.open_tutorial_kind, false) ||
 						NrTSingleton<PVP_UITutorial_Manager>.Instance.Limit_Open_UI(t_data.close_tutorial_kind, true) )
 					{
 						continue;

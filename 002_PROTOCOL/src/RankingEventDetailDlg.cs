@@ -133,7 +133,7 @@ public class RankingEventDetailDlg : UIForm
 				// PVP solo events match on the starting PVP level as a half-open range [MIN, MAX).
 				// For example, MIN 10 and MAX 20 match levels 10 to 19. All other types match the
 				// exact starting palace level.
-				if (_RewardType == (int)PktRankingEventType.enEventType_PVPSOLO_LEVEL)
+				if (_RewardType == (int)RankingEventManager.eEventType.ET_PVPSOLO_LEVEL)
 				{
 					for (int i = 0; i < list.Count; i++)
 					{
@@ -175,7 +175,7 @@ public class RankingEventDetailDlg : UIForm
 			m_Trans_EventInfoTab.FindChild("Notice").gameObject.SetActive(_NoticeOn);
 			if (_NoticeOn)
 			{
-				if (_RewardType == (int)PktRankingEventType.enEventType_PVPSOLO_LEVEL)
+				if (_RewardType == (int)RankingEventManager.eEventType.ET_PVPSOLO_LEVEL)
 				{
 					// 이벤트 대상의 보상처리가 출력되지 않는다면, 해당 대관 없음 문구 출력
 					m_Trans_EventInfoTab.Find("Notice/Label_Notice").GetComponent<UILabel>().text = NTextManager.Instance.GetText("Interface", 2093);
@@ -551,7 +551,7 @@ public class RankingEventDetailDlg : UIForm
 		if (!UIToggle.current.value)
 			return;
 
-		SettingReward((int)PktRankingEventType.enEventType_COUNTINUE);
+		SettingReward((int)RankingEventManager.eEventType.ET_TOTAL_REWARD);
 		m_Trans_TotalRankingNotice.gameObject.SetActive(true);
 	}
 

@@ -49,7 +49,8 @@ public class RankingEventManager : MonoBehaviourSingleTon<RankingEventManager>
 		ET_PLUNDER_SCORE,// 4 수성 전투
 		ET_EXPLOIT_TAKE,//  5 전투력 탈취
 		ET_TOTAL_REWARD,// 6 종합보상
-		ET_MAX			// 7
+		ET_MAX,			// 7
+		ET_PVPSOLO_LEVEL,	// 8 PvP solo event, rewarded by the starting PvP level
 	};
 
 

@@ -368,7 +368,7 @@ public class SiegeGuildBattleManager : MonoBehaviourSingleTon<SiegeGuildBattleMa
         SiegeGuildBattleManager.Instance.IsRewardIng = (m_i32Reward != 0);
 
         if (dlg != null)
-            AudioManager.Instance.PlaySFX(dlg.UIObject, "ETC/UI_SFX_ALLIANCE_REWARD", false, AbsBaseManager<AudioManager>.ePlayType.OVERLAP);
+            AudioManager.Instance.PlaySFX(dlg.UIObject, "ETC/UI_SFX_ALLIANCE_REWARD", false, AudioManager.ePlayType.OVERLAP);
     }
 
     public bool IsMatching()

@@ -117,7 +117,7 @@ public class UIEventPvp : MonoBehaviour
 	{
 		GS_PVP_CREATEROOM_REQ req = new GS_PVP_CREATEROOM_REQ();
 		req.i64ChiefUID		= NrTSingleton<CUser>.Instance.UID;
-		req.byUserType		= NrTSingleton<CUser>.Instance.IsObserveMode ? (byte)GameDef.PVP_USER_TYPE.OBSERVER : (byte)GameDef.PVP_USER_TYPE.PLAYER;
+		req.byUserType		= NrTSingleton<CUser>.Instance.IsObserveMode ? (byte)E_UserType.UT_OBSERVE : (byte)E_UserType.UT_NORMAL;
 		req.byBattleType	= 1;		
 		req.byPlayerCountType	= 0;		
 		req.byRoomType		= 1;		

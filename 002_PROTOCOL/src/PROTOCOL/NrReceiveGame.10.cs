@@ -349,7 +349,7 @@ namespace PROTOCOL
 
             NrTSingleton<CUser>.Instance.Cash = kSC_Packet.cash;
 			NrTSingleton<CTerritory>.Instance.UpdateUI();
-            CTerritoryBuilding TradeBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding((int)Territory.eBUILDING_POS.BUILDING_POS_TRADE_BARN);
+            CTerritoryBuilding TradeBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding(GameDef.KIND_MARKET);
 
 			if (TradeBuilding != null) {
 				TradeBuilding.set_production_start_time(kSC_Packet.ProductionStartTime);

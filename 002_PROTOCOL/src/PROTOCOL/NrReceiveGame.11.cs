@@ -422,7 +422,7 @@ namespace PROTOCOL
 			SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ, packet );
 
 			PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY login_move_pos_packet = new PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY();
-			login_move_pos_packet.ScenePos = (int)Def.SCENE_KIND.PVP;
+			login_move_pos_packet.ScenePos = (int)VILLAGE_TYPE.VT_PVP_VILLAGE;
 			SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, login_move_pos_packet );
 
 			StageSystem.ReserveMoveStage( new PvPStage() );

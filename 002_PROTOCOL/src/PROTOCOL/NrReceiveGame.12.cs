@@ -30,7 +30,7 @@ namespace PROTOCOL
 				// 상단 자막 에서도 노출 하도록
 				ChatManager.Instance.AddChatList(chatInfo);
 				// Forced render so the top subtitle shows the line at once.
-				ChatManager.Instance.RenderCurrentChat(in_bForce: true);
+				ChatManager.Instance.RenderCurrentChat(true);
 
 				// Update
 				PVP_BattleResultAllDlg dlg2 = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>("PVP_BattleResultAll");
@@ -152,7 +152,7 @@ namespace PROTOCOL
 
 				// Rice and cash are set once per updated building, not once per packet; both use
 				// the same packet totals, so repeating them leaves the same result.
-				CTerritory.Instance.SetRice(kRecvPacket.rice_cur, null, in_bAddEffect: true);
+				CTerritory.Instance.SetRice(kRecvPacket.rice_cur, null, true);
 				CTerritory.Instance.SetCash(kRecvPacket.cash_cur);
 
 				// 신호기 활성화 갱신
@@ -177,7 +177,7 @@ namespace PROTOCOL
 			if (kRecvPacket.result != (int)PROTOCOL.GAME.GS_DEPOSIT_RESOURCE_ACK.Result.SUCCESS)		return;
 
 
-			CTerritory.Instance.SetRice(kRecvPacket.rice_cur, null, in_bAddEffect: true);
+			CTerritory.Instance.SetRice(kRecvPacket.rice_cur, null, true);
 			CTerritory.Instance.set_deposit_resource(kRecvPacket.deposit_cur);
 
 			//건물 데이터 갱신
@@ -211,7 +211,7 @@ namespace PROTOCOL
 			// 현재 선택한 건물이 해당 건물일 경우, 사운드 변경 및 취소 처리
 			if (NrTSingleton<TSelectBuildingManager>.Instance.SelectObj != null && tempTerritoryBuilding.buildingObj == NrTSingleton<TSelectBuildingManager>.Instance.SelectObj)
 			{
-				AudioManager.Instance.PlaySFX(NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.baseGO, "ETC/" + "ui_sfx_watermaill_work", in_bIfLoop: true);
+				AudioManager.Instance.PlaySFXLoop(NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.baseGO, AudioManager.eType.SFX, "ETC/" + "ui_sfx_watermaill_work", true, true);
 
 				// A negative remaining time cancels the selection, after the loop sound has
 				// already started.
@@ -235,7 +235,7 @@ namespace PROTOCOL
 			if (kRecvPacket.result != (int)PROTOCOL.GAME.GS_WITHDRAW_RESOURCE_ACK.Result.SUCCESS)		return;
 
 
-			CTerritory.Instance.SetRice(kRecvPacket.rice_cur, null, in_bAddEffect: true);
+			CTerritory.Instance.SetRice(kRecvPacket.rice_cur, null, true);
 			CTerritory.Instance.set_deposit_resource(kRecvPacket.deposit_cur);
 
 			// 파티클 연출 - 사운드:풍차 후렴
@@ -435,7 +435,7 @@ namespace PROTOCOL
 			GS_ACHIEVEMENT_BASIC_COMPLETE_ACK kRecvPacket = kDeserializePacket.GetPacket<GS_ACHIEVEMENT_BASIC_COMPLETE_ACK>();
 
 			// 결과 확인
-			if (kRecvPacket.Result != (int)NRESULT_TYPE.PACKET_RESULT_SUCCESS)
+			if (kRecvPacket.Result != (int)eRESULT.R_OK)
 			{
 				NDebug.Log("GS_ACHIEVEMENT_BASIC_COMPLETE_ACK Result:{0}", kRecvPacket.Result);
 				return;
@@ -518,7 +518,7 @@ namespace PROTOCOL
 			GS_PVP_ACHIEVEMENT_INFO_UPDATE_NFY kRecv = kDeserializePacket.GetPacket<GS_PVP_ACHIEVEMENT_INFO_UPDATE_NFY>();
 
 			// 값 갱신
-			if (kRecv.Result != (int) NRESULT_TYPE.PACKET_RESULT_SUCCESS)
+			if (kRecv.Result != (int)eRESULT.R_OK)
 			{
 				return;
 			}
@@ -533,7 +533,7 @@ namespace PROTOCOL
 			GS_PVP_ACHIEVEMENT_COMPLETE_ACK kRecv = kDeserializePacket.GetPacket<GS_PVP_ACHIEVEMENT_COMPLETE_ACK>();
 
 			// 성공인지 체크한다.
-			if (kRecv.Result != (int) NRESULT_TYPE.PACKET_RESULT_SUCCESS)
+			if (kRecv.Result != (int)eRESULT.R_OK)
 			{
 				return;
 			}
@@ -545,8 +545,8 @@ namespace PROTOCOL
 			NrTSingleton<CPvPAchievement>.Instance.SetStep(kRecv.Kind, kRecv.Step);
 
 			// Set - Resource
-			NrTSingleton<CTerritory>.Instance.SetRice(kRecv.Rice, null, in_bAddEffect: true);
-			NrTSingleton<CTerritory>.Instance.SetTree(kRecv.Tree, null, in_bAddEffect: true);
+			NrTSingleton<CTerritory>.Instance.SetRice(kRecv.Rice, null, true);
+			NrTSingleton<CTerritory>.Instance.SetTree(kRecv.Tree, null, true);
 			// Rice and tree are set before one refresh so the main resource bar redraws once.
 			NrTSingleton<CTerritory>.Instance.UpdateMainResourceUI();
 
@@ -608,7 +608,7 @@ namespace PROTOCOL
 			GS_PVP_ACHIEVEMENT_BASIC_COMPLETE_ACK kRecv = kDeserializePacket.GetPacket<GS_PVP_ACHIEVEMENT_BASIC_COMPLETE_ACK>();
 
 			// 성공인지 체크한다.
-			if (kRecv.Result != (int) NRESULT_TYPE.PACKET_RESULT_SUCCESS)
+			if (kRecv.Result != (int)eRESULT.R_OK)
 			{
 				return;
 			}

@@ -184,7 +184,7 @@ namespace PROTOCOL
 			PROTOCOL.COMMON.PVP_MAP_REWARD_INFO RewardInfo = kDeserializePacket.GetPacket<PROTOCOL.COMMON.PVP_MAP_REWARD_INFO>();
 
 			// 전용맵
-			if(RewardInfo.byBattleType == (byte)NkBattlePvpMatchData.ePvpType.PVP_EVENTMAP)
+			if(RewardInfo.byBattleType == (byte)ContentsMode.PVP_EVENTMAP)
 			{
 				NrTSingleton<UsemapAchieveManager>.Instance.Set_UsemapReward_Data(RewardInfo.i32MapKind, RewardInfo.byRewardType, RewardInfo.byIsComplete);
 			}
@@ -274,7 +274,7 @@ namespace PROTOCOL
 			return;
 		}
 
-		NrTSingleton<SocialServiceManager>.Instance.AchievementSetting(BaseTable.TableAchievement.eAchievementKind.ATTACK_COUNT);
+		NrTSingleton<SocialServiceManager>.Instance.AchievementSetting(BaseTable.TableAchievement.eAchievementKind.ATTACK_COUNT, 1);
 
 		// The gold amount is read before SetRice overwrites it, so oldGold holds the amount from
 		// before the search cost.
@@ -350,7 +350,7 @@ namespace PROTOCOL
 			unitData._unitKind = (int)ack.UsedUnitKind[i];
 			unitData._unitCnt = (int)ack.UsedUnitCnt[i];
 			unitData._unitLevel = (int)ack.UsedUnitLevel[i];
-			unitData._unitType = (int)ack.UsedUnitType[i];
+			unitData._unitType = (byte)ack.UsedUnitType[i];
 
 			usedUnitData.Add(unitData);
 		}
@@ -533,7 +533,7 @@ namespace PROTOCOL
 
 		// Event maps go to the usemap manager. Every other battle type goes to the normal map
 		// manager along with its battle type.
-		bool isUsemap = GS_PVP_MAP_ACHIEVE_COMPLETE_ACK.byBattleType == (byte)NkBattlePvpMatchData.ePvpType.PVP_EVENTMAP;
+		bool isUsemap = GS_PVP_MAP_ACHIEVE_COMPLETE_ACK.byBattleType == (byte)ContentsMode.PVP_EVENTMAP;
 
 		if(isUsemap == true)
 		{

@@ -601,8 +601,8 @@ namespace PROTOCOL
             }
             List<NrItemInfo> stealInfos = new List<NrItemInfo>();
             // Entries whose kind and level have no table row, or whose count is zero or less, are
-            // skipped. The loop reads STEAL_MAX_ITEM slots from each array.
-            for (int i = 0; i < ConstValue.STEAL_MAX_ITEM; i++)
+            // skipped. The loop reads BATTLE_ITEM_STEAL_MAX slots from each array.
+            for (int i = 0; i < DEFINE.GameDefine.BATTLE_ITEM_STEAL_MAX; i++)
             {
                 int itemkind = result.steal_item_kind[i];
                 int itemlvl = result.steal_item_level[i];

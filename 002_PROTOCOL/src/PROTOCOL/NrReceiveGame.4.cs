@@ -21,7 +21,7 @@ internal partial class NrReceiveGame
 		if (building == null)
 			return;
 		
-		building.SetCollectCount(packet.CollectCnt);
+		building.SetCollectCount(packet.CollectCnt, 0);
 		
 	}
 	public static void GS_CAMPUNITPLAN_NFY(NkDeserializePacket kDeserializePacket)

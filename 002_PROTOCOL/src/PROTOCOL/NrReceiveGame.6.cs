@@ -29,7 +29,7 @@ namespace PROTOCOL
 			// must happen in the order and count the server wrote them.
 			GS_QUEST_COMPLETE_ACK kPacket = kDeserializePacket.GetPacket<GS_QUEST_COMPLETE_ACK>();
 
-			if (kPacket.Result != (int)ERROR_CODE.SUCCESS)
+			if (kPacket.Result != (int)eRESULT.R_OK)
 			{
 				NDebug.LogError("GS_QUEST_COMPLETE_ACK Result:{0}", kPacket.Result);
 				return;
@@ -178,7 +178,7 @@ namespace PROTOCOL
 				if (0 < kPacket.AchieveCurParam)
 				{
 					// 획득 자원 도전과제
-					NrTSingleton<CAchievement>.Instance.SetParam((int)DBDEFINE.TABLEDEF.TABLE_ACHIEVEMENT.ACHIEVEMENT_KIND.GET_RESOURCE, kPacket.AchieveCurParam);
+					NrTSingleton<CAchievement>.Instance.SetParam((int)PktAchieveInfo.eAKind.eAK_GET_RESOURCE, kPacket.AchieveCurParam);
 				}
 
 				// 목표 자원량 획득 처리
@@ -560,7 +560,7 @@ namespace PROTOCOL
 		{
 			GS_QUEST_COOLTIME_COMPLETE_ACK kPacket = kDeserializePacket.GetPacket<GS_QUEST_COOLTIME_COMPLETE_ACK>();
 
-			if (kPacket.Result != (int)ERROR_CODE.SUCCESS)
+			if (kPacket.Result != (int)eRESULT.R_OK)
 			{
 				return;
 			}
@@ -607,7 +607,7 @@ namespace PROTOCOL
         {
             GS_ACHIEVEMENT_INFO_UPDATE_NFY kPacket = kDeserializePacket.GetPacket<GS_ACHIEVEMENT_INFO_UPDATE_NFY>();
 
-            if (kPacket.Result != (int)ERROR_CODE.SUCCESS)
+            if (kPacket.Result != (int)eRESULT.R_OK)
             {
                 NDebug.Log("GS_ACHIEVEMENT_INFO_UPDATE_NFY Result:{0}", kPacket.Result);
                 return;
@@ -628,7 +628,7 @@ namespace PROTOCOL
         {
             GS_ACHIEVEMENT_COMPLETE_ACK kPacket = kDeserializePacket.GetPacket<GS_ACHIEVEMENT_COMPLETE_ACK>();
 
-            if (kPacket.Result != (int)ERROR_CODE.SUCCESS)
+            if (kPacket.Result != (int)eRESULT.R_OK)
             {
                 NDebug.Log("GS_ACHIEVEMENT_COMPLETE_ACK Result:{0}", kPacket.Result);
                 return;
@@ -687,7 +687,7 @@ namespace PROTOCOL
         {
             GS_DAY_ACHIEVEMENT_INFO_UPDATE_NFY kPacket = kDeserializePacket.GetPacket<GS_DAY_ACHIEVEMENT_INFO_UPDATE_NFY>();
 
-            if (kPacket.Result != (int)ERROR_CODE.SUCCESS)
+            if (kPacket.Result != (int)eRESULT.R_OK)
             {
                 return;
             }

@@ -396,7 +396,7 @@ namespace PROTOCOL
 				NrTSingleton<CTextParser>.Instance.ReplaceParam( ref szMsg, resultMsg, "param1", "말", "param", packet.horsenum - NrTSingleton<CTerritory>.Instance.get_horse_num() );
 				Dlg.set_record_reward(szMsg);
 				
-				huntResultDlg.add_reward_item(Defines.ManaTypeCode, packet.horsenum - NrTSingleton<CTerritory>.Instance.get_horse_num());
+				huntResultDlg.add_reward_item(GameDef.ITEM_KIND_HORSE, packet.horsenum - NrTSingleton<CTerritory>.Instance.get_horse_num());
 
 				NrTSingleton<CTerritory>.Instance.set_horse_num(packet.horsenum);
 			}

@@ -462,7 +462,7 @@ namespace PROTOCOL
             {
                 NrTSingleton<CPvproom>.Instance.Initialize();
                 NrTSingleton<CPvproom>.Instance.CreatePvpRoom(pkInfo.i32RoomID, pkInfo.SlotInfo[0].UID, TKString.NEWString(pkInfo.SlotInfo[0].NickName), (int)BATTLE_TYPE.RANDOM,
-                        (int)ePVP_PLAYER_COUNT_TYPE.FIVE, (int)ROOM_TYPE.NEW, (int)TEAM_TYPE.NEW, pkInfo.i32GroundMapKind, pkInfo.i32GroundMapKind);
+                        (int)E_PlayerCountType.eFive, (int)ROOM_TYPE.NEW, (int)TEAM_TYPE.NEW, pkInfo.i32GroundMapKind, pkInfo.i32GroundMapKind);
 
                 for (ushort i = 0; i < 5; i++)
                 {

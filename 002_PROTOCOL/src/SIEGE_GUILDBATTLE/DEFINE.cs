@@ -45,5 +45,15 @@ namespace SIEGE_GUILDBATTLE
 			/// </summary>
 			SGS_MAX = 10,
 		}
+
+		/// <summary>
+		/// A member's answer to the siege guild battle: sent as byIsSiegeBattleApply, where 1
+		/// means applied.
+		/// </summary>
+		public enum ePARTICIPATE_TYPE
+		{
+			REFUSE = 0,
+			PARTICIPATE = 1,
+		}
 	}
 }

@@ -120,6 +120,10 @@ public enum E_PlayerCountType
 {	
 	e1vs1 = 0,
 	e2vs2 = 1,
+	/// <summary>
+	/// The five-slot room that random and guild matches are rebuilt into on the client.
+	/// </summary>
+	eFive = 2,
 };
 
 public enum E_RoomType

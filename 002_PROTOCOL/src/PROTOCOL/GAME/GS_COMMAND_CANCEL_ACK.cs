@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 	{
 		public int Result;
 		public long BIDX;
-		public int CommandType;
+		public GameDef.eCOMMAND_TYPE CommandType;
 		public int IsPrisoner;
 		public int Iron;
 		public int Rice;
