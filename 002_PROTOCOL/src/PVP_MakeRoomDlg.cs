@@ -360,7 +360,7 @@ public class PVP_MakeRoomDlg : UIForm
         }
         else
         {
-            // The reward text is read for the attack-unit type only.
+            // The reward text is read from the normal-map rows of the reward table.
             int MapKind = m_CurrMapinfo_UI.Curr_Select_MapKind;
             int UnitNum = (int)ContentsMode.Battle_Map;  // 공격 유닛을 기반으로 택함
 
