@@ -62,7 +62,7 @@ class CAchievementBasic : NrTSingleton<CAchievementBasic>
     public bool IsAllComplete()
     {
         bool retValue = false;
-        List<int> kindList = NrTSingleton<TableAchievementBasic>.Instance.GetKeys();
+        List<int> kindList = new List<int>(NrTSingleton<TableAchievementBasic>.Instance.GetKeys());
 
         foreach (int key in kindList)
         {

@@ -310,7 +310,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		{
 			return;
 		}
-		string data = uibutton.data;
+		string data = (string)uibutton.data;
 		if (string.IsNullOrEmpty(data))
 		{
 			return;
@@ -834,7 +834,7 @@ internal class CQuestTerritoryEdit : NrTSingleton<CQuestTerritoryEdit>
 		{
 			return;
 		}
-		string data = uibutton.data;
+		string data = (string)uibutton.data;
 		if (string.IsNullOrEmpty(data))
 		{
 			return;

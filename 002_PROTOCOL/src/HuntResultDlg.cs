@@ -239,7 +239,7 @@ public class HuntResultDlg : UIForm
         Close();
 
 		// The building is selected after both hunt dialogs close and before the market opens.
-		_building.buildingObj.Select(bSelect: true);
+		_building.buildingObj.Select(true);
 		var _marketUI = UIFormManager.Instance.GetUIForm<MarketDlg>(MarketDlg.PREFNAME);
 		_marketUI.Open();
 	}

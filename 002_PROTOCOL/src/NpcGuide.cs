@@ -838,7 +838,7 @@ public class NpcGuide : NrTSingleton<NpcGuide>
 
         // 조건 확인 및 필터링
         _conditionList.Clear();
-        List<int> keyList = NrTSingleton<TableNpcGuideCondition>.Instance.GetKeys();
+        List<int> keyList = new List<int>(NrTSingleton<TableNpcGuideCondition>.Instance.GetKeys());
         foreach (int key in keyList)
         {
             CheckCondition(key);
@@ -1626,7 +1626,7 @@ public class NpcGuide : NrTSingleton<NpcGuide>
             return;
 
         long tick = PublicMethod.GetTick();
-        List<int> keyList = NrTSingleton<TableNpcGuideCondition>.Instance.GetKeys();
+        List<int> keyList = new List<int>(NrTSingleton<TableNpcGuideCondition>.Instance.GetKeys());
         foreach (int key in keyList)
         {
             SetConditionCoolTime(key, tick);
@@ -1708,7 +1708,7 @@ public class NpcGuide : NrTSingleton<NpcGuide>
     {
         Clear();
 
-        List<int> keyList = NrTSingleton<TableNpcGuideCondition>.Instance.GetKeys();
+        List<int> keyList = new List<int>(NrTSingleton<TableNpcGuideCondition>.Instance.GetKeys());
         foreach (int key in keyList)
         {
             string str = string.Format("{0}", key);

@@ -241,7 +241,7 @@ public class PVP_NormalMapAchieveManager : NrTSingleton<PVP_NormalMapAchieveMana
 	/// </summary>
 	public void Set_MapView_Data()
 	{
-		List<string> listAchieveKey = NrTSingleton<TablePvpBattleReward>.Instance.GetKeyList();
+		List<string> listAchieveKey = new List<string>(NrTSingleton<TablePvpBattleReward>.Instance.GetKeyList());
 
 		foreach (string strKey in listAchieveKey)
 		{

@@ -1029,7 +1029,7 @@ public class Action_UnitCreate : EventTriggerSystem.Action
 
 				// Each description unit takes the next ID in turn. For example, with ID 10000 and
 				// Count 3, the IDs are 10000, 10001 and 10002. They are reset in OnActive.
-				NrTSingleton<BattleRoom>.Instance.CreateQuestDescriptionSoldier((short)ID++, Ally, UnitKind, X, Y, angle);
+				NrTSingleton<BattleRoom>.Instance.CreateQuestDescriptionSoldier((short)ID++, Ally, UnitKind, X, Y, (int)angle);
 			}
 		}
 		else	// 시뮬레이터 연동에서는 위의 함수들이 아닌 메시지를 통해 호출하여야 한다

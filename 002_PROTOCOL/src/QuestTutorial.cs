@@ -1859,7 +1859,7 @@ public class QuestTutorial
 	public void SetEnableChatArea(bool _isEnable)
 	{
 		// 튜토리얼 0-0-4 퀘스트가 완료되지 않았으면 채팅창 비활성화
-		if (!NrTSingleton<QuestManager>.Instance.IsComplete((byte)Quest.PACKAGE_KIND.TUTORIAL, 0, 4))
+		if (!NrTSingleton<QuestManager>.Instance.IsComplete((byte)eQUEST_TYPE.TUTORIAL, 0, 4))
 		{
 			_isEnable = false;
 		}

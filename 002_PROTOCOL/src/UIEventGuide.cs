@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
 
-using TutorialInfoType = QuestManager.eTUTORIAL_INFO_TYPE;
-
 /// <summary>
 /// Tutorial guide and achievement reward buttons; each one forwards an event to NpcGuide.
 /// </summary>

@@ -173,26 +173,31 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
+			return (T)(object)GetComponentInChildren(typeof(T));
+		}
+
+		public Component GetComponentInChildren(Type type)
+		{
 			if (!activeInHierarchy)
 			{
-				return default(T);
+				return null;
 			}
 			foreach (Component c in ComponentList)
 			{
-				if (c is T)
+				if (type.IsInstanceOfType(c))
 				{
-					return (T)(object)c;
+					return c;
 				}
 			}
 			foreach (Transform child in m_Transform.Children)
 			{
-				T found = child.gameObject.GetComponentInChildren<T>();
+				Component found = child.gameObject.GetComponentInChildren(type);
 				if (found != null)
 				{
 					return found;
 				}
 			}
-			return default(T);
+			return null;
 		}
 
 		public T GetComponentInParent<T>()

@@ -112,7 +112,7 @@ namespace PROTOCOL
                         NrTSingleton<CTerritory>.Instance.DecreaseUsagworkerNum(logstr);
                     }
 
-                    QuestTutorialInfo tutorialInfo = NrTSingleton<QuestManager>.Instance.TutorialInfo;
+                    QuestTutorial tutorialInfo = NrTSingleton<QuestManager>.Instance.TutorialInfo;
                     if (tutorialInfo.IsTutorial() && tutorialInfo.BuildKind == pBuilding.kind)
                     {
                         UIFormManager.Instance.CloseUIForm<ControlAttentionDlg>(string.Empty);

@@ -1,3 +1,5 @@
+using System.IO;
+
 namespace ValtaNix.FTP {
     public enum TYPE : int
     {
@@ -11,7 +13,7 @@ namespace ValtaNix.FTP {
     }
 
     /// <summary>
-    /// FileInfo is taken as it stands here; no System.IO using appears in this file.
+    /// FileInfo is System.IO's.
     /// </summary>
     public delegate void ScanHandler(FileInfo fileInfo);    
 }
