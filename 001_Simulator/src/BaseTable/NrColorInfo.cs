@@ -51,14 +51,15 @@ namespace BaseTable
 			CT_NICKNAME		= 3,
 			CT_MAX			= 4,
 			// The battle screens' names: the hp bars, the units in a forest room and their
-			// effects, the PvP buildings' dye.
+			// effects, the PvP buildings' dye, the observed players' portrait frames (in their
+			// name colour).
 			BASE			= CT_HP,
 			SELECTBAR		= CT_HP,
 			SPEC			= CT_CHAR,
 			Combat			= CT_CHAR,
 			Pvp_Team		= CT_BUILDING,
+			POT_FRAME		= CT_NICKNAME,
 			STAND_RANGE		= 5,
-			POT_FRAME		= 6,
 		};
 
 		/// <summary>

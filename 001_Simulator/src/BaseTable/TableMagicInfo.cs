@@ -116,6 +116,14 @@ namespace BaseTable
 			GetList(infoType).Add(info);
 		}
 
+		/// <summary>
+		/// The kind in the current mode's table.
+		/// </summary>
+		public NrMagicInfo Get(int Kind)
+		{
+			return Get(Kind, infoType);
+		}
+
 		public NrMagicInfo Get(int Kind, Simulator.SimBattleRoom.eType battleType)
 		{
 			return Get(Kind, GameDef.GetBattleType(battleType));
