@@ -8,5 +8,14 @@ namespace DEFINE
 		public const short MAX_BF_ORDER_PARA = 7;
 
 		public const short MAX_BF_ORDER_PARA_MOVE_POS = 5;
+
+		/// <summary>
+		/// Unit kinds named by their role; the first soloist is the first commander, whose
+		/// population the buying of a commander reads.
+		/// </summary>
+		public enum CharOfSpecificKinds
+		{
+			SOLOIST_1_TYPE = GameDef.KIND_GENERAL001,
+		}
 	}
 }
