@@ -24,17 +24,19 @@ public static class CampUnitTool
 	}
 
 	/// <summary>
-	/// Spreads total (of 100) over the datas in proportion to their rates, evenly when all are
-	/// zero (rate_float exact, rate rounded down).
+	/// Spreads total (of 100) over the datas: each keeps 1, as the camp sliders leave room for, and
+	/// the rest goes in proportion to their rates, evenly when all are zero (rate_float exact, rate
+	/// rounded down).
 	/// </summary>
 	public static void arrange(List<CampUnitData> datas, int total)
 	{
 		float sum = 0f;
 		for (int i = 0; i < datas.Count; i++)
 			sum += datas[i].rate_float;
+		int rest = total - datas.Count;
 		for (int i = 0; i < datas.Count; i++)
 		{
-			datas[i].rate_float = sum > 0f ? datas[i].rate_float * total / sum : (float)total / datas.Count;
+			datas[i].rate_float = 1f + (sum > 0f ? datas[i].rate_float * rest / sum : (float)rest / datas.Count);
 			datas[i].rate = (int)datas[i].rate_float;
 		}
 	}

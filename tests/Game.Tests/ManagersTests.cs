@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using PROTOCOL.COMMON;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,20 @@ public class ManagersTests
 		Assert.Equal( "Hill Middle", kManager.GetSelectSchoolName() );
 		Assert.Single( kManager.GetSchoolInfoList( LocalCommunityManager.eSchoolType.MIDDLE ) );
 		Assert.Empty( kManager.GetSchoolInfoList( LocalCommunityManager.eSchoolType.HIGH ) );
+	}
+
+	[Fact]
+	public void ACampSliderLeavesEachOtherTroopOnePercentAndSharesTheRestByTheirRates()
+	{
+		List<CampUnitData> kOthers = new List<CampUnitData> { new CampUnitData( 1004, 60 ), new CampUnitData( 1005, 20 ) };
+		CampUnitTool.arrange( kOthers, 42 );
+		Assert.Equal( 31, kOthers[0].rate );
+		Assert.Equal( 11, kOthers[1].rate );
+
+		List<CampUnitData> kUnset = new List<CampUnitData> { new CampUnitData( 1004, 0 ), new CampUnitData( 1005, 0 ) };
+		CampUnitTool.arrange( kUnset, 2 );
+		Assert.Equal( 1, kUnset[0].rate );
+		Assert.Equal( 1, kUnset[1].rate );
 	}
 
 	[Fact]
