@@ -2381,7 +2381,7 @@ public class TUnitObj : TBaseObj
 			{
 				// If the magic or summon entry is missing, the skill button keeps its earlier
 				// state.
-				NrMagicInfo minfo = NrTSingleton<TableMagicInfo>.Instance.Get(unitInfo.MagicID);
+				NrMagicInfo minfo = NrTSingleton<TableMagicInfo>.Instance.Get(unitInfo.MagicID, SimBattleStage.battleRoom.Type);
 				if(minfo == null)
 				{
 					NDebug.Log("해당 마법의 정보가 없습니다.");
