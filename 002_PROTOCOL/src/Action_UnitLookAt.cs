@@ -68,14 +68,14 @@ public class Action_UnitLookAt : EventTriggerSystem.Action
 				// The indexer throws if UnitID is missing from DescriptionUnitList; the id is cast
 				// to short.
 				BattleUnit unit = NrTSingleton<BattleRoom>.Instance.DescriptionUnitList[(short)UnitID];
-				unit.baseObj.SetDirection(angle, false);
+				unit.baseObj.SetDirection(angle);
 			}
 			else
 			{
 				foreach (var key in NrTSingleton<BattleRoom>.Instance.DescriptionUnitList)
 				{
 					BattleUnit unit = NrTSingleton<BattleRoom>.Instance.DescriptionUnitList[key.Key];
-					unit.baseObj.SetDirection(angle, false);
+					unit.baseObj.SetDirection(angle);
 				}
 			}
 		}

@@ -562,7 +562,7 @@ public partial class AttackMainPvPDlg : UIForm {
 			// The cast point always sits TARGET_AREA along the drag direction. With a source of
 			// (0,0,0), a touch at (10,0,0) and TARGET_AREA 4, the point is (4,0,0).
 			destPos = (destPos - sourcePos).normalized * magicInfo.TARGET_AREA + sourcePos;
-			selObj.UseMagic(0, destPos.x, destPos.z, -1);
+			selObj.UseMagic(0, destPos.x, destPos.z);
 
 			touchdist = 0;
 
@@ -610,7 +610,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 			// The stand cast uses the touch point, while the indicator stays centered on the
 			// caster.
-			selObj.UseMagic(0, destPos.x, destPos.z, -1);
+			selObj.UseMagic(0, destPos.x, destPos.z);
 
 			touchdist = 0;
 
@@ -843,7 +843,7 @@ public partial class AttackMainPvPDlg : UIForm {
 			}
 
 			destPos = (destPos - sourcePos).normalized * magicInfo.TARGET_AREA + sourcePos;
-			selObj.UseMagic(0, destPos.x, destPos.z, -1);
+			selObj.UseMagic(0, destPos.x, destPos.z);
 
 			touchdist = 0;
 
@@ -901,7 +901,7 @@ public partial class AttackMainPvPDlg : UIForm {
 
 			InstantObjectManager.Make("Prefabs/Effects/eff_grid_target_green", destPos, 0.6f);
 
-			selObj.UseMagic(0, destPos.x, destPos.z, -1);
+			selObj.UseMagic(0, destPos.x, destPos.z);
 
 			touchdist = 0;
 
@@ -980,7 +980,7 @@ public partial class AttackMainPvPDlg : UIForm {
                 InstantObjectManager.Make("Prefabs/Effects/eff_grid_target_green", dest_pos, 0.6f);
             }
 
-            selObj.UseMagic(0, dest_pos.x, dest_pos.z, -1);
+            selObj.UseMagic(0, dest_pos.x, dest_pos.z);
 
             touchdist = 0;
 

@@ -375,7 +375,7 @@ public partial class AttackMainPvPDlg : UIForm
         if (Foreground_HP != null)
         {
             // In multi-team mode the bar takes the player's team colour. Otherwise it uses the
-            // single shared SELECTBAR colour.
+            // own side's (blue) SELECTBAR colour.
             if (TeamManager.Instance.GetMultiTeam())
             {
                 Foreground_HP.color = TeamManager.Instance.GetTeamColor(BaseTable.TableColorInfo.eColorType.SELECTBAR, player);
@@ -383,7 +383,7 @@ public partial class AttackMainPvPDlg : UIForm
             }
             else
             {
-                Foreground_HP.color = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.SELECTBAR);
+                Foreground_HP.color = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.SELECTBAR, (int)BaseTable.TableColorInfo.eColorName.CN_BLUE);
             }
         }
     }
@@ -426,7 +426,7 @@ public partial class AttackMainPvPDlg : UIForm
             }
             else
             {
-                Foreground_HP.color = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.SELECTBAR);
+                Foreground_HP.color = GlobalFunc.GetColor(BaseTable.TableColorInfo.eColorType.SELECTBAR, (int)BaseTable.TableColorInfo.eColorName.CN_BLUE);
             }
         }
     }

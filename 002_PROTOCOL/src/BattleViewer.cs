@@ -593,7 +593,7 @@ public class BattleViewer : ISimBattleViewer
                         // hold at least 21 entries.
                         for (int j = 0; j < 21; j++)
                         {
-                            msg.NickName[i32Index, j] = userInfo.NickName[j];
+                            msg.NickName[i32Index].NickName[j] = userInfo.NickName[j];
                         }
                     }
                 }

@@ -134,13 +134,13 @@ public class UnitController : MonoBehaviour {
             // The aim moves one degree per update. After the target search, it is wrapped: below 0
             // becomes 360 and above 360 becomes 0.
             obj.lastAngle++;
-            obj.SetDirection(obj.lastAngle, false);
+            obj.SetDirection(obj.lastAngle);
             obj.SetFireDirection(obj.lastAngle);
         }
         else if (isPressedRight)
         {
             obj.lastAngle--;
-            obj.SetDirection(obj.lastAngle, false);
+            obj.SetDirection(obj.lastAngle);
             obj.SetFireDirection(obj.lastAngle);
         }
 

@@ -245,7 +245,7 @@ namespace BaseTable
 			STRAIGHT,
 			TARGET,
 			TIMEAREA,
-			HIGHLIGHT_TARGET = TARGET,
+			HIGHLIGHT_TARGET,
 		}
 
 		// 투사체 형태

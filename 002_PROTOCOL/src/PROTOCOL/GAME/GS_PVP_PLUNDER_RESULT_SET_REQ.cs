@@ -20,7 +20,7 @@ namespace PROTOCOL.GAME
 		[Length(5)]
 		public int[] i32UpdateLeaguePoint = new int[5];
 		[Length(5)]
-		public char[] NickName = new char[5];
+		public PROTOCOL.COMMON.NICKNAME[] NickName = new PROTOCOL.COMMON.NICKNAME[5];
 		[Length(5)]
 		public int[] ResultDestroyTID = new int[5];
 		[Length(5)]
@@ -29,5 +29,17 @@ namespace PROTOCOL.GAME
 		public int[] ResultLootUserID = new int[5];
 		[Length(5)]
 		public int[] ResultLootAmount = new int[5];
+
+		/// <summary>
+		/// Every slot holds a NICKNAME, since BattleViewer writes the names straight into the
+		/// slots' character arrays.
+		/// </summary>
+		public GS_PVP_PLUNDER_RESULT_SET_REQ()
+		{
+			for (int i = 0; i < NickName.Length; i++)
+			{
+				NickName[i] = new PROTOCOL.COMMON.NICKNAME();
+			}
+		}
 	}
 }
