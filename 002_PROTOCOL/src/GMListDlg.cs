@@ -222,7 +222,7 @@ public class GMListDlg : UIForm
 
 				GS_PVP_REINFORCEMENT_SET_REQ sendPacket = new GS_PVP_REINFORCEMENT_SET_REQ();
 				sendPacket.Kind			= unitInfo.unitKind;
-				sendPacket.Type			= (short)Protocol.PVP.eREINFORCEMENT_TYPE.REINFORCE_NORMAL;
+				sendPacket.Type			= (short)PROTOCOL.PVP.eREINFORCEMENT_TYPE.REINFORCE_NORMAL;
 				// MasterOrder marks the reinforcement as issued by the master.
 				sendPacket.MasterOrder	= true;
 

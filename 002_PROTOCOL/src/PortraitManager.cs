@@ -18,7 +18,7 @@ public class PortraitManager : NrTSingleton<PortraitManager>
 
 	public bool Initialize()
 	{
-		RPU.Service.SetDefaultService(RPU.WWWMode.HTTP, NBuildSettings.Instance.GetApplier<BS_ProjectTT>().PortraitURL);
+		RPU.Service.SetDefaultService(RPU.WWWMode.HTTP, NBuildSettings.Instance.GetApplier<BS_ProjectTT>().PortraitURL, Application.persistentDataPath, null);
 		return true;
 	}
 

@@ -1,4 +1,4 @@
-namespace Protocol.PVP
+namespace PROTOCOL.PVP
 {
 	/// <summary>
 	/// How a PvP reinforcement is asked for (GS_PVP_REINFORCEMENT_SET_REQ.Type).
