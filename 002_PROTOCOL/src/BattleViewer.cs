@@ -1009,7 +1009,7 @@ public class BattleViewer : ISimBattleViewer
 		if( buildobj == null ) return;
 
 		//유닛 변경창에서 재생상.
-		if( buildobj.kind != (int)GameDef.eTribeUnit.GovernCenter ) return;
+		if( buildobj.kind != (int)GameDef.eBUILDING_ID.GovernCenter ) return;
 		
 		if( attackMainPvpDlg != null )
 		{
@@ -1338,7 +1338,7 @@ public class BattleViewer : ISimBattleViewer
 		// A ping is shown only to teammates, and not to the player who placed it.
 		if (player.teamID != i32TeamID || i64UID == CUser.Instance.UID)
 			return;
-		SmartPingManager.Instance.SetPingType(type: (SmartPingManager.ePingType)i32Type);
+		SmartPingManager.Instance.SetPingType((SmartPingManager.ePingType)i32Type);
 		SmartPingManager.Instance.ShowSmartPingEffect(new Vector3(fPosX, 0f, fPosY));
 	}
 
@@ -1935,7 +1935,7 @@ public class BattleViewer : ISimBattleViewer
 		int nAscore = 0;
 		// attackMainPvpDlg is used without a null check here, so this requires the PVP dialog to
 		// exist.
-		attackMainPvpDlg.UpdateMainPvPUI(SimBattleStage.battleRoom.WinScore, 0, 0, 0, out nAscore, SimBattleStage.battleRoom.ElapsedTime);
+		attackMainPvpDlg.UpdateMainPvPUI(SimBattleStage.battleRoom.WinScore, 0, 0, 0, ref nAscore, SimBattleStage.battleRoom.ElapsedTime);
 
 		++DbgCallCheckCnt;
 	}

@@ -63,8 +63,8 @@ public class BuildSelectDlg : UIForm  {
 	Dictionary<int, TreasureCashUIInfo>	_billingItemList = new Dictionary<int, TreasureCashUIInfo>();
 
 	// 각 재화 정보 UI, 아이콘, 증감프레임
-	ResourceUIData riceUIData = new ResourceUIData();
-	ResourceUIData cashUIData = new ResourceUIData();
+	public ResourceUIData riceUIData = new ResourceUIData();
+	public ResourceUIData cashUIData = new ResourceUIData();
 
 	// 선택했던 섹션명
 	string _selectedSectionName = string.Empty;
@@ -763,11 +763,11 @@ public class BuildSelectDlg : UIForm  {
 
 	void UpdateResourceInfo()
 	{
-		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDING_KIND.KIND_PALACE);
+		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)GameDef.eBUILDING_ID.PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 
@@ -1023,11 +1023,11 @@ public class BuildSelectDlg : UIForm  {
 
 	void UpdateDefenseInfo()
 	{
-		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDING_KIND.KIND_PALACE);
+		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)GameDef.eBUILDING_ID.PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 
@@ -1216,11 +1216,11 @@ public class BuildSelectDlg : UIForm  {
 
 	void UpdateArmyInfo()
 	{
-		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDING_KIND.KIND_PALACE);
+		CTerritoryBuilding palaceBuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.PALACE);
 		if(null == palaceBuilding)
 			return;
 
-		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)BUILDING_KIND.KIND_PALACE, BaseTable.NrBuildingInfoType.SIEGE);
+		BaseTable.NrBuildingInfo palaceMaxInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Getmaxlevel((int)GameDef.eBUILDING_ID.PALACE, BaseTable.NrBuildingInfoType.SIEGE);
 		if(null == palaceMaxInfo)
 			return;
 

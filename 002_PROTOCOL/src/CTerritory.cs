@@ -1036,7 +1036,7 @@ class CTerritory : NrTSingleton<CTerritory>
 			unit.Create(baseObj);
 			if (playsound)
 			{
-				if (info.Type == 2 || info.Type == 1 || kind == (int)GameDef.eSOLIDER_KIND.GAT_KONGMING)
+				if (info.Type == 2 || info.Type == 1 || kind == (int)GameDef.E_UNIT_KIND.GAT_KONGMING)
 					AudioManager.Instance.PlaySFX(baseObj.baseGO, string.Format("CHAR/{0}_vox_choice_01", info.Code), true, AudioManager.ePlayType.OVERLAP);
 			}
 
@@ -1158,6 +1158,21 @@ class CTerritory : NrTSingleton<CTerritory>
         }
 
         return UnitList[kind].Count;
+    }
+
+    /// <summary>
+    /// How many units of the territory have the unit code.
+    /// </summary>
+    public int GetPopulation(string code)
+    {
+        int count = 0;
+        foreach (CTerritoryUnitGroup unitGroup in UnitList.Values)
+        {
+            BaseTable.NrUnitInfo info = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(unitGroup.kind);
+            if (null != info && info.Code == code)
+                count += unitGroup.Count;
+        }
+        return count;
     }
 
     public int GetUnitCount()
@@ -2940,7 +2955,8 @@ class CTerritory : NrTSingleton<CTerritory>
                     }
                     else
                     {
-                        long cost = NrTSingleton<TableGroundExtendInfo>.Instance.GetCost(targetMapUniq);
+                        NrGroundInfo targetGround = NrTSingleton<TableGroundInfo>.Instance.Get((int)targetMapUniq);
+                        long cost = (null == targetGround) ? 0 : targetGround.REQUIRE_RESOURCE_TREE;
                         if (cost <= 0)
                         {
                             costLabel.text = "-";
@@ -5142,6 +5158,28 @@ class CTerritory : NrTSingleton<CTerritory>
 
         return IsBuildOver(_BIDX, _targetBuilding1.cell.X, _targetBuilding1.cell.Y, _targetBuilding1.buildingObj.sizeX, _targetBuilding1.buildingObj.sizeY);
      }
+
+    /// <summary>
+    /// True when a cell of the building's footprint lies off the territory map (as after an
+    /// expansion changed the map), so the building must be placed again; IsBuildOver passes such
+    /// cells.
+    /// </summary>
+    public bool IsRepairOver(long _BIDX)
+    {
+        CTerritoryBuilding building = GetBuilding(_BIDX);
+        if (building == null || building.cell == null || building.buildingObj == null)
+            return false;
+
+        for (int i = 0; i < building.buildingObj.sizeX; ++i)
+        {
+            for (int j = 0; j < building.buildingObj.sizeY; ++j)
+            {
+                if (NrTSingleton<TerritoryMap>.Instance.GetCell(building.cell.X + i, building.cell.Y + j) == null)
+                    return true;
+            }
+        }
+        return false;
+    }
     
     /// <summary>
     /// Tests whether a footprint can be placed at (_posX, _posY). It returns true when the spot is
@@ -5906,7 +5944,7 @@ class CTerritory : NrTSingleton<CTerritory>
     public void NickNameInput()
     {
         if (NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) == false && NrTSingleton<QuestManager>.Instance.TutorialInfo.IsTutorial() == false
-		    && NrTSingleton<CUser>.Instance.UserStatus == (byte)CUser.PLAYER_USER_STATUS.NICKNAME_EMPTY) // 퀘스트 완료 되면 안 올림
+		    && NrTSingleton<CUser>.Instance.UserStatus == (byte)USER_STATUS.NICKNAME_EMPTY) // 퀘스트 완료 되면 안 올림
         {
             CharacterNameInsertDlg nameInputDlg = UIFormManager.Instance.OpenUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
             if (null != nameInputDlg)
@@ -5999,9 +6037,9 @@ class CTerritory : NrTSingleton<CTerritory>
 		float minDist = float.MaxValue;
 		foreach (CHuntUnit prey in HuntUnitList)
         {
-			if( prey == bird || prey.baseObj.kind == (int)GameDef.eHUNT_TYPE.HUNT_TYPE_BIRD )
+			if( prey == bird || prey.baseObj.kind == (int)GameDef.E_UNIT_KIND.HUNT_TYPE_BIRD )
 				continue;
-			if( prey.baseObj.kind != (int)GameDef.eHUNT_TYPE.HUNT_TYPE_DOG &&
+			if( prey.baseObj.kind != (int)GameDef.E_UNIT_KIND.HUNT_TYPE_DOG &&
 				prey.baseObj.kind != GameDef.KIND_RABBIT )
 				continue;
 

@@ -17,6 +17,7 @@ public class CTerritoryBuilding
 		REMOVEING = 5,
 		REMOVEED = 6,
 		UPGRADING = 7,
+		NONE = BUILDED,
 
 
 	};
@@ -438,7 +439,7 @@ public class CTerritoryBuilding
 
 	//수확된 행동 데이터베이스를 읽는 Set(collectCout, 0)이고,
 	//수확된 행동 서버에 보내는 건, collectCount, addCount)이다.
-	public void SetCollectCount(long collectCout, long addCount) {
+	public void SetCollectCount(long collectCout, long addCount = 0) {
 		CollectCount = collectCout;
 		
 		if ( 0 < addCount  && buildingObj != null) {
@@ -681,7 +682,7 @@ public class CTerritoryBuilding
 		_fail_resource	            	= false;
 		_fail_item_not_available		= false;
 		
-		if (kind != (int)BaseTable.TableBuildingInfo.BuildingKind.SUPPORT)
+		if (kind != GameDef.KIND_WORKSHOP)
 			return false;
 		
 		// With notcheck_upgrading, a running item upgrade of a different item is allowed and the

@@ -70,7 +70,7 @@ public class SimBattleStage : AStage {
         else
         {
             string sLabelText = string.Empty;
-            if (NrTSingleton<CPvproom>.Instance.BattleType == (byte)GameDef.eUseMapBattleType.RANK_ATTACK)// 시즌베틀
+            if (NrTSingleton<CPvproom>.Instance.BattleType == (byte)GameDef.E_PVP_BattleType.RANK_ATTACK)// 시즌베틀
             {
                 sLabelText = NTextManager.Instance.GetText("PvP", 333);
             }
@@ -782,7 +782,7 @@ public class SimBattleStage : AStage {
 		
 		BattlePlayer DefensePlayer = battleRoom.GetDefensePlayer();
 		if(DefensePlayer != null) {
-			List<BattleUnit> UnitList = DefensePlayer.GetUnitList();
+			List<Simulator.BattleUnit> UnitList = DefensePlayer.GetUnitList();
 			// Moats are listed from the defender's units before the manager initializes, so
 			// Initialize sees the full list.
 			for (int i = 0; i < UnitList.Count; i++ ) {
@@ -1768,7 +1768,7 @@ public class SimBattleStage : AStage {
         int iDisableBuildDefense = 0;
         // Survival mode sets the first argument of the CPU AI lookup to 1. Every other mode passes
         // 0.
-        if (NrTSingleton<CPvproom>.Instance.BattleType == (int)GameDef.eUseMapBattleType.SURVIVAL)
+        if (NrTSingleton<CPvproom>.Instance.BattleType == (int)GameDef.E_PVP_BattleType.SURVIVAL)
         {
             iDisableBuildDefense = 1;
         }
@@ -2196,7 +2196,7 @@ public class SimBattleStage : AStage {
 
             List<Simulator.ItemWorkerObject> listItemObject = new List<Simulator.ItemWorkerObject>();
 
-            DefensePlayer.itemworker = new Simulator.ItemWorker(listItemObject, battleRoom, DefensePlayer);
+            DefensePlayer.set_itemworker(new Simulator.ItemWorker(listItemObject, battleRoom, DefensePlayer));
 		}
 	}
 

@@ -43,6 +43,8 @@ public abstract class TBaseObj
 
     public GameDef.eUnitType unitType = GameDef.eUnitType.UNIT_INFANTRY;
 
+    public AnimationController aniControl;
+
     public GameObject aggro_eff { get; private set; }
 
     private AttackMainPvPDlg _attackMainPvPDlg = null;
@@ -295,7 +297,7 @@ public abstract class TBaseObj
 
         bool bMesh = false;
         // Buildings and barricades load as mesh prefabs.
-        if (unitInfo.Type == (int)GameDef.eUnitType.UNIT_BUID)
+        if (unitInfo.Type == (int)GameDef.eUnitType.Building)
             bMesh = true;
         if (GameDef.IsBarricade(unitInfo.Kind))
             bMesh = true;
@@ -689,7 +691,7 @@ public abstract class TBaseObj
 
             fowRenderer = baseGO.AddComponent<FOWRenderers>();
 
-            if(unitInfo.Type == (int)GameDef.eUnitType.UNIT_BUID)
+            if(unitInfo.Type == (int)GameDef.eUnitType.Building)
             {
                 // Enemy buildings render as ghosts in the fog.
                 fowRenderer.isGhost = true;
@@ -908,7 +910,7 @@ public abstract class TBaseObj
 			{
 				prefName = string.Format("Interface/Img_PvpMinimap_Rice");
 			}
-			else if (unitInfo.Type == (int)GameDef.eUnitType.UNIT_BUID)
+			else if (unitInfo.Type == (int)GameDef.eUnitType.Building)
             {
 				prefName = string.Format("Interface/Img_PvpMinimap_{0}_Building", teamColor);
 			}
@@ -987,7 +989,7 @@ public abstract class TBaseObj
                 return;
         }
 
-        if( _unitType == GameDef.eUnitType.UNIT_BUID )
+        if( _unitType == GameDef.eUnitType.Building )
         {
             strPrefabPath = string.Format( "{0}_building", strPrefabPath );
         }
@@ -2116,7 +2118,7 @@ public abstract class TBaseObj
 
         if (this is TBuildingObj)
         {
-            if (player == BattleAlly.ePlayer.ePlayer)
+            if (player == BattleAlly.ePlayer.ME)
                 showHpGuage.color = new Color(0f, 1f, 0f);
             else
                 showHpGuage.color = new Color(1f, 0f, 0f);
@@ -2947,7 +2949,7 @@ public abstract class TBaseObj
 
 	public virtual Vector3 GetDirection() { return baseGO.transform.forward; }
 
-	public virtual void SetDirection(float angle, bool forceupdate) { }
+	public virtual void SetDirection(float angle, bool forceupdate = false) { }
 	public virtual void SetDirection(Vector3 dir, bool forceupdate) { }
 
 	public virtual void SetFireDirection(float angle) { }
@@ -3151,7 +3153,7 @@ public abstract class TBaseObj
 		if (bBurn == true )
         {
             // Buildings never show the burn effect.
-            if (burnObj == null && unitInfo.Type != (int)GameDef.eUnitType.UNIT_BUID)
+            if (burnObj == null && unitInfo.Type != (int)GameDef.eUnitType.Building)
             {
                 string pref = string.Format("Prefabs/Effects/eff_debuff_burn_{0}", GetUnitSize());
                 float weight = 1;
@@ -3444,7 +3446,7 @@ public abstract class TBaseObj
     }
     #endregion [FOW 처리]
 
-    public void UseMagic(int magicNum, float posX, float posY, short targetID)
+    public void UseMagic(int magicNum, float posX, float posY, short targetID = -1)
     {
         // Spell requests are only sent in practice battles.
         if (SimBattleStage.battleRoom.Type == Simulator.SimBattleRoom.eType.PVP_PRACTICE)

@@ -1637,10 +1637,10 @@ public class TBuildingObj : TBaseObj
 			if (flag && BattleRoomViewer.IsRTS && (this.kind == 0 || this.kind == 46))
 			{
 				flag = false;
-				List<BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
+				List<Simulator.BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
 				for (int i = 0; i < decoUnitList.Count; i++)
 				{
-					BattleUnit battleUnit = decoUnitList[i];
+					Simulator.BattleUnit battleUnit = decoUnitList[i];
 					float num = NkUtil.Distance2DFromVec3(this.CenterPos, battleUnit.CenterPos);
 					if (num < 7f)
 					{
@@ -3829,10 +3829,10 @@ public class TBuildingObj : TBaseObj
 			if (this.kind == 0 || this.kind == 46)
 			{
 				bool flag = false;
-				List<BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
+				List<Simulator.BattleUnit> decoUnitList = SimBattleStage.battleRoom.GetDecoUnitList();
 				for (int i = 0; i < decoUnitList.Count; i++)
 				{
-					BattleUnit battleUnit = decoUnitList[i];
+					Simulator.BattleUnit battleUnit = decoUnitList[i];
 					float num = NkUtil.Distance2DFromVec3(this.CenterPos, battleUnit.CenterPos);
 					if (num < 7f)
 					{

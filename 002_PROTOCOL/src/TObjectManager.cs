@@ -291,7 +291,7 @@ public static class TObjectManager
 		return list.Count;
 	}
 
-	public static TBuildingObj CreateBuilding( long owner_uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly, bool bOwner, int battleType )
+	public static TBuildingObj CreateBuilding( long owner_uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly = true, bool bOwner = true, int battleType = 1 )
 	{
 		return CreateBuilding(owner_uid, id, idx, x, y, kind, subkind, level, bAlly, bOwner, battleType, false);
 	}
@@ -320,11 +320,11 @@ public static class TObjectManager
 		BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get( kind, eUnitInfoType );
 		if ( nrUnitInfo != null )
 		{
-			if ( nrUnitInfo.Type == (int)BaseTable.eUnitType.Prop || nrUnitInfo.Type == (int)BaseTable.eUnitType.Beacon )
+			if ( nrUnitInfo.Type == (int)GameDef.eUnitType.Prop || nrUnitInfo.Type == (int)GameDef.eUnitType.Beacon )
 			{
 				// A bunker keeps its normal building path even when its unit type is Prop or
 				// Beacon.
-				if ( kind != (int)GameDef.eUnitKind.BUNKER )
+				if ( kind != (int)GameDef.eBUILDING_ID.BUNKER )
 					prefPath = string.Format( "{0}prop/{1}", BUILDING_PATH, buildingInfo.Code );
 			}
 		}
@@ -363,7 +363,7 @@ public static class TObjectManager
 		return obj;
 	}
 
-	public static TBuildingObj CreateBuildingWithoutMap( long uid, short id, long idx, int x, int y, int kind, int subkind, int level, bool bAlly, bool bOwner, int battleType )
+	public static TBuildingObj CreateBuildingWithoutMap( long uid, short id, long idx, int x, int y, int kind, int subkind, int level, bool bAlly = true, bool bOwner = true, int battleType = 1 )
 	{
 		// 1. 건물 데이터의 경로를 구한다.
 		BaseTable.NrBuildingInfoType eBuildingInfoType;
@@ -449,7 +449,7 @@ public static class TObjectManager
 		}
 	}
 
-	public static TBaseObj CreateUnit( long uid, short id, float x, float y, int kind, int subKind, int level, bool bAlly, bool bOwner, int battleType )
+	public static TBaseObj CreateUnit( long uid, short id, float x, float y, int kind, int subKind = 0, int level = 1, bool bAlly = true, bool bOwner = true, int battleType = 1 )
 	{
 		// 1. 유닛 데이터의 경로를 구한다.
 		BaseTable.NrUnitInfoType eUnitInfoType = BaseTable.NrUnitInfoType.SIEGE;
@@ -611,7 +611,7 @@ public static class TObjectManager
 				go = NrTSingleton< HeadUpManager >.Instance.GetHeadUp(build_obj.baseGO, "Building/Capacity_Camp", false);
 				go.gameObject.SetActive(false);
 				
-				build_obj.Show_BuildHeadup(false);
+				build_obj.Show_BuildHeadup(false, 0L, 0L, string.Empty, false);
 
 				build_obj.HP_Bar_Initialize_Defense(true); 
 

@@ -4,9 +4,7 @@ using PROTOCOL;
 using BaseTable;
 using ValtaNix;
 
-using drawQ = CPlayerDrawInfo.PLAYER_DRAW_INFO;
 using UnitKind = NrCharKindInfo.eCHARKIND;
-using GameState = ForceNextGenServer.NkGameStateNode.GAME_STATE;
 using UI_ANCHOR = UICenterOnChildEX.CENTER_ON_TYPE;
 
 /// <summary>
@@ -104,7 +102,7 @@ public class UIEventGeneralUpgrade : MonoBehaviour
     {
         // The cash price comes from the time left on the resident building: its completion time
         // minus now, converted to the premium cost.
-        CTerritoryBuilding curbuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)BUILDINGKIND.KIND_RESIDENT);
+        CTerritoryBuilding curbuilding = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind((int)GameDef.eBUILDING_ID.RESIDENT);
         int cost = GlobalFunc.GetCostZemFromBuild(curbuilding.GetCompleteTime() - PublicMethod.time());
         const int requireFinishUnitUpgrade = 776;
 

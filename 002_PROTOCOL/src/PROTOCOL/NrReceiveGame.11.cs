@@ -321,7 +321,7 @@ namespace PROTOCOL
             if(NrTSingleton<CPvproom>.Instance.BattleType == (int) GameDef.E_PVP_BattleType.NORMAL && (true == IsWin))
             {
                 NrTSingleton<SocialServiceManager>.Instance.AchievementSetting(BaseTable.TableAchievement.eAchievementKind.PVP_WIN, 1);
-                NrTSingleton<SocialServiceManager>.Instance.LeaderboardSetting(BaseTable.TableLeaderboard.eLeaderboardKind.PVP_WIN, 1);
+                NrTSingleton<SocialServiceManager>.Instance.LeaderboardSetting(BaseTable.TableLeaderboard.eLeaderboardKind.LK_BATTLE_RTS_RANKING_WIN, 1);
             }
 
             if (userinfo != null)
@@ -422,7 +422,7 @@ namespace PROTOCOL
 			SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_PLUNDER_RESULT_EXIT_REQ, packet );
 
 			PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY login_move_pos_packet = new PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY();
-			login_move_pos_packet.ScenePos = (int)VILLAGE_TYPE.VT_PVP_VILLAGE;
+			login_move_pos_packet.ScenePos = (int)eCHANNEL_KIND.CK_PVP;
 			SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_MOVE_SCENE_POS_NFY, login_move_pos_packet );
 
 			StageSystem.ReserveMoveStage( new PvPStage() );
