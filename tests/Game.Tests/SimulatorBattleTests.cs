@@ -64,7 +64,7 @@ public class SimulatorBattleTests
 			sim.Update(Step);
 	}
 
-	static BattleUnit First(Simulator.Simulator sim, int kind)
+	static Simulator.BattleUnit First(Simulator.Simulator sim, int kind)
 	{
 		return sim.battleRoom.GetAllUnitList().Find(u => u.Kind == kind);
 	}
@@ -107,10 +107,10 @@ public class SimulatorBattleTests
 		Simulator.Simulator sim = Battle(180f, 8, 8);
 		for (int i = 0; i < 3; i++)
 			sim.Update(Step);
-		BattleUnit swordman = First(sim, GameDef.KIND_SWORDMAN);
-		BattleUnit palace = First(sim, GameDef.KIND_PALACE);
-		BattleUnit tower = First(sim, GameDef.KIND_TOWER01);
-		BattleUnit archer = First(sim, GameDef.KIND_ARCHER);
+		Simulator.BattleUnit swordman = First(sim, GameDef.KIND_SWORDMAN);
+		Simulator.BattleUnit palace = First(sim, GameDef.KIND_PALACE);
+		Simulator.BattleUnit tower = First(sim, GameDef.KIND_TOWER01);
+		Simulator.BattleUnit archer = First(sim, GameDef.KIND_ARCHER);
 
 		// damageweight.txt: swordman against palace 1.5, so 20 x 1.5.
 		swordman.Hit(false, palace);
