@@ -5,7 +5,7 @@ using Xunit;
 [Collection( "Stages" )]
 public class PlayerTests
 {
-	[Fact( Skip = "Startup.cs is not in the build yet (README, \"Left out of the build\")" )]
+	[Fact]
 	public void StartedAsTheReadmeStartsItTheProgramEntersLoginStage()
 	{
 		string data = Path.Combine( Path.GetTempPath(), "player-test-data" );
