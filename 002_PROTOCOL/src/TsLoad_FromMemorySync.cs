@@ -17,7 +17,7 @@ public class TsLoad_FromMemorySync : TsLoader.ILoad
 		{
 			Debug.LogError(string.Format("어셋번들 파일이 존재하지 않습니다 : {0}", AssetBundle_FilePath));
 			// Missing art: a blank placeholder, from Resources as TsLoad_FromAssetOrResource falls back.
-			data.Obj = Resources.Load(Path.GetFileNameWithoutExtension(data.fileName));
+			data.Obj = Resources.Load(data.fileDir + "/" + Path.GetFileNameWithoutExtension(data.fileName));
 			return false;
 		}
 

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's UnityEngine.Resources: loads files under EngineLoop.ResourcesPath.
 // A text file loads as a TextAsset; a prefab that is not on disk loads as a blank placeholder
-// GameObject, other missing art as a blank asset of the asked type.
+// GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
+// asked type.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,7 +47,14 @@ namespace UnityEngine
 			{
 				return new TextAsset(name, File.ReadAllBytes(file), File.ReadAllText(file));
 			}
-			return Placeholder(name, type);
+			Object placeholder = Placeholder(name, type);
+			// The dialogs' prefabs (UIFormManager's folder prefabs/ui/) are saved closed: a form
+			// starts in the closed list and opens with SetActive(true).
+			if (placeholder is GameObject && path.ToLowerInvariant().EndsWith("prefabs/ui/" + name.ToLowerInvariant()))
+			{
+				((GameObject)placeholder).SetActive(false);
+			}
+			return placeholder;
 		}
 
 		internal static Object Placeholder(string name, Type type)
