@@ -7,16 +7,19 @@ using UnityEngine;
 /// Does the Unity host's part: builds the first scene's objects (the NGUI root with its camera and
 /// anchor, UIEvent, and @Startup holding the Startup script) and runs the frame loop, one frame per
 /// frame time. What the game logs goes to the console.
-/// usage: Player [--frames N] [--data DIR] [--server URL]
-///   --frames  frames to run (default 300, 10 seconds)
-///   --data    the folder Application.persistentDataPath names (PlayerPrefs, downloads)
-///   --server  where the server list is served (default: NBuildSettings' BS_NPatch, 127.0.0.1)
+/// usage: Player [--frames N] [--data DIR] [--server URL] [--id ID --password PASSWORD]
+///   --frames    frames to run (default 300, 10 seconds)
+///   --data      the folder Application.persistentDataPath names (PlayerPrefs, downloads)
+///   --server    where the server list is served (default: NBuildSettings' BS_NPatch, 127.0.0.1)
+///   --id, --password  the player at the device: taps the login panel's terms, the services box
+///             and logs in with these, as LoginUser does
 /// </summary>
 public static class Program
 {
 	public static int Main( string[] args )
 	{
 		int frames = 300;
+		LoginUser user = new LoginUser();
 		for ( int i = 0; i + 1 < args.Length; i += 2 )
 		{
 			switch ( args[ i ] )
@@ -33,8 +36,14 @@ public static class Program
 				patch.type = server.Scheme;
 				patch.rootPath = server.Authority + server.AbsolutePath.TrimEnd( '/' );
 				break;
+			case "--id":
+				user.Id = args[ i + 1 ];
+				break;
+			case "--password":
+				user.Password = args[ i + 1 ];
+				break;
 			default:
-				Console.Error.WriteLine( "usage: Player [--frames N] [--data DIR] [--server URL]" );
+				Console.Error.WriteLine( "usage: Player [--frames N] [--data DIR] [--server URL] [--id ID --password PASSWORD]" );
 				return 2;
 			}
 		}
@@ -48,6 +57,7 @@ public static class Program
 		for ( int frame = 0; frame < frames && !EngineLoop.QuitRequested; frame++ )
 		{
 			EngineLoop.Step();
+			user.Tap();
 			Thread.Sleep( TimeSpan.FromSeconds( EngineLoop.FixedStep ) );
 		}
 		return 0;

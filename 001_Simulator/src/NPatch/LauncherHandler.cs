@@ -11,7 +11,7 @@ namespace NPatch
 		public static GameObject _owner;
 		public static LauncherHandler _launcherBehaviour;
 
-		public Launcher LanucherCore;
+		public Launcher LanucherCore = Launcher.Instance;
 		public bool isRunning;
 		public bool isFinish;
 

@@ -1,0 +1,48 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+/// <summary>
+/// The player at the device, for the Player's --id and --password: where a person would tap, it
+/// ticks the login panel's three terms boxes and agrees, answers yes to each message box shown
+/// (the services terms, the download without Wi-Fi), and types the id and password into the login
+/// panel and presses its login button, once. Taps go in as UICamera sends them ("OnClick").
+/// </summary>
+public class LoginUser
+{
+	public string Id;
+	public string Password;
+
+	private bool loginPressed;
+
+	public void Tap()
+	{
+		LoginDlg login = ( Id == null ) ? null : UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" );
+		if ( login == null || !login.gameObject.activeInHierarchy )
+		{
+			return;
+		}
+		// The terms show in place of the bottom controls (LoginDlg.active_terms_agreement_controls).
+		if ( !login.UIObject.transform.FindChild( "Bottom" ).gameObject.activeSelf )
+		{
+			login.GetControl<UIToggle>( "Checkbox_Terms" ).value = true;
+			login.GetControl<UIToggle>( "Checkbox_PersonalInfo" ).value = true;
+			login.GetControl<UIToggle>( "Checkbox_PersonalInfo2" ).value = true;
+			login.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+		}
+		foreach ( UIForm box in UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() ?? new List<UIForm>() )
+		{
+			if ( box.Visible )
+			{
+				box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+			}
+		}
+		UIInput id = login.GetControl<UIInput>( "InputID" );
+		if ( !loginPressed && id.gameObject.activeSelf && id.enabled )
+		{
+			id.value = Id;
+			login.GetControl<UIInput>( "InputPW" ).value = Password;
+			login.GetControl<UIButton>( "Button" ).SendMessage( "OnClick" );
+			loginPressed = true;
+		}
+	}
+}
