@@ -4,8 +4,8 @@ using UnityEngine;
 /// <summary>
 /// The player at the device, for the Player's --id and --password: where a person would tap, it
 /// ticks the login panel's three terms boxes and agrees, answers yes to each message box shown
-/// (the services terms, the download without Wi-Fi), and types the id and password into the login
-/// panel and presses its login button, once. Taps go in as UICamera sends them ("OnClick").
+/// (the services terms, the download without Wi-Fi), types the id and password into the login
+/// panel and presses its login button, once, and chooses the territory on the mode choice. Taps go in as UICamera sends them ("OnClick").
 /// </summary>
 public class LoginUser
 {
@@ -16,6 +16,11 @@ public class LoginUser
 
 	public void Tap()
 	{
+		SelectModeDlg mode = ( Id == null ) ? null : UIFormManager.Instance.FindUIForm<SelectModeDlg>( "SelectMode_New" );
+		if ( mode != null && mode.gameObject.activeInHierarchy )
+		{
+			mode.GetControl<UIButton>( "Sprite_L" ).SendMessage( "OnClick" );
+		}
 		LoginDlg login = ( Id == null ) ? null : UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" );
 		if ( login == null || !login.gameObject.activeInHierarchy )
 		{

@@ -1,18 +1,23 @@
 // Stand-in for the patch web server (outside the project): serves the files of a folder (default
 // stubs/HttpServer/patch, which holds serverinfo.txt, the servers' addresses) at the patch root
-// the client is set to, BS_NPatch's type://rootPath/ in Resources/NBuildSettings.txt. A missing
-// file answers 404.
-// usage: HttpServer [folder] [NBuildSettings.txt]
+// the client is set to, BS_NPatch's type://rootPath/ in Resources/NBuildSettings.txt. The data
+// tables come from the data folder (default Resources): a file not in the folder is served from
+// there, and the patch list (patchlist.txt: path, size, version) names every file of its ndt/
+// folder, its MD5 the version. Any other missing file answers 404.
+// usage: HttpServer [folder] [NBuildSettings.txt] [data folder]
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Security.Cryptography;
+using System.Text;
 
 static class Program
 {
 	private static void Main(string[] args)
 	{
 		string folder = Path.GetFullPath(args.Length > 0 ? args[0] : "stubs/HttpServer/patch");
+		string data = Path.GetFullPath(args.Length > 2 ? args[2] : "Resources");
 		Dictionary<string, string> patch = new Dictionary<string, string>();
 		string section = string.Empty;
 		foreach (string raw in File.ReadAllLines(args.Length > 1 ? args[1] : "Resources/NBuildSettings.txt"))
@@ -35,8 +40,19 @@ static class Program
 		while (true)
 		{
 			HttpListenerContext context = listener.GetContext();
-			string path = Path.GetFullPath(Path.Combine(folder, context.Request.Url.AbsolutePath.Substring(new Uri(prefix).AbsolutePath.Length)));
-			if (path.StartsWith(folder) && File.Exists(path))
+			string name = context.Request.Url.AbsolutePath.Substring(new Uri(prefix).AbsolutePath.Length);
+			string path = Path.GetFullPath(Path.Combine(folder, name));
+			if (!File.Exists(path))
+			{
+				path = Path.GetFullPath(Path.Combine(data, name));
+			}
+			if (name == "patchlist.txt" && !File.Exists(path))
+			{
+				byte[] content = Encoding.UTF8.GetBytes(PatchList(data));
+				context.Response.ContentLength64 = content.Length;
+				context.Response.OutputStream.Write(content, 0, content.Length);
+			}
+			else if ((path.StartsWith(folder) || path.StartsWith(data)) && File.Exists(path))
 			{
 				byte[] content = File.ReadAllBytes(path);
 				context.Response.ContentLength64 = content.Length;
@@ -49,5 +65,16 @@ static class Program
 			Console.WriteLine("HttpServer {0} {1}", context.Response.StatusCode, context.Request.Url.AbsolutePath);
 			context.Response.Close();
 		}
+	}
+
+	private static string PatchList(string data)
+	{
+		StringBuilder list = new StringBuilder();
+		foreach (string file in Directory.GetFiles(Path.Combine(data, "ndt"), "*", SearchOption.AllDirectories))
+		{
+			byte[] content = File.ReadAllBytes(file);
+			list.AppendFormat("{0}\t{1}\t{2}\n", Path.GetRelativePath(data, file).Replace('\\', '/'), content.Length, Convert.ToHexString(MD5.HashData(content)));
+		}
+		return list.ToString();
 	}
 }

@@ -10,7 +10,7 @@ public class PlayerTests
 	{
 		string data = Path.Combine( Path.GetTempPath(), "player-test-data" );
 
-		Assert.Equal( 0, Program.Main( new[] { "--frames", "3", "--data", data } ) );
+		Assert.Equal( 0, Program.Main( new[] { "--frames", "3", "--data", data, "--server", StandInServers.RootUrl } ) );
 
 		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
 	}

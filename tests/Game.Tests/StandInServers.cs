@@ -7,14 +7,16 @@ using System.Reflection;
 using System.Threading;
 
 /// <summary>
-/// Runs the auth and game server stand-ins inside the test process, once, on free ports of
-/// 127.0.0.1 written to a server info file of the tests' own. Root is the folder that file is in:
-/// the client's patch root.
+/// Runs the auth, game and patch web server stand-ins inside the test process, once, on free ports
+/// of 127.0.0.1 written to a server info file of the tests' own. Root is the folder that file is
+/// in, which the patch web server serves (with the tables of Resources) at RootUrl: the client's
+/// patch root.
 /// </summary>
 public static class StandInServers
 {
 	private static string root;
 	private static int gamePort;
+	private static int httpPort;
 
 	public static string Root
 	{
@@ -29,8 +31,12 @@ public static class StandInServers
 					int authPort = FreePort();
 					gamePort = FreePort();
 					File.WriteAllText(Path.Combine(root, "serverinfo.txt"), string.Format("AuthServer\t127.0.0.1\t{0}\nGameServer\t127.0.0.1\t{1}\n", authPort, gamePort));
-					Run("AuthServer", authPort);
-					Run("GameServer", gamePort);
+					httpPort = FreePort();
+					string settings = Path.Combine(root, "NBuildSettings.txt");
+					File.WriteAllText(settings, string.Format("[BS_NPatch]\ntype\thttp\nrootPath\t127.0.0.1:{0}/patch\n", httpPort));
+					Run("AuthServer", authPort, Path.Combine(root, "serverinfo.txt"));
+					Run("GameServer", gamePort, Path.Combine(root, "serverinfo.txt"));
+					Run("HttpServer", httpPort, root, settings, UnityEngine.EngineLoop.ResourcesPath);
 				}
 				return root;
 			}
@@ -44,7 +50,7 @@ public static class StandInServers
 
 	public static string RootUrl
 	{
-		get { return new Uri(Root).AbsoluteUri; }
+		get { return (Root != null) ? string.Format("http://127.0.0.1:{0}/patch", httpPort) : null; }
 	}
 
 	private static int FreePort()
@@ -56,10 +62,9 @@ public static class StandInServers
 		return port;
 	}
 
-	private static void Run(string name, int port)
+	private static void Run(string name, int port, params string[] args)
 	{
 		MethodInfo main = Assembly.Load(name).EntryPoint;
-		string[] args = new string[] { Path.Combine(root, "serverinfo.txt") };
 		new Thread(() => main.Invoke(null, new object[] { args })) { IsBackground = true }.Start();
 		for (int tries = 0; tries < 100 && Array.FindIndex(IPGlobalProperties.GetIPGlobalProperties().GetActiveTcpListeners(), e => e.Port == port) < 0; tries++)
 		{
