@@ -46,8 +46,12 @@ public class NewsManager : NrTSingleton<NewsManager>
 		if (NrTSingleton<NpcGuide>.Instance.IsUse)
 			return;
 
-		News news = newsQueue.Dequeue();
-		if (news.Show())
-			current = news;
+		// An item with nothing to show is dropped and the next one tried at once.
+		while (null == current && 0 < newsQueue.Count)
+		{
+			News news = newsQueue.Dequeue();
+			if (news.Show())
+				current = news;
+		}
 	}
 }

@@ -30,8 +30,8 @@ public class GuildNewsTests
 			Write(stream, info);
 		}
 
+		NrReceiveGame.GS_NEWGUILD_NEWS_LIST_GET_ACK(new NkDeserializePacket(stream.ToArray(), 0));
 		NewGuildNewsManager manager = NrTSingleton<NewGuildNewsManager>.Instance;
-		manager.OnReceived_NewsLists(new NkDeserializePacket(stream.ToArray(), 0));
 		Assert.Equal(2, manager.GetNewsNum(11L));
 		Assert.Equal(3, manager.GetNewsNum());
 		Assert.Equal(2, manager.GetRemainedRewardCount());

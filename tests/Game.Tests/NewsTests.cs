@@ -1,0 +1,53 @@
+using System.IO;
+using PROTOCOL;
+using PROTOCOL.GAME;
+using UnityEngine;
+using ValtaNix.Net.Serialization;
+using Xunit;
+
+[Collection( "Stages" )]
+public class NewsTests
+{
+	[Fact]
+	public void PostedNewsShowsOneItemAtATimeAndTheNextOnceItsNoticeCloses()
+	{
+		if ( GameObject.Find( "UI Root (2D)" ) == null )
+		{
+			GameObject camera = new GameObject( "Cam05_NGUI" );
+			camera.transform.parent = new GameObject( "UI Root (2D)" ).transform;
+			new GameObject( "Anchor" ).transform.parent = camera.transform;
+		}
+		TsLoaderManager.Instance.ObjectLoadType = TsLoadRequest.LoadType.Resources;
+		NewsManager news = NrTSingleton<NewsManager>.Instance;
+		do
+		{
+			UIFormManager.Instance.CloseUIFormAll();
+			news.Update();
+		}
+		while ( news.isActive() );
+
+		GS_BATTLEFIELD_REWARD_NFY reward = new GS_BATTLEFIELD_REWARD_NFY();
+		reward.rank = 1234;
+		MemoryStream stream = new MemoryStream();
+		int size;
+		new RawSerializer( reward.GetType(), false ).Serialize( reward, stream, out size );
+		NrReceiveGame.GS_BATTLEFIELD_REWARD_NFY( new NkDeserializePacket( stream.ToArray(), 0 ) );
+		NrReceiveGame.GS_BATTLEFIELD_REWARD_NFY( new NkDeserializePacket( stream.ToArray(), 0 ) );
+
+		Assert.False( news.isActive() );
+		news.Update();
+		RankingResetNoticeDlg first = UIFormManager.Instance.FindUIForm<RankingResetNoticeDlg>( "RankingResetNotice_New" );
+		LoadingDlg ld = UIFormManager.Instance.FindUIForm<LoadingDlg>("LoadingNew");
+		Assert.True( news.isActive() && first.Visible );
+
+		news.Update();
+		Assert.True( first.Visible );
+
+		first.Close();
+		news.Update();
+		Assert.True( news.isActive() && first.Visible );
+		first.Close();
+		news.Update();
+		Assert.False( news.isActive() );
+	}
+}
