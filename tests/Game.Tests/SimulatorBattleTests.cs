@@ -153,4 +153,33 @@ public class SimulatorBattleTests
 		Assert.True(sim.battleRoom.IsEndGame);
 		Assert.Equal(1, sim.battleRoom.winTeam);
 	}
+
+	[Fact]
+	public void TheClientDrawsASimulatedBulletWhereTheSimulatorPutsItUntilItIsRemoved()
+	{
+		Simulator.BattleBullet bullet = new Simulator.BattleBullet();
+		bullet.startPosition = new UnityEngine.Vector3(1f, 0f, 1f);
+		bullet.targetPosition = new UnityEngine.Vector3(9f, 0f, 1f);
+		BulletSimulator view = new BulletSimulator(1, bullet);
+		view.Init();
+		UnityEngine.Transform root = UnityEngine.GameObject.Find("@Bullet").transform;
+		UnityEngine.Transform drawn = null;
+		for (int i = 0; i < root.childCount; i++)
+		{
+			if (root.GetChild(i).gameObject.activeSelf)
+				drawn = root.GetChild(i);
+		}
+		Assert.Equal(bullet.startPosition, drawn.position);
+
+		// More than 2 away, the drawing jumps to the simulator's position.
+		bullet.bulletPosition = new UnityEngine.Vector3(5f, 0f, 1f);
+		view.Update();
+		Assert.Equal(bullet.bulletPosition, drawn.position);
+		Assert.Equal(BulletViewer.BulletState.REUSE, view.bulletState);
+
+		bullet.result = STATE_BULLET.REMOVE;
+		view.Update();
+		Assert.Equal(BulletViewer.BulletState.RELEASE, view.bulletState);
+		Assert.False(drawn.gameObject.activeSelf);
+	}
 }
