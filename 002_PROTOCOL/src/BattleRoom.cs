@@ -180,6 +180,7 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 		{
 			allies[i].Update();
 		}
+		NrTSingleton<BattleBulletManager>.Instance.Update();
 		if (GetAlly(eAlly.Offense).CheckEndBattle() || BreakPercent() >= 100f)
 		{
 			EndBattle();
