@@ -6,7 +6,7 @@ using Xunit;
 public class UIFormManagerTests
 {
 	/// <summary> The part of the first scene that dialogs hang under. </summary>
-	static void BuildUIRoot()
+	internal static void BuildUIRoot()
 	{
 		if ( GameObject.Find( "UI Root (2D)" ) != null )
 			return;
