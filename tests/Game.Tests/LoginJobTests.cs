@@ -12,22 +12,34 @@ using Xunit;
 [Collection( "Stages" )]
 public class LoginJobTests
 {
-	static void Start( string password, int frames )
+	static string Start( string password, int frames, string data = null )
 	{
 		EngineLoop.Reset();
-		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
+		data = data ?? Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
+		return data;
 	}
 
+	/// <summary>
+	/// The first start patches the tables; the second, on the patched data, also takes the
+	/// territory and its buildings that the game stand-in sends after the table load.
+	/// </summary>
 	[Fact]
-	public void TheLoginGoesThroughTheAuthAndGameServersToThePatchAndTheTableLoad()
+	public void TheLoginGoesThroughTheAuthAndGameServersToThePatchTheTableLoadAndTheTerritory()
 	{
 		MonoPatch.patch_completed = false;
 
-		Start( "1111", 240 );
+		string data = Start( "1111", 240 );
 
 		Assert.True( MonoPatch.patch_completed );
 		Assert.Equal( "10001", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
+
+		MonoPatch.patch_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		Start( "1111", 150, data );
+
+		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
+		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 	}
 
 	[Fact]
