@@ -1,0 +1,65 @@
+using System.IO;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using UnityEngine;
+using ValtaNix.Net.Serialization;
+using Xunit;
+
+[Collection( "Stages" )]
+public class PvpRoomTests
+{
+	static NkDeserializePacket Received( object packet )
+	{
+		MemoryStream stream = new MemoryStream();
+		int size;
+		new RawSerializer( packet.GetType(), false ).Serialize( packet, stream, out size );
+		return new NkDeserializePacket( stream.ToArray(), 0 );
+	}
+
+	static GS_PVP_MATCHBATTLE_USERINFO_NFY Match( BATTLE_TYPE type, int roomId )
+	{
+		GS_PVP_MATCHBATTLE_USERINFO_NFY nfy = new GS_PVP_MATCHBATTLE_USERINFO_NFY();
+		nfy.byBattleType = (byte)type;
+		nfy.i32RoomID = roomId;
+		nfy.i32GroundMapKind = 3;
+		nfy.SlotInfo = new PVP_USER_INFO[5];
+		for ( int i = 0; i < 5; i++ )
+		{
+			nfy.SlotInfo[i] = new PVP_USER_INFO();
+		}
+		nfy.SlotInfo[0].UID = 100;
+		nfy.SlotInfo[0].Team = 1;
+		nfy.SlotInfo[1].UID = 101;
+		nfy.SlotInfo[1].Team = 2;
+		TKString.StringChar( "chief", ref nfy.SlotInfo[0].NickName );
+		return nfy;
+	}
+
+	[Fact]
+	public void AGuildMatchRebuildsTheRoomAsAFiveSlotRandomRoomAndAnAnnihilationMatchKeepsIt()
+	{
+		if ( GameObject.Find( "UI Root (2D)" ) == null )
+		{
+			GameObject camera = new GameObject( "Cam05_NGUI" );
+			camera.transform.parent = new GameObject( "UI Root (2D)" ).transform;
+			new GameObject( "Anchor" ).transform.parent = camera.transform;
+		}
+		BaseTable.NrPvpMapInfo map = new BaseTable.NrPvpMapInfo();
+		map.mapkind = 3;
+		NrTSingleton<BaseTable.TablePvpMapInfo>.Instance.Add( map );
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+
+		NrReceiveGame.GS_PVP_MATCHBATTLE_USERINFO_NFY( Received( Match( BATTLE_TYPE.GUILD, 7 ) ) );
+		Assert.Equal( 7, room.RoomID );
+		Assert.Equal( 100L, room.ChiefUid );
+		Assert.Equal( (byte)BATTLE_TYPE.RANDOM, room.BattleType );
+		Assert.Equal( (byte)E_PlayerCountType.eFive, room.PlayerCountType );
+		Assert.Equal( (byte)ROOM_TYPE.NEW, room.RoomType );
+		Assert.Equal( 101L, room.GetUserInfo( 1 ).UID );
+		Assert.True( room.IsNowMovingServer );
+
+		NrReceiveGame.GS_PVP_MATCHBATTLE_USERINFO_NFY( Received( Match( BATTLE_TYPE.GUILD_ANNIHILATION, 8 ) ) );
+		Assert.Equal( 7, room.RoomID );
+	}
+}
