@@ -77,6 +77,11 @@ public static class Program
 			}
 		}
 
+		// The scene's camera, tagged as Unity tags the main camera; its controller script found by name.
+		GameObject mainCamera = new GameObject( "Main Camera" );
+		mainCamera.tag = "MainCamera";
+		mainCamera.AddComponent( Type.GetType( "MainCameraController, Game" ) );
+
 		Type startup = Type.GetType( "Startup, Game" );
 		if ( startup == null )
 		{

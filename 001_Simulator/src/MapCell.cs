@@ -94,10 +94,11 @@ public class MapCell
 	}
 
 	/// <summary>
-	/// True outside the castle (a cell not marked inside).
+	/// True outside the castle (a cell not marked inside, in its tile attributes or its nav grid
+	/// cell).
 	/// </summary>
 	public bool IsBattleOutside()
 	{
-		return gridCell == null || !gridCell.GetFlagMask(NavGridService.TERRAIN_MASK_INSIDE);
+		return !IsATB(eCELLATB.CELL_INSIDE);
 	}
 }

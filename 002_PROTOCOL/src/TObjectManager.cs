@@ -291,7 +291,7 @@ public static class TObjectManager
 		return list.Count;
 	}
 
-	public static TBuildingObj CreateBuilding( long owner_uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly = true, bool bOwner = true, int battleType = 1 )
+	public static TBuildingObj CreateBuilding( long owner_uid, short id, long idx, float x, float y, int kind, int subkind, int level, bool bAlly = true, bool bOwner = true, int battleType = (int)GameDef.eBattleType.BATTLE_TYPE_4_VS_4 )
 	{
 		return CreateBuilding(owner_uid, id, idx, x, y, kind, subkind, level, bAlly, bOwner, battleType, false);
 	}
@@ -363,7 +363,7 @@ public static class TObjectManager
 		return obj;
 	}
 
-	public static TBuildingObj CreateBuildingWithoutMap( long uid, short id, long idx, int x, int y, int kind, int subkind, int level, bool bAlly = true, bool bOwner = true, int battleType = 1 )
+	public static TBuildingObj CreateBuildingWithoutMap( long uid, short id, long idx, int x, int y, int kind, int subkind, int level, bool bAlly = true, bool bOwner = true, int battleType = (int)GameDef.eBattleType.BATTLE_TYPE_4_VS_4 )
 	{
 		// 1. 건물 데이터의 경로를 구한다.
 		BaseTable.NrBuildingInfoType eBuildingInfoType;
@@ -449,7 +449,7 @@ public static class TObjectManager
 		}
 	}
 
-	public static TBaseObj CreateUnit( long uid, short id, float x, float y, int kind, int subKind = 0, int level = 1, bool bAlly = true, bool bOwner = true, int battleType = 1 )
+	public static TBaseObj CreateUnit( long uid, short id, float x, float y, int kind, int subKind = 0, int level = 1, bool bAlly = true, bool bOwner = true, int battleType = (int)GameDef.eBattleType.BATTLE_TYPE_4_VS_4 )
 	{
 		// 1. 유닛 데이터의 경로를 구한다.
 		BaseTable.NrUnitInfoType eUnitInfoType = BaseTable.NrUnitInfoType.SIEGE;

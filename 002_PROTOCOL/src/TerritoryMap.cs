@@ -149,6 +149,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
     }
     public bool LoadCellAtb(string scenename)
     {
+        LoadCellBytes(scenename);
         return LoadCellNavGridPathFinder(); // GridCell 을 Scene 로드시키고, 그리드셀 atb를 내셀 atb에 불러온다.
     }
     public bool LoadCellNavGridPathFinder()

@@ -329,8 +329,8 @@ public class TsLoaderManager : MonoBehaviour
         FilePath = string.Format("scene/{0}.unity_mobile_and.assetbundle", strLoadScene);
 
         string Fullpath = TsLoader.GetDataFilePath(FilePath, false);
-        // Throws if the bundle file is missing; the coroutine then stops with Scene_Async_Start
-        // still true.
+        // Missing art: without its bundle the scene loads blank.
+        if (File.Exists(Fullpath))
         using (FileStream fr = new FileStream(Fullpath, FileMode.Open, FileAccess.Read, FileShare.Read))
         {
             byte[] buffer = new byte[fr.Length];
