@@ -824,6 +824,10 @@ public class TObjectPool : MonoBehaviour
 
 	public GameObject GetObjectPool( string strKey )
 	{
+		// Missing art: a part that no preloaded pack brought is pooled as the loader's blank
+		// placeholder.
+		if ( !ObjectPool.ContainsKey( strKey ) )
+			SetObjectPool( strKey, TsLoaderManager.Instance.Load_Object( strKey ) );
 		if ( ObjectPool.ContainsKey( strKey ) ){
 			GameObject resultObj = null;
 			int iCount = ObjectPool[strKey].Count;

@@ -3,8 +3,9 @@
 // with the packets listed under it there: a "[..._REQ]" line starts the answer to that request,
 // each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
-// back in GS_PATCH_START_NFY). An object whose class has an ePACKET_ID is a packet of its own; any other object (a
-// record) follows the packet before it in the same frame. Frames are the project's own
+// back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
+// class has an ePACKET_ID is a packet of its own; any other object (a record) follows the packet
+// before it in the same frame. Frames are the project's own
 // (PacketHeader, RawSerializer).
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
@@ -135,9 +136,10 @@ static class Program
 			foreach (FieldInfo field in obj.GetType().GetFields())
 			{
 				FieldInfo asked = (request == null) ? null : request.GetType().GetField(field.Name);
-				if (asked != null && asked.FieldType == field.FieldType)
+				if (asked != null && (asked.FieldType == field.FieldType || (asked.FieldType.IsPrimitive && field.FieldType.IsPrimitive)))
 				{
-					field.SetValue(obj, asked.GetValue(request));
+					object value = asked.GetValue(request);
+					field.SetValue(obj, (asked.FieldType == field.FieldType) ? value : Convert.ChangeType(value, field.FieldType));
 				}
 			}
 			foreach (string[] row in section.Rows)

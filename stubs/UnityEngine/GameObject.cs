@@ -197,6 +197,10 @@ namespace UnityEngine
 					return found;
 				}
 			}
+			if (IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			{
+				return AddComponent(type);
+			}
 			return null;
 		}
 

@@ -69,6 +69,11 @@ namespace UnityEngine
 
 		public Transform GetChild(int index)
 		{
+			// A placeholder makes its blank children on lookup, by index as by name.
+			while (gameObject.IsPlaceholder && Children.Count <= index)
+			{
+				Find(string.Format("Child{0}", Children.Count));
+			}
 			return Children[index];
 		}
 
