@@ -4121,12 +4121,15 @@ class CTerritory : NrTSingleton<CTerritory>
         switch (type)
         {
             case GameDef.eResourceType.RICE:
+            case GameDef.eResourceType.RiceCollect:
             case GameDef.eResourceType.CASH:
                 return TPM.maxRice;
             case GameDef.eResourceType.TREE:
+            case GameDef.eResourceType.TreeCollect:
             case GameDef.eResourceType.SPAR:
                     return TPM.maxTree;
             case GameDef.eResourceType.HORSE:
+            case GameDef.eResourceType.HorseCollect:
                 return TPM.maxHorse;
 
         }
@@ -4629,18 +4632,21 @@ class CTerritory : NrTSingleton<CTerritory>
         switch (type)
         {
             case GameDef.eResourceType.RICE:
+            case GameDef.eResourceType.RiceCollect:
             case GameDef.eResourceType.CASH:
                 {
                     rNOW = Info.i32Rice;
                 }
                 break;
             case GameDef.eResourceType.TREE:
+            case GameDef.eResourceType.TreeCollect:
             case GameDef.eResourceType.SPAR:
                 {
                     rNOW = Info.i32Tree;
                 }
                 break;
             case GameDef.eResourceType.HORSE:
+            case GameDef.eResourceType.HorseCollect:
                 {
                     rNOW = Info.HorseNum;
                 }

@@ -1111,13 +1111,13 @@ public class CTerritoryBuilding
 			type = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(SimBattleStage.battleRoom.Type);
 		}
 		GameDef.eResourceType resourcetype = BaseTable.TableBuildingInfo.GetResourceFromKind(kind,type);
-		if (resourcetype == GameDef.eResourceType.RICE)
+		if (resourcetype == GameDef.eResourceType.RiceCollect)
 		{
 			if (NrTSingleton<CTerritory>.Instance.GetRice() < NrTSingleton<CTerritory>.Instance.GetMaxResource(resourcetype))
 			{
 				return true;
 			}
-		} else if (resourcetype == GameDef.eResourceType.HORSE)
+		} else if (resourcetype == GameDef.eResourceType.HorseCollect)
 		{
 			return true;
 		}
@@ -1152,10 +1152,10 @@ public class CTerritoryBuilding
 			type = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.GetInfoType(SimBattleStage.battleRoom.Type);
 		}
 		GameDef.eResourceType resourcetype = BaseTable.TableBuildingInfo.GetResourceFromKind(kind,type);
-		if (resourcetype == GameDef.eResourceType.RICE)
+		if (resourcetype == GameDef.eResourceType.RiceCollect)
 		{
 			AudioManager.Instance.PlaySFX(buildingObj.baseGO, "BUILDING/UI_SFX_TAKE_RICE", false, AudioManager.ePlayType.OVERLAP);
-		} else if (resourcetype == GameDef.eResourceType.HORSE)
+		} else if (resourcetype == GameDef.eResourceType.HorseCollect)
 		{
 			AudioManager.Instance.PlaySFX(buildingObj.baseGO, "BUILDING/SFX_TAKE_HORSE", false, AudioManager.ePlayType.OVERLAP);
 		}

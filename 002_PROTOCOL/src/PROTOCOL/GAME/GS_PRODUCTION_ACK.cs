@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_PRODUCTION_ACK
 	{
 		public int Result;
-		public int BIDX;
+		public long BIDX;
 		public int ProduceItemKind;
 		public int ProduceItemNum;
 		public int TotalResourceCnt;

@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_UNIT_TRAINING_COMPLETED_NFY
 	{
-		public int buildID;
+		public long buildID;
 		public long latestTrainingCompleted;
 		public long beginTrainingTime;
 		[Length(30)]

@@ -5,7 +5,7 @@ namespace PROTOCOL.GAME
 	public class GS_UNIT_TRAINING_START_ACK
 	{
 		public int result;
-		public int buildID;
+		public long buildID;
 		public int gold;
 		public int horse;
 		public long latestTrainingCompleted;

@@ -3,6 +3,6 @@ namespace PROTOCOL.GAME
 	public class GS_UNIT_TRAINING_STOP_ACK
 	{
 		public int result;
-		public int buildID;
+		public long buildID;
 	}
 }

@@ -1,0 +1,180 @@
+using System.IO;
+using System.Threading;
+using BaseTable;
+using PROTOCOL;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using UnityEngine;
+using ValtaNix;
+using ValtaNix.Net.Serialization;
+using Xunit;
+
+[Collection( "Stages" )]
+public class TerritoryTrainTests
+{
+	/// <summary> Hands a packet to the game's receive handlers as the server's frame would. </summary>
+	static void Receive( ePACKET_ID id, params object[] parts )
+	{
+		MemoryStream body = new MemoryStream();
+		foreach ( object part in parts )
+		{
+			int size;
+			new RawSerializer( part.GetType(), false ).Serialize( part, body, out size );
+		}
+		PacketHeader header = new PacketHeader();
+		header.size = (ushort)( PacketHeader.SIZE + body.Length );
+		header.type = (ushort)id;
+		NrReceiveGame.Receive_GamePacket( body.ToArray(), 0, header );
+	}
+
+	static BUILD_INFO Building( long idx, int kind, short x, short y )
+	{
+		BUILD_INFO info = new BUILD_INFO();
+		info.i64IDX = idx;
+		info.i32BuildKind = kind;
+		info.i32Level = 1;
+		info.i16Cell_X = x;
+		info.i16Cell_Y = y;
+		return info;
+	}
+
+	static bool loaded;
+
+	/// <summary> The tables the patch step loads, once, as the program loads them. </summary>
+	static void LoadTables()
+	{
+		if ( loaded )
+			return;
+		loaded = true;
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
+		NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "unitinfo.txt" ), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo(), false );
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
+		NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "buildinginfo.txt" ), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false );
+		if ( NrTSingleton<TableCampCapacity>.Instance.Get( 9, 1 ) == null )
+			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "campcapacity.txt" ), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false );
+		string uiLevel = Path.Combine( Path.GetTempPath(), "train_pvp_uilevel.txt" );
+		File.WriteAllText( uiLevel, "[Table]\n0\tMAIN\t1\tSHOP\t0\n" );
+		NDataGenericLoader.Load( uiLevel, NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false );
+	}
+
+	/// <summary> A territory of a palace, a barracks, a farm and a camp, as GS_TERRITORYINFO_NFY and GS_ALL_OBJLIST_NFY bring it. </summary>
+	static void EnterTerritory()
+	{
+		if ( NrReceiveGame.m_kDicReceivePacketFunction == null )
+			NrReceiveGame.RegisterReceivePacketFunction();
+		LoadTables();
+		GS_TERRITORYINFO_NFY territory = new GS_TERRITORYINFO_NFY();
+		territory.MapUniq = 1;
+		territory.Rice = 1000;
+		territory.Tree = 1000;
+		Receive( ePACKET_ID.GS_TERRITORYINFO_NFY, territory );
+		GS_ALL_OBJLIST_NFY list = new GS_ALL_OBJLIST_NFY();
+		list.BuildCnt = 5;
+		// The main object the handler reports to; a stand-in without the framework, gone afterwards.
+		GameObject main = GameObject.Find( "@MainFrameWork" ) ?? new GameObject( "@MainFrameWork" );
+		Receive( ePACKET_ID.GS_ALL_OBJLIST_NFY, list, Building( 1, 15, 20, 20 ), Building( 2, 10, 10, 10 ), Building( 3, 0, 14, 10 ), Building( 4, 9, 10, 14 ), Building( 5, 4, 14, 14 ) );
+		if ( main.GetComponent<MainFramework>() == null )
+			Object.DestroyImmediate( main );
+		NrTSingleton<CTerritory>.Instance.CreateAllBuildingObject();
+	}
+
+	/// <summary> Links to the game server stand-in as the login does; its encryption key is taken as given. </summary>
+	static void Connect()
+	{
+		BaseNet_Game net = BaseNet_Game.GetInstance();
+		Assert.True( net.ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
+		bool keyed = false;
+		for ( int frame = 0; frame < 200 && !keyed; frame++ )
+		{
+			Thread.Sleep( 10 );
+			net.Update( ( buffer, index, header ) => { keyed = true; return 0; } );
+		}
+	}
+
+	/// <summary> Runs the frames' packet handling until the condition holds. </summary>
+	static void RunUntil( System.Func<bool> done )
+	{
+		for ( int frame = 0; frame < 200 && !done(); frame++ )
+		{
+			Thread.Sleep( 10 );
+			NrTSingleton<NrUpdateProcessor>.Instance.MainUpdate();
+		}
+	}
+
+
+	static int[] Slots( params int[] values )
+	{
+		int[] slots = new int[30];
+		values.CopyTo( slots, 0 );
+		return slots;
+	}
+
+	[Fact]
+	public void TheTrainingAnswerRebuildsTheBarracksQueueUpToTheFirstEmptySlot()
+	{
+		EnterTerritory();
+		TerritoryUnitTrainingWorker worker = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).getUnitTrainingWorker();
+
+		GS_UNIT_TRAINING_START_ACK refused = new GS_UNIT_TRAINING_START_ACK();
+		refused.result = 1;
+		refused.buildID = 2;
+		refused.gold = 10;
+		refused.unitkind = Slots( 1004 );
+		refused.unitnum = Slots( 3 );
+		Receive( ePACKET_ID.GS_UNIT_TRAINING_START_ACK, refused );
+		Assert.Equal( 0, worker.getTrainingUnitKindNum() );
+		Assert.Equal( 1000, NrTSingleton<CTerritory>.Instance.GetRice() );
+
+		GS_UNIT_TRAINING_START_ACK started = new GS_UNIT_TRAINING_START_ACK();
+		started.buildID = 2;
+		started.gold = 860;
+		started.unitkind = Slots( 1004, 1005, 0, 1004 );
+		started.unitnum = Slots( 3, 2, 0, 9 );
+		Receive( ePACKET_ID.GS_UNIT_TRAINING_START_ACK, started );
+		Assert.Equal( 860, NrTSingleton<CTerritory>.Instance.GetRice() );
+		Assert.Equal( 2, worker.getTrainingUnitKindNum() );
+		Assert.Equal( 3 * 30 + 2 * 60, worker.GetTotalTrainingTime() );
+		int horse = 0;
+		Assert.Equal( 3 * 20 + 2 * 40, worker.GetAllTrainingUnitCost( ref horse ) );
+	}
+
+	[Fact]
+	public void TrainingAdvancesOnTheThreeMinuteGridAndCountsOnlyTheUnitsFinishedInQueueOrder()
+	{
+		LoadTables();
+		long now = PublicMethod.time();
+		TerritoryUnitTrainingWorker worker = new TerritoryUnitTrainingWorker();
+		worker.Set( now - 100, now - 100 );
+		worker.AddUnit( 1004, 3, 100 );
+		worker.AddUnit( 1005, 4, 50 );
+
+		Assert.Equal( now - 100 + 500, worker.finishTrainingTime() );
+		Assert.Equal( now - 100 + 180, worker.nextTrainingTime() );
+		Assert.Equal( 1, worker.nextTrainingUnitNum() );
+
+		worker.Set( now - 1000, now - 1000 );
+		Assert.Equal( now - 500, worker.nextTrainingTime() );
+		Assert.Equal( 7, worker.nextTrainingUnitNum() );
+		Assert.Equal( 0, worker.remainTrainingTime() );
+	}
+
+	[Fact]
+	public void TheWaitQueueKeepsOneEntryAKindAndRanksKindsByTheirFirstRegistration()
+	{
+		CWaitQue que = new CWaitQue();
+		que.AddQue( 1004, 2, 100 );
+		que.AddQue( 1005, 3, 50 );
+		que.AddQue( 1004, 5, 200 );
+		Assert.Equal( 2, que.waitQue.Count );
+		Assert.Equal( 5, que.GetWaitCount( 1004 ) );
+		Assert.Equal( 2, que.GetRankFirstRegTime( 1004 ) );
+		Assert.Equal( 1, que.GetRankFirstRegTime( 1005 ) );
+
+		que.RemoveQue( 1005, 1 );
+		Assert.Equal( 2, que.GetWaitCount( 1005 ) );
+		que.RemoveQue( 1005, 2 );
+		Assert.Null( que.GetWaitQue( 1005 ) );
+		Assert.Equal( 5, que.GetTotalWaitCount() );
+	}
+}
