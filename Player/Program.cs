@@ -77,7 +77,7 @@ public static class Program
 			}
 		}
 
-		Type startup = Type.GetType( "Startup, Game" );
+		Type startup = Type.GetType( "Startup, Assembly-CSharp" );
 		if ( startup == null )
 		{
 			Console.Error.WriteLine( "Startup is not in the build yet (see README, \"Left out of the build\")." );
