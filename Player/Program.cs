@@ -90,9 +90,9 @@ public static class Program
 		// The scene's camera, tagged as Unity tags the main camera; its controller script found by name.
 		GameObject mainCamera = new GameObject( "Main Camera" );
 		mainCamera.tag = "MainCamera";
-		mainCamera.AddComponent( Type.GetType( "MainCameraController, Game" ) );
+		mainCamera.AddComponent( Type.GetType( "MainCameraController, Assembly-CSharp" ) );
 
-		Type startup = Type.GetType( "Startup, Game" );
+		Type startup = Type.GetType( "Startup, Assembly-CSharp" );
 		if ( startup == null )
 		{
 			Console.Error.WriteLine( "Startup is not in the build yet (see README, \"Left out of the build\")." );
