@@ -506,9 +506,10 @@ public class SimBattleStage : AStage {
 		
 		RoadPointSystem.RoadPointMain rpMain = new RoadPointSystem.RoadPointMain();
 		rpMain.InitRoadPointClient();
-		// Map loading needs the loaded scene's nav grid. The returned hash is compared with the
+		// Map loading needs the loaded scene's nav grid; a blank scene has none, and the map is read
+		// from its tile file as the server reads it. The returned hash is compared with the
 		// server's version below.
-		int mapHash = battleRoom.LoadMap(NavMeshPlus.Plugin.NavGridMain.GetService(), rpMain);
+		int mapHash = (pathFinderGO != null) ? battleRoom.LoadMap(NavMeshPlus.Plugin.NavGridMain.GetService(), rpMain) : battleRoom.LoadMap4Server(battleRoom.MapUnique);
 
 		// 현재는 데이터 업데이트시 SERVERLIST에 반영하기 않아 위도우2에서 오류남
 		if( checkMapVersion && mapHash != GlobalFunc.MapVersionHash && NrTSingleton<CUser>.Instance.MasterLevel >= 100) {
