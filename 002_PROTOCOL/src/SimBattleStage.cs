@@ -300,7 +300,8 @@ public class SimBattleStage : AStage {
 		BattleRoomViewer.Instance.BattleEndSetting();
 		BattleRoomViewer.Release();
 		
-        NavMeshPlus.Plugin.NavGridMain.GetService().ClearNavAgent();
+        // A blank scene brings no nav grid and so no agents on it.
+        NavMeshPlus.Plugin.NavGridMain.GetService()?.ClearNavAgent();
 		TObjectManager.Clear_AllObject();
 		if (simulator != null) {
 			simulator.ResetSimulator();

@@ -112,7 +112,8 @@ public class SimReplayStage : AStage
 
         BattleRoomViewer.Release();
 
-        NavMeshPlus.Plugin.NavGridMain.GetService().ClearNavAgent();
+        // A blank scene brings no nav grid and so no agents on it.
+        NavMeshPlus.Plugin.NavGridMain.GetService()?.ClearNavAgent();
         TObjectManager.Clear_AllObject();
         if (simulator != null)
         {
@@ -209,7 +210,11 @@ public class SimReplayStage : AStage
 
         var rpMain = new RoadPointSystem.RoadPointMain();
         rpMain.InitRoadPointClient();
-        battleRoom.LoadMap( NavMeshPlus.Plugin.NavGridMain.GetService(), rpMain);
+        // A blank scene has no nav grid: the map is read from its tile file, as the server reads it.
+        if (pathFinderGO != null)
+            battleRoom.LoadMap( NavMeshPlus.Plugin.NavGridMain.GetService(), rpMain);
+        else
+            battleRoom.LoadMap4Server(battleRoom.MapUnique);
 
 
         // Replay data is given to the simulator only after LoadMap, so the recorded actions have a

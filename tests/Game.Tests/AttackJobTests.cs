@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
 using BaseTable;
 using PROTOCOL;
 using PROTOCOL.COMMON;
@@ -20,32 +21,28 @@ using Xunit;
 public class AttackJobTests
 {
 	/// <summary>
-	/// The first scene, the tables the battle reads (as DataLoadLoop loads them at login) and the
-	/// territory the game server sends after the table load: a palace and six swordmen.
+	/// The tables the battle reads, once, as DataLoadLoop loads them at login: the simulator tests'
+	/// and those of the search and the stage.
+	/// </summary>
+	static AttackJobTests()
+	{
+		RuntimeHelpers.RunClassConstructor(typeof(SimulatorBattleTests).TypeHandle);
+		string ndt = Path.Combine(EngineLoop.ResourcesPath, "ndt");
+		NDataGenericLoader.Load(Path.Combine(ndt, "groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "pvp_uilevel.txt"), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "searchcost.txt"), NrTSingleton<TableSearchCostInfo>.Instance, () => new NrSearchCostInfo(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "siegeupgradeinfo.txt"), NrTSingleton<TableSiegeUpgradeInfo>.Instance, () => new NrSiegeUpgradeInfo(), false);
+	}
+
+	/// <summary>
+	/// The first scene and the territory the game server sends after the table load: a palace and
+	/// six swordmen.
 	/// </summary>
 	static void Login()
 	{
 		EngineLoop.Reset();
 		Program.BuildFirstScene();
 		EngineLoop.Step();
-		string ndt = Path.Combine(EngineLoop.ResourcesPath, "ndt");
-		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
-		NDataGenericLoader.Load(Path.Combine(ndt, "unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo(), false);
-		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
-		NDataGenericLoader.Load(Path.Combine(ndt, "buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false);
-		NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
-		NDataGenericLoader.Load(Path.Combine(ndt, "damageweight.txt"), NrTSingleton<TableDamageWeight>.Instance, () => new NrDamageWeightInfo(), false);
-		NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
-		NDataGenericLoader.Load(Path.Combine(ndt, "battlepriority.txt"), NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "charaniinfo.txt"), NrTSingleton<TableCharAniInfo>.Instance, () => new NrCharAniInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "hitdata.txt"), NrTSingleton<TableHitInfo>.Instance, () => new NrHitInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "pvp_uilevel.txt"), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "searchcost.txt"), NrTSingleton<TableSearchCostInfo>.Instance, () => new NrSearchCostInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "siegeupgradeinfo.txt"), NrTSingleton<TableSiegeUpgradeInfo>.Instance, () => new NrSiegeUpgradeInfo(), false);
-
-
 		GS_TERRITORYINFO_NFY territory = new GS_TERRITORYINFO_NFY();
 		territory.MapUniq = 1;
 		territory.Rice = 1000;
@@ -130,5 +127,25 @@ public class AttackJobTests
 		result.DestroyPercent = 0;
 		Receive(ePACKET_ID.GS_PLUNDER_RESULT_SET_ACK, result);
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
+	}
+
+	/// <summary>
+	/// A battle's replay saved to a local file plays in SimReplayStage (as the result and GM dialogs
+	/// start it) to its end, on the same frames and hash as the battle.
+	/// </summary>
+	[Fact]
+	public void ABattlesReplayPlaysInSimReplayStageFromItsLocalFileToItsEnd()
+	{
+		AnAttackSetsUpTheSimulatorRunsTheBattleToItsEndAndOpensTheResultDialog();
+		Simulator.Simulator battle = SimBattleStage.simulator;
+		string path = Path.Combine(Path.GetTempPath(), "attack-test-replay.json");
+		Assert.Equal(string.Empty, battle.SaveReplay(path));
+		int frame = battle.curSimFrame;
+		int hash = battle.battleRoom.GetSimulatorHashValueLast();
+
+		Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(new SimReplayStage(path, true));
+		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
+		Assert.Equal(frame, SimBattleStage.battleRoom.simulator.curSimFrame);
+		Assert.Equal(hash, SimBattleStage.battleRoom.GetSimulatorHashValueLast());
 	}
 }
