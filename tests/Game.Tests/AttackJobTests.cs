@@ -18,8 +18,16 @@ using Xunit;
 /// end, and the result's answer (GS_PLUNDER_RESULT_SET_ACK) opens the result dialog.
 /// </summary>
 [Collection("Stages")]
-public class AttackJobTests
+public class AttackJobTests : IDisposable
 {
+	/// <summary>
+	/// The territory of the test's login is not left to the next test.
+	/// </summary>
+	public void Dispose()
+	{
+		NrTSingleton<CTerritory>.Instance.Initialize();
+	}
+
 	/// <summary>
 	/// The tables the battle reads, once, as DataLoadLoop loads them at login: the simulator tests'
 	/// and those of the search and the stage.
