@@ -36,6 +36,9 @@ public class QuestJobTests
 		NrReceiveGame.RegisterReceivePacketFunction();
 	}
 
+	/// <summary>
+	/// Connects to the stand-in game server and takes its territory, as the patch end brings it.
+	/// </summary>
 	static void Connect()
 	{
 		if ( GameObject.Find( "UIEventUnitInfo" ) == null )
@@ -45,22 +48,32 @@ public class QuestJobTests
 		if ( BaseNet_Game.GetInstance().GetSocket() == null )
 		{
 			Assert.True( BaseNet_Game.GetInstance().ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
-			SendPacket.GetInstance().SendObject( ePACKET_ID.GS_PATCH_END_REQ, new PROTOCOL.GAME.GS_PATCH_END_REQ() );
-			Serve( () => NrTSingleton<CTerritory>.Instance.GetMapUniq() > 0, ePACKET_ID.GS_TERRITORYINFO_NFY );
 		}
+		SendPacket.GetInstance().SendObject( ePACKET_ID.GS_PATCH_END_REQ, new PROTOCOL.GAME.GS_PATCH_END_REQ() );
+		Serve( ePACKET_ID.GS_TERRITORYINFO_NFY );
 	}
 
 	/// <summary>
-	/// Hands what the stand-in game server sends to the game's own handlers, as the main loop does,
-	/// until done says so; the login that the encrypt key starts is not part of it.
+	/// Hands what the stand-in game server sends to the game's own handler of the packet named, as
+	/// the main loop does, until that packet has come.
 	/// </summary>
-	static void Serve( Func<bool> done, params ePACKET_ID[] handled )
+	static void Serve( ePACKET_ID handled )
 	{
-		for ( int frame = 0; frame < 300 && !done(); frame++ )
+		bool done = false;
+		for ( int frame = 0; frame < 300 && !done; frame++ )
 		{
 			Thread.Sleep( 10 );
-			BaseNet_Game.GetInstance().Update( ( buffer, index, header ) => Array.IndexOf( handled, (ePACKET_ID)header.type ) < 0 ? 0 : NrReceiveGame.Receive_GamePacket( buffer, index, header ) );
+			BaseNet_Game.GetInstance().Update( ( buffer, index, header ) =>
+			{
+				if ( (ePACKET_ID)header.type != handled )
+				{
+					return 0;
+				}
+				done = true;
+				return NrReceiveGame.Receive_GamePacket( buffer, index, header );
+			} );
 		}
+		Assert.True( done );
 	}
 
 	[Fact]
@@ -73,40 +86,46 @@ public class QuestJobTests
 		quests.LoadEventTrigger( Quest );
 
 		EventTriggerManager.Instance.OnEvent( typeof( Event_UnitTrainingComplete ), 1004 );
-		Serve( () => quests.IsComplete( 0, 0, 1 ), ePACKET_ID.GS_QUEST_COMPLETE_ACK );
+		Serve( ePACKET_ID.GS_QUEST_COMPLETE_ACK );
 
 		Assert.True( quests.IsComplete( 0, 0, 1 ) );
 	}
 
 	[Fact]
-	public void AQuestBattleStartsOnTheServersAnswerAndTheBattleStageLoadsTheQuestsTriggers()
+	public void AQuestBattleStartsFromItsDialogsButtonOnTheServersAnswer()
 	{
 		Connect();
 		QuestManager quests = NrTSingleton<QuestManager>.Instance;
-		quests.SelectedQuest = string.Empty;
+		quests.SelectedQuest = Quest;
+		QuestSelectBattleStartDlg dialog = UIFormManager.Instance.OpenUIForm<QuestSelectBattleStartDlg>( "QuestSelect_BattleStart_New" );
+		GlobalFunc.battle_mode = string.Empty;
 
-		quests.StratQuest( 0, 0, 1 );
-		Serve( () => quests.SelectedQuest == Quest, ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK );
+		NkUtil.GetChild( dialog.transform, "BattleStartButton" ).gameObject.SendMessage( "OnClick" );
+		Serve( ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK );
 
 		Assert.Equal( "siege_quest", GlobalFunc.battle_mode );
+		Assert.Equal( Quest, quests.SelectedQuest );
+		Assert.Equal( 1, GlobalFunc.gs_quest_battle_enter_ack.QuestKind );
 	}
 
 	[Fact]
-	public void TheTutorialsStepsRunInTurnAndTheLastOneSendsTheQuestsCompletion()
+	public void TheTutorialsStepsRunInTurnAndTheStepThatItsDialogsButtonStartsSendsTheQuestsCompletion()
 	{
 		Connect();
 		QuestManager quests = NrTSingleton<QuestManager>.Instance;
 		quests.SetComplete( 0, 0, 1, false );
 		quests.TutorialInfo.QuestStep = 0;
+		ShieldTimeInfoDlg dialog = UIFormManager.Instance.OpenUIForm<ShieldTimeInfoDlg>( "ShieldTimeInfo", TsLoadRequest.LoadType.None );
 
 		quests.TutorialInfo.DoTutorial();
 		Assert.Equal( Quest, quests.SelectedQuest );
-		quests.TutorialInfo.DoTutorial( "Button_OK" );
-		quests.TutorialInfo.DoTutorial();
-		Assert.Equal( 3, quests.TutorialInfo.QuestStep );
-		Serve( () => quests.IsComplete( 0, 0, 1 ), ePACKET_ID.GS_QUEST_COMPLETE_ACK );
+		Assert.True( quests.TutorialInfo.IsEnableArrow );
+		NkUtil.GetChild( dialog.transform, "CloseButton" ).gameObject.SendMessage( "OnClick" );
+		Assert.Equal( 2, quests.TutorialInfo.QuestStep );
+		Serve( ePACKET_ID.GS_QUEST_COMPLETE_ACK );
 
 		Assert.True( quests.IsComplete( 0, 0, 1 ) );
+		Assert.Equal( 0, quests.TutorialInfo.QuestStep );
 	}
 
 	/// <summary>
@@ -189,7 +208,7 @@ public class QuestJobTests
 		Assert.Equal( 1, quests.TutorialInfo.QuestStep );
 
 		quests.SetComplete( 0, 0, 1, true );
-		quests.TutorialInfo.DoTutorial( "Button_OK" );
+		quests.TutorialInfo.DoTutorial( "CloseButton" );
 		Assert.Equal( 1, quests.TutorialInfo.QuestStep );
 	}
 }
