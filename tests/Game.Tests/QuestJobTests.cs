@@ -89,6 +89,9 @@ public class QuestJobTests
 		Serve( ePACKET_ID.GS_QUEST_COMPLETE_ACK );
 
 		Assert.True( quests.IsComplete( 0, 0, 1 ) );
+		Assert.Equal( Quest, quests.PrevSelectedQuest );
+		Assert.Equal( string.Empty, quests.SelectedQuest );
+		Assert.False( EventTriggerManager.Instance.IsActiveGroup( Quest ) );
 	}
 
 	[Fact]
