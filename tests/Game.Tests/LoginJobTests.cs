@@ -50,6 +50,7 @@ public class LoginJobTests
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );
 		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
+		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).Visible );
 		Assert.Equal( string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetAuthKey() );
 	}
 }
