@@ -10,11 +10,19 @@ using Xunit;
 /// the device (--id, --password) agreeing to the terms and logging in on the login panel.
 /// </summary>
 [Collection( "Stages" )]
-public class LoginJobTests
+public class LoginJobTests : IDisposable
 {
+	/// <summary> The stages' other tests start without this login's connection and territory (and it without theirs). </summary>
+	public void Dispose()
+	{
+		PROTOCOL.BaseNet_Game.GetInstance().Quit();
+		NrTSingleton<CTerritory>.Instance.Initialize();
+	}
+
 	static string Start( string password, int frames, string data = null )
 	{
 		EngineLoop.Reset();
+		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		data = data ?? Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
 		return data;
