@@ -197,7 +197,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 		BaseTable.NrUnitInfo unitInfo = NrTSingleton<global::BaseTable.TableUnitInfo>.Instance.Get(kind, (global::BaseTable.NrUnitInfoType)0);
 		if (unitInfo == null) return;
 
-		TBaseObj obj = TObjectManager.CreateUnit( 0, -1, x, y, kind, 0, 1, true, true, 1);
+		TBaseObj obj = TObjectManager.CreateUnit( 0, -1, x, y, kind, 0, 1, true, true, (int)GameDef.eBattleType.BATTLE_TYPE_4_VS_4);
 
 		unit.Create(obj);
 
@@ -221,7 +221,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 		BaseTable.NrUnitInfo unitInfo = NrTSingleton<global::BaseTable.TableUnitInfo>.Instance.Get(kind, (global::BaseTable.NrUnitInfoType)0);
 		if (unitInfo == null) return;
 
-		TBaseObj obj = TObjectManager.CreateUnit( 0, -1, x, y, kind, 0, 1, true, true, 1);
+		TBaseObj obj = TObjectManager.CreateUnit( 0, -1, x, y, kind, 0, 1, true, true, (int)GameDef.eBattleType.BATTLE_TYPE_4_VS_4);
 
 		unit.Create(obj);
 
@@ -385,7 +385,7 @@ class CVisitTerritory : NrTSingleton<CVisitTerritory>
 			BaseTable.NrBuildingInfo buildingInfo = NrTSingleton<global::BaseTable.TableBuildingInfo>.Instance.Get(building.kind, (global::BaseTable.NrBuildingInfoType)0);
 			if (buildingInfo == null) continue;
 
-			global::TBuildingObj buildingObj = TObjectManager.CreateBuilding(0, -1, building.IDX, building.cell.X, building.cell.Y, building.kind, building.subkind, building.level, true, true, 1);
+			global::TBuildingObj buildingObj = TObjectManager.CreateBuilding(0, -1, building.IDX, building.cell.X, building.cell.Y, building.kind, building.subkind, building.level, true, true, (int)GameDef.eBattleType.BATTLE_TYPE_4_VS_4);
 
 			buildingObj.kind = building.kind;
 

@@ -7,6 +7,7 @@ using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using UnityEngine;
 using ValtaNix;
+using Teldetec.Framework.Stage;
 using ValtaNix.Net.Serialization;
 using Xunit;
 
@@ -47,18 +48,25 @@ public class TerritoryTrainTests
 		if ( loaded )
 			return;
 		loaded = true;
+		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.RTS;
+		NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "pvpbuildinginfo.txt" ), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false );
+		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.RTS;
+		NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "pvpunitinfo.txt" ), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo(), false );
 		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
 		NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "unitinfo.txt" ), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo(), false );
 		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
 		NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "buildinginfo.txt" ), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false );
 		if ( NrTSingleton<TableCampCapacity>.Instance.Get( 9, 1 ) == null )
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "campcapacity.txt" ), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false );
-		string uiLevel = Path.Combine( Path.GetTempPath(), "train_pvp_uilevel.txt" );
-		File.WriteAllText( uiLevel, "[Table]\n0\tMAIN\t1\tSHOP\t0\n" );
-		NDataGenericLoader.Load( uiLevel, NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false );
+		if ( NrTSingleton<TablePvPUILevel>.Instance.GetList( 0, "MAIN" ) == null )
+			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "pvp_uilevel.txt" ), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false );
+		if ( NrTSingleton<TableUILevel>.Instance.GetList( 1, "MAIN" ) == null )
+			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "uilevel.txt" ), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel(), false );
+		if ( NrTSingleton<TableGroundInfo>.Instance.Get( 1 ) == null )
+			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "groundinfo.txt" ), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo(), false );
 	}
 
-	/// <summary> A territory of a palace, a barracks, a farm and a camp, as GS_TERRITORYINFO_NFY and GS_ALL_OBJLIST_NFY bring it. </summary>
+	/// <summary> A territory of a palace, a barracks, a farm, a camp and a rice store, as GS_TERRITORYINFO_NFY and GS_ALL_OBJLIST_NFY bring it. </summary>
 	static void EnterTerritory()
 	{
 		if ( NrReceiveGame.m_kDicReceivePacketFunction == null )
@@ -92,16 +100,96 @@ public class TerritoryTrainTests
 		}
 	}
 
-	/// <summary> Runs the frames' packet handling until the condition holds. </summary>
+	/// <summary> Runs frames (the main framework's packet handling and stage, and the territory stage's automatic training) until the condition holds. </summary>
 	static void RunUntil( System.Func<bool> done )
 	{
 		for ( int frame = 0; frame < 200 && !done(); frame++ )
 		{
 			Thread.Sleep( 10 );
+			EngineLoop.Step();
 			NrTSingleton<NrUpdateProcessor>.Instance.MainUpdate();
+			StageSystem.Update();
+			NrTSingleton<AutoUnitMakeManager>.Instance.Update();
 		}
 	}
 
+	/// <summary> The first scene's UI root, and the click handlers that the dialogs look up there. </summary>
+	static void UIEvents( params System.Type[] handlers )
+	{
+		if ( GameObject.Find( "UI Root (2D)" ) == null )
+		{
+			GameObject camera = new GameObject( "Cam05_NGUI" );
+			camera.transform.parent = new GameObject( "UI Root (2D)" ).transform;
+			new GameObject( "Anchor" ).transform.parent = camera.transform;
+		}
+		GameObject uiEvent = GameObject.Find( "UIEvent" ) ?? new GameObject( "UIEvent" );
+		foreach ( System.Type handler in handlers )
+		{
+			if ( GameObject.Find( handler.Name ) == null )
+			{
+				GameObject handlerObject = new GameObject( handler.Name );
+				handlerObject.transform.parent = uiEvent.transform;
+				handlerObject.AddComponent( handler );
+			}
+		}
+	}
+
+	[Fact]
+	public void VisitingAFriendFromTheFriendMenuShowsTheTerritoryTheServerSends()
+	{
+		EnterTerritory();
+		Connect();
+		UIEvents( typeof( UIEventCommon ), typeof( UIEventFriend ) );
+		FriendSubMenuDlg menu = UIFormManager.Instance.OpenUIForm<FriendSubMenuDlg>( "FriendSubMenu_New", TsLoadRequest.LoadType.None, "UI Root (2D)" );
+		FRIEND_INFO friend = new FRIEND_INFO();
+		friend.i64FriendUID = 10002;
+		menu.SetData( friend );
+
+		menu.GetControl<UIButtonEx>( "Button_MoveFriend" ).SendMessage( "OnClick" );
+		RunUntil( () => Scene.CurScene == Scene.Type.VISIT_TERRITORY && UIFormManager.Instance.FindUIForm<LoadingDlg>( "LoadingNew" ) == null );
+
+		Assert.Equal( 10002, NrTSingleton<CVisitTerritory>.Instance.UID );
+		Assert.Equal( 10, NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 102L ).kind );
+		Assert.NotNull( NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 101L ).buildingObj );
+		BaseNet_Game.GetInstance().Quit();
+	}
+
+	[Fact]
+	public void AutomaticTrainingAsksTheBarracksForTheMissingSwordmenAndTheServersAnswerQueuesThem()
+	{
+		EnterTerritory();
+		Connect();
+		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L );
+		GS_AUTO_MAKE_UNIT_INFO_NFY targets = new GS_AUTO_MAKE_UNIT_INFO_NFY();
+		targets.mode = 1;
+		targets.unitkind = Slots( 1004 );
+		targets.unitnum = Slots( 3 );
+		Receive( ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, targets );
+
+		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity( true );
+		RunUntil( () => barracks.getUnitTrainingWorker().getTrainingUnitKindNum() > 0 );
+
+		Assert.Equal( 3, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
+		Assert.Equal( 980, NrTSingleton<CTerritory>.Instance.GetRice() );
+		BaseNet_Game.GetInstance().Quit();
+	}
+
+	[Fact]
+	public void CollectingAFarmFromItsMenuAsksTheServerAndTakesItsRiceTotal()
+	{
+		EnterTerritory();
+		Connect();
+		UIEvents();
+		CTerritoryBuilding farm = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L );
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( farm.buildingObj );
+		SelectBuildingDlg menu = UIFormManager.Instance.OpenUIForm<SelectBuildingDlg>( "SelectBuilding", TsLoadRequest.LoadType.None );
+
+		menu.OnClickCollect();
+		RunUntil( () => NrTSingleton<CTerritory>.Instance.GetRice() != 1000 );
+
+		Assert.Equal( 1060, NrTSingleton<CTerritory>.Instance.GetRice() );
+		BaseNet_Game.GetInstance().Quit();
+	}
 
 	static int[] Slots( params int[] values )
 	{
@@ -111,7 +199,7 @@ public class TerritoryTrainTests
 	}
 
 	[Fact]
-	public void TheTrainingAnswerRebuildsTheBarracksQueueUpToTheFirstEmptySlot()
+	public void TheTrainingAnswersRebuildTheBarracksQueueUpToTheFirstEmptySlotAndAddTheFinishedUnits()
 	{
 		EnterTerritory();
 		TerritoryUnitTrainingWorker worker = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).getUnitTrainingWorker();
@@ -137,12 +225,47 @@ public class TerritoryTrainTests
 		Assert.Equal( 3 * 30 + 2 * 60, worker.GetTotalTrainingTime() );
 		int horse = 0;
 		Assert.Equal( 3 * 20 + 2 * 40, worker.GetAllTrainingUnitCost( ref horse ) );
+
+		// Off screen (the territory stage not entered) the camp's units are counted without scene objects.
+		NrTSingleton<CTerritory>.Instance.bAbleCampUnitObject = false;
+		GS_UNIT_TRAINING_COMPLETED_NFY completed = new GS_UNIT_TRAINING_COMPLETED_NFY();
+		completed.buildID = 2;
+		completed.unitKind_training = Slots( 1005 );
+		completed.unitNum_training = Slots( 2 );
+		completed.unitNum = 1;
+		UNIT_INFO swordmen = new UNIT_INFO();
+		swordmen.i32UnitKind = 1004;
+		swordmen.i32Cnt = 3;
+		Receive( ePACKET_ID.GS_UNIT_TRAINING_COMPLETED_NFY, completed, swordmen );
+		Assert.Equal( 1, worker.getTrainingUnitKindNum() );
+		Assert.Equal( 2, worker.GetTrainingUnitNum( 1005 ) );
+		Assert.Equal( 3, NrTSingleton<CTerritory>.Instance.GetUnitCount( 1004 ) );
+		NrTSingleton<CTerritory>.Instance.bAbleCampUnitObject = true;
+	}
+
+	[Fact]
+	public void AFarmCollectsOnlyBelowTheRiceStoreAndOnlyASuccessfulAnswerSetsTheRice()
+	{
+		EnterTerritory();
+		CTerritoryBuilding farm = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L );
+		Assert.True( farm.IsCollect() );
+
+		GS_PRODUCTION_ACK collected = new GS_PRODUCTION_ACK();
+		collected.BIDX = 3;
+		collected.TotalResourceCnt = 2000;
+		Receive( ePACKET_ID.GS_PRODUCTION_ACK, collected );
+		Assert.Equal( 2000, NrTSingleton<CTerritory>.Instance.GetRice() );
+		Assert.False( farm.IsCollect() );
+
+		collected.Result = 1;
+		collected.TotalResourceCnt = 10;
+		Receive( ePACKET_ID.GS_PRODUCTION_ACK, collected );
+		Assert.Equal( 2000, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 
 	[Fact]
 	public void TrainingAdvancesOnTheThreeMinuteGridAndCountsOnlyTheUnitsFinishedInQueueOrder()
 	{
-		LoadTables();
 		long now = PublicMethod.time();
 		TerritoryUnitTrainingWorker worker = new TerritoryUnitTrainingWorker();
 		worker.Set( now - 100, now - 100 );
