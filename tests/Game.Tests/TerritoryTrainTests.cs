@@ -166,8 +166,11 @@ public class TerritoryTrainTests
 		targets.unitnum = Slots( 3 );
 		Receive( ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, targets );
 
+		// The territory stage turns automatic training on while it is entered and off on leaving.
 		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity( true );
 		RunUntil( () => barracks.getUnitTrainingWorker().getTrainingUnitKindNum() > 0 );
+
+		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity( false );
 
 		Assert.Equal( 3, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( 980, NrTSingleton<CTerritory>.Instance.GetRice() );
