@@ -12,8 +12,16 @@ using ValtaNix.Net.Serialization;
 using Xunit;
 
 [Collection( "Stages" )]
-public class TerritoryTrainTests
+public class TerritoryTrainTests : System.IDisposable
 {
+	/// <summary> The stages' other tests start without this test's link, automatic training or hidden camp. </summary>
+	public void Dispose()
+	{
+		BaseNet_Game.GetInstance().Quit();
+		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity( false );
+		NrTSingleton<CTerritory>.Instance.bAbleCampUnitObject = true;
+	}
+
 	/// <summary> Hands a packet to the game's receive handlers as the server's frame would. </summary>
 	static void Receive( ePACKET_ID id, params object[] parts )
 	{
@@ -151,7 +159,6 @@ public class TerritoryTrainTests
 		Assert.Equal( 10002, NrTSingleton<CVisitTerritory>.Instance.UID );
 		Assert.Equal( 10, NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 102L ).kind );
 		Assert.NotNull( NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 101L ).buildingObj );
-		BaseNet_Game.GetInstance().Quit();
 	}
 
 	[Fact]
@@ -170,11 +177,9 @@ public class TerritoryTrainTests
 		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity( true );
 		RunUntil( () => barracks.getUnitTrainingWorker().getTrainingUnitKindNum() > 0 );
 
-		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity( false );
 
 		Assert.Equal( 3, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( 980, NrTSingleton<CTerritory>.Instance.GetRice() );
-		BaseNet_Game.GetInstance().Quit();
 	}
 
 	[Fact]
@@ -191,7 +196,6 @@ public class TerritoryTrainTests
 		RunUntil( () => NrTSingleton<CTerritory>.Instance.GetRice() != 1000 );
 
 		Assert.Equal( 1060, NrTSingleton<CTerritory>.Instance.GetRice() );
-		BaseNet_Game.GetInstance().Quit();
 	}
 
 	static int[] Slots( params int[] values )
@@ -243,7 +247,6 @@ public class TerritoryTrainTests
 		Assert.Equal( 1, worker.getTrainingUnitKindNum() );
 		Assert.Equal( 2, worker.GetTrainingUnitNum( 1005 ) );
 		Assert.Equal( 3, NrTSingleton<CTerritory>.Instance.GetUnitCount( 1004 ) );
-		NrTSingleton<CTerritory>.Instance.bAbleCampUnitObject = true;
 	}
 
 	[Fact]
