@@ -3,6 +3,7 @@
 // and adds a component when one is asked for, so that the code that binds to it can run.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine
 {
@@ -110,6 +111,17 @@ namespace UnityEngine
 				}
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
+			// As Unity's serializer does, a serialized field of a [Serializable] class (or a List)
+			// is never null on a component.
+			foreach (FieldInfo field in componentType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				Type type = field.FieldType;
+				if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && field.GetValue(component) == null && type.IsDefined(typeof(SerializableAttribute), false)
+					&& (!type.IsGenericType || type.GetGenericTypeDefinition() == typeof(List<>)) && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
+				{
+					field.SetValue(component, Activator.CreateInstance(type));
+				}
+			}
 			component.m_GameObject = this;
 			ComponentList.Add(component);
 			EngineLoop.Added(component);

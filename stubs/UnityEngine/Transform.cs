@@ -8,6 +8,9 @@ namespace UnityEngine
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> Children = new List<Transform>();
+		// A blank prefab still has a finite tree: of the numbered children (Slot01, Slot02, ...) that
+		// the code binds until one is missing, a placeholder makes the first MaxNumberedBlanks.
+		private const int MaxNumberedBlanks = 64;
 		private Transform m_Parent;
 		private Vector3 m_LocalPosition = Vector3.zero;
 		private Quaternion m_LocalRotation = Quaternion.identity;
@@ -70,11 +73,21 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			// A placeholder makes its blank children on lookup, by index as by name.
-			while (gameObject.IsPlaceholder && Children.Count <= index)
+			while (Children.Count <= index && MakesBlank(string.Format("Child{0}", Children.Count)))
 			{
 				Find(string.Format("Child{0}", Children.Count));
 			}
 			return Children[index];
+		}
+
+		private bool MakesBlank(string name)
+		{
+			return gameObject.IsPlaceholder && (!Numbered(name) || Children.FindAll(c => Numbered(c.name)).Count < MaxNumberedBlanks);
+		}
+
+		private static bool Numbered(string name)
+		{
+			return name.Length > 0 && char.IsDigit(name[name.Length - 1]);
 		}
 
 		public IEnumerator GetEnumerator()
@@ -96,7 +109,7 @@ namespace UnityEngine
 						break;
 					}
 				}
-				if (next == null && t.gameObject.IsPlaceholder)
+				if (next == null && t.MakesBlank(part))
 				{
 					GameObject blank = new GameObject(part);
 					blank.IsPlaceholder = true;

@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection( "Stages" )]
+public class DialogsTests
+{
+	/// <summary> Their Open reads what their opener sets first: the territory and its selected building, the help
+	/// or event row, the battle's units, the quests, the conquest targets, the day's attendance. </summary>
+	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "BeaconRecordDlg", "BuildSelectDlg", "ConquestInfoDlg",
+		"AttendanceDlg", "ConquestDlg", "PVP_QuestSelectBattleStartDlg",
+		"HelpInfoCashDlg", "HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "MoneyPromotionDlg",
+		"PVP_RankingStartDlg", "QuestSelectDlg", "RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
+
+	/// <summary> Their binding walks the children their prefab has (a blank placeholder has none), or a UI table's
+	/// rows the data folder does not ship yet; BoardWriteDlg's input needs its prefab's label. </summary>
+	static readonly string[] BindNeedsItsPrefab = { "PVP_MainUIDlg", "SubMainDlg", "PVP_PartyInviteDlg", "PVP_BuildSelectDlg",
+		"BridgemodeDlg", "BoardWriteDlg" };
+
+	[Fact]
+	public void EveryDialogOpensOverItsPlaceholderBindsAndCloses()
+	{
+		// The running program: the first scene, with the dialogs' UIEvent handlers, started.
+		if ( GameObject.Find( "UIEvent" ) == null )
+			Program.Main( new[] { "--frames", "3", "--data", System.IO.Path.Combine( System.IO.Path.GetTempPath(), "player-test-data" ) } );
+		UIFormManager manager = UIFormManager.Instance;
+		MethodInfo get = typeof( UIFormManager ).GetMethod( "GetUIForm" );
+		var failed = new List<string>();
+		var types = typeof( UIForm ).Assembly.GetTypes().Where( t => t.IsSubclassOf( typeof( UIForm ) ) && !t.IsAbstract && !t.ContainsGenericParameters );
+		foreach ( Type type in types.Where( t => !OpenNeedsItsOpenersState.Contains( t.Name ) && !BindNeedsItsPrefab.Contains( t.Name ) ) )
+		{
+			try
+			{
+				UIForm form = (UIForm)get.MakeGenericMethod( type ).Invoke( manager, new object[] { "Sweep_" + type.Name, "UI Root (2D)", TsLoadRequest.LoadType.None } );
+				form.Open();
+				bool opened = form.Visible;
+				form.Close();
+				// A form whose Close deletes it leaves the manager instead.
+				List<UIForm> kept;
+				bool registered = manager.hash_UIFormInst.TryGetValue( type, out kept ) && kept.Remove( form );
+				if ( !opened || ( registered && form.Visible ) )
+					failed.Add( type.Name + ( opened ? " stays open" : " does not open" ) );
+			}
+			catch ( TargetInvocationException e )
+			{
+				failed.Add( type.Name + ": " + e.InnerException );
+			}
+			catch ( Exception e )
+			{
+				failed.Add( type.Name + ": " + e );
+			}
+		}
+		Assert.True( types.Count() > 150 );
+		Assert.Empty( failed );
+	}
+}
