@@ -8,24 +8,27 @@ using Xunit;
 [Collection( "Stages" )]
 public class DialogsTests
 {
-	/// <summary> Their Open reads what their opener sets first: the territory and its selected building, the help
-	/// or event row, the battle's units, the quests, the conquest targets, the day's attendance. </summary>
-	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "BeaconRecordDlg", "BuildSelectDlg", "ConquestInfoDlg",
-		"AttendanceDlg", "ConquestDlg", "PVP_QuestSelectBattleStartDlg",
-		"HelpInfoCashDlg", "HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "MoneyPromotionDlg",
-		"PVP_RankingStartDlg", "QuestSelectDlg", "RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
+	/// <summary> Their Open reads what their opener sets first (the selected building, the help row, the quest and
+	/// tutorial state: AttendanceDlg closes itself in the tutorial) or table rows
+	/// that the data folder does not ship yet (search cost, UI level, siege, conquest, ranking event, quest
+	/// line, PvP unit rows; ConquestDlg's slots for the stand-in's conquest targets). </summary>
+	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "AttendanceDlg", "PVP_QuestSelectBattleStartDlg", "ConquestDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
+		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
+		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
 
-	/// <summary> Their binding walks the children their prefab has (a blank placeholder has none), or a UI table's
-	/// rows the data folder does not ship yet; BoardWriteDlg's input needs its prefab's label. </summary>
-	static readonly string[] BindNeedsItsPrefab = { "PVP_MainUIDlg", "SubMainDlg", "PVP_PartyInviteDlg", "PVP_BuildSelectDlg",
-		"BridgemodeDlg", "BoardWriteDlg" };
+	/// <summary> Their binding walks the children their prefab has (a blank placeholder has none) or a UI table's
+	/// rows; BoardWriteDlg's input needs its prefab's label. </summary>
+	static readonly string[] BindNeedsItsPrefab = { "BeaconRecordDlg", "BoardWriteDlg", "BridgemodeDlg", "PVP_BuildSelectDlg",
+		"PVP_MainUIDlg", "PVP_PartyInviteDlg", "SubMainDlg" };
 
 	[Fact]
 	public void EveryDialogOpensOverItsPlaceholderBindsAndCloses()
 	{
-		// The running program: the first scene, with the dialogs' UIEvent handlers, started.
-		if ( GameObject.Find( "UIEvent" ) == null )
-			Program.Main( new[] { "--frames", "3", "--data", System.IO.Path.Combine( System.IO.Path.GetTempPath(), "player-test-data" ) } );
+		// The running program, logged in (as LoginJobTests does) to the stand-in's territory.
+		EngineLoop.Reset();
+		string data = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "dialogs-test-" + Guid.NewGuid().ToString( "N" ) );
+		foreach ( int frames in new[] { 240, 150 } )
+			Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", "1111" } );
 		UIFormManager manager = UIFormManager.Instance;
 		MethodInfo get = typeof( UIFormManager ).GetMethod( "GetUIForm" );
 		var failed = new List<string>();
@@ -44,13 +47,9 @@ public class DialogsTests
 				if ( !opened || ( registered && form.Visible ) )
 					failed.Add( type.Name + ( opened ? " stays open" : " does not open" ) );
 			}
-			catch ( TargetInvocationException e )
-			{
-				failed.Add( type.Name + ": " + e.InnerException );
-			}
 			catch ( Exception e )
 			{
-				failed.Add( type.Name + ": " + e );
+				failed.Add( type.Name + ": " + ( e is TargetInvocationException ? e.InnerException : e ) );
 			}
 		}
 		Assert.True( types.Count() > 150 );

@@ -39,6 +39,24 @@ public class UIFormManagerTests
 	}
 
 	[Fact]
+	public void AMessageBoxOpensAndItsOkRunsTheBoundCallbackWithItsUserDataAndClosesIt()
+	{
+		BuildUIRoot();
+		var answers = new List<string>();
+
+		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_TYPE2, data => answers.Add( data ), null, "title", "contents", "user data" );
+		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" );
+
+		Assert.True( box.Visible );
+		Assert.Equal( "contents", box.GetControl<UILabel>( "Label_Contents" ).text );
+
+		box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+
+		Assert.Equal( new[] { "user data" }, answers );
+		Assert.False( box.Visible );
+	}
+
+	[Fact]
 	public void EscapeClosesOnlyTheNewestFormAndOnlyWhenItIsAPopup()
 	{
 		BuildUIRoot();
