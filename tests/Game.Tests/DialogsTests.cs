@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+[Collection( "Stages" )]
+public class DialogsTests
+{
+	/// <summary> Their Open reads what their opener sets first (the selected building, the help row, the quest and
+	/// tutorial state: AttendanceDlg closes itself in the tutorial) or table rows
+	/// that the data folder does not ship yet (search cost, UI level, siege, conquest, ranking event, quest
+	/// line, PvP unit rows; ConquestDlg's slots for the stand-in's conquest targets). </summary>
+	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "AttendanceDlg", "PVP_QuestSelectBattleStartDlg", "ConquestDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
+		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
+		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
+
+	/// <summary> Their binding walks the children their prefab has (a blank placeholder has none) or a UI table's
+	/// rows; BoardWriteDlg's input needs its prefab's label. </summary>
+	static readonly string[] BindNeedsItsPrefab = { "BeaconRecordDlg", "BoardWriteDlg", "BridgemodeDlg", "PVP_BuildSelectDlg",
+		"PVP_MainUIDlg", "PVP_PartyInviteDlg", "SubMainDlg" };
+
+	[Fact]
+	public void EveryDialogOpensOverItsPlaceholderBindsAndCloses()
+	{
+		// The running program, logged in (as LoginJobTests does) to the stand-in's territory.
+		EngineLoop.Reset();
+		string data = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "dialogs-test-" + Guid.NewGuid().ToString( "N" ) );
+		foreach ( int frames in new[] { 240, 150 } )
+			Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", "1111" } );
+		UIFormManager manager = UIFormManager.Instance;
+		MethodInfo get = typeof( UIFormManager ).GetMethod( "GetUIForm" );
+		var failed = new List<string>();
+		var types = typeof( UIForm ).Assembly.GetTypes().Where( t => t.IsSubclassOf( typeof( UIForm ) ) && !t.IsAbstract && !t.ContainsGenericParameters );
+		foreach ( Type type in types.Where( t => !OpenNeedsItsOpenersState.Contains( t.Name ) && !BindNeedsItsPrefab.Contains( t.Name ) ) )
+		{
+			try
+			{
+				UIForm form = (UIForm)get.MakeGenericMethod( type ).Invoke( manager, new object[] { "Sweep_" + type.Name, "UI Root (2D)", TsLoadRequest.LoadType.None } );
+				form.Open();
+				bool opened = form.Visible;
+				form.Close();
+				// A form whose Close deletes it leaves the manager instead.
+				List<UIForm> kept;
+				bool registered = manager.hash_UIFormInst.TryGetValue( type, out kept ) && kept.Remove( form );
+				if ( !opened || ( registered && form.Visible ) )
+					failed.Add( type.Name + ( opened ? " stays open" : " does not open" ) );
+			}
+			catch ( Exception e )
+			{
+				failed.Add( type.Name + ": " + ( e is TargetInvocationException ? e.InnerException : e ) );
+			}
+		}
+		Assert.True( types.Count() > 150 );
+		Assert.Empty( failed );
+	}
+}
