@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's UnityEngine.AudioSource: an audio source; nothing plays.
+// Stand-in for the Unity engine's UnityEngine.AudioSource: an audio source; nothing is heard, but it
+// reports whether it was set playing (Play) or stopped (Stop, Pause).
 namespace UnityEngine
 {
 	public class AudioSource : Behaviour
@@ -19,21 +20,21 @@ namespace UnityEngine
 
 		public float maxDistance { get; set; } = 500f;
 
-		public bool isPlaying
-		{
-			get { return false; }
-		}
+		public bool isPlaying { get; private set; }
 
 		public void Play()
 		{
+			isPlaying = true;
 		}
 
 		public void Stop()
 		{
+			isPlaying = false;
 		}
 
 		public void Pause()
 		{
+			isPlaying = false;
 		}
 
 		public void PlayOneShot(AudioClip clip, float volumeScale)
