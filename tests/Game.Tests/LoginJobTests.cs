@@ -1,0 +1,55 @@
+using System;
+using System.IO;
+using Teldetec.Framework.Stage;
+using UnityEngine;
+using ValtaNix;
+using Xunit;
+
+/// <summary>
+/// The login as a new user does it: the Player started against the stand-ins, with the player at
+/// the device (--id, --password) agreeing to the terms and logging in on the login panel.
+/// </summary>
+[Collection( "Stages" )]
+public class LoginJobTests
+{
+	static string Start( string password, int frames, string data = null )
+	{
+		EngineLoop.Reset();
+		data = data ?? Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
+		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
+		return data;
+	}
+
+	/// <summary>
+	/// The first start patches the tables; the second, on the patched data, also takes the
+	/// territory and its buildings that the game stand-in sends after the table load.
+	/// </summary>
+	[Fact]
+	public void TheLoginGoesThroughTheAuthAndGameServersToThePatchTheTableLoadAndTheTerritory()
+	{
+		MonoPatch.patch_completed = false;
+
+		string data = Start( "1111", 240 );
+
+		Assert.True( MonoPatch.patch_completed );
+		Assert.Equal( "10001", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
+
+		MonoPatch.patch_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		Start( "1111", 150, data );
+
+		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
+		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
+	}
+
+	[Fact]
+	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheLoginPanelWaitsAgain()
+	{
+		Start( "wrong", 60 );
+
+		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
+		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
+		Assert.Equal( string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetAuthKey() );
+	}
+}
