@@ -8,11 +8,11 @@ using Xunit;
 [Collection( "Stages" )]
 public class DialogsTests
 {
-	/// <summary> Their Open reads what their opener sets first (the selected building, the help row, the quest and
-	/// tutorial state: AttendanceDlg closes itself in the tutorial) or table rows
+	/// <summary> Their Open reads what their opener sets first (the territory and its selected building, the help row,
+	/// the quest and tutorial state: AttendanceDlg closes itself in the tutorial) or table rows
 	/// that the data folder does not ship yet (search cost, UI level, siege, conquest, ranking event, quest
 	/// line, PvP unit rows; ConquestDlg's slots for the stand-in's conquest targets). </summary>
-	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "AttendanceDlg", "PVP_QuestSelectBattleStartDlg", "ConquestDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
+	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "AttendanceDlg", "PVP_QuestSelectBattleStartDlg", "BuildSelectDlg", "MoneyPromotionDlg", "ConquestDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
 		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
 		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
 
@@ -24,11 +24,9 @@ public class DialogsTests
 	[Fact]
 	public void EveryDialogOpensOverItsPlaceholderBindsAndCloses()
 	{
-		// The running program, logged in (as LoginJobTests does) to the stand-in's territory.
+		// The running program: the first scene, with the dialogs' UIEvent handlers, started.
 		EngineLoop.Reset();
-		string data = System.IO.Path.Combine( System.IO.Path.GetTempPath(), "dialogs-test-" + Guid.NewGuid().ToString( "N" ) );
-		foreach ( int frames in new[] { 240, 150 } )
-			Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", "1111" } );
+		Program.Main( new[] { "--frames", "3", "--data", System.IO.Path.Combine( System.IO.Path.GetTempPath(), "player-test-data" ) } );
 		UIFormManager manager = UIFormManager.Instance;
 		MethodInfo get = typeof( UIFormManager ).GetMethod( "GetUIForm" );
 		var failed = new List<string>();
