@@ -1724,7 +1724,7 @@ namespace Simulator
 			revealerList.RemoveAll(r => r.endTime <= elapsedTime);
 			unitList.UpdateRemoveUnit();
 
-			if (isBattleRun)
+			if (isBattleRun && !isEndGame)
 				lastSecPlayTime = elapsedTime - readyWaitTime;
 
 			CheckEndGame();
@@ -1796,7 +1796,6 @@ namespace Simulator
 				return;
 			winTeam = winTeamID;
 			isEndGame = true;
-			isBattleRun = false;
 			simBattleViewer.PlayBattleEndSound(winTeamID);
 		}
 

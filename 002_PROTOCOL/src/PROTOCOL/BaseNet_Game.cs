@@ -102,6 +102,7 @@ namespace PROTOCOL
 			}
 			try
 			{
+				Dispatch(receive);
 				while (m_kSocket != null && m_kSocket.Available > 0)
 				{
 					m_iRecvSize += m_kSocket.Receive(m_btRecvBuffer, m_iRecvSize, m_btRecvBuffer.Length - m_iRecvSize, SocketFlags.None);
@@ -120,25 +121,24 @@ namespace PROTOCOL
 
 		private void Dispatch(Func<byte[], int, PacketHeader, int> receive)
 		{
-			int index = 0;
 			RawSerializer serializer = new RawSerializer(typeof(PacketHeader), false);
-			while (m_iRecvSize - index >= PacketHeader.SIZE)
+			while (m_iRecvSize >= PacketHeader.SIZE)
 			{
 				PacketHeader header = new PacketHeader();
-				serializer.Deserialize(ref header, new MemoryStream(m_btRecvBuffer, index, PacketHeader.SIZE));
-				if (m_iRecvSize - index < header.size)
+				serializer.Deserialize(ref header, new MemoryStream(m_btRecvBuffer, 0, PacketHeader.SIZE));
+				if (m_iRecvSize < header.size)
 				{
 					break;
 				}
-				receive(m_btRecvBuffer, index + PacketHeader.SIZE, header);
-				index += header.size;
-				if (m_iRecvSize == 0)
-				{
-					return;
-				}
+				// Each packet gets its own bytes and leaves the buffer before its handler runs: a
+				// handler may keep its reader for later (the battle packet the battle stage reads
+				// once it loads), and one that fails holds up none after it.
+				byte[] packet = new byte[header.size];
+				Buffer.BlockCopy(m_btRecvBuffer, 0, packet, 0, header.size);
+				m_iRecvSize -= header.size;
+				Buffer.BlockCopy(m_btRecvBuffer, header.size, m_btRecvBuffer, 0, m_iRecvSize);
+				receive(packet, PacketHeader.SIZE, header);
 			}
-			Buffer.BlockCopy(m_btRecvBuffer, index, m_btRecvBuffer, 0, m_iRecvSize - index);
-			m_iRecvSize -= index;
 		}
 	}
 }
