@@ -152,4 +152,21 @@ public class AttackJobTests : IDisposable
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
 	}
+
+	/// <summary>
+	/// The search costs the search cost table's rice of the palace's level (300 at level 1): with
+	/// less, the attack button shows its message and starts no search.
+	/// </summary>
+	[Fact]
+	public void WithLessRiceThanTheSearchCostTheAttackButtonStartsNoSearch()
+	{
+		Login();
+		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
+		NrTSingleton<CTerritory>.Instance.SetRice(299, null, false);
+
+		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
+
+		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
+		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
+	}
 }
