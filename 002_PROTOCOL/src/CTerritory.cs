@@ -4114,7 +4114,8 @@ class CTerritory : NrTSingleton<CTerritory>
     }
 
     /// <summary>
-    /// Cash shares the rice maximum and spar shares the wood maximum. Unknown types give 0.
+    /// Cash and a farm's collect share the rice maximum, spar and a lumber mill's collect the wood
+    /// maximum, a horse house's collect the horses'. Unknown types give 0.
     /// </summary>
     public int GetMaxResource(GameDef.eResourceType type)
     {
