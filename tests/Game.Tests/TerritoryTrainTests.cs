@@ -206,7 +206,7 @@ public class TerritoryTrainTests : System.IDisposable
 	}
 
 	[Fact]
-	public void TheTrainingAnswersRebuildTheBarracksQueueUpToTheFirstEmptySlotAndAddTheFinishedUnits()
+	public void TheTrainingAnswersRebuildTheBarracksQueueUpToTheFirstEmptySlotPauseItAndAddTheFinishedUnits()
 	{
 		EnterTerritory();
 		TerritoryUnitTrainingWorker worker = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).getUnitTrainingWorker();
@@ -232,6 +232,15 @@ public class TerritoryTrainTests : System.IDisposable
 		Assert.Equal( 3 * 30 + 2 * 60, worker.GetTotalTrainingTime() );
 		int horse = 0;
 		Assert.Equal( 3 * 20 + 2 * 40, worker.GetAllTrainingUnitCost( ref horse ) );
+
+		GS_UNIT_TRAINING_STOP_ACK stopped = new GS_UNIT_TRAINING_STOP_ACK();
+		stopped.buildID = 2;
+		Receive( ePACKET_ID.GS_UNIT_TRAINING_STOP_ACK, stopped );
+		Assert.True( worker.isStopped() );
+		GS_UNIT_TRAINING_RESTART_ACK restarted = new GS_UNIT_TRAINING_RESTART_ACK();
+		restarted.buildID = 2;
+		Receive( ePACKET_ID.GS_UNIT_TRAINING_RESTART_ACK, restarted );
+		Assert.False( worker.isStopped() );
 
 		// Off screen (the territory stage not entered) the camp's units are counted without scene objects.
 		NrTSingleton<CTerritory>.Instance.bAbleCampUnitObject = false;
