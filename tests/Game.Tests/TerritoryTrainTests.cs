@@ -259,11 +259,16 @@ public class TerritoryTrainTests : System.IDisposable
 	}
 
 	[Fact]
-	public void AFarmCollectsOnlyBelowTheRiceStoreAndOnlyASuccessfulAnswerSetsTheRice()
+	public void AFarmGrowsByTheServersCountCollectsOnlyBelowTheRiceStoreAndOnlyASuccessfulAnswerSetsTheRice()
 	{
 		EnterTerritory();
 		CTerritoryBuilding farm = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L );
 		Assert.True( farm.IsCollect() );
+		GS_COLLECTINFO_NFY grown = new GS_COLLECTINFO_NFY();
+		grown.BIDX = 3;
+		grown.CollectCnt = 40;
+		Receive( ePACKET_ID.GS_COLLECTINFO_NFY, grown );
+		Assert.Equal( 40, farm.CollectCount );
 
 		GS_PRODUCTION_ACK collected = new GS_PRODUCTION_ACK();
 		collected.BIDX = 3;

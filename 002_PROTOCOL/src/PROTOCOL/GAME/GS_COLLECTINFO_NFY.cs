@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_COLLECTINFO_NFY
 	{
-		public int BIDX;
+		public long BIDX;
 		public long CollectCnt;
 	}
 }

@@ -3,7 +3,7 @@ namespace PROTOCOL.GAME
 	public class GS_TIMESUBTRACT_UNITTRAINING_ACK
 	{
 		public int result;
-		public int buildID;
+		public long buildID;
 		public long beginTrainingTime_new;
 		public long latestTrainingCompleted_new;
 	}
