@@ -57,6 +57,12 @@ public static class Program
 		for ( int frame = 0; frame < frames && !EngineLoop.QuitRequested; frame++ )
 		{
 			EngineLoop.Step();
+			// The device's video view: with no picture here a movie ends at once, and it says so as
+			// the video plug-in does, by MainFramework's AudioPlay ("0": not muted).
+			if ( NrTSingleton<MoviePlayer>.Instance.IsPlaying() )
+			{
+				GameObject.Find( "@MainFrameWork" ).SendMessage( "AudioPlay", "0" );
+			}
 			user.Tap();
 			Thread.Sleep( TimeSpan.FromSeconds( EngineLoop.FixedStep ) );
 		}

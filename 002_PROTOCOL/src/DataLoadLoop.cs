@@ -338,7 +338,7 @@ public static class DataLoadLoop
 
 		// The mode screen opens only after the server has been told the assets are ready.
 		SelectModeDlg dlg = UIFormManager.Instance.GetUIForm<SelectModeDlg>("SelectMode_New");
-		dlg.gameObject.SetActive(true);
+		dlg.Open();
 
 		// The last value yielded is true rather than null.
 		yield return true;

@@ -5,7 +5,8 @@ using UnityEngine;
 /// <summary>
 /// Holds the head-up displays (HP bars, labels, gauges) that float over the map's objects. Init,
 /// run once at start, makes their persistent root under the NGUI camera's anchor, so they draw with
-/// the UI. The pool starts empty at CreateHeadUpPool and fills as head-ups are given back.
+/// the UI. The pool starts empty at CreateHeadUpPool, which then lets the preload begin
+/// (PreLoadingSettings.InitializeComplete), and fills as head-ups are given back.
 /// GetHeadUp gives an object its head-up of a name (the prefab Prefabs/UI/HeadUp/NAME), one per
 /// object and name, hung under the object so that it moves with it; given back, it waits inactive
 /// under the root for the next one of that name.
@@ -46,6 +47,7 @@ public class HeadUpManager : NrTSingleton<HeadUpManager>
 	public IEnumerator CreateHeadUpPool( bool useCoroutine )
 	{
 		Init();
+		PreLoadingSettings.Instance.InitializeComplete = true;
 		yield break;
 	}
 

@@ -65,7 +65,8 @@ public class PreLoadingSettings : MonoBehaviour
 	public bool NextPackLoad
 	{
 		get { return bNextPackLoad; }
-		set { bNextPackLoad = value; }
+		// The last pack's completion (or no pack to wait for) completes all packs.
+		set { bNextPackLoad = value; bAllPackComplete = PackStep >= iPackMaxCnt && (value || iPackMaxCnt == 0); }
 	}
 
 	private bool					bInitializeComplete = false;
@@ -143,8 +144,8 @@ public class PreLoadingSettings : MonoBehaviour
 			yield return true;
 		}
 
-		// AllPackComplete is set elsewhere; unit loading waits for it so that singles do not start
-		// while the last pack is still loading.
+		// AllPackComplete is set when the last pack's completion sets NextPackLoad; unit loading
+		// waits for it so that singles do not start while the last pack is still loading.
 		while(AllPackComplete == false) {
 			yield return true;
 		}
