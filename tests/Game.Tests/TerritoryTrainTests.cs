@@ -206,7 +206,7 @@ public class TerritoryTrainTests : System.IDisposable
 	}
 
 	[Fact]
-	public void TheTrainingAnswersRebuildTheBarracksQueueUpToTheFirstEmptySlotAndAddTheFinishedUnits()
+	public void TheTrainingAnswersRebuildTheBarracksQueueUpToTheFirstEmptySlotPauseItAndAddTheFinishedUnits()
 	{
 		EnterTerritory();
 		TerritoryUnitTrainingWorker worker = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).getUnitTrainingWorker();
@@ -233,6 +233,15 @@ public class TerritoryTrainTests : System.IDisposable
 		int horse = 0;
 		Assert.Equal( 3 * 20 + 2 * 40, worker.GetAllTrainingUnitCost( ref horse ) );
 
+		GS_UNIT_TRAINING_STOP_ACK stopped = new GS_UNIT_TRAINING_STOP_ACK();
+		stopped.buildID = 2;
+		Receive( ePACKET_ID.GS_UNIT_TRAINING_STOP_ACK, stopped );
+		Assert.True( worker.isStopped() );
+		GS_UNIT_TRAINING_RESTART_ACK restarted = new GS_UNIT_TRAINING_RESTART_ACK();
+		restarted.buildID = 2;
+		Receive( ePACKET_ID.GS_UNIT_TRAINING_RESTART_ACK, restarted );
+		Assert.False( worker.isStopped() );
+
 		// Off screen (the territory stage not entered) the camp's units are counted without scene objects.
 		NrTSingleton<CTerritory>.Instance.bAbleCampUnitObject = false;
 		GS_UNIT_TRAINING_COMPLETED_NFY completed = new GS_UNIT_TRAINING_COMPLETED_NFY();
@@ -250,11 +259,16 @@ public class TerritoryTrainTests : System.IDisposable
 	}
 
 	[Fact]
-	public void AFarmCollectsOnlyBelowTheRiceStoreAndOnlyASuccessfulAnswerSetsTheRice()
+	public void AFarmGrowsByTheServersCountCollectsOnlyBelowTheRiceStoreAndOnlyASuccessfulAnswerSetsTheRice()
 	{
 		EnterTerritory();
 		CTerritoryBuilding farm = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L );
 		Assert.True( farm.IsCollect() );
+		GS_COLLECTINFO_NFY grown = new GS_COLLECTINFO_NFY();
+		grown.BIDX = 3;
+		grown.CollectCnt = 40;
+		Receive( ePACKET_ID.GS_COLLECTINFO_NFY, grown );
+		Assert.Equal( 40, farm.CollectCount );
 
 		GS_PRODUCTION_ACK collected = new GS_PRODUCTION_ACK();
 		collected.BIDX = 3;
