@@ -6,6 +6,9 @@ using System.Net.Sockets;
 using System.Reflection;
 using System.Threading;
 
+// The game's singletons and the engine loop are process-wide, as in the one-player program: one test at a time.
+[assembly: Xunit.CollectionBehavior( DisableTestParallelization = true )]
+
 /// <summary>
 /// Runs the auth, game and patch web server stand-ins inside the test process, once, on free ports
 /// of 127.0.0.1 written to a server info file of the tests' own. Root is the folder that file is
