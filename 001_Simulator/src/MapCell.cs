@@ -94,11 +94,10 @@ public class MapCell
 	}
 
 	/// <summary>
-	/// True outside the castle (a cell not marked inside, in its tile attributes or its nav grid
-	/// cell).
+	/// True outside the castle (a cell not marked inside).
 	/// </summary>
 	public bool IsBattleOutside()
 	{
-		return !IsATB(eCELLATB.CELL_INSIDE);
+		return gridCell == null || !gridCell.GetFlagMask(NavGridService.TERRAIN_MASK_INSIDE);
 	}
 }

@@ -222,16 +222,22 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
         UnityEngine.Debug.Log(string.Format("map info. id:{0}, width:{1}, height{2}, scenename:{3}", _id, _width, _height, atbfilepath));
         // The file stores rows of width ushort values, height rows in all; a width or height above
         // CELL_NUM would index past cellArray and throw.
+        ushort[] atb = new ushort[_width * _height];
         for (int i = 0; i < _height; i++)
         {
             for (int k = 0; k < _width; k++)
             {
                 // The ATB is read before AddATBCell so the cell is filed under its new wall or
                 // hide mark.
-                cellArray[k, i].ATB = (ushort)reader.ReadUInt16();
+                cellArray[k, i].ATB = atb[i * _width + k] = (ushort)reader.ReadUInt16();
                 AddATBCell(cellArray[k, i]);
             }
         }
+        // The scene's nav grid is built from the same tile map, as the server builds its map (a
+        // scene without its bundle brings none).
+        GridCells gridCells = new GridCells();
+        gridCells.LoadTileAtb(_width, atb);
+        NavGridMain.AddContext(scenename, gridCells, 16);
         UnityEngine.Debug.Log(string.Format("Load Map Tile Atb successed. path:{0}", atbfilepath));
         return true;
     }

@@ -1,6 +1,7 @@
 // Stand-in for the game server (outside the project). Listens on the GameServer row of the server
 // info file, sends GS_ENCRYPTKEY_NFY on connect, and answers each request named in gamedata.txt
-// with the packets listed under it there: a "[..._REQ]" line starts the answer to that request,
+// with the packets listed under it there: a "[..._REQ]" line starts the answer to that request
+// ("[..._REQ field=value]" to a request with that value),
 // each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
@@ -60,7 +61,7 @@ static class Program
 			if (line.StartsWith("[") && line.EndsWith("]"))
 			{
 				string name = line.Substring(1, line.Length - 2);
-				if (name.EndsWith("_REQ"))
+				if (name.Split(' ')[0].EndsWith("_REQ"))
 				{
 					current = new List<Section>();
 					answers[name] = current;
@@ -198,6 +199,17 @@ static class Program
 				{
 					object request = Activator.CreateInstance(FindClass(name));
 					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
+					// "[NAME field=value]" answers the request whose field has that value (an enum by
+					// its number) in place of the plain "[NAME]".
+					foreach (FieldInfo field in request.GetType().GetFields())
+					{
+						object value = field.GetValue(request);
+						List<Section> special;
+						if (answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Name, (value is Enum) ? ((Enum)value).ToString("D") : value), out special))
+						{
+							answer = special;
+						}
+					}
 					Answer(stream, answer, request);
 				}
 			}
