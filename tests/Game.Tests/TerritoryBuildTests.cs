@@ -13,20 +13,28 @@ using Xunit;
 /// warehouse and a lumber depot, 1000 rice and 1000 wood.
 /// </summary>
 [Collection( "Stages" )]
-public class TerritoryBuildTests : System.IDisposable
+public class TerritoryBuildTests : IClassFixture<TerritoryBuildTests.Session>
 {
 	private static bool started;
 
 	/// <summary>
-	/// The login's steps, left waiting when the territory was asked directly, cleared as leaving the
-	/// login clears them (EnterSelectMode), the link closed and the patch undone, for the next start.
+	/// After these tests: back to the login, its steps (left waiting when the territory was asked
+	/// directly) cleared as leaving the login clears them (EnterSelectMode), the link closed, the
+	/// patch and preload undone and the scene emptied, for the next start.
 	/// </summary>
-	public void Dispose()
+	public class Session : System.IDisposable
 	{
-		NrTSingleton<LoginStageWorker>.Instance.ClearSendMessageState();
-		BaseNet_Game.GetInstance().Quit();
-		MonoPatch.patch_completed = false;
-		started = false;
+		public void Dispose()
+		{
+			StageSystem.ReserveMoveStage( new LoginStage() );
+			Frames( 2 );
+			NrTSingleton<LoginStageWorker>.Instance.ClearSendMessageState();
+			BaseNet_Game.GetInstance().Quit();
+			MonoPatch.patch_completed = false;
+			MonoPatch.preload_completed = false;
+			EngineLoop.Reset();
+			started = false;
+		}
 	}
 
 	/// <summary>
@@ -55,7 +63,6 @@ public class TerritoryBuildTests : System.IDisposable
 	/// </summary>
 	private static void Start()
 	{
-		EngineLoop.Reset();
 		Assert.Equal( 0, Program.Main( new[] { "--frames", "3", "--data", Path.Combine( Path.GetTempPath(), "build-test-data" ) } ) );
 		string ndt = Path.Combine( EngineLoop.ResourcesPath, "ndt" );
 		foreach ( NrBuildingInfoType type in new[] { NrBuildingInfoType.RTS, NrBuildingInfoType.SIEGE } )
