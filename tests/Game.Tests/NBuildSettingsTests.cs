@@ -5,6 +5,7 @@ public class NBuildSettingsTests
 	[Fact]
 	public void TheServerListIsFetchedFromThisMachine()
 	{
-		Assert.Equal( "http://127.0.0.1:18080/patch", DEFINE.PatchDefine.GetRemoteRoot() );
+		// The port is the settings file's, or the one a test's --server gave the Player.
+		Assert.StartsWith( "http://127.0.0.1:", DEFINE.PatchDefine.GetRemoteRoot() );
 	}
 }
