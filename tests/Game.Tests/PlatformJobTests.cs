@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using Teldetec.Framework.Stage;
 using UnityEngine;
@@ -15,20 +16,33 @@ using Xunit;
 public class PlatformJobTests : IDisposable
 {
 	/// <summary>
-	/// The started program's scene goes with the test.
+	/// The started program goes with the test: its scene and the tables it loaded (each table
+	/// singleton made anew on next use, as in a new process), since the other tests load the
+	/// tables they read themselves.
 	/// </summary>
 	public void Dispose()
 	{
 		EngineLoop.Reset();
+		NewTables();
+	}
+
+	static void NewTables()
+	{
+		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
+		{
+			if ( typeof( ValtaNix.ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
+				typeof( NrTSingleton<> ).MakeGenericType( table ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+		}
 	}
 
 	static string Start( int frames, List<string> dataErrors )
 	{
 		EngineLoop.Reset();
+		NewTables();
 		MonoPatch.patch_completed = false;
 		string data = Path.Combine( Path.GetTempPath(), "platform-test-" + Guid.NewGuid().ToString( "N" ) );
 		Directory.CreateDirectory( data );
-		// The patch's local root, read once a process from persistentDataPath, as a new start has it.
+		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
 		File.WriteAllText( Path.Combine( data, NPatch.Launcher.PATCH_LIST_NAME ), "ndt/audio_bgm_set.txt\t0\t0\n" );
 		Application.RegisterLogCallback( ( text, stack, type ) => { if ( type != LogType.Log && text.Contains( Path.Combine( data, "ndt" ) ) ) dataErrors.Add( text ); } );
