@@ -111,4 +111,33 @@ public class PlatformJobTests : IDisposable
 		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "Interface", 2106 ), box.GetControl<UILabel>( "Label_Contents" ).text );
 		Assert.False( BillingManager.Instance.InitPass );
 	}
+
+	/// <summary>
+	/// Once billing is set up (the store supported, the billing server's item list read), a listed
+	/// item's purchase asks the billing server for its key, which refuses it unpaid, and the billing
+	/// code takes its error path (OnError); an item not on the list is refused before that.
+	/// </summary>
+	[Fact]
+	public void AListedItemIsRefusedUnpaidByTheBillingServerAndAnUnlistedOneBeforeIt()
+	{
+		EngineLoop.Reset();
+		Program.BuildFirstScene();
+		EngineLoop.Step();
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => { if ( type == LogType.Error && text.StartsWith( "빌링" ) ) errors.Add( text ); } );
+		Billing_Base billing = BillingManager.Instance.getBillingBase();
+		BillingManager.Instance.InitPass = true;
+		Assert.True( billing.NServerToItemList( "[Table]\n1\tcom.example.projecttt.cash.1100\n" ) );
+		Assert.Equal( "com.example.projecttt.cash.1100", billing.findITEMINFO( 1 ).getITEMID() );
+
+		billing.PurchaseItem( 1, "tester", 10001, "0_0", 2 );
+		billing.PurchaseItem( 1, "tester", 10001, "0_0", 1 );
+		EngineLoop.Step();
+		Application.RegisterLogCallback( null );
+
+		Assert.Equal( 2, errors.Count );
+		Assert.StartsWith( "빌링 - 에러 [303]", errors[ 0 ] );
+		Assert.Equal( "빌링 - 에러 [0] - unpaid", errors[ 1 ] );
+		Assert.False( BillingManager.Instance.isBS );
+	}
 }
