@@ -1,5 +1,7 @@
 using System;
 using System.IO;
+using System.Threading;
+using System.Runtime.CompilerServices;
 using BaseTable;
 using PROTOCOL;
 using PROTOCOL.COMMON;
@@ -11,41 +13,46 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The attack as the program makes it: the enemy search's answer (GS_PLUNDER_TARGET_SEARCH_ACK with
-/// the defender's buildings, as the game stand-in gives it) moves to SimBattleStage, which sets up
-/// the simulator through its own enter routine; the player's drop starts the battle, it runs to its
-/// end, and the result's answer (GS_PLUNDER_RESULT_SET_ACK) opens the result dialog.
+/// The attack as the program makes it: the attack button's enemy search (GS_PLUNDER_TARGET_SEARCH_REQ)
+/// is answered by the game stand-in with the defender's buildings, and the answer moves to
+/// SimBattleStage, which sets up the simulator through its own enter routine; the player's drop
+/// starts the battle, it runs to its end, the result goes to the stand-in
+/// (GS_PLUNDER_RESULT_SET_REQ) and its answer opens the result dialog.
 /// </summary>
 [Collection("Stages")]
-public class AttackJobTests
+public class AttackJobTests : IDisposable
 {
 	/// <summary>
-	/// The first scene, the tables the battle reads (as DataLoadLoop loads them at login) and the
-	/// territory the game server sends after the table load: a palace and six swordmen.
+	/// The territory of the test's login is not left to the next test.
+	/// </summary>
+	public void Dispose()
+	{
+		NrTSingleton<CTerritory>.Instance.Initialize();
+	}
+
+	/// <summary>
+	/// The tables the battle reads, once, as DataLoadLoop loads them at login: the simulator tests'
+	/// and those of the search and the stage.
+	/// </summary>
+	static AttackJobTests()
+	{
+		RuntimeHelpers.RunClassConstructor(typeof(SimulatorBattleTests).TypeHandle);
+		string ndt = Path.Combine(EngineLoop.ResourcesPath, "ndt");
+		NDataGenericLoader.Load(Path.Combine(ndt, "groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "pvp_uilevel.txt"), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "searchcost.txt"), NrTSingleton<TableSearchCostInfo>.Instance, () => new NrSearchCostInfo(), false);
+		NDataGenericLoader.Load(Path.Combine(ndt, "siegeupgradeinfo.txt"), NrTSingleton<TableSiegeUpgradeInfo>.Instance, () => new NrSiegeUpgradeInfo(), false);
+	}
+
+	/// <summary>
+	/// The first scene and the territory the game server sends after the table load: a palace and
+	/// six swordmen.
 	/// </summary>
 	static void Login()
 	{
 		EngineLoop.Reset();
 		Program.BuildFirstScene();
 		EngineLoop.Step();
-		string ndt = Path.Combine(EngineLoop.ResourcesPath, "ndt");
-		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
-		NDataGenericLoader.Load(Path.Combine(ndt, "unitinfo.txt"), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo(), false);
-		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
-		NDataGenericLoader.Load(Path.Combine(ndt, "buildinginfo.txt"), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false);
-		NrTSingleton<TableDamageWeight>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
-		NDataGenericLoader.Load(Path.Combine(ndt, "damageweight.txt"), NrTSingleton<TableDamageWeight>.Instance, () => new NrDamageWeightInfo(), false);
-		NrTSingleton<TableBattlePriority>.Instance.SetInfoType(GameDef.eBattleType.SIEGE);
-		NDataGenericLoader.Load(Path.Combine(ndt, "battlepriority.txt"), NrTSingleton<TableBattlePriority>.Instance, () => new NrBattlePriorityInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "charaniinfo.txt"), NrTSingleton<TableCharAniInfo>.Instance, () => new NrCharAniInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "hitdata.txt"), NrTSingleton<TableHitInfo>.Instance, () => new NrHitInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "groundinfo.txt"), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "pvp_uilevel.txt"), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "searchcost.txt"), NrTSingleton<TableSearchCostInfo>.Instance, () => new NrSearchCostInfo(), false);
-		NDataGenericLoader.Load(Path.Combine(ndt, "siegeupgradeinfo.txt"), NrTSingleton<TableSiegeUpgradeInfo>.Instance, () => new NrSiegeUpgradeInfo(), false);
-
-
 		GS_TERRITORYINFO_NFY territory = new GS_TERRITORYINFO_NFY();
 		territory.MapUniq = 1;
 		territory.Rice = 1000;
@@ -86,8 +93,24 @@ public class AttackJobTests
 		for (int i = 0; i < frames && !done(); i++)
 		{
 			EngineLoop.Step();
+			Thread.Sleep(1);
 		}
 		return done();
+	}
+
+	/// <summary>
+	/// Hands what the game stand-in sends to the game's handler of the packet named, until it has
+	/// come (the link's other packets, the encrypt key that starts a login, are not part of it).
+	/// </summary>
+	static void Serve(ePACKET_ID handled)
+	{
+		bool done = false;
+		for (int frame = 0; frame < 300 && !done; frame++)
+		{
+			Thread.Sleep(10);
+			BaseNet_Game.GetInstance().Update((buffer, index, header) => (done |= (ePACKET_ID)header.type == handled) ? NrReceiveGame.Receive_GamePacket(buffer, index, header) : 0);
+		}
+		Assert.True(done);
 	}
 
 	[Fact]
@@ -95,29 +118,12 @@ public class AttackJobTests
 	{
 		Login();
 
-		GS_PLUNDER_TARGET_SEARCH_ACK found = new GS_PLUNDER_TARGET_SEARCH_ACK();
-		found.MapUniq = 1;
-		found.RandSeed = 1234;
-		found.Rice = 500;
-		found.SearchOwnerCostSub_TotalRice = 700;
-		found.DefenseUID = 20001;
-		found.DefensePalaceLevel = 1;
-		found.ID = new char[21];
-		found.BuildCnt = 2;
-		TARGET_BUILD_INFO defenderPalace = new TARGET_BUILD_INFO();
-		defenderPalace.i64IDX = 1;
-		defenderPalace.i16Cell_X = 20;
-		defenderPalace.i16Cell_Y = 20;
-		defenderPalace.i32BuildKind = GameDef.KIND_PALACE;
-		defenderPalace.i32Level = 1;
-		TARGET_BUILD_INFO tower = new TARGET_BUILD_INFO();
-		tower.i64IDX = 2;
-		tower.i16Cell_X = 26;
-		tower.i16Cell_Y = 20;
-		tower.i32BuildKind = GameDef.KIND_TOWER01;
-		tower.i32Level = 1;
-		Receive(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, found, defenderPalace, tower);
-		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		if (BaseNet_Game.GetInstance().GetSocket() == null)
+			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", StandInServers.GamePort));
+		Simulator.Simulator before = SimBattleStage.simulator;
+		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
+		Serve(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK);
+		Assert.True(Run(() => SimBattleStage.simulator != before && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Assert.Equal(2, room.GetDefensePlayer().GetUnitList().Count);
 
@@ -126,9 +132,41 @@ public class AttackJobTests
 		Assert.True(Run(() => room.IsEndGame, 7000));
 		Assert.Equal(1, room.winTeam);
 
-		GS_PLUNDER_RESULT_SET_ACK result = new GS_PLUNDER_RESULT_SET_ACK();
-		result.DestroyPercent = 0;
-		Receive(ePACKET_ID.GS_PLUNDER_RESULT_SET_ACK, result);
-		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
+	}
+
+	/// <summary>
+	/// A battle's replay saved to a local file plays in SimReplayStage (as the result and GM dialogs
+	/// start it) to its end, with the battle's outcome.
+	/// </summary>
+	[Fact]
+	public void ABattlesReplayPlaysInSimReplayStageFromItsLocalFileToItsEnd()
+	{
+		AnAttackSetsUpTheSimulatorRunsTheBattleToItsEndAndOpensTheResultDialog();
+		Simulator.Simulator battle = SimBattleStage.simulator;
+		string path = Path.Combine(Path.GetTempPath(), "attack-test-replay.json");
+		Assert.Equal(string.Empty, battle.SaveReplay(path));
+		int winTeam = battle.battleRoom.winTeam;
+
+		Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(new SimReplayStage(path, true));
+		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
+		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
+	}
+
+	/// <summary>
+	/// The search costs the search cost table's rice of the palace's level (300 at level 1): with
+	/// less, the attack button shows its message and starts no search.
+	/// </summary>
+	[Fact]
+	public void WithLessRiceThanTheSearchCostTheAttackButtonStartsNoSearch()
+	{
+		Login();
+		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
+		NrTSingleton<CTerritory>.Instance.SetRice(299, null, false);
+
+		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
+
+		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
+		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
 	}
 }
