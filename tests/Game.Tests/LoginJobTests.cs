@@ -19,35 +19,33 @@ public class LoginJobTests : IDisposable
 		NrTSingleton<CTerritory>.Instance.Initialize();
 	}
 
-	static string Start( string password, int frames, string data = null )
+	static void Start( string password, int frames )
 	{
 		EngineLoop.Reset();
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
-		data = data ?? Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
+		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
-		return data;
 	}
 
 	/// <summary>
-	/// The first start patches the tables; the second, on the patched data, also takes the
-	/// territory and its buildings that the game stand-in sends after the table load.
+	/// The first start patches the tables, loads them, takes the territory and its buildings that
+	/// the game stand-in sends after the table load, and enters the territory chosen on the mode
+	/// choice.
 	/// </summary>
 	[Fact]
-	public void TheLoginGoesThroughTheAuthAndGameServersToThePatchTheTableLoadAndTheTerritory()
+	public void TheLoginGoesThroughTheAuthAndGameServersAndThePatchToTheTerritoryWithItsBuildings()
 	{
 		MonoPatch.patch_completed = false;
+		MonoPatch.preload_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 
-		string data = Start( "1111", 240 );
+		Start( "1111", 400 );
 
 		Assert.True( MonoPatch.patch_completed );
 		Assert.Equal( "10001", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
-
-		MonoPatch.patch_completed = false;
-		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
-		Start( "1111", 150, data );
-
 		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 
 	[Fact]
