@@ -98,10 +98,6 @@ public static class Program
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent( Type.GetType( "MainCameraController, Assembly-CSharp" ) );
 
-		// The scene's nav grid, blank as missing art is: the map of the installation help's battle
-		// (LoginStageGameHelp), found by its name.
-		new GameObject( "@NavGridPathFind" ).AddComponent<NavGridPathFinder>();
-
 		Type startup = Type.GetType( "Startup, Assembly-CSharp" );
 		if ( startup == null )
 		{

@@ -12,10 +12,11 @@ using Xunit;
 [Collection( "Stages" )]
 public class LoginJobTests : IDisposable
 {
-	/// <summary> The stages' other tests start without this login's connection and territory (and it without theirs). </summary>
+	/// <summary> The stages' other tests start without this login's connection, preload and territory (and it without theirs). </summary>
 	public void Dispose()
 	{
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
+		MonoPatch.preload_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
 	}
 
@@ -36,7 +37,6 @@ public class LoginJobTests : IDisposable
 	public void TheLoginGoesThroughTheAuthAndGameServersAndThePatchToTheTerritoryWithItsBuildings()
 	{
 		MonoPatch.patch_completed = false;
-		MonoPatch.preload_completed = false;
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 
 		Start( "1111", 400 );

@@ -4,12 +4,13 @@ using UnityEngine;
 namespace NavMeshPlus.Plugin
 {
 	/// <summary>
-	/// The registered nav grid maps by context name; the last one added is the current one.
+	/// The registered nav grid maps by context name; the last one added is the current one. Until a
+	/// scene's nav grid registers, the current map is blank (a scene without its art has none).
 	/// </summary>
 	public static class NavGridMain
 	{
 		static Dictionary<string, NavGridService> contexts = new Dictionary<string, NavGridService>();
-		static NavGridService current;
+		static NavGridService current = new NavGridService(new GridCells(), 16);
 
 		public static void AddContext(string contextName, GridCells gridCells, int expectedSearchDepth)
 		{
