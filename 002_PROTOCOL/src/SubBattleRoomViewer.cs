@@ -556,7 +556,7 @@ class SubBattleRoomViewer
         // UID -10000 is also treated as the local player.
         if (player.uid == NrTSingleton<CUser>.Instance.UID || player.uid == -10000)
         {
-            if (SimBattleStage.battleRoom.Type == SimBattleRoom.eType.QUEST)
+            if (SimBattleStage.battleRoom.BattleType == SimBattleRoom.eBattleType.SIEGE)
             {
                 myTeamID = teamID;
                 dropLimit = player.dropLimit;

@@ -17,23 +17,27 @@ namespace Simulator
 		public enum eType
 		{
 			NORMAL = 0,		// 약탈 (plunder siege)
-			SIEGE,
-			SIEGE_QUEST,
-			SIEGE_GUILD,
-			GUILD_SIEGE,
-			CONQUEST,
+			/// <summary>
+			/// The numbers SimBattleStage passes in SimInitData; the stage and the simulator name
+			/// some of them twice (the stage: SIEGE, GUILD_SIEGE, PVE, QUEST).
+			/// </summary>
+			SIEGE = NORMAL,
+			SIEGE_GUILD = 1,
+			GUILD_SIEGE = SIEGE_GUILD,
+			SIEGE_QUEST = 2,
+			PVE = SIEGE_QUEST,
+			PVP = 3,
+			PVP_QUEST = 4,
+			QUEST = PVP_QUEST,
+			GAME_HELP_RTS = 5,
+			USEMAP = 7,
+			CONQUEST = 10,
 			HUNT,
 			DEFENSE,
-			QUEST,
-			PVP,
-			PVP_QUEST,
 			PVP_PRACTICE,
 			PVP10,
 			PVP_ROTATE,
-			PVE,
-			GAME_HELP_RTS,
 			eTUTORIAL_RTS,
-			USEMAP,
 			ONLY_BASE,
 			COC,
 			sim_2Team,
@@ -881,6 +885,7 @@ namespace Simulator
 				player.AddDeployUnitCount(kind);
 				if (!isBattleRun)
 					StartBattle();
+				simBattleViewer.SetEventUnitDrop(kind);
 			}
 			return unit;
 		}
@@ -1703,6 +1708,8 @@ namespace Simulator
 
 			for (int i = 0; i < playerList.Count; i++)
 				playerList[i].Update(elapsedTime);
+			if (isBattleRun)
+				simBattleViewer.SetEventBattleTime(LeftPlayTime);
 
 			AIbehavior.Update(deltaTime);
 
@@ -1871,7 +1878,6 @@ namespace Simulator
 				simBattleViewer.SendResultPvpBattle(playerList.Count > 0 && playerList[0].uid == uid);
 				break;
 			case eType.PVP_QUEST:
-			case eType.QUEST:
 			case eType.SIEGE_QUEST:
 				simBattleViewer.SendResultQuestBattle();
 				break;
