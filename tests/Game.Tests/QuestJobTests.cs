@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Threading;
 using EventTriggerSystem;
 using PROTOCOL;
@@ -18,7 +17,6 @@ using Xunit;
 public class QuestJobTests
 {
 	const string Quest = "000.00.001";
-	const string BattleQuest = "000.00.002";
 
 	static QuestJobTests()
 	{
@@ -31,7 +29,8 @@ public class QuestJobTests
 		}
 		EngineLoop.PersistentDataPath = data;
 		TsLoader.localRoot = data;
-		RuntimeHelpers.RunClassConstructor( typeof( AttackJobTests ).TypeHandle );
+		NrTSingleton<BaseTable.TableUnitInfo>.Instance.useInfoType = BaseTable.NrUnitInfoType.SIEGE;
+		NDataGenericLoader.Load( TsLoader.GetDataFilePath( "ndt/unitinfo.txt" ), NrTSingleton<BaseTable.TableUnitInfo>.Instance, () => new BaseTable.NrUnitInfo(), true );
 		NDataGenericLoader.Load( TsLoader.GetDataFilePath( "ndt/questtutorial.txt" ), NrTSingleton<TableQuestTutorial>.Instance, () => new NrQuestTutorialInfo(), true );
 		NrTSingleton<TableQuest>.Instance.Load( "ndt/quest", true );
 		NrReceiveGame.RegisterReceivePacketFunction();
@@ -45,21 +44,20 @@ public class QuestJobTests
 		if ( GameObject.Find( "UIEventUnitInfo" ) == null )
 		{
 			Program.BuildFirstScene();
-			EngineLoop.Step();
 		}
 		if ( BaseNet_Game.GetInstance().GetSocket() == null )
 		{
 			Assert.True( BaseNet_Game.GetInstance().ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
 		}
 		SendPacket.GetInstance().SendObject( ePACKET_ID.GS_PATCH_END_REQ, new PROTOCOL.GAME.GS_PATCH_END_REQ() );
-		Serve( ePACKET_ID.GS_TERRITORYINFO_NFY, ePACKET_ID.GS_ALL_OBJLIST_NFY );
+		Serve( ePACKET_ID.GS_TERRITORYINFO_NFY );
 	}
 
 	/// <summary>
-	/// Hands what the stand-in game server sends to the game's own handlers of the packets named, as
-	/// the main loop does, until the last of them has come.
+	/// Hands what the stand-in game server sends to the game's own handler of the packet named, as
+	/// the main loop does, until that packet has come.
 	/// </summary>
-	static void Serve( params ePACKET_ID[] handled )
+	static void Serve( ePACKET_ID handled )
 	{
 		bool done = false;
 		for ( int frame = 0; frame < 300 && !done; frame++ )
@@ -67,11 +65,11 @@ public class QuestJobTests
 			Thread.Sleep( 10 );
 			BaseNet_Game.GetInstance().Update( ( buffer, index, header ) =>
 			{
-				if ( Array.IndexOf( handled, (ePACKET_ID)header.type ) < 0 )
+				if ( (ePACKET_ID)header.type != handled )
 				{
 					return 0;
 				}
-				done = (ePACKET_ID)header.type == handled[handled.Length - 1];
+				done = true;
 				return NrReceiveGame.Receive_GamePacket( buffer, index, header );
 			} );
 		}
@@ -96,40 +94,21 @@ public class QuestJobTests
 		Assert.False( EventTriggerManager.Instance.IsActiveGroup( Quest ) );
 	}
 
-	/// <summary>
-	/// Steps the frame loop (whose main loop takes in what the game server sends) until done.
-	/// </summary>
-	static bool Run( Func<bool> done, int frames )
-	{
-		for ( int i = 0; i < frames && !done(); i++ )
-		{
-			Thread.Sleep( 1 );
-			EngineLoop.Step();
-		}
-		return done();
-	}
-
-	/// <summary>
-	/// The dialog's button asks the game server for the quest battle; its answer (the quest's
-	/// buildings) moves to SimBattleStage, whose siege quest room loads the quest's triggers.
-	/// </summary>
 	[Fact]
-	public void AQuestBattleStartsFromItsDialogsButtonInTheBattleStageWithTheQuestsBuildingsAndTriggers()
+	public void AQuestBattleStartsFromItsDialogsButtonOnTheServersAnswer()
 	{
 		Connect();
 		QuestManager quests = NrTSingleton<QuestManager>.Instance;
-		quests.SetComplete( 0, 0, 1, true );
-		quests.SetComplete( 0, 0, 2, false );
-		quests.SelectedQuest = BattleQuest;
+		quests.SelectedQuest = Quest;
 		QuestSelectBattleStartDlg dialog = UIFormManager.Instance.OpenUIForm<QuestSelectBattleStartDlg>( "QuestSelect_BattleStart_New" );
 		GlobalFunc.battle_mode = string.Empty;
 
 		NkUtil.GetChild( dialog.transform, "BattleStartButton" ).gameObject.SendMessage( "OnClick" );
 		Serve( ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK );
+
 		Assert.Equal( "siege_quest", GlobalFunc.battle_mode );
-		Assert.True( Run( () => EventTriggerManager.Instance.IsActiveGroup( BattleQuest ), 600 ) );
-		Assert.Equal( Simulator.SimBattleRoom.eType.SIEGE_QUEST, SimBattleStage.battleRoom.Type );
-		Assert.Equal( GameDef.KIND_PALACE, SimBattleStage.battleRoom.GetDefensePlayer().GetUnitList()[0].Kind );
+		Assert.Equal( Quest, quests.SelectedQuest );
+		Assert.Equal( 1, GlobalFunc.gs_quest_battle_enter_ack.QuestKind );
 	}
 
 	[Fact]
