@@ -1731,7 +1731,7 @@ namespace Simulator
 			revealerList.RemoveAll(r => r.endTime <= elapsedTime);
 			unitList.UpdateRemoveUnit();
 
-			if (isBattleRun)
+			if (isBattleRun && !isEndGame)
 				lastSecPlayTime = elapsedTime - readyWaitTime;
 
 			CheckEndGame();
@@ -1803,7 +1803,6 @@ namespace Simulator
 				return;
 			winTeam = winTeamID;
 			isEndGame = true;
-			isBattleRun = false;
 			simBattleViewer.PlayBattleEndSound(winTeamID);
 		}
 
