@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Reflection;
 using System.Threading;
 using Teldetec.Framework.Stage;
 using UnityEngine;
@@ -16,29 +15,18 @@ using Xunit;
 public class PlatformJobTests : IDisposable
 {
 	/// <summary>
-	/// The started program goes with the test: its scene and the tables it loaded (each table
-	/// singleton made anew on next use, as in a new process), since the other tests load the
-	/// tables they read themselves.
+	/// The started program goes with the test: its scene, its game-server link and its patch.
 	/// </summary>
 	public void Dispose()
 	{
+		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		EngineLoop.Reset();
-		NewTables();
-	}
-
-	static void NewTables()
-	{
-		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
-		{
-			if ( typeof( ValtaNix.ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
-				typeof( NrTSingleton<> ).MakeGenericType( table ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-		}
+		MonoPatch.patch_completed = false;
 	}
 
 	static string Start( int frames, List<string> dataErrors )
 	{
 		EngineLoop.Reset();
-		NewTables();
 		MonoPatch.patch_completed = false;
 		string data = Path.Combine( Path.GetTempPath(), "platform-test-" + Guid.NewGuid().ToString( "N" ) );
 		Directory.CreateDirectory( data );
@@ -92,7 +80,7 @@ public class PlatformJobTests : IDisposable
 	/// <summary>
 	/// The cash shop's pack -> GS_ITEM_PURCHASE_INFO_GET_REQ -> Billing_Base.PurchaseItem: no store
 	/// was set up with the billing server (its stand-in offers nothing), so the purchase ends in the
-	/// billing code's own error box.
+	/// billing code's own error path (OnError).
 	/// </summary>
 	[Fact]
 	public void APurchaseIsStartedAndRefusedUnpaid()
@@ -101,14 +89,16 @@ public class PlatformJobTests : IDisposable
 		// An account of master level 100, the level that may pay.
 		NrTSingleton<CUser>.Instance.MasterLevel = 100;
 
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => { if ( type == LogType.Error && text.StartsWith( "빌링" ) ) errors.Add( text ); } );
+
 		GameObject cash = GameObject.Find( "UIEventCash" );
 		cash.SendMessage( "OnClickBuyCash04900", cash );
 		UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
 		Run( 30 );
+		Application.RegisterLogCallback( null );
 
-		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
-		Assert.True( box.Visible );
-		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "Interface", 2106 ), box.GetControl<UILabel>( "Label_Contents" ).text );
+		Assert.Equal( new[] { "빌링 - 에러 [308] - 빌링서버와 초기화되어있지 않습니다." }, errors );
 		Assert.False( BillingManager.Instance.InitPass );
 	}
 
