@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using ValtaNix;
@@ -12,12 +13,22 @@ using Xunit;
 [Collection( "Stages" )]
 public class LoginJobTests : IDisposable
 {
-	/// <summary> The stages' other tests start without this login's connection, preload and territory (and it without theirs). </summary>
+	/// <summary>
+	/// The stages' other tests start without this login's connection, preload, territory and tables
+	/// (each table singleton made anew on next use, as in a new process), and it without theirs.
+	/// </summary>
 	public void Dispose()
 	{
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		MonoPatch.preload_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
+		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
+		{
+			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
+			{
+				typeof( NrTSingleton<> ).MakeGenericType( table ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+			}
+		}
 	}
 
 	static void Start( string password, int frames )
