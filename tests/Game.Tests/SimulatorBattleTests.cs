@@ -15,7 +15,13 @@ public class SimulatorBattleTests
 	const long Defender = -2;
 	const float Step = 0.05f;
 
-	static SimulatorBattleTests()
+	/// <summary> Before each test: another test's login may have dropped the tables. </summary>
+	public SimulatorBattleTests()
+	{
+		LoadTables();
+	}
+
+	internal static void LoadTables()
 	{
 		string ndt = Path.Combine(UnityEngine.EngineLoop.ResourcesPath, "ndt");
 		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
