@@ -113,7 +113,7 @@ public class AttackJobTests : IDisposable
 		Assert.True(done);
 	}
 
-	[Fact(Skip = "Passes alone (dotnet test --filter AttackJobTests); after LoginJobTests in the same process the second search gets no answer: open")]
+	[Fact]
 	public void AnAttackSetsUpTheSimulatorRunsTheBattleToItsEndAndOpensTheResultDialog()
 	{
 		Login();
@@ -139,7 +139,7 @@ public class AttackJobTests : IDisposable
 	/// A battle's replay saved to a local file plays in SimReplayStage (as the result and GM dialogs
 	/// start it) to its end, with the battle's outcome.
 	/// </summary>
-	[Fact(Skip = "Passes alone (dotnet test --filter AttackJobTests); after LoginJobTests in the same process the second search gets no answer: open")]
+	[Fact]
 	public void ABattlesReplayPlaysInSimReplayStageFromItsLocalFileToItsEnd()
 	{
 		AnAttackSetsUpTheSimulatorRunsTheBattleToItsEndAndOpensTheResultDialog();

@@ -19,7 +19,10 @@ public class LoginJobTests : IDisposable
 	/// </summary>
 	public void Dispose()
 	{
+		// The logged-in game's auto relogin would take the closed link for a lost one.
+		NrTSingleton<CAutoRelogin>.Instance.SetActivity( false );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
+		PROTOCOL.SendPacket.GetInstance().SetBlockSendPacket( false );
 		MonoPatch.preload_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
 		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
