@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's UnityEngine.Resources: loads files under EngineLoop.ResourcesPath.
 // A text file loads as a TextAsset; a prefab that is not on disk loads as a blank placeholder
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
-// asked type.
+// asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
+// line, indented by tabs under its parent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -43,6 +44,10 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileName(path);
 			string file = FindFile(path);
+			if (file != null && file.EndsWith(".prefab") && (type == typeof(Object) || type == typeof(GameObject)))
+			{
+				return LoadPrefab(name, File.ReadAllLines(file));
+			}
 			if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
 			{
 				return new TextAsset(name, File.ReadAllBytes(file), File.ReadAllText(file));
@@ -55,6 +60,28 @@ namespace UnityEngine
 				((GameObject)placeholder).SetActive(false);
 			}
 			return placeholder;
+		}
+
+		private static GameObject LoadPrefab(string name, string[] lines)
+		{
+			GameObject root = (GameObject)Placeholder(name, typeof(GameObject));
+			List<Transform> parents = new List<Transform> { root.transform };
+			foreach (string line in lines)
+			{
+				string child = line.TrimStart('\t');
+				int depth = line.Length - child.Length;
+				if (child.Length == 0 || depth >= parents.Count)
+				{
+					continue;
+				}
+				GameObject go = new GameObject(child);
+				go.IsPlaceholder = true;
+				EngineLoop.MakeAsset(go);
+				go.transform.SetParent(parents[depth], false);
+				parents.RemoveRange(depth + 1, parents.Count - depth - 1);
+				parents.Add(go.transform);
+			}
+			return root;
 		}
 
 		internal static Object Placeholder(string name, Type type)

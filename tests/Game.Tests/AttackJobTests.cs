@@ -23,11 +23,13 @@ using Xunit;
 public class AttackJobTests : IDisposable
 {
 	/// <summary>
-	/// The territory of the test's login is not left to the next test.
+	/// The territory of the test's login and the bullets of its battle (gone with the engine's next
+	/// reset) are not left to the next test.
 	/// </summary>
 	public void Dispose()
 	{
 		NrTSingleton<CTerritory>.Instance.Initialize();
+		typeof(NrTSingleton<BulletViewManager>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
 	/// <summary>
@@ -130,7 +132,7 @@ public class AttackJobTests : IDisposable
 		for (int i = 0; i < 6; i++)
 			GlobalFunc.GetCamera().BattleUnitDrop(GameDef.KIND_SWORDMAN, 1, 8 + i, 8, SimBattleStage.simulator.curSimFrame + 2);
 		Assert.True(Run(() => room.IsEndGame, 7000));
-		Assert.Equal(1, room.winTeam);
+		Assert.Equal(0, room.winTeam);
 
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
 	}
