@@ -122,11 +122,14 @@ public static class NkUtil
 	}
 
 	/// <summary>
-	/// The first object named name below parent, at any depth (depth first). A blank placeholder
-	/// parent makes the child when it has none of that name.
+	/// parent itself when it bears the name (a control bound by its own name), else the first object
+	/// named name below it, at any depth (depth first). A blank placeholder parent makes the child
+	/// when it has none of that name.
 	/// </summary>
 	public static Transform GetChild(Transform parent, string name)
 	{
+		if (parent.name == name)
+			return parent;
 		Transform found = FindInChildren(parent, name);
 		if (found == null)
 			found = parent.Find(name);

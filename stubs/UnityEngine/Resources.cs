@@ -2,7 +2,7 @@
 // A text file loads as a TextAsset; a prefab that is not on disk loads as a blank placeholder
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
-// line, indented by tabs under its parent.
+// line, indented by tabs under its parent. A path matches its file in any case, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -44,22 +44,26 @@ namespace UnityEngine
 		{
 			string name = Path.GetFileName(path);
 			string file = FindFile(path);
+			Object asset;
 			if (file != null && file.EndsWith(".prefab") && (type == typeof(Object) || type == typeof(GameObject)))
 			{
-				return LoadPrefab(name, File.ReadAllLines(file));
+				asset = LoadPrefab(name, File.ReadAllLines(file));
 			}
-			if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
+			else if (file != null && type.IsAssignableFrom(typeof(TextAsset)))
 			{
 				return new TextAsset(name, File.ReadAllBytes(file), File.ReadAllText(file));
 			}
-			Object placeholder = Placeholder(name, type);
+			else
+			{
+				asset = Placeholder(name, type);
+			}
 			// The dialogs' prefabs (UIFormManager's folder prefabs/ui/) are saved closed: a form
 			// starts in the closed list and opens with SetActive(true).
-			if (placeholder is GameObject && path.ToLowerInvariant().EndsWith("prefabs/ui/" + name.ToLowerInvariant()))
+			if (asset is GameObject && path.ToLowerInvariant().EndsWith("prefabs/ui/" + name.ToLowerInvariant()))
 			{
-				((GameObject)placeholder).SetActive(false);
+				((GameObject)asset).SetActive(false);
 			}
-			return placeholder;
+			return asset;
 		}
 
 		private static GameObject LoadPrefab(string name, string[] lines)
@@ -104,21 +108,19 @@ namespace UnityEngine
 
 		private static string FindFile(string path)
 		{
-			string full = Path.Combine(EngineLoop.ResourcesPath, path);
-			string dir = Path.GetDirectoryName(full);
-			if (!Directory.Exists(dir))
+			// As in Unity, a path matches in any case (the asset loaders ask for it lower-cased); a
+			// folder or file of the very case comes first.
+			string[] parts = path.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries);
+			string found = parts.Length > 0 ? EngineLoop.ResourcesPath : null;
+			for (int i = 0; i < parts.Length && found != null; i++)
 			{
-				return null;
+				bool last = i == parts.Length - 1;
+				Func<string, string> nameOf = last ? (Func<string, string>)Path.GetFileNameWithoutExtension : Path.GetFileName;
+				string[] entries = !Directory.Exists(found) ? new string[0] : last ? Directory.GetFiles(found) : Directory.GetDirectories(found);
+				string part = parts[i];
+				found = Array.Find(entries, e => nameOf(e) == part) ?? Array.Find(entries, e => string.Equals(nameOf(e), part, StringComparison.OrdinalIgnoreCase));
 			}
-			string name = Path.GetFileName(full);
-			foreach (string file in Directory.GetFiles(dir))
-			{
-				if (Path.GetFileNameWithoutExtension(file) == name)
-				{
-					return file;
-				}
-			}
-			return null;
+			return found;
 		}
 
 		public static AsyncOperation UnloadUnusedAssets()

@@ -14,11 +14,10 @@ using Xunit;
 [Collection( "Stages" )]
 public class TerritoryTrainTests : System.IDisposable
 {
-	/// <summary> The stages' other tests start without this test's link, automatic training or hidden camp. </summary>
+	/// <summary> The stages' other tests start without this test's link or hidden camp. </summary>
 	public void Dispose()
 	{
 		BaseNet_Game.GetInstance().Quit();
-		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity( false );
 		NrTSingleton<CTerritory>.Instance.bAbleCampUnitObject = true;
 	}
 
@@ -70,6 +69,8 @@ public class TerritoryTrainTests : System.IDisposable
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "pvp_uilevel.txt" ), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false );
 		if ( NrTSingleton<TableUILevel>.Instance.GetList( 1, "MAIN" ) == null )
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "uilevel.txt" ), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel(), false );
+		if ( NrTSingleton<TablePrefabControl>.Instance.GetList( "MakeUnit_New4", "Grid_MakeBarrack" ) == null )
+			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "prefabcontrol.txt" ), NrTSingleton<TablePrefabControl>.Instance, () => new NrPrefabControlInfo(), false );
 		if ( NrTSingleton<TableGroundInfo>.Instance.Get( 1 ) == null )
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "groundinfo.txt" ), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo(), false );
 	}
@@ -108,7 +109,7 @@ public class TerritoryTrainTests : System.IDisposable
 		}
 	}
 
-	/// <summary> Runs frames (the main framework's packet handling and stage, and the territory stage's automatic training) until the condition holds. </summary>
+	/// <summary> Runs frames (the main framework's packet handling and stage) until the condition holds. </summary>
 	static void RunUntil( System.Func<bool> done )
 	{
 		for ( int frame = 0; frame < 200 && !done(); frame++ )
@@ -117,7 +118,6 @@ public class TerritoryTrainTests : System.IDisposable
 			EngineLoop.Step();
 			NrTSingleton<NrUpdateProcessor>.Instance.MainUpdate();
 			StageSystem.Update();
-			NrTSingleton<AutoUnitMakeManager>.Instance.Update();
 		}
 	}
 
@@ -162,23 +162,25 @@ public class TerritoryTrainTests : System.IDisposable
 	}
 
 	[Fact]
-	public void AutomaticTrainingAsksTheBarracksForTheMissingSwordmenAndTheServersAnswerQueuesThem()
+	public void TrainingFromTheBarracksMenuSendsThePressedUnitAndTheServersAnswerQueuesIt()
 	{
 		EnterTerritory();
 		Connect();
+		UIEvents( typeof( UIEventMakeUnit ), typeof( UIEventUnitInfo ), typeof( UIEventCash ) );
 		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L );
-		GS_AUTO_MAKE_UNIT_INFO_NFY targets = new GS_AUTO_MAKE_UNIT_INFO_NFY();
-		targets.mode = 1;
-		targets.unitkind = Slots( 1004 );
-		targets.unitnum = Slots( 3 );
-		Receive( ePACKET_ID.GS_AUTO_MAKE_UNIT_INFO_NFY, targets );
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( barracks.buildingObj );
+		UIFormManager.Instance.OpenUIForm<SelectBuildingDlg>( "SelectBuilding", TsLoadRequest.LoadType.None ).OnClickMakeSolider();
+		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
 
-		// The territory stage turns automatic training on while it is entered and off on leaving.
-		NrTSingleton<AutoUnitMakeManager>.Instance.set_activity( true );
+		// A tap on the swordman's button: its press and release, as its button messages send them.
+		GameObject swordman = NkUtil.GetChild( dialog.UIObject.transform, "MakeUnitButton_New01" ).gameObject;
+		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnPressMake", swordman );
+		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnReleaseMake", swordman );
+		dialog.GetControl<UIButton>( "Button_Start" ).SendMessage( "OnClick" );
 		RunUntil( () => barracks.getUnitTrainingWorker().getTrainingUnitKindNum() > 0 );
+		dialog.Close();
 
-
-		Assert.Equal( 3, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
+		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( 980, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 
