@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UIInput: a text field (UIInput.selection is the one that has the focus).
 // Setting value shows it on the label and runs the onChange delegates; Submit (the Enter key) runs
-// the onSubmit delegates, each with UIInput.current set to the field.
+// the onSubmit delegates, each with UIInput.current set to the field. On blank art its label is a
+// blank one.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -16,7 +17,24 @@ public class UIInput : MonoBehaviour
 	public static UIInput current;
 	public static UIInput selection;
 
-	public UILabel label;
+	UILabel mLabel;
+
+	/// <summary>
+	/// The label the field shows its text on; blank art (a placeholder) gives a blank one, as the
+	/// prefab's field names its label.
+	/// </summary>
+	public UILabel label
+	{
+		get
+		{
+			if (mLabel == null && gameObject.IsPlaceholder)
+			{
+				mLabel = gameObject.GetComponent<UILabel>();
+			}
+			return mLabel;
+		}
+		set { mLabel = value; }
+	}
 	public Color caretColor = new Color(1f, 1f, 1f, 0.8f);
 	public List<EventDelegate> onSubmit = new List<EventDelegate>();
 	public List<EventDelegate> onChange = new List<EventDelegate>();

@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using BaseTable;
 using UnityEngine;
+using ValtaNix;
 using Xunit;
 
 [Collection( "Stages" )]
@@ -16,10 +18,26 @@ public class DialogsTests
 		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
 		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
 
-	/// <summary> Their binding walks the children their prefab has (a blank placeholder has none) or a UI table's
-	/// rows; BoardWriteDlg's input needs its prefab's label. </summary>
-	static readonly string[] BindNeedsItsPrefab = { "BeaconRecordDlg", "BoardWriteDlg", "BridgemodeDlg", "PVP_BuildSelectDlg",
-		"PVP_MainUIDlg", "PVP_PartyInviteDlg", "SubMainDlg" };
+	/// <summary> The dialogs whose binding walks their prefab's children open over it, by its name (Resources/Prefabs/UI). </summary>
+	static readonly Dictionary<string, string> PrefabNames = new Dictionary<string, string> { { "PVP_MainUIDlg", "PVP_MainUI6" }, { "PVP_PartyInviteDlg", "PVP_PartyInvite2" } };
+
+	/// <summary> The tables that the login loads (DataLoadLoop) and the dialogs bind from: their controls, the PvP units, menus and prompts. </summary>
+	static void LoadTables()
+	{
+		string ndt = System.IO.Path.Combine( EngineLoop.ResourcesPath, "ndt" );
+		if ( NrTSingleton<TablePrefabControl>.Instance.GetList( "Beacon_Record_New4", "RequestUnitGrid" ) == null )
+			NDataGenericLoader.Load( System.IO.Path.Combine( ndt, "prefabcontrol.txt" ), NrTSingleton<TablePrefabControl>.Instance, () => new NrPrefabControlInfo(), false );
+		if ( NrTSingleton<TablePvpComingSoon>.Instance.Get( 0 ) == null )
+			NDataGenericLoader.Load( System.IO.Path.Combine( ndt, "pvp_coming_soon.txt" ), NrTSingleton<TablePvpComingSoon>.Instance, () => new NrPvpComingSoon(), false );
+		if ( NrTSingleton<TablePvPUILevel>.Instance.GetList( 0, "SUB" ) == null )
+			NDataGenericLoader.Load( System.IO.Path.Combine( ndt, "pvp_uilevel.txt" ), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false );
+		if ( NrTSingleton<TableUnitInfo>.Instance.Get( 1021, 1, NrUnitInfoType.RTS ) == null )
+		{
+			NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.RTS;
+			NDataGenericLoader.Load( System.IO.Path.Combine( ndt, "pvpunitinfo.txt" ), NrTSingleton<TableUnitInfo>.Instance, () => new NrUnitInfo(), false );
+			NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.SIEGE;
+		}
+	}
 
 	[Fact]
 	public void EveryDialogOpensOverItsPlaceholderBindsAndCloses()
@@ -27,15 +45,19 @@ public class DialogsTests
 		// The running program: the first scene, with the dialogs' UIEvent handlers, started.
 		EngineLoop.Reset();
 		Program.Main( new[] { "--frames", "3", "--data", System.IO.Path.Combine( System.IO.Path.GetTempPath(), "player-test-data" ) } );
+		LoadTables();
 		UIFormManager manager = UIFormManager.Instance;
 		MethodInfo get = typeof( UIFormManager ).GetMethod( "GetUIForm" );
 		var failed = new List<string>();
 		var types = typeof( UIForm ).Assembly.GetTypes().Where( t => t.IsSubclassOf( typeof( UIForm ) ) && !t.IsAbstract && !t.ContainsGenericParameters );
-		foreach ( Type type in types.Where( t => !OpenNeedsItsOpenersState.Contains( t.Name ) && !BindNeedsItsPrefab.Contains( t.Name ) ) )
+		foreach ( Type type in types.Where( t => !OpenNeedsItsOpenersState.Contains( t.Name ) ) )
 		{
 			try
 			{
-				UIForm form = (UIForm)get.MakeGenericMethod( type ).Invoke( manager, new object[] { "Sweep_" + type.Name, "UI Root (2D)", TsLoadRequest.LoadType.None } );
+				string name;
+				if ( !PrefabNames.TryGetValue( type.Name, out name ) )
+					name = "Sweep_" + type.Name;
+				UIForm form = (UIForm)get.MakeGenericMethod( type ).Invoke( manager, new object[] { name, "UI Root (2D)", TsLoadRequest.LoadType.None } );
 				form.Open();
 				bool opened = form.Visible;
 				form.Close();
