@@ -161,27 +161,52 @@ public class TerritoryTrainTests : System.IDisposable
 		Assert.NotNull( NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 101L ).buildingObj );
 	}
 
+	/// <summary> The barracks chosen, its menu's training button pressed (MakeUnitDlg opens), and a tap on the swordman's
+	/// button: its press and release, as its button messages send them. </summary>
+	static MakeUnitDlg TapSwordmanInTraining( CTerritoryBuilding barracks )
+	{
+		UIEvents( typeof( UIEventMakeUnit ), typeof( UIEventUnitInfo ), typeof( UIEventCash ) );
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( barracks.buildingObj );
+		UIFormManager.Instance.OpenUIForm<SelectBuildingDlg>( "SelectBuilding", TsLoadRequest.LoadType.None ).OnClickMakeSolider();
+		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
+		GameObject swordman = NkUtil.GetChild( dialog.UIObject.transform, "MakeUnitButton_New01" ).gameObject;
+		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnPressMake", swordman );
+		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnReleaseMake", swordman );
+		return dialog;
+	}
+
 	[Fact]
 	public void TrainingFromTheBarracksMenuSendsThePressedUnitAndTheServersAnswerQueuesIt()
 	{
 		EnterTerritory();
 		Connect();
-		UIEvents( typeof( UIEventMakeUnit ), typeof( UIEventUnitInfo ), typeof( UIEventCash ) );
 		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L );
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( barracks.buildingObj );
-		UIFormManager.Instance.OpenUIForm<SelectBuildingDlg>( "SelectBuilding", TsLoadRequest.LoadType.None ).OnClickMakeSolider();
-		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
+		MakeUnitDlg dialog = TapSwordmanInTraining( barracks );
 
-		// A tap on the swordman's button: its press and release, as its button messages send them.
-		GameObject swordman = NkUtil.GetChild( dialog.UIObject.transform, "MakeUnitButton_New01" ).gameObject;
-		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnPressMake", swordman );
-		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnReleaseMake", swordman );
 		dialog.GetControl<UIButton>( "Button_Start" ).SendMessage( "OnClick" );
 		RunUntil( () => barracks.getUnitTrainingWorker().getTrainingUnitKindNum() > 0 );
 		dialog.Close();
 
 		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( 980, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void ATapWithTooLittleRiceShowsItsOwnMessageAndSendsNothing()
+	{
+		EnterTerritory();
+		Connect();
+		NrTSingleton<CTerritory>.Instance.SetRice( 10 );
+		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L );
+		MakeUnitDlg dialog = TapSwordmanInTraining( barracks );
+
+		// A tap that passes pauses the barracks' training first (GS_UNIT_TRAINING_STOP_REQ, answered at once).
+		RunUntil( () => barracks.getUnitTrainingWorker().isStopped() );
+		dialog.Close();
+
+		Assert.True( UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" ).Visible );
+		Assert.False( barracks.getUnitTrainingWorker().isStopped() );
+		Assert.Equal( 10, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 
 	[Fact]
