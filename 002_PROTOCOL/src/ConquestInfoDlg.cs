@@ -37,9 +37,9 @@ public class ConquestInfoDlg : UIForm
 
 		for (int i = 0; i < 5; ++i)
 		{
-			// Grades are 1-based, hence i + 1; a grade missing from the table for this step would
-			// leave info null.
-			NrConquestInfo	info = NrTSingleton<TableConquestInfo>.Instance.Get(NrTSingleton<ConquestWorker>.Instance.step, i + 1);
+			// Grades are 1-based, hence i + 1 (as a grade: Get with an int takes a destroy percent);
+			// a grade missing from the table for this step would leave info null.
+			NrConquestInfo	info = NrTSingleton<TableConquestInfo>.Instance.Get(NrTSingleton<ConquestWorker>.Instance.step, (long)(i + 1));
 			labels_rice[i].text =		string.Format("{0:N0}", info.GOLD_REWARD);
 			labels_level[i].text =	string.Format("Lv.{0}", info.REWARD_GENERAL_LV);
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's UnityEngine.GameObject: a named node of the scene with its
 // components. A placeholder (a prefab or asset that is not on disk) makes blank children on lookup
-// and adds a component when one is asked for, so that the code that binds to it can run.
+// and adds a component when one is asked for (not one asked as a pattern base), so that the code
+// that binds to it can run.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -142,11 +143,21 @@ namespace UnityEngine
 					return c;
 				}
 			}
-			if (IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			if (MakesUp(type))
 			{
 				return AddComponent(type);
 			}
 			return null;
+		}
+
+		/// <summary>
+		/// A placeholder makes up a component asked of it, but not one asked as a pattern base (a
+		/// show, hide or looping pattern, the UI's UIPatternBase kinds): which pattern plays is the
+		/// art's, and blank art has none. A pattern of a named kind is made up.
+		/// </summary>
+		private bool MakesUp(Type type)
+		{
+			return IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (type.BaseType == null || type.BaseType.Name != "UIPatternBase");
 		}
 
 		public T GetComponent<T>()
@@ -176,7 +187,7 @@ namespace UnityEngine
 					found.Add((T)(object)c);
 				}
 			}
-			if (found.Count == 0 && IsPlaceholder && typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsAbstract)
+			if (found.Count == 0 && MakesUp(typeof(T)))
 			{
 				found.Add((T)(object)AddComponent(typeof(T)));
 			}
@@ -209,7 +220,7 @@ namespace UnityEngine
 					return found;
 				}
 			}
-			if (IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+			if (MakesUp(type))
 			{
 				return AddComponent(type);
 			}

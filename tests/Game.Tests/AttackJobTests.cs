@@ -50,7 +50,7 @@ public class AttackJobTests : IDisposable
 	/// The first scene and the territory the game server sends after the table load: a palace and
 	/// six swordmen.
 	/// </summary>
-	static void Login()
+	internal static void Login()
 	{
 		EngineLoop.Reset();
 		Program.BuildFirstScene();
@@ -76,7 +76,7 @@ public class AttackJobTests : IDisposable
 	/// <summary>
 	/// What the game server sends: the packet and the records after it, to the client's handler.
 	/// </summary>
-	static void Receive(ePACKET_ID id, params object[] parts)
+	internal static void Receive(ePACKET_ID id, params object[] parts)
 	{
 		MemoryStream body = new MemoryStream();
 		foreach (object part in parts)
@@ -126,6 +126,7 @@ public class AttackJobTests : IDisposable
 		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
 		Serve(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK);
 		Assert.True(Run(() => SimBattleStage.simulator != before && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Assert.True(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").Visible);
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Assert.Equal(2, room.GetDefensePlayer().GetUnitList().Count);
 

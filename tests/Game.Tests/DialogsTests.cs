@@ -1,20 +1,41 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.IO;
 using System.Reflection;
+using BaseTable;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
 using UnityEngine;
+using ValtaNix;
 using Xunit;
 
 [Collection( "Stages" )]
-public class DialogsTests
+public class DialogsTests : IDisposable
 {
-	/// <summary> Their Open reads what their opener sets first (the territory and its selected building, the help row,
-	/// the quest and tutorial state: AttendanceDlg closes itself in the tutorial) or table rows
-	/// that the data folder does not ship yet (search cost, UI level, siege, conquest, ranking event, quest
-	/// line, PvP unit rows; ConquestDlg's slots for the stand-in's conquest targets). </summary>
-	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "AttendanceDlg", "PVP_QuestSelectBattleStartDlg", "BuildSelectDlg", "MoneyPromotionDlg", "ConquestDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
-		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
+	/// <summary> The territory and the conquest of the openers' test are not left to the next test. </summary>
+	public void Dispose()
+	{
+		NrTSingleton<CTerritory>.Instance.Initialize();
+		NrTSingleton<ConquestWorker>.Instance.Start( default( GameDef.eCONQUEST_STATE ), 0, 0, new List<CONQUEST_TARGET_INFO>() );
+	}
+
+	/// <summary> Their Open reads what their opener sets first (the territory and its selected building,
+	/// the quest and tutorial state) or table rows
+	/// that the data folder does not ship yet (UI level, siege, ranking event, quest
+	/// line, PvP unit rows; HelpInfoGeneralDlg a general's unit and skill rows, and a general in the
+	/// unit table needs its rows in the PvP tables too). </summary>
+	static readonly string[] OpenNeedsItsOpenersState = { "HelpInfoGeneralDlg",
+		"MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
 		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
+
+	/// <summary> Their Open reads what their opener sets first, so they open through their openers in the
+	/// territory (TheDialogsThatReadTheirOpenersStateOpenThroughTheirOpenersInTheTerritory; AttackMainDlg in
+	/// SimBattleStage during the attack, AttackJobTests): the territory, the help row of the pressed unit or
+	/// cash item, the conquest step the server started. </summary>
+	static readonly string[] OpenThroughTheirOpeners = { "AttackMainDlg", "BuildSelectDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
+		"HelpInfoUnitDlg", "MoneyPromotionDlg" };
 
 	/// <summary> Their binding walks the children their prefab has (a blank placeholder has none) or a UI table's
 	/// rows; BoardWriteDlg's input needs its prefab's label. </summary>
@@ -31,7 +52,7 @@ public class DialogsTests
 		MethodInfo get = typeof( UIFormManager ).GetMethod( "GetUIForm" );
 		var failed = new List<string>();
 		var types = typeof( UIForm ).Assembly.GetTypes().Where( t => t.IsSubclassOf( typeof( UIForm ) ) && !t.IsAbstract && !t.ContainsGenericParameters );
-		foreach ( Type type in types.Where( t => !OpenNeedsItsOpenersState.Contains( t.Name ) && !BindNeedsItsPrefab.Contains( t.Name ) ) )
+		foreach ( Type type in types.Where( t => !OpenNeedsItsOpenersState.Contains( t.Name ) && !OpenThroughTheirOpeners.Contains( t.Name ) && !BindNeedsItsPrefab.Contains( t.Name ) ) )
 		{
 			try
 			{
@@ -53,4 +74,53 @@ public class DialogsTests
 		Assert.True( types.Count() > 150 );
 		Assert.Empty( failed );
 	}
+
+	/// <summary>
+	/// The dialogs whose Open reads what their opener sets, opened by their openers in the territory
+	/// the game server sends (AttackMainDlg opens in SimBattleStage during the attack: AttackJobTests):
+	/// the shop from the rice button, the unit help from the unit info button, the cash
+	/// item help as the shop's item info button opens it, the money promotion as the main screen's
+	/// NPC guide button does, and the conquest rewards from the help button of the conquest the
+	/// server started. Each closes inactive.
+	/// </summary>
+	[Fact]
+	public void TheDialogsThatReadTheirOpenersStateOpenThroughTheirOpenersInTheTerritory()
+	{
+		SimulatorBattleTests.LoadTables();
+		string ndt = Path.Combine( EngineLoop.ResourcesPath, "ndt" );
+		NDataGenericLoader.Load( Path.Combine( ndt, "pvp_uilevel.txt" ), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false );
+		AttackJobTests.Login();
+		NrTSingleton<TableHelpInfo>.Instance.SetHelpType( NrUnitInfoType.SIEGE );
+		NDataGenericLoader.Load( Path.Combine( ndt, "help_info.txt" ), NrTSingleton<TableHelpInfo>.Instance, () => new NrHelpInfo(), false );
+		NDataGenericLoader.Load( Path.Combine( ndt, "help_info_cash.txt" ), NrTSingleton<TableHelpInfoCash>.Instance, () => new NrHelpInfoCash(), false );
+		if ( NrTSingleton<TableConquestInfo>.Instance.Get( 1, 5L ) == null )
+			NDataGenericLoader.Load( Path.Combine( ndt, "conquestinfo.txt" ), NrTSingleton<TableConquestInfo>.Instance, () => new NrConquestInfo(), false );
+		UIFormManager manager = UIFormManager.Instance;
+		var opened = new List<UIForm>();
+
+		GameObject.Find( "UIEventCash" ).SendMessage( "OnClickBuyRice", null );
+		opened.Add( manager.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ) );
+		// As the shop and the training dialog wire their units' help buttons.
+		UIButtonEx button = new GameObject( "Button_Help" ).AddComponent<UIButtonEx>();
+		button.data = GameDef.KIND_SWORDMAN;
+		button.onClick.Add( new EventDelegate( GameObject.Find( "UIEventUnitInfo" ).GetComponent<MonoBehaviour>(), "OnClickUnitInfo" ) );
+		button.SendMessage( "OnClick" );
+		opened.Add( manager.FindUIForm<HelpInfoUnitDlg>( "Help_Unit" ) );
+		HelpInfoCashDlg cash = manager.GetUIForm<HelpInfoCashDlg>( "Help_Unit" );
+		cash.Initialize( 1 );
+		cash.Open();
+		opened.Add( cash );
+		opened.Add( manager.OpenUIForm<MoneyPromotionDlg>( "MoneyPromotion3", TsLoadRequest.LoadType.None ) );
+		GS_CONQUEST_START_ACK start = new GS_CONQUEST_START_ACK();
+		start.conquest_target_info = Enumerable.Range( 1, 7 ).Select( order => new CONQUEST_TARGET_INFO { order = order } ).ToArray();
+		start.step = 1;
+		AttackJobTests.Receive( ePACKET_ID.GS_CONQUEST_START_ACK, start );
+		manager.FindUIForm<ConquestDlg>( ConquestDlg.UI_PREFAB_NAME ).GetControl<UIButtonEx>( "Btn_Help" ).SendMessage( "OnClick" );
+		opened.Add( manager.FindUIForm<ConquestInfoDlg>( ConquestInfoDlg.UI_PREFAB_NAME ) );
+
+		Assert.All( opened, form => Assert.True( form.Visible, form.GetType().Name ) );
+		opened.ForEach( form => form.Close() );
+		Assert.All( opened, form => Assert.False( form.UIObject.activeSelf, form.GetType().Name ) );
+	}
 }
+

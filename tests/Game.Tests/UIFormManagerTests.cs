@@ -57,7 +57,7 @@ public class UIFormManagerTests
 	}
 
 	[Fact]
-	public void EscapeClosesOnlyTheNewestFormAndOnlyWhenItIsAPopup()
+	public void EscapeClosesOnlyTheNewestFormAndOnlyWhenItIsAPopupAndTheClosedFormGoesInactive()
 	{
 		BuildUIRoot();
 		UIFormManager manager = UIFormManager.Instance;
@@ -71,6 +71,7 @@ public class UIFormManagerTests
 
 		manager.GetKeyDown_Escape();
 		Assert.False( popup.Visible );
+		Assert.False( popup.UIObject.activeSelf );
 		Assert.True( main.Visible );
 
 		manager.GetKeyDown_Escape();
