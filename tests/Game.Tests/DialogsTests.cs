@@ -24,9 +24,8 @@ public class DialogsTests : IDisposable
 	/// <summary> Their Open reads what their opener sets first (the territory and its selected building,
 	/// the quest and tutorial state) or table rows
 	/// that the data folder does not ship yet (UI level, siege, ranking event, quest
-	/// line, PvP unit rows; HelpInfoGeneralDlg a general's unit and skill rows, and a general in the
-	/// unit table needs its rows in the PvP tables too). </summary>
-	static readonly string[] OpenNeedsItsOpenersState = { "HelpInfoGeneralDlg",
+	/// line, PvP unit rows). </summary>
+	static readonly string[] OpenNeedsItsOpenersState = {
 		"MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
 		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
 
@@ -35,7 +34,7 @@ public class DialogsTests : IDisposable
 	/// SimBattleStage during the attack, AttackJobTests): the territory, the help row of the pressed unit or
 	/// cash item, the conquest step the server started. </summary>
 	static readonly string[] OpenThroughTheirOpeners = { "AttackMainDlg", "BuildSelectDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
-		"HelpInfoUnitDlg", "MoneyPromotionDlg" };
+		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MoneyPromotionDlg" };
 
 	/// <summary> Their binding walks the children their prefab has (a blank placeholder has none) or a UI table's
 	/// rows; BoardWriteDlg's input needs its prefab's label. </summary>
@@ -78,8 +77,8 @@ public class DialogsTests : IDisposable
 	/// <summary>
 	/// The dialogs whose Open reads what their opener sets, opened by their openers in the territory
 	/// the game server sends (AttackMainDlg opens in SimBattleStage during the attack: AttackJobTests):
-	/// the shop from the rice button, the unit help from the unit info button, the cash
-	/// item help as the shop's item info button opens it, the money promotion as the main screen's
+	/// the shop from the rice button, the unit and general help from the unit info button, the cash
+	/// item help as the shops' item info buttons open it (no shop here builds those items), the money promotion as the main screen's
 	/// NPC guide button does, and the conquest rewards from the help button of the conquest the
 	/// server started. Each closes inactive.
 	/// </summary>
@@ -95,17 +94,26 @@ public class DialogsTests : IDisposable
 		NDataGenericLoader.Load( Path.Combine( ndt, "help_info_cash.txt" ), NrTSingleton<TableHelpInfoCash>.Instance, () => new NrHelpInfoCash(), false );
 		if ( NrTSingleton<TableConquestInfo>.Instance.Get( 1, 5L ) == null )
 			NDataGenericLoader.Load( Path.Combine( ndt, "conquestinfo.txt" ), NrTSingleton<TableConquestInfo>.Instance, () => new NrConquestInfo(), false );
+		if ( NrTSingleton<TableMagicInfo>.Instance.Get( 101, GameDef.eBattleType.SIEGE ) == null )
+		{
+			NrTSingleton<TableMagicInfo>.Instance.SetInfoType( GameDef.eBattleType.SIEGE );
+			NDataGenericLoader.Load( Path.Combine( ndt, "magic.txt" ), NrTSingleton<TableMagicInfo>.Instance, () => new NrMagicInfo(), false );
+		}
 		UIFormManager manager = UIFormManager.Instance;
 		var opened = new List<UIForm>();
 
 		GameObject.Find( "UIEventCash" ).SendMessage( "OnClickBuyRice", null );
 		opened.Add( manager.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ) );
-		// As the shop and the training dialog wire their units' help buttons.
-		UIButtonEx button = new GameObject( "Button_Help" ).AddComponent<UIButtonEx>();
-		button.data = GameDef.KIND_SWORDMAN;
-		button.onClick.Add( new EventDelegate( GameObject.Find( "UIEventUnitInfo" ).GetComponent<MonoBehaviour>(), "OnClickUnitInfo" ) );
-		button.SendMessage( "OnClick" );
+		foreach ( int kind in new[] { GameDef.KIND_SWORDMAN, GameDef.KIND_GENERAL001 } )
+		{
+			// As the shop and the training dialog wire their units' help buttons.
+			UIButtonEx button = new GameObject( "Button_Help" ).AddComponent<UIButtonEx>();
+			button.data = kind;
+			button.onClick.Add( new EventDelegate( GameObject.Find( "UIEventUnitInfo" ).GetComponent<MonoBehaviour>(), "OnClickUnitInfo" ) );
+			button.SendMessage( "OnClick" );
+		}
 		opened.Add( manager.FindUIForm<HelpInfoUnitDlg>( "Help_Unit" ) );
+		opened.Add( manager.FindUIForm<HelpInfoGeneralDlg>( "Help_General" ) );
 		HelpInfoCashDlg cash = manager.GetUIForm<HelpInfoCashDlg>( "Help_Unit" );
 		cash.Initialize( 1 );
 		cash.Open();

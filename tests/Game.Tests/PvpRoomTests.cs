@@ -49,6 +49,9 @@ public class PvpRoomTests
 		map.mapkind = 3;
 		NrTSingleton<BaseTable.TablePvpMapInfo>.Instance.Add( map );
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		// A match unloads each general's pot art, named in the PvP unit table (as DataLoadLoop loads it).
+		if ( NrTSingleton<BaseTable.TablePvPMakeUnitInfo>.Instance.Get( GameDef.KIND_GENERAL001, GameDef.eBattleType.RTS ) == null )
+			ValtaNix.NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "pvpunit.txt" ), NrTSingleton<BaseTable.TablePvPMakeUnitInfo>.Instance, () => new BaseTable.NrPvPMakeUnitInfo(), false );
 
 		NrReceiveGame.GS_PVP_MATCHBATTLE_USERINFO_NFY( Received( Match( BATTLE_TYPE.GUILD, 7 ) ) );
 		Assert.Equal( 7, room.RoomID );
