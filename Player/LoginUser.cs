@@ -21,6 +21,14 @@ public class LoginUser
 		{
 			mode.GetControl<UIButton>( "Sprite_L" ).SendMessage( "OnClick" );
 		}
+		// A box may stand after the login panel has closed (the download without Wi-Fi).
+		foreach ( UIForm box in ( ( Id == null ) ? null : UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() ) ?? new List<UIForm>() )
+		{
+			if ( box.Visible )
+			{
+				box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+			}
+		}
 		LoginDlg login = ( Id == null ) ? null : UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" );
 		if ( login == null || !login.gameObject.activeInHierarchy )
 		{
@@ -33,13 +41,6 @@ public class LoginUser
 			login.GetControl<UIToggle>( "Checkbox_PersonalInfo" ).value = true;
 			login.GetControl<UIToggle>( "Checkbox_PersonalInfo2" ).value = true;
 			login.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
-		}
-		foreach ( UIForm box in UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() ?? new List<UIForm>() )
-		{
-			if ( box.Visible )
-			{
-				box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
-			}
 		}
 		UIInput id = login.GetControl<UIInput>( "InputID" );
 		if ( !loginPressed && id.gameObject.activeSelf && id.enabled )
