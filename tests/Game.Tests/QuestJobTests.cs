@@ -14,9 +14,23 @@ using Xunit;
 /// Resources/ndt, as the patch leaves it; the game server is the stand-in.
 /// </summary>
 [Collection( "Stages" )]
-public class QuestJobTests
+public class QuestJobTests : IDisposable
 {
 	const string Quest = "000.00.001";
+	const string BattleQuest = "000.00.002";
+
+	/// <summary>
+	/// The program started for a test goes with it: its scene, its login's steps (left waiting when
+	/// the stage moved on), its game-server link, its territory and the bullets of its battle.
+	/// </summary>
+	public void Dispose()
+	{
+		NrTSingleton<LoginStageWorker>.Instance.ClearSendMessageState();
+		BaseNet_Game.GetInstance().Quit();
+		EngineLoop.Reset();
+		NrTSingleton<CTerritory>.Instance.Initialize();
+		typeof( NrTSingleton<BulletViewManager> ).GetField( "instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
+	}
 
 	static QuestJobTests()
 	{
@@ -37,27 +51,29 @@ public class QuestJobTests
 	}
 
 	/// <summary>
-	/// Connects to the stand-in game server and takes its territory, as the patch end brings it.
+	/// Connects to the stand-in game server and takes its territory (the packets named), as the
+	/// patch end brings it.
 	/// </summary>
-	static void Connect()
+	static void Connect( params ePACKET_ID[] territory )
 	{
 		if ( GameObject.Find( "UIEventUnitInfo" ) == null )
 		{
 			Program.BuildFirstScene();
+			EngineLoop.Step();
 		}
 		if ( BaseNet_Game.GetInstance().GetSocket() == null )
 		{
 			Assert.True( BaseNet_Game.GetInstance().ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
 		}
 		SendPacket.GetInstance().SendObject( ePACKET_ID.GS_PATCH_END_REQ, new PROTOCOL.GAME.GS_PATCH_END_REQ() );
-		Serve( ePACKET_ID.GS_TERRITORYINFO_NFY );
+		Serve( territory );
 	}
 
 	/// <summary>
-	/// Hands what the stand-in game server sends to the game's own handler of the packet named, as
-	/// the main loop does, until that packet has come.
+	/// Hands what the stand-in game server sends to the game's own handlers of the packets named, as
+	/// the main loop does, until the last of them has come.
 	/// </summary>
-	static void Serve( ePACKET_ID handled )
+	static void Serve( params ePACKET_ID[] handled )
 	{
 		bool done = false;
 		for ( int frame = 0; frame < 300 && !done; frame++ )
@@ -65,11 +81,11 @@ public class QuestJobTests
 			Thread.Sleep( 10 );
 			BaseNet_Game.GetInstance().Update( ( buffer, index, header ) =>
 			{
-				if ( (ePACKET_ID)header.type != handled )
+				if ( Array.IndexOf( handled, (ePACKET_ID)header.type ) < 0 )
 				{
 					return 0;
 				}
-				done = true;
+				done = (ePACKET_ID)header.type == handled[handled.Length - 1];
 				return NrReceiveGame.Receive_GamePacket( buffer, index, header );
 			} );
 		}
@@ -79,7 +95,7 @@ public class QuestJobTests
 	[Fact]
 	public void AQuestsTriggerFileFromTheDataFolderRunsItsActionsWhenItsEventComes()
 	{
-		Connect();
+		Connect( ePACKET_ID.GS_TERRITORYINFO_NFY );
 		QuestManager quests = NrTSingleton<QuestManager>.Instance;
 		quests.SetComplete( 0, 0, 1, false );
 		quests.SelectedQuest = Quest;
@@ -94,27 +110,56 @@ public class QuestJobTests
 		Assert.False( EventTriggerManager.Instance.IsActiveGroup( Quest ) );
 	}
 
-	[Fact]
-	public void AQuestBattleStartsFromItsDialogsButtonOnTheServersAnswer()
+	/// <summary>
+	/// Steps the frame loop (whose main loop takes in what the game server sends) until done.
+	/// </summary>
+	static bool Run( Func<bool> done, int frames )
 	{
-		Connect();
+		for ( int i = 0; i < frames && !done(); i++ )
+		{
+			EngineLoop.Step();
+			Thread.Sleep( 1 );
+		}
+		return done();
+	}
+
+	/// <summary>
+	/// The dialog's button asks the game server for the quest battle; its answer (the quest's
+	/// buildings) moves to SimBattleStage with the quest's triggers; the player's drop wins it and
+	/// the quest's completion goes to the game server, whose answer marks the quest complete and opens
+	/// the result dialog.
+	/// </summary>
+	[Fact]
+	public void AQuestBattleStartsFromItsDialogsButtonIsWonByTheDropAndSendsTheQuestsCompletion()
+	{
+		// The battle's tables, as the attack's test loads them.
+		new AttackJobTests();
+		Connect( ePACKET_ID.GS_TERRITORYINFO_NFY, ePACKET_ID.GS_ALL_OBJLIST_NFY );
 		QuestManager quests = NrTSingleton<QuestManager>.Instance;
-		quests.SelectedQuest = Quest;
+		quests.SetComplete( 0, 0, 1, true );
+		quests.SetComplete( 0, 0, 2, false );
+		quests.SelectedQuest = BattleQuest;
 		QuestSelectBattleStartDlg dialog = UIFormManager.Instance.OpenUIForm<QuestSelectBattleStartDlg>( "QuestSelect_BattleStart_New" );
-		GlobalFunc.battle_mode = string.Empty;
+		Simulator.Simulator before = SimBattleStage.simulator;
 
 		NkUtil.GetChild( dialog.transform, "BattleStartButton" ).gameObject.SendMessage( "OnClick" );
-		Serve( ePACKET_ID.GS_QUEST_BATTLE_ENTER_ACK );
+		Assert.True( Run( () => SimBattleStage.simulator != before && SimBattleStage.simulator.is1stSyncPassed && EventTriggerManager.Instance.IsActiveGroup( BattleQuest ), 600 ) );
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Equal( Simulator.SimBattleRoom.eType.SIEGE_QUEST, room.Type );
 
-		Assert.Equal( "siege_quest", GlobalFunc.battle_mode );
-		Assert.Equal( Quest, quests.SelectedQuest );
-		Assert.Equal( 1, GlobalFunc.gs_quest_battle_enter_ack.QuestKind );
+		for ( int i = 0; i < 6; i++ )
+		{
+			GlobalFunc.GetCamera().BattleUnitDrop( GameDef.KIND_SWORDMAN, 1, 8 + i, 8, SimBattleStage.simulator.curSimFrame + 2 );
+		}
+		Assert.True( Run( () => room.IsEndGame, 7000 ) );
+		Assert.Equal( 0, room.winTeam );
+		Assert.True( Run( () => quests.IsComplete( 0, 0, 2 ) && UIFormManager.Instance.FindUIForm<BattleResultDlg>( "BattleResultPanel_New5" ) != null, 600 ) );
 	}
 
 	[Fact]
 	public void TheTutorialsStepsRunInTurnAndTheStepThatItsDialogsButtonStartsSendsTheQuestsCompletion()
 	{
-		Connect();
+		Connect( ePACKET_ID.GS_TERRITORYINFO_NFY );
 		QuestManager quests = NrTSingleton<QuestManager>.Instance;
 		quests.SetComplete( 0, 0, 1, false );
 		quests.TutorialInfo.QuestStep = 0;
