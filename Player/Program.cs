@@ -104,7 +104,10 @@ public static class Program
 			Console.Error.WriteLine( "Startup is not in the build yet (see README, \"Left out of the build\")." );
 			return false;
 		}
-		new GameObject( "@Startup" ).AddComponent( startup );
+		GameObject startupObject = new GameObject( "@Startup" );
+		startupObject.AddComponent( startup );
+		// The scene's keep-alive watch, whose instance the game server's keep-alive answer reports to.
+		startupObject.AddComponent( Type.GetType( "CheckNetAlive, Assembly-CSharp" ) );
 		return true;
 	}
 }

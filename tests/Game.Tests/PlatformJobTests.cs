@@ -68,13 +68,15 @@ public class PlatformJobTests : IDisposable
 	{
 		Start( 150, new List<string>() );
 
-		// As the mode choice's territory button does.
+		// As the mode choice's territory button does; the set's cross-fade streams its track in
+		// and fades it up to 0.4 (the title music has no clip here).
 		StageSystem.ReserveMoveStage( new TerritoryStage() );
-		Run( 30 );
+		Run( 60 );
 
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		AudioSource[] music = GameObject.Find( "@AudioManager" ).GetComponentsInChildren<AudioSource>();
-		Assert.Contains( music, source => source.isPlaying && source.clip == AudioManager.Instance.PlayingBGM );
+		AudioSource bgm = Array.Find( music, source => source.isPlaying && source.clip != null && source.clip == AudioManager.Instance.PlayingBGM );
+		Assert.Equal( 0.4f, bgm.volume );
 	}
 
 	/// <summary>

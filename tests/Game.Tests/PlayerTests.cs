@@ -1,5 +1,6 @@
 using System.IO;
 using Teldetec.Framework.Stage;
+using UnityEngine;
 using Xunit;
 
 [Collection( "Stages" )]
@@ -13,5 +14,19 @@ public class PlayerTests
 		Assert.Equal( 0, Program.Main( new[] { "--frames", "3", "--data", data, "--server", StandInServers.RootUrl } ) );
 
 		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
+	}
+
+	/// <summary>
+	/// The game server's keep-alive answer (GS_KEEP_ALIVE_ACK) reaches the first scene's keep-alive
+	/// watch.
+	/// </summary>
+	[Fact]
+	public void TheGameServersKeepAliveAnswerReachesTheFirstScenesWatch()
+	{
+		EngineLoop.Reset();
+		Program.BuildFirstScene();
+
+		Assert.Null( Record.Exception( () => PROTOCOL.NrReceiveGame.GS_KEEP_ALIVE_ACK( new PROTOCOL.NkDeserializePacket( new byte[ 0 ], 0 ) ) ) );
+		EngineLoop.Reset();
 	}
 }
