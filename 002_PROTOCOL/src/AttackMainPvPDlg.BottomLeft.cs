@@ -46,7 +46,7 @@ public partial class AttackMainPvPDlg : UIForm
         this.BindControl(trAll, ref ctrl.Gird_GeneralAll_Skill, "Grid_Skill");
         ctrl.Gameobj_General_All.SetActive(false);
 
-        // The skill of the selected unit: a press shows its info, a click aims it.
+        // The skill of the selected unit: a click aims it.
         Transform trSkill = NkUtil.GetChildNoRecursive(trGeneral, "GeneralSkill");
         ctrl.Gameobj_GeneralSkill = trSkill.gameObject;
         Transform trBtnSkill = NkUtil.GetChildNoRecursive(trSkill, "Btn_Skill");
@@ -57,14 +57,6 @@ public partial class AttackMainPvPDlg : UIForm
         UIButtonEx buttonSkill = null;
         this.BindControl(trSkill, ref buttonSkill, "Btn_Skill");
         BindEvent(buttonSkill, OnClickSkillButton);
-        UIButtonMessage pressSkill = trBtnSkill.gameObject.AddComponent<UIButtonMessage>();
-        pressSkill.target = UIObject;
-        pressSkill.functionName = "OnPressSkillInfo";
-        pressSkill.trigger = UIButtonMessage.Trigger.OnPress;
-        UIButtonMessage releaseSkill = trBtnSkill.gameObject.AddComponent<UIButtonMessage>();
-        releaseSkill.target = UIObject;
-        releaseSkill.functionName = "OnReleaseSkillInfo";
-        releaseSkill.trigger = UIButtonMessage.Trigger.OnRelease;
         ctrl.Gameobj_GeneralSkill.SetActive(false);
 
         // Smart ping: the on/off button, the type choice and its cancel.
@@ -110,9 +102,7 @@ public partial class AttackMainPvPDlg : UIForm
         ctrl.Gameobj_SelectCancel.SetActive(false);
 
         // Menu and automatic production.
-        Transform trMenu = NkUtil.GetChildNoRecursive(trSection, "PvP_Menu");
-        ctrl.Gameobj_Menu = trMenu.gameObject;
-        this.BindControl(trMenu, ref ctrl.Button_Menu, "Button_Menu");
+        this.BindControl(trSection, ref ctrl.Button_Menu, "Button_Menu");
         this.BindControl(trSection, ref ctrl.Button_AutoMake, "Button_AutoMake");
         this.BindControl(ctrl.Button_AutoMake.transform, ref ctrl.Sprite_AutoMake, "Sprite_AutoMake");
         BindEvent(ctrl.Button_Menu, OnclickMenu);
@@ -120,13 +110,11 @@ public partial class AttackMainPvPDlg : UIForm
 
         // The panels of the selected building: the production queue's background and the cancel
         // of a building or research.
-        ctrl.Gameobj_MakeUnit = NkUtil.GetChildNoRecursive(trSection, "MakeUnit").gameObject;
         ctrl.Gameobj_AdditionalBg_Unit = NkUtil.GetChildNoRecursive(trSection, "AdditionalBg_Unit").gameObject;
         ctrl.Gameobj_AdditionalBg_Unit.SetActive(false);
         Transform trBuildingCancel = NkUtil.GetChildNoRecursive(trSection, "BuildingCancel");
         ctrl.Gameobj_BuildingCancel = trBuildingCancel.gameObject;
         this.BindControl(trBuildingCancel, ref ctrl.Button_BuildingCanel, "Button_BuildCancel");
-        ctrl.GameObj_BuildCancelButton = ctrl.Button_BuildingCanel.gameObject;
         this.BindControl(ctrl.Button_BuildingCanel.transform, ref ctrl.Sprite_BuildingCancel, "Sprite_Face");
         this.BindControl(ctrl.Button_BuildingCanel.transform, ref ctrl.Label_BuildingCancel, "Label_Count");
         BindEvent(ctrl.Button_BuildingCanel, OnClickCancel);
@@ -148,16 +136,8 @@ public partial class AttackMainPvPDlg : UIForm
         BindEvent(ctrl.Button_RemoveBuilding, OnClickRemoveBuilding);
         ctrl.Trans_RemoveBuilding.gameObject.SetActive(false);
 
-        // The minimap: PvpMiniMap finds its sprite by the name "Sprite_Minimap", and UIEventPvp
-        // takes the touches on it.
-        Transform trMiniMap = NkUtil.GetChildNoRecursive(trSection, "MiniMap");
-        ctrl.GameObj_Minimap = trMiniMap.gameObject;
-        this.BindControl(trMiniMap, ref ctrl.Sprite_Minimap, "Sprite_Minimap");
-        this.BindControl(trMiniMap, ref ctrl.Spriet_MinimapFrame, "Sprite_MinimapFrame");
-        this.BindControl(trMiniMap, ref ctrl.Trigger_Minimap, "Sprite_Minimap");
-        UIEventPvp eventPVP = GameObject.Find("UIEventPvp").GetComponent<UIEventPvp>();
-        EventDelegate.Add(ctrl.Trigger_Minimap.onPress, eventPVP.OnMousePressMiniMap);
-        EventDelegate.Add(ctrl.Trigger_Minimap.onRelease, eventPVP.OnReleaseMiniMap);
+        // The minimap, shown and hidden with the command sections.
+        ctrl.GameObj_Minimap = NkUtil.GetChildNoRecursive(trSection, "MiniMap").gameObject;
 
         _bottomLeftCtrl = ctrl;
     }
