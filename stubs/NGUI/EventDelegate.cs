@@ -8,20 +8,11 @@ public class EventDelegate
 {
 	public delegate void Callback();
 
-	public class Parameter
-	{
-	}
-
 	MonoBehaviour mTarget;
 	string mMethodName;
 	Callback mCachedCallback;
 
 	public bool oneShot;
-	public Parameter[] parameters;
-
-	public EventDelegate()
-	{
-	}
 
 	public EventDelegate(Callback call)
 	{
@@ -47,21 +38,6 @@ public class EventDelegate
 			mTarget = value;
 			mCachedCallback = null;
 		}
-	}
-
-	public string methodName
-	{
-		get { return mMethodName; }
-		set
-		{
-			mMethodName = value;
-			mCachedCallback = null;
-		}
-	}
-
-	public bool isValid
-	{
-		get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
 	}
 
 	bool Matches(Callback call)
@@ -170,44 +146,5 @@ public class EventDelegate
 		del.oneShot = oneShot;
 		list.Add(del);
 		return del;
-	}
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev)
-	{
-		Add(list, ev, ev.oneShot);
-	}
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
-	{
-		if (list == null || ev == null)
-		{
-			return;
-		}
-		foreach (EventDelegate existing in list)
-		{
-			if (existing != null && existing.mTarget == ev.mTarget && existing.mMethodName == ev.mMethodName && existing.mCachedCallback == ev.mCachedCallback)
-			{
-				return;
-			}
-		}
-		ev.oneShot = oneShot;
-		list.Add(ev);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		if (list == null)
-		{
-			return false;
-		}
-		for (int i = 0; i < list.Count; ++i)
-		{
-			if (list[i] != null && list[i].Matches(callback))
-			{
-				list.RemoveAt(i);
-				return true;
-			}
-		}
-		return false;
 	}
 }

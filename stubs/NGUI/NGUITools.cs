@@ -15,13 +15,6 @@ public static class NGUITools
 
 	public static string clipboard { get; set; }
 
-	public static GameObject AddChild(GameObject parent)
-	{
-		GameObject go = new GameObject();
-		Attach(parent, go);
-		return go;
-	}
-
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
 		GameObject go = Object.Instantiate(prefab) as GameObject;

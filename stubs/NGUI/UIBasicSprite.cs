@@ -4,10 +4,6 @@ public class UIBasicSprite : UIWidget
 {
 	public enum FillDirection
 	{
-		Horizontal,
-		Vertical,
-		Radial90,
-		Radial180,
 		Radial360,
 	}
 
@@ -15,8 +11,6 @@ public class UIBasicSprite : UIWidget
 	{
 		Nothing,
 		Horizontally,
-		Vertically,
-		Both,
 	}
 
 	public FillDirection fillDirection = FillDirection.Radial360;

@@ -7,8 +7,6 @@ public class UIButtonColor : UIWidgetContainer
 	public enum State
 	{
 		Normal,
-		Hover,
-		Pressed,
 		Disabled,
 	}
 
@@ -18,12 +16,6 @@ public class UIButtonColor : UIWidgetContainer
 
 	protected State mState = State.Normal;
 	protected Color mDefaultColor = Color.white;
-
-	public State state
-	{
-		get { return mState; }
-		set { SetState(value, false); }
-	}
 
 	public Color defaultColor
 	{

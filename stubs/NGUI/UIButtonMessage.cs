@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIButtonMessage: on its trigger (a click, a press or a release) it sends
-// functionName to the target object, or to its own object when there is none.
+// Stand-in for NGUI's UIButtonMessage: on a click, when its trigger is OnClick, it sends functionName
+// to the target object, or to its own object when there is none (there is no pointer here to press
+// or release it).
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -7,11 +8,8 @@ public class UIButtonMessage : MonoBehaviour
 	public enum Trigger
 	{
 		OnClick,
-		OnMouseOver,
-		OnMouseOut,
 		OnPress,
 		OnRelease,
-		OnDoubleClick,
 	}
 
 	public GameObject target;
@@ -21,14 +19,6 @@ public class UIButtonMessage : MonoBehaviour
 	void OnClick()
 	{
 		if (enabled && trigger == Trigger.OnClick)
-		{
-			Send();
-		}
-	}
-
-	void OnPress(bool isPressed)
-	{
-		if (enabled && ((isPressed && trigger == Trigger.OnPress) || (!isPressed && trigger == Trigger.OnRelease)))
 		{
 			Send();
 		}

@@ -4,8 +4,5 @@ public class UIDrawCall
 	public enum Clipping
 	{
 		None,
-		TextureMask,
-		SoftClip,
-		ConstrainButDontClip,
 	}
 }

@@ -17,7 +17,6 @@ public class UIGrid : UIWidgetContainer
 		Alphabetic,
 		Horizontal,
 		Vertical,
-		Custom,
 	}
 
 	public Arrangement arrangement = Arrangement.Horizontal;

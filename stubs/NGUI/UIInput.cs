@@ -1,6 +1,6 @@
 // Stand-in for NGUI's UIInput: a text field (UIInput.selection is the one that has the focus).
-// Setting value shows it on the label and runs the onChange delegates; Submit (the Enter key) runs
-// the onSubmit delegates, each with UIInput.current set to the field.
+// Setting value shows it on the label and runs the onChange delegates, with UIInput.current set to
+// the field; there is no keyboard here, so the onSubmit delegates are only held.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -10,7 +10,6 @@ public class UIInput : MonoBehaviour
 	{
 		Default,
 		Submit,
-		NewLine,
 	}
 
 	public static UIInput current;
@@ -80,16 +79,6 @@ public class UIInput : MonoBehaviour
 			{
 				selection = null;
 			}
-		}
-	}
-
-	public void Submit()
-	{
-		if (current == null)
-		{
-			current = this;
-			EventDelegate.Execute(onSubmit);
-			current = null;
 		}
 	}
 }

@@ -7,13 +7,6 @@ public class UIPlaySound : MonoBehaviour
 	public enum Trigger
 	{
 		OnClick,
-		OnMouseOver,
-		OnMouseOut,
-		OnPress,
-		OnRelease,
-		Custom,
-		OnEnable,
-		OnDisable,
 	}
 
 	public AudioClip audioClip;

@@ -2,6 +2,4 @@
 public class UISpriteData
 {
 	public string name = "Sprite";
-	public int width;
-	public int height;
 }

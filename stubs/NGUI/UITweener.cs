@@ -11,10 +11,8 @@ public abstract class UITweener : MonoBehaviour
 	{
 		Linear,
 		EaseIn,
-		EaseOut,
 		EaseInOut,
 		BounceIn,
-		BounceOut,
 	}
 
 	public enum Style

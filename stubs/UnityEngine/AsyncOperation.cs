@@ -7,10 +7,5 @@ namespace UnityEngine
 		{
 			get { return true; }
 		}
-
-		public float progress
-		{
-			get { return isDone ? 1f : 0f; }
-		}
 	}
 }

@@ -52,11 +52,6 @@ namespace UnityEngine
 			}
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return m_GameObject.GetComponent(type);
-		}
-
 		public T GetComponent<T>()
 		{
 			return m_GameObject.GetComponent<T>();
@@ -100,16 +95,6 @@ namespace UnityEngine
 		public void SendMessage(string methodName)
 		{
 			m_GameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_GameObject.SendMessage(methodName, value);
-		}
-
-		public void SendMessage(string methodName, object value, SendMessageOptions options)
-		{
-			m_GameObject.SendMessage(methodName, value, options);
 		}
 	}
 }

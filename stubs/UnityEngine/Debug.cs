@@ -11,27 +11,12 @@ namespace UnityEngine
 			Write(LogType.Log, message);
 		}
 
-		public static void Log(object message, Object context)
-		{
-			Write(LogType.Log, message);
-		}
-
 		public static void LogWarning(object message)
 		{
 			Write(LogType.Warning, message);
 		}
 
-		public static void LogWarning(object message, Object context)
-		{
-			Write(LogType.Warning, message);
-		}
-
 		public static void LogError(object message)
-		{
-			Write(LogType.Error, message);
-		}
-
-		public static void LogError(object message, Object context)
 		{
 			Write(LogType.Error, message);
 		}

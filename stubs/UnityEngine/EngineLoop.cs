@@ -74,14 +74,6 @@ namespace UnityEngine
 			return cwd;
 		}
 
-		public static void Run(int frames)
-		{
-			for (int i = 0; i < frames && !QuitRequested; i++)
-			{
-				Step();
-			}
-		}
-
 		public static void Step()
 		{
 			int frame = Time.s_FrameCount;
@@ -132,12 +124,6 @@ namespace UnityEngine
 			Time.s_FrameCount++;
 			Time.s_Time += Time.deltaTime;
 			Time.s_RealTime += FixedStep;
-		}
-
-		/// <summary>Sends OnApplicationPause(paused) to every active behaviour, as the device does.</summary>
-		public static void ApplicationPause(bool paused)
-		{
-			SendToAll("OnApplicationPause", paused);
 		}
 
 		/// <summary>Destroys every object, forgets coroutines, invokes and loaded assets, and sets time back to 0.</summary>
@@ -220,15 +206,6 @@ namespace UnityEngine
 		{
 			go.IsAsset = true;
 			s_Objects.Remove(go);
-		}
-
-		internal static void MakeSceneObject(GameObject go)
-		{
-			go.IsAsset = false;
-			if (!s_Objects.Contains(go))
-			{
-				s_Objects.Add(go);
-			}
 		}
 
 		internal static void Added(Component c)
@@ -543,11 +520,6 @@ namespace UnityEngine
 		internal static void CancelInvokes(MonoBehaviour owner, string method)
 		{
 			s_Invokes.RemoveAll(i => (object)i.Owner == owner && (method == null || i.Method == method));
-		}
-
-		internal static bool IsInvoking(MonoBehaviour owner, string method)
-		{
-			return s_Invokes.Exists(i => (object)i.Owner == owner && i.Method == method);
 		}
 	}
 }

@@ -8,14 +8,6 @@ namespace UnityEngine
 		internal float inTangent;
 		internal float outTangent;
 
-		public Keyframe(float time, float value)
-		{
-			this.time = time;
-			this.value = value;
-			inTangent = 0f;
-			outTangent = 0f;
-		}
-
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time;

@@ -4,9 +4,7 @@ namespace UnityEngine
 	public enum LogType
 	{
 		Error,
-		Assert,
 		Warning,
 		Log,
-		Exception
 	}
 }

@@ -46,11 +46,6 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int value)
-		{
-			return Math.Abs(value);
-		}
-
 		public static float Min(float a, float b)
 		{
 			return a < b ? a : b;
@@ -87,19 +82,6 @@ namespace UnityEngine
 		}
 
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-			{
-				value = min;
-			}
-			else if (value > max)
-			{
-				value = max;
-			}
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)
 			{

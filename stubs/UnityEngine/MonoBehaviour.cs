@@ -28,11 +28,6 @@ namespace UnityEngine
 			EngineLoop.StopCoroutines(this, c => c.Routine == routine);
 		}
 
-		public void StopCoroutine(Coroutine routine)
-		{
-			EngineLoop.StopCoroutines(this, c => c == routine);
-		}
-
 		public void StopCoroutine(string methodName)
 		{
 			EngineLoop.StopCoroutines(this, c => c.MethodName == methodName);
@@ -61,11 +56,6 @@ namespace UnityEngine
 		public void CancelInvoke(string methodName)
 		{
 			EngineLoop.CancelInvokes(this, methodName);
-		}
-
-		public static void print(object message)
-		{
-			Debug.Log(message);
 		}
 	}
 }

@@ -24,10 +24,5 @@ namespace UnityEngine
 		{
 			return Range(min, max);
 		}
-
-		public static int RandomRange(int min, int max)
-		{
-			return Range(min, max);
-		}
 	}
 }

@@ -8,12 +8,6 @@ namespace UnityEngine
 		private readonly byte[] m_Bytes;
 		private readonly string m_Text;
 
-		public TextAsset()
-		{
-			m_Bytes = new byte[0];
-			m_Text = string.Empty;
-		}
-
 		internal TextAsset(string name, byte[] bytes, string text)
 		{
 			this.name = name;

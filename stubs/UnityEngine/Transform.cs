@@ -186,16 +186,6 @@ namespace UnityEngine
 			get { return rotation * Vector3.forward; }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
-		public Vector3 up
-		{
-			get { return rotation * Vector3.up; }
-		}
-
 		public Matrix4x4 localToWorldMatrix
 		{
 			get
@@ -254,11 +244,6 @@ namespace UnityEngine
 			{
 				rotation = Quaternion.LookRotation(dir);
 			}
-		}
-
-		public void LookAt(Transform target)
-		{
-			LookAt(target.position);
 		}
 	}
 }

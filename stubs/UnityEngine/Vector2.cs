@@ -27,23 +27,9 @@ namespace UnityEngine
 			get { return x * x + y * y; }
 		}
 
-		public Vector2 normalized
-		{
-			get
-			{
-				float num = magnitude;
-				return num > 1E-05f ? this / num : zero;
-			}
-		}
-
 		public static float Distance(Vector2 a, Vector2 b)
 		{
 			return (a - b).magnitude;
-		}
-
-		public static Vector2 operator +(Vector2 a, Vector2 b)
-		{
-			return new Vector2(a.x + b.x, a.y + b.y);
 		}
 
 		public static Vector2 operator -(Vector2 a, Vector2 b)
@@ -51,17 +37,7 @@ namespace UnityEngine
 			return new Vector2(a.x - b.x, a.y - b.y);
 		}
 
-		public static Vector2 operator -(Vector2 a)
-		{
-			return new Vector2(-a.x, -a.y);
-		}
-
 		public static Vector2 operator *(Vector2 a, float d)
-		{
-			return new Vector2(a.x * d, a.y * d);
-		}
-
-		public static Vector2 operator *(float d, Vector2 a)
 		{
 			return new Vector2(a.x * d, a.y * d);
 		}

@@ -1,7 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Vector3: a point or direction in 3D, computed for real
 // (the battle simulator depends on it).
-using System;
-
 namespace UnityEngine
 {
 	public struct Vector3
@@ -24,41 +22,6 @@ namespace UnityEngine
 			this.x = x;
 			this.y = y;
 			z = 0f;
-		}
-
-		public float this[int index]
-		{
-			get
-			{
-				switch (index)
-				{
-				case 0:
-					return x;
-				case 1:
-					return y;
-				case 2:
-					return z;
-				default:
-					throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
-			set
-			{
-				switch (index)
-				{
-				case 0:
-					x = value;
-					break;
-				case 1:
-					y = value;
-					break;
-				case 2:
-					z = value;
-					break;
-				default:
-					throw new IndexOutOfRangeException("Invalid Vector3 index!");
-				}
-			}
 		}
 
 		public static Vector3 zero
@@ -114,13 +77,6 @@ namespace UnityEngine
 		public void Normalize()
 		{
 			this = Normalize(this);
-		}
-
-		public void Set(float newX, float newY, float newZ)
-		{
-			x = newX;
-			y = newY;
-			z = newZ;
 		}
 
 		public static Vector3 Normalize(Vector3 value)
@@ -290,11 +246,6 @@ namespace UnityEngine
 		public override string ToString()
 		{
 			return string.Format("({0:F1}, {1:F1}, {2:F1})", x, y, z);
-		}
-
-		public string ToString(string format)
-		{
-			return string.Format("({0}, {1}, {2})", x.ToString(format), y.ToString(format), z.ToString(format));
 		}
 	}
 }

@@ -96,11 +96,6 @@ namespace UnityEngine
 			get { return new Texture2D(); }
 		}
 
-		public AudioClip GetAudioClip(bool threeD)
-		{
-			return new AudioClip();
-		}
-
 		public AudioClip GetAudioClip(bool threeD, bool stream)
 		{
 			return new AudioClip();
