@@ -8,7 +8,6 @@ using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
 using PROTOCOL.GAME.ID;
 using ValtaNix;
-using ValtaNix.Net.Serialization;
 using UnityEngine;
 using Xunit;
 
@@ -58,7 +57,7 @@ public class AttackJobTests : IDisposable
 		GS_TERRITORYINFO_NFY territory = new GS_TERRITORYINFO_NFY();
 		territory.MapUniq = 1;
 		territory.Rice = 1000;
-		Receive(ePACKET_ID.GS_TERRITORYINFO_NFY, territory);
+		TerritoryTrainTests.Receive(ePACKET_ID.GS_TERRITORYINFO_NFY, territory);
 		GS_ALL_OBJLIST_NFY objects = new GS_ALL_OBJLIST_NFY();
 		objects.BuildCnt = 1;
 		objects.UnitCnt = 1;
@@ -70,24 +69,7 @@ public class AttackJobTests : IDisposable
 		swordmen.i32UnitKind = GameDef.KIND_SWORDMAN;
 		swordmen.i32Cnt = 6;
 		swordmen.i32UnitLevel = 1;
-		Receive(ePACKET_ID.GS_ALL_OBJLIST_NFY, objects, palace, swordmen);
-	}
-
-	/// <summary>
-	/// What the game server sends: the packet and the records after it, to the client's handler.
-	/// </summary>
-	static void Receive(ePACKET_ID id, params object[] parts)
-	{
-		MemoryStream body = new MemoryStream();
-		foreach (object part in parts)
-		{
-			int size;
-			new RawSerializer(part.GetType(), false).Serialize(part, body, out size);
-		}
-		PacketHeader header = new PacketHeader();
-		header.size = (ushort)(PacketHeader.SIZE + body.Length);
-		header.type = (ushort)id;
-		NrReceiveGame.Receive_GamePacket(body.ToArray(), 0, header);
+		TerritoryTrainTests.Receive(ePACKET_ID.GS_ALL_OBJLIST_NFY, objects, palace, swordmen);
 	}
 
 	static bool Run(Func<bool> done, int frames)

@@ -2,17 +2,10 @@ using System.IO;
 using PROTOCOL;
 using PROTOCOL.COMMON;
 using PROTOCOL.GAME;
-using ValtaNix.Net.Serialization;
 using Xunit;
 
 public class GuildNewsTests
 {
-	private static void Write(Stream stream, object packet)
-	{
-		int size;
-		new RawSerializer(packet.GetType(), false).Serialize(packet, stream, out size);
-	}
-
 	[Fact]
 	public void TheNewsListCountsEachMembersNewsAndOnlyAClaimThatWentThroughUsesADaysReward()
 	{
@@ -22,12 +15,12 @@ public class GuildNewsTests
 		head.reward_max = 3;
 		head.num = 3;
 		MemoryStream stream = new MemoryStream();
-		Write(stream, head);
+		PacketSerializationTests.Write(stream, head);
 		foreach (long target in new long[] { 11L, 12L, 11L })
 		{
 			NEWGUILD_MEMBER_NEWS_LIST_INFO info = new NEWGUILD_MEMBER_NEWS_LIST_INFO();
 			info.targetID = target;
-			Write(stream, info);
+			PacketSerializationTests.Write(stream, info);
 		}
 
 		NrReceiveGame.GS_NEWGUILD_NEWS_LIST_GET_ACK(new NkDeserializePacket(stream.ToArray(), 0));

@@ -7,7 +7,7 @@ using Xunit;
 
 public class PacketSerializationTests
 {
-	private static void Write(Stream stream, object packet)
+	internal static void Write(Stream stream, object packet)
 	{
 		int size;
 		new RawSerializer(packet.GetType(), false).Serialize(packet, stream, out size);

@@ -23,7 +23,7 @@ public class TerritoryTrainTests : System.IDisposable
 	}
 
 	/// <summary> Hands a packet to the game's receive handlers as the server's frame would. </summary>
-	static void Receive( ePACKET_ID id, params object[] parts )
+	internal static void Receive( ePACKET_ID id, params object[] parts )
 	{
 		MemoryStream body = new MemoryStream();
 		foreach ( object part in parts )
