@@ -122,7 +122,7 @@ public class DialogsTests : IDisposable
 		GS_CONQUEST_START_ACK start = new GS_CONQUEST_START_ACK();
 		start.conquest_target_info = Enumerable.Range( 1, 7 ).Select( order => new CONQUEST_TARGET_INFO { order = order } ).ToArray();
 		start.step = 1;
-		AttackJobTests.Receive( ePACKET_ID.GS_CONQUEST_START_ACK, start );
+		TerritoryTrainTests.Receive( ePACKET_ID.GS_CONQUEST_START_ACK, start );
 		manager.FindUIForm<ConquestDlg>( ConquestDlg.UI_PREFAB_NAME ).GetControl<UIButtonEx>( "Btn_Help" ).SendMessage( "OnClick" );
 		opened.Add( manager.FindUIForm<ConquestInfoDlg>( ConquestInfoDlg.UI_PREFAB_NAME ) );
 
