@@ -48,7 +48,8 @@ static class Program
 		while (true)
 		{
 			TcpClient client = listener.AcceptTcpClient();
-			new Thread(() => Serve(client)) { IsBackground = true }.Start();
+			// A client that drops its link ends its session, not the server.
+			new Thread(() => { try { Serve(client); } catch (IOException) { } }) { IsBackground = true }.Start();
 		}
 	}
 
