@@ -5,8 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// Does the Unity host's part: builds the first scene's objects (the NGUI root with its camera and
-/// anchor, UIEvent, and @Startup holding the Startup script) and runs the frame loop, one frame per
-/// frame time. What the game logs goes to the console.
+/// anchor, UIEvent, the main camera, the installation help's @GameHelper, and @Startup holding the
+/// Startup and CheckNetAlive scripts) and runs the frame loop, one frame per frame time. What the game logs goes to the console.
 /// usage: Player [--frames N] [--data DIR] [--server URL] [--id ID --password PASSWORD]
 ///   --frames    frames to run (default 300, 10 seconds)
 ///   --data      the folder Application.persistentDataPath names (PlayerPrefs, downloads)
@@ -93,10 +93,15 @@ public static class Program
 			}
 		}
 
-		// The scene's camera, tagged as Unity tags the main camera; its controller script found by name.
-		GameObject mainCamera = new GameObject( "Main Camera" );
+		// The scene's camera: under "Main Camera", the camera Cam01_Default, tagged as Unity tags the
+		// main camera, with its controller script found by name.
+		GameObject mainCamera = new GameObject( "Cam01_Default" );
+		mainCamera.transform.parent = new GameObject( "Main Camera" ).transform;
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent( Type.GetType( "MainCameraController, Assembly-CSharp" ) );
+
+		// The installation help's map object, its GameHelper script found by name.
+		new GameObject( "@GameHelper" ).AddComponent( Type.GetType( "GameHelper, Assembly-CSharp" ) );
 
 		Type startup = Type.GetType( "Startup, Assembly-CSharp" );
 		if ( startup == null )

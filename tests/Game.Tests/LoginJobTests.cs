@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Teldetec.Framework.Stage;
@@ -39,6 +40,8 @@ public class LoginJobTests : IDisposable
 		EngineLoop.Reset();
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
+		// The patch's local root, which the game reads from persistentDataPath once a process.
+		DEFINE.PatchDefine.localRoot = data;
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
 	}
 
@@ -52,14 +55,23 @@ public class LoginJobTests : IDisposable
 	{
 		MonoPatch.patch_completed = false;
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		// A first start as in a new process: the other tests' tables gone, and the installation
+		// help, which runs once a process, made anew.
+		Dispose();
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 
+		List<string> log = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => log.Add( text ) );
 		Start( "1111", 400 );
+		Application.RegisterLogCallback( null );
 
 		Assert.True( MonoPatch.patch_completed );
 		Assert.Equal( "10001", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
 		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		// The installation help set its battle up on the scene's help map, with its stages.
+		Assert.Contains( "[GameHelp] GameHelpData 세팅", log );
 	}
 
 	[Fact]
