@@ -14,7 +14,6 @@ public class UIGrid : UIWidgetContainer
 	public enum Sorting
 	{
 		None,
-		Alphabetic,
 		Horizontal,
 		Vertical,
 	}
@@ -53,11 +52,7 @@ public class UIGrid : UIWidgetContainer
 				list.Add(t);
 			}
 		}
-		if (sorting == Sorting.Alphabetic)
-		{
-			list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
-		}
-		else if (sorting == Sorting.Horizontal)
+		if (sorting == Sorting.Horizontal)
 		{
 			list.Sort((a, b) => a.localPosition.x.CompareTo(b.localPosition.x));
 		}

@@ -8,7 +8,6 @@ public class UIScrollView : MonoBehaviour
 	{
 		Horizontal,
 		Vertical,
-		Unrestricted,
 	}
 
 	public delegate void OnDragNotification();
@@ -26,12 +25,12 @@ public class UIScrollView : MonoBehaviour
 
 	public bool canMoveHorizontally
 	{
-		get { return movement == Movement.Horizontal || movement == Movement.Unrestricted; }
+		get { return movement == Movement.Horizontal; }
 	}
 
 	public bool canMoveVertically
 	{
-		get { return movement == Movement.Vertical || movement == Movement.Unrestricted; }
+		get { return movement == Movement.Vertical; }
 	}
 
 	public Bounds bounds

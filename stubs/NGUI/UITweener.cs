@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UITweener: moves a value from "from" to "to" over duration seconds of the
-// frame loop (unscaled when ignoreTimeScale), once, looping or back and forth; when a single run
+// frame loop (unscaled when ignoreTimeScale), once or back and forth; when a single run
 // ends it runs the onFinished delegates with UITweener.current set to it and switches itself off.
 // The stand-in eases linearly.
 using System.Collections.Generic;
@@ -18,7 +18,6 @@ public abstract class UITweener : MonoBehaviour
 	public enum Style
 	{
 		Once,
-		Loop,
 		PingPong,
 	}
 
@@ -51,14 +50,7 @@ public abstract class UITweener : MonoBehaviour
 			return;
 		}
 		mFactor += (duration > 0f ? delta / duration : 1000f) * mDirection;
-		if (style == Style.Loop)
-		{
-			if (mFactor > 1f)
-			{
-				mFactor -= Mathf.Floor(mFactor);
-			}
-		}
-		else if (style == Style.PingPong)
+		if (style == Style.PingPong)
 		{
 			if (mFactor > 1f)
 			{
