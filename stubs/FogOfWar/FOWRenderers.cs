@@ -8,8 +8,6 @@ public class FOWRenderers : MonoBehaviour
 
 	public bool isGhost;
 
-	CallBackRendererVisible mCallBack;
-
 	public bool isVisible
 	{
 		get { return true; }
@@ -17,6 +15,5 @@ public class FOWRenderers : MonoBehaviour
 
 	public void SetCallBackRendererVisible(CallBackRendererVisible callBack)
 	{
-		mCallBack = callBack;
 	}
 }

@@ -5,7 +5,6 @@ using UnityEngine;
 public class SpringPanel : MonoBehaviour
 {
 	public Vector3 target = Vector3.zero;
-	public float strength = 10f;
 
 	public static SpringPanel Begin(GameObject go, Vector3 pos, float strength)
 	{
@@ -15,7 +14,6 @@ public class SpringPanel : MonoBehaviour
 			sp = go.AddComponent<SpringPanel>();
 		}
 		sp.target = pos;
-		sp.strength = strength;
 		Vector3 before = go.transform.localPosition;
 		go.transform.localPosition = pos;
 		UIPanel panel = go.GetComponent<UIPanel>();

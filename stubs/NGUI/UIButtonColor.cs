@@ -1,5 +1,5 @@
-// Stand-in for NGUI's UIButtonColor: a control that tints its widget by state; it holds the state
-// and the colours.
+// Stand-in for NGUI's UIButtonColor: a control that tints its widget by state; with nothing drawn it
+// holds only the colours.
 using UnityEngine;
 
 public class UIButtonColor : UIWidgetContainer
@@ -14,7 +14,6 @@ public class UIButtonColor : UIWidgetContainer
 	public Color pressed = new Color(183f / 255f, 163f / 255f, 123f / 255f, 1f);
 	public Color disabledColor = new Color(0.5f, 0.5f, 0.5f, 1f);
 
-	protected State mState = State.Normal;
 	protected Color mDefaultColor = Color.white;
 
 	public Color defaultColor
@@ -25,6 +24,5 @@ public class UIButtonColor : UIWidgetContainer
 
 	public virtual void SetState(State state, bool instant)
 	{
-		mState = state;
 	}
 }
