@@ -170,16 +170,6 @@ namespace UnityEngine
 			return result;
 		}
 
-		public static bool operator ==(Quaternion lhs, Quaternion rhs)
-		{
-			return Dot(lhs, rhs) > 0.999999f;
-		}
-
-		public static bool operator !=(Quaternion lhs, Quaternion rhs)
-		{
-			return !(lhs == rhs);
-		}
-
 		public override bool Equals(object other)
 		{
 			if (!(other is Quaternion))
