@@ -49,7 +49,7 @@ public class AttackJobTests : IDisposable
 	/// The first scene and the territory the game server sends after the table load: a palace and
 	/// six swordmen.
 	/// </summary>
-	static void Login()
+	internal static void Login()
 	{
 		EngineLoop.Reset();
 		Program.BuildFirstScene();
@@ -108,6 +108,7 @@ public class AttackJobTests : IDisposable
 		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
 		Serve(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK);
 		Assert.True(Run(() => SimBattleStage.simulator != before && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Assert.True(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").Visible);
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Assert.Equal(2, room.GetDefensePlayer().GetUnitList().Count);
 
