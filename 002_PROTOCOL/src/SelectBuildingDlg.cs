@@ -3103,9 +3103,7 @@ public class SelectBuildingDlg : UIForm
 
     private void OnClickSiegeUpgrade()
     {
-        // Uses 15 as a building index here, not as a kind. It throws if no building has that
-        // index.
-        CTerritoryBuilding palace = NrTSingleton<CTerritory>.Instance.GetBuilding(15);
+        CTerritoryBuilding palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(15);
         if (palace.GetWorkCommand() == GameDef.eCOMMAND_TYPE.COMMAND_RECRUIT_UNIT)
         {
             GlobalFunc.SetSystemMessage("장수 강화 중에는 전술을 연구할 수 없습니다.", GameDef.eSYSTEM_MESSAGE_TYPE.WHITE);

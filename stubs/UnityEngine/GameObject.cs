@@ -112,11 +112,11 @@ namespace UnityEngine
 			}
 			Component component = (Component)Activator.CreateInstance(componentType, true);
 			// As Unity's serializer does, a serialized field of a [Serializable] class (or a List)
-			// is never null on a component.
+			// is never null on a component; a field typed object it does not serialize.
 			foreach (FieldInfo field in componentType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
 			{
 				Type type = field.FieldType;
-				if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && field.GetValue(component) == null && type.IsDefined(typeof(SerializableAttribute), false)
+				if ((field.IsPublic || field.IsDefined(typeof(SerializeField), false)) && field.GetValue(component) == null && type != typeof(object) && type.IsDefined(typeof(SerializableAttribute), false)
 					&& (!type.IsGenericType || type.GetGenericTypeDefinition() == typeof(List<>)) && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null)
 				{
 					field.SetValue(component, Activator.CreateInstance(type));

@@ -60,6 +60,12 @@ public class LoginJobTests : IDisposable
 		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		// The territory's dialogs open from their openers: the main menu (the stage), the battlefield
+		// notice's rank info (a new player's grade 0).
+		Assert.True( UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ).Visible );
+		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_BATTLEFIELDNOTIFY, null, null, string.Empty, string.Empty );
+		UIFormManager.Instance.FindUIForm<RankingBattleFieldNotifyDlg>( "Ranking_BattleFieldNotify_New" ).GetControl<UIButton>( "Button_BattleFieldInfo" ).SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<Siege_RankinfoDlg>( "siege_rankinginfo" ).Visible );
 	}
 
 	[Fact]
