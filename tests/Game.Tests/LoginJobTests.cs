@@ -37,6 +37,8 @@ public class LoginJobTests : IDisposable
 	static void Start( string password, int frames )
 	{
 		EngineLoop.Reset();
+		// The head-ups that an earlier test's buildings pooled went with its scene.
+		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
@@ -60,9 +62,16 @@ public class LoginJobTests : IDisposable
 		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
-		// The territory's dialogs open from their openers: the main menu (the stage), the battlefield
-		// notice's rank info (a new player's grade 0).
+		// The territory's dialogs open from their openers: the main menu (the stage), the selected
+		// palace's menu and its siege upgrade, the battlefield notice's rank info (a new player's grade 0).
 		Assert.True( UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ).Visible );
+		TBuildingObj palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( 15 ).buildingObj;
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( palace );
+		palace.Select();
+		Transform siegeUpgrade = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" ).UIObject.transform, "Btn_SiegeUpgrade" );
+		Assert.True( siegeUpgrade.gameObject.activeSelf );
+		NkUtil.GetChild( siegeUpgrade, "Sprite_BtnFrame" ).gameObject.SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<SiegeUpgradeInfoDlg>( SiegeUpgradeInfoDlg.UI_NAME ).Visible );
 		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_BATTLEFIELDNOTIFY, null, null, string.Empty, string.Empty );
 		UIFormManager.Instance.FindUIForm<RankingBattleFieldNotifyDlg>( "Ranking_BattleFieldNotify_New" ).GetControl<UIButton>( "Button_BattleFieldInfo" ).SendMessage( "OnClick" );
 		Assert.True( UIFormManager.Instance.FindUIForm<Siege_RankinfoDlg>( "siege_rankinginfo" ).Visible );
