@@ -63,8 +63,11 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		// The territory's dialogs open from their openers: the main menu (the stage), the selected
-		// palace's menu and its siege upgrade, the battlefield notice's rank info (a new player's grade 0).
-		Assert.True( UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ).Visible );
+		// palace's menu and its siege upgrade, the battlefield notice's rank info (a new player's grade 0),
+		// the ranking battle's waiting room going back to the ranking start (its default general 1021),
+		// the main menu's events listing the ranking event, whose card opens its detail.
+		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
+		Assert.True( main.Visible );
 		TBuildingObj palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( 15 ).buildingObj;
 		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( palace );
 		palace.Select();
@@ -75,6 +78,13 @@ public class LoginJobTests : IDisposable
 		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_BATTLEFIELDNOTIFY, null, null, string.Empty, string.Empty );
 		UIFormManager.Instance.FindUIForm<RankingBattleFieldNotifyDlg>( "Ranking_BattleFieldNotify_New" ).GetControl<UIButton>( "Button_BattleFieldInfo" ).SendMessage( "OnClick" );
 		Assert.True( UIFormManager.Instance.FindUIForm<Siege_RankinfoDlg>( "siege_rankinginfo" ).Visible );
+		UIFormManager.Instance.OpenUIForm<PVP_WaitingRankingBattleDlg>( "PVP_WaitingRankingBattle" ).GetControl<UIButtonEx>( "Button_Pre" ).SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" ).Visible );
+		NkUtil.GetChild( main.UIObject.transform, "Button_Event" ).gameObject.SendMessage( "OnClick" );
+		EngineLoop.Step();
+		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
+		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME ).Visible );
 	}
 
 	[Fact]
