@@ -12,12 +12,11 @@ public class DialogsTests
 	/// the quest and tutorial state: AttendanceDlg closes itself in the tutorial) or table rows
 	/// that the data folder does not ship yet (search cost, UI level, siege, conquest, ranking event, quest
 	/// line, PvP unit rows; ConquestDlg's slots for the stand-in's conquest targets). The sweep runs before any
-	/// table load: MainDlg, SiegeUpgradeInfoDlg, Siege_RankinfoDlg, PVP_RankingStartDlg and RankingEventDetailDlg
-	/// open from their openers (the stage, the palace menu's button, the battlefield notice's button, the ranking
-	/// waiting room's back button, the events' ranking card) in the territory the login reaches (LoginJobTests);
-	/// SelectAttackDlg and QuestSelectDlg list the siege quest lines (package and group above 0), which
-	/// TableQuest never fills (it puts every quest in 000.00); MarketDlg opens from a market's menu (kind 48),
-	/// which the stand-in's territory has not. </summary>
+	/// table load: MainDlg, SiegeUpgradeInfoDlg, MarketDlg, Siege_RankinfoDlg, PVP_RankingStartDlg and
+	/// RankingEventDetailDlg open from their openers (the stage, the palace's and the market's menu buttons, the
+	/// battlefield notice's button, the ranking waiting room's back button, the events' ranking card) in the
+	/// territory the login reaches (LoginJobTests); SelectAttackDlg and QuestSelectDlg list the siege quest lines
+	/// (package and group above 0), which TableQuest never fills (it puts every quest in 000.00). </summary>
 	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "AttendanceDlg", "PVP_QuestSelectBattleStartDlg", "BuildSelectDlg", "MoneyPromotionDlg", "ConquestDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
 		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
 		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };

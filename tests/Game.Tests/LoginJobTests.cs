@@ -63,7 +63,8 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		// The territory's dialogs open from their openers: the main menu (the stage), the selected
-		// palace's menu and its siege upgrade, the battlefield notice's rank info (a new player's grade 0),
+		// palace's menu and its siege upgrade, the market's menu and its trade, the battlefield notice's
+		// rank info (a new player's grade 0),
 		// the ranking battle's waiting room going back to the ranking start (its default general 1021),
 		// the main menu's events listing the ranking event, whose card opens its detail.
 		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
@@ -75,6 +76,11 @@ public class LoginJobTests : IDisposable
 		Assert.True( siegeUpgrade.gameObject.activeSelf );
 		NkUtil.GetChild( siegeUpgrade, "Sprite_BtnFrame" ).gameObject.SendMessage( "OnClick" );
 		Assert.True( UIFormManager.Instance.FindUIForm<SiegeUpgradeInfoDlg>( SiegeUpgradeInfoDlg.UI_NAME ).Visible );
+		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( 48 ).buildingObj;
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( market );
+		market.Select();
+		NkUtil.GetChild( NkUtil.GetChild( UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" ).UIObject.transform, "Btn_Market" ), "Sprite_BtnFrame" ).gameObject.SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<MarketDlg>( MarketDlg.PREFNAME ).Visible );
 		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_BATTLEFIELDNOTIFY, null, null, string.Empty, string.Empty );
 		UIFormManager.Instance.FindUIForm<RankingBattleFieldNotifyDlg>( "Ranking_BattleFieldNotify_New" ).GetControl<UIButton>( "Button_BattleFieldInfo" ).SendMessage( "OnClick" );
 		Assert.True( UIFormManager.Instance.FindUIForm<Siege_RankinfoDlg>( "siege_rankinginfo" ).Visible );
