@@ -16,7 +16,8 @@ public class DialogsTests
 	/// RankingEventDetailDlg open from their openers (the stage, the palace's and the market's menu buttons, the
 	/// battlefield notice's button, the ranking waiting room's back button, the events' ranking card) in the
 	/// territory the login reaches (LoginJobTests); SelectAttackDlg and QuestSelectDlg list the siege quest lines
-	/// (package and group above 0), which TableQuest never fills (it puts every quest in 000.00). </summary>
+	/// (package and group above 0), and the shipped quest package (newquest/001) has no groups yet; there the
+	/// stand-in's new player is in the tutorial, whose attack button starts the tutorial quest instead. </summary>
 	static readonly string[] OpenNeedsItsOpenersState = { "AttackMainDlg", "AttendanceDlg", "PVP_QuestSelectBattleStartDlg", "BuildSelectDlg", "MoneyPromotionDlg", "ConquestDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
 		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
 		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };

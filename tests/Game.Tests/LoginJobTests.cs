@@ -25,6 +25,11 @@ public class LoginJobTests : IDisposable
 		PROTOCOL.SendPacket.GetInstance().SetBlockSendPacket( false );
 		MonoPatch.preload_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
+		ForgetTables();
+	}
+
+	static void ForgetTables()
+	{
 		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{
 			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
@@ -37,10 +42,13 @@ public class LoginJobTests : IDisposable
 	static void Start( string password, int frames )
 	{
 		EngineLoop.Reset();
-		// The head-ups that an earlier test's buildings pooled went with its scene.
+		// The tables an earlier test loaded, and the head-ups that its buildings pooled, went with it.
+		ForgetTables();
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
+		// The patch root is read once a process, from the first start's data folder.
+		DEFINE.PatchDefine.localRoot = data;
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
 	}
 
