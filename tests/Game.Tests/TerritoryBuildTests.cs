@@ -10,7 +10,7 @@ using Xunit;
 /// <summary>
 /// Building in the territory, against the game-server stand-in (gamedata.txt): the territory has a
 /// palace under extension and a farm under construction (two of the three workers busy), a
-/// warehouse and a lumber depot, 1000 rice and 1000 wood.
+/// warehouse, a lumber depot and a market, 1000 rice and 1000 wood.
 /// </summary>
 [Collection( "Stages" )]
 public class TerritoryBuildTests : IClassFixture<TerritoryBuildTests.Session>
