@@ -21,10 +21,13 @@ public class DialogsTests : IDisposable
 		NrTSingleton<ConquestWorker>.Instance.Start( default( GameDef.eCONQUEST_STATE ), 0, 0, new List<CONQUEST_TARGET_INFO>() );
 	}
 
-	/// <summary> Their Open reads what their opener sets first (the territory and its selected building,
-	/// the quest and tutorial state) or table rows
-	/// that the data folder does not ship yet (UI level, siege, ranking event, quest
-	/// line, PvP unit rows). </summary>
+	/// <summary> Their Open reads what their opener sets first, or tables the sweep does not load: MainDlg,
+	/// SiegeUpgradeInfoDlg, MarketDlg, Siege_RankinfoDlg, PVP_RankingStartDlg and RankingEventDetailDlg open from
+	/// their openers (the territory stage, the palace's and the market's menu buttons, the battlefield notice's
+	/// button, the ranking waiting room's back button, the events' ranking card) in the territory the login
+	/// reaches (LoginJobTests); SelectAttackDlg and QuestSelectDlg list the siege quest lines (package and group
+	/// above 0), and the shipped quest package (newquest/001) has no groups yet; there the stand-in's new player
+	/// is in the tutorial, whose attack button starts the tutorial quest instead. </summary>
 	static readonly string[] OpenNeedsItsOpenersState = {
 		"MainDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
 		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };

@@ -26,6 +26,11 @@ public class LoginJobTests : IDisposable
 		PROTOCOL.SendPacket.GetInstance().SetBlockSendPacket( false );
 		MonoPatch.preload_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
+		ForgetTables();
+	}
+
+	static void ForgetTables()
+	{
 		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{
 			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
@@ -38,6 +43,9 @@ public class LoginJobTests : IDisposable
 	static void Start( string password, int frames )
 	{
 		EngineLoop.Reset();
+		// The tables an earlier test loaded, and the head-ups that its buildings pooled, went with it.
+		ForgetTables();
+		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
 		// The patch's local root, which the game reads from persistentDataPath once a process.
@@ -72,6 +80,35 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		// The installation help set its battle up on the scene's help map, with its stages.
 		Assert.Contains( "[GameHelp] GameHelpData 세팅", log );
+		// The territory's dialogs open from their openers: the main menu (the stage), the selected
+		// palace's menu and its siege upgrade, the market's menu and its trade, the battlefield notice's
+		// rank info (a new player's grade 0),
+		// the ranking battle's waiting room going back to the ranking start (its default general 1021),
+		// the main menu's events listing the ranking event, whose card opens its detail.
+		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
+		Assert.True( main.Visible );
+		TBuildingObj palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( 15 ).buildingObj;
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( palace );
+		palace.Select();
+		Transform siegeUpgrade = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" ).UIObject.transform, "Btn_SiegeUpgrade" );
+		Assert.True( siegeUpgrade.gameObject.activeSelf );
+		NkUtil.GetChild( siegeUpgrade, "Sprite_BtnFrame" ).gameObject.SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<SiegeUpgradeInfoDlg>( SiegeUpgradeInfoDlg.UI_NAME ).Visible );
+		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( 48 ).buildingObj;
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( market );
+		market.Select();
+		NkUtil.GetChild( NkUtil.GetChild( UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" ).UIObject.transform, "Btn_Market" ), "Sprite_BtnFrame" ).gameObject.SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<MarketDlg>( MarketDlg.PREFNAME ).Visible );
+		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_BATTLEFIELDNOTIFY, null, null, string.Empty, string.Empty );
+		UIFormManager.Instance.FindUIForm<RankingBattleFieldNotifyDlg>( "Ranking_BattleFieldNotify_New" ).GetControl<UIButton>( "Button_BattleFieldInfo" ).SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<Siege_RankinfoDlg>( "siege_rankinginfo" ).Visible );
+		UIFormManager.Instance.OpenUIForm<PVP_WaitingRankingBattleDlg>( "PVP_WaitingRankingBattle" ).GetControl<UIButtonEx>( "Button_Pre" ).SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" ).Visible );
+		NkUtil.GetChild( main.UIObject.transform, "Button_Event" ).gameObject.SendMessage( "OnClick" );
+		EngineLoop.Step();
+		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
+		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
+		Assert.True( UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME ).Visible );
 	}
 
 	[Fact]
