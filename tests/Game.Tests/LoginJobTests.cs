@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Teldetec.Framework.Stage;
@@ -25,11 +26,6 @@ public class LoginJobTests : IDisposable
 		PROTOCOL.SendPacket.GetInstance().SetBlockSendPacket( false );
 		MonoPatch.preload_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
-		ForgetTables();
-	}
-
-	static void ForgetTables()
-	{
 		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{
 			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
@@ -42,12 +38,11 @@ public class LoginJobTests : IDisposable
 	static void Start( string password, int frames )
 	{
 		EngineLoop.Reset();
-		// The tables an earlier test loaded, and the head-ups that its buildings pooled, went with it.
-		ForgetTables();
+		// The head-ups that an earlier test's buildings pooled went with its scene.
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
-		// The patch root is read once a process, from the first start's data folder.
+		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
 	}
@@ -62,19 +57,28 @@ public class LoginJobTests : IDisposable
 	{
 		MonoPatch.patch_completed = false;
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		// A first start as in a new process: the other tests' tables gone, and the installation
+		// help, which runs once a process, made anew.
+		Dispose();
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 
+		List<string> log = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => log.Add( text ) );
 		Start( "1111", 400 );
+		Application.RegisterLogCallback( null );
 
 		Assert.True( MonoPatch.patch_completed );
 		Assert.Equal( "10001", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
 		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		// The installation help set its battle up on the scene's help map, with its stages.
+		Assert.Contains( "[GameHelp] GameHelpData 세팅", log );
 		// The territory's dialogs open from their openers: the main menu (the stage), the selected
 		// palace's menu and its siege upgrade, the market's menu and its trade, the battlefield notice's
-		// rank info (a new player's grade 0),
-		// the ranking battle's waiting room going back to the ranking start (its default general 1021),
-		// the main menu's events listing the ranking event, whose card opens its detail.
+		// rank info (a new player's grade 0), the ranking battle's waiting room going back to the ranking
+		// start (its default general 1021), the main menu's events listing the ranking event, whose card
+		// opens its detail.
 		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 		Assert.True( main.Visible );
 		TBuildingObj palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( 15 ).buildingObj;
