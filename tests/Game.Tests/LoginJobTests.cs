@@ -26,11 +26,6 @@ public class LoginJobTests : IDisposable
 		PROTOCOL.SendPacket.GetInstance().SetBlockSendPacket( false );
 		MonoPatch.preload_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
-		ForgetTables();
-	}
-
-	static void ForgetTables()
-	{
 		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{
 			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
@@ -43,8 +38,7 @@ public class LoginJobTests : IDisposable
 	static void Start( string password, int frames )
 	{
 		EngineLoop.Reset();
-		// The tables an earlier test loaded, and the head-ups that its buildings pooled, went with it.
-		ForgetTables();
+		// The head-ups that an earlier test's buildings pooled went with its scene.
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
@@ -82,9 +76,9 @@ public class LoginJobTests : IDisposable
 		Assert.Contains( "[GameHelp] GameHelpData 세팅", log );
 		// The territory's dialogs open from their openers: the main menu (the stage), the selected
 		// palace's menu and its siege upgrade, the market's menu and its trade, the battlefield notice's
-		// rank info (a new player's grade 0),
-		// the ranking battle's waiting room going back to the ranking start (its default general 1021),
-		// the main menu's events listing the ranking event, whose card opens its detail.
+		// rank info (a new player's grade 0), the ranking battle's waiting room going back to the ranking
+		// start (its default general 1021), the main menu's events listing the ranking event, whose card
+		// opens its detail.
 		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 		Assert.True( main.Visible );
 		TBuildingObj palace = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind( 15 ).buildingObj;
