@@ -25,19 +25,19 @@ public class DialogsTests : IDisposable
 	/// SiegeUpgradeInfoDlg, MarketDlg, Siege_RankinfoDlg, PVP_RankingStartDlg and RankingEventDetailDlg open from
 	/// their openers (the territory stage, the palace's and the market's menu buttons, the battlefield notice's
 	/// button, the ranking waiting room's back button, the events' ranking card) in the territory the login
-	/// reaches (LoginJobTests); SelectAttackDlg and QuestSelectDlg list the siege quest lines (package and group
-	/// above 0), and the shipped quest package (newquest/001) has no groups yet; there the stand-in's new player
-	/// is in the tutorial, whose attack button starts the tutorial quest instead. </summary>
+	/// reaches (LoginJobTests). </summary>
 	static readonly string[] OpenNeedsItsOpenersState = {
-		"MainDlg", "MarketDlg", "PVP_RankingStartDlg", "QuestSelectDlg",
-		"RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
+		"MainDlg", "MarketDlg", "PVP_RankingStartDlg",
+		"RankingEventDetailDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
 
 	/// <summary> Their Open reads what their opener sets first, so they open through their openers in the
 	/// territory (TheDialogsThatReadTheirOpenersStateOpenThroughTheirOpenersInTheTerritory; AttackMainDlg in
-	/// SimBattleStage during the attack, AttackJobTests; MakeUnitDlg from the barracks menu, TerritoryTrainTests): the
-	/// territory and its chosen building, the help row of the pressed unit or cash item, the conquest step the server started. </summary>
+	/// SimBattleStage during the attack, AttackJobTests; MakeUnitDlg from the barracks menu, TerritoryTrainTests; SelectAttackDlg
+	/// and QuestSelectDlg from the main screen's attack button and the main menu's search once the server ends the tutorial,
+	/// LoginJobTests): the territory and its chosen building, the help row of the pressed unit or cash item, the conquest step
+	/// the server started, the siege quest line the login loads. </summary>
 	static readonly string[] OpenThroughTheirOpeners = { "AttackMainDlg", "BuildSelectDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
-		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MakeUnitDlg", "MoneyPromotionDlg" };
+		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MakeUnitDlg", "MoneyPromotionDlg", "QuestSelectDlg", "SelectAttackDlg" };
 
 	/// <summary> The dialogs whose binding walks their prefab's children open over it, by its name (Resources/Prefabs/UI). </summary>
 	static readonly Dictionary<string, string> PrefabNames = new Dictionary<string, string> { { "PVP_MainUIDlg", "PVP_MainUI6" }, { "PVP_PartyInviteDlg", "PVP_PartyInvite2" } };
