@@ -42,7 +42,7 @@ public class SimulatorBattleTests
 			NDataGenericLoader.Load(Path.Combine(ndt, "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
 	}
 
-	static Simulator.Simulator Battle(float playTime, float dropX, float dropY)
+	static Simulator.Simulator Battle(float playTime, float dropX, float dropY, bool camp = false)
 	{
 		NrTSingleton<TableUnitInfo>.Instance.ResetUnitDropLimit();
 		Simulator.Simulator sim = new Simulator.Simulator(false, false);
@@ -57,6 +57,11 @@ public class SimulatorBattleTests
 		sim.EnqueSyncMessage(new SimAddBuilding(-1, 0, Defender, 2, 26, 20, GameDef.KIND_TOWER01, 1, 0, 0, 0, 1, false));
 		sim.EnqueSyncMessage(new SimUnitInfo(Attacker, GameDef.KIND_SWORDMAN, 1, 4));
 		sim.EnqueSyncMessage(new SimUnitInfo(Attacker, GameDef.KIND_ARCHER, 1, 2));
+		if (camp)
+		{
+			sim.EnqueSyncMessage(new SimAddBuilding(-1, 0, Defender, 3, 14, 20, 9, 1, 0, 0, 0, 1, false));
+			sim.EnqueSyncMessage(new SimUnitInfo(Defender, GameDef.KIND_SWORDMAN, 1, 3));
+		}
 
 		// The scene's map load of the client stage.
 		sim.battleRoom.LoadMap4Server(1);
@@ -133,6 +138,16 @@ public class SimulatorBattleTests
 		Assert.True(archer.Dead);
 		sim.Update(Step);
 		Assert.DoesNotContain(archer, sim.battleRoom.GetAllUnitList());
+	}
+
+	[Fact]
+	public void ADefendersCampDeploysItsReservedSoldiersUpToItsCapacity()
+	{
+		Simulator.Simulator sim = Battle(180f, 0, 38, true);
+		for (int i = 0; i < 100; i++)
+			sim.Update(Step);
+
+		Assert.Equal(3, sim.battleRoom.GetAllUnitList().FindAll(u => u.Kind == GameDef.KIND_SWORDMAN && u.UID == Defender).Count);
 	}
 
 	[Fact]

@@ -792,7 +792,7 @@ namespace Simulator
 				breakPoint.AddTotalPoint(1);
 			}
 			if (GameDef.IsCamp(unit.Kind))
-				campCapacity[unit.ID] = 0;
+				campCapacity[unit.ID] = NrTSingleton<TableBuildingInfo>.Instance.Get(unit.Kind, unit.Level, type).CapacitySoldier;
 			return unit;
 		}
 
