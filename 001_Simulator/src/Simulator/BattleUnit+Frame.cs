@@ -17,7 +17,8 @@ namespace Simulator
 
         /// <summary>
         /// Sets the unit up from its table rows, in this order: nav agent, stats, upgrades,
-        /// weather, skills, facing, the settings of its unit type, then its AI.
+        /// weather, skills, facing, the settings of its unit type (its AI comes once the room
+        /// and its player have it: SimBattleRoom.AddUnit).
         /// </summary>
         public void Create()
         {
@@ -42,7 +43,6 @@ namespace Simulator
             CreateRoadSetting();
             CreateQuestSetting();
             CreateExtensionSetting();
-            AiStateSetting();
 
             AddFogSight((int)CenterPos.x, (int)CenterPos.z, (int)sight, teamID);
             simViewer.SetPosition(CenterPos, GetSteeringPosition());

@@ -944,7 +944,7 @@ namespace Simulator
 			}
 		}
 
-		void AiStateSetting()
+		internal void AiStateSetting()
 		{
 			if (kind == 1018 || kind == 1017 || kind == 1020 || kind == 1052)
 			{

@@ -385,6 +385,8 @@ namespace Simulator
 		/// <summary>
 		/// Builds the map's objects that the setup messages named (buildings, natural objects,
 		/// rice fields): they wait for the map, which the client loads after those messages.
+		/// Then the defender's camps get their unit deployer, keyed by the camp's unit id that
+		/// BattleAICamp deploys from.
 		/// </summary>
 		public void CreateDefenseBuildingObject()
 		{
@@ -392,6 +394,17 @@ namespace Simulator
 			pendingCreates.Clear();
 			for (int i = 0; i < creates.Count; i++)
 				creates[i]();
+
+			BattlePlayer defense = GetDefensePlayer();
+			if (defense == null)
+				return;
+			List<CampUnitDeplyer_CampInfo> campinfo = new List<CampUnitDeplyer_CampInfo>();
+			foreach (BattleUnit unit in GetUserUnitList(defense.uid))
+			{
+				if (GameDef.IsCamp(unit.Kind))
+					campinfo.Add(new CampUnitDeplyer_CampInfo(unit.ID, unit.Kind));
+			}
+			defense.CreateDefenseUnitDeployer(campinfo, simRandom);
 		}
 
 		public void StartBattle()
@@ -694,7 +707,7 @@ namespace Simulator
 
 		/// <summary>
 		/// Puts a constructed unit into the battle: viewer, setup, the room's lists and its
-		/// player's.
+		/// player's, then its AI (a camp's AI counts its player's camps, itself among them).
 		/// </summary>
 		BattleUnit AddUnit(BattleUnit unit, ISimUnitViewer viewer)
 		{
@@ -704,6 +717,7 @@ namespace Simulator
 			unit.Create();
 			unitList.Add(unit);
 			unit.CurPlayer.AddUnit(unit);
+			unit.AiStateSetting();
 			return unit;
 		}
 
