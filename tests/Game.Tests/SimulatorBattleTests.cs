@@ -59,10 +59,10 @@ public class SimulatorBattleTests
 		sim.EnqueSyncMessage(new SimUnitInfo(Attacker, GameDef.KIND_ARCHER, 1, 2));
 		if (camp)
 		{
-			sim.EnqueSyncMessage(new SimAddBuilding(-1, 0, Defender, 3, 14, 20, 9, 1, 0, 0, 0, 1, false));
+			sim.EnqueSyncMessage(new SimAddBuilding(-1, 0, Defender, 30, 14, 20, 9, 1, 0, 0, 0, 1, false));
 			sim.EnqueSyncMessage(new SimUnitInfo(Defender, GameDef.KIND_SWORDMAN, 1, 3));
-			// The camp's units and rate, as SimBattleStage sends them (the camp, third building, is unit 3).
-			CAMPUNIT_INFO campUnit = new CAMPUNIT_INFO { i64rBuildID = 3, i32rUnitKind = GameDef.KIND_SWORDMAN, i16rRate = 1 };
+			// The camp's units and rate, as SimBattleStage sends them, by the camp's building id (its unit id is 3).
+			CAMPUNIT_INFO campUnit = new CAMPUNIT_INFO { i64rBuildID = 30, i32rUnitKind = GameDef.KIND_SWORDMAN, i16rRate = 1 };
 			sim.EnqueSyncMessage(new SimDeployDefenseUnit(new System.Collections.Generic.List<PROTOCOL.COMMON.BEACON_UNIT_INFO>(),
 				new System.Collections.Generic.List<CAMPUNIT_INFO> { campUnit }, new System.Collections.Generic.List<CAMPGENERAL_INFO>()));
 		}

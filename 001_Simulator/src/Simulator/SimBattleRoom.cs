@@ -385,8 +385,8 @@ namespace Simulator
 		/// <summary>
 		/// Builds the map's objects that the setup messages named (buildings, natural objects,
 		/// rice fields): they wait for the map, which the client loads after those messages.
-		/// Then the defender's camps get their unit deployer, keyed by the camp's unit id that
-		/// BattleAICamp deploys from.
+		/// Then the defender's camps get their unit deployer, keyed by the camp's building id, as the
+		/// server's camp units name it (a camp's drop looks its building id up from its unit id).
 		/// </summary>
 		public void CreateDefenseBuildingObject()
 		{
@@ -402,7 +402,7 @@ namespace Simulator
 			foreach (BattleUnit unit in GetUserUnitList(defense.uid))
 			{
 				if (GameDef.IsCamp(unit.Kind))
-					campinfo.Add(new CampUnitDeplyer_CampInfo(unit.ID, unit.Kind));
+					campinfo.Add(new CampUnitDeplyer_CampInfo(unit.IDX, unit.Kind));
 			}
 			defense.CreateDefenseUnitDeployer(campinfo, simRandom);
 		}
@@ -917,7 +917,7 @@ namespace Simulator
 			BattlePlayer player = GetPlayer(uid);
 			if (player == null)
 				return null;
-			int kind = player.GetOneResevedUnitKind(campID);
+			int kind = player.GetOneResevedUnitKind(GetUnit(campID).IDX);
 			if (kind <= 0 || !player.DelReservedUnit(GameDef.eReserveUnitType.RUT_NORMAL, kind))
 				return null;
 			BattleUnit unit = new BattleUnit(this, NextUnitID(), 0, player.teamID, uid, kind, 0, x, y, player.GetUnitLevel(kind), 0, 0, campID, 0, false, null);
