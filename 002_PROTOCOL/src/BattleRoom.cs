@@ -363,7 +363,8 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 	public BattleUnit ReserveDeploySoldier(eAlly ally, int x, int y, short campid)
 	{
 		BattleAlly side = GetAlly(ally);
-		int kind = side.GetOneResevedUnitKind(campid);
+		// The deployer knows its camps by their building id.
+		int kind = side.GetOneResevedUnitKind(side.GetUnit(campid).IDX);
 		if (kind <= 0 || !side.DelReservedUnit(kind))
 		{
 			return null;
