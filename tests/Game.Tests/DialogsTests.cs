@@ -21,23 +21,19 @@ public class DialogsTests : IDisposable
 		NrTSingleton<ConquestWorker>.Instance.Start( default( GameDef.eCONQUEST_STATE ), 0, 0, new List<CONQUEST_TARGET_INFO>() );
 	}
 
-	/// <summary> Their Open reads what their opener sets first, or tables the sweep does not load: MainDlg,
-	/// SiegeUpgradeInfoDlg, MarketDlg, Siege_RankinfoDlg, PVP_RankingStartDlg and RankingEventDetailDlg open from
-	/// their openers (the territory stage, the palace's and the market's menu buttons, the battlefield notice's
-	/// button, the ranking waiting room's back button, the events' ranking card) in the territory the login
-	/// reaches (LoginJobTests). </summary>
-	static readonly string[] OpenNeedsItsOpenersState = {
-		"MainDlg", "MarketDlg", "PVP_RankingStartDlg",
-		"RankingEventDetailDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
-
-	/// <summary> Their Open reads what their opener sets first, so they open through their openers in the
-	/// territory (TheDialogsThatReadTheirOpenersStateOpenThroughTheirOpenersInTheTerritory; AttackMainDlg in
-	/// SimBattleStage during the attack, AttackJobTests; MakeUnitDlg from the barracks menu, TerritoryTrainTests; SelectAttackDlg
-	/// and QuestSelectDlg from the main screen's attack button and the main menu's search once the server ends the tutorial,
-	/// LoginJobTests): the territory and its chosen building, the help row of the pressed unit or cash item, the conquest step
-	/// the server started, the siege quest line the login loads. </summary>
+	/// <summary> Their Open reads what their opener sets first, or tables the sweep does not load, so they open
+	/// through their openers in the territory (TheDialogsThatReadTheirOpenersStateOpenThroughTheirOpenersInTheTerritory;
+	/// AttackMainDlg in SimBattleStage during the attack, AttackJobTests; MakeUnitDlg from the barracks menu,
+	/// TerritoryTrainTests; in the territory the login reaches, LoginJobTests: MainDlg from the territory stage,
+	/// SiegeUpgradeInfoDlg and MarketDlg from the palace's and the market's menu buttons, Siege_RankinfoDlg from the
+	/// battlefield notice's button, PVP_RankingStartDlg from the ranking waiting room's back button,
+	/// RankingEventDetailDlg from the events' ranking card, SelectAttackDlg and QuestSelectDlg from the main screen's
+	/// attack button and the main menu's search once the server ends the tutorial): the territory and its chosen
+	/// building, the help row of the pressed unit or cash item, the conquest step the server started, the siege quest
+	/// line the login loads. </summary>
 	static readonly string[] OpenThroughTheirOpeners = { "AttackMainDlg", "BuildSelectDlg", "ConquestInfoDlg", "HelpInfoCashDlg",
-		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MakeUnitDlg", "MoneyPromotionDlg", "QuestSelectDlg", "SelectAttackDlg" };
+		"HelpInfoGeneralDlg", "HelpInfoUnitDlg", "MainDlg", "MakeUnitDlg", "MarketDlg", "MoneyPromotionDlg", "PVP_RankingStartDlg",
+		"QuestSelectDlg", "RankingEventDetailDlg", "SelectAttackDlg", "Siege_RankinfoDlg", "SiegeUpgradeInfoDlg" };
 
 	/// <summary> The dialogs whose binding walks their prefab's children open over it, by its name (Resources/Prefabs/UI). </summary>
 	static readonly Dictionary<string, string> PrefabNames = new Dictionary<string, string> { { "PVP_MainUIDlg", "PVP_MainUI6" }, { "PVP_PartyInviteDlg", "PVP_PartyInvite2" } };
@@ -71,7 +67,7 @@ public class DialogsTests : IDisposable
 		MethodInfo get = typeof( UIFormManager ).GetMethod( "GetUIForm" );
 		var failed = new List<string>();
 		var types = typeof( UIForm ).Assembly.GetTypes().Where( t => t.IsSubclassOf( typeof( UIForm ) ) && !t.IsAbstract && !t.ContainsGenericParameters );
-		foreach ( Type type in types.Where( t => !OpenNeedsItsOpenersState.Contains( t.Name ) && !OpenThroughTheirOpeners.Contains( t.Name ) ) )
+		foreach ( Type type in types.Where( t => !OpenThroughTheirOpeners.Contains( t.Name ) ) )
 		{
 			try
 			{
