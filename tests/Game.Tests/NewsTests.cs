@@ -11,12 +11,7 @@ public class NewsTests
 	[Fact]
 	public void PostedNewsShowsOneItemAtATimeAndTheNextOnceItsNoticeCloses()
 	{
-		if ( GameObject.Find( "UI Root (2D)" ) == null )
-		{
-			GameObject camera = new GameObject( "Cam05_NGUI" );
-			camera.transform.parent = new GameObject( "UI Root (2D)" ).transform;
-			new GameObject( "Anchor" ).transform.parent = camera.transform;
-		}
+		UIFormManagerTests.BuildUIRoot();
 		TsLoaderManager.Instance.ObjectLoadType = TsLoadRequest.LoadType.Resources;
 		NewsManager news = NrTSingleton<NewsManager>.Instance;
 		do

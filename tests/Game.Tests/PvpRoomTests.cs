@@ -39,12 +39,7 @@ public class PvpRoomTests
 	[Fact]
 	public void AGuildMatchRebuildsTheRoomAsAFiveSlotRandomRoomAndAnAnnihilationMatchKeepsIt()
 	{
-		if ( GameObject.Find( "UI Root (2D)" ) == null )
-		{
-			GameObject camera = new GameObject( "Cam05_NGUI" );
-			camera.transform.parent = new GameObject( "UI Root (2D)" ).transform;
-			new GameObject( "Anchor" ).transform.parent = camera.transform;
-		}
+		UIFormManagerTests.BuildUIRoot();
 		BaseTable.NrPvpMapInfo map = new BaseTable.NrPvpMapInfo();
 		map.mapkind = 3;
 		NrTSingleton<BaseTable.TablePvpMapInfo>.Instance.Add( map );

@@ -124,12 +124,7 @@ public class TerritoryTrainTests : System.IDisposable
 	/// <summary> The first scene's UI root, and the click handlers that the dialogs look up there. </summary>
 	static void UIEvents( params System.Type[] handlers )
 	{
-		if ( GameObject.Find( "UI Root (2D)" ) == null )
-		{
-			GameObject camera = new GameObject( "Cam05_NGUI" );
-			camera.transform.parent = new GameObject( "UI Root (2D)" ).transform;
-			new GameObject( "Anchor" ).transform.parent = camera.transform;
-		}
+		UIFormManagerTests.BuildUIRoot();
 		GameObject uiEvent = GameObject.Find( "UIEvent" ) ?? new GameObject( "UIEvent" );
 		foreach ( System.Type handler in handlers )
 		{
