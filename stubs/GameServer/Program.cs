@@ -8,6 +8,11 @@
 // class has an ePACKET_ID is a packet of its own; any other object (a record) follows the packet
 // before it in the same frame. Frames are the project's own
 // (PacketHeader, RawSerializer).
+// The player's totals: the "[TOTALS]" block's rows are "total<TAB>start<TAB>field<TAB>field...".
+// Each session (connection) holds the totals from their start values; every answer field named in
+// a row carries that total, and a row "field<TAB>total" in an answer section gives the field a
+// total by its name. An answer section's row "+total<TAB>n" adds n to it, "-total<TAB>n" takes n
+// (n a number or the name of a request field); these change the totals before the answer is written.
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -29,6 +34,9 @@ static class Program
 	}
 
 	private static Dictionary<string, List<Section>> answers = new Dictionary<string, List<Section>>();
+
+	// An answer field's name -> the total it carries.
+	private static Dictionary<string, string> totalFields = new Dictionary<string, string>();
 
 	private static void Main(string[] args)
 	{
@@ -69,12 +77,24 @@ static class Program
 				}
 				else
 				{
+					if (name == "TOTALS")
+					{
+						current = new List<Section>();
+						answers[name] = current;
+					}
 					current.Add(new Section { Name = name });
 				}
 			}
 			else if (line.Length > 0)
 			{
 				current[current.Count - 1].Rows.Add(line.Split('\t'));
+			}
+		}
+		foreach (string[] row in answers["TOTALS"][0].Rows)
+		{
+			for (int i = 2; i < row.Length; i++)
+			{
+				totalFields[row[i]] = row[0];
 			}
 		}
 	}
@@ -128,10 +148,38 @@ static class Program
 		Console.WriteLine("GameServer sent {0}", id);
 	}
 
-	private static void Answer(Stream stream, List<Section> sections, object request)
+	private static Dictionary<string, long> StartTotals()
+	{
+		Dictionary<string, long> held = new Dictionary<string, long>();
+		foreach (string[] row in answers["TOTALS"][0].Rows)
+		{
+			held[row[0]] = long.Parse(row[1]);
+		}
+		return held;
+	}
+
+	/// <summary> The answer's "+total"/"-total" rows added to and taken from the session's totals. </summary>
+	private static void Settle(List<Section> sections, object request, Dictionary<string, long> held)
+	{
+		foreach (Section section in sections)
+		{
+			foreach (string[] row in section.Rows)
+			{
+				if (row[0][0] == '+' || row[0][0] == '-')
+				{
+					FieldInfo asked = (request == null) ? null : request.GetType().GetField(row[1]);
+					long amount = (asked != null) ? Convert.ToInt64(asked.GetValue(request)) : long.Parse(row[1]);
+					held[row[0].Substring(1)] += (row[0][0] == '+') ? amount : -amount;
+				}
+			}
+		}
+	}
+
+	private static void Answer(Stream stream, List<Section> sections, object request, Dictionary<string, long> held)
 	{
 		ePACKET_ID id = 0;
 		MemoryStream body = null;
+		Settle(sections, request, held);
 		foreach (Section section in sections)
 		{
 			object obj = Activator.CreateInstance(FindClass(section.Name));
@@ -143,10 +191,22 @@ static class Program
 					object value = asked.GetValue(request);
 					field.SetValue(obj, (asked.FieldType == field.FieldType) ? value : Convert.ChangeType(value, field.FieldType));
 				}
+				string total;
+				if (totalFields.TryGetValue(field.Name, out total))
+				{
+					field.SetValue(obj, Convert.ChangeType(held[total], field.FieldType));
+				}
 			}
 			foreach (string[] row in section.Rows)
 			{
-				SetField(obj, row[0], row.Length > 1 ? row[1] : string.Empty);
+				if (row.Length > 1 && held.ContainsKey(row[1]))
+				{
+					SetField(obj, row[0], held[row[1]].ToString());
+				}
+				else if (row[0][0] != '+' && row[0][0] != '-')
+				{
+					SetField(obj, row[0], row.Length > 1 ? row[1] : string.Empty);
+				}
 			}
 			ePACKET_ID packetId;
 			if (Enum.TryParse(section.Name, out packetId))
@@ -171,6 +231,7 @@ static class Program
 		using (client)
 		{
 			NetworkStream stream = client.GetStream();
+			Dictionary<string, long> held = StartTotals();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -178,7 +239,7 @@ static class Program
 			{
 				keys[0].Rows.Add(new string[] { field, random.Next(1, 256).ToString() });
 			}
-			Answer(stream, keys, null);
+			Answer(stream, keys, null, held);
 			while (true)
 			{
 				byte[] head = new byte[PacketHeader.SIZE];
@@ -211,7 +272,7 @@ static class Program
 							answer = special;
 						}
 					}
-					Answer(stream, answer, request);
+					Answer(stream, answer, request, held);
 				}
 			}
 		}

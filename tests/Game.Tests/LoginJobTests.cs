@@ -103,11 +103,10 @@ public class LoginJobTests : IDisposable
 		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
 		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
 		Assert.True( UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME ).Visible );
-		// The game server's quest states end the new player's tutorial (its two quests done); then the main
+		// The game server's quest states after the login ended the tutorial (its two quests done); the main
 		// screen's attack button opens the attack choice and the main menu's search the quest map, over the
 		// siege quest line (newquest/001).
-		PROTOCOL.COMMON.QUEST_INFO[] tutorial = { new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
-		TerritoryTrainTests.Receive( PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_INFO_NFY, new PROTOCOL.GAME.GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1] );
+		Assert.True( NrTSingleton<QuestManager>.Instance.IsComplete( 0, 0, 1 ) );
 		NkUtil.GetChild( main.UIObject.transform, "Button_Attack" ).gameObject.SendMessage( "OnClick" );
 		Assert.Equal( "The first siege", UIFormManager.Instance.FindUIForm<SelectAttackDlg>( "SelectAttack4" ).GetControl<UILabel>( "Label_ChapterTitle" ).text );
 		UIButtonEx search = new GameObject( "Button_Search" ).AddComponent<UIButtonEx>();

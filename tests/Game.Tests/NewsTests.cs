@@ -20,6 +20,8 @@ public class NewsTests
 			news.Update();
 		}
 		while ( news.isActive() );
+		// The player's cash as the reward's: no count-up on the training dialog's cash label.
+		NrTSingleton<CUser>.Instance.Cash = 0;
 
 		GS_BATTLEFIELD_REWARD_NFY reward = new GS_BATTLEFIELD_REWARD_NFY();
 		reward.rank = 1234;

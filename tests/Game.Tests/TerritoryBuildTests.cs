@@ -48,6 +48,10 @@ public class TerritoryBuildTests : IClassFixture<TerritoryBuildTests.Session>
 			Start();
 			started = true;
 		}
+		// A session of its own: the server's totals from their start.
+		BaseNet_Game.GetInstance().Quit();
+		Assert.True( BaseNet_Game.GetInstance().ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
+		Frames( 20 );
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 		NrTSingleton<LoginStageWorker>.Instance.send_assetbundle_completed();
 		Frames( 20 );
@@ -79,8 +83,6 @@ public class TerritoryBuildTests : IClassFixture<TerritoryBuildTests.Session>
 		// This run's patch taken as done (the login's test runs it): the server's patch start goes
 		// on to the territory.
 		MonoPatch.patch_completed = true;
-		Assert.True( BaseNet_Game.GetInstance().ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
-		Frames( 20 );
 	}
 
 	private static void Frames( int count )
