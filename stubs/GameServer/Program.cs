@@ -6,8 +6,11 @@
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
 // class has an ePACKET_ID is a packet of its own; any other object (a record) follows the packet
-// before it in the same frame. Frames are the project's own
-// (PacketHeader, RawSerializer).
+// before it in the same frame. A value "#NAME" counts the sections named NAME that follow, up to the
+// next packet (or, for a nested NAME, up to the next section less deep). A section "[.field]" is
+// a record nested in the object before it with one dot fewer: the next element of that object's
+// array field (a class field: the record itself); "[..field]" nests in that record, and so on.
+// Frames are the project's own (PacketHeader, RawSerializer).
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -134,20 +137,11 @@ static class Program
 		MemoryStream body = null;
 		foreach (Section section in sections)
 		{
-			object obj = Activator.CreateInstance(FindClass(section.Name));
-			foreach (FieldInfo field in obj.GetType().GetFields())
+			if (section.Name.StartsWith("."))
 			{
-				FieldInfo asked = (request == null) ? null : request.GetType().GetField(field.Name);
-				if (asked != null && (asked.FieldType == field.FieldType || (asked.FieldType.IsPrimitive && field.FieldType.IsPrimitive)))
-				{
-					object value = asked.GetValue(request);
-					field.SetValue(obj, (asked.FieldType == field.FieldType) ? value : Convert.ChangeType(value, field.FieldType));
-				}
+				continue;
 			}
-			foreach (string[] row in section.Rows)
-			{
-				SetField(obj, row[0], row.Length > 1 ? row[1] : string.Empty);
-			}
+			object obj = Build(FindClass(section.Name), sections, sections.IndexOf(section), request);
 			ePACKET_ID packetId;
 			if (Enum.TryParse(section.Name, out packetId))
 			{
@@ -164,6 +158,82 @@ static class Program
 		{
 			Send(stream, id, body);
 		}
+	}
+
+	private static int Depth(string name)
+	{
+		return name.Length - name.TrimStart('.').Length;
+	}
+
+	// One object of the section at index: the request's fields of the same name, the section's rows
+	// ("#NAME" counted), then the records nested in it.
+	private static object Build(Type type, List<Section> sections, int index, object request)
+	{
+		object obj = Activator.CreateInstance(type);
+		foreach (FieldInfo field in obj.GetType().GetFields())
+		{
+			FieldInfo asked = (request == null) ? null : request.GetType().GetField(field.Name);
+			if (asked != null && (asked.FieldType == field.FieldType || (asked.FieldType.IsPrimitive && field.FieldType.IsPrimitive)))
+			{
+				object value = asked.GetValue(request);
+				field.SetValue(obj, (asked.FieldType == field.FieldType) ? value : Convert.ChangeType(value, field.FieldType));
+			}
+		}
+		foreach (string[] row in sections[index].Rows)
+		{
+			string value = row.Length > 1 ? row[1] : string.Empty;
+			if (value.StartsWith("#"))
+			{
+				value = Count(sections, index, value.Substring(1)).ToString();
+			}
+			SetField(obj, row[0], value);
+		}
+		int depth = Depth(sections[index].Name);
+		Dictionary<string, int> filled = new Dictionary<string, int>();
+		for (int i = index + 1; i < sections.Count && Depth(sections[i].Name) > depth; i++)
+		{
+			if (Depth(sections[i].Name) == depth + 1)
+			{
+				FieldInfo field = type.GetField(sections[i].Name.TrimStart('.'));
+				Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+				object record = Build(elementType, sections, i, request);
+				if (!field.FieldType.IsArray)
+				{
+					field.SetValue(obj, record);
+					continue;
+				}
+				int n;
+				filled.TryGetValue(field.Name, out n);
+				filled[field.Name] = n + 1;
+				Array array = (Array)field.GetValue(obj);
+				if (array == null || array.Length <= n)
+				{
+					Array grown = Array.CreateInstance(elementType, n + 1);
+					if (array != null)
+					{
+						Array.Copy(array, grown, array.Length);
+					}
+					array = grown;
+				}
+				array.SetValue(record, n);
+				field.SetValue(obj, array);
+			}
+		}
+		return obj;
+	}
+
+	private static int Count(List<Section> sections, int index, string name)
+	{
+		int count = 0;
+		ePACKET_ID packetId;
+		for (int i = index + 1; i < sections.Count && !Enum.TryParse(sections[i].Name, out packetId) && Depth(sections[i].Name) >= Depth(name); i++)
+		{
+			if (sections[i].Name == name)
+			{
+				count++;
+			}
+		}
+		return count;
 	}
 
 	private static void Serve(TcpClient client)
