@@ -46,6 +46,12 @@ public class LoginStageGameHelp : NrTSingleton<LoginStageGameHelp>
 
     LoadingNew_FirstDlg viewDlg = null;
 
+    /// <summary>
+    /// The logged-in user's values, kept while the help plays as a guest; Release gives them back.
+    /// </summary>
+    System.Reflection.FieldInfo[] userFields = typeof(CUser).GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+    object[] loginUser = null;
+
     STATE_UPDATE State_Update = null;
 
     #region override
@@ -191,6 +197,15 @@ public class LoginStageGameHelp : NrTSingleton<LoginStageGameHelp>
         }
         
         viewDlg = null;
+
+        if( loginUser != null )
+        {
+            for( int i = 0; i < userFields.Length; i++ )
+            {
+                userFields[i].SetValue(NrTSingleton<CUser>.Instance, loginUser[i]);
+            }
+            loginUser = null;
+        }
     }
 
     /// <summary>
@@ -201,6 +216,7 @@ public class LoginStageGameHelp : NrTSingleton<LoginStageGameHelp>
     public void SetBattleStage()
     {
         //유저 정보 세팅
+        loginUser = Array.ConvertAll(userFields, field => field.GetValue(NrTSingleton<CUser>.Instance));
         NrTSingleton<CUser>.Instance.SetGuestMode();
         NrTSingleton<CPvproom>.Instance.GroundKind = -1;
 

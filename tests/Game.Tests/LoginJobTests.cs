@@ -69,6 +69,9 @@ public class LoginJobTests : IDisposable
 
 		Assert.True( MonoPatch.patch_completed );
 		Assert.Equal( "10001", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
+		// The installation help played as a guest and gave the logged-in user back.
+		Assert.Equal( 10001L, NrTSingleton<CUser>.Instance.UID );
+		Assert.Equal( "tester", NrTSingleton<CUser>.Instance.CharName );
 		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
