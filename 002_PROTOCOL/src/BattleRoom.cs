@@ -72,8 +72,6 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 	public int AccrueCoin;
 	public LootInfo RiceLootInfo = new LootInfo();
 
-	const float READY_WAIT_TIME = 30f;
-
 	BattleAlly[] allies;
 	eBattleMode battleMode = eBattleMode.BATTLE_ATTACK;
 	eReserveUnitType selectReserveUnitType = eReserveUnitType.RUT_NORMAL;
@@ -83,10 +81,8 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 	bool isEnded;
 	long startTime;
 	float playTime;
-	float readyWaitTime;
 	int breakPoint;
 	int totalBreakPoint;
-	int angerGage;
 	DropLimit dropLimit = new DropLimit(0);
 	List<BattleUnit> waitUnits = new List<BattleUnit>();
 	Dictionary<short, int> campCapacity = new Dictionary<short, int>();
@@ -140,10 +136,8 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 		isEnded = false;
 		startTime = 0;
 		playTime = 0f;
-		readyWaitTime = 0f;
 		breakPoint = 0;
 		totalBreakPoint = 0;
-		angerGage = 0;
 		DropResourceCnt = 0;
 		DropPrisonerCnt = 0;
 		AccrueCoin = 0;
@@ -171,7 +165,6 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 
 		if (!isStarted || isEnded)
 		{
-			readyWaitTime += Time.deltaTime;
 			return;
 		}
 
@@ -215,11 +208,6 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 	public short GetMapUniq()
 	{
 		return mapUniq;
-	}
-
-	public bool IsStarted()
-	{
-		return isStarted;
 	}
 
 	public bool IsBattleStarted()
@@ -289,9 +277,12 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 		return playTime;
 	}
 
+	/// <summary>
+	/// The quest's battle start: the played time counts from here.
+	/// </summary>
 	public void ResetReadyWaitTime()
 	{
-		readyWaitTime = 0f;
+		playTime = 0f;
 	}
 
 	#region units
@@ -343,7 +334,10 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 	/// </summary>
 	public BattleUnit DeploySoldier(eAlly ally, int kind, bool fromReserve, int x, int y)
 	{
-		if (fromReserve && !GetAlly(ally).DelReservedUnit(kind) && !GetAlly(ally).DelQuestReservedUnit(kind))
+		// The reserve chosen on the bar (SetSelectReserveUnitType) gives first, the other one after it.
+		BattleAlly side = GetAlly(ally);
+		bool quest = selectReserveUnitType == eReserveUnitType.RUT_QUEST;
+		if (fromReserve && !(quest && side.DelQuestReservedUnit(kind)) && !side.DelReservedUnit(kind) && !(!quest && side.DelQuestReservedUnit(kind)))
 		{
 			return null;
 		}
@@ -565,9 +559,12 @@ public class BattleRoom : NrTSingleton<BattleRoom>
 		GetAlly(eAlly.Offense).AddDestroyBuildingBuff(kind, level);
 	}
 
+	/// <summary>
+	/// The older battle keeps no anger gauge: nothing shows or reads one, so a fallen attacker's
+	/// room is not counted.
+	/// </summary>
 	public void AddAngerGage(int space)
 	{
-		angerGage += space;
 	}
 
 	/// <summary>

@@ -22,11 +22,6 @@ public class CMerchant
 		this.info = info;
 	}
 
-	public tMerchantInfo Info
-	{
-		get { return info; }
-	}
-
 	public TUnitObj GetUnitObj()
 	{
 		return baseObj;

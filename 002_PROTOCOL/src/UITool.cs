@@ -42,11 +42,6 @@ public static class UITool
 		return UIPanelCache.OpenPanel( name );
 	}
 
-	public static UIPanel OpenPanel( UIPanel panel )
-	{
-		return UIPanelCache.OpenPanel( panel );
-	}
-
 	public static UIPanel ClosePanel( string name )
 	{
 		return UIPanelCache.ClosePanel( name );

@@ -40,11 +40,6 @@ namespace BaseTable
 			maxLevelTable[(int)useInfoType].Clear();
 		}
 
-		public void SetInfoType(NrUnitInfoType type)
-		{
-			useInfoType = type;
-		}
-
 		public void Add(ISetRow isr)
 		{
 			NrUnitInfo info = isr as NrUnitInfo;

@@ -2003,7 +2003,8 @@ namespace Simulator
         }
 
         /// <summary>
-        /// The camp deployer draws from reserve slot 3 and the beacon deployer from slot 2.
+        /// The camp deployer draws from reserve slot 3 (RUT_NORMAL) and the beacon deployer from
+        /// the beacon list.
         /// SetCampUnitDatas must run first, or the camp deployer gets the empty default maps.
         /// </summary>
         internal void CreateDefenseUnitDeployer(List<CampUnitDeplyer_CampInfo> campinfo, WellRandom.Random random)
@@ -2946,7 +2947,7 @@ namespace Simulator
 
             // Assumes each tech has exactly four effect slots. A type of 0 marks an empty slot.
             // The branches below depend on the order of eParamType: status types sort below
-            // ACT_MOVE, gather types up to GATHER_DOUBLE, and make types up to MAKE_LINK_UNIT.
+            // STATUS_____, gather types up to GATHER_DOUBLE, and make types up to MAKE_LINK_UNIT.
             for (int nEffect = 0; nEffect < 4; nEffect++)
             {
                 if ((int)val.param_type[nEffect] == 0)

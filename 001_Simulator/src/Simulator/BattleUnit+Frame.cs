@@ -78,6 +78,9 @@ namespace Simulator
             CheckAttackTarget();
 
             UpdateHeal();
+            // A unit with a skill tells each frame whether its first skill is ready.
+            if (magics != null && magics.Count > 0 && magics[0] != null)
+                simViewer.SetEventUnitSkillEnableCheck(uid, kind, State, magics[0].GetMagicCoolTime() <= 0f);
             UpdateAlert();
             UpdateTimeStat();
             MakeUnit_Ai_Execute();
@@ -111,6 +114,7 @@ namespace Simulator
                         makeTime = -1f;
                         HP = MaxHP;
                         SetBuildState(false);
+                        simViewer.SetEventBuildComplete(uid, kind);
                     }
                 }
                 return;

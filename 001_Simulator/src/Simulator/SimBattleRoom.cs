@@ -73,13 +73,18 @@ namespace Simulator
 			RTS,
 			USEMAP,
 			/// <summary>
-			/// Battle types the screens test for; BattleType is never one of them.
+			/// The PvP battle, as the screens name it: a PvP room's BattleType (its players play
+			/// in teams, FORCE_3VS3 or FORCE_2VS2).
 			/// </summary>
-			NORMAL_TERRITORY,
+			BT_PVP = RTS,
+			PVP_TEAM = RTS,
+			/// <summary>
+			/// Modes the screens test for that no room of this build is made as.
+			/// </summary>
+			NORMAL_TERRITORY = USEMAP + 1,
 			NATION_TERRITORY,
 			BT_1x1,
 			BT_100x100,
-			BT_PVP,
 			TYPE_DUMMY_START,
 			TYPE_DUMMY_ATTACK,
 			SOLO,
@@ -87,7 +92,6 @@ namespace Simulator
 			ADVENTURE,
 			PVE_R,
 			BOSSRAID,
-			PVP_TEAM,
 			PVP_SOLO,
 		}
 
@@ -156,9 +160,7 @@ namespace Simulator
 		int totPlunderResource;
 		int bonusResource;
 		public bool isDefenseMode;
-		byte pvpBattleType;
 		float siegePlayTime;
-		long defenseUid;
 		string mapUniqueName;
 		int ownRice;
 
@@ -199,9 +201,7 @@ namespace Simulator
 			this.totPlunderResource = totPlunderResource;
 			this.bonusResource = bonusResource;
 			this.isDefenseMode = isDefenseMode;
-			this.pvpBattleType = pvpBattleType;
 			this.siegePlayTime = siegePlayTime;
-			this.defenseUid = defenseUid;
 			this.mapUniqueName = mapUniqueName;
 			PossibleResurceTotal = possibleResourceTotal;
 			this.ownRice = ownRice;
@@ -896,7 +896,6 @@ namespace Simulator
 			unit = AddUnit(unit, viewer);
 			if (unit != null)
 			{
-				player.AddDeployUnitCount(kind);
 				if (!isBattleRun)
 					StartBattle();
 				simBattleViewer.SetEventUnitDrop(kind);
@@ -904,9 +903,19 @@ namespace Simulator
 			return unit;
 		}
 
+		/// <summary>
+		/// A quest trigger's drop of a quest unit: isChangeDropLimit counts its room against the
+		/// drop limit (and a general's cooldown), isDropUnit counts it as the player's drop.
+		/// </summary>
 		public BattleUnit DeployQuestSoldier(ISimUnitViewer viewer, long uid, int kind, float x, float y, bool isChangeDropLimit, bool isDropUnit)
 		{
-			return DeploySoldier(viewer, uid, (int)GameDef.eReserveUnitType.RUT_QUEST, kind, x, y);
+			BattlePlayer player = GetPlayer(uid);
+			if (player == null || player.GameOver || !player.DelReservedQuestUnit(kind, isChangeDropLimit))
+				return null;
+			BattleUnit unit = AddUnit(new BattleUnit(this, NextUnitID(), 0, player.teamID, uid, kind, 0, x, y, player.GetUnitLevel(kind), 0, 0, -1, 0, false, null), viewer);
+			if (unit != null && isDropUnit)
+				SetUnitDrop(true);
+			return unit;
 		}
 
 		/// <summary>
@@ -1362,22 +1371,52 @@ namespace Simulator
 		#endregion
 
 		#region items, traps and portals
+		/// <summary>
+		/// A player's item used at (x, y): a supported item comes from the quest worker, the rest
+		/// from the normal one; OnItemUsed takes one from the stock and starts the cooldowns.
+		/// </summary>
 		public void UseItem(float x, float y, int kind, int level, bool isSupported, long uid)
 		{
 			BattlePlayer player = GetPlayer(uid);
 			if (player == null)
 				return;
-			ItemWorker worker = player.get_itemworker();
-			if (worker != null && worker.can_use_item(kind, level, isSupported, elapsedTime))
-			{
-				worker.use_item(kind, level, isSupported, elapsedTime);
-				player.OnItemUsed(kind, level, isSupported, elapsedTime);
-			}
+			ItemWorker worker = isSupported ? player.get_questitemworker() : player.get_itemworker();
+			if (worker == null || !worker.can_use_item(kind, level, isSupported, elapsedTime))
+				return;
+			player.OnItemUsed(kind, level, isSupported, elapsedTime);
+			UseItemWithoutRealItem(x, y, kind, level, uid);
 		}
 
+		/// <summary>
+		/// The item's effect at (x, y), with no stock needed (a trigger's use): the enemies within
+		/// its range take its damage (ATTACKTYPE 1 a value, 2 a share of their HP) or freeze for
+		/// its duration, the user's units heal its share of their HP.
+		/// </summary>
 		public void UseItemWithoutRealItem(float x, float y, int itemKind, int level, long uid)
 		{
-			UseItem(x, y, itemKind, level, true, uid);
+			BattlePlayer player = GetPlayer(uid);
+			NrItemInfo info = NrTSingleton<TableItem>.Instance.Get(itemKind, level);
+			if (player == null || info == null)
+				return;
+			Vector3 pos = new Vector3(x, 0, y);
+			List<BattleUnit> units = new List<BattleUnit>(unitList.GetUnitList());
+			for (int i = 0; i < units.Count; i++)
+			{
+				BattleUnit u = units[i];
+				if (GameDef.IsTargetDead(u) || NkUtil.Distance2DFromVec3(u.CenterPos, pos) > info.RANGE)
+					continue;
+				if (u.TeamID == player.teamID)
+				{
+					if (info.HEALPOWER > 0f)
+						u.Healed((int)SyncData.Round3((double)u.MaxHP * info.HEALPOWER / 100.0));
+				}
+				else if (info.ITEM_TYPE == "FROZEN")
+					u.Freezing(info.DURATION);
+				else if (info.ATTACKTYPE == 2)
+					u.DamagedByItem((int)SyncData.Round3((double)u.MaxHP * info.ATTACKPOWER / 100.0));
+				else if (info.ATTACKTYPE == 1)
+					u.DamagedByItem((int)info.ATTACKPOWER);
+			}
 		}
 
 		/// <summary>

@@ -49,11 +49,6 @@ namespace ValtaNix
 			return GetText(group, key, string.Empty);
 		}
 
-		public string GetText(string group, int key, string defaultText)
-		{
-			return GetText(group, key.ToString(), defaultText);
-		}
-
 		public string GetText(string group, int key)
 		{
 			return GetText(group, key.ToString(), string.Empty);
