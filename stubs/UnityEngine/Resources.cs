@@ -2,7 +2,8 @@
 // A text file loads as a TextAsset; a prefab that is not on disk loads as a blank placeholder
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
-// line, indented by tabs under its parent. A path matches its file in any case, as in Unity.
+// line, indented by tabs under its parent, followed (tab-separated) by the components it carries
+// where the code asks for more than one of a kind. A path matches its file in any case, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,15 +73,19 @@ namespace UnityEngine
 			List<Transform> parents = new List<Transform> { root.transform };
 			foreach (string line in lines)
 			{
-				string child = line.TrimStart('\t');
-				int depth = line.Length - child.Length;
-				if (child.Length == 0 || depth >= parents.Count)
+				string[] child = line.TrimStart('\t').Split('\t');
+				int depth = line.Length - line.TrimStart('\t').Length;
+				if (child[0].Length == 0 || depth >= parents.Count)
 				{
 					continue;
 				}
-				GameObject go = new GameObject(child);
+				GameObject go = new GameObject(child[0]);
 				go.IsPlaceholder = true;
 				EngineLoop.MakeAsset(go);
+				for (int i = 1; i < child.Length; i++)
+				{
+					go.AddComponent(child[i]);
+				}
 				go.transform.SetParent(parents[depth], false);
 				parents.RemoveRange(depth + 1, parents.Count - depth - 1);
 				parents.Add(go.transform);
