@@ -7,7 +7,8 @@
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
 // class has an ePACKET_ID is a packet of its own; any other object (a record) follows the packet
 // before it in the same frame. A value "#NAME" counts the sections named NAME that follow, up to the
-// next packet (or, for a nested NAME, up to the next section less deep). A section "[.field]" is
+// next packet (or, for a nested NAME, up to the next section less deep); "=FIELD" is the value of
+// the request's field FIELD. A section "[.field]" is
 // a record nested in the object before it with one dot fewer: the next element of that object's
 // array field (a class field: the record itself); "[..field]" nests in that record, and so on.
 // Frames are the project's own (PacketHeader, RawSerializer).
@@ -185,6 +186,11 @@ static class Program
 			if (value.StartsWith("#"))
 			{
 				value = Count(sections, index, value.Substring(1)).ToString();
+			}
+			else if (value.StartsWith("="))
+			{
+				object asked = request.GetType().GetField(value.Substring(1)).GetValue(request);
+				value = (asked is char[]) ? new string((char[])asked).Split('\0')[0] : Convert.ToString(asked);
 			}
 			SetField(obj, row[0], value);
 		}

@@ -2,7 +2,8 @@
 // A text file loads as a TextAsset; a prefab that is not on disk loads as a blank placeholder
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
-// line, indented by tabs under its parent. A path matches its file in any case, as in Unity.
+// line, indented by tabs under its parent; "NAME -> TARGET.Method" gives NAME a click route to
+// TARGET, another object of the prefab (ClickRoute). A path matches its file in any case, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -70,10 +71,12 @@ namespace UnityEngine
 		{
 			GameObject root = (GameObject)Placeholder(name, typeof(GameObject));
 			List<Transform> parents = new List<Transform> { root.transform };
+			List<string[]> routes = new List<string[]>();
 			foreach (string line in lines)
 			{
-				string child = line.TrimStart('\t');
-				int depth = line.Length - child.Length;
+				string[] route = line.TrimStart('\t').Split(new[] { " -> " }, StringSplitOptions.None);
+				string child = route[0];
+				int depth = line.Length - line.TrimStart('\t').Length;
 				if (child.Length == 0 || depth >= parents.Count)
 				{
 					continue;
@@ -84,8 +87,32 @@ namespace UnityEngine
 				go.transform.SetParent(parents[depth], false);
 				parents.RemoveRange(depth + 1, parents.Count - depth - 1);
 				parents.Add(go.transform);
+				if (route.Length > 1)
+				{
+					routes.Add(route);
+				}
+			}
+			foreach (string[] route in routes)
+			{
+				ClickRoute click = Find(root.transform, route[0]).gameObject.AddComponent<ClickRoute>();
+				int dot = route[1].LastIndexOf('.');
+				click.target = Find(root.transform, route[1].Substring(0, dot)).gameObject;
+				click.method = route[1].Substring(dot + 1);
 			}
 			return root;
+		}
+
+		private static Transform Find(Transform parent, string name)
+		{
+			foreach (Transform child in parent.Children)
+			{
+				Transform found = (child.name == name) ? child : Find(child, name);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		internal static Object Placeholder(string name, Type type)

@@ -35,7 +35,7 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
-	static void Start( string password, int frames )
+	internal static void Start( string password, int frames )
 	{
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
