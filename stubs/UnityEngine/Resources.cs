@@ -3,7 +3,8 @@
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
 // line, indented by tabs under its parent, followed (tab-separated) by the components it carries
-// where the code asks for more than one of a kind. A path matches its file in any case, as in Unity.
+// where the code asks for more than one of a kind; "NAME -> TARGET.Method" gives NAME a click route
+// to TARGET, another object of the prefab (ClickRoute). A path matches its file in any case, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -71,9 +72,11 @@ namespace UnityEngine
 		{
 			GameObject root = (GameObject)Placeholder(name, typeof(GameObject));
 			List<Transform> parents = new List<Transform> { root.transform };
+			List<string[]> routes = new List<string[]>();
 			foreach (string line in lines)
 			{
-				string[] child = line.TrimStart('\t').Split('\t');
+				string[] route = line.TrimStart('\t').Split(new[] { " -> " }, StringSplitOptions.None);
+				string[] child = route[0].Split('\t');
 				int depth = line.Length - line.TrimStart('\t').Length;
 				if (child[0].Length == 0 || depth >= parents.Count)
 				{
@@ -89,8 +92,32 @@ namespace UnityEngine
 				go.transform.SetParent(parents[depth], false);
 				parents.RemoveRange(depth + 1, parents.Count - depth - 1);
 				parents.Add(go.transform);
+				if (route.Length > 1)
+				{
+					routes.Add(new[] { child[0], route[1] });
+				}
+			}
+			foreach (string[] route in routes)
+			{
+				ClickRoute click = Find(root.transform, route[0]).gameObject.AddComponent<ClickRoute>();
+				int dot = route[1].LastIndexOf('.');
+				click.target = Find(root.transform, route[1].Substring(0, dot)).gameObject;
+				click.method = route[1].Substring(dot + 1);
 			}
 			return root;
+		}
+
+		private static Transform Find(Transform parent, string name)
+		{
+			foreach (Transform child in parent.Children)
+			{
+				Transform found = (child.name == name) ? child : Find(child, name);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		internal static Object Placeholder(string name, Type type)
