@@ -16,10 +16,12 @@ public class LoginJobTests : IDisposable
 {
 	/// <summary>
 	/// The stages' other tests start without this login's connection, preload, territory and tables
-	/// (each table singleton made anew on next use, as in a new process), and it without theirs.
+	/// (each table singleton made anew on next use, as in a new process, with the installation
+	/// help that runs once a process), and it without theirs.
 	/// </summary>
 	public void Dispose()
 	{
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		// The logged-in game's auto relogin would take the closed link for a lost one.
 		NrTSingleton<CAutoRelogin>.Instance.SetActivity( false );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
@@ -60,7 +62,6 @@ public class LoginJobTests : IDisposable
 		// A first start as in a new process: the other tests' tables gone, and the installation
 		// help, which runs once a process, made anew.
 		Dispose();
-		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 
 		List<string> log = new List<string>();
 		Application.RegisterLogCallback( ( text, stack, type ) => log.Add( text ) );

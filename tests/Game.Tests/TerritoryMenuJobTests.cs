@@ -44,10 +44,25 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		}
 	}
 
-	static void Press( UIForm form, string control )
+	/// <summary> A tap on the control found by its path of names in the form. </summary>
+	static void Press( UIForm form, params string[] control )
 	{
-		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
+		Transform pressed = form.UIObject.transform;
+		foreach ( string name in control )
+		{
+			pressed = NkUtil.GetChild( pressed, name );
+		}
+		pressed.gameObject.SendMessage( "OnClick" );
 		Frames( 30 );
+	}
+
+	/// <summary> A tap on a building of the territory, which opens its menu. </summary>
+	static SelectBuildingDlg Choose( long building )
+	{
+		TBuildingObj chosen = NrTSingleton<CTerritory>.Instance.GetBuilding( building ).buildingObj;
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( chosen );
+		chosen.Select();
+		return UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" );
 	}
 
 	/// <summary> Yes on the message box that stands, as the player taps it. </summary>
@@ -95,5 +110,38 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		MapCell cell = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).cell;
 		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
+	}
+
+	[Fact]
+	public void AFriendOnTheFriendListIsVisitedWithoutMovingHisBuildingsAndReturnGoesHome()
+	{
+		Press( Main, "Button_Friend" );
+		Transform friend = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<FriendListDlg>( "FriendList_New" ).UIObject.transform, "List01" );
+		Assert.Equal( "neighbour", NkUtil.GetChild( friend, "Label_Name" ).GetComponent<UILabel>().text );
+		friend.gameObject.SendMessage( "OnClick" );
+		Press( UIFormManager.Instance.FindUIForm<FriendSubMenuDlg>( "FriendSubMenu_New" ), "Button_MoveFriend" );
+		Frames( 30 );
+		Assert.Equal( Scene.Type.VISIT_TERRITORY, Scene.CurScene );
+		Assert.Equal( 10002, NrTSingleton<CVisitTerritory>.Instance.UID );
+
+		// The friend's barracks follows a drag on screen but goes back to its cell on release.
+		TBuildingObj barracks = NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 102L ).buildingObj;
+		barracks.SelectInVisit();
+		NrTSingleton<TSelectBuildingManager>.Instance.Drag( new Vector3( 25.5f, 0f, 5.5f ) );
+		NrTSingleton<TSelectBuildingManager>.Instance.ReleaseSelectBuilding();
+		Assert.Equal( new Vector3( 10f, 0f, 10f ), barracks.Pos );
+
+		Press( Main, "Button_Return" );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	[Fact]
+	public void ANaturalObjectIsDemolishedFromItsMenuForItsCostInRice()
+	{
+		Press( Choose( 7L ), "Btn_Demolish", "Sprite_BtnFrame" );
+		Yes();
+
+		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 7L ).status );
+		Assert.Equal( 900, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 }

@@ -137,25 +137,6 @@ public class TerritoryTrainTests : System.IDisposable
 		}
 	}
 
-	[Fact]
-	public void VisitingAFriendFromTheFriendMenuShowsTheTerritoryTheServerSends()
-	{
-		EnterTerritory();
-		Connect();
-		UIEvents( typeof( UIEventCommon ), typeof( UIEventFriend ) );
-		FriendSubMenuDlg menu = UIFormManager.Instance.OpenUIForm<FriendSubMenuDlg>( "FriendSubMenu_New", TsLoadRequest.LoadType.None, "UI Root (2D)" );
-		FRIEND_INFO friend = new FRIEND_INFO();
-		friend.i64FriendUID = 10002;
-		menu.SetData( friend );
-
-		menu.GetControl<UIButtonEx>( "Button_MoveFriend" ).SendMessage( "OnClick" );
-		RunUntil( () => Scene.CurScene == Scene.Type.VISIT_TERRITORY && UIFormManager.Instance.FindUIForm<LoadingDlg>( "LoadingNew" ) == null );
-
-		Assert.Equal( 10002, NrTSingleton<CVisitTerritory>.Instance.UID );
-		Assert.Equal( 10, NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 102L ).kind );
-		Assert.NotNull( NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 101L ).buildingObj );
-	}
-
 	/// <summary> The barracks chosen, its menu's training button pressed (MakeUnitDlg opens), and a tap on the swordman's
 	/// button: its press and release, as its button messages send them. </summary>
 	static MakeUnitDlg TapSwordmanInTraining( CTerritoryBuilding barracks )
