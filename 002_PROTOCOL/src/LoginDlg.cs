@@ -240,6 +240,8 @@ public class LoginDlg : UIForm
 
     public void active_login_controls(bool active)
     {
+        // The id and password controls sit in the old login window: it shows and hides with them.
+        Trans_OldLogin.gameObject.SetActive(active);
         input_id.gameObject.SetActive(active);
         input_pw.gameObject.SetActive(active);
         btn_login.gameObject.SetActive(active);
@@ -431,10 +433,6 @@ public class LoginDlg : UIForm
 
     private void OnClickLogin()
     {
-        // The old login window closes before the checks run, so after an empty-field prompt it has
-        // to be opened again.
-        Trans_OldLogin.gameObject.SetActive(false);
-
         // Unlike get_id_pw, these values are stored without trimming; an id of only spaces passes
         // the empty check.
         NrTSingleton<LoginStageWorker>.Instance.SetUserLoginID( input_id.value );
@@ -468,6 +466,10 @@ public class LoginDlg : UIForm
 
             return;
         }
+
+        // The old login window closes once the fields are filled; after an empty-field prompt it
+        // stays open for the retry.
+        Trans_OldLogin.gameObject.SetActive(false);
 
         // Setting the try type is the only step taken here; the login itself goes on elsewhere.
         NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType( ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_TELDETEC );

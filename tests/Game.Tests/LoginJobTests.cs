@@ -119,15 +119,30 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( "<The first siege>", UIFormManager.Instance.FindUIForm<QuestSelectDlg>( "QuestSelect_New7" ).GetControl<UILabel>( "Label_QuestName" ).text );
 	}
 
+	/// <summary>
+	/// A refused password shows the login's failure box and opens the id/password window again;
+	/// the player types the right one there and enters the territory.
+	/// </summary>
 	[Fact]
-	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheLoginPanelWaitsAgain()
+	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheRightOneThenEntersTheTerritory()
 	{
+		// The tables load anew, as in a new process.
+		Dispose();
 		Start( "wrong", 60 );
 
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );
 		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
-		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).Visible );
 		Assert.Equal( string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetAuthKey() );
+		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).GetControl<UIInput>( "InputPW" ).gameObject.activeInHierarchy );
+
+		LoginUser user = new LoginUser { Id = "tester", Password = "1111" };
+		for ( int frame = 0; frame < 1000 && Scene.CurScene != Scene.Type.TERRITORY; frame++ )
+		{
+			EngineLoop.Step();
+			user.Tap();
+			System.Threading.Thread.Sleep( 5 );
+		}
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 }
