@@ -188,7 +188,8 @@ public class CAutoRelogin : NrTSingleton<CAutoRelogin>
 
 				if (m_reconnect_cnt > 2)
 				{
-					m_eAutoReloginState = eAUTORELOGIN_STATE.E_AUTORELOGIN_STATE_DETECT_DISCONNECT;
+					// The box asks whether to try again; its Yes (Yes_Delegate) starts the next tries.
+					m_eAutoReloginState = eAUTORELOGIN_STATE.E_AUTORELOGIN_STATE_ASK_RECONNECTING;
 
 					string strMessage = ValtaNix.NTextManager.Instance.GetText("SystemLogin", 40);
 					string strTitle = ValtaNix.NTextManager.Instance.GetText("SystemLogin", 39);
