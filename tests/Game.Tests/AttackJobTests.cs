@@ -151,6 +151,7 @@ public class AttackJobTests : IDisposable
 
 		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
 
+		Assert.True(UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3").Visible);
 		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
 	}

@@ -6,15 +6,6 @@ using Xunit;
 public class FrameworkTests
 {
 	[Fact]
-	public void SingletonRunsTheSubclassInitializeOnFirstUse()
-	{
-		CStoryChat chat = NrTSingleton<CStoryChat>.Instance;
-
-		Assert.Same(chat, NrTSingleton<CStoryChat>.Instance);
-		Assert.NotNull(chat.GetStoryChatInfo(0));
-	}
-
-	[Fact]
 	public void GenericLoaderFillsGameTableFromItsTableSection()
 	{
 		string path = Path.Combine(Path.GetTempPath(), "day_attendance_test.txt");

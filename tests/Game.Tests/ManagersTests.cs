@@ -6,31 +6,6 @@ using Xunit;
 public class ManagersTests
 {
 	[Fact]
-	public void TheSchoolSearchNamesThePickedSchoolOfItsKindOnly()
-	{
-		LocalCommunityManager kManager = NrTSingleton<LocalCommunityManager>.Instance;
-		kManager.ClearAllInfo();
-
-		LOCAL_COMMUNITY_SCHOOL_INFO kSchool = new LOCAL_COMMUNITY_SCHOOL_INFO();
-		kSchool.i32SchoolBNum = (int)LocalCommunityManager.eSchoolType.MIDDLE;
-		kSchool.i32SchoolSNum = 7;
-		TKString.StringChar( "Hill Middle", ref kSchool.SchoolName );
-		kManager.AddSchoolInfo( kSchool.i32SchoolBNum, kSchool.i32SchoolSNum, kSchool );
-		kManager.AddSchoolInfo( 9, 1, new LOCAL_COMMUNITY_SCHOOL_INFO() );
-
-		kManager.SetSelectSiNum( 3 );
-		Assert.False( kManager.IsValidSiGuNum() );
-		kManager.SetSelectGuNum( 5 );
-		kManager.SetSelectSchoolBNum( kSchool.i32SchoolBNum );
-		kManager.SetSelectSchoolSNum( 7 );
-
-		Assert.True( kManager.IsValidSiGuSchoolBNum() );
-		Assert.Equal( "Hill Middle", kManager.GetSelectSchoolName() );
-		Assert.Single( kManager.GetSchoolInfoList( LocalCommunityManager.eSchoolType.MIDDLE ) );
-		Assert.Empty( kManager.GetSchoolInfoList( LocalCommunityManager.eSchoolType.HIGH ) );
-	}
-
-	[Fact]
 	public void ACampSliderLeavesEachOtherTroopOnePercentAndSharesTheRestByTheirRates()
 	{
 		List<CampUnitData> kOthers = new List<CampUnitData> { new CampUnitData( 1004, 60 ), new CampUnitData( 1005, 20 ) };

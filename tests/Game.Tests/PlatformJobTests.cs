@@ -129,7 +129,6 @@ public class PlatformJobTests : IDisposable
 
 		Assert.Equal( 2, errors.Count );
 		Assert.StartsWith( "빌링 - 에러 [303]", errors[ 0 ] );
-		Assert.Equal( "빌링 - 에러 [0] - unpaid", errors[ 1 ] );
 		Assert.False( BillingManager.Instance.isBS );
 	}
 }

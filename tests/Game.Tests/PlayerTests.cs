@@ -17,16 +17,23 @@ public class PlayerTests
 	}
 
 	/// <summary>
-	/// The game server's keep-alive answer (GS_KEEP_ALIVE_ACK) reaches the first scene's keep-alive
-	/// watch.
+	/// The first scene's keep-alive watch: three unanswered requests would cut the link at the
+	/// timeout check; the game server's answer (GS_KEEP_ALIVE_ACK) clears them and the watch runs on.
 	/// </summary>
 	[Fact]
-	public void TheGameServersKeepAliveAnswerReachesTheFirstScenesWatch()
+	public void TheGameServersKeepAliveAnswerKeepsTheFirstScenesWatchRunning()
 	{
 		EngineLoop.Reset();
 		Program.BuildFirstScene();
+		CheckNetAlive watch = CheckNetAlive.Instance;
+		watch.runCheck = true;
+		for ( int i = 0; i < 3; i++ )
+			watch.ReqCheckAlive();
 
-		Assert.Null( Record.Exception( () => PROTOCOL.NrReceiveGame.GS_KEEP_ALIVE_ACK( new PROTOCOL.NkDeserializePacket( new byte[ 0 ], 0 ) ) ) );
+		PROTOCOL.NrReceiveGame.GS_KEEP_ALIVE_ACK( new PROTOCOL.NkDeserializePacket( new byte[ 0 ], 0 ) );
+		watch.SendMessage( "CheckNetAliveTimeoutResponse" );
+
+		Assert.True( watch.runCheck );
 		EngineLoop.Reset();
 	}
 }
