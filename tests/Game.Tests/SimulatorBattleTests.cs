@@ -144,6 +144,61 @@ public class SimulatorBattleTests
 		Assert.DoesNotContain(archer, sim.battleRoom.GetAllUnitList());
 	}
 
+	/// <summary>
+	/// An item dropped from the reserve bar is taken from the stock once and hits the enemies within
+	/// its range where it lands (tower at 26,20 yes, palace at 20,20 no); a trigger's use needs no stock.
+	/// </summary>
+	[Fact]
+	public void AnItemIsTakenFromTheStockOnceAndHitsTheEnemiesWithinItsRangeWhereItLands()
+	{
+		const int stone = 9001;
+		if (NrTSingleton<TableItem>.Instance.Get(stone) == null)
+			NrTSingleton<TableItem>.Instance.AddItemInfo(stone, 1, new NrItemInfo { ITEM_KIND = stone, ITEM_LV = 1, ITEM_TYPE = "STONE", RANGE = 3, ATTACKTYPE = 1, ATTACKPOWER = 50, Recipe = new System.Collections.Generic.List<NrRecipeItemInfo>() });
+		Simulator.Simulator sim = Battle(180f, 0, 38);
+		sim.EnqueSyncMessage(new SimOffenceItem(Attacker, new System.Collections.Generic.List<SimOffenceItem.OITEM> { new SimOffenceItem.OITEM(stone, 1, 2, false) }));
+		for (int i = 0; i < 3; i++)
+			sim.Update(Step);
+		Simulator.BattleUnit tower = First(sim, GameDef.KIND_TOWER01);
+		Simulator.BattleUnit palace = First(sim, GameDef.KIND_PALACE);
+		int towerHP = tower.HP;
+
+		sim.EnqueSyncMessage(new SimMsgDrop(sim.curSimFrame + 1, Attacker, 0, stone, 1, tower.CenterPos.x, tower.CenterPos.z, true));
+		sim.EnqueSyncMessage(new SimMsgUseItemWithoutRealItem(sim.curSimFrame + 1, Attacker, tower.CenterPos.x, tower.CenterPos.z, stone, 1));
+		for (int i = 0; i < 3; i++)
+			sim.Update(Step);
+
+		Assert.Equal(1, sim.battleRoom.GetPlayer(Attacker).get_itemworker().get_object(stone, 1, false).itemnum);
+		Assert.Equal(towerHP - 100, tower.HP);
+		Assert.Equal(palace.MaxHP, palace.HP);
+	}
+
+	/// <summary>
+	/// A quest trigger's drop (Action_UnitDrop) takes a quest unit from the reserve; only with its
+	/// ExDropLimit does the unit's room count against the drop limit.
+	/// </summary>
+	[Fact]
+	public void AQuestDropCountsAgainstTheDropLimitOnlyWhenItsTriggerSaysSo()
+	{
+		Simulator.Simulator sim = Battle(180f, 0, 38);
+		sim.EnqueSyncMessage(new SimQuestUnitInfo(-1, Attacker, GameDef.KIND_SWORDMAN, 1, 2));
+		for (int i = 0; i < 3; i++)
+			sim.Update(Step);
+		BattlePlayer attacker = sim.battleRoom.GetPlayer(Attacker);
+		float limit = attacker.dropLimit.Current;
+		int swordmen = sim.battleRoom.GetUserUnitList(Attacker).FindAll(u => u.Kind == GameDef.KIND_SWORDMAN).Count;
+
+		sim.EnqueSyncMessage(new SimMsgQuestDrop(sim.curSimFrame + 1, Attacker, GameDef.KIND_SWORDMAN, 0, 2, 38, false, false, true));
+		sim.Update(Step);
+		sim.Update(Step);
+		Assert.Equal(limit, attacker.dropLimit.Current);
+		sim.EnqueSyncMessage(new SimMsgQuestDrop(sim.curSimFrame + 1, Attacker, GameDef.KIND_SWORDMAN, 0, 2, 38, false, true, true));
+		sim.Update(Step);
+		sim.Update(Step);
+
+		Assert.True(attacker.dropLimit.Current < limit);
+		Assert.Equal(swordmen + 2, sim.battleRoom.GetUserUnitList(Attacker).FindAll(u => u.Kind == GameDef.KIND_SWORDMAN).Count);
+	}
+
 	[Fact]
 	public void ADefendersCampDeploysItsReservedSoldiersUpToItsCapacity()
 	{
