@@ -12,7 +12,6 @@ public class SpecialMsgBoxDlg : UIForm
 	UIButtonEx _buttonYes;
 	UIButtonEx _buttonNo;
 
-	int _type;
 	string _strData = string.Empty;
 	string _userData = string.Empty;
 	ButtnEventDelegate _deleYes;
@@ -23,13 +22,6 @@ public class SpecialMsgBoxDlg : UIForm
 
 	public override void BindUIControls()
 	{
-		var trans = NkUtil.GetChildNoRecursive(UIObject.transform, "Contents_Type1");
-		if (null != trans)
-		{
-			this.BindControl<UILabel>(trans, ref _labelContents, "Label_Contents");
-			this.BindControl<UILabel>(trans, ref _labelTime, "Label_Time");
-		}
-
 		var transButtonType = NkUtil.GetChildNoRecursive(UIObject.transform, "Button_Type2");
 		if (null != transButtonType)
 		{
@@ -44,10 +36,29 @@ public class SpecialMsgBoxDlg : UIForm
 		BindEvent(_buttonNo, OnClickNo);
 	}
 
+	/// <summary>
+	/// The type picks the contents shown, "Contents_Type<n>" (its own text around the string and
+	/// the seconds); the other types' contents are hidden.
+	/// </summary>
 	public void Open(int type)
 	{
-		_type = type;
 		base.Open();
+
+		for (int i = 0; i < UIObject.transform.childCount; i++)
+		{
+			Transform child = UIObject.transform.GetChild(i);
+			if (child.name.StartsWith("Contents_Type"))
+				child.gameObject.SetActive(child.name == "Contents_Type" + type);
+		}
+		_labelContents = null;
+		_labelTime = null;
+		var trans = NkUtil.GetChildNoRecursive(UIObject.transform, "Contents_Type" + type);
+		if (null != trans)
+		{
+			this.BindControl<UILabel>(trans, ref _labelContents, "Label_Contents");
+			this.BindControl<UILabel>(trans, ref _labelTime, "Label_Time");
+			trans.gameObject.SetActive(true);
+		}
 
 		if (null != _labelContents)
 		{

@@ -30,7 +30,8 @@ public class UIFormManagerTests
 
 		Assert.True( dlg.Visible );
 		Assert.Same( UIFormManager.Instance.uiAnchor.transform, dlg.transform.parent );
-		Assert.Equal( "guild", dlg.GetControl<UILabel>( "Label_Contents" ).text );
+		// Type 6's own contents carry the string.
+		Assert.Equal( "guild", NkUtil.GetChild( NkUtil.GetChild( dlg.UIObject.transform, "Contents_Type6" ), "Label_Contents" ).GetComponent<UILabel>().text );
 
 		dlg.GetControl<UIButtonEx>( "Button_Yes" ).SendMessage( "OnClick" );
 
