@@ -6,8 +6,13 @@ using PROTOCOL.COMMON;
 /// </summary>
 public class News_FirstBattleRecord : News
 {
+	long bonusRice;
+	List<PLUNDER_RESULT_INFO> infos;
+
 	public News_FirstBattleRecord(long bonusRice, List<PLUNDER_RESULT_INFO> infos)
 	{
+		this.bonusRice = bonusRice;
+		this.infos = infos;
 	}
 
 	public override bool Show()
@@ -16,6 +21,7 @@ public class News_FirstBattleRecord : News
 		if (null == dlg)
 			return false;
 
+		dlg.SetRecord(bonusRice, infos);
 		dlg.Open();
 		form = dlg;
 		return true;

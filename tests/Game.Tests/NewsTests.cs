@@ -45,4 +45,40 @@ public class NewsTests
 		news.Update();
 		Assert.False( news.isActive() );
 	}
+
+	/// <summary>
+	/// The plunder history after the first battles (GS_PLUNDER_RESULT_HISTORY_NFY) becomes news that
+	/// shows the bonus rice and a row for each battle.
+	/// </summary>
+	[Fact]
+	public void TheFirstBattlesRecordShowsTheBonusRiceAndEachBattle()
+	{
+		UIFormManagerTests.BuildUIRoot();
+		NewsManager news = NrTSingleton<NewsManager>.Instance;
+		do
+		{
+			UIFormManager.Instance.CloseUIFormAll();
+			news.Update();
+		}
+		while ( news.isActive() );
+		PROTOCOL.COMMON.PLUNDER_RESULT_INFO battle = new PROTOCOL.COMMON.PLUNDER_RESULT_INFO();
+		TKString.StringChar( "raider", ref battle.ID );
+		battle.Level = 7;
+		battle.IsWinner = 1;
+		MemoryStream stream = new MemoryStream();
+		PacketSerializationTests.Write( stream, new GS_PLUNDER_RESULT_HISTORY_NFY { PlunderResultCnt = 1, BonusRice = 1500 } );
+		PacketSerializationTests.Write( stream, battle );
+
+		NrReceiveGame.GS_PLUNDER_RESULT_HISTORY_NFY( new NkDeserializePacket( stream.ToArray(), 0 ) );
+		news.Update();
+
+		FirstBattleRecordDlg dlg = UIFormManager.Instance.FindUIForm<FirstBattleRecordDlg>( "First_BattleRecord_New2" );
+		Assert.True( dlg.Visible );
+		Assert.Equal( "1,500", dlg.GetControl<UILabel>( "Label_BonusRice" ).text );
+		Transform row = NkUtil.GetChildNoRecursive( dlg.UIObject.transform, "Record1" );
+		Assert.Equal( "raider", UITool.GetControl<UILabel>( row, "Label_Name" ).text );
+		Assert.True( NkUtil.GetChildNoRecursive( row, "TextBox_Victory" ).gameObject.activeSelf );
+		dlg.Close();
+		news.Update();
+	}
 }
