@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// What the device tells about itself: its unique id (the guest account's id) and whether another
-/// app is installed and enabled. This build runs on no phone, so no other app is ever there.
+/// What the device tells about itself: its unique id (the guest account's id) and, from Android's
+/// package manager, whether another app is installed and enabled. Without an activity (no phone)
+/// no other app is there.
 /// </summary>
 public class TsDeviceInfoManager : NrTSingleton<TsDeviceInfoManager>
 {
@@ -17,11 +18,23 @@ public class TsDeviceInfoManager : NrTSingleton<TsDeviceInfoManager>
 
 	public bool IsAppInstalled( string packageName )
 	{
-		return false;
+		AndroidJavaObject packageManager = GetPackageManager();
+		return null != packageManager && null != packageManager.Call<AndroidJavaObject>( "getLaunchIntentForPackage", packageName );
 	}
 
+	/// <summary>
+	/// The package manager's enabled setting: 0 (as the app says) and 1 are enabled, the disabled
+	/// states (2 to 4) are not.
+	/// </summary>
 	public bool IsAppEnabled( string packageName )
 	{
-		return false;
+		AndroidJavaObject packageManager = GetPackageManager();
+		return IsAppInstalled( packageName ) && packageManager.Call<int>( "getApplicationEnabledSetting", packageName ) <= 1;
+	}
+
+	AndroidJavaObject GetPackageManager()
+	{
+		AndroidJavaObject activity = new AndroidJavaClass( "com.unity3d.player.UnityPlayer" ).GetStatic<AndroidJavaObject>( "currentActivity" );
+		return null == activity ? null : activity.Call<AndroidJavaObject>( "getPackageManager" );
 	}
 }
