@@ -1,3 +1,4 @@
+using UnityEngine;
 using ValtaNix;
 using ValtaNix.AuthServer;
 using ValtaNix.AuthServer.PROTOCOL;
@@ -54,6 +55,35 @@ public class AuthHandler : AuthServerHandler
 		MainFramework._mainFrameWork.worldSection = worldReader.GetFirstSection();
 		MainFramework._mainFrameWork.serverSection = serverReader.GetFirstSection();
 		SetReceived("ServerInfo", packet.serverListCount > 0);
+	}
+
+	/// <summary>
+	/// The web pages' one-time key: ClientLogic opens the page it was asked for with it (a refused
+	/// key, empty, opens none).
+	/// </summary>
+	public override void OnOTP_AuthKey(SU_OTP_Auth_Set_ACK packet)
+	{
+		NrTSingleton<ClientLogic>.Instance.SetOTPAuthKey(packet.result ? packet.OTPKey : string.Empty);
+	}
+
+	public override void OnOTP_RegionSchool(SU_OTP_Region_School_Set_ACK packet)
+	{
+		NrTSingleton<ClientLogic>.Instance.SetOTPAuthKey(packet.result ? packet.OTPKey : string.Empty);
+	}
+
+	/// <summary>
+	/// The server's result code: 0 when the account took the new id and password, another code
+	/// (an id already taken) refuses it.
+	/// </summary>
+	public override void OnMember_LoginInfo_Change(SU_Member_Login_info_Change_ACK packet)
+	{
+		Debug.Log("LoginInfo_Change result " + packet.result);
+		SetReceived("LoginInfo_Change", packet.result == 0);
+	}
+
+	public override void OnPushTokenSet(SU_PushToken_Set_ACK packet)
+	{
+		Debug.Log("Push token set " + packet.pushToken);
 	}
 
 	public override void Occur_PacketError(PACKETERRORTYPE type)

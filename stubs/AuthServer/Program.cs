@@ -1,7 +1,10 @@
 // Stand-in for the auth server (outside the project). Listens on the AuthServer row of the
 // server info file and answers the board list, manual and auto login, and the server info with
 // one world and one server row: the GameServer row of the same file. Accounts and worlds come
-// from authdata.txt. Frames and packets are the project's own (HEADER, RawSerializer, from Game).
+// from authdata.txt. For an account's userSN it also answers the web pages' one-time keys, the
+// region school (kept for the account), the push token (kept) and the change of an account's id
+// and password (kept while it runs, so the next login takes the new ones; result 0, or
+// 1 for an unknown account, 2 for an id that another account has). Frames and packets are the project's own (HEADER, RawSerializer, from Game).
 // usage: AuthServer [serverinfo.txt] [authdata.txt]
 using System;
 using System.Collections.Generic;
@@ -24,6 +27,10 @@ static class Program
 	{
 		servers = ReadRows(args.Length > 0 ? args[0] : "stubs/HttpServer/patch/serverinfo.txt")[string.Empty].ToDictionary();
 		data = ReadRows(args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "authdata.txt"));
+		foreach (string[] account in data["Account"])
+		{
+			account[1] = Sha1(account[1]);
+		}
 		string[] self = servers["AuthServer"];
 		TcpListener listener = new TcpListener(IPAddress.Parse(self[1]), int.Parse(self[2]));
 		listener.Start();
@@ -132,6 +139,12 @@ static class Program
 				case COMMAND.SU_SERVERINFO_REQ:
 					Send(stream, COMMAND.SU_SERVERINFO_ACK, ServerInfo());
 					break;
+				case COMMAND.SU_OTP_Auth_Set_REQ:
+				case COMMAND.SU_OTP_Region_School_Set_REQ:
+				case COMMAND.SU_PushToken_Set_REQ:
+				case COMMAND.SU_Member_Login_info_Change_REQ:
+					AnswerAccountRequest(stream, command, body);
+					break;
 				case COMMAND.SU_Auth_End_NFY:
 					return;
 				}
@@ -140,24 +153,112 @@ static class Program
 	}
 
 	/// <summary>
-	/// The account whose id matches and whose password hashes (SHA-1, upper-case hex, as the
-	/// client's Sender does) to pwd; null when none.
+	/// SHA-1 in upper-case hex, as the client's Sender sends a password.
+	/// </summary>
+	private static string Sha1(string text)
+	{
+		StringBuilder hash = new StringBuilder();
+		foreach (byte code in SHA1.HashData(Encoding.UTF8.GetBytes(text)))
+		{
+			hash.Append(code.ToString("X2"));
+		}
+		return hash.ToString();
+	}
+
+	/// <summary>
+	/// The account whose id matches and whose password hash is pwd; null when none.
 	/// </summary>
 	private static string[] FindAccount(string userID, string pwd)
 	{
-		foreach (string[] account in data["Account"])
+		lock (data)
 		{
-			StringBuilder hash = new StringBuilder();
-			foreach (byte code in SHA1.HashData(Encoding.UTF8.GetBytes(account[1])))
-			{
-				hash.Append(code.ToString("X2"));
-			}
-			if (account[0] == userID && hash.ToString() == pwd)
-			{
-				return account;
-			}
+			return data["Account"].Find(account => account[0] == userID && account[1] == pwd);
 		}
-		return null;
+	}
+
+	private static string[] FindAccount(long userSN)
+	{
+		lock (data)
+		{
+			return data["Account"].Find(account => long.Parse(account[2]) == userSN);
+		}
+	}
+
+	/// <summary>
+	/// The requests made for a logged-in account, by its userSN: a one-time key for a web page (and
+	/// the school board's, with the account's region school set), the push token, and the change of
+	/// the account's id and password.
+	/// </summary>
+	private static void AnswerAccountRequest(Stream stream, COMMAND command, byte[] body)
+	{
+		if (command == COMMAND.SU_OTP_Auth_Set_REQ)
+		{
+			SU_OTP_Auth_Set_REQ request = Read<SU_OTP_Auth_Set_REQ>(body);
+			SU_OTP_Auth_Set_ACK ack = new SU_OTP_Auth_Set_ACK();
+			ack.result = FindAccount(request.userSN) != null;
+			ack.OTPKey = ack.result ? Guid.NewGuid().ToString() : string.Empty;
+			ack.ExtraType = request.ExtraType;
+			Send(stream, COMMAND.SU_OTP_Auth_Set_ACK, ack);
+		}
+		else if (command == COMMAND.SU_OTP_Region_School_Set_REQ)
+		{
+			SU_OTP_Region_School_Set_REQ request = Read<SU_OTP_Region_School_Set_REQ>(body);
+			SU_OTP_Region_School_Set_ACK ack = new SU_OTP_Region_School_Set_ACK();
+			ack.result = Keep(request.userSN, "School", request.schoolID.ToString());
+			ack.OTPKey = ack.result ? Guid.NewGuid().ToString() : string.Empty;
+			Send(stream, COMMAND.SU_OTP_Region_School_Set_ACK, ack);
+		}
+		else if (command == COMMAND.SU_PushToken_Set_REQ)
+		{
+			SU_PushToken_Set_REQ request = Read<SU_PushToken_Set_REQ>(body);
+			SU_PushToken_Set_ACK ack = new SU_PushToken_Set_ACK();
+			ack.pushToken = Keep(request.userSN, "PushToken", request.pushToken) ? request.pushToken : string.Empty;
+			Send(stream, COMMAND.SU_PushToken_Set_ACK, ack);
+		}
+		else
+		{
+			SU_Member_Login_info_Change_REQ request = Read<SU_Member_Login_info_Change_REQ>(body);
+			SU_Member_Login_info_Change_ACK ack = new SU_Member_Login_info_Change_ACK();
+			ack.userSN = request.userSN;
+			lock (data)
+			{
+				string[] account = FindAccount(request.userSN);
+				if (account == null)
+				{
+					ack.result = 1;
+				}
+				else if (data["Account"].Exists(other => other != account && other[0] == request.uid))
+				{
+					ack.result = 2;
+				}
+				else
+				{
+					account[0] = request.uid;
+					account[1] = request.pwd.ToUpperInvariant();
+				}
+			}
+			Send(stream, COMMAND.SU_Member_Login_info_Change_ACK, ack);
+		}
+	}
+
+	/// <summary>
+	/// Keeps a value for the account of userSN, in the section of that name; false for no account.
+	/// </summary>
+	private static bool Keep(long userSN, string section, string value)
+	{
+		if (FindAccount(userSN) == null)
+		{
+			return false;
+		}
+		lock (data)
+		{
+			if (!data.ContainsKey(section))
+			{
+				data[section] = new List<string[]>();
+			}
+			data[section].Add(new[] { userSN.ToString(), value });
+		}
+		return true;
 	}
 
 	/// <summary>

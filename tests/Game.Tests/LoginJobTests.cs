@@ -35,7 +35,7 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
-	static void Start( string password, int frames )
+	internal static void Start( string id, string password, int frames )
 	{
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
@@ -44,7 +44,20 @@ public class LoginJobTests : IDisposable
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
 		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
-		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
+		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password } ) );
+	}
+
+	/// <summary>
+	/// A first start as in a new process: the other tests' tables gone, the patch to do, and the
+	/// installation help, which runs once a process, made anew.
+	/// </summary>
+	internal static void FirstStart( string id, string password )
+	{
+		MonoPatch.patch_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		new LoginJobTests().Dispose();
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+		Start( id, password, 400 );
 	}
 
 	/// <summary>
@@ -55,16 +68,9 @@ public class LoginJobTests : IDisposable
 	[Fact]
 	public void TheLoginGoesThroughTheAuthAndGameServersAndThePatchToTheTerritoryWithItsBuildings()
 	{
-		MonoPatch.patch_completed = false;
-		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
-		// A first start as in a new process: the other tests' tables gone, and the installation
-		// help, which runs once a process, made anew.
-		Dispose();
-		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-
 		List<string> log = new List<string>();
 		Application.RegisterLogCallback( ( text, stack, type ) => log.Add( text ) );
-		Start( "1111", 400 );
+		FirstStart( "tester", "1111" );
 		Application.RegisterLogCallback( null );
 
 		Assert.True( MonoPatch.patch_completed );
@@ -119,7 +125,7 @@ public class LoginJobTests : IDisposable
 	[Fact]
 	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheLoginPanelWaitsAgain()
 	{
-		Start( "wrong", 60 );
+		Start( "tester", "wrong", 60 );
 
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );

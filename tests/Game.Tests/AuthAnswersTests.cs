@@ -1,0 +1,128 @@
+using System;
+using System.Collections.Generic;
+using System.Threading;
+using PROTOCOL.GAME.ID;
+using Teldetec.Framework.Stage;
+using UnityEngine;
+using ValtaNix.AuthServer.PROTOCOL;
+using WelmeVel.Framework.ActiveState;
+using Xunit;
+
+/// <summary>
+/// The auth server's answers to a logged-in player (the stand-in's guest account, logged in once
+/// for these tests): the web pages' keys, the region school, the push token, and the guest's
+/// switch to an account.
+/// </summary>
+[Collection( "Stages" )]
+public class AuthAnswersTests : IClassFixture<AuthAnswersTests.Session>
+{
+	public class Session : IDisposable
+	{
+		public Session()
+		{
+			LoginJobTests.FirstStart( "guest", "guest" );
+		}
+
+		public void Dispose()
+		{
+			NrTSingleton<LocalCommunityManager>.Instance.SetLocalID( 0 );
+			new LoginJobTests().Dispose();
+		}
+	}
+
+	/// <summary>
+	/// Presses, then runs frames until the game logs a line that holds the text (the auth server's
+	/// answer comes in on the link's own thread); that line, or null.
+	/// </summary>
+	static string RunUntilLogged( string text, Action press )
+	{
+		List<string> log = new List<string>();
+		Application.RegisterLogCallback( ( line, stack, type ) => { lock ( log ) log.Add( line ); } );
+		press();
+		string found = null;
+		for ( int frame = 0; frame < 400 && found == null; frame++ )
+		{
+			Thread.Sleep( 5 );
+			EngineLoop.Step();
+			lock ( log ) found = log.Find( line => line.Contains( text ) );
+		}
+		Application.RegisterLogCallback( null );
+		return found;
+	}
+
+	/// <summary>
+	/// The game server's news notice shows the main screen's news button; pressed, it asks the auth
+	/// server for the page's key, and the news page opens in the web view with it.
+	/// </summary>
+	[Fact]
+	public void TheNewsButtonOpensTheNewsPageWithTheKeyTheAuthServerGives()
+	{
+		TerritoryTrainTests.Receive( ePACKET_ID.GS_SEND_NEWS_NFY );
+		GameObject news = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ).UIObject.transform, "Button_News" ).gameObject;
+		Assert.True( news.activeSelf );
+
+		string page = RunUntilLogged( "mobilenotice/default.aspx?OTP=", () => news.SendMessage( "OnClick" ) );
+		Assert.Matches( "OpenURL .*mobilenotice/default.aspx\\?OTP=[0-9a-f-]{36} ", page );
+	}
+
+	/// <summary>
+	/// The community's board button (the player's own community 7) sets the player's school on the
+	/// auth server and opens the school's board with the key it gives.
+	/// </summary>
+	[Fact]
+	public void TheCommunitysBoardButtonSetsThePlayersSchoolAndOpensItsBoard()
+	{
+		NrTSingleton<LocalCommunityManager>.Instance.SetLocalID( 7 );
+		LocalCommunityDlg community = UIFormManager.Instance.OpenUIForm<LocalCommunityDlg>( "LocalCommunity3" );
+
+		string page = RunUntilLogged( "SchoolBoard/List.aspx?sid=7&otp=", () => community.GetControl<UIButtonEx>( "btn_Board" ).SendMessage( "OnClick" ) );
+		Assert.Matches( "otp=[0-9a-f-]{36} ", page );
+	}
+
+	/// <summary>
+	/// The territory asked the device to register for pushes; the device's push plug-in hands the
+	/// token to @MainFrameWork (as Unity's SendMessage), which sets it on the auth server.
+	/// </summary>
+	[Fact]
+	public void TheDevicesPushTokenIsSetOnTheAuthServer()
+	{
+		string set = RunUntilLogged( "Push token set", () => GameObject.Find( "@MainFrameWork" ).SendMessage( "_OnReceivePushToken", "device-token-1" ) );
+		Assert.Equal( "Push token set device-token-1", set );
+	}
+
+	/// <summary>
+	/// The change of the guest's login that a platform sign-in leads to (its player id as id and
+	/// password): the auth server takes it, and the next start logs in with it; an id that another
+	/// account has is refused with the game's message.
+	/// </summary>
+	[Fact]
+	public void AGuestSwitchesToAnAccountThatLogsInNextStartAndATakenIdIsRefused()
+	{
+		ActiveStateQueue states = new ActiveStateQueue();
+		ChangeLogin( states, "player-g" );
+		Assert.Equal( eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY, NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() );
+		Assert.IsType<LoginProcess>( states.Dequeue() );
+
+		ChangeLogin( states, "tester" );
+		EngineLoop.Step();
+		Assert.Equal( "LoginInfo Change Failed !!!!!", UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" ).GetControl<UILabel>( "Label_SystemMessage1" ).text );
+
+		LoginJobTests.FirstStart( "player-g", "player-g" );
+		Assert.Equal( "10002", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	static void ChangeLogin( ActiveStateQueue states, string id )
+	{
+		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
+		worker.SetUserLoginID( id );
+		worker.SetUserLoginPW( id );
+		states.Enqueue( new LoginInfo_Change( eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY ) );
+		states.Update();
+		for ( int wait = 0; wait < 400 && worker.GetSendMessageState( "LoginInfo_Change" ) == LoginStageWorker.eSendMessageState.SMS_WAITING; wait++ )
+		{
+			Thread.Sleep( 5 );
+		}
+		states.Update();
+	}
+}
