@@ -15,7 +15,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	{
 		public Territory()
 		{
-			LoginJobTests.Start( "1111", 400 );
+			LoginJobTests.Start( "tester", "1111", 400 );
 		}
 
 		public void Dispose()

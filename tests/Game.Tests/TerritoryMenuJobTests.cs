@@ -15,7 +15,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		public Session()
 		{
-			LoginJobTests.Start( "1111", 400 );
+			LoginJobTests.Start( "tester", "1111", 400 );
 		}
 
 		public void Dispose()
