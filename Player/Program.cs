@@ -94,9 +94,10 @@ public static class Program
 		}
 
 		// The scene's camera: under "Main Camera", the camera Cam01_Default, tagged as Unity tags the
-		// main camera, with its controller script found by name.
+		// main camera, with its controller script found by name; it looks down on the map.
 		GameObject mainCamera = new GameObject( "Cam01_Default" );
 		mainCamera.transform.parent = new GameObject( "Main Camera" ).transform;
+		mainCamera.transform.rotation = Quaternion.Euler( 90f, 0f, 0f );
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent( Type.GetType( "MainCameraController, Assembly-CSharp" ) );
 

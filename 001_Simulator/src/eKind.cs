@@ -1942,11 +1942,11 @@ public const int MAX_ATTENDANCE_COUNT = 5;
 		MEN = NORMAL,
 		HORSE = CAVALRY,
 		SPECIAL = MECHANIC,
-		// The unit condition dialog's common units are the foot soldiers; its weapon units and
-		// the enemy search's commanders have no camp of their own above.
+		// The unit condition dialog's common units and the enemy search's general (common) force are
+		// the foot soldiers; its weapon units have no camp of their own above.
 		EMPIRE = NORMAL,
 		WEAPON = 4,
-		GENERAL = 5,
+		GENERAL = NORMAL,
     };
 	// 시스템 메세지
 	public enum eSYSTEM_MESSAGE_TYPE : byte	//	서버에서 보내온 시스템 메세지가 어떤 색상이냐..

@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The main camera's part that touches the battle's units and map objects: it follows a unit,
 /// picks the object under the input point, selects units as a group and drops the
-/// player's units into the battle.
+/// player's units into the battle (the unit chosen, where the player taps).
 /// </summary>
 public partial class MainCameraController
 {
@@ -74,6 +74,22 @@ public partial class MainCameraController
 	public void RtsUnitSelect( List<Simulator.BattleUnit> unitList )
 	{
 		GroupSelect( unitList );
+	}
+
+	/// <summary>
+	/// A tap in a battle drops the unit kind chosen on the unit bar at the ground point tapped, when
+	/// the viewer says one of that kind may be deployed; the simulator takes the drop two frames on.
+	/// </summary>
+	private void TapDropUnit()
+	{
+		int kind = BattleRoomViewer.SelectedUnitKind;
+		GameDef.eReserveUnitType eType = BattleRoomViewer.GetSelectReserveUnitType();
+		Vector3 kPos;
+		if ( kind < 0 || BattleRoomViewer.Instance == null || SimBattleStage.simulator == null || PickTerrain( GetInputPoint(), out kPos ) == false || BattleRoomViewer.Instance.CanDeployReserveUnit( eType, kind ) == false )
+		{
+			return;
+		}
+		SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimMsgDrop( SimBattleStage.simulator.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)eType, kind, NrTSingleton<CTerritory>.Instance.GetUnitLevel( kind ), kPos.x, kPos.z, false ) );
 	}
 
 	/// <summary>

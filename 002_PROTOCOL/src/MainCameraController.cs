@@ -98,6 +98,7 @@ public partial class MainCameraController : MonoBehaviour
 	{
 		++m_iFrame;
 
+		UpdateTouch();
 		UpdateUnitTracking();
 
 		if ( m_fShakeAmount > 0f )
@@ -244,6 +245,30 @@ public partial class MainCameraController : MonoBehaviour
 	}
 
 	partial void UpdateUnitTracking();
+
+	/// <summary>
+	/// A tap on the map (one touch ending), while the player has control: in the territory it
+	/// selects the building under it; in a battle it drops the unit chosen on the unit bar there.
+	/// </summary>
+	private void UpdateTouch()
+	{
+		if ( DisableClientControl || Input.touchCount != 1 || Input.GetTouch( 0 ).phase != TouchPhase.Ended )
+		{
+			return;
+		}
+		if ( Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.TERRITORY )
+		{
+			TBuildingObj kBuilding = CheckPickObject() as TBuildingObj;
+			if ( kBuilding != null )
+			{
+				kBuilding.Select();
+			}
+		}
+		else if ( Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.SIMBATTLE )
+		{
+			TapDropUnit();
+		}
+	}
 
 	public void SetCamArea( float x, float y, float width, float height )
 	{

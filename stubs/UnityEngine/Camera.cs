@@ -1,4 +1,6 @@
-// Stand-in for the Unity engine's UnityEngine.Camera: a camera; nothing is drawn, points do not project.
+// Stand-in for the Unity engine's UnityEngine.Camera: a camera; nothing is drawn. Screen and world
+// points project through its perspective (fieldOfView, the screen's aspect) from its position and
+// rotation, as Unity's do.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -38,14 +40,32 @@ namespace UnityEngine
 			}
 		}
 
+		public float fieldOfView { get; set; } = 60f;
+
+		private float HalfHeight
+		{
+			get { return (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+		}
+
+		private float Aspect
+		{
+			get { return (float)Screen.width / Screen.height; }
+		}
+
 		public Ray ScreenPointToRay(Vector3 position)
 		{
-			return default(Ray);
+			Vector3 local = new Vector3((position.x / Screen.width * 2f - 1f) * HalfHeight * Aspect, (position.y / Screen.height * 2f - 1f) * HalfHeight, 1f);
+			return new Ray(transform.position, transform.rotation * local);
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position)
 		{
-			return default(Vector3);
+			Vector3 local = Quaternion.Inverse(transform.rotation) * (position - transform.position);
+			if (local.z == 0f)
+			{
+				return Vector3.zero;
+			}
+			return new Vector3((local.x / (local.z * HalfHeight * Aspect) + 1f) * 0.5f * Screen.width, (local.y / (local.z * HalfHeight) + 1f) * 0.5f * Screen.height, local.z);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 position)

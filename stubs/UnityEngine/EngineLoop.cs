@@ -77,6 +77,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			int frame = Time.s_FrameCount;
+			Input.NextFrame();
 			foreach (MonoBehaviour b in Behaviours())
 			{
 				if (!b.m_Started && b.m_Awoken && Live(b))

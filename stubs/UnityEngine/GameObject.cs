@@ -130,16 +130,25 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
+			Component found = FindComponent(type);
+			if (found == null && MakesUp(type))
+			{
+				found = AddComponent(type);
+			}
+			return found;
+		}
+
+		/// <summary>
+		/// The component of the type the object has (a placeholder makes none up).
+		/// </summary>
+		internal Component FindComponent(Type type)
+		{
 			foreach (Component c in ComponentList)
 			{
 				if (type.IsInstanceOfType(c))
 				{
 					return c;
 				}
-			}
-			if (MakesUp(type))
-			{
-				return AddComponent(type);
 			}
 			return null;
 		}

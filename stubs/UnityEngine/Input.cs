@@ -1,18 +1,25 @@
-// Stand-in for the Unity engine's UnityEngine.Input: the input devices; nothing is pressed, there are no touches.
+// Stand-in for the Unity engine's UnityEngine.Input: the input devices. Nothing is pressed and there
+// are no touches but those a test puts on the screen (Tap), which it reports as the device does: a
+// tap is a touch that began in one frame and ended in the next.
+using System.Collections.Generic;
+
 namespace UnityEngine
 {
 	public sealed class Input
 	{
+		private static readonly List<Touch> s_Taps = new List<Touch>();
+		private static Touch[] s_Touches = new Touch[0];
+
 		public static bool multiTouchEnabled { get; set; }
 
 		public static int touchCount
 		{
-			get { return 0; }
+			get { return s_Touches.Length; }
 		}
 
 		public static Touch[] touches
 		{
-			get { return new Touch[0]; }
+			get { return (Touch[])s_Touches.Clone(); }
 		}
 
 		public static Vector3 mousePosition
@@ -22,7 +29,7 @@ namespace UnityEngine
 
 		public static Touch GetTouch(int index)
 		{
-			return default(Touch);
+			return s_Touches[index];
 		}
 
 		public static bool GetMouseButton(int button)
@@ -38,6 +45,39 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return false;
+		}
+
+		/// <summary>
+		/// A finger taps the screen at a screen point: the touch begins in the next frame and ends in
+		/// the frame after.
+		/// </summary>
+		public static void Tap(Vector2 position)
+		{
+			Touch touch = new Touch();
+			touch.position = position;
+			touch.phase = TouchPhase.Began;
+			s_Taps.Add(touch);
+		}
+
+		/// <summary>
+		/// The touches of a new frame (EngineLoop.Step): those that began last frame end, taps put
+		/// since begin.
+		/// </summary>
+		internal static void NextFrame()
+		{
+			List<Touch> now = new List<Touch>();
+			foreach (Touch touch in s_Touches)
+			{
+				if (touch.phase == TouchPhase.Began)
+				{
+					Touch ended = touch;
+					ended.phase = TouchPhase.Ended;
+					now.Add(ended);
+				}
+			}
+			now.AddRange(s_Taps);
+			s_Taps.Clear();
+			s_Touches = now.ToArray();
 		}
 	}
 }

@@ -1,13 +1,10 @@
-// Stand-in for the Unity engine's UnityEngine.RaycastHit: what a ray hit (nothing is hit here).
+// Stand-in for the Unity engine's UnityEngine.RaycastHit: what a ray hit (see Physics).
 namespace UnityEngine
 {
 	public struct RaycastHit
 	{
 		public Vector3 point { get; set; }
 
-		public Collider collider
-		{
-			get { return null; }
-		}
+		public Collider collider { get; internal set; }
 	}
 }

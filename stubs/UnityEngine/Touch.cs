@@ -1,31 +1,16 @@
-// Stand-in for the Unity engine's UnityEngine.Touch: a touch on the screen (there are none here).
+// Stand-in for the Unity engine's UnityEngine.Touch: a touch on the screen, as Input reports it.
 namespace UnityEngine
 {
 	public struct Touch
 	{
-		public int fingerId
-		{
-			get { return 0; }
-		}
+		public int fingerId { get; set; }
 
-		public Vector2 position
-		{
-			get { return Vector2.zero; }
-		}
+		public Vector2 position { get; set; }
 
-		public Vector2 deltaPosition
-		{
-			get { return Vector2.zero; }
-		}
+		public Vector2 deltaPosition { get; set; }
 
-		public float deltaTime
-		{
-			get { return 0f; }
-		}
+		public float deltaTime { get; set; }
 
-		public TouchPhase phase
-		{
-			get { return TouchPhase.Began; }
-		}
+		public TouchPhase phase { get; set; }
 	}
 }

@@ -4,5 +4,9 @@ namespace UnityEngine
 	public enum TouchPhase
 	{
 		Began = 0,
+		Moved = 1,
+		Stationary = 2,
+		Ended = 3,
+		Canceled = 4,
 	}
 }

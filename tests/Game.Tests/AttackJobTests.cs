@@ -22,12 +22,12 @@ using Xunit;
 public class AttackJobTests : IDisposable
 {
 	/// <summary>
-	/// The territory of the test's login and the bullets of its battle (gone with the engine's next
-	/// reset) are not left to the next test.
+	/// The test's login (its link, territory and tables) and the bullets of its battle (gone with the
+	/// engine's next reset) are not left to the next test.
 	/// </summary>
 	public void Dispose()
 	{
-		NrTSingleton<CTerritory>.Instance.Initialize();
+		new LoginJobTests().Dispose();
 		typeof(NrTSingleton<BulletViewManager>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
@@ -97,27 +97,58 @@ public class AttackJobTests : IDisposable
 		Assert.True(done);
 	}
 
-	[Fact]
-	public void AnAttackSetsUpTheSimulatorRunsTheBattleToItsEndAndOpensTheResultDialog()
+	/// <summary>
+	/// A finger's tap on the map at a world point, as the device reports it over two frames.
+	/// </summary>
+	internal static void Tap(Vector3 world)
 	{
-		Login();
+		Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(world);
+		Input.Tap(new Vector2(screen.x, screen.y));
+		EngineLoop.Step();
+		EngineLoop.Step();
+	}
 
-		if (BaseNet_Game.GetInstance().GetSocket() == null)
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", StandInServers.GamePort));
-		Simulator.Simulator before = SimBattleStage.simulator;
-		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
-		Serve(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK);
-		Assert.True(Run(() => SimBattleStage.simulator != before && SimBattleStage.simulator.is1stSyncPassed, 600));
-		Assert.True(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").Visible);
+	/// <summary>
+	/// As a person plays it after the login: a tap selects the market; the main screen's attack
+	/// button and the attack choice's plunder search find the stand-in's target; the unit bar's
+	/// swordmen and archers are dropped by taps on the map (one on the enemy palace refused), the
+	/// battle is won and its result brings the new rice.
+	/// </summary>
+	[Fact]
+	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
+	{
+		LoginJobTests.Start("1111", 400);
+		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
+		Tap(market.baseGO.transform.position);
+		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
+		QUEST_INFO[] tutorial = { new QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
+		TerritoryTrainTests.Receive(ePACKET_ID.GS_QUEST_INFO_NFY, new GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1]);
+
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
+		// The attack choice first plays the plunder's unlock (3.2 s).
+		Run(() => false, 100);
+		UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack4").GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
-		Assert.Equal(2, room.GetDefensePlayer().GetUnitList().Count);
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
+		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
+		NkUtil.GetChild(bar, "Unit01").gameObject.SendMessage("OnClick");
+		Tap(new Vector3(20.5f, 0f, 20.5f));
+		Run(() => false, 5);
+		Assert.Empty(player.GetUnitList());
+		for (int i = 0; i < 3; i++)
+			Tap(new Vector3(8.5f + i, 0f, 8.5f));
+		NkUtil.GetChild(bar, "Unit02").gameObject.SendMessage("OnClick");
+		for (int i = 0; i < 3; i++)
+			Tap(new Vector3(8.5f + i, 0f, 10.5f));
+		System.Console.WriteLine("DBG units {0} dl {1} sel {2} res {3}", player.GetUnitList().Count, player.dropLimit.Current, BattleRoomViewer.SelectedUnitKind, BattleRoomViewer.Instance.GetReserveUnitCount(BattleRoomViewer.GetSelectReserveUnitType(), 1005));
+		Assert.True(Run(() => player.GetUnitList().Count == 6, 20));
+		Assert.Equal(3, player.GetDeployUnitCount(GameDef.KIND_SWORDMAN));
 
-		for (int i = 0; i < 6; i++)
-			GlobalFunc.GetCamera().BattleUnitDrop(GameDef.KIND_SWORDMAN, 1, 8 + i, 8, SimBattleStage.simulator.curSimFrame + 2);
 		Assert.True(Run(() => room.IsEndGame, 7000));
 		Assert.Equal(0, room.winTeam);
-
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
+		Assert.Equal(1200, NrTSingleton<CTerritory>.Instance.GetRice());
 	}
 
 	/// <summary>
@@ -127,7 +158,7 @@ public class AttackJobTests : IDisposable
 	[Fact]
 	public void ABattlesReplayPlaysInSimReplayStageFromItsLocalFileToItsEnd()
 	{
-		AnAttackSetsUpTheSimulatorRunsTheBattleToItsEndAndOpensTheResultDialog();
+		APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice();
 		Simulator.Simulator battle = SimBattleStage.simulator;
 		string path = Path.Combine(Path.GetTempPath(), "attack-test-replay.json");
 		Assert.Equal(string.Empty, battle.SaveReplay(path));

@@ -35,8 +35,16 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
-	static void Start( string password, int frames )
+	/// <summary>
+	/// A first start as in a new process: the other tests' tables gone, and the installation help,
+	/// which runs once a process, made anew.
+	/// </summary>
+	internal static void Start( string password, int frames )
 	{
+		MonoPatch.patch_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		new LoginJobTests().Dispose();
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
@@ -55,13 +63,6 @@ public class LoginJobTests : IDisposable
 	[Fact]
 	public void TheLoginGoesThroughTheAuthAndGameServersAndThePatchToTheTerritoryWithItsBuildings()
 	{
-		MonoPatch.patch_completed = false;
-		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
-		// A first start as in a new process: the other tests' tables gone, and the installation
-		// help, which runs once a process, made anew.
-		Dispose();
-		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-
 		List<string> log = new List<string>();
 		Application.RegisterLogCallback( ( text, stack, type ) => log.Add( text ) );
 		Start( "1111", 400 );

@@ -896,7 +896,6 @@ namespace Simulator
 			unit = AddUnit(unit, viewer);
 			if (unit != null)
 			{
-				player.AddDeployUnitCount(kind);
 				if (!isBattleRun)
 					StartBattle();
 				simBattleViewer.SetEventUnitDrop(kind);

@@ -10,8 +10,9 @@ namespace Teldetec.Framework.Stage
 		{
 			NONE = 0,
 			LOGIN,
-			MAIN,
-			TERRITORY,
+			// The main screen (MainDlg's) is the territory's: the scene TerritoryStage names.
+			MAIN = 3,
+			TERRITORY = 3,
 			MY_TERRITORY,
 			OTHER_TERRITORY,
 			VISIT_TERRITORY,
@@ -82,7 +83,8 @@ namespace Teldetec.Framework.Stage
 			LEAGUEMATCHMAIN,
 			REPLAY,
 			SIMULATOR,
-			SIMULATOR_BATTLE,
+			// The simulator battle's scene is the one SimBattleStage names.
+			SIMULATOR_BATTLE = SIMBATTLE,
 			SIMULATION,
 			STAGE_LAB,
 			STAGE_MAINMENU,
