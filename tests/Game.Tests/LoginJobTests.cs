@@ -37,15 +37,8 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
-	/// <summary>
-	/// A first start as in a new process: the other tests' tables gone, and the installation help,
-	/// which runs once a process, made anew.
-	/// </summary>
 	internal static void Start( string id, string password, int frames )
 	{
-		MonoPatch.patch_completed = false;
-		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
-		new LoginJobTests().Dispose();
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
@@ -57,10 +50,14 @@ public class LoginJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A first start with the patch to do, given the frames the patch and the login take.
+	/// A first start as in a new process: the other tests' tables gone, the patch to do, and the
+	/// installation help, which runs once a process, made anew.
 	/// </summary>
 	internal static void FirstStart( string id, string password )
 	{
+		MonoPatch.patch_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		new LoginJobTests().Dispose();
 		Start( id, password, 400 );
 	}
 
@@ -135,6 +132,8 @@ public class LoginJobTests : IDisposable
 	[Fact]
 	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheRightOneThenEntersTheTerritory()
 	{
+		// The tables load anew, as in a new process.
+		Dispose();
 		Start( "tester", "wrong", 60 );
 
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
