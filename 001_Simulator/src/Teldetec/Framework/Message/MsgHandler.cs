@@ -1,16 +1,14 @@
 namespace Teldetec.Framework.Message
 {
 	/// <summary>
-	/// Holds the handler that framework messages go to; the game sets its own at start
-	/// (GameMessage.Private.FacadeHandler).
+	/// Where the game hands its framework message handler at start
+	/// (GameMessage.Private.FacadeHandler). Nothing in the program sends a framework message, so
+	/// the handler is not kept.
 	/// </summary>
 	public static class MsgHandler
 	{
-		private static IMsgHandler s_Handler = null;
-
 		public static void SetMsgHandler( IMsgHandler handler )
 		{
-			s_Handler = handler;
 		}
 	}
 }
