@@ -306,7 +306,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
     #endregion
     /// <summary>
     /// Blocks a sizeX x sizeY footprint whose corner is cell. Cells past the map edge are skipped,
-    /// and blocking happens only in the listed scene types. Towers, moats, fixtures, quest
+    /// and pathing is restricted only in the listed scene types. Towers, moats, fixtures, quest
     /// obstacles and lookout towers close every footprint cell to pathing with weight 10. Other
     /// non-camp buildings close only the interior with weight 5, so units can still walk the
     /// one-cell border ring. For example, a 4x4 building closes the inner 2x2.
@@ -325,6 +325,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
                 if (null == mapCell)
                     continue;
 
+                mapCell.Block = true;
                 // Restrict Navigable
                 if (Scene.CurScene == Scene.Type.FIELD ||
                     Scene.CurScene == Scene.Type.BATTLETEST ||
@@ -333,7 +334,6 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
                     Scene.CurScene == Scene.Type.BOSS_INVASION
                     )
                 {
-                    mapCell.Block = true;
                     if (GameDef.IsDefenseTower(kind) || GameDef.IsMoat(kind) || kind == (int)GameDef.eBUILDING_ID.Fixture || kind == (int)GameDef.eBUILDING_ID.QuestOnly_Obstacle || kind == (int)GameDef.eBUILDING_ID.LookoutTower)
                     {
                         if (null != cellArray[cell.X + i, cell.Y + k].gridCell)

@@ -355,9 +355,11 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static MethodInfo FindMessage(Type type, string name)
+		// A message sent with a value goes to the overload that takes one, as the art's routes
+		// (UIButtonMessage) send the pressed object; without a value to the one that takes none.
+		internal static MethodInfo FindMessage(Type type, string name, bool withValue = false)
 		{
-			string key = type.FullName + "::" + name;
+			string key = type.FullName + "::" + name + (withValue ? "(value)" : string.Empty);
 			MethodInfo method;
 			if (s_Messages.TryGetValue(key, out method))
 			{
@@ -370,7 +372,7 @@ namespace UnityEngine
 					if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition)
 					{
 						method = m;
-						if (m.GetParameters().Length == 0)
+						if (m.GetParameters().Length == (withValue ? 1 : 0))
 						{
 							break;
 						}
@@ -391,7 +393,7 @@ namespace UnityEngine
 
 		internal static object CallMessage(MonoBehaviour target, string name, object value)
 		{
-			MethodInfo method = FindMessage(target.GetType(), name);
+			MethodInfo method = FindMessage(target.GetType(), name, value != null);
 			if (method == null)
 			{
 				return null;

@@ -3,7 +3,10 @@
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
 // line, indented by tabs under its parent, followed (tab-separated) by the components it carries
-// where the code asks for more than one of a kind. A path matches its file in any case, as in Unity.
+// where the code asks for more than one of a kind or the art sets a value ("UIButtonMessage
+// functionName=OnClickBuild target=UIEventBuildSelect": a field's value, a GameObject field's by
+// the scene object of that name); a line "." is the prefab's own root. A path matches its file in
+// any case, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -79,18 +82,33 @@ namespace UnityEngine
 				{
 					continue;
 				}
-				GameObject go = new GameObject(child[0]);
-				go.IsPlaceholder = true;
-				EngineLoop.MakeAsset(go);
+				GameObject go = root;
+				if (child[0] != ".")
+				{
+					go = new GameObject(child[0]);
+					go.IsPlaceholder = true;
+					EngineLoop.MakeAsset(go);
+					go.transform.SetParent(parents[depth], false);
+					parents.RemoveRange(depth + 1, parents.Count - depth - 1);
+					parents.Add(go.transform);
+				}
 				for (int i = 1; i < child.Length; i++)
 				{
-					go.AddComponent(child[i]);
+					AddComponent(go, child[i].Split(' '));
 				}
-				go.transform.SetParent(parents[depth], false);
-				parents.RemoveRange(depth + 1, parents.Count - depth - 1);
-				parents.Add(go.transform);
 			}
 			return root;
+		}
+
+		private static void AddComponent(GameObject go, string[] settings)
+		{
+			Component component = go.AddComponent(settings[0]);
+			for (int i = 1; i < settings.Length; i++)
+			{
+				string[] setting = settings[i].Split('=');
+				FieldInfo field = component.GetType().GetField(setting[0]);
+				field.SetValue(component, field.FieldType == typeof(GameObject) ? GameObject.Find(setting[1]) : Convert.ChangeType(setting[1], field.FieldType));
+			}
 		}
 
 		internal static Object Placeholder(string name, Type type)

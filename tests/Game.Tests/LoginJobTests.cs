@@ -25,7 +25,11 @@ public class LoginJobTests : IDisposable
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		PROTOCOL.SendPacket.GetInstance().SetBlockSendPacket( false );
 		MonoPatch.preload_completed = false;
+		MonoPatch.patch_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		// The installation help runs once a process.
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{
 			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
@@ -55,12 +59,9 @@ public class LoginJobTests : IDisposable
 	[Fact]
 	public void TheLoginGoesThroughTheAuthAndGameServersAndThePatchToTheTerritoryWithItsBuildings()
 	{
-		MonoPatch.patch_completed = false;
-		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 		// A first start as in a new process: the other tests' tables gone, and the installation
-		// help, which runs once a process, made anew.
+		// help made anew.
 		Dispose();
-		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 
 		List<string> log = new List<string>();
 		Application.RegisterLogCallback( ( text, stack, type ) => log.Add( text ) );

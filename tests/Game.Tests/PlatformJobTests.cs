@@ -27,7 +27,8 @@ public class PlatformJobTests : IDisposable
 	static string Start( int frames, List<string> dataErrors )
 	{
 		EngineLoop.Reset();
-		MonoPatch.patch_completed = false;
+		// As in a new process: an earlier login's tables, territory and installation help gone.
+		new LoginJobTests().Dispose();
 		string data = Path.Combine( Path.GetTempPath(), "platform-test-" + Guid.NewGuid().ToString( "N" ) );
 		Directory.CreateDirectory( data );
 		// The patch's local root, which the game reads from persistentDataPath once a process.

@@ -15,6 +15,8 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		public Session()
 		{
+			// As in a new process: the tables and territory an earlier test loaded go.
+			new LoginJobTests().Dispose();
 			LoginJobTests.Start( "1111", 400 );
 		}
 
@@ -35,7 +37,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 
-	static void Frames( int count )
+	internal static void Frames( int count )
 	{
 		for ( int i = 0; i < count; i++ )
 		{
@@ -44,7 +46,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		}
 	}
 
-	static void Press( UIForm form, string control )
+	internal static void Press( UIForm form, string control )
 	{
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 		Frames( 30 );
@@ -65,7 +67,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> A building picked up and dropped on another cell, as the move test drags it. </summary>
-	static void Drag( TBuildingObj building, Vector3 to )
+	internal static void Drag( TBuildingObj building, Vector3 to )
 	{
 		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( building );
 		building.Select();
@@ -75,7 +77,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Frames( 5 );
 	}
 
-	static MainDlg Main
+	internal static MainDlg Main
 	{
 		get { return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ); }
 	}

@@ -64,7 +64,7 @@ public class TerritoryTrainTests : System.IDisposable
 		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.SIEGE;
 		NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "buildinginfo.txt" ), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false );
 		if ( NrTSingleton<TableCampCapacity>.Instance.Get( 9, 1 ) == null )
-			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "campcapacity.txt" ), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false );
+			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "camp.txt" ), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false );
 		if ( NrTSingleton<TablePvPUILevel>.Instance.GetList( 0, "MAIN" ) == null )
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "pvp_uilevel.txt" ), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false );
 		if ( NrTSingleton<TableUILevel>.Instance.GetList( 1, "MAIN" ) == null )
