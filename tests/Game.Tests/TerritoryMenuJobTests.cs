@@ -15,6 +15,8 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		public Session()
 		{
+			// As in a new process: the tables and territory an earlier test loaded go.
+			new LoginJobTests().Dispose();
 			LoginJobTests.Start( "tester", "1111", 400 );
 		}
 
@@ -35,7 +37,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 
-	static void Frames( int count )
+	internal static void Frames( int count )
 	{
 		for ( int i = 0; i < count; i++ )
 		{
@@ -45,7 +47,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> A tap on the control found by its path of names in the form. </summary>
-	static void Press( UIForm form, params string[] control )
+	internal static void Press( UIForm form, params string[] control )
 	{
 		Transform pressed = form.UIObject.transform;
 		foreach ( string name in control )
@@ -80,7 +82,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> A building picked up and dropped on another cell, as the move test drags it. </summary>
-	static void Drag( TBuildingObj building, Vector3 to )
+	internal static void Drag( TBuildingObj building, Vector3 to )
 	{
 		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( building );
 		building.Select();
@@ -90,7 +92,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Frames( 5 );
 	}
 
-	static MainDlg Main
+	internal static MainDlg Main
 	{
 		get { return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ); }
 	}
@@ -138,10 +140,10 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	[Fact]
 	public void ANaturalObjectIsDemolishedFromItsMenuForItsCostInRice()
 	{
-		Press( Choose( 7L ), "Btn_Demolish", "Sprite_BtnFrame" );
+		Press( Choose( 9L ), "Btn_Demolish", "Sprite_BtnFrame" );
 		Yes();
 
-		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 7L ).status );
+		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 9L ).status );
 		Assert.Equal( 900, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 }
