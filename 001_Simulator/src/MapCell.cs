@@ -41,7 +41,8 @@ public class MapCell
 		/// </summary>
 		CELL_HIDE = 1 << 16,
 		ATB_OBSTACLE = 1 << 17,
-		ATB_BONBULDINGABLE = 1 << 18,
+		// The cells only towers may take: the wall's edge (the tile files' defence-tower bit).
+		ATB_BONBULDINGABLE = CELLATB_DEFENSETOWER,
 		ATB_RNG_ATTACK = 1 << 19,
 		ATB_GATE = 1 << 20,
 	}

@@ -1,6 +1,6 @@
-// Stand-in for NGUI's UIButtonMessage: on a click, when its trigger is OnClick, it sends functionName
-// to the target object, or to its own object when there is none (there is no pointer here to press
-// or release it).
+// Stand-in for NGUI's UIButtonMessage: on a click, a press or a release (OnPress(true/false)), when
+// its trigger names it, it sends functionName to the target object, or to its own object when there
+// is none.
 using UnityEngine;
 
 public class UIButtonMessage : MonoBehaviour
@@ -19,6 +19,14 @@ public class UIButtonMessage : MonoBehaviour
 	void OnClick()
 	{
 		if (enabled && trigger == Trigger.OnClick)
+		{
+			Send();
+		}
+	}
+
+	void OnPress(bool isPressed)
+	{
+		if (enabled && trigger == (isPressed ? Trigger.OnPress : Trigger.OnRelease))
 		{
 			Send();
 		}

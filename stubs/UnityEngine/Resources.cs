@@ -3,7 +3,8 @@
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
 // line, indented by tabs under its parent, followed (tab-separated) by the components it carries
-// where the code asks for more than one of a kind. A path matches its file in any case, as in Unity.
+// where the code asks for more than one of a kind or for set fields ("Type field=value ...").
+// A path matches its file in any case, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -84,7 +85,14 @@ namespace UnityEngine
 				EngineLoop.MakeAsset(go);
 				for (int i = 1; i < child.Length; i++)
 				{
-					go.AddComponent(child[i]);
+					string[] parts = child[i].Split(' ');
+					Component component = go.AddComponent(parts[0]);
+					for (int k = 1; k < parts.Length; k++)
+					{
+						string[] field = parts[k].Split('=');
+						FieldInfo info = component.GetType().GetField(field[0]);
+						info.SetValue(component, info.FieldType.IsEnum ? Enum.Parse(info.FieldType, field[1]) : Convert.ChangeType(field[1], info.FieldType));
+					}
 				}
 				go.transform.SetParent(parents[depth], false);
 				parents.RemoveRange(depth + 1, parents.Count - depth - 1);

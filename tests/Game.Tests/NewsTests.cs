@@ -23,6 +23,8 @@ public class NewsTests
 
 		GS_BATTLEFIELD_REWARD_NFY reward = new GS_BATTLEFIELD_REWARD_NFY();
 		reward.rank = 1234;
+		// The player's cash total as the reward leaves it (an earlier login's stays).
+		reward.cash = NrTSingleton<CUser>.Instance.Cash;
 		MemoryStream stream = new MemoryStream();
 		int size;
 		new RawSerializer( reward.GetType(), false ).Serialize( reward, stream, out size );

@@ -65,18 +65,16 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		return UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" );
 	}
 
+	/// <summary> The message box that stands. </summary>
+	static UIForm Box
+	{
+		get { return UIFormManager.Instance.FindUIFormList<MessageBoxDlg>().Find( box => box.Visible ); }
+	}
+
 	/// <summary> Yes on the message box that stands, as the player taps it. </summary>
 	static void Yes()
 	{
-		foreach ( UIForm box in UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() )
-		{
-			if ( box.Visible )
-			{
-				Press( box, "Button_Yes" );
-				return;
-			}
-		}
-		Assert.True( false, "no message box stands" );
+		Press( Box, "Button_Yes" );
 	}
 
 	/// <summary> A building picked up and dropped on another cell, as the move test drags it. </summary>
@@ -143,5 +141,35 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 
 		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 7L ).status );
 		Assert.Equal( 900, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void ABuildingUnderConstructionIsFinishedNowForCashAndRefusedWithTheShopsOfferWhenTheCashIsShort()
+	{
+		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
+		Assert.False( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
+		Assert.Equal( 0, NrTSingleton<CUser>.Instance.Cash );
+
+		Press( Choose( 1L ), "Btn_UseCash", "Sprite_BtnFrame" );
+		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
+		Press( Box, "Button_No" );
+		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).IsUpgrading() );
+	}
+
+	[Fact]
+	public void ATowerTurnsWhileItsRotateButtonIsHeldAndTheTurnIsSentOnRelease()
+	{
+		CTerritoryBuilding tower = NrTSingleton<CTerritory>.Instance.GetBuilding( 8L );
+		tower.buildingObj.Select();
+		GameObject left = NkUtil.GetChild( NkUtil.GetChild( tower.buildingObj.baseGO.transform, "Btn_attack_fov_button" ), "Button1" ).gameObject;
+
+		left.SendMessage( "OnPress", true );
+		Thread.Sleep( 250 );
+		Frames( 1 );
+		left.SendMessage( "OnPress", false );
+		Thread.Sleep( 150 );
+		Frames( 1 );
+
+		Assert.InRange( tower.subkind, 10, 30 );
 	}
 }

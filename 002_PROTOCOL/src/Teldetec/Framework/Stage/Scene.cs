@@ -11,7 +11,8 @@ namespace Teldetec.Framework.Stage
 			NONE = 0,
 			LOGIN,
 			MAIN,
-			TERRITORY,
+			// The main screen's scene is the territory's: the code names it both ways.
+			TERRITORY = MAIN,
 			MY_TERRITORY,
 			OTHER_TERRITORY,
 			VISIT_TERRITORY,
