@@ -6,8 +6,17 @@
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
 // class has an ePACKET_ID is a packet of its own; any other object (a record) follows the packet
-// before it in the same frame. Frames are the project's own
-// (PacketHeader, RawSerializer).
+// before it in the same frame. A value "#NAME" counts the sections named NAME that follow, up to the
+// next packet (or, for a nested NAME, up to the next section less deep); "=FIELD" is the value of
+// the request's field FIELD. A section "[.field]" is
+// a record nested in the object before it with one dot fewer: the next element of that object's
+// array field (a class field: the record itself); "[..field]" nests in that record, and so on.
+// Frames are the project's own (PacketHeader, RawSerializer).
+// The player's totals: the "[TOTALS]" block's rows are "total<TAB>start<TAB>field<TAB>field...".
+// Each session (connection) holds the totals from their start values; every answer field named in
+// a row carries that total, and a row "field<TAB>total" in an answer section gives the field a
+// total by its name. An answer section's row "+total<TAB>n" adds n to it, "-total<TAB>n" takes n
+// (n a number or the name of a request field); these change the totals before the answer is written.
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -29,6 +38,9 @@ static class Program
 	}
 
 	private static Dictionary<string, List<Section>> answers = new Dictionary<string, List<Section>>();
+
+	// An answer field's name -> the total it carries.
+	private static Dictionary<string, string> totalFields = new Dictionary<string, string>();
 
 	private static void Main(string[] args)
 	{
@@ -69,12 +81,24 @@ static class Program
 				}
 				else
 				{
+					if (name == "TOTALS")
+					{
+						current = new List<Section>();
+						answers[name] = current;
+					}
 					current.Add(new Section { Name = name });
 				}
 			}
 			else if (line.Length > 0)
 			{
 				current[current.Count - 1].Rows.Add(line.Split('\t'));
+			}
+		}
+		foreach (string[] row in answers["TOTALS"][0].Rows)
+		{
+			for (int i = 2; i < row.Length; i++)
+			{
+				totalFields[row[i]] = row[0];
 			}
 		}
 	}
@@ -128,26 +152,45 @@ static class Program
 		Console.WriteLine("GameServer sent {0}", id);
 	}
 
-	private static void Answer(Stream stream, List<Section> sections, object request)
+	private static Dictionary<string, long> StartTotals()
+	{
+		Dictionary<string, long> held = new Dictionary<string, long>();
+		foreach (string[] row in answers["TOTALS"][0].Rows)
+		{
+			held[row[0]] = long.Parse(row[1]);
+		}
+		return held;
+	}
+
+	/// <summary> The answer's "+total"/"-total" rows added to and taken from the session's totals. </summary>
+	private static void Settle(List<Section> sections, object request, Dictionary<string, long> held)
+	{
+		foreach (Section section in sections)
+		{
+			foreach (string[] row in section.Rows)
+			{
+				if (row[0][0] == '+' || row[0][0] == '-')
+				{
+					FieldInfo asked = (request == null) ? null : request.GetType().GetField(row[1]);
+					long amount = (asked != null) ? Convert.ToInt64(asked.GetValue(request)) : long.Parse(row[1]);
+					held[row[0].Substring(1)] += (row[0][0] == '+') ? amount : -amount;
+				}
+			}
+		}
+	}
+
+	private static void Answer(Stream stream, List<Section> sections, object request, Dictionary<string, long> held)
 	{
 		ePACKET_ID id = 0;
 		MemoryStream body = null;
+		Settle(sections, request, held);
 		foreach (Section section in sections)
 		{
-			object obj = Activator.CreateInstance(FindClass(section.Name));
-			foreach (FieldInfo field in obj.GetType().GetFields())
+			if (section.Name.StartsWith("."))
 			{
-				FieldInfo asked = (request == null) ? null : request.GetType().GetField(field.Name);
-				if (asked != null && (asked.FieldType == field.FieldType || (asked.FieldType.IsPrimitive && field.FieldType.IsPrimitive)))
-				{
-					object value = asked.GetValue(request);
-					field.SetValue(obj, (asked.FieldType == field.FieldType) ? value : Convert.ChangeType(value, field.FieldType));
-				}
+				continue;
 			}
-			foreach (string[] row in section.Rows)
-			{
-				SetField(obj, row[0], row.Length > 1 ? row[1] : string.Empty);
-			}
+			object obj = Build(FindClass(section.Name), sections, sections.IndexOf(section), request, held);
 			ePACKET_ID packetId;
 			if (Enum.TryParse(section.Name, out packetId))
 			{
@@ -166,11 +209,105 @@ static class Program
 		}
 	}
 
+	private static int Depth(string name)
+	{
+		return name.Length - name.TrimStart('.').Length;
+	}
+
+	// One object of the section at index: the request's fields of the same name, the section's rows
+	// ("#NAME" counted), then the records nested in it.
+	private static object Build(Type type, List<Section> sections, int index, object request, Dictionary<string, long> held)
+	{
+		object obj = Activator.CreateInstance(type);
+		foreach (FieldInfo field in obj.GetType().GetFields())
+		{
+			FieldInfo asked = (request == null) ? null : request.GetType().GetField(field.Name);
+			if (asked != null && (asked.FieldType == field.FieldType || (asked.FieldType.IsPrimitive && field.FieldType.IsPrimitive)))
+			{
+				object value = asked.GetValue(request);
+				field.SetValue(obj, (asked.FieldType == field.FieldType) ? value : Convert.ChangeType(value, field.FieldType));
+			}
+			string total;
+			if (totalFields.TryGetValue(field.Name, out total))
+			{
+				field.SetValue(obj, Convert.ChangeType(held[total], field.FieldType));
+			}
+		}
+		foreach (string[] row in sections[index].Rows)
+		{
+			string value = row.Length > 1 ? row[1] : string.Empty;
+			if (value.StartsWith("#"))
+			{
+				value = Count(sections, index, value.Substring(1)).ToString();
+			}
+			else if (value.StartsWith("="))
+			{
+				object asked = request.GetType().GetField(value.Substring(1)).GetValue(request);
+				value = (asked is char[]) ? new string((char[])asked).Split('\0')[0] : Convert.ToString(asked);
+			}
+			else if (held.ContainsKey(value))
+			{
+				value = held[value].ToString();
+			}
+			if (row[0][0] != '+' && row[0][0] != '-')
+			{
+				SetField(obj, row[0], value);
+			}
+		}
+		int depth = Depth(sections[index].Name);
+		Dictionary<string, int> filled = new Dictionary<string, int>();
+		for (int i = index + 1; i < sections.Count && Depth(sections[i].Name) > depth; i++)
+		{
+			if (Depth(sections[i].Name) == depth + 1)
+			{
+				FieldInfo field = type.GetField(sections[i].Name.TrimStart('.'));
+				Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
+				object record = Build(elementType, sections, i, request, held);
+				if (!field.FieldType.IsArray)
+				{
+					field.SetValue(obj, record);
+					continue;
+				}
+				int n;
+				filled.TryGetValue(field.Name, out n);
+				filled[field.Name] = n + 1;
+				Array array = (Array)field.GetValue(obj);
+				if (array == null || array.Length <= n)
+				{
+					Array grown = Array.CreateInstance(elementType, n + 1);
+					if (array != null)
+					{
+						Array.Copy(array, grown, array.Length);
+					}
+					array = grown;
+				}
+				array.SetValue(record, n);
+				field.SetValue(obj, array);
+			}
+		}
+		return obj;
+	}
+
+	private static int Count(List<Section> sections, int index, string name)
+	{
+		int count = 0;
+		ePACKET_ID packetId;
+		for (int i = index + 1; i < sections.Count && !Enum.TryParse(sections[i].Name, out packetId) && Depth(sections[i].Name) >= Depth(name); i++)
+		{
+			if (sections[i].Name == name)
+			{
+				count++;
+			}
+		}
+		return count;
+	}
+
 	private static void Serve(TcpClient client)
 	{
 		using (client)
 		{
 			NetworkStream stream = client.GetStream();
+			Dictionary<string, long> held = StartTotals();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -178,7 +315,7 @@ static class Program
 			{
 				keys[0].Rows.Add(new string[] { field, random.Next(1, 256).ToString() });
 			}
-			Answer(stream, keys, null);
+			Answer(stream, keys, null, held);
 			while (true)
 			{
 				byte[] head = new byte[PacketHeader.SIZE];
@@ -211,7 +348,7 @@ static class Program
 							answer = special;
 						}
 					}
-					Answer(stream, answer, request);
+					Answer(stream, answer, request, held);
 				}
 			}
 		}

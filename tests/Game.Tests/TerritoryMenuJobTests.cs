@@ -15,12 +15,13 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		public Session()
 		{
-			LoginJobTests.Start( "1111", 400 );
+			LoginJobTests.FirstStart( "tester", "1111" );
 		}
 
 		public void Dispose()
 		{
 			new LoginJobTests().Dispose();
+			MonoPatch.patch_completed = false;
 		}
 	}
 
@@ -136,20 +137,24 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	[Fact]
 	public void ANaturalObjectIsDemolishedFromItsMenuForItsCostInRice()
 	{
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
 		Press( Choose( 7L ), "Btn_Demolish", "Sprite_BtnFrame" );
 		Yes();
 
 		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 7L ).status );
-		Assert.Equal( 900, NrTSingleton<CTerritory>.Instance.GetRice() );
+		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 
 	[Fact]
 	public void ABuildingUnderConstructionIsFinishedNowForCashAndRefusedWithTheShopsOfferWhenTheCashIsShort()
 	{
+		int cash = NrTSingleton<CUser>.Instance.Cash;
 		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
 		Assert.False( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
-		Assert.Equal( 0, NrTSingleton<CUser>.Instance.Cash );
+		Assert.Equal( cash - 1, NrTSingleton<CUser>.Instance.Cash );
 
+		// One cash left: the palace's extension (ten minutes) costs more.
+		NrTSingleton<CUser>.Instance.Cash = 1;
 		Press( Choose( 1L ), "Btn_UseCash", "Sprite_BtnFrame" );
 		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
 		Press( Box, "Button_No" );
