@@ -4,7 +4,7 @@
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
 // line, indented by tabs under its parent, followed (tab-separated) by the components it carries
 // where the code asks for more than one of a kind or the art sets a value ("UIButtonMessage
-// functionName=OnClickBuild target=UIEventBuildSelect": a field's value, a GameObject field's by
+// functionName=OnClickBuild target=UIEventBuildSelect": a field's value, an enum's by its name, a GameObject field's by
 // the scene object of that name); a line "." is the prefab's own root; "NAME -> TARGET.Method" gives
 // NAME a click route to TARGET, another object of the prefab (ClickRoute). A path matches its file in
 // any case, as in Unity.
@@ -134,7 +134,7 @@ namespace UnityEngine
 			{
 				string[] setting = settings[i].Split('=');
 				FieldInfo field = component.GetType().GetField(setting[0]);
-				field.SetValue(component, field.FieldType == typeof(GameObject) ? GameObject.Find(setting[1]) : Convert.ChangeType(setting[1], field.FieldType));
+				field.SetValue(component, field.FieldType == typeof(GameObject) ? GameObject.Find(setting[1]) : field.FieldType.IsEnum ? Enum.Parse(field.FieldType, setting[1]) : Convert.ChangeType(setting[1], field.FieldType));
 			}
 		}
 
