@@ -4,7 +4,6 @@ using System.IO;
 using System.Threading;
 using Teldetec.Framework.Stage;
 using UnityEngine;
-using ValtaNix;
 using Xunit;
 
 /// <summary>
@@ -20,13 +19,12 @@ public class PlatformJobTests : IDisposable
 	/// </summary>
 	public void Dispose()
 	{
-		NrTSingleton<CAutoRelogin>.Instance.SetActivity( false );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		EngineLoop.Reset();
 		MonoPatch.patch_completed = false;
 	}
 
-	static string Start( int frames, List<string> dataErrors )
+	internal static string Start( int frames, List<string> dataErrors )
 	{
 		EngineLoop.Reset();
 		MonoPatch.patch_completed = false;
@@ -41,7 +39,7 @@ public class PlatformJobTests : IDisposable
 		return data;
 	}
 
-	static void Run( int frames )
+	internal static void Run( int frames )
 	{
 		for ( int frame = 0; frame < frames; frame++ )
 		{
@@ -79,47 +77,6 @@ public class PlatformJobTests : IDisposable
 		AudioSource[] music = GameObject.Find( "@AudioManager" ).GetComponentsInChildren<AudioSource>();
 		AudioSource bgm = Array.Find( music, source => source.isPlaying && source.clip != null && source.clip == AudioManager.Instance.PlayingBGM );
 		Assert.Equal( 0.4f, bgm.volume );
-	}
-
-	/// <summary>
-	/// A link dropped in the territory while the game server is away: after three tries the box
-	/// asks to go on, and the game waits for it though the server is back; its Yes reconnects, the
-	/// stand-in takes the relogin (GS_RELOGIN_REQ -> GS_RELOGIN_ACK), the box and the spinner go
-	/// and the territory goes on.
-	/// </summary>
-	[Fact]
-	public void ALinkDroppedInTheTerritoryIsLoggedInAgainAfterTheAskingBoxAndTheTerritoryGoesOn()
-	{
-		Start( 150, new List<string>() );
-		StageSystem.ReserveMoveStage( new TerritoryStage() );
-		Run( 30 );
-		PROTOCOL.BaseNet_Game net = PROTOCOL.BaseNet_Game.GetInstance();
-		// The server away: the link's address answers no more.
-		System.Net.Sockets.TcpListener away = new System.Net.Sockets.TcpListener( System.Net.IPAddress.Loopback, 0 );
-		away.Start();
-		int awayPort = ( (System.Net.IPEndPoint)away.LocalEndpoint ).Port;
-		away.Stop();
-		Assert.False( net.ConnectGameServer( "127.0.0.1", awayPort ) );
-
-		MessageBoxDlg box = UIFormManager.Instance.GetUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" );
-		for ( int frame = 0; frame < 2000 && !box.Visible; frame++ )
-		{
-			Run( 1 );
-		}
-		Assert.Equal( NTextManager.Instance.GetText( "SystemLogin", 39 ), box.GetControl<UILabel>( "Label_Title" ).text );
-		// The server back at the address: the game waits for the box's answer.
-		Assert.True( net.ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
-		net.Disconnect();
-		Run( 300 );
-		Assert.Null( net.GetSocket() );
-
-		box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
-		Run( 600 );
-
-		Assert.NotNull( net.GetSocket() );
-		Assert.False( box.Visible );
-		Assert.False( UIFormManager.Instance.GetUIForm<LoadingAniDlg>( "LoadingSpin_New" ).Visible );
-		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 
 	/// <summary>

@@ -1,0 +1,119 @@
+using System;
+using System.Collections.Generic;
+using Teldetec.Framework.Stage;
+using UnityEngine;
+using ValtaNix;
+using Xunit;
+
+/// <summary>
+/// The session's jobs as the program runs them (PlatformJobTests' start: the Player logged in as
+/// the stand-in's account on a data folder patched before): a lost link, restart, the GM list.
+/// </summary>
+[Collection( "Stages" )]
+public class SessionJobTests : IDisposable
+{
+	/// <summary>
+	/// The started program goes with the test as the login's does (its link, territory and tables),
+	/// with its scene and its master level.
+	/// </summary>
+	public void Dispose()
+	{
+		new LoginJobTests().Dispose();
+		NrTSingleton<CUser>.Instance.MasterLevel = 0;
+		EngineLoop.Reset();
+		MonoPatch.patch_completed = false;
+	}
+
+	/// <summary>
+	/// In the territory, as the login leaves it; of master level 100 (the GM button's), if asked.
+	/// </summary>
+	static void EnterTerritory( int masterLevel )
+	{
+		PlatformJobTests.Start( 150, new List<string>() );
+		NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
+		StageSystem.ReserveMoveStage( new TerritoryStage() );
+		PlatformJobTests.Run( 30 );
+	}
+
+	/// <summary>
+	/// A link dropped in the territory while the game server is away: after three tries the box
+	/// asks to go on, and the game waits for it though the server is back; its Yes reconnects, the
+	/// stand-in takes the relogin (GS_RELOGIN_REQ -> GS_RELOGIN_ACK), the box and the spinner go
+	/// and the territory goes on.
+	/// </summary>
+	[Fact]
+	public void ALinkDroppedInTheTerritoryIsLoggedInAgainAfterTheAskingBoxAndTheTerritoryGoesOn()
+	{
+		EnterTerritory( 0 );
+		PROTOCOL.BaseNet_Game net = PROTOCOL.BaseNet_Game.GetInstance();
+		// The server away: the link's address answers no more.
+		System.Net.Sockets.TcpListener away = new System.Net.Sockets.TcpListener( System.Net.IPAddress.Loopback, 0 );
+		away.Start();
+		int awayPort = ( (System.Net.IPEndPoint)away.LocalEndpoint ).Port;
+		away.Stop();
+		Assert.False( net.ConnectGameServer( "127.0.0.1", awayPort ) );
+
+		MessageBoxDlg box = UIFormManager.Instance.GetUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" );
+		for ( int frame = 0; frame < 2000 && !box.Visible; frame++ )
+		{
+			PlatformJobTests.Run( 1 );
+		}
+		Assert.Equal( NTextManager.Instance.GetText( "SystemLogin", 39 ), box.GetControl<UILabel>( "Label_Title" ).text );
+		// The server back at the address: the game waits for the box's answer.
+		Assert.True( net.ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
+		net.Disconnect();
+		PlatformJobTests.Run( 300 );
+		Assert.Null( net.GetSocket() );
+
+		box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+		PlatformJobTests.Run( 600 );
+
+		Assert.NotNull( net.GetSocket() );
+		Assert.False( box.Visible );
+		Assert.False( UIFormManager.Instance.GetUIForm<LoadingAniDlg>( "LoadingSpin_New" ).Visible );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	/// <summary>
+	/// The main screen's restart (a tester's, master level 99) -> its box's Yes -> GS_USER_RESTART_REQ
+	/// -> GS_USER_RESTART_ACK: back to the login, asking for the id again.
+	/// </summary>
+	[Fact]
+	public void RestartFromTheMainScreenReturnsToTheLogin()
+	{
+		EnterTerritory( 99 );
+
+		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
+		NkUtil.GetChild( main.UIObject.transform, "Button_Restart" ).gameObject.SendMessage( "OnClick" );
+		UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+		PlatformJobTests.Run( 30 );
+
+		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
+		Assert.Equal( string.Empty, PlayerPrefs.GetString( "AuthKey" ) );
+	}
+
+	/// <summary>
+	/// The GM button -> the GM list -> a quest's pass (Event6) and reset (Event12) ->
+	/// GS_GM_QUEST_PASS_REQ / GS_GM_QUEST_RESET_REQ -> the stand-in's GS_QUEST_INFO_NFY: the quest
+	/// (the tutorial's second) done, then not.
+	/// </summary>
+	[Fact]
+	public void TheGMListPassesAQuestAndResetsIt()
+	{
+		EnterTerritory( 100 );
+		QuestManager quests = NrTSingleton<QuestManager>.Instance;
+
+		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
+		GMListDlg list = UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" );
+		NkUtil.GetChild( NkUtil.GetChild( list.UIObject.transform, "Button_Event6" ), "Input_quest" ).GetComponent<UIInput>().value = "000.00.002";
+		list.GetControl<UIButtonEx>( "Button_Event6" ).SendMessage( "OnClick" );
+		PlatformJobTests.Run( 30 );
+		Assert.True( quests.IsComplete( "000.00.002" ) );
+
+		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
+		NkUtil.GetChild( NkUtil.GetChild( list.UIObject.transform, "Button_Event12" ), "Input_quest" ).GetComponent<UIInput>().value = "000.00.002";
+		list.GetControl<UIButtonEx>( "Button_Event12" ).SendMessage( "OnClick" );
+		PlatformJobTests.Run( 30 );
+		Assert.False( quests.IsComplete( "000.00.002" ) );
+	}
+}
