@@ -16,10 +16,12 @@ public class LoginJobTests : IDisposable
 {
 	/// <summary>
 	/// The stages' other tests start without this login's connection, preload, territory and tables
-	/// (each table singleton made anew on next use, as in a new process), and it without theirs.
+	/// (each table singleton made anew on next use, as in a new process, with the installation
+	/// help that runs once a process), and it without theirs.
 	/// </summary>
 	public void Dispose()
 	{
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		// The logged-in game's auto relogin would take the closed link for a lost one.
 		NrTSingleton<CAutoRelogin>.Instance.SetActivity( false );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
@@ -35,7 +37,7 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
-	static void Start( string password, int frames )
+	internal static void Start( string id, string password, int frames )
 	{
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
@@ -44,7 +46,19 @@ public class LoginJobTests : IDisposable
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
 		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
-		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
+		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password } ) );
+	}
+
+	/// <summary>
+	/// A first start as in a new process: the other tests' tables gone, the patch to do, and the
+	/// installation help, which runs once a process, made anew.
+	/// </summary>
+	internal static void FirstStart( string id, string password )
+	{
+		MonoPatch.patch_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		new LoginJobTests().Dispose();
+		Start( id, password, 400 );
 	}
 
 	/// <summary>
@@ -55,16 +69,9 @@ public class LoginJobTests : IDisposable
 	[Fact]
 	public void TheLoginGoesThroughTheAuthAndGameServersAndThePatchToTheTerritoryWithItsBuildings()
 	{
-		MonoPatch.patch_completed = false;
-		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
-		// A first start as in a new process: the other tests' tables gone, and the installation
-		// help, which runs once a process, made anew.
-		Dispose();
-		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-
 		List<string> log = new List<string>();
 		Application.RegisterLogCallback( ( text, stack, type ) => log.Add( text ) );
-		Start( "1111", 400 );
+		FirstStart( "tester", "1111" );
 		Application.RegisterLogCallback( null );
 
 		Assert.True( MonoPatch.patch_completed );
@@ -106,11 +113,10 @@ public class LoginJobTests : IDisposable
 		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
 		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
 		Assert.True( UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME ).Visible );
-		// The game server's quest states end the new player's tutorial (its two quests done); then the main
+		// The game server's quest states after the login ended the tutorial (its two quests done); the main
 		// screen's attack button opens the attack choice and the main menu's search the quest map, over the
 		// siege quest line (newquest/001).
-		PROTOCOL.COMMON.QUEST_INFO[] tutorial = { new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
-		TerritoryTrainTests.Receive( PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_INFO_NFY, new PROTOCOL.GAME.GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1] );
+		Assert.True( NrTSingleton<QuestManager>.Instance.IsComplete( 0, 0, 1 ) );
 		NkUtil.GetChild( main.UIObject.transform, "Button_Attack" ).gameObject.SendMessage( "OnClick" );
 		Assert.Equal( "The first siege", UIFormManager.Instance.FindUIForm<SelectAttackDlg>( "SelectAttack4" ).GetControl<UILabel>( "Label_ChapterTitle" ).text );
 		UIButtonEx search = new GameObject( "Button_Search" ).AddComponent<UIButtonEx>();
@@ -128,7 +134,7 @@ public class LoginJobTests : IDisposable
 	{
 		// The tables load anew, as in a new process.
 		Dispose();
-		Start( "wrong", 60 );
+		Start( "tester", "wrong", 60 );
 
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );

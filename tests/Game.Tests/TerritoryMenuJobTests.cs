@@ -1,0 +1,147 @@
+using System.Threading;
+using Teldetec.Framework.Stage;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The territory's jobs that a person reaches from the main screen's menus, after the login as
+/// the Player does it (LoginJobTests), against the game stand-in's territory (gamedata.txt).
+/// </summary>
+[Collection( "Stages" )]
+public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session>
+{
+	/// <summary> Logged in once for these tests; afterwards the login's own clean-up. </summary>
+	public class Session : System.IDisposable
+	{
+		public Session()
+		{
+			LoginJobTests.Start( "tester", "1111", 400 );
+		}
+
+		public void Dispose()
+		{
+			new LoginJobTests().Dispose();
+		}
+	}
+
+	/// <summary> Back in the territory, where an earlier test may have left another stage. </summary>
+	public TerritoryMenuJobTests()
+	{
+		if ( Scene.CurScene != Scene.Type.TERRITORY )
+		{
+			StageSystem.ReserveMoveStage( new TerritoryStage() );
+			Frames( 30 );
+		}
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	static void Frames( int count )
+	{
+		for ( int i = 0; i < count; i++ )
+		{
+			Thread.Sleep( 10 );
+			EngineLoop.Step();
+		}
+	}
+
+	/// <summary> A tap on the control found by its path of names in the form. </summary>
+	static void Press( UIForm form, params string[] control )
+	{
+		Transform pressed = form.UIObject.transform;
+		foreach ( string name in control )
+		{
+			pressed = NkUtil.GetChild( pressed, name );
+		}
+		pressed.gameObject.SendMessage( "OnClick" );
+		Frames( 30 );
+	}
+
+	/// <summary> A tap on a building of the territory, which opens its menu. </summary>
+	static SelectBuildingDlg Choose( long building )
+	{
+		TBuildingObj chosen = NrTSingleton<CTerritory>.Instance.GetBuilding( building ).buildingObj;
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( chosen );
+		chosen.Select();
+		return UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" );
+	}
+
+	/// <summary> Yes on the message box that stands, as the player taps it. </summary>
+	static void Yes()
+	{
+		foreach ( UIForm box in UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() )
+		{
+			if ( box.Visible )
+			{
+				Press( box, "Button_Yes" );
+				return;
+			}
+		}
+		Assert.True( false, "no message box stands" );
+	}
+
+	/// <summary> A building picked up and dropped on another cell, as the move test drags it. </summary>
+	static void Drag( TBuildingObj building, Vector3 to )
+	{
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( building );
+		building.Select();
+		NrTSingleton<TSelectBuildingManager>.Instance.Drag( to );
+		Thread.Sleep( 1000 * (int)Mathf.Ceil( NrTSingleton<TSelectBuildingManager>.Instance.BuildingMovetime ) );
+		NrTSingleton<TSelectBuildingManager>.Instance.ReleaseSelectBuilding();
+		Frames( 5 );
+	}
+
+	static MainDlg Main
+	{
+		get { return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ); }
+	}
+
+	[Fact]
+	public void EditModeFromTheMainScreenSavesAMovedBuildingAndGoesBackToTheTerritory()
+	{
+		Press( Main, "Button_EditMode" );
+		Assert.Equal( Scene.Type.TERRITORY_EDIT, Scene.CurScene );
+		Assert.True( NrTSingleton<CTerritoryEdit>.Instance.IsEditMode );
+
+		Drag( NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).buildingObj, new Vector3( 9.5f, 0f, 20.5f ) );
+		Assert.True( NrTSingleton<CTerritoryEdit>.Instance.IsMovedBuilding );
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Save" );
+		Yes();
+
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		MapCell cell = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).cell;
+		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
+	}
+
+	[Fact]
+	public void AFriendOnTheFriendListIsVisitedWithoutMovingHisBuildingsAndReturnGoesHome()
+	{
+		Press( Main, "Button_Friend" );
+		Transform friend = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<FriendListDlg>( "FriendList_New" ).UIObject.transform, "List01" );
+		Assert.Equal( "neighbour", NkUtil.GetChild( friend, "Label_Name" ).GetComponent<UILabel>().text );
+		friend.gameObject.SendMessage( "OnClick" );
+		Press( UIFormManager.Instance.FindUIForm<FriendSubMenuDlg>( "FriendSubMenu_New" ), "Button_MoveFriend" );
+		Frames( 30 );
+		Assert.Equal( Scene.Type.VISIT_TERRITORY, Scene.CurScene );
+		Assert.Equal( 10002, NrTSingleton<CVisitTerritory>.Instance.UID );
+
+		// The friend's barracks follows a drag on screen but goes back to its cell on release.
+		TBuildingObj barracks = NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 102L ).buildingObj;
+		barracks.SelectInVisit();
+		NrTSingleton<TSelectBuildingManager>.Instance.Drag( new Vector3( 25.5f, 0f, 5.5f ) );
+		NrTSingleton<TSelectBuildingManager>.Instance.ReleaseSelectBuilding();
+		Assert.Equal( new Vector3( 10f, 0f, 10f ), barracks.Pos );
+
+		Press( Main, "Button_Return" );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	[Fact]
+	public void ANaturalObjectIsDemolishedFromItsMenuForItsCostInRice()
+	{
+		Press( Choose( 7L ), "Btn_Demolish", "Sprite_BtnFrame" );
+		Yes();
+
+		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 7L ).status );
+		Assert.Equal( 900, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+}
