@@ -109,39 +109,54 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// As a person plays it after the login: a tap selects the market; the main screen's attack
-	/// button and the attack choice's plunder search find the stand-in's target; the unit bar's
-	/// swordmen and archers are dropped by taps on the map (one on the enemy palace refused), the
-	/// battle is won and its result brings the new rice.
+	/// After the login, past the new player's tutorial (the server's quest states), a tap on the map
+	/// selects the market; the main screen's attack button opens the attack choice, which first
+	/// plays its unlock (3.2 s).
+	/// </summary>
+	static SelectAttackDlg OpenTheAttackChoice()
+	{
+		LoginJobTests.Start("1111", 400);
+		// camp.txt has no row for the camp's drop limit yet (issue 15): the camp rows of the simulator's tests.
+		NDataGenericLoader.Load(Path.Combine(EngineLoop.ResourcesPath, "ndt", "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
+		QUEST_INFO[] tutorial = { new QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
+		TerritoryTrainTests.Receive(ePACKET_ID.GS_QUEST_INFO_NFY, new GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1]);
+		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
+		Tap(market.baseGO.transform.position);
+		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
+		Run(() => false, 100);
+		return UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack4");
+	}
+
+	/// <summary>
+	/// The unit bar's slot (Unit01, Unit02: the kinds in their sort order) chosen, then taps on the
+	/// map at the cells named.
+	/// </summary>
+	static void Drop(string slot, params Vector3[] cells)
+	{
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
+		NkUtil.GetChild(bar, slot).gameObject.SendMessage("OnClick");
+		foreach (Vector3 cell in cells)
+			Tap(cell);
+	}
+
+	/// <summary>
+	/// As a person plays it: the attack choice's plunder search finds the
+	/// stand-in's target; the unit bar's swordmen and archers are dropped by taps on the map (one on
+	/// the enemy palace refused), the battle is won and its result brings the new rice.
 	/// </summary>
 	[Fact]
 	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
 	{
-		LoginJobTests.Start("1111", 400);
-		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
-		Tap(market.baseGO.transform.position);
-		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
-		QUEST_INFO[] tutorial = { new QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
-		TerritoryTrainTests.Receive(ePACKET_ID.GS_QUEST_INFO_NFY, new GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1]);
-
-		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
-		// The attack choice first plays the plunder's unlock (3.2 s).
-		Run(() => false, 100);
-		UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack4").GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
-		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
 		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
-		NkUtil.GetChild(bar, "Unit01").gameObject.SendMessage("OnClick");
-		Tap(new Vector3(20.5f, 0f, 20.5f));
+		Drop("Unit01", new Vector3(20.5f, 0f, 20.5f));
 		Run(() => false, 5);
 		Assert.Empty(player.GetUnitList());
-		for (int i = 0; i < 3; i++)
-			Tap(new Vector3(8.5f + i, 0f, 8.5f));
-		NkUtil.GetChild(bar, "Unit02").gameObject.SendMessage("OnClick");
-		for (int i = 0; i < 3; i++)
-			Tap(new Vector3(8.5f + i, 0f, 10.5f));
-		System.Console.WriteLine("DBG units {0} dl {1} sel {2} res {3}", player.GetUnitList().Count, player.dropLimit.Current, BattleRoomViewer.SelectedUnitKind, BattleRoomViewer.Instance.GetReserveUnitCount(BattleRoomViewer.GetSelectReserveUnitType(), 1005));
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Drop("Unit02", new Vector3(8.5f, 0f, 10.5f), new Vector3(9.5f, 0f, 10.5f), new Vector3(10.5f, 0f, 10.5f));
 		Assert.True(Run(() => player.GetUnitList().Count == 6, 20));
 		Assert.Equal(3, player.GetDeployUnitCount(GameDef.KIND_SWORDMAN));
 
@@ -149,6 +164,26 @@ public class AttackJobTests : IDisposable
 		Assert.Equal(0, room.winTeam);
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
 		Assert.Equal(1200, NrTSingleton<CTerritory>.Instance.GetRice());
+	}
+
+	/// <summary>
+	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
+	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
+	/// </summary>
+	[Fact]
+	public void AQuestBattleFromTheQuestMapIsWonByTappedDropsAndCompletesItsQuest()
+	{
+		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Equal(Simulator.SimBattleRoom.eType.SIEGE_QUEST, room.Type);
+
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsEndGame, 7000));
+		Assert.Equal(0, room.winTeam);
+		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
 	}
 
 	/// <summary>

@@ -9,15 +9,14 @@ using ValtaNix;
 using Xunit;
 
 /// <summary>
-/// The quest jobs: a quest's trigger file from the data folder run by its event, the quest battle's
-/// start and completion, the tutorial steps; then the rules under them. The data folder is a copy of
+/// The quest jobs: a quest's trigger file from the data folder run by its event, the tutorial steps
+/// (the quest battle is played in AttackJobTests); then the rules under them. The data folder is a copy of
 /// Resources/ndt, as the patch leaves it; the game server is the stand-in.
 /// </summary>
 [Collection( "Stages" )]
 public class QuestJobTests : IDisposable
 {
 	const string Quest = "000.00.001";
-	const string BattleQuest = "000.00.002";
 
 	/// <summary>
 	/// The program started for a test goes with it: its scene, its login's steps (left waiting when
@@ -108,52 +107,6 @@ public class QuestJobTests : IDisposable
 		Assert.Equal( Quest, quests.PrevSelectedQuest );
 		Assert.Equal( string.Empty, quests.SelectedQuest );
 		Assert.False( EventTriggerManager.Instance.IsActiveGroup( Quest ) );
-	}
-
-	/// <summary>
-	/// Steps the frame loop (whose main loop takes in what the game server sends) until done.
-	/// </summary>
-	static bool Run( Func<bool> done, int frames )
-	{
-		for ( int i = 0; i < frames && !done(); i++ )
-		{
-			EngineLoop.Step();
-			Thread.Sleep( 1 );
-		}
-		return done();
-	}
-
-	/// <summary>
-	/// The dialog's button asks the game server for the quest battle; its answer (the quest's
-	/// buildings) moves to SimBattleStage with the quest's triggers; the player's drop wins it and
-	/// the quest's completion goes to the game server, whose answer marks the quest complete and opens
-	/// the result dialog.
-	/// </summary>
-	[Fact]
-	public void AQuestBattleStartsFromItsDialogsButtonIsWonByTheDropAndSendsTheQuestsCompletion()
-	{
-		// The battle's tables, as the attack's test loads them.
-		new AttackJobTests();
-		Connect( ePACKET_ID.GS_TERRITORYINFO_NFY, ePACKET_ID.GS_ALL_OBJLIST_NFY );
-		QuestManager quests = NrTSingleton<QuestManager>.Instance;
-		quests.SetComplete( 0, 0, 1, true );
-		quests.SetComplete( 0, 0, 2, false );
-		quests.SelectedQuest = BattleQuest;
-		QuestSelectBattleStartDlg dialog = UIFormManager.Instance.OpenUIForm<QuestSelectBattleStartDlg>( "QuestSelect_BattleStart_New" );
-		Simulator.Simulator before = SimBattleStage.simulator;
-
-		NkUtil.GetChild( dialog.transform, "BattleStartButton" ).gameObject.SendMessage( "OnClick" );
-		Assert.True( Run( () => SimBattleStage.simulator != before && SimBattleStage.simulator.is1stSyncPassed && EventTriggerManager.Instance.IsActiveGroup( BattleQuest ), 600 ) );
-		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
-		Assert.Equal( Simulator.SimBattleRoom.eType.SIEGE_QUEST, room.Type );
-
-		for ( int i = 0; i < 6; i++ )
-		{
-			GlobalFunc.GetCamera().BattleUnitDrop( GameDef.KIND_SWORDMAN, 1, 8 + i, 8, SimBattleStage.simulator.curSimFrame + 2 );
-		}
-		Assert.True( Run( () => room.IsEndGame, 7000 ) );
-		Assert.Equal( 0, room.winTeam );
-		Assert.True( Run( () => quests.IsComplete( 0, 0, 2 ) && UIFormManager.Instance.FindUIForm<BattleResultDlg>( "BattleResultPanel_New5" ) != null, 600 ) );
 	}
 
 	[Fact]
