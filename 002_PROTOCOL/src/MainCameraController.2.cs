@@ -93,6 +93,29 @@ public partial class MainCameraController
 	}
 
 	/// <summary>
+	/// The move orders kept while the selected units moved together go to the server as group
+	/// orders (GS_PVP_GENERAL_TARGETING2_REQ, ten a packet, empty places -1), as
+	/// GlobalFunc.SendTargetingUnit sends a group; each unit gave its own order to a solo simulator.
+	/// </summary>
+	private void SendMultiMoveReserved()
+	{
+		for ( int index = 0; index < m_MultiMoveReserved.Count; index += 10 )
+		{
+			PROTOCOL.GAME.GS_PVP_GENERAL_TARGETING2_REQ cPacket = new PROTOCOL.GAME.GS_PVP_GENERAL_TARGETING2_REQ();
+			cPacket.i32RoomID = SimBattleStage.battleRoom.RoomID;
+			cPacket.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
+			for ( int i = 0; i < 10; i++ )
+			{
+				bool bKept = index + i < m_MultiMoveReserved.Count;
+				MultiMoveReserved kReserved = bKept ? m_MultiMoveReserved[index + i] : new MultiMoveReserved { ID = -1, TargetID = -1, X = -1f, Z = -1f };
+				cPacket.general_targeting[i] = new PROTOCOL.GAME.GENERAL_TARGET { i32UnitID = (int)kReserved.ID, i32SelUnitID = (int)kReserved.TargetID, x = kReserved.X, y = kReserved.Z };
+			}
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GENERAL_TARGETING2_REQ, cPacket );
+		}
+		m_MultiMoveReserved.Clear();
+	}
+
+	/// <summary>
 	/// The server has placed the player's unit at a map cell: the drop goes into the battle at the
 	/// frame the server names.
 	/// </summary>

@@ -18,7 +18,7 @@ public partial class MainCameraController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// One move command kept while several units move together, sent as a group later.
+	/// One move command kept while several units move together, sent as a group on the next frame.
 	/// </summary>
 	private struct MultiMoveReserved
 	{
@@ -100,6 +100,7 @@ public partial class MainCameraController : MonoBehaviour
 
 		UpdateTouch();
 		UpdateUnitTracking();
+		SendMultiMoveReserved();
 
 		if ( m_fShakeAmount > 0f )
 		{

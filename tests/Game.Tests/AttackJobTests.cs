@@ -109,17 +109,15 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// After the login, past the new player's tutorial (the server's quest states), a tap on the map
+	/// After the login (the server's quest states end the new player's tutorial), a tap on the map
 	/// selects the market; the main screen's attack button opens the attack choice, which first
 	/// plays its unlock (3.2 s).
 	/// </summary>
 	static SelectAttackDlg OpenTheAttackChoice()
 	{
-		LoginJobTests.Start("1111", 400);
+		LoginJobTests.FirstStart("tester", "1111");
 		// camp.txt has no row for the camp's drop limit yet (issue 15): the camp rows of the simulator's tests.
 		NDataGenericLoader.Load(Path.Combine(EngineLoop.ResourcesPath, "ndt", "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
-		QUEST_INFO[] tutorial = { new QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
-		TerritoryTrainTests.Receive(ePACKET_ID.GS_QUEST_INFO_NFY, new GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1]);
 		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
 		Tap(market.baseGO.transform.position);
 		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
@@ -143,7 +141,7 @@ public class AttackJobTests : IDisposable
 	/// <summary>
 	/// As a person plays it: the attack choice's plunder search finds the
 	/// stand-in's target; the unit bar's swordmen and archers are dropped by taps on the map (one on
-	/// the enemy palace refused), the battle is won and its result brings the new rice.
+	/// the enemy palace refused), the battle is won and the result's answer brings the rice it leaves.
 	/// </summary>
 	[Fact]
 	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
@@ -163,7 +161,8 @@ public class AttackJobTests : IDisposable
 		Assert.True(Run(() => room.IsEndGame, 7000));
 		Assert.Equal(0, room.winTeam);
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
-		Assert.Equal(1200, NrTSingleton<CTerritory>.Instance.GetRice());
+		// The search cost 300 of the 1000; nothing of the target's (no storage) was looted.
+		Assert.Equal(700, NrTSingleton<CTerritory>.Instance.GetRice());
 	}
 
 	/// <summary>
