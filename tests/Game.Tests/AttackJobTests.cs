@@ -186,6 +186,19 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The main screen's battle record button asks the game server for the records
+	/// (GS_PLUNDER_RESULT_GET_REQ); the list shows the stand-in's record with its defender.
+	/// </summary>
+	[Fact]
+	public void TheBattleRecordButtonListsTheServersRecords()
+	{
+		LoginJobTests.FirstStart("tester", "1111");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_BattleRecord").gameObject.SendMessage("OnClick");
+		BattleRecordDlg records = UIFormManager.Instance.FindUIForm<BattleRecordDlg>("BattleRecord_New");
+		Assert.True(Run(() => Array.Exists(records.UIObject.GetComponentsInChildren<UILabel>(true), label => label.text == "neighbour"), 300));
+	}
+
+	/// <summary>
 	/// A battle's replay saved to a local file plays in SimReplayStage (as the result and GM dialogs
 	/// start it) to its end, with the battle's outcome.
 	/// </summary>
