@@ -22,12 +22,13 @@ using Xunit;
 public class AttackJobTests : IDisposable
 {
 	/// <summary>
-	/// The test's login (its link, territory and tables) and the bullets of its battle (gone with the
-	/// engine's next reset) are not left to the next test.
+	/// The test's login (its link, territory and tables), its conquest and the bullets of its battle
+	/// (gone with the engine's next reset) are not left to the next test.
 	/// </summary>
 	public void Dispose()
 	{
 		new LoginJobTests().Dispose();
+		typeof(NrTSingleton<ConquestWorker>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		typeof(NrTSingleton<BulletViewManager>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
@@ -183,6 +184,20 @@ public class AttackJobTests : IDisposable
 		Assert.True(Run(() => room.IsEndGame, 7000));
 		Assert.Equal(0, room.winTeam);
 		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
+	}
+
+	/// <summary>
+	/// The attack choice's conquest start (no wait left, so free) asks the game server
+	/// (GS_CONQUEST_START_REQ); its answer's seven targets start the conquest and open its dialog.
+	/// </summary>
+	[Fact]
+	public void TheConquestStartsFromTheAttackChoiceWithTheServersSevenTargets()
+	{
+		SelectAttackDlg choice = OpenTheAttackChoice();
+		Assert.False(NrTSingleton<ConquestWorker>.Instance.isConquestInProess());
+		choice.GetControl<UIButtonEx>("Button_Conquest2").SendMessage("OnClick");
+		Assert.True(Run(() => NrTSingleton<ConquestWorker>.Instance.isConquestInProess(), 300));
+		Assert.True(UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME).Visible);
 	}
 
 	/// <summary>
