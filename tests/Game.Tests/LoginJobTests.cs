@@ -35,7 +35,7 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
-	static void Start( string password, int frames )
+	internal static void Start( string password, int frames )
 	{
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
@@ -45,6 +45,13 @@ public class LoginJobTests : IDisposable
 		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
+	}
+
+	/// <summary> The game server's quest states: the new player's tutorial (its two quests) done. </summary>
+	internal static void EndTutorial()
+	{
+		PROTOCOL.COMMON.QUEST_INFO[] tutorial = { new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
+		TerritoryTrainTests.Receive( PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_INFO_NFY, new PROTOCOL.GAME.GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1] );
 	}
 
 	/// <summary>
@@ -106,8 +113,7 @@ public class LoginJobTests : IDisposable
 		// The game server's quest states end the new player's tutorial (its two quests done); then the main
 		// screen's attack button opens the attack choice and the main menu's search the quest map, over the
 		// siege quest line (newquest/001).
-		PROTOCOL.COMMON.QUEST_INFO[] tutorial = { new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
-		TerritoryTrainTests.Receive( PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_INFO_NFY, new PROTOCOL.GAME.GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1] );
+		EndTutorial();
 		NkUtil.GetChild( main.UIObject.transform, "Button_Attack" ).gameObject.SendMessage( "OnClick" );
 		Assert.Equal( "The first siege", UIFormManager.Instance.FindUIForm<SelectAttackDlg>( "SelectAttack4" ).GetControl<UILabel>( "Label_ChapterTitle" ).text );
 		UIButtonEx search = new GameObject( "Button_Search" ).AddComponent<UIButtonEx>();
