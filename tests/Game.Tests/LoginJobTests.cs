@@ -47,13 +47,6 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
 	}
 
-	/// <summary> The game server's quest states: the new player's tutorial (its two quests) done. </summary>
-	internal static void EndTutorial()
-	{
-		PROTOCOL.COMMON.QUEST_INFO[] tutorial = { new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
-		TerritoryTrainTests.Receive( PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_INFO_NFY, new PROTOCOL.GAME.GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1] );
-	}
-
 	/// <summary>
 	/// The first start patches the tables, loads them, takes the territory and its buildings that
 	/// the game stand-in sends after the table load, and enters the territory chosen on the mode
@@ -76,6 +69,9 @@ public class LoginJobTests : IDisposable
 
 		Assert.True( MonoPatch.patch_completed );
 		Assert.Equal( "10001", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
+		// The installation help played as a guest and gave the logged-in user back.
+		Assert.Equal( 10001L, NrTSingleton<CUser>.Instance.UID );
+		Assert.Equal( "tester", NrTSingleton<CUser>.Instance.CharName );
 		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
@@ -110,10 +106,10 @@ public class LoginJobTests : IDisposable
 		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
 		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
 		Assert.True( UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME ).Visible );
-		// The game server's quest states end the new player's tutorial (its two quests done); then the main
+		// The game server's quest states after the login ended the tutorial (its two quests done); the main
 		// screen's attack button opens the attack choice and the main menu's search the quest map, over the
 		// siege quest line (newquest/001).
-		EndTutorial();
+		Assert.True( NrTSingleton<QuestManager>.Instance.IsComplete( 0, 0, 1 ) );
 		NkUtil.GetChild( main.UIObject.transform, "Button_Attack" ).gameObject.SendMessage( "OnClick" );
 		Assert.Equal( "The first siege", UIFormManager.Instance.FindUIForm<SelectAttackDlg>( "SelectAttack4" ).GetControl<UILabel>( "Label_ChapterTitle" ).text );
 		UIButtonEx search = new GameObject( "Button_Search" ).AddComponent<UIButtonEx>();

@@ -5,9 +5,9 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// PvP as the logged-in player reaches it (the Player's start against the stand-ins), once the
-/// tutorial's quests are done, which open PvP and its free and ranking battles (contents_constant
-/// rows 10000-10003).
+/// PvP as the logged-in player reaches it (the Player's start against the stand-ins): the game
+/// server's quest states end the tutorial, whose quest opens PvP and its free and ranking battles
+/// (contents_constant rows 10000-10003).
 /// </summary>
 [Collection( "Stages" )]
 public class PvpJobTests : IDisposable
@@ -28,7 +28,6 @@ public class PvpJobTests : IDisposable
 		MonoPatch.patch_completed = false;
 		new LoginJobTests().Dispose();
 		LoginJobTests.Start( "1111", 400 );
-		LoginJobTests.EndTutorial();
 		return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 	}
 
