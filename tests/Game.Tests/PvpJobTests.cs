@@ -13,20 +13,23 @@ using Xunit;
 public class PvpJobTests : IDisposable
 {
 	/// <summary>
-	/// Also the installation help of this login, released (its battle gone) with the PvP stage: the
+	/// The player's PvP state (action flags, beginner tasks, room) goes with the login; also the installation help of this login, released (its battle gone) with the PvP stage: the
 	/// next start sets up its own.
 	/// </summary>
 	public void Dispose()
 	{
 		new LoginJobTests().Dispose();
+		NrTSingleton<CUser>.Instance.SetActionFlag( new bool[72] );
+		NrTSingleton<CPvPAchievementBasic>.Instance.Clear();
+		NrTSingleton<CPvproom>.Instance.Initialize();
 		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
 	}
 
 	static MainDlg Login()
 	{
-		// The tables come with the patch, as on a first start.
+		// The tables come with the patch, as on a first start, with its installation help.
 		MonoPatch.patch_completed = false;
-		new LoginJobTests().Dispose();
+		new PvpJobTests().Dispose();
 		LoginJobTests.Start( "1111", 400 );
 		return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 	}
@@ -51,6 +54,13 @@ public class PvpJobTests : IDisposable
 		return UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>( "PVP_MainUI6" );
 	}
 
+	/// <summary> The main screen's PvP button, until the lobby's unlock effect has opened the free battle. </summary>
+	static void EnterLobby()
+	{
+		Press( Login(), "Button_PVP" );
+		Assert.True( Run( () => Lobby() != null && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
+	}
+
 	static void Press( UIForm form, string control )
 	{
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
@@ -64,8 +74,7 @@ public class PvpJobTests : IDisposable
 	[Fact]
 	public void TheMainScreensPvPButtonEntersTheLobbyItsBeginnerRewardIsTakenAndItsTerritoryButtonReturns()
 	{
-		Press( Login(), "Button_PVP" );
-		Assert.True( Run( () => Lobby() != null && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
+		EnterLobby();
 		Assert.Equal( Scene.Type.PVP, Scene.CurScene );
 		Assert.True( Lobby().Visible );
 
@@ -77,6 +86,35 @@ public class PvpJobTests : IDisposable
 
 		Press( Lobby(), "Button_Territory" );
 		Assert.True( Run( () => Scene.CurScene == Scene.Type.TERRITORY, 600 ) );
+	}
+
+	/// <summary>
+	/// The lobby's free battle opens the room list; its quick start (GS_PVP_QUICKSTART_REQ) opens the
+	/// room making, whose normal map (pvpmapinfo) makes a room (GS_PVP_CREATEROOM_REQ) with the player
+	/// as its chief; the room's back button leaves it (GS_PVP_LEAVEROOM_REQ).
+	/// </summary>
+	[Fact]
+	public void AFreeBattleRoomIsMadeFromTheQuickStartAndLeft()
+	{
+		EnterLobby();
+		Press( Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 60 ) );
+		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
+		PVP_MakeRoomDlg make = null;
+		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
+		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
+		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
+
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		Assert.True( Run( () => room.RoomID == 1, 300 ) );
+		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+		Assert.True( roomDlg.Visible );
+		Assert.Equal( NrTSingleton<CUser>.Instance.UID, room.GetUserInfo( 0 ).UID );
+
+		roomDlg.GetControl<UIButtonEx>( "Button_Pre" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => room.GetUserInfo( 0 ).UID == 0, 300 ) );
+		Assert.False( roomDlg.Visible );
 	}
 
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>
