@@ -161,6 +161,16 @@ static class Program
 		}
 	}
 
+	// A request's value as the data writes it: an enum by its number, a text by its characters.
+	private static string Text(object value)
+	{
+		if (value is Enum)
+		{
+			return ((Enum)value).ToString("D");
+		}
+		return (value is char[]) ? new string((char[])value).Split('\0')[0] : Convert.ToString(value);
+	}
+
 	private static int Depth(string name)
 	{
 		return name.Length - name.TrimStart('.').Length;
@@ -189,8 +199,7 @@ static class Program
 			}
 			else if (value.StartsWith("="))
 			{
-				object asked = request.GetType().GetField(value.Substring(1)).GetValue(request);
-				value = (asked is char[]) ? new string((char[])asked).Split('\0')[0] : Convert.ToString(asked);
+				value = Text(request.GetType().GetField(value.Substring(1)).GetValue(request));
 			}
 			SetField(obj, row[0], value);
 		}
@@ -277,12 +286,12 @@ static class Program
 					object request = Activator.CreateInstance(FindClass(name));
 					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
 					// "[NAME field=value]" answers the request whose field has that value (an enum by
-					// its number) in place of the plain "[NAME]".
+					// its number, a text by its characters) in place of the plain "[NAME]".
 					foreach (FieldInfo field in request.GetType().GetFields())
 					{
 						object value = field.GetValue(request);
 						List<Section> special;
-						if (answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Name, (value is Enum) ? ((Enum)value).ToString("D") : value), out special))
+						if (answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Name, Text(value)), out special))
 						{
 							answer = special;
 						}

@@ -59,4 +59,30 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Run( () => grid._dataManager._TotalDataCount == 1 );
 		Assert.Equal( "hello", TKString.NEWString( ( (ChatManager.tChatInfo)grid._dataManager._TotalDataList[0] ).szMsg ) );
 	}
+
+	/// <summary> The menu's coupon button: a right code is taken without a word, a wrong one refused with its message. </summary>
+	[Fact]
+	public void ACouponIsClaimedFromTheMenuAndAWrongOneIsRefusedWithItsMessage()
+	{
+		// As the menu's Button_Coupon does (SubMainDlg.OnClickCoupon): the menu opens over uilevel.txt's SUB entries.
+		CouponInputDlg coupon = UIFormManager.Instance.OpenUIForm<CouponInputDlg>( "couponinput" );
+		NkUtil.GetChild( coupon.UIObject.transform, "InputText1" ).GetComponent<UIInput>().value = "WELCOME";
+		Press( coupon, "Button_Yes" );
+		coupon.Open();
+		NkUtil.GetChild( coupon.UIObject.transform, "InputText1" ).GetComponent<UIInput>().value = "WRONG";
+		Press( coupon, "Button_Yes" );
+
+		// The answers come in order: the first message shown is the wrong code's.
+		string refused = ValtaNix.NTextManager.Instance.GetText( "System", 417 );
+		Assert.NotEmpty( refused );
+		UILabel shown = null;
+		Run( () => ( shown = SystemMessageLabel() ) != null && shown.text.Length > 0 );
+		Assert.Equal( refused, shown.text );
+	}
+
+	static UILabel SystemMessageLabel()
+	{
+		SystemMessageDlg dlg = UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" );
+		return ( dlg == null ) ? null : NkUtil.GetChild( dlg.UIObject.transform, "Label_SystemMessage1" ).GetComponent<UILabel>();
+	}
 }
