@@ -2,8 +2,9 @@
 // A text file loads as a TextAsset; a prefab that is not on disk loads as a blank placeholder
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
-// line, indented by tabs under its parent; "NAME -> TARGET.Method" gives NAME a click route to
-// TARGET, another object of the prefab (ClickRoute). A path matches its file in any case, as in Unity.
+// line, indented by tabs under its parent, followed (tab-separated) by the components it carries
+// where the code asks for more than one of a kind; "NAME -> TARGET.Method" gives NAME a click route
+// to TARGET, another object of the prefab (ClickRoute). A path matches its file in any case, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,21 +76,25 @@ namespace UnityEngine
 			foreach (string line in lines)
 			{
 				string[] route = line.TrimStart('\t').Split(new[] { " -> " }, StringSplitOptions.None);
-				string child = route[0];
+				string[] child = route[0].Split('\t');
 				int depth = line.Length - line.TrimStart('\t').Length;
-				if (child.Length == 0 || depth >= parents.Count)
+				if (child[0].Length == 0 || depth >= parents.Count)
 				{
 					continue;
 				}
-				GameObject go = new GameObject(child);
+				GameObject go = new GameObject(child[0]);
 				go.IsPlaceholder = true;
 				EngineLoop.MakeAsset(go);
+				for (int i = 1; i < child.Length; i++)
+				{
+					go.AddComponent(child[i]);
+				}
 				go.transform.SetParent(parents[depth], false);
 				parents.RemoveRange(depth + 1, parents.Count - depth - 1);
 				parents.Add(go.transform);
 				if (route.Length > 1)
 				{
-					routes.Add(route);
+					routes.Add(new[] { child[0], route[1] });
 				}
 			}
 			foreach (string[] route in routes)
