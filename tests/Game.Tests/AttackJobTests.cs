@@ -117,7 +117,7 @@ public class AttackJobTests : IDisposable
 	[Fact]
 	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
 	{
-		LoginJobTests.Start("1111", 400);
+		LoginJobTests.FirstStart("tester", "1111");
 		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
 		Tap(market.baseGO.transform.position);
 		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);

@@ -10,19 +10,17 @@ using Xunit;
 [Collection( "Stages" )]
 public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 {
-	/// <summary> One login for the class's tests; the login test's cleanup after them, with a new installation help. </summary>
+	/// <summary> One login for the class's tests; the login test's cleanup after them. </summary>
 	public class Territory : IDisposable
 	{
 		public Territory()
 		{
-			LoginJobTests.Start( "tester", "1111", 400 );
+			LoginJobTests.FirstStart( "tester", "1111" );
 		}
 
 		public void Dispose()
 		{
 			new LoginJobTests().Dispose();
-			// The installation help, which runs once a process, made anew.
-			typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
 		}
 	}
 
@@ -84,5 +82,24 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	{
 		SystemMessageDlg dlg = UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" );
 		return ( dlg == null ) ? null : NkUtil.GetChild( dlg.UIObject.transform, "Label_SystemMessage1" ).GetComponent<UILabel>();
+	}
+
+	/// <summary> The main screen's mail button, the receive tab: the stand-in's mail is listed and its claim button takes its swordmen. </summary>
+	[Fact]
+	public void TheMailListShowsAMailAndTakingItsAttachmentAddsIt()
+	{
+		Press( Main, "Button_Mail" );
+		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
+		Press( mail, "01.Checkbox_receive" );
+		ScrollGrid.CustomGrid grid = NkUtil.GetChild( mail.UIObject.transform, "MailListgrid" ).GetComponent<ScrollGrid.CustomGrid>();
+		Run( () => grid._dataManager._TotalDataCount == 1 );
+		Transform row = NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_0" ), "btnReceiveMail" );
+		Assert.True( row.gameObject.activeSelf );
+		int swordmen = NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN );
+
+		NkUtil.GetChild( row, "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" );
+		// The answer carries the swordmen's new total.
+		Run( () => NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN ) == 11 );
+		Assert.True( swordmen < 11 );
 	}
 }
