@@ -102,4 +102,62 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Run( () => NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN ) == 11 );
 		Assert.True( swordmen < 11 );
 	}
+
+	/// <summary> The main screen's protection reward button: the stand-in's ten cash come into the player's cash. </summary>
+	[Fact]
+	public void TheProtectionRewardIsClaimedIntoTheCash()
+	{
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		Press( Main, "Button_GiveJade" );
+		Run( () => NrTSingleton<CUser>.Instance.Cash == cash + 10 );
+		Assert.Equal( 10, NrTSingleton<CUser>.Instance.ProtectReceivedCash );
+	}
+
+	/// <summary> The main screen's board button, its write button and the write box's confirm: the post goes to the
+	/// stand-in, whose acceptance closes the box and lists the board again (the stand-in's post). </summary>
+	[Fact]
+	public void ABoardPostIsWrittenAndTheBoardListedAgain()
+	{
+		Press( Main, "Button_Board" );
+		BoardDlg board = UIFormManager.Instance.FindUIForm<BoardDlg>( "Board_New" );
+		Run( () => NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ) != null );
+		NrTSingleton<CStoryChat>.Instance.ClearAll();
+		Press( board, "Button_Write" );
+		BoardWriteDlg write = UIFormManager.Instance.FindUIForm<BoardWriteDlg>( "Board_Write_New" );
+		NkUtil.GetChild( write.UIObject.transform, "Input_Content" ).GetComponent<UIInput>().value = "Hello, neighbours.";
+		Press( write, "Button_Confirm" );
+
+		Run( () => !write.Visible && NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ) != null );
+		Assert.Equal( "Good harvest this week.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ).ChatMsg );
+	}
+
+	/// <summary> The nickname box (as CTerritory.NickNameInput opens it for a new player) and its OK: the stand-in's
+	/// answer gives the player the name. </summary>
+	[Fact]
+	public void ANicknameIsSetFromTheNicknameBox()
+	{
+		CharacterNameInsertDlg box = UIFormManager.Instance.OpenUIForm<CharacterNameInsertDlg>( "CharacterNameInsert_New2" );
+		box.SetType( CharacterNameInsertDlg.eType.NickName );
+		NkUtil.GetChild( box.UIObject.transform, "InputText" ).GetComponent<CustomUIInput>().value = "Wanderer";
+		Press( box, "Button_OK" );
+
+		Run( () => NrTSingleton<CUser>.Instance.CharName == "Wanderer" );
+		Assert.False( box.Visible );
+	}
+
+	/// <summary> The attendance book (as the nickname's answer opens it) and the first day's button: the stand-in's
+	/// answer counts the day and marks today's reward taken. </summary>
+	[Fact]
+	public void TodaysAttendanceIsClaimedFromTheAttendanceBook()
+	{
+		NrTSingleton<CUser>.Instance.Attandence_Reward_Count = 0;
+		NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete = false;
+		AttendanceDlg book = UIFormManager.Instance.GetUIForm<AttendanceDlg>( AttendanceDlg.PREFABNAME, "UI Root (2D)" );
+		book.Open();
+		NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day1" ), "Button_Ok" ).gameObject.SendMessage( "OnClick" );
+
+		Run( () => NrTSingleton<CUser>.Instance.Attandence_Reward_Count == 1 );
+		Assert.True( NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete );
+		Assert.False( NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day2" ), "Button_Ok" ).GetComponent<UIButtonEx>().enabled );
+	}
 }
