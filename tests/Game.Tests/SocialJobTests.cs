@@ -10,19 +10,17 @@ using Xunit;
 [Collection( "Stages" )]
 public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 {
-	/// <summary> One login for the class's tests; the login test's cleanup after them, with a new installation help. </summary>
+	/// <summary> One login for the class's tests; the login test's cleanup after them. </summary>
 	public class Territory : IDisposable
 	{
 		public Territory()
 		{
-			LoginJobTests.Start( "tester", "1111", 400 );
+			LoginJobTests.FirstStart( "tester", "1111" );
 		}
 
 		public void Dispose()
 		{
 			new LoginJobTests().Dispose();
-			// The installation help, which runs once a process, made anew.
-			typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
 		}
 	}
 
@@ -58,5 +56,108 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		ScrollGrid.CustomGrid grid = NkUtil.GetChild( chat.UIObject.transform, "ChatGrid" ).GetComponent<ScrollGrid.CustomGrid>();
 		Run( () => grid._dataManager._TotalDataCount == 1 );
 		Assert.Equal( "hello", TKString.NEWString( ( (ChatManager.tChatInfo)grid._dataManager._TotalDataList[0] ).szMsg ) );
+	}
+
+	/// <summary> The menu's coupon button: a right code is taken without a word, a wrong one refused with its message. </summary>
+	[Fact]
+	public void ACouponIsClaimedFromTheMenuAndAWrongOneIsRefusedWithItsMessage()
+	{
+		// As the menu's Button_Coupon does (SubMainDlg.OnClickCoupon): the menu opens over uilevel.txt's SUB entries.
+		CouponInputDlg coupon = UIFormManager.Instance.OpenUIForm<CouponInputDlg>( "couponinput" );
+		NkUtil.GetChild( coupon.UIObject.transform, "InputText1" ).GetComponent<UIInput>().value = "WELCOME";
+		Press( coupon, "Button_Yes" );
+		coupon.Open();
+		NkUtil.GetChild( coupon.UIObject.transform, "InputText1" ).GetComponent<UIInput>().value = "WRONG";
+		Press( coupon, "Button_Yes" );
+
+		// The answers come in order: the first message shown is the wrong code's.
+		string refused = ValtaNix.NTextManager.Instance.GetText( "System", 417 );
+		Assert.NotEmpty( refused );
+		UILabel shown = null;
+		Run( () => ( shown = SystemMessageLabel() ) != null && shown.text.Length > 0 );
+		Assert.Equal( refused, shown.text );
+	}
+
+	static UILabel SystemMessageLabel()
+	{
+		SystemMessageDlg dlg = UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" );
+		return ( dlg == null ) ? null : NkUtil.GetChild( dlg.UIObject.transform, "Label_SystemMessage1" ).GetComponent<UILabel>();
+	}
+
+	/// <summary> The main screen's mail button, the receive tab: the stand-in's mail is listed and its claim button takes its swordmen. </summary>
+	[Fact]
+	public void TheMailListShowsAMailAndTakingItsAttachmentAddsIt()
+	{
+		Press( Main, "Button_Mail" );
+		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
+		Press( mail, "01.Checkbox_receive" );
+		ScrollGrid.CustomGrid grid = NkUtil.GetChild( mail.UIObject.transform, "MailListgrid" ).GetComponent<ScrollGrid.CustomGrid>();
+		Run( () => grid._dataManager._TotalDataCount == 1 );
+		Transform row = NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_0" ), "btnReceiveMail" );
+		Assert.True( row.gameObject.activeSelf );
+		int swordmen = NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN );
+
+		NkUtil.GetChild( row, "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" );
+		// The answer carries the swordmen's new total.
+		Run( () => NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN ) == 11 );
+		Assert.True( swordmen < 11 );
+	}
+
+	/// <summary> The main screen's protection reward button: the stand-in's ten cash come into the player's cash. </summary>
+	[Fact]
+	public void TheProtectionRewardIsClaimedIntoTheCash()
+	{
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		Press( Main, "Button_GiveJade" );
+		Run( () => NrTSingleton<CUser>.Instance.Cash == cash + 10 );
+		Assert.Equal( 10, NrTSingleton<CUser>.Instance.ProtectReceivedCash );
+	}
+
+	/// <summary> The main screen's board button, its write button and the write box's confirm: the post goes to the
+	/// stand-in, whose acceptance closes the box and lists the board again (the stand-in's post). </summary>
+	[Fact]
+	public void ABoardPostIsWrittenAndTheBoardListedAgain()
+	{
+		Press( Main, "Button_Board" );
+		BoardDlg board = UIFormManager.Instance.FindUIForm<BoardDlg>( "Board_New" );
+		Run( () => NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ) != null );
+		NrTSingleton<CStoryChat>.Instance.ClearAll();
+		Press( board, "Button_Write" );
+		BoardWriteDlg write = UIFormManager.Instance.FindUIForm<BoardWriteDlg>( "Board_Write_New" );
+		NkUtil.GetChild( write.UIObject.transform, "Input_Content" ).GetComponent<UIInput>().value = "Hello, neighbours.";
+		Press( write, "Button_Confirm" );
+
+		Run( () => !write.Visible && NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ) != null );
+		Assert.Equal( "Good harvest this week.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ).ChatMsg );
+	}
+
+	/// <summary> The nickname box (as CTerritory.NickNameInput opens it for a new player) and its OK: the stand-in's
+	/// answer gives the player the name. </summary>
+	[Fact]
+	public void ANicknameIsSetFromTheNicknameBox()
+	{
+		CharacterNameInsertDlg box = UIFormManager.Instance.OpenUIForm<CharacterNameInsertDlg>( "CharacterNameInsert_New2" );
+		box.SetType( CharacterNameInsertDlg.eType.NickName );
+		NkUtil.GetChild( box.UIObject.transform, "InputText" ).GetComponent<CustomUIInput>().value = "Wanderer";
+		Press( box, "Button_OK" );
+
+		Run( () => NrTSingleton<CUser>.Instance.CharName == "Wanderer" );
+		Assert.False( box.Visible );
+	}
+
+	/// <summary> The attendance book (as the nickname's answer opens it) and the first day's button: the stand-in's
+	/// answer counts the day and marks today's reward taken. </summary>
+	[Fact]
+	public void TodaysAttendanceIsClaimedFromTheAttendanceBook()
+	{
+		NrTSingleton<CUser>.Instance.Attandence_Reward_Count = 0;
+		NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete = false;
+		AttendanceDlg book = UIFormManager.Instance.GetUIForm<AttendanceDlg>( AttendanceDlg.PREFABNAME, "UI Root (2D)" );
+		book.Open();
+		NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day1" ), "Button_Ok" ).gameObject.SendMessage( "OnClick" );
+
+		Run( () => NrTSingleton<CUser>.Instance.Attandence_Reward_Count == 1 );
+		Assert.True( NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete );
+		Assert.False( NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day2" ), "Button_Ok" ).GetComponent<UIButtonEx>().enabled );
 	}
 }
