@@ -149,8 +149,8 @@ public class AttackJobTests : IDisposable
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
 		NrTSingleton<CTerritory>.Instance.SetRice(299, null, false);
 
-		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
-
+		TerritoryTrainTests.LoadTexts();
+		Assert.Equal("Not enough rice to search for an enemy.", TerritoryTrainTests.SystemMessage(() => GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator")));
 		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
 	}

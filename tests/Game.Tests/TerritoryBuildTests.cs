@@ -64,6 +64,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryBuildTests.Session>
 	private static void Start()
 	{
 		Assert.Equal( 0, Program.Main( new[] { "--frames", "3", "--data", Path.Combine( Path.GetTempPath(), "build-test-data" ) } ) );
+		TerritoryTrainTests.LoadTexts();
 		string ndt = Path.Combine( EngineLoop.ResourcesPath, "ndt" );
 		foreach ( NrBuildingInfoType type in new[] { NrBuildingInfoType.RTS, NrBuildingInfoType.SIEGE } )
 		{
@@ -156,13 +157,16 @@ public class TerritoryBuildTests : IClassFixture<TerritoryBuildTests.Session>
 		int buildings = NrTSingleton<CTerritory>.Instance.GetBuildingList().Count;
 
 		// More rice than the warehouse holds: the storage message, and the building is taken back.
-		Place( 13, 20, 20 );
+		Assert.Equal( "The warehouse cannot hold that much rice. Upgrade the warehouse first.", TerritoryTrainTests.SystemMessage( () => Place( 13, 20, 20 ) ) );
 		Assert.True( UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" ).Visible );
 		Assert.Null( NrTSingleton<CTerritory>.Instance.GetTempBuildling() );
 
 		// The last free worker taken: finishing the cheapest work for cash is offered instead.
 		Place( 10, 20, 20 );
 		Place( 10, 25, 25 );
+		CashNoticeDlg finish = UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" );
+		Assert.Equal( "No worker is free. Finish the quickest work now with jade?", finish.GetControl<UILabel>( "Label_Contents" ).text );
+		Assert.Matches( "^[0-9,]+ jade$", finish.GetControl<UILabel>( "Label_Cost" ).text );
 		Assert.True( UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" ).Visible );
 		Assert.NotNull( NrTSingleton<CTerritory>.Instance.GetTempBuildling() );
 		Assert.Equal( buildings + 1, NrTSingleton<CTerritory>.Instance.GetBuildingList().Count );

@@ -55,6 +55,7 @@ public class TerritoryTrainTests : System.IDisposable
 		if ( loaded )
 			return;
 		loaded = true;
+		LoadTexts();
 		NrTSingleton<TableBuildingInfo>.Instance.useInfoType = NrBuildingInfoType.RTS;
 		NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "pvpbuildinginfo.txt" ), NrTSingleton<TableBuildingInfo>.Instance, () => new NrBuildingInfo(), false );
 		NrTSingleton<TableUnitInfo>.Instance.useInfoType = NrUnitInfoType.RTS;
@@ -73,6 +74,25 @@ public class TerritoryTrainTests : System.IDisposable
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "prefabcontrol.txt" ), NrTSingleton<TablePrefabControl>.Instance, () => new NrPrefabControlInfo(), false );
 		if ( NrTSingleton<TableGroundInfo>.Instance.Get( 1 ) == null )
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "groundinfo.txt" ), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo(), false );
+	}
+
+	/// <summary> The text groups that the patch's table load reads (DataLoadLoop), from Resources. </summary>
+	internal static void LoadTexts()
+	{
+		foreach ( string group in new[] { "System", "Interface" } )
+			TableTextLoader.LoadFromResource( group, "text_" + group.ToLower(), TableTextLoader.TEXT_FOLDER );
+	}
+
+	/// <summary> The system message that the press shows: on a new message dialog, whose first update shows it. </summary>
+	internal static string SystemMessage( System.Action press )
+	{
+		SystemMessageDlg shown = UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" );
+		if ( shown != null )
+			shown.Delete();
+		press();
+		shown = UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" );
+		shown.Update();
+		return shown.GetControl<UILabel>( "Label_SystemMessage1" ).text;
 	}
 
 	/// <summary> A territory of a palace, a barracks, a farm, a camp and a rice store, as GS_TERRITORYINFO_NFY and GS_ALL_OBJLIST_NFY bring it. </summary>
@@ -193,7 +213,8 @@ public class TerritoryTrainTests : System.IDisposable
 		Connect();
 		NrTSingleton<CTerritory>.Instance.SetRice( 10 );
 		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L );
-		MakeUnitDlg dialog = TapSwordmanInTraining( barracks );
+		MakeUnitDlg dialog = null;
+		Assert.Equal( "Not enough rice to train this unit.", SystemMessage( () => dialog = TapSwordmanInTraining( barracks ) ) );
 
 		// A tap that passes pauses the barracks' training first (GS_UNIT_TRAINING_STOP_REQ, answered at once).
 		RunUntil( () => barracks.getUnitTrainingWorker().isStopped() );
@@ -202,6 +223,18 @@ public class TerritoryTrainTests : System.IDisposable
 		Assert.True( UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" ).Visible );
 		Assert.False( barracks.getUnitTrainingWorker().isStopped() );
 		Assert.Equal( 10, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void ATapWithTheCampsFullShowsItsOwnMessageAndStartsNoTraining()
+	{
+		EnterTerritory();
+		NrTSingleton<CTerritory>.Instance.AddUnit( 1004, (int)NrTSingleton<CTerritory>.Instance.GetMaxSoldier( GameDef.eSOLIDER_TYPE.NORMAL ) );
+		MakeUnitDlg dialog = null;
+
+		Assert.Equal( "All camps are full. Build or upgrade a camp to train more units.", SystemMessage( () => dialog = TapSwordmanInTraining( NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ) ) ) );
+		dialog.Close();
+		Assert.Equal( 0, NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).getUnitTrainingWorker().getTrainingUnitKindNum() );
 	}
 
 	[Fact]

@@ -9,12 +9,12 @@ using WelmeVel.Framework.ActiveState;
 using Xunit;
 
 /// <summary>
-/// The auth server's answers to a logged-in player (the stand-in's guest account, logged in once
-/// for these tests): the web pages' keys, the region school, the push token, and the guest's
-/// switch to an account.
+/// A logged-in player's jobs (the stand-in's guest account, a new player, logged in once for
+/// these tests): the auth server's answers (the web pages' keys, the region school, the push
+/// token, the guest's switch to an account) and the PvP modes' locks.
 /// </summary>
 [Collection( "Stages" )]
-public class AuthAnswersTests : IClassFixture<AuthAnswersTests.Session>
+public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 {
 	public class Session : IDisposable
 	{
@@ -110,6 +110,20 @@ public class AuthAnswersTests : IClassFixture<AuthAnswersTests.Session>
 		LoginJobTests.FirstStart( "player-g", "player-g" );
 		Assert.Equal( "10002", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	/// <summary>
+	/// The PvP main screen's ranking and free battle cards, locked for a new player (the game
+	/// server set neither's action flag), refuse the press with their messages.
+	/// </summary>
+	[Fact]
+	public void TheLockedRankingAndFreeBattlesRefuseThePressWithTheirMessages()
+	{
+		PVP_MainUIDlg main = UIFormManager.Instance.OpenUIForm<PVP_MainUIDlg>( "PVP_MainUI6", TsLoadRequest.LoadType.None );
+
+		Assert.Equal( "Ranking battle is not open yet.", TerritoryTrainTests.SystemMessage( () => main.GetControl<UIButtonEx>( "PVP_MainUI_SelectRanking" ).SendMessage( "OnClick" ) ) );
+		Assert.Equal( "Free battle is not open yet.", TerritoryTrainTests.SystemMessage( () => main.GetControl<UIButtonEx>( "PVP_MainUI_SelectFree" ).SendMessage( "OnClick" ) ) );
+		main.Close();
 	}
 
 	static void ChangeLogin( ActiveStateQueue states, string id )
