@@ -16,10 +16,12 @@ public class LoginJobTests : IDisposable
 {
 	/// <summary>
 	/// The stages' other tests start without this login's connection, preload, territory and tables
-	/// (each table singleton made anew on next use, as in a new process), and it without theirs.
+	/// (each table singleton made anew on next use, as in a new process, with the installation
+	/// help that runs once a process), and it without theirs.
 	/// </summary>
 	public void Dispose()
 	{
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		// The logged-in game's auto relogin would take the closed link for a lost one.
 		NrTSingleton<CAutoRelogin>.Instance.SetActivity( false );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
@@ -35,8 +37,15 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
+	/// <summary>
+	/// A first start as in a new process: the other tests' tables gone, and the installation help,
+	/// which runs once a process, made anew.
+	/// </summary>
 	internal static void Start( string id, string password, int frames )
 	{
+		MonoPatch.patch_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		new LoginJobTests().Dispose();
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
@@ -48,15 +57,10 @@ public class LoginJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A first start as in a new process: the other tests' tables gone, the patch to do, and the
-	/// installation help, which runs once a process, made anew.
+	/// A first start with the patch to do, given the frames the patch and the login take.
 	/// </summary>
 	internal static void FirstStart( string id, string password )
 	{
-		MonoPatch.patch_completed = false;
-		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
-		new LoginJobTests().Dispose();
-		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		Start( id, password, 400 );
 	}
 
@@ -75,6 +79,9 @@ public class LoginJobTests : IDisposable
 
 		Assert.True( MonoPatch.patch_completed );
 		Assert.Equal( "10001", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
+		// The installation help played as a guest and gave the logged-in user back.
+		Assert.Equal( 10001L, NrTSingleton<CUser>.Instance.UID );
+		Assert.Equal( "tester", NrTSingleton<CUser>.Instance.CharName );
 		Assert.True( NrTSingleton<CTerritory>.Instance.AllDataReceived );
 		Assert.Equal( 15, NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).kind );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
@@ -109,11 +116,10 @@ public class LoginJobTests : IDisposable
 		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
 		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
 		Assert.True( UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME ).Visible );
-		// The game server's quest states end the new player's tutorial (its two quests done); then the main
+		// The game server's quest states after the login ended the tutorial (its two quests done); the main
 		// screen's attack button opens the attack choice and the main menu's search the quest map, over the
 		// siege quest line (newquest/001).
-		PROTOCOL.COMMON.QUEST_INFO[] tutorial = { new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new PROTOCOL.COMMON.QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
-		TerritoryTrainTests.Receive( PROTOCOL.GAME.ID.ePACKET_ID.GS_QUEST_INFO_NFY, new PROTOCOL.GAME.GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1] );
+		Assert.True( NrTSingleton<QuestManager>.Instance.IsComplete( 0, 0, 1 ) );
 		NkUtil.GetChild( main.UIObject.transform, "Button_Attack" ).gameObject.SendMessage( "OnClick" );
 		Assert.Equal( "The first siege", UIFormManager.Instance.FindUIForm<SelectAttackDlg>( "SelectAttack4" ).GetControl<UILabel>( "Label_ChapterTitle" ).text );
 		UIButtonEx search = new GameObject( "Button_Search" ).AddComponent<UIButtonEx>();
@@ -122,15 +128,28 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( "<The first siege>", UIFormManager.Instance.FindUIForm<QuestSelectDlg>( "QuestSelect_New7" ).GetControl<UILabel>( "Label_QuestName" ).text );
 	}
 
+	/// <summary>
+	/// A refused password shows the login's failure box and opens the id/password window again;
+	/// the player types the right one there and enters the territory.
+	/// </summary>
 	[Fact]
-	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheLoginPanelWaitsAgain()
+	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheRightOneThenEntersTheTerritory()
 	{
 		Start( "tester", "wrong", 60 );
 
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );
 		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
-		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).Visible );
 		Assert.Equal( string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetAuthKey() );
+		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).GetControl<UIInput>( "InputPW" ).gameObject.activeInHierarchy );
+
+		LoginUser user = new LoginUser { Id = "tester", Password = "1111" };
+		for ( int frame = 0; frame < 1000 && Scene.CurScene != Scene.Type.TERRITORY; frame++ )
+		{
+			EngineLoop.Step();
+			user.Tap();
+			System.Threading.Thread.Sleep( 5 );
+		}
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 }
