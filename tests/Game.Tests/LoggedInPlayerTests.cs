@@ -103,9 +103,7 @@ public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 		Assert.Equal( eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY, NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() );
 		Assert.IsType<LoginProcess>( states.Dequeue() );
 
-		ChangeLogin( states, "tester" );
-		EngineLoop.Step();
-		Assert.Equal( "LoginInfo Change Failed !!!!!", UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" ).GetControl<UILabel>( "Label_SystemMessage1" ).text );
+		Assert.Equal( "LoginInfo Change Failed !!!!!", TerritoryTrainTests.SystemMessage( () => ChangeLogin( states, "tester" ) ) );
 
 		LoginJobTests.FirstStart( "player-g", "player-g" );
 		Assert.Equal( "10002", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
