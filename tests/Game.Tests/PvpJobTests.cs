@@ -30,7 +30,7 @@ public class PvpJobTests : IDisposable
 		// The tables come with the patch, as on a first start, with its installation help.
 		MonoPatch.patch_completed = false;
 		new PvpJobTests().Dispose();
-		LoginJobTests.Start( "1111", 400 );
+		LoginJobTests.Start( "tester", "1111", 400 );
 		return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 	}
 
