@@ -32,11 +32,12 @@ public class LoginJobTests : IDisposable
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 		// The installation help runs once a process.
 		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
+		// Every singleton of the game (the tables among them) made anew on next use.
+		foreach ( Type type in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{
-			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
+			if ( type.IsClass && !type.ContainsGenericParameters )
 			{
-				typeof( NrTSingleton<> ).MakeGenericType( table ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+				typeof( NrTSingleton<> ).MakeGenericType( type ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 			}
 		}
 	}

@@ -10,6 +10,8 @@ public class PlayerTests
 	public void StartedAsTheReadmeStartsItTheProgramEntersLoginStage()
 	{
 		string data = Path.Combine( Path.GetTempPath(), "player-test-data" );
+		// As in a new process: an earlier test's game gone.
+		new LoginJobTests().Dispose();
 
 		Assert.Equal( 0, Program.Main( new[] { "--frames", "3", "--data", data, "--server", StandInServers.RootUrl } ) );
 
