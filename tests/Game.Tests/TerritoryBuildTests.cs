@@ -3,7 +3,7 @@ using Xunit;
 
 /// <summary>
 /// Building in the territory from the controls a person presses, after the login as the Player does
-/// it, against the game stand-in's territory (gamedata.txt): a palace, a farm, a warehouse, a lumber
+/// it, against the game stand-in's territory (gamedata.txt): a palace, two farms (one under construction), a warehouse, a lumber
 /// depot, a market, a barracks and a camp.
 /// </summary>
 [Collection( "Stages" )]
@@ -35,5 +35,69 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.True( barracks.IsBuilding() );
 		Assert.InRange( barracks.GetCompleteTime() - PublicMethod.time(), 59, 60 );
 		Assert.Equal( rice - 300, Territory.GetRice() );
+	}
+
+	/// <summary> The building chosen on the map and a button of its menu pressed. </summary>
+	static SelectBuildingDlg PressInMenu( long idx, string button )
+	{
+		TBuildingObj building = Territory.GetBuilding( idx ).buildingObj;
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( building );
+		building.Select();
+		SelectBuildingDlg menu = UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" );
+		NkUtil.GetChild( NkUtil.GetChild( menu.UIObject.transform, button ), "Sprite_BtnFrame" ).gameObject.SendMessage( "OnClick" );
+		TerritoryMenuJobTests.Frames( 30 );
+		return menu;
+	}
+
+	[Fact]
+	public void TheUpgradeButtonStartsTheBuildingsExtensionAndTakesItsCost()
+	{
+		int rice = Territory.GetRice();
+		PressInMenu( 2L, "Btn_Extend" );
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
+
+		CTerritoryBuilding warehouse = Territory.GetBuilding( 2L );
+		Assert.Equal( CTerritoryBuilding.Status.EXTENDING, warehouse.status );
+		Assert.Equal( rice - 600, Territory.GetRice() );
+	}
+
+	[Fact]
+	public void ADraggedBuildingMovesWhereTheServerAnswersAndADropOnTheStandingPalaceIsRefused()
+	{
+		TBuildingObj depot = Territory.GetBuilding( 3L ).buildingObj;
+		TerritoryMenuJobTests.Drag( depot, new Vector3( 30.5f, 0f, 30.5f ) );
+		TerritoryMenuJobTests.Frames( 20 );
+		MapCell cell = Territory.GetBuilding( 3L ).cell;
+		Assert.Equal( new[] { 9, 0 }, new[] { cell.X, cell.Y } );
+
+		TerritoryMenuJobTests.Drag( depot, new Vector3( 6.5f, 0f, 12.5f ) );
+		TerritoryMenuJobTests.Frames( 20 );
+		cell = Territory.GetBuilding( 3L ).cell;
+		Assert.Equal( new[] { 5, 11 }, new[] { cell.X, cell.Y } );
+	}
+
+	[Fact]
+	public void TheFarmsCollectButtonAsksTheServerAndTakesItsRiceTotal()
+	{
+		int rice = Territory.GetRice();
+		PressInMenu( 9L, "Btn_CollectCoin" );
+
+		Assert.Equal( rice + 60, Territory.GetRice() );
+	}
+
+	[Fact]
+	public void TheBarracksMenuTrainsThePressedUnitAndTheServersAnswerTakesItsCost()
+	{
+		int rice = Territory.GetRice();
+		CTerritoryBuilding barracks = Territory.GetBuilding( 7L );
+		PressInMenu( 7L, "Btn_ProduceUnit" );
+		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
+		GameObject swordman = NkUtil.GetChild( dialog.UIObject.transform, "MakeUnitButton_New01" ).gameObject;
+		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnPressMake", swordman );
+		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnReleaseMake", swordman );
+		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
+
+		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
+		Assert.Equal( rice - 20, Territory.GetRice() );
 	}
 }

@@ -53,7 +53,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> Yes on the message box that stands, as the player taps it. </summary>
-	static void Yes()
+	internal static void Yes()
 	{
 		foreach ( UIForm box in UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() )
 		{

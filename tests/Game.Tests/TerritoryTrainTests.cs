@@ -171,22 +171,6 @@ public class TerritoryTrainTests : System.IDisposable
 	}
 
 	[Fact]
-	public void TrainingFromTheBarracksMenuSendsThePressedUnitAndTheServersAnswerQueuesIt()
-	{
-		EnterTerritory();
-		Connect();
-		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L );
-		MakeUnitDlg dialog = TapSwordmanInTraining( barracks );
-
-		dialog.GetControl<UIButton>( "Button_Start" ).SendMessage( "OnClick" );
-		RunUntil( () => barracks.getUnitTrainingWorker().getTrainingUnitKindNum() > 0 );
-		dialog.Close();
-
-		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
-		Assert.Equal( 980, NrTSingleton<CTerritory>.Instance.GetRice() );
-	}
-
-	[Fact]
 	public void ATapWithTooLittleRiceShowsItsOwnMessageAndSendsNothing()
 	{
 		EnterTerritory();
@@ -202,22 +186,6 @@ public class TerritoryTrainTests : System.IDisposable
 		Assert.True( UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" ).Visible );
 		Assert.False( barracks.getUnitTrainingWorker().isStopped() );
 		Assert.Equal( 10, NrTSingleton<CTerritory>.Instance.GetRice() );
-	}
-
-	[Fact]
-	public void CollectingAFarmFromItsMenuAsksTheServerAndTakesItsRiceTotal()
-	{
-		EnterTerritory();
-		Connect();
-		UIEvents();
-		CTerritoryBuilding farm = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L );
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( farm.buildingObj );
-		SelectBuildingDlg menu = UIFormManager.Instance.OpenUIForm<SelectBuildingDlg>( "SelectBuilding", TsLoadRequest.LoadType.None );
-
-		menu.OnClickCollect();
-		RunUntil( () => NrTSingleton<CTerritory>.Instance.GetRice() != 1000 );
-
-		Assert.Equal( 1060, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 
 	static int[] Slots( params int[] values )
