@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The main camera's part that touches the battle's units and map objects: it follows a unit,
 /// picks the object under the input point, selects units as a group and drops the
-/// player's units into the battle.
+/// player's units into the battle (the unit chosen, where the player taps).
 /// </summary>
 public partial class MainCameraController
 {
@@ -74,6 +74,45 @@ public partial class MainCameraController
 	public void RtsUnitSelect( List<Simulator.BattleUnit> unitList )
 	{
 		GroupSelect( unitList );
+	}
+
+	/// <summary>
+	/// A tap in a battle drops the unit kind chosen on the unit bar at the ground point tapped, when
+	/// the viewer says one of that kind may be deployed; the simulator takes the drop two frames on.
+	/// </summary>
+	private void TapDropUnit()
+	{
+		int kind = BattleRoomViewer.SelectedUnitKind;
+		GameDef.eReserveUnitType eType = BattleRoomViewer.GetSelectReserveUnitType();
+		Vector3 kPos;
+		if ( kind < 0 || BattleRoomViewer.Instance == null || SimBattleStage.simulator == null || PickTerrain( GetInputPoint(), out kPos ) == false || BattleRoomViewer.Instance.CanDeployReserveUnit( eType, kind ) == false )
+		{
+			return;
+		}
+		SimBattleStage.simulator.EnqueSyncMessage( new Simulator.SimMsgDrop( SimBattleStage.simulator.curSimFrame + 2, NrTSingleton<CUser>.Instance.UID, (int)eType, kind, NrTSingleton<CTerritory>.Instance.GetUnitLevel( kind ), kPos.x, kPos.z, false ) );
+	}
+
+	/// <summary>
+	/// The move orders kept while the selected units moved together go to the server as group
+	/// orders (GS_PVP_GENERAL_TARGETING2_REQ, ten a packet, empty places -1), as
+	/// GlobalFunc.SendTargetingUnit sends a group; each unit gave its own order to a solo simulator.
+	/// </summary>
+	private void SendMultiMoveReserved()
+	{
+		for ( int index = 0; index < m_MultiMoveReserved.Count; index += 10 )
+		{
+			PROTOCOL.GAME.GS_PVP_GENERAL_TARGETING2_REQ cPacket = new PROTOCOL.GAME.GS_PVP_GENERAL_TARGETING2_REQ();
+			cPacket.i32RoomID = SimBattleStage.battleRoom.RoomID;
+			cPacket.i32SoloClientFrame = SimBattleStage.simulator.curSimFrame + 2;
+			for ( int i = 0; i < 10; i++ )
+			{
+				bool bKept = index + i < m_MultiMoveReserved.Count;
+				MultiMoveReserved kReserved = bKept ? m_MultiMoveReserved[index + i] : new MultiMoveReserved { ID = -1, TargetID = -1, X = -1f, Z = -1f };
+				cPacket.general_targeting[i] = new PROTOCOL.GAME.GENERAL_TARGET { i32UnitID = (int)kReserved.ID, i32SelUnitID = (int)kReserved.TargetID, x = kReserved.X, y = kReserved.Z };
+			}
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GENERAL_TARGETING2_REQ, cPacket );
+		}
+		m_MultiMoveReserved.Clear();
 	}
 
 	/// <summary>

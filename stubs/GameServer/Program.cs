@@ -7,7 +7,8 @@
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
 // class has an ePACKET_ID is a packet of its own; any other object (a record) follows the packet
 // before it in the same frame. A value "#NAME" counts the sections named NAME that follow, up to the
-// next packet (or, for a nested NAME, up to the next section less deep). A section "[.field]" is
+// next packet (or, for a nested NAME, up to the next section less deep); "=FIELD" is the value of
+// the request's field FIELD. A section "[.field]" is
 // a record nested in the object before it with one dot fewer: the next element of that object's
 // array field (a class field: the record itself); "[..field]" nests in that record, and so on.
 // Frames are the project's own (PacketHeader, RawSerializer).
@@ -208,6 +209,16 @@ static class Program
 		}
 	}
 
+	// A request's value as the data writes it: an enum by its number, a text by its characters.
+	private static string Text(object value)
+	{
+		if (value is Enum)
+		{
+			return ((Enum)value).ToString("D");
+		}
+		return (value is char[]) ? new string((char[])value).Split('\0')[0] : Convert.ToString(value);
+	}
+
 	private static int Depth(string name)
 	{
 		return name.Length - name.TrimStart('.').Length;
@@ -238,6 +249,10 @@ static class Program
 			if (value.StartsWith("#"))
 			{
 				value = Count(sections, index, value.Substring(1)).ToString();
+			}
+			else if (value.StartsWith("="))
+			{
+				value = Text(request.GetType().GetField(value.Substring(1)).GetValue(request));
 			}
 			else if (held.ContainsKey(value))
 			{
@@ -332,12 +347,12 @@ static class Program
 					object request = Activator.CreateInstance(FindClass(name));
 					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
 					// "[NAME field=value]" answers the request whose field has that value (an enum by
-					// its number) in place of the plain "[NAME]".
+					// its number, a text by its characters) in place of the plain "[NAME]".
 					foreach (FieldInfo field in request.GetType().GetFields())
 					{
 						object value = field.GetValue(request);
 						List<Section> special;
-						if (answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Name, (value is Enum) ? ((Enum)value).ToString("D") : value), out special))
+						if (answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Name, Text(value)), out special))
 						{
 							answer = special;
 						}

@@ -4,8 +4,9 @@
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
 // line, indented by tabs under its parent, followed (tab-separated) by the components it carries
 // where the code asks for more than one of a kind or the art sets a value ("UIButtonMessage
-// functionName=OnClickBuild target=UIEventBuildSelect": a field's value, a GameObject field's by
-// the scene object of that name); a line "." is the prefab's own root. A path matches its file in
+// functionName=OnClickBuild target=UIEventBuildSelect": a field's value, an enum's by its name, a GameObject field's by
+// the scene object of that name); a line "." is the prefab's own root; "NAME -> TARGET.Method" gives
+// NAME a click route to TARGET, another object of the prefab (ClickRoute). A path matches its file in
 // any case, as in Unity.
 using System;
 using System.Collections.Generic;
@@ -74,9 +75,11 @@ namespace UnityEngine
 		{
 			GameObject root = (GameObject)Placeholder(name, typeof(GameObject));
 			List<Transform> parents = new List<Transform> { root.transform };
+			List<string[]> routes = new List<string[]>();
 			foreach (string line in lines)
 			{
-				string[] child = line.TrimStart('\t').Split('\t');
+				string[] route = line.TrimStart('\t').Split(new[] { " -> " }, StringSplitOptions.None);
+				string[] child = route[0].Split('\t');
 				int depth = line.Length - line.TrimStart('\t').Length;
 				if (child[0].Length == 0 || depth >= parents.Count)
 				{
@@ -96,8 +99,32 @@ namespace UnityEngine
 				{
 					AddComponent(go, child[i].Split(' '));
 				}
+				if (route.Length > 1)
+				{
+					routes.Add(new[] { child[0], route[1] });
+				}
+			}
+			foreach (string[] route in routes)
+			{
+				ClickRoute click = Find(root.transform, route[0]).gameObject.AddComponent<ClickRoute>();
+				int dot = route[1].LastIndexOf('.');
+				click.target = Find(root.transform, route[1].Substring(0, dot)).gameObject;
+				click.method = route[1].Substring(dot + 1);
 			}
 			return root;
+		}
+
+		private static Transform Find(Transform parent, string name)
+		{
+			foreach (Transform child in parent.Children)
+			{
+				Transform found = (child.name == name) ? child : Find(child, name);
+				if (found != null)
+				{
+					return found;
+				}
+			}
+			return null;
 		}
 
 		private static void AddComponent(GameObject go, string[] settings)
@@ -107,7 +134,7 @@ namespace UnityEngine
 			{
 				string[] setting = settings[i].Split('=');
 				FieldInfo field = component.GetType().GetField(setting[0]);
-				field.SetValue(component, field.FieldType == typeof(GameObject) ? GameObject.Find(setting[1]) : Convert.ChangeType(setting[1], field.FieldType));
+				field.SetValue(component, field.FieldType == typeof(GameObject) ? GameObject.Find(setting[1]) : field.FieldType.IsEnum ? Enum.Parse(field.FieldType, setting[1]) : Convert.ChangeType(setting[1], field.FieldType));
 			}
 		}
 

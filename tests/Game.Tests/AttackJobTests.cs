@@ -22,12 +22,13 @@ using Xunit;
 public class AttackJobTests : IDisposable
 {
 	/// <summary>
-	/// The territory of the test's login and the bullets of its battle (gone with the engine's next
-	/// reset) are not left to the next test.
+	/// The test's login (its link, territory and tables), its conquest and the bullets of its battle
+	/// (gone with the engine's next reset) are not left to the next test.
 	/// </summary>
 	public void Dispose()
 	{
-		NrTSingleton<CTerritory>.Instance.Initialize();
+		new LoginJobTests().Dispose();
+		typeof(NrTSingleton<ConquestWorker>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		typeof(NrTSingleton<BulletViewManager>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
@@ -97,27 +98,119 @@ public class AttackJobTests : IDisposable
 		Assert.True(done);
 	}
 
-	[Fact]
-	public void AnAttackSetsUpTheSimulatorRunsTheBattleToItsEndAndOpensTheResultDialog()
+	/// <summary>
+	/// A finger's tap on the map at a world point, as the device reports it over two frames.
+	/// </summary>
+	internal static void Tap(Vector3 world)
 	{
-		Login();
+		Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint(world);
+		Input.Tap(new Vector2(screen.x, screen.y));
+		EngineLoop.Step();
+		EngineLoop.Step();
+	}
 
-		if (BaseNet_Game.GetInstance().GetSocket() == null)
-			Assert.True(BaseNet_Game.GetInstance().ConnectGameServer("127.0.0.1", StandInServers.GamePort));
-		Simulator.Simulator before = SimBattleStage.simulator;
-		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
-		Serve(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK);
-		Assert.True(Run(() => SimBattleStage.simulator != before && SimBattleStage.simulator.is1stSyncPassed, 600));
-		Assert.True(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").Visible);
+	/// <summary>
+	/// After the login (the server's quest states end the new player's tutorial), a tap on the map
+	/// selects the market; the main screen's attack button opens the attack choice, which first
+	/// plays its unlock (3.2 s).
+	/// </summary>
+	static SelectAttackDlg OpenTheAttackChoice()
+	{
+		LoginJobTests.FirstStart("tester", "1111");
+		// camp.txt has no row for the camp's drop limit yet (issue 15): the camp rows of the simulator's tests.
+		NDataGenericLoader.Load(Path.Combine(EngineLoop.ResourcesPath, "ndt", "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
+		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
+		Tap(market.baseGO.transform.position);
+		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
+		Run(() => false, 100);
+		return UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack4");
+	}
+
+	/// <summary>
+	/// The unit bar's slot (Unit01, Unit02: the kinds in their sort order) chosen, then taps on the
+	/// map at the cells named.
+	/// </summary>
+	static void Drop(string slot, params Vector3[] cells)
+	{
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
+		NkUtil.GetChild(bar, slot).gameObject.SendMessage("OnClick");
+		foreach (Vector3 cell in cells)
+			Tap(cell);
+	}
+
+	/// <summary>
+	/// As a person plays it: the attack choice's plunder search finds the
+	/// stand-in's target; the unit bar's swordmen and archers are dropped by taps on the map (one on
+	/// the enemy palace refused), the battle is won and the result's answer brings the rice it leaves.
+	/// </summary>
+	[Fact]
+	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
+	{
+		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
-		Assert.Equal(2, room.GetDefensePlayer().GetUnitList().Count);
+		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
+		Drop("Unit01", new Vector3(20.5f, 0f, 20.5f));
+		Run(() => false, 5);
+		Assert.Empty(player.GetUnitList());
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Drop("Unit02", new Vector3(8.5f, 0f, 10.5f), new Vector3(9.5f, 0f, 10.5f), new Vector3(10.5f, 0f, 10.5f));
+		Assert.True(Run(() => player.GetUnitList().Count == 6, 20));
+		Assert.Equal(3, player.GetDeployUnitCount(GameDef.KIND_SWORDMAN));
 
-		for (int i = 0; i < 6; i++)
-			GlobalFunc.GetCamera().BattleUnitDrop(GameDef.KIND_SWORDMAN, 1, 8 + i, 8, SimBattleStage.simulator.curSimFrame + 2);
 		Assert.True(Run(() => room.IsEndGame, 7000));
 		Assert.Equal(0, room.winTeam);
-
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
+		// The search cost 300 of the 1000; nothing of the target's (no storage) was looted.
+		Assert.Equal(700, NrTSingleton<CTerritory>.Instance.GetRice());
+	}
+
+	/// <summary>
+	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
+	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
+	/// </summary>
+	[Fact]
+	public void AQuestBattleFromTheQuestMapIsWonByTappedDropsAndCompletesItsQuest()
+	{
+		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Equal(Simulator.SimBattleRoom.eType.SIEGE_QUEST, room.Type);
+
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsEndGame, 7000));
+		Assert.Equal(0, room.winTeam);
+		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
+	}
+
+	/// <summary>
+	/// The attack choice's conquest start (no wait left, so free) asks the game server
+	/// (GS_CONQUEST_START_REQ); its answer's seven targets start the conquest and open its dialog.
+	/// </summary>
+	[Fact]
+	public void TheConquestStartsFromTheAttackChoiceWithTheServersSevenTargets()
+	{
+		SelectAttackDlg choice = OpenTheAttackChoice();
+		Assert.False(NrTSingleton<ConquestWorker>.Instance.isConquestInProess());
+		choice.GetControl<UIButtonEx>("Button_Conquest2").SendMessage("OnClick");
+		Assert.True(Run(() => NrTSingleton<ConquestWorker>.Instance.isConquestInProess(), 300));
+		Assert.True(UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME).Visible);
+	}
+
+	/// <summary>
+	/// The main screen's battle record button asks the game server for the records
+	/// (GS_PLUNDER_RESULT_GET_REQ); the list shows the stand-in's record with its defender.
+	/// </summary>
+	[Fact]
+	public void TheBattleRecordButtonListsTheServersRecords()
+	{
+		LoginJobTests.FirstStart("tester", "1111");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_BattleRecord").gameObject.SendMessage("OnClick");
+		BattleRecordDlg records = UIFormManager.Instance.FindUIForm<BattleRecordDlg>("BattleRecord_New");
+		Assert.True(Run(() => Array.Exists(records.UIObject.GetComponentsInChildren<UILabel>(true), label => label.text == "neighbour"), 300));
 	}
 
 	/// <summary>
@@ -127,7 +220,7 @@ public class AttackJobTests : IDisposable
 	[Fact]
 	public void ABattlesReplayPlaysInSimReplayStageFromItsLocalFileToItsEnd()
 	{
-		AnAttackSetsUpTheSimulatorRunsTheBattleToItsEndAndOpensTheResultDialog();
+		APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice();
 		Simulator.Simulator battle = SimBattleStage.simulator;
 		string path = Path.Combine(Path.GetTempPath(), "attack-test-replay.json");
 		Assert.Equal(string.Empty, battle.SaveReplay(path));
@@ -149,8 +242,9 @@ public class AttackJobTests : IDisposable
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
 		NrTSingleton<CTerritory>.Instance.SetRice(299, null, false);
 
-		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
-
+		TerritoryTrainTests.LoadTexts();
+		Assert.Equal("Not enough rice to search for an enemy.", TerritoryTrainTests.SystemMessage(() => GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator")));
+		Assert.True(UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3").Visible);
 		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
 	}

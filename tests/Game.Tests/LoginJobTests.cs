@@ -16,10 +16,12 @@ public class LoginJobTests : IDisposable
 {
 	/// <summary>
 	/// The stages' other tests start without this login's connection, preload, territory and tables
-	/// (each table singleton made anew on next use, as in a new process), and it without theirs.
+	/// (each table singleton made anew on next use, as in a new process, with the installation
+	/// help that runs once a process), and it without theirs.
 	/// </summary>
 	public void Dispose()
 	{
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		// The logged-in game's auto relogin would take the closed link for a lost one.
 		NrTSingleton<CAutoRelogin>.Instance.SetActivity( false );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
@@ -39,7 +41,7 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
-	internal static void Start( string password, int frames )
+	internal static void Start( string id, string password, int frames )
 	{
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
@@ -48,7 +50,19 @@ public class LoginJobTests : IDisposable
 		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
 		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
-		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", password } ) );
+		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password } ) );
+	}
+
+	/// <summary>
+	/// A first start as in a new process: the other tests' tables gone, the patch to do, and the
+	/// installation help, which runs once a process, made anew.
+	/// </summary>
+	internal static void FirstStart( string id, string password )
+	{
+		MonoPatch.patch_completed = false;
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		new LoginJobTests().Dispose();
+		Start( id, password, 400 );
 	}
 
 	/// <summary>
@@ -59,13 +73,9 @@ public class LoginJobTests : IDisposable
 	[Fact]
 	public void TheLoginGoesThroughTheAuthAndGameServersAndThePatchToTheTerritoryWithItsBuildings()
 	{
-		// A first start as in a new process: the other tests' tables gone, and the installation
-		// help made anew.
-		Dispose();
-
 		List<string> log = new List<string>();
 		Application.RegisterLogCallback( ( text, stack, type ) => log.Add( text ) );
-		Start( "1111", 400 );
+		FirstStart( "tester", "1111" );
 		Application.RegisterLogCallback( null );
 
 		Assert.True( MonoPatch.patch_completed );
@@ -119,15 +129,30 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( "<The first siege>", UIFormManager.Instance.FindUIForm<QuestSelectDlg>( "QuestSelect_New7" ).GetControl<UILabel>( "Label_QuestName" ).text );
 	}
 
+	/// <summary>
+	/// A refused password shows the login's failure box and opens the id/password window again;
+	/// the player types the right one there and enters the territory.
+	/// </summary>
 	[Fact]
-	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheLoginPanelWaitsAgain()
+	public void AWrongPasswordIsRefusedWithTheLoginFailedMessageAndTheRightOneThenEntersTheTerritory()
 	{
-		Start( "wrong", 60 );
+		// The tables load anew, as in a new process.
+		Dispose();
+		Start( "tester", "wrong", 60 );
 
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );
 		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
-		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).Visible );
 		Assert.Equal( string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetAuthKey() );
+		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).GetControl<UIInput>( "InputPW" ).gameObject.activeInHierarchy );
+
+		LoginUser user = new LoginUser { Id = "tester", Password = "1111" };
+		for ( int frame = 0; frame < 1000 && Scene.CurScene != Scene.Type.TERRITORY; frame++ )
+		{
+			EngineLoop.Step();
+			user.Tap();
+			System.Threading.Thread.Sleep( 5 );
+		}
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 }

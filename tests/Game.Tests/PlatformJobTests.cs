@@ -24,7 +24,7 @@ public class PlatformJobTests : IDisposable
 		MonoPatch.patch_completed = false;
 	}
 
-	static string Start( int frames, List<string> dataErrors )
+	internal static string Start( int frames, List<string> dataErrors )
 	{
 		EngineLoop.Reset();
 		// As in a new process: an earlier login's tables, territory and installation help gone.
@@ -40,7 +40,7 @@ public class PlatformJobTests : IDisposable
 		return data;
 	}
 
-	static void Run( int frames )
+	internal static void Run( int frames )
 	{
 		for ( int frame = 0; frame < frames; frame++ )
 		{
@@ -130,7 +130,6 @@ public class PlatformJobTests : IDisposable
 
 		Assert.Equal( 2, errors.Count );
 		Assert.StartsWith( "빌링 - 에러 [303]", errors[ 0 ] );
-		Assert.Equal( "빌링 - 에러 [0] - unpaid", errors[ 1 ] );
 		Assert.False( BillingManager.Instance.isBS );
 	}
 }

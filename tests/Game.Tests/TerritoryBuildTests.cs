@@ -80,7 +80,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	public void TheFarmsCollectButtonAsksTheServerAndTakesItsRiceTotal()
 	{
 		int rice = Territory.GetRice();
-		PressInMenu( 9L, "Btn_CollectCoin" );
+		PressInMenu( 11L, "Btn_CollectCoin" );
 
 		Assert.Equal( rice + 60, Territory.GetRice() );
 	}

@@ -15,14 +15,13 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		public Session()
 		{
-			// As in a new process: the tables and territory an earlier test loaded go.
-			new LoginJobTests().Dispose();
-			LoginJobTests.Start( "1111", 400 );
+			LoginJobTests.FirstStart( "tester", "1111" );
 		}
 
 		public void Dispose()
 		{
 			new LoginJobTests().Dispose();
+			MonoPatch.patch_completed = false;
 		}
 	}
 
@@ -46,24 +45,37 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		}
 	}
 
-	internal static void Press( UIForm form, string control )
+	/// <summary> A tap on the control found by its path of names in the form. </summary>
+	internal static void Press( UIForm form, params string[] control )
 	{
-		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
+		Transform pressed = form.UIObject.transform;
+		foreach ( string name in control )
+		{
+			pressed = NkUtil.GetChild( pressed, name );
+		}
+		pressed.gameObject.SendMessage( "OnClick" );
 		Frames( 30 );
+	}
+
+	/// <summary> A tap on a building of the territory, which opens its menu. </summary>
+	static SelectBuildingDlg Choose( long building )
+	{
+		TBuildingObj chosen = NrTSingleton<CTerritory>.Instance.GetBuilding( building ).buildingObj;
+		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( chosen );
+		chosen.Select();
+		return UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" );
+	}
+
+	/// <summary> The message box that stands. </summary>
+	static UIForm Box
+	{
+		get { return UIFormManager.Instance.FindUIFormList<MessageBoxDlg>().Find( box => box.Visible ); }
 	}
 
 	/// <summary> Yes on the message box that stands, as the player taps it. </summary>
 	internal static void Yes()
 	{
-		foreach ( UIForm box in UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() )
-		{
-			if ( box.Visible )
-			{
-				Press( box, "Button_Yes" );
-				return;
-			}
-		}
-		Assert.True( false, "no message box stands" );
+		Press( Box, "Button_Yes" );
 	}
 
 	/// <summary> A building picked up and dropped on another cell, as the move test drags it. </summary>
@@ -97,5 +109,72 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		MapCell cell = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).cell;
 		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
+	}
+
+	[Fact]
+	public void AFriendOnTheFriendListIsVisitedWithoutMovingHisBuildingsAndReturnGoesHome()
+	{
+		Press( Main, "Button_Friend" );
+		Transform friend = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<FriendListDlg>( "FriendList_New" ).UIObject.transform, "List01" );
+		Assert.Equal( "neighbour", NkUtil.GetChild( friend, "Label_Name" ).GetComponent<UILabel>().text );
+		friend.gameObject.SendMessage( "OnClick" );
+		Press( UIFormManager.Instance.FindUIForm<FriendSubMenuDlg>( "FriendSubMenu_New" ), "Button_MoveFriend" );
+		Frames( 30 );
+		Assert.Equal( Scene.Type.VISIT_TERRITORY, Scene.CurScene );
+		Assert.Equal( 10002, NrTSingleton<CVisitTerritory>.Instance.UID );
+
+		// The friend's barracks follows a drag on screen but goes back to its cell on release.
+		TBuildingObj barracks = NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 102L ).buildingObj;
+		barracks.SelectInVisit();
+		NrTSingleton<TSelectBuildingManager>.Instance.Drag( new Vector3( 25.5f, 0f, 5.5f ) );
+		NrTSingleton<TSelectBuildingManager>.Instance.ReleaseSelectBuilding();
+		Assert.Equal( new Vector3( 10f, 0f, 10f ), barracks.Pos );
+
+		Press( Main, "Button_Return" );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	[Fact]
+	public void ANaturalObjectIsDemolishedFromItsMenuForItsCostInRice()
+	{
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+		Press( Choose( 9L ), "Btn_Demolish", "Sprite_BtnFrame" );
+		Yes();
+
+		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 9L ).status );
+		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void ABuildingUnderConstructionIsFinishedNowForCashAndRefusedWithTheShopsOfferWhenTheCashIsShort()
+	{
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
+		Assert.False( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
+		Assert.Equal( cash - 1, NrTSingleton<CUser>.Instance.Cash );
+
+		// One cash left: the palace's extension (ten minutes) costs more.
+		NrTSingleton<CUser>.Instance.Cash = 1;
+		Press( Choose( 1L ), "Btn_UseCash", "Sprite_BtnFrame" );
+		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
+		Press( Box, "Button_No" );
+		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).IsUpgrading() );
+	}
+
+	[Fact]
+	public void ATowerTurnsWhileItsRotateButtonIsHeldAndTheTurnIsSentOnRelease()
+	{
+		CTerritoryBuilding tower = NrTSingleton<CTerritory>.Instance.GetBuilding( 10L );
+		tower.buildingObj.Select();
+		GameObject left = NkUtil.GetChild( NkUtil.GetChild( tower.buildingObj.baseGO.transform, "Btn_attack_fov_button" ), "Button1" ).gameObject;
+
+		left.SendMessage( "OnPress", true );
+		Thread.Sleep( 250 );
+		Frames( 1 );
+		left.SendMessage( "OnPress", false );
+		Thread.Sleep( 150 );
+		Frames( 1 );
+
+		Assert.InRange( tower.subkind, 10, 30 );
 	}
 }
