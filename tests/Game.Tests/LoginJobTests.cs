@@ -27,7 +27,11 @@ public class LoginJobTests : IDisposable
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
 		PROTOCOL.SendPacket.GetInstance().SetBlockSendPacket( false );
 		MonoPatch.preload_completed = false;
+		MonoPatch.patch_completed = false;
 		NrTSingleton<CTerritory>.Instance.Initialize();
+		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
+		// The installation help runs once a process.
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{
 			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )

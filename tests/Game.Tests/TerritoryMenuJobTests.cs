@@ -36,7 +36,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 
-	static void Frames( int count )
+	internal static void Frames( int count )
 	{
 		for ( int i = 0; i < count; i++ )
 		{
@@ -46,7 +46,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> A tap on the control found by its path of names in the form. </summary>
-	static void Press( UIForm form, params string[] control )
+	internal static void Press( UIForm form, params string[] control )
 	{
 		Transform pressed = form.UIObject.transform;
 		foreach ( string name in control )
@@ -79,7 +79,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> A building picked up and dropped on another cell, as the move test drags it. </summary>
-	static void Drag( TBuildingObj building, Vector3 to )
+	internal static void Drag( TBuildingObj building, Vector3 to )
 	{
 		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( building );
 		building.Select();
@@ -89,7 +89,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Frames( 5 );
 	}
 
-	static MainDlg Main
+	internal static MainDlg Main
 	{
 		get { return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ); }
 	}
@@ -138,10 +138,10 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	public void ANaturalObjectIsDemolishedFromItsMenuForItsCostInRice()
 	{
 		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
-		Press( Choose( 7L ), "Btn_Demolish", "Sprite_BtnFrame" );
+		Press( Choose( 9L ), "Btn_Demolish", "Sprite_BtnFrame" );
 		Yes();
 
-		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 7L ).status );
+		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 9L ).status );
 		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 
@@ -164,7 +164,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	[Fact]
 	public void ATowerTurnsWhileItsRotateButtonIsHeldAndTheTurnIsSentOnRelease()
 	{
-		CTerritoryBuilding tower = NrTSingleton<CTerritory>.Instance.GetBuilding( 8L );
+		CTerritoryBuilding tower = NrTSingleton<CTerritory>.Instance.GetBuilding( 10L );
 		tower.buildingObj.Select();
 		GameObject left = NkUtil.GetChild( NkUtil.GetChild( tower.buildingObj.baseGO.transform, "Btn_attack_fov_button" ), "Button1" ).gameObject;
 

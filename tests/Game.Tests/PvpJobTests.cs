@@ -1,0 +1,130 @@
+using System;
+using System.Threading;
+using Teldetec.Framework.Stage;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// PvP as the logged-in player reaches it (the Player's start against the stand-ins): the game
+/// server's quest states end the tutorial, whose quest opens PvP and its free and ranking battles
+/// (contents_constant rows 10000-10003).
+/// </summary>
+[Collection( "Stages" )]
+public class PvpJobTests : IDisposable
+{
+	/// <summary>
+	/// The player's PvP state (action flags, beginner tasks, room) goes with the login; also the installation help of this login, released (its battle gone) with the PvP stage: the
+	/// next start sets up its own.
+	/// </summary>
+	public void Dispose()
+	{
+		new LoginJobTests().Dispose();
+		NrTSingleton<CUser>.Instance.SetActionFlag( new bool[72] );
+		NrTSingleton<CPvPAchievementBasic>.Instance.Clear();
+		NrTSingleton<CPvproom>.Instance.Initialize();
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
+	}
+
+	static MainDlg Login()
+	{
+		// The tables come with the patch, as on a first start, with its installation help.
+		MonoPatch.patch_completed = false;
+		new PvpJobTests().Dispose();
+		LoginJobTests.Start( "tester", "1111", 400 );
+		return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
+	}
+
+	/// <summary> Frames as the Player runs them, whose device ends a movie at once. </summary>
+	internal static bool Run( Func<bool> done, int frames )
+	{
+		for ( int i = 0; i < frames && !done(); i++ )
+		{
+			EngineLoop.Step();
+			if ( NrTSingleton<MoviePlayer>.Instance.IsPlaying() )
+			{
+				GameObject.Find( "@MainFrameWork" ).SendMessage( "AudioPlay", "0" );
+			}
+			Thread.Sleep( 2 );
+		}
+		return done();
+	}
+
+	static PVP_MainUIDlg Lobby()
+	{
+		return UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>( "PVP_MainUI6" );
+	}
+
+	/// <summary> The main screen's PvP button, until the lobby's unlock effect has opened the free battle. </summary>
+	static void EnterLobby()
+	{
+		Press( Login(), "Button_PVP" );
+		Assert.True( Run( () => Lobby() != null && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
+	}
+
+	static void Press( UIForm form, string control )
+	{
+		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
+	}
+
+	/// <summary>
+	/// The main screen's PvP button enters PvPStage and its lobby, whose unlock effect opens the free
+	/// battle (GS_USER_ACTION_FLAG_SET_REQ, flag 41); that is the beginner task, whose reward is taken
+	/// from its guide (GS_PVP_ACHIEVEMENT_BASIC_COMPLETE_REQ); the lobby's Territory button returns.
+	/// </summary>
+	[Fact]
+	public void TheMainScreensPvPButtonEntersTheLobbyItsBeginnerRewardIsTakenAndItsTerritoryButtonReturns()
+	{
+		EnterLobby();
+		Assert.Equal( Scene.Type.PVP, Scene.CurScene );
+		Assert.True( Lobby().Visible );
+
+		Press( Lobby(), "RewardGet_Button1" );
+		NpcGuideDlg guide = UIFormManager.Instance.FindUIForm<NpcGuideDlg>( "SoldierMakeGuide_New" );
+		Assert.Equal( "Open the free battle and take 10 jade.", guide.GetControl<UILabel>( "Label_Info" ).text );
+		guide.GetControl<UIButtonEx>( "Button_RewardGet" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => NrTSingleton<CPvPAchievementBasic>.Instance.IsComplete( 1 ), 300 ) );
+
+		Press( Lobby(), "Button_Territory" );
+		Assert.True( Run( () => Scene.CurScene == Scene.Type.TERRITORY, 600 ) );
+	}
+
+	/// <summary>
+	/// The lobby's free battle opens the room list; its quick start (GS_PVP_QUICKSTART_REQ) opens the
+	/// room making, whose normal map (pvpmapinfo) makes a room (GS_PVP_CREATEROOM_REQ) with the player
+	/// as its chief; the room's back button leaves it (GS_PVP_LEAVEROOM_REQ).
+	/// </summary>
+	[Fact]
+	public void AFreeBattleRoomIsMadeFromTheQuickStartAndLeft()
+	{
+		EnterLobby();
+		Press( Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 60 ) );
+		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
+		PVP_MakeRoomDlg make = null;
+		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
+		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
+		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
+
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		Assert.True( Run( () => room.RoomID == 1, 300 ) );
+		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+		Assert.True( roomDlg.Visible );
+		Assert.Equal( NrTSingleton<CUser>.Instance.UID, room.GetUserInfo( 0 ).UID );
+
+		roomDlg.GetControl<UIButtonEx>( "Button_Pre" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => room.GetUserInfo( 0 ).UID == 0, 300 ) );
+		Assert.False( roomDlg.Visible );
+	}
+
+	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>
+	[Fact]
+	public void TheModeChoicesPvPSideOpensTheLobby()
+	{
+		Login();
+		SelectModeDlg mode = UIFormManager.Instance.GetUIForm<SelectModeDlg>( "SelectMode_New" );
+		mode.Open();
+		mode.GetControl<UIButton>( "Sprite_R" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => Lobby() != null && Lobby().Visible, 300 ) );
+	}
+}
