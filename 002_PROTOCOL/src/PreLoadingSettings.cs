@@ -453,6 +453,11 @@ public class PreLoadingSettings : MonoBehaviour
 				iPackMaxCnt++;
 			}
 		}
+		// With no sound pack to load, the sounds that wait for it (AudioPreLoadComplete_Pack) wait no
+		// more, as the packs' wait ends with no pack.
+		if(bPack[(int)ePack_Type.SOUND] == false) {
+			AudioManager.Instance.ASyncLoadComplete = true;
+		}
 		
 	}	
 		

@@ -99,6 +99,9 @@ public class QualitySettingStage : AStage
 		yield return null;
 		
 		while(!m_bLoadComplete) {
+			// The package load waits for the loading bar to fill; it moves here, as the login's
+			// worker moves it there.
+			LoginProgress.Instance.Update();
 			yield return true;
         }
 		

@@ -64,7 +64,7 @@ public class PlatformJobTests : IDisposable
 	}
 
 	[Fact]
-	public void TheTerritoryPlaysItsBackgroundMusicSet()
+	public void TheTerritoryPlaysItsBackgroundMusicSetAndItsAmbience()
 	{
 		Start( 150, new List<string>() );
 
@@ -77,6 +77,8 @@ public class PlatformJobTests : IDisposable
 		AudioSource[] music = GameObject.Find( "@AudioManager" ).GetComponentsInChildren<AudioSource>();
 		AudioSource bgm = Array.Find( music, source => source.isPlaying && source.clip != null && source.clip == AudioManager.Instance.PlayingBGM );
 		Assert.Equal( 0.4f, bgm.volume );
+		// Its ambience plays too, with no sound pack to wait for (no clip: no art here).
+		Assert.True( Array.Exists( music, source => source.name == "AudioAMB" && source.isPlaying ) );
 	}
 
 	/// <summary>

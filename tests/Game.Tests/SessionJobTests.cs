@@ -116,4 +116,33 @@ public class SessionJobTests : IDisposable
 		PlatformJobTests.Run( 30 );
 		Assert.False( quests.IsComplete( "000.00.002" ) );
 	}
+
+	/// <summary>
+	/// The game settings' high quality -> QualityManager.ChagneQualityType -> QualitySettingStage
+	/// loads the tier's packages (none here) and goes back to the territory; the choice is kept.
+	/// </summary>
+	[Fact]
+	public void AQualityChosenInTheGameSettingsEntersItsStageReturnsAndIsKept()
+	{
+		EnterTerritory( 0 );
+		QualityManager.eQualityType before = QualityManager.Instance.GetQualityType();
+
+		// As the Menu's game settings button opens it (SubMainDlg.OnClick_GameSetting).
+		GameSetting_NewDlg settings = UIFormManager.Instance.OpenUIForm<GameSetting_NewDlg>( "GameSetting_New4" );
+		settings.GetControl<UIButtonEx>( "Button_Quality2" ).SendMessage( "OnClick" );
+		bool entered = false;
+		for ( int frame = 0; frame < 600 && !( entered && Scene.CurScene == Scene.Type.TERRITORY ); frame++ )
+		{
+			PlatformJobTests.Run( 1 );
+			// The quality stage stands as the PvP scene.
+			entered |= Scene.CurScene == Scene.Type.PVP;
+		}
+
+		Assert.True( entered );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		Assert.Equal( QualityManager.eQualityType.QT_HIGH, QualityManager.Instance.GetQualityType() );
+		Assert.Equal( 2, PlayerPrefs.GetInt( "QualitySetting" ) );
+		QualityManager.Instance.SetQualityType( before );
+		NrTSingleton<GameSetting>.Instance.set_quality( before );
+	}
 }
