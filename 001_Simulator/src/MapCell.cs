@@ -30,7 +30,8 @@ public class MapCell
 		CELL_WALL = CELLATB_WALLFLOOR,
 		WALL = CELLATB_WALLFLOOR,
 		MOAT = CELLATB_MOAT,
-		ATB_BLOCK = CELLATB_BLOCK,
+		// The cells a building may take: the tile files' building land.
+		ATB_BLOCK = CELLATB_BUILD_LAND,
 		ATB_ROAD = CELLATB_STREET,
 		CELL_INSIDE = CELLATB_UNITDROPLIMIT,
 		CELL_OUTSIDE = CELLATB_BUILD_LAND,
@@ -41,7 +42,8 @@ public class MapCell
 		/// </summary>
 		CELL_HIDE = 1 << 16,
 		ATB_OBSTACLE = 1 << 17,
-		ATB_BONBULDINGABLE = 1 << 18,
+		// The cells only towers may take: the wall's edge (the tile files' defence-tower bit).
+		ATB_BONBULDINGABLE = CELLATB_DEFENSETOWER,
 		ATB_RNG_ATTACK = 1 << 19,
 		ATB_GATE = 1 << 20,
 	}

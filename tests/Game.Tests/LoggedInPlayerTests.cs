@@ -9,12 +9,12 @@ using WelmeVel.Framework.ActiveState;
 using Xunit;
 
 /// <summary>
-/// The auth server's answers to a logged-in player (the stand-in's guest account, logged in once
-/// for these tests): the web pages' keys, the region school, the push token, and the guest's
-/// switch to an account.
+/// A logged-in player's jobs (the stand-in's guest account, a new player, logged in once for
+/// these tests): the auth server's answers (the web pages' keys, the region school, the push
+/// token, the guest's switch to an account) and the PvP modes' locks.
 /// </summary>
 [Collection( "Stages" )]
-public class AuthAnswersTests : IClassFixture<AuthAnswersTests.Session>
+public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 {
 	public class Session : IDisposable
 	{
@@ -103,13 +103,25 @@ public class AuthAnswersTests : IClassFixture<AuthAnswersTests.Session>
 		Assert.Equal( eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY, NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() );
 		Assert.IsType<LoginProcess>( states.Dequeue() );
 
-		ChangeLogin( states, "tester" );
-		EngineLoop.Step();
-		Assert.Equal( "LoginInfo Change Failed !!!!!", UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" ).GetControl<UILabel>( "Label_SystemMessage1" ).text );
+		Assert.Equal( "LoginInfo Change Failed !!!!!", TerritoryTrainTests.SystemMessage( () => ChangeLogin( states, "tester" ) ) );
 
 		LoginJobTests.FirstStart( "player-g", "player-g" );
 		Assert.Equal( "10002", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	/// <summary>
+	/// The PvP main screen's ranking and free battle cards, locked for a new player (the game
+	/// server set neither's action flag), refuse the press with their messages.
+	/// </summary>
+	[Fact]
+	public void TheLockedRankingAndFreeBattlesRefuseThePressWithTheirMessages()
+	{
+		PVP_MainUIDlg main = UIFormManager.Instance.OpenUIForm<PVP_MainUIDlg>( "PVP_MainUI6", TsLoadRequest.LoadType.None );
+
+		Assert.Equal( "Ranking battle is not open yet.", TerritoryTrainTests.SystemMessage( () => main.GetControl<UIButtonEx>( "PVP_MainUI_SelectRanking" ).SendMessage( "OnClick" ) ) );
+		Assert.Equal( "Free battle is not open yet.", TerritoryTrainTests.SystemMessage( () => main.GetControl<UIButtonEx>( "PVP_MainUI_SelectFree" ).SendMessage( "OnClick" ) ) );
+		main.Close();
 	}
 
 	static void ChangeLogin( ActiveStateQueue states, string id )
