@@ -117,8 +117,6 @@ public class AttackJobTests : IDisposable
 	static SelectAttackDlg OpenTheAttackChoice()
 	{
 		LoginJobTests.FirstStart("tester", "1111");
-		// camp.txt has no row for the camp's drop limit yet (issue 15): the camp rows of the simulator's tests.
-		NDataGenericLoader.Load(Path.Combine(EngineLoop.ResourcesPath, "ndt", "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
 		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
 		Tap(market.baseGO.transform.position);
 		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
@@ -242,8 +240,8 @@ public class AttackJobTests : IDisposable
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
 		NrTSingleton<CTerritory>.Instance.SetRice(299, null, false);
 
-		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
-
+		TerritoryTrainTests.LoadTexts();
+		Assert.Equal("Not enough rice to search for an enemy.", TerritoryTrainTests.SystemMessage(() => GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator")));
 		Assert.True(UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3").Visible);
 		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
