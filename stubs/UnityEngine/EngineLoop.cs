@@ -51,6 +51,8 @@ namespace UnityEngine
 		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
 
 		/// <summary>What Screen.width and Screen.height report.</summary>
+		// The side of the maps' ground (Physics), as the maps' art would give it.
+		public static float GroundSize = 200f;
 		public static int ScreenWidth = 1280;
 		public static int ScreenHeight = 720;
 

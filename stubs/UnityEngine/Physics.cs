@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's UnityEngine.Physics: a ray hits the box of an active object's
 // BoxCollider (its center and size, scaled, about the object's position; rotation is not taken) on
-// the layers of the mask, else the map's ground, whose art is not in the files: the plane y = 0,
-// which every ray that reaches it hits (with no collider).
+// the layers of the mask, else the map's ground, whose art is not in the files: the square of the
+// plane y = 0 from (0, 0) to (EngineLoop.GroundSize, EngineLoop.GroundSize), which every ray that
+// reaches it hits (with no collider).
 namespace UnityEngine
 {
 	public class Physics
@@ -25,8 +26,9 @@ namespace UnityEngine
 			}
 			if (!hit && ray.direction.y < 0f && -ray.origin.y / ray.direction.y <= distance)
 			{
-				hitInfo.point = ray.GetPoint(-ray.origin.y / ray.direction.y);
-				hit = true;
+				Vector3 ground = ray.GetPoint(-ray.origin.y / ray.direction.y);
+				hit = ground.x >= 0f && ground.z >= 0f && ground.x <= EngineLoop.GroundSize && ground.z <= EngineLoop.GroundSize;
+				hitInfo.point = hit ? ground : Vector3.zero;
 			}
 			return hit;
 		}
