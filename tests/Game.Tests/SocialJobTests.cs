@@ -10,7 +10,7 @@ using Xunit;
 [Collection( "Stages" )]
 public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 {
-	/// <summary> One login for the class's tests; the login test's cleanup after them. </summary>
+	/// <summary> One login for the class's tests; the login test's cleanup after them, and today's attendance not taken. </summary>
 	public class Territory : IDisposable
 	{
 		public Territory()
@@ -21,6 +21,8 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		public void Dispose()
 		{
 			new LoginJobTests().Dispose();
+			NrTSingleton<CUser>.Instance.Attandence_Reward_Count = 0;
+			NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete = false;
 		}
 	}
 
@@ -159,5 +161,46 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Run( () => NrTSingleton<CUser>.Instance.Attandence_Reward_Count == 1 );
 		Assert.True( NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete );
 		Assert.False( NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day2" ), "Button_Ok" ).GetComponent<UIButtonEx>().enabled );
+	}
+
+	/// <summary> The main menu's ranking button and each category's tab: the battlefield, the whole ranking and the
+	/// friends' ranking list the stand-in's rows (three, three and two). </summary>
+	[Fact]
+	public void EachRankingListsTheStandInsRows()
+	{
+		Press( Main, "Button_Ranking" );
+		RankingDlg ranking = UIFormManager.Instance.FindUIForm<RankingDlg>( "Ranking_New_New" );
+		Transform common = NkUtil.GetChild( NkUtil.GetChild( ranking.UIObject.transform, "DragPanel_Common" ), "CommonGrid" );
+		Run( () => Rows( common, "Ranking_List_One_New" ) == 3 );
+		Transform top = NkUtil.GetChild( NkUtil.GetChild( ranking.UIObject.transform, "DragPanel_TopRank" ), "TopGrid" );
+		Press( ranking, "Checkbox_TopRanking" );
+		Run( () => Rows( top, "Ranking_List_All_New" ) == 3 );
+		Press( ranking, "Checkbox_FriendRanking" );
+		Run( () => Rows( top, "Ranking_List_All_New" ) == 2 );
+	}
+
+	static int Rows( Transform grid, string prefix )
+	{
+		int shown = 0;
+		for ( int i = 1; i <= RankingDlg.RANKING_NUM_PER_PAGE; i++ )
+			shown += NkUtil.GetChildNoRecursive( grid, string.Format( "{0}{1:D2}", prefix, i ) ).gameObject.activeSelf ? 1 : 0;
+		return shown;
+	}
+
+	/// <summary> The events' ranking card opens the ranking event; its ranking tab and whole-ranking button list the stand-in's three rows. </summary>
+	[Fact]
+	public void TheRankingEventListsItsRows()
+	{
+		Press( Main, "Button_Event" );
+		EngineLoop.Step();
+		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
+		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
+		RankingEventDetailDlg detail = UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME );
+		EngineLoop.Step();
+		Press( detail, "Checkbox_RankingInfo" );
+		Press( detail, "Sprite_ContentsFrame2" );
+
+		ScrollGrid.CustomGrid grid = NkUtil.GetChild( detail.UIObject.transform, "EventRankingGrid" ).GetComponent<ScrollGrid.CustomGrid>();
+		Run( () => grid._dataManager._TotalDataCount == 3 );
 	}
 }
