@@ -22,12 +22,13 @@ using Xunit;
 public class AttackJobTests : IDisposable
 {
 	/// <summary>
-	/// The test's login (its link, territory and tables) and the bullets of its battle (gone with the
-	/// engine's next reset) are not left to the next test.
+	/// The test's login (its link, territory and tables), its conquest and the bullets of its battle
+	/// (gone with the engine's next reset) are not left to the next test.
 	/// </summary>
 	public void Dispose()
 	{
 		new LoginJobTests().Dispose();
+		typeof(NrTSingleton<ConquestWorker>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		typeof(NrTSingleton<BulletViewManager>).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 	}
 
@@ -109,46 +110,107 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// As a person plays it after the login: a tap selects the market; the main screen's attack
-	/// button and the attack choice's plunder search find the stand-in's target; the unit bar's
-	/// swordmen and archers are dropped by taps on the map (one on the enemy palace refused), the
-	/// battle is won and its result brings the new rice.
+	/// After the login (the server's quest states end the new player's tutorial), a tap on the map
+	/// selects the market; the main screen's attack button opens the attack choice, which first
+	/// plays its unlock (3.2 s).
+	/// </summary>
+	static SelectAttackDlg OpenTheAttackChoice()
+	{
+		LoginJobTests.FirstStart("tester", "1111");
+		// camp.txt has no row for the camp's drop limit yet (issue 15): the camp rows of the simulator's tests.
+		NDataGenericLoader.Load(Path.Combine(EngineLoop.ResourcesPath, "ndt", "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
+		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
+		Tap(market.baseGO.transform.position);
+		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
+		Run(() => false, 100);
+		return UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack4");
+	}
+
+	/// <summary>
+	/// The unit bar's slot (Unit01, Unit02: the kinds in their sort order) chosen, then taps on the
+	/// map at the cells named.
+	/// </summary>
+	static void Drop(string slot, params Vector3[] cells)
+	{
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
+		NkUtil.GetChild(bar, slot).gameObject.SendMessage("OnClick");
+		foreach (Vector3 cell in cells)
+			Tap(cell);
+	}
+
+	/// <summary>
+	/// As a person plays it: the attack choice's plunder search finds the
+	/// stand-in's target; the unit bar's swordmen and archers are dropped by taps on the map (one on
+	/// the enemy palace refused), the battle is won and the result's answer brings the rice it leaves.
 	/// </summary>
 	[Fact]
 	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
 	{
-		LoginJobTests.FirstStart("tester", "1111");
-		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
-		Tap(market.baseGO.transform.position);
-		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
-		QUEST_INFO[] tutorial = { new QUEST_INFO { QuestKind = 1, ui8IsComplete = 1 }, new QUEST_INFO { QuestKind = 2, ui8IsComplete = 1 } };
-		TerritoryTrainTests.Receive(ePACKET_ID.GS_QUEST_INFO_NFY, new GS_QUEST_INFO_NFY { Cnt = 2 }, tutorial[0], tutorial[1]);
-
-		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
-		// The attack choice first plays the plunder's unlock (3.2 s).
-		Run(() => false, 100);
-		UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack4").GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
-		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
 		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
-		NkUtil.GetChild(bar, "Unit01").gameObject.SendMessage("OnClick");
-		Tap(new Vector3(20.5f, 0f, 20.5f));
+		Drop("Unit01", new Vector3(20.5f, 0f, 20.5f));
 		Run(() => false, 5);
 		Assert.Empty(player.GetUnitList());
-		for (int i = 0; i < 3; i++)
-			Tap(new Vector3(8.5f + i, 0f, 8.5f));
-		NkUtil.GetChild(bar, "Unit02").gameObject.SendMessage("OnClick");
-		for (int i = 0; i < 3; i++)
-			Tap(new Vector3(8.5f + i, 0f, 10.5f));
-		System.Console.WriteLine("DBG units {0} dl {1} sel {2} res {3}", player.GetUnitList().Count, player.dropLimit.Current, BattleRoomViewer.SelectedUnitKind, BattleRoomViewer.Instance.GetReserveUnitCount(BattleRoomViewer.GetSelectReserveUnitType(), 1005));
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Drop("Unit02", new Vector3(8.5f, 0f, 10.5f), new Vector3(9.5f, 0f, 10.5f), new Vector3(10.5f, 0f, 10.5f));
 		Assert.True(Run(() => player.GetUnitList().Count == 6, 20));
 		Assert.Equal(3, player.GetDeployUnitCount(GameDef.KIND_SWORDMAN));
 
 		Assert.True(Run(() => room.IsEndGame, 7000));
 		Assert.Equal(0, room.winTeam);
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
-		Assert.Equal(1200, NrTSingleton<CTerritory>.Instance.GetRice());
+		// The search cost 300 of the 1000; nothing of the target's (no storage) was looted.
+		Assert.Equal(700, NrTSingleton<CTerritory>.Instance.GetRice());
+	}
+
+	/// <summary>
+	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
+	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
+	/// </summary>
+	[Fact]
+	public void AQuestBattleFromTheQuestMapIsWonByTappedDropsAndCompletesItsQuest()
+	{
+		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Equal(Simulator.SimBattleRoom.eType.SIEGE_QUEST, room.Type);
+
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsEndGame, 7000));
+		Assert.Equal(0, room.winTeam);
+		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
+	}
+
+	/// <summary>
+	/// The attack choice's conquest start (no wait left, so free) asks the game server
+	/// (GS_CONQUEST_START_REQ); its answer's seven targets start the conquest and open its dialog.
+	/// </summary>
+	[Fact]
+	public void TheConquestStartsFromTheAttackChoiceWithTheServersSevenTargets()
+	{
+		SelectAttackDlg choice = OpenTheAttackChoice();
+		Assert.False(NrTSingleton<ConquestWorker>.Instance.isConquestInProess());
+		choice.GetControl<UIButtonEx>("Button_Conquest2").SendMessage("OnClick");
+		Assert.True(Run(() => NrTSingleton<ConquestWorker>.Instance.isConquestInProess(), 300));
+		Assert.True(UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME).Visible);
+	}
+
+	/// <summary>
+	/// The main screen's battle record button asks the game server for the records
+	/// (GS_PLUNDER_RESULT_GET_REQ); the list shows the stand-in's record with its defender.
+	/// </summary>
+	[Fact]
+	public void TheBattleRecordButtonListsTheServersRecords()
+	{
+		LoginJobTests.FirstStart("tester", "1111");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_BattleRecord").gameObject.SendMessage("OnClick");
+		BattleRecordDlg records = UIFormManager.Instance.FindUIForm<BattleRecordDlg>("BattleRecord_New");
+		Assert.True(Run(() => Array.Exists(records.UIObject.GetComponentsInChildren<UILabel>(true), label => label.text == "neighbour"), 300));
 	}
 
 	/// <summary>
@@ -180,8 +242,8 @@ public class AttackJobTests : IDisposable
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
 		NrTSingleton<CTerritory>.Instance.SetRice(299, null, false);
 
-		GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator");
-
+		TerritoryTrainTests.LoadTexts();
+		Assert.Equal("Not enough rice to search for an enemy.", TerritoryTrainTests.SystemMessage(() => GameObject.Find("UIEventAttackMain").SendMessage("OnClickFindEnemySimulator")));
 		Assert.True(UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3").Visible);
 		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());

@@ -15,12 +15,13 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		public Session()
 		{
-			LoginJobTests.Start( "tester", "1111", 400 );
+			LoginJobTests.FirstStart( "tester", "1111" );
 		}
 
 		public void Dispose()
 		{
 			new LoginJobTests().Dispose();
+			MonoPatch.patch_completed = false;
 		}
 	}
 
@@ -35,7 +36,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
 
-	static void Frames( int count )
+	internal static void Frames( int count )
 	{
 		for ( int i = 0; i < count; i++ )
 		{
@@ -45,7 +46,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> A tap on the control found by its path of names in the form. </summary>
-	static void Press( UIForm form, params string[] control )
+	internal static void Press( UIForm form, params string[] control )
 	{
 		Transform pressed = form.UIObject.transform;
 		foreach ( string name in control )
@@ -65,22 +66,20 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		return UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" );
 	}
 
+	/// <summary> The message box that stands. </summary>
+	static UIForm Box
+	{
+		get { return UIFormManager.Instance.FindUIFormList<MessageBoxDlg>().Find( box => box.Visible ); }
+	}
+
 	/// <summary> Yes on the message box that stands, as the player taps it. </summary>
 	static void Yes()
 	{
-		foreach ( UIForm box in UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() )
-		{
-			if ( box.Visible )
-			{
-				Press( box, "Button_Yes" );
-				return;
-			}
-		}
-		Assert.True( false, "no message box stands" );
+		Press( Box, "Button_Yes" );
 	}
 
 	/// <summary> A building picked up and dropped on another cell, as the move test drags it. </summary>
-	static void Drag( TBuildingObj building, Vector3 to )
+	internal static void Drag( TBuildingObj building, Vector3 to )
 	{
 		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( building );
 		building.Select();
@@ -90,7 +89,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Frames( 5 );
 	}
 
-	static MainDlg Main
+	internal static MainDlg Main
 	{
 		get { return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ); }
 	}
@@ -138,10 +137,44 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	[Fact]
 	public void ANaturalObjectIsDemolishedFromItsMenuForItsCostInRice()
 	{
-		Press( Choose( 7L ), "Btn_Demolish", "Sprite_BtnFrame" );
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+		Press( Choose( 9L ), "Btn_Demolish", "Sprite_BtnFrame" );
 		Yes();
 
-		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 7L ).status );
-		Assert.Equal( 900, NrTSingleton<CTerritory>.Instance.GetRice() );
+		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 9L ).status );
+		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void ABuildingUnderConstructionIsFinishedNowForCashAndRefusedWithTheShopsOfferWhenTheCashIsShort()
+	{
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
+		Assert.False( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
+		Assert.Equal( cash - 1, NrTSingleton<CUser>.Instance.Cash );
+
+		// One cash left: the palace's extension (ten minutes) costs more.
+		NrTSingleton<CUser>.Instance.Cash = 1;
+		Press( Choose( 1L ), "Btn_UseCash", "Sprite_BtnFrame" );
+		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
+		Press( Box, "Button_No" );
+		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).IsUpgrading() );
+	}
+
+	[Fact]
+	public void ATowerTurnsWhileItsRotateButtonIsHeldAndTheTurnIsSentOnRelease()
+	{
+		CTerritoryBuilding tower = NrTSingleton<CTerritory>.Instance.GetBuilding( 10L );
+		tower.buildingObj.Select();
+		GameObject left = NkUtil.GetChild( NkUtil.GetChild( tower.buildingObj.baseGO.transform, "Btn_attack_fov_button" ), "Button1" ).gameObject;
+
+		left.SendMessage( "OnPress", true );
+		Thread.Sleep( 250 );
+		Frames( 1 );
+		left.SendMessage( "OnPress", false );
+		Thread.Sleep( 150 );
+		Frames( 1 );
+
+		Assert.InRange( tower.subkind, 10, 30 );
 	}
 }
