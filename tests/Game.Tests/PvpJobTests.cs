@@ -12,25 +12,20 @@ using Xunit;
 [Collection( "Stages" )]
 public class PvpJobTests : IDisposable
 {
-	/// <summary>
-	/// The player's PvP state (action flags, beginner tasks, room) goes with the login; also the installation help of this login, released (its battle gone) with the PvP stage: the
-	/// next start sets up its own.
-	/// </summary>
+	/// <summary> The player's PvP state (action flags, beginner tasks, room) goes with the login. </summary>
 	public void Dispose()
 	{
 		new LoginJobTests().Dispose();
 		NrTSingleton<CUser>.Instance.SetActionFlag( new bool[72] );
 		NrTSingleton<CPvPAchievementBasic>.Instance.Clear();
 		NrTSingleton<CPvproom>.Instance.Initialize();
-		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
 	}
 
+	/// <summary> A first start, whose patch brings the PvP tables. </summary>
 	static MainDlg Login()
 	{
-		// The tables come with the patch, as on a first start, with its installation help.
-		MonoPatch.patch_completed = false;
 		new PvpJobTests().Dispose();
-		LoginJobTests.Start( "1111", 400 );
+		LoginJobTests.FirstStart( "tester", "1111" );
 		return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 	}
 
@@ -49,19 +44,19 @@ public class PvpJobTests : IDisposable
 		return done();
 	}
 
-	static PVP_MainUIDlg Lobby()
+	internal static PVP_MainUIDlg Lobby()
 	{
 		return UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>( "PVP_MainUI6" );
 	}
 
 	/// <summary> The main screen's PvP button, until the lobby's unlock effect has opened the free battle. </summary>
-	static void EnterLobby()
+	internal static void EnterLobby()
 	{
 		Press( Login(), "Button_PVP" );
 		Assert.True( Run( () => Lobby() != null && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
 	}
 
-	static void Press( UIForm form, string control )
+	internal static void Press( UIForm form, string control )
 	{
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 	}

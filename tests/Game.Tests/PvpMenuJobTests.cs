@@ -1,0 +1,48 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The PvP lobby's menus as the logged-in player presses them (the Player's start against the
+/// stand-ins, the lobby entered from the main screen's PvP button).
+/// </summary>
+[Collection( "Stages" )]
+public class PvpMenuJobTests : IDisposable
+{
+	public void Dispose()
+	{
+		new PvpJobTests().Dispose();
+		NrTSingleton<PVP_RankingManager>.Instance.Clear();
+	}
+
+	/// <summary>
+	/// The lobby's ranking opens on the player's own bracket; its top grade tab
+	/// (GS_PVP_TOP_GRADE_REQ) and its top 200 tab (GS_PVP_TOP_RANKING_REQ) show the stand-in's three
+	/// players, the first in the grade's order.
+	/// </summary>
+	[Fact]
+	public void TheRankingsTopTabsShowTheStandInsRanking()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_Ranking" );
+		PvP_RankingDlg ranking = UIFormManager.Instance.FindUIForm<PvP_RankingDlg>( "PvP_Ranking2" );
+		Assert.True( ranking.Visible );
+		ranking.GetControl<UIToggle>( "Checkbox_TopRanking" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<PVP_RankingManager>.Instance.Get_TopGrade_UserCount() == 3, 300 ) );
+		Assert.Equal( "warden", Row( ranking, "DragPanel_TopRank/TopGrid/PvP_Ranking_List_Top201/OtherInfo" ) );
+		Assert.Equal( "tester", Row( ranking, "DragPanel_TopRank/TopGrid/PvP_Ranking_List_Top203/MyInfo" ) );
+
+		ranking.GetControl<UIToggle>( "Checkbox_Top200" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<PVP_RankingManager>.Instance.Get_TopRanking_UserCount() == 3, 300 ) );
+		Assert.Equal( "1/1", ranking.GetControl<UILabel>( "Label_Page" ).text );
+		Assert.Equal( "tester", Row( ranking, "DragPanel_Top200/Top200Grid/PvP_Ranking_List_Top202/MyInfo" ) );
+	}
+
+	/// <summary> The name a ranking row shows, where the row's half is shown. </summary>
+	static string Row( UIForm form, string half )
+	{
+		Transform row = form.UIObject.transform.Find( half );
+		Assert.True( row.gameObject.activeSelf );
+		return row.Find( "UserInfo/Label_Name" ).GetComponent<UILabel>().text;
+	}
+}
