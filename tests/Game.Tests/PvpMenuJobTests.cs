@@ -9,10 +9,12 @@ using Xunit;
 [Collection( "Stages" )]
 public class PvpMenuJobTests : IDisposable
 {
+	/// <summary> The login's and the lobby's state go, with the rankings and the generals had. </summary>
 	public void Dispose()
 	{
 		new PvpJobTests().Dispose();
 		NrTSingleton<PVP_RankingManager>.Instance.Clear();
+		NrTSingleton<MyInfoManager>.Instance.Clear();
 	}
 
 	/// <summary>
@@ -44,5 +46,22 @@ public class PvpMenuJobTests : IDisposable
 		Transform row = form.UIObject.transform.Find( half );
 		Assert.True( row.gameObject.activeSelf );
 		return row.Find( "UserInfo/Label_Name" ).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>
+	/// The PvP shop's general (pvp_unit_basic) is bought for its jade from the cash box's yes
+	/// (GS_PVP_GENERAL_BUY_REQ): the player has it and the jade is taken.
+	/// </summary>
+	[Fact]
+	public void TheShopsGeneralIsBoughtForItsJade()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_Market" );
+		PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>( "PVP_BuildSelect_New2" );
+		shop.GetControl<UIButtonEx>( "GeneralButton01" ).SendMessage( "OnClick" );
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<MyInfoManager>.Instance.GetGeneralInfo( GameDef.KIND_GENERAL001 ) != null, 300 ) );
+		Assert.Equal( cash - 50, NrTSingleton<CUser>.Instance.Cash );
 	}
 }
