@@ -1,7 +1,7 @@
 // Stand-in for the game server (outside the project). Listens on the GameServer row of the server
 // info file, sends GS_ENCRYPTKEY_NFY on connect, and answers each request named in gamedata.txt
 // with the packets listed under it there: a "[..._REQ]" line starts the answer to that request
-// ("[..._REQ field=value]" to a request with that value),
+// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]"),
 // each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
@@ -333,7 +333,7 @@ static class Program
 				string name = ((ePACKET_ID)header.type).ToString();
 				Console.WriteLine("GameServer received {0}", name);
 				List<Section> answer;
-				if (answers.TryGetValue(name, out answer))
+				if (answers.TryGetValue(name, out answer) || AnsweredByField(name))
 				{
 					object request = Activator.CreateInstance(FindClass(name));
 					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
@@ -348,9 +348,25 @@ static class Program
 							answer = special;
 						}
 					}
-					Answer(stream, answer, request, held);
+					if (answer != null)
+					{
+						Answer(stream, answer, request, held);
+					}
 				}
 			}
 		}
+	}
+
+	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>
+	private static bool AnsweredByField(string name)
+	{
+		foreach (string key in answers.Keys)
+		{
+			if (key.StartsWith(name + " "))
+			{
+				return true;
+			}
+		}
+		return false;
 	}
 }

@@ -9,12 +9,13 @@ using Xunit;
 [Collection( "Stages" )]
 public class PvpMenuJobTests : IDisposable
 {
-	/// <summary> The login's and the lobby's state go, with the rankings and the generals had. </summary>
+	/// <summary> The login's and the lobby's state go, with the rankings, records and generals had. </summary>
 	public void Dispose()
 	{
 		new PvpJobTests().Dispose();
 		NrTSingleton<PVP_RankingManager>.Instance.Clear();
 		NrTSingleton<MyInfoManager>.Instance.Clear();
+		NrTSingleton<PVP_BattleRecordManager>.Instance.clear();
 	}
 
 	/// <summary>
@@ -63,5 +64,24 @@ public class PvpMenuJobTests : IDisposable
 		UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => NrTSingleton<MyInfoManager>.Instance.GetGeneralInfo( GameDef.KIND_GENERAL001 ) != null, 300 ) );
 		Assert.Equal( cash - 50, NrTSingleton<CUser>.Instance.Cash );
+	}
+
+	/// <summary>
+	/// The lobby's battle record (GS_PLUNDER_RESULT_GET_REQ of a PvP page) lists the stand-in's PvP
+	/// battle: its map, and the player's kills and win.
+	/// </summary>
+	[Fact]
+	public void TheBattleRecordListsThePvPBattle()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_BattleRecord" );
+		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
+		Assert.True( PvpJobTests.Run( () => Shows( records, "Label_KillCount", "12" ), 300 ) );
+		Assert.True( Shows( records, "Label_Map", "The plain" ) );
+	}
+
+	static bool Shows( UIForm form, string label, string text )
+	{
+		return Array.Exists( form.UIObject.GetComponentsInChildren<UILabel>(), shown => shown.name == label && shown.text == text );
 	}
 }
