@@ -84,4 +84,41 @@ public class PvpMenuJobTests : IDisposable
 	{
 		return Array.Exists( form.UIObject.GetComponentsInChildren<UILabel>(), shown => shown.name == label && shown.text == text );
 	}
+
+	/// <summary>
+	/// The lobby's PvP contents show the guild league's state that the stand-in tells
+	/// (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ: ended).
+	/// </summary>
+	[Fact]
+	public void TheContentsMenuShowsTheGuildLeaguesState()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_PvpContents" );
+		PVPContentsMenuDlg menu = UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>( "PvpContents" );
+		Assert.True( PvpJobTests.Run( () => Shows( menu, "Label_ContentsCondition", "League results" ), 300 ) );
+		Assert.True( Shows( menu, "Label_ContentsTitle", "Guild league" ) );
+	}
+
+	/// <summary>
+	/// The lobby's guild war shows the ended league (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ); its
+	/// result button opens the day's result (GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_REQ) with its
+	/// members; the best matches tab lists the stand-in's match
+	/// (GS_PVP_GUILDBATTLE_BESTMATCH_LIST_GET_REQ).
+	/// </summary>
+	[Fact]
+	public void TheGuildWarShowsTheEndedLeagueItsResultAndItsBestMatch()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_PVPGuildWar" );
+		PVP_GuildBattleDlg war = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>( "pvp_guildwar" );
+		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
+
+		war.UIObject.transform.Find( "Progress/PreparingBattle/Button_Enter" ).SendMessage( "OnClick" );
+		PVP_GuildBattle_ResultDlg result = null;
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_GuildBattle_ResultDlg>( "PVP_GuildWar_BattleResult" ) ) != null && result.Visible, 300 ) );
+		Assert.True( Shows( result, "Label_UserName", "warden" ) );
+
+		war.GetControl<UIToggle>( "Checkbox_BestMatches" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_GuildNameA", "Riders" ), 300 ) );
+	}
 }
