@@ -12,20 +12,25 @@ using Xunit;
 [Collection( "Stages" )]
 public class PvpJobTests : IDisposable
 {
-	/// <summary> The player's PvP state (action flags, beginner tasks, room) goes with the login. </summary>
+	/// <summary>
+	/// The player's PvP state (action flags, beginner tasks, room) goes with the login; also the installation help of this login, released (its battle gone) with the PvP stage: the
+	/// next start sets up its own.
+	/// </summary>
 	public void Dispose()
 	{
 		new LoginJobTests().Dispose();
 		NrTSingleton<CUser>.Instance.SetActionFlag( new bool[72] );
 		NrTSingleton<CPvPAchievementBasic>.Instance.Clear();
 		NrTSingleton<CPvproom>.Instance.Initialize();
+		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static ).SetValue( null, null );
 	}
 
-	/// <summary> A first start, whose patch brings the PvP tables. </summary>
 	static MainDlg Login()
 	{
+		// The tables come with the patch, as on a first start, with its installation help.
+		MonoPatch.patch_completed = false;
 		new PvpJobTests().Dispose();
-		LoginJobTests.FirstStart( "tester", "1111" );
+		LoginJobTests.Start( "tester", "1111", 400 );
 		return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 	}
 
