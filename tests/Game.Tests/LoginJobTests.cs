@@ -32,6 +32,12 @@ public class LoginJobTests : IDisposable
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 		// The installation help runs once a process.
 		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+		// No stage entered nor reserved, as in a new process.
+		foreach ( FieldInfo field in typeof( StageSystem ).GetFields( BindingFlags.NonPublic | BindingFlags.Static ) )
+		{
+			field.SetValue( null, field.FieldType.IsAbstract || field.FieldType.IsValueType ? null : Activator.CreateInstance( field.FieldType ) );
+		}
+		Scene.CurScene = Scene.Type.NONE;
 		// Every singleton of the game (the tables among them) made anew on next use.
 		foreach ( Type type in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{

@@ -9,9 +9,10 @@ public class PlayerTests
 	[Fact]
 	public void StartedAsTheReadmeStartsItTheProgramEntersLoginStage()
 	{
-		string data = Path.Combine( Path.GetTempPath(), "player-test-data" );
+		string data = Path.Combine( Path.GetTempPath(), "player-test-" + System.Guid.NewGuid().ToString( "N" ) );
 		// As in a new process: an earlier test's game gone.
 		new LoginJobTests().Dispose();
+		EngineLoop.Reset();
 
 		Assert.Equal( 0, Program.Main( new[] { "--frames", "3", "--data", data, "--server", StandInServers.RootUrl } ) );
 
