@@ -25,6 +25,8 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	{
 		int rice = Territory.GetRice();
 		TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Main, "Button_Market" );
+		// The map panned to a free spot, as the player looks where to build.
+		GlobalFunc.GetCamera().MoveCamera( 12f, 12f );
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Barrack01" );
 		Assert.Equal( 10, Territory.GetTempBuildling().kind );
 		GameObject.Find( "Button_OK" ).SendMessage( "OnClick" );
@@ -52,6 +54,9 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	[Fact]
 	public void TheUpgradeButtonStartsTheBuildingsExtensionAndTakesItsCost()
 	{
+		// A worker freed first: the farm under construction finished now for cash (the three are
+		// the palace's extension, the farm and the barracks the shop's test places).
+		PressInMenu( 5L, "Btn_UseCash" );
 		int rice = Territory.GetRice();
 		PressInMenu( 2L, "Btn_Extend" );
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
