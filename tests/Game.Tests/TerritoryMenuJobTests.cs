@@ -21,7 +21,6 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		public void Dispose()
 		{
 			new LoginJobTests().Dispose();
-			MonoPatch.patch_completed = false;
 		}
 	}
 
