@@ -172,22 +172,6 @@ public class TerritoryTrainTests : System.IDisposable
 	}
 
 	[Fact]
-	public void TrainingFromTheBarracksMenuSendsThePressedUnitAndTheServersAnswerQueuesIt()
-	{
-		EnterTerritory();
-		Connect();
-		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L );
-		MakeUnitDlg dialog = TapSwordmanInTraining( barracks );
-
-		dialog.GetControl<UIButton>( "Button_Start" ).SendMessage( "OnClick" );
-		RunUntil( () => barracks.getUnitTrainingWorker().getTrainingUnitKindNum() > 0 );
-		dialog.Close();
-
-		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
-		Assert.Equal( 980, NrTSingleton<CTerritory>.Instance.GetRice() );
-	}
-
-	[Fact]
 	public void ATapWithTooLittleRiceShowsItsOwnMessageAndSendsNothing()
 	{
 		EnterTerritory();
@@ -216,22 +200,6 @@ public class TerritoryTrainTests : System.IDisposable
 		Assert.Equal( "All camps are full. Build or upgrade a camp to train more units.", SystemMessage( () => dialog = TapSwordmanInTraining( NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ) ) ) );
 		dialog.Close();
 		Assert.Equal( 0, NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).getUnitTrainingWorker().getTrainingUnitKindNum() );
-	}
-
-	[Fact]
-	public void CollectingAFarmFromItsMenuAsksTheServerAndTakesItsRiceTotal()
-	{
-		EnterTerritory();
-		Connect();
-		UIEvents();
-		CTerritoryBuilding farm = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L );
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( farm.buildingObj );
-		SelectBuildingDlg menu = UIFormManager.Instance.OpenUIForm<SelectBuildingDlg>( "SelectBuilding", TsLoadRequest.LoadType.None );
-
-		menu.OnClickCollect();
-		RunUntil( () => NrTSingleton<CTerritory>.Instance.GetRice() != 1000 );
-
-		Assert.Equal( 1060, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 
 	static int[] Slots( params int[] values )

@@ -1,0 +1,124 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The PvP lobby's menus as the logged-in player presses them (the Player's start against the
+/// stand-ins, the lobby entered from the main screen's PvP button).
+/// </summary>
+[Collection( "Stages" )]
+public class PvpMenuJobTests : IDisposable
+{
+	/// <summary> The login's and the lobby's state go, with the rankings, records and generals had. </summary>
+	public void Dispose()
+	{
+		new PvpJobTests().Dispose();
+		NrTSingleton<PVP_RankingManager>.Instance.Clear();
+		NrTSingleton<MyInfoManager>.Instance.Clear();
+		NrTSingleton<PVP_BattleRecordManager>.Instance.clear();
+	}
+
+	/// <summary>
+	/// The lobby's ranking opens on the player's own bracket; its top grade tab
+	/// (GS_PVP_TOP_GRADE_REQ) and its top 200 tab (GS_PVP_TOP_RANKING_REQ) show the stand-in's three
+	/// players, the first in the grade's order.
+	/// </summary>
+	[Fact]
+	public void TheRankingsTopTabsShowTheStandInsRanking()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_Ranking" );
+		PvP_RankingDlg ranking = UIFormManager.Instance.FindUIForm<PvP_RankingDlg>( "PvP_Ranking2" );
+		Assert.True( ranking.Visible );
+		ranking.GetControl<UIToggle>( "Checkbox_TopRanking" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<PVP_RankingManager>.Instance.Get_TopGrade_UserCount() == 3, 300 ) );
+		Assert.Equal( "warden", Row( ranking, "DragPanel_TopRank/TopGrid/PvP_Ranking_List_Top201/OtherInfo" ) );
+		Assert.Equal( "tester", Row( ranking, "DragPanel_TopRank/TopGrid/PvP_Ranking_List_Top203/MyInfo" ) );
+
+		ranking.GetControl<UIToggle>( "Checkbox_Top200" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<PVP_RankingManager>.Instance.Get_TopRanking_UserCount() == 3, 300 ) );
+		Assert.Equal( "1/1", ranking.GetControl<UILabel>( "Label_Page" ).text );
+		Assert.Equal( "tester", Row( ranking, "DragPanel_Top200/Top200Grid/PvP_Ranking_List_Top202/MyInfo" ) );
+	}
+
+	/// <summary> The name a ranking row shows, where the row's half is shown. </summary>
+	static string Row( UIForm form, string half )
+	{
+		Transform row = form.UIObject.transform.Find( half );
+		Assert.True( row.gameObject.activeSelf );
+		return row.Find( "UserInfo/Label_Name" ).GetComponent<UILabel>().text;
+	}
+
+	/// <summary>
+	/// The PvP shop's general (pvp_unit_basic) is bought for its jade from the cash box's yes
+	/// (GS_PVP_GENERAL_BUY_REQ): the player has it and the jade is taken.
+	/// </summary>
+	[Fact]
+	public void TheShopsGeneralIsBoughtForItsJade()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_Market" );
+		PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>( "PVP_BuildSelect_New2" );
+		shop.GetControl<UIButtonEx>( "GeneralButton01" ).SendMessage( "OnClick" );
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<MyInfoManager>.Instance.GetGeneralInfo( GameDef.KIND_GENERAL001 ) != null, 300 ) );
+		Assert.Equal( cash - 50, NrTSingleton<CUser>.Instance.Cash );
+	}
+
+	/// <summary>
+	/// The lobby's battle record (GS_PLUNDER_RESULT_GET_REQ of a PvP page) lists the stand-in's PvP
+	/// battle: its map, and the player's kills and win.
+	/// </summary>
+	[Fact]
+	public void TheBattleRecordListsThePvPBattle()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_BattleRecord" );
+		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
+		Assert.True( PvpJobTests.Run( () => Shows( records, "Label_KillCount", "12" ), 300 ) );
+		Assert.True( Shows( records, "Label_Map", "The plain" ) );
+	}
+
+	static bool Shows( UIForm form, string label, string text )
+	{
+		return Array.Exists( form.UIObject.GetComponentsInChildren<UILabel>(), shown => shown.name == label && shown.text == text );
+	}
+
+	/// <summary>
+	/// The lobby's PvP contents show the guild league's state that the stand-in tells
+	/// (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ: ended).
+	/// </summary>
+	[Fact]
+	public void TheContentsMenuShowsTheGuildLeaguesState()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_PvpContents" );
+		PVPContentsMenuDlg menu = UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>( "PvpContents" );
+		Assert.True( PvpJobTests.Run( () => Shows( menu, "Label_ContentsCondition", "League results" ), 300 ) );
+		Assert.True( Shows( menu, "Label_ContentsTitle", "Guild league" ) );
+	}
+
+	/// <summary>
+	/// The lobby's guild war shows the ended league (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ); its
+	/// result button opens the day's result (GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_REQ) with its
+	/// members; the best matches tab lists the stand-in's match
+	/// (GS_PVP_GUILDBATTLE_BESTMATCH_LIST_GET_REQ).
+	/// </summary>
+	[Fact]
+	public void TheGuildWarShowsTheEndedLeagueItsResultAndItsBestMatch()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_PVPGuildWar" );
+		PVP_GuildBattleDlg war = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>( "pvp_guildwar" );
+		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
+
+		war.UIObject.transform.Find( "Progress/PreparingBattle/Button_Enter" ).SendMessage( "OnClick" );
+		PVP_GuildBattle_ResultDlg result = null;
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_GuildBattle_ResultDlg>( "PVP_GuildWar_BattleResult" ) ) != null && result.Visible, 300 ) );
+		Assert.True( Shows( result, "Label_UserName", "warden" ) );
+
+		war.GetControl<UIToggle>( "Checkbox_BestMatches" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_GuildNameA", "Riders" ), 300 ) );
+	}
+}
