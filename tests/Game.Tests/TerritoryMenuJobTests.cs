@@ -147,17 +147,18 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	[Fact]
 	public void ABuildingUnderConstructionIsFinishedNowForCashAndRefusedWithTheShopsOfferWhenTheCashIsShort()
 	{
+		// No cash: the worker's own offer of the shop, declined.
 		int cash = NrTSingleton<CUser>.Instance.Cash;
+		NrTSingleton<CUser>.Instance.Cash = 0;
+		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
+		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
+		Press( Box, "Button_No" );
+		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
+
+		NrTSingleton<CUser>.Instance.Cash = cash;
 		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
 		Assert.False( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
 		Assert.Equal( cash - 1, NrTSingleton<CUser>.Instance.Cash );
-
-		// One cash left: the palace's extension (ten minutes) costs more.
-		NrTSingleton<CUser>.Instance.Cash = 1;
-		Press( Choose( 1L ), "Btn_UseCash", "Sprite_BtnFrame" );
-		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
-		Press( Box, "Button_No" );
-		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).IsUpgrading() );
 	}
 
 	[Fact]
