@@ -19,6 +19,9 @@ public class SessionJobTests : IDisposable
 	public void Dispose()
 	{
 		new LoginJobTests().Dispose();
+		// Restart, logout and the lost link's box leave the next login a relogin, which skips the patch.
+		NrTSingleton<LoginStageWorker>.Instance.SetRelogin( false );
+		NrTSingleton<LoginStageWorker>.Instance.SetLogOut( false );
 		NrTSingleton<CUser>.Instance.MasterLevel = 0;
 		EngineLoop.Reset();
 		MonoPatch.patch_completed = false;
@@ -127,9 +130,7 @@ public class SessionJobTests : IDisposable
 		EnterTerritory( 0 );
 		QualityManager.eQualityType before = QualityManager.Instance.GetQualityType();
 
-		// As the Menu's game settings button opens it (SubMainDlg.OnClick_GameSetting).
-		GameSetting_NewDlg settings = UIFormManager.Instance.OpenUIForm<GameSetting_NewDlg>( "GameSetting_New4" );
-		settings.GetControl<UIButtonEx>( "Button_Quality2" ).SendMessage( "OnClick" );
+		OpenGameSettings().GetControl<UIButtonEx>( "Button_Quality2" ).SendMessage( "OnClick" );
 		bool entered = false;
 		for ( int frame = 0; frame < 600 && !( entered && Scene.CurScene == Scene.Type.TERRITORY ); frame++ )
 		{
@@ -144,5 +145,30 @@ public class SessionJobTests : IDisposable
 		Assert.Equal( 2, PlayerPrefs.GetInt( "QualitySetting" ) );
 		QualityManager.Instance.SetQualityType( before );
 		NrTSingleton<GameSetting>.Instance.set_quality( before );
+	}
+
+	/// <summary> The main screen's Menu, then its game settings. </summary>
+	static GameSetting_NewDlg OpenGameSettings()
+	{
+		NkUtil.GetChild( UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ).UIObject.transform, "Button_Menu" ).gameObject.SendMessage( "OnClick" );
+		NkUtil.GetChild( UIFormManager.Instance.FindUIForm<SubMainDlg>( "Menu" ).UIObject.transform, "Button_GameSetting" ).gameObject.SendMessage( "OnClick" );
+		return UIFormManager.Instance.FindUIForm<GameSetting_NewDlg>( "GameSetting_New4" );
+	}
+
+	/// <summary>
+	/// The Menu's game settings show the player's introduction; their Logout goes back to the login.
+	/// </summary>
+	[Fact]
+	public void TheMenusGameSettingsShowTheIntroductionAndLogoutReturnsToTheLogin()
+	{
+		EnterTerritory( 0 );
+		NrTSingleton<CUser>.Instance.Introduction = "hello";
+
+		GameSetting_NewDlg settings = OpenGameSettings();
+		Assert.Equal( "hello", settings.GetControl<UILabel>( "Label_Introduction" ).text );
+		settings.GetControl<UIButtonEx>( "Button_Logout" ).SendMessage( "OnClick" );
+		PlatformJobTests.Run( 30 );
+
+		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
 	}
 }
