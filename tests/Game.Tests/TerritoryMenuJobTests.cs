@@ -73,7 +73,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> Yes on the message box that stands, as the player taps it. </summary>
-	static void Yes()
+	internal static void Yes()
 	{
 		Press( Box, "Button_Yes" );
 	}
