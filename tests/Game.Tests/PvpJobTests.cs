@@ -62,7 +62,7 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The main screen's PvP button enters PvPStage and its lobby, whose unlock effect opens the free
+	/// The main screen's PvP button enters PvPStage and its lobby (with the guild battle's league state), whose unlock effect opens the free
 	/// battle (GS_USER_ACTION_FLAG_SET_REQ, flag 41); that is the beginner task, whose reward is taken
 	/// from its guide (GS_PVP_ACHIEVEMENT_BASIC_COMPLETE_REQ); the lobby's Territory button returns.
 	/// </summary>
@@ -72,6 +72,8 @@ public class PvpJobTests : IDisposable
 		EnterLobby();
 		Assert.Equal( Scene.Type.PVP, Scene.CurScene );
 		Assert.True( Lobby().Visible );
+		// The lobby asked for the guild battle's league (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ): joining is open.
+		Assert.Equal( GameDef.E_PVP_GUILDBATTLE_STATE.E_NOW_JOIN, NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() );
 
 		Press( Lobby(), "RewardGet_Button1" );
 		NpcGuideDlg guide = UIFormManager.Instance.FindUIForm<NpcGuideDlg>( "SoldierMakeGuide_New" );
