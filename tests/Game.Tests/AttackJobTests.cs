@@ -117,8 +117,6 @@ public class AttackJobTests : IDisposable
 	static SelectAttackDlg OpenTheAttackChoice()
 	{
 		LoginJobTests.FirstStart("tester", "1111");
-		// camp.txt has no row for the camp's drop limit yet (issue 15): the camp rows of the simulator's tests.
-		NDataGenericLoader.Load(Path.Combine(EngineLoop.ResourcesPath, "ndt", "campcapacity.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
 		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
 		Tap(market.baseGO.transform.position);
 		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);

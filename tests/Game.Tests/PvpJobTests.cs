@@ -44,19 +44,19 @@ public class PvpJobTests : IDisposable
 		return done();
 	}
 
-	static PVP_MainUIDlg Lobby()
+	internal static PVP_MainUIDlg Lobby()
 	{
 		return UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>( "PVP_MainUI6" );
 	}
 
 	/// <summary> The main screen's PvP button, until the lobby's unlock effect has opened the free battle. </summary>
-	static void EnterLobby()
+	internal static void EnterLobby()
 	{
 		Press( Login(), "Button_PVP" );
 		Assert.True( Run( () => Lobby() != null && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
 	}
 
-	static void Press( UIForm form, string control )
+	internal static void Press( UIForm form, string control )
 	{
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 	}
