@@ -9,13 +9,14 @@ using Xunit;
 [Collection( "Stages" )]
 public class PvpMenuJobTests : IDisposable
 {
-	/// <summary> The login's and the lobby's state go, with the rankings, records and generals had. </summary>
+	/// <summary> The login's and the lobby's state go, with the rankings, records, guild league and generals had. </summary>
 	public void Dispose()
 	{
 		new PvpJobTests().Dispose();
 		NrTSingleton<PVP_RankingManager>.Instance.Clear();
 		NrTSingleton<MyInfoManager>.Instance.Clear();
 		NrTSingleton<PVP_BattleRecordManager>.Instance.clear();
+		NrTSingleton<PVP_GuildBattleManager>.Instance.ClearAll();
 	}
 
 	/// <summary>
@@ -68,7 +69,7 @@ public class PvpMenuJobTests : IDisposable
 
 	/// <summary>
 	/// The lobby's battle record (GS_PLUNDER_RESULT_GET_REQ of a PvP page) lists the stand-in's PvP
-	/// battle: its map, and the player's kills and win.
+	/// battle: its map and the player's kills.
 	/// </summary>
 	[Fact]
 	public void TheBattleRecordListsThePvPBattle()
