@@ -32,11 +32,18 @@ public class LoginJobTests : IDisposable
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 		// The installation help runs once a process.
 		typeof( NrTSingleton<LoginStageGameHelp> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
-		foreach ( Type table in typeof( DataLoadLoop ).Assembly.GetTypes() )
+		// No stage entered nor reserved, as in a new process.
+		foreach ( FieldInfo field in typeof( StageSystem ).GetFields( BindingFlags.NonPublic | BindingFlags.Static ) )
 		{
-			if ( typeof( ITable ).IsAssignableFrom( table ) && table.IsClass && !table.ContainsGenericParameters )
+			field.SetValue( null, field.FieldType.IsAbstract || field.FieldType.IsValueType ? null : Activator.CreateInstance( field.FieldType ) );
+		}
+		Scene.CurScene = Scene.Type.NONE;
+		// Every singleton of the game (the tables among them) made anew on next use.
+		foreach ( Type type in typeof( DataLoadLoop ).Assembly.GetTypes() )
+		{
+			if ( type.IsClass && !type.ContainsGenericParameters )
 			{
-				typeof( NrTSingleton<> ).MakeGenericType( table ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
+				typeof( NrTSingleton<> ).MakeGenericType( type ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 			}
 		}
 	}
