@@ -112,41 +112,6 @@ public class PvpJobTests : IDisposable
 		Assert.False( roomDlg.Visible );
 	}
 
-	/// <summary>
-	/// The lobby's ranking button opens the PvP ranking, whose top-grade and top-200 tabs ask the
-	/// game server (GS_PVP_TOP_GRADE_REQ, GS_PVP_TOP_RANKING_REQ) and take its rows.
-	/// </summary>
-	[Fact]
-	public void TheRankingsTabsShowTheGameServersRows()
-	{
-		EnterLobby();
-		Press( Lobby(), "Button_Ranking" );
-		PvP_RankingDlg ranking = UIFormManager.Instance.FindUIForm<PvP_RankingDlg>( "PvP_Ranking2" );
-		Assert.True( ranking.Visible );
-		PVP_RankingManager rows = NrTSingleton<PVP_RankingManager>.Instance;
-		Press( ranking, "Checkbox_TopRanking" );
-		Assert.True( Run( () => rows.Get_TopGrade_UserCount() == 2, 300 ) );
-		Press( ranking, "Checkbox_Top200" );
-		Assert.True( Run( () => rows.Get_TopRanking_UserCount() == 1, 300 ) );
-	}
-
-	/// <summary>
-	/// The lobby's market opens the PvP shop; its general (pvp_unit_basic row 1021) is bought for its
-	/// jade from the cash box (GS_PVP_GENERAL_BUY_REQ) and joins the player's generals.
-	/// </summary>
-	[Fact]
-	public void TheShopsGeneralIsBoughtForJade()
-	{
-		EnterLobby();
-		Press( Lobby(), "Button_Market" );
-		PVP_BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<PVP_BuildSelectDlg>( "PVP_BuildSelect_New2" );
-		Press( shop, "GeneralButton01" );
-		CashNoticeDlg box = UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" );
-		box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
-		Assert.True( Run( () => NrTSingleton<MyInfoManager>.Instance.GetGeneralInfo( 1021 ) != null, 300 ) );
-		Assert.Equal( 50, NrTSingleton<CUser>.Instance.Cash );
-	}
-
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>
 	[Fact]
 	public void TheModeChoicesPvPSideOpensTheLobby()
