@@ -1,7 +1,7 @@
 // Stand-in for NGUI's UIInput: a text field (UIInput.selection is the one that has the focus).
 // Setting value shows it on the label and runs the onChange delegates, with UIInput.current set to
 // the field; there is no keyboard here, so the onSubmit delegates run only on Submit (a send
-// button's click route). On blank art its
+// button's UIButtonMessage). On blank art its
 // label is a blank one.
 using System.Collections.Generic;
 using UnityEngine;

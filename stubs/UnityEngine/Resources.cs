@@ -5,9 +5,8 @@
 // line, indented by tabs under its parent, followed (tab-separated) by the components it carries
 // where the code asks for more than one of a kind or the art sets a value ("UIButtonMessage
 // functionName=OnClickBuild target=UIEventBuildSelect": a field's value, an enum's by its name, a GameObject field's by
-// the scene object of that name); a line "." is the prefab's own root; "NAME -> TARGET.Method" gives
-// NAME a click route to TARGET, another object of the prefab (ClickRoute). A path matches its file in
-// any case, as in Unity.
+// the prefab's or else the scene's object of that name); a line "." is the prefab's own root. A path
+// matches its file in any case, as in Unity.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -75,11 +74,9 @@ namespace UnityEngine
 		{
 			GameObject root = (GameObject)Placeholder(name, typeof(GameObject));
 			List<Transform> parents = new List<Transform> { root.transform };
-			List<string[]> routes = new List<string[]>();
 			foreach (string line in lines)
 			{
-				string[] route = line.TrimStart('\t').Split(new[] { " -> " }, StringSplitOptions.None);
-				string[] child = route[0].Split('\t');
+				string[] child = line.TrimStart('\t').Split('\t');
 				int depth = line.Length - line.TrimStart('\t').Length;
 				if (child[0].Length == 0 || depth >= parents.Count)
 				{
@@ -97,19 +94,8 @@ namespace UnityEngine
 				}
 				for (int i = 1; i < child.Length; i++)
 				{
-					AddComponent(go, child[i].Split(' '));
+					AddComponent(root, go, child[i].Split(' '));
 				}
-				if (route.Length > 1)
-				{
-					routes.Add(new[] { child[0], route[1] });
-				}
-			}
-			foreach (string[] route in routes)
-			{
-				ClickRoute click = Find(root.transform, route[0]).gameObject.AddComponent<ClickRoute>();
-				int dot = route[1].LastIndexOf('.');
-				click.target = Find(root.transform, route[1].Substring(0, dot)).gameObject;
-				click.method = route[1].Substring(dot + 1);
 			}
 			return root;
 		}
@@ -127,14 +113,14 @@ namespace UnityEngine
 			return null;
 		}
 
-		private static void AddComponent(GameObject go, string[] settings)
+		private static void AddComponent(GameObject root, GameObject go, string[] settings)
 		{
 			Component component = go.AddComponent(settings[0]);
 			for (int i = 1; i < settings.Length; i++)
 			{
 				string[] setting = settings[i].Split('=');
 				FieldInfo field = component.GetType().GetField(setting[0]);
-				field.SetValue(component, field.FieldType == typeof(GameObject) ? GameObject.Find(setting[1]) : field.FieldType.IsEnum ? Enum.Parse(field.FieldType, setting[1]) : Convert.ChangeType(setting[1], field.FieldType));
+				field.SetValue(component, field.FieldType == typeof(GameObject) ? (Find(root.transform, setting[1]) != null ? Find(root.transform, setting[1]).gameObject : GameObject.Find(setting[1])) : field.FieldType.IsEnum ? Enum.Parse(field.FieldType, setting[1]) : Convert.ChangeType(setting[1], field.FieldType));
 			}
 		}
 
