@@ -262,14 +262,14 @@ static class Program
 	}
 
 	/// <summary>
-	/// A refused login carries userSN 0 and no key.
+	/// A refused login carries userSN 0 and, in the key's place, the server's reason.
 	/// </summary>
 	private static SU_LOGIN_ACK Login(string[] account)
 	{
 		SU_LOGIN_ACK ack = new SU_LOGIN_ACK();
 		if (account == null)
 		{
-			ack.authkey = string.Empty;
+			ack.authkey = "The ID or password is wrong.";
 			return ack;
 		}
 		ack.userSN = long.Parse(account[2]);

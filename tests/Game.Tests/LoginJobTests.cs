@@ -137,7 +137,8 @@ public class LoginJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A refused password shows the login's failure box and opens the id/password window again;
+	/// A refused password shows the login's failure box over the server's reason and opens the
+	/// id/password window again;
 	/// the player types the right one there and enters the territory.
 	/// </summary>
 	[Fact]
@@ -149,6 +150,7 @@ public class LoginJobTests : IDisposable
 
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "The ID or password is wrong.", box.GetControl<UILabel>( "Label_Contents" ).text );
 		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
 		Assert.Equal( string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetAuthKey() );
 		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).GetControl<UIInput>( "InputPW" ).gameObject.activeInHierarchy );
