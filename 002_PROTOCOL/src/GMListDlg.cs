@@ -292,14 +292,15 @@ public class GMListDlg : UIForm
 		Close();
 	}
 	/// <summary>
-	/// The split numbers are not passed on; the replay stage is built with its default constructor.
+	/// Replays the battle whose number is typed: the replay its result saved (SimDbgLog/replay_<plunder
+	/// id>.json; the battle's exit saves replay_<room type>_<time>.json there).
 	/// </summary>
 	void OnClick_Button_Event7()
 	{
 		UIInput input = GetInputContol("Button_Event7", "Input_Num");
-		string[] numbers = input.value.Split('_');
+		string path = string.Format("{0}/SimDbgLog/replay_{1}.json", Application.persistentDataPath, input.value);
 
-		SimReplayStage sim = new SimReplayStage();
+		SimReplayStage sim = new SimReplayStage(path, true);
 		StageSystem.ReserveMoveStage(sim);
 		
 		Close();

@@ -259,6 +259,7 @@ public class TerritoryStage : Teldetec.Framework.Stage.AStage
 		NrTSingleton<CTerritory>.Instance.SetTotalRemainBuildingCount();
 		NrTSingleton<TerritoryWorker>.Instance.Initialize();
 		NrTSingleton<CAchievement>.Instance.SetNotice(true);
+		BillingManager.Instance.getBillingBase().BillingInit();
 		NrTSingleton<NpcGuide>.Instance.CheckCondition();
 		NrTSingleton<NpcGuide>.Instance.SetEnableGuideButton();
 		NrTSingleton<CDayAchievement>.Instance.SetEnableButton();

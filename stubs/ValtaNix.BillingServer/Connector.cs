@@ -1,7 +1,8 @@
 // Stand-in for the billing server's client library (outside the project). No billing server is
-// reached and nothing is ever paid: the public key request is answered with no key and no items,
-// and every purchase request with CB_ERROR_NFY, each on the next Update. Built into Game (see
-// Game.csproj), beside the billing PROTOCOL it uses.
+// reached and nothing is ever paid: the public key request is answered with no key and the store's
+// item list (ITEMS: the game server's cash kind, the store's product id), and every purchase
+// request with CB_ERROR_NFY, each on the next Update. Built into Game (see Game.csproj), beside the
+// billing PROTOCOL it uses.
 using System.Collections.Generic;
 
 namespace ValtaNix.BillingServer
@@ -9,6 +10,8 @@ namespace ValtaNix.BillingServer
 	public class Connector
 	{
 		private static Connector _instance = null;
+
+		private const string ITEMS = "[Table]\n1\tcom.example.projecttt.cash.1100\n";
 
 		private BillingServerHandler _handler;
 		private Queue<object> _answers = new Queue<object>();
@@ -51,7 +54,7 @@ namespace ValtaNix.BillingServer
 		{
 			PROTOCOL.CB_GETPUBLICKEY_ACK ack = new PROTOCOL.CB_GETPUBLICKEY_ACK();
 			ack.PublicKey = string.Empty;
-			ack.ItemList = string.Empty;
+			ack.ItemList = ITEMS;
 			_answers.Enqueue(ack);
 		}
 

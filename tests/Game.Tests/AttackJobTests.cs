@@ -212,19 +212,30 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A battle's replay saved to a local file plays in SimReplayStage (as the result and GM dialogs
-	/// start it) to its end, with the battle's outcome.
+	/// A GM's (master level 100) won plunder: its result saves the battle's replay under the plunder's
+	/// id (the stand-in's, 0); back in the territory, the GM list's replay (Event7) of that id plays it
+	/// in SimReplayStage to its end, with the battle's outcome.
 	/// </summary>
 	[Fact]
-	public void ABattlesReplayPlaysInSimReplayStageFromItsLocalFileToItsEnd()
+	public void TheGMListReplaysTheBattleItsResultSavedToItsEnd()
 	{
-		APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice();
+		SelectAttackDlg choice = OpenTheAttackChoice();
+		// The battle log's folder, which a process makes at its first battle in its one data folder.
+		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "SimDbgLog"));
+		NrTSingleton<CUser>.Instance.MasterLevel = 100;
+		choice.GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.Simulator battle = SimBattleStage.simulator;
-		string path = Path.Combine(Path.GetTempPath(), "attack-test-replay.json");
-		Assert.Equal(string.Empty, battle.SaveReplay(path));
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 7000));
 		int winTeam = battle.battleRoom.winTeam;
+		UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton") != null, 600));
 
-		Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(new SimReplayStage(path, true));
+		UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").GetControl<UIButton>("Button_GM").SendMessage("OnClick");
+		GMListDlg list = UIFormManager.Instance.FindUIForm<GMListDlg>("GMList");
+		NkUtil.GetChild(NkUtil.GetChild(list.UIObject.transform, "Button_Event7"), "Input_Num").GetComponent<UIInput>().value = "0";
+		list.GetControl<UIButtonEx>("Button_Event7").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
 	}

@@ -147,6 +147,31 @@ public class SessionJobTests : IDisposable
 		NrTSingleton<GameSetting>.Instance.set_quality( before );
 	}
 
+	/// <summary>
+	/// The main screen's rice -> the shop's treasure tab -> the game server's billing item (its
+	/// GS_BILLING_INFO_NFY; billing set up with the billing server as the territory loads) -> Yes ->
+	/// GS_ITEM_PURCHASE_INFO_GET_REQ -> the billing server, which refuses it unpaid: the game's own
+	/// box, and no cash.
+	/// </summary>
+	[Fact]
+	public void AShopPurchaseReachesTheBillingServerAndIsRefusedUnpaid()
+	{
+		EnterTerritory( 0 );
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+
+		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
+		NkUtil.GetChild( NkUtil.GetChild( main.UIObject.transform, "Resource1" ), "BuyButton" ).gameObject.SendMessage( "OnClick" );
+		BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" );
+		NkUtil.GetChild( shop.UIObject.transform, "Cash0001" ).gameObject.SendMessage( "OnClick" );
+		SpecialPanelCashDlg confirm = UIFormManager.Instance.FindUIForm<SpecialPanelCashDlg>( "SpecialPanel_Cash" );
+		NkUtil.GetChild( NkUtil.GetChild( confirm.UIObject.transform, "Button_Type2" ), "Button_Yes" ).gameObject.SendMessage( "OnClick" );
+		PlatformJobTests.Run( 30 );
+
+		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
+		Assert.Equal( NTextManager.Instance.GetText( "Interface", 2104 ), box.GetControl<UILabel>( "Label_Contents" ).text );
+		Assert.Equal( cash, NrTSingleton<CUser>.Instance.Cash );
+	}
+
 	/// <summary> The main screen's Menu, then its game settings. </summary>
 	static GameSetting_NewDlg OpenGameSettings()
 	{
