@@ -17,6 +17,8 @@
 // a row carries that total, and a row "field<TAB>total" in an answer section gives the field a
 // total by its name. An answer section's row "+total<TAB>n" adds n to it, "-total<TAB>n" takes n
 // (n a number or the name of a request field); these change the totals before the answer is written.
+// A number array field's row gives its elements separated by commas ("BIDX<TAB>1,2,3"); a request's
+// number array matches by its numbers up to the first 0 ("[NAME unitkind=]": none).
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -124,6 +126,10 @@ static class Program
 			field.SetValue(obj, chars);
 			value.CopyTo(0, chars, 0, Math.Min(value.Length, chars.Length - 1));
 		}
+		else if (field.FieldType.IsArray)
+		{
+			field.SetValue(obj, Values(field.FieldType.GetElementType(), value));
+		}
 		else if (field.FieldType.IsEnum)
 		{
 			field.SetValue(obj, Enum.Parse(field.FieldType, value));
@@ -132,6 +138,18 @@ static class Program
 		{
 			field.SetValue(obj, Convert.ChangeType(value, field.FieldType));
 		}
+	}
+
+	/// <summary> A row's comma-separated numbers as an array field's elements. </summary>
+	private static Array Values(Type elementType, string value)
+	{
+		string[] parts = value.Split(',');
+		Array values = Array.CreateInstance(elementType, parts.Length);
+		for (int i = 0; i < parts.Length; i++)
+		{
+			values.SetValue(Convert.ChangeType(parts[i], elementType), i);
+		}
+		return values;
 	}
 
 	private static void Write(Stream body, object obj)
@@ -209,12 +227,19 @@ static class Program
 		}
 	}
 
-	// A request's value as the data writes it: an enum by its number, a text by its characters.
+	// A request's value as the data writes it: an enum by its number, a text by its characters, a
+	// number array by its numbers up to the first 0, separated by commas.
 	private static string Text(object value)
 	{
 		if (value is Enum)
 		{
 			return ((Enum)value).ToString("D");
+		}
+		if (value is int[])
+		{
+			int[] numbers = (int[])value;
+			int end = Array.IndexOf(numbers, 0);
+			return string.Join(",", Array.ConvertAll(numbers, n => n.ToString()), 0, (end < 0) ? numbers.Length : end);
 		}
 		return (value is char[]) ? new string((char[])value).Split('\0')[0] : Convert.ToString(value);
 	}

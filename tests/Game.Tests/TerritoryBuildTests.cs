@@ -91,18 +91,30 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	}
 
 	[Fact]
-	public void TheBarracksMenuTrainsThePressedUnitAndTheServersAnswerTakesItsCost()
+	public void TheBarracksMenuTrainsThePressedUnitAndAPressOnTheQueuedUnitStopsItAndGivesItsCostBack()
 	{
 		int rice = Territory.GetRice();
 		CTerritoryBuilding barracks = Territory.GetBuilding( 7L );
 		PressInMenu( 7L, "Btn_ProduceUnit" );
 		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
+		GameObject events = GameObject.Find( "UIEventMakeUnit" );
 		GameObject swordman = NkUtil.GetChild( dialog.UIObject.transform, "MakeUnitButton_New01" ).gameObject;
-		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnPressMake", swordman );
-		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnReleaseMake", swordman );
+		events.SendMessage( "OnPressMake", swordman );
+		events.SendMessage( "OnReleaseMake", swordman );
 		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
 
 		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( rice - 20, Territory.GetRice() );
+
+		// The queued unit pressed: the training stops, the unit leaves the queue, Start sends the rest.
+		GameObject queued = NkUtil.GetChild( dialog.UIObject.transform, "CancelButton_New01" ).gameObject;
+		events.SendMessage( "OnPressCancel", queued );
+		events.SendMessage( "OnReleaseCancel", queued );
+		TerritoryMenuJobTests.Frames( 30 );
+		Assert.True( barracks.getUnitTrainingWorker().isStopped() );
+		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
+
+		Assert.Equal( 0, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
+		Assert.Equal( rice, Territory.GetRice() );
 	}
 }

@@ -94,20 +94,30 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
-	public void EditModeFromTheMainScreenSavesAMovedBuildingAndGoesBackToTheTerritory()
+	public void EditModeFromTheMainScreenTakesAMoveBackOnExitAndKeepsItOnSave()
+	{
+		// Exit: the cancel answer's cells put the market back.
+		MapCell cell = MoveInEditMode( 6L, new Vector3( 14.5f, 0f, 20.5f ), "Button_Exit" );
+		Assert.Equal( new[] { 15, 0 }, new[] { cell.X, cell.Y } );
+
+		cell = MoveInEditMode( 3L, new Vector3( 9.5f, 0f, 20.5f ), "Button_Save" );
+		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
+	}
+
+	/// <summary> Edit mode from the main screen, a building dragged, the button pressed and confirmed; the building's cell back in the territory. </summary>
+	static MapCell MoveInEditMode( long building, Vector3 to, string button )
 	{
 		Press( Main, "Button_EditMode" );
 		Assert.Equal( Scene.Type.TERRITORY_EDIT, Scene.CurScene );
 		Assert.True( NrTSingleton<CTerritoryEdit>.Instance.IsEditMode );
 
-		Drag( NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).buildingObj, new Vector3( 9.5f, 0f, 20.5f ) );
+		Drag( NrTSingleton<CTerritory>.Instance.GetBuilding( building ).buildingObj, to );
 		Assert.True( NrTSingleton<CTerritoryEdit>.Instance.IsMovedBuilding );
-		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Save" );
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), button );
 		Yes();
 
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
-		MapCell cell = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).cell;
-		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
+		return NrTSingleton<CTerritory>.Instance.GetBuilding( building ).cell;
 	}
 
 	[Fact]

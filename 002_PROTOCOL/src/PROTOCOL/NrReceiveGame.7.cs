@@ -230,7 +230,7 @@ namespace PROTOCOL
 			// is skipped.
 			for (int i = 0; i < 250; i++)
 			{
-				CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuilding(packet.BIDX[i]);
+				CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuilding((long)packet.BIDX[i]);
 				if (building != null)
 				{
 					building.SetCell(packet.CellX[i], packet.CellY[i]);
