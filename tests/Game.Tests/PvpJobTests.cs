@@ -112,6 +112,23 @@ public class PvpJobTests : IDisposable
 		Assert.False( roomDlg.Visible );
 	}
 
+	/// <summary>
+	/// The lobby's free battle opens the room list, whose answer (GS_PVP_ROOMLIST_ACK) lists the
+	/// stand-in's room: its chief and its filled and open slots.
+	/// </summary>
+	[Fact]
+	public void TheFreeBattlesRoomListShowsTheStandInsRoom()
+	{
+		EnterLobby();
+		Press( Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Transform row = null;
+		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && ( row = NkUtil.GetChild( list.UIObject.transform, "PvpRoomList_0" ) ) != null && row.gameObject.activeSelf, 300 ) );
+		Assert.Equal( "neighbour", NkUtil.GetChild( row, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.Equal( "1/2", NkUtil.GetChild( row, "Label_Num" ).GetComponent<UILabel>().text );
+		Assert.False( list.GetControl<UILabel>( "Label_NoRoomGuide" ).gameObject.activeSelf );
+	}
+
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>
 	[Fact]
 	public void TheModeChoicesPvPSideOpensTheLobby()

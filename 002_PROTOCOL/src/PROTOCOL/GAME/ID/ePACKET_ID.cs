@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME.ID
 {
 	/// <summary>
 	/// Game server packet ids, numbered in name order; GS_UNIT_TRAINING_CLIENT_LOG_NFY is 1895, the
-	/// number its sender used. NrReceiveGame registers each handler under the member of its name.
+	/// number its sender used, and GS_PVP_ROOMLIST_ACK (its handler's, left out of the order) 1935. NrReceiveGame registers each handler under the member of its name.
 	/// </summary>
 	public enum ePACKET_ID
 	{
@@ -441,6 +441,7 @@ namespace PROTOCOL.GAME.ID
 		GS_PVP_REINFORCEMENT_GET_REQ = 1754,
 		GS_PVP_REINFORCEMENT_SET_ACK = 1755,
 		GS_PVP_REINFORCEMENT_SET_REQ = 1756,
+		GS_PVP_ROOMLIST_ACK = 1935,
 		GS_PVP_ROOMLIST_REQ = 1757,
 		GS_PVP_SEASONINFO_GET_NFY = 1758,
 		GS_PVP_STANDBY_REQ = 1759,
