@@ -61,6 +61,21 @@ public class PvpJobTests : IDisposable
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 	}
 
+	/// <summary> The lobby's free battle, its room list's quick start and the room making's normal map, until the room opens. </summary>
+	internal static PVP_FreeRoomDlg MakeRoom()
+	{
+		Press( Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 60 ) );
+		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
+		PVP_MakeRoomDlg make = null;
+		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
+		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
+		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
+		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+	}
+
 	/// <summary>
 	/// The main screen's PvP button enters PvPStage and its lobby, whose unlock effect opens the free
 	/// battle (GS_USER_ACTION_FLAG_SET_REQ, flag 41); that is the beginner task, whose reward is taken
@@ -92,18 +107,8 @@ public class PvpJobTests : IDisposable
 	public void AFreeBattleRoomIsMadeFromTheQuickStartAndLeft()
 	{
 		EnterLobby();
-		Press( Lobby(), "PVP_MainUI_SelectFree" );
-		PVP_FreeRoomListDlg list = null;
-		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 60 ) );
-		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
-		PVP_MakeRoomDlg make = null;
-		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
-		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
-		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
-
+		PVP_FreeRoomDlg roomDlg = MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
-		Assert.True( Run( () => room.RoomID == 1, 300 ) );
-		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
 		Assert.True( roomDlg.Visible );
 		Assert.Equal( NrTSingleton<CUser>.Instance.UID, room.GetUserInfo( 0 ).UID );
 
