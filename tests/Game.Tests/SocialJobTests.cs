@@ -203,4 +203,45 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		ScrollGrid.CustomGrid grid = NkUtil.GetChild( detail.UIObject.transform, "EventRankingGrid" ).GetComponent<ScrollGrid.CustomGrid>();
 		Run( () => grid._dataManager._TotalDataCount == 3 );
 	}
+	/// <summary> The main screen's school button and the choice's yes; the city, its district, the district's schools and
+	/// the name search list the stand-in's rows; the found school is joined and the community view shows its info. </summary>
+	[Fact]
+	public void ACommunityIsChosenFromItsListsAndItsInfoShown()
+	{
+		Press( Main, "Button_School" );
+		Press( UIFormManager.Instance.FindUIForm<SelectCommunityDlg>( "SelectCommunity" ), "Button_Yes" );
+		SelectSchoolDlg school = UIFormManager.Instance.FindUIForm<SelectSchoolDlg>( "Select_School" );
+		PressRow( school, "Grid_CityList", "CityList01" );
+		Press( school, "Button_City_OK" );
+		PressRow( school, "Grid_DetailAddress", "DetailAddressList01" );
+		Press( school, "Button_DetailAddressOK" );
+		PressRow( school, "Grid_SchoolList", "SchoolList01" );
+		Press( school, "Checkbox_Search" );
+		Transform search = NkUtil.GetChild( school.UIObject.transform, "SearchSchool" );
+		NkUtil.GetChild( search, "Input" ).GetComponent<UIInput>().value = "Hill";
+		NkUtil.GetChild( search, "Button" ).gameObject.SendMessage( "OnClick" );
+		PressRow( school, "DragGrid_SchoolList", "SchoolList01" );
+		Press( school, "Button_SchoolOK" );
+		UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+
+		LocalCommunityDlg community = null;
+		Run( () => ( community = UIFormManager.Instance.FindUIForm<LocalCommunityDlg>( "LocalCommunity3" ) ) != null
+			&& community.GetControl<UILabel>( "Label_CommunityName" ).text == "Hill High School" );
+		Assert.Equal( 7, NrTSingleton<LocalCommunityManager>.Instance.GetLocalID() );
+	}
+
+	/// <summary> Presses a list's row once the stand-in's answer has shown it (a row the list made, whose button carries its entry). </summary>
+	static void PressRow( UIForm form, string grid, string row )
+	{
+		Transform list = NkUtil.GetChild( form.UIObject.transform, grid );
+		Func<Transform> shown = () =>
+		{
+			foreach ( Transform child in list )
+				if ( child.name == row && child.gameObject.activeSelf && child.GetComponent<UIButtonEx>() != null && child.GetComponent<UIButtonEx>().data != null )
+					return child;
+			return null;
+		};
+		Run( () => shown() != null );
+		shown().gameObject.SendMessage( "OnClick" );
+	}
 }
