@@ -2150,10 +2150,13 @@ public class MainDlg : UIForm
 
 	private void OnClickGPlay_Main()
 	{
-		// A user who is not signed in is logged out instead of seeing the popup. Signed-in users
-		// toggle the popup on each click.
+		// A user who is not signed in (a guest) is logged out, and the login stage starts with the
+		// guest's switch to the Play Games account instead of the popup. Signed-in users toggle the
+		// popup on each click.
 		if(false == NrTSingleton<SocialServiceManager>.Instance.CustomIsSingedIn())
 		{// 누를 때 로컬유저를 체크하여 게스트면 로그인 게이트로 돌림(로그아웃)
+			NrTSingleton<LoginStageWorker>.Instance.SetLoginTryType(ValtaNix.AuthServer.PROTOCOL.eAuthPlatformType.AUTH_PLATFORMTYPE_GUEST);
+			NrTSingleton<LoginStageWorker>.Instance.SetStartLoginActive(new Login_Guest(true));
 			NrTSingleton<LoginStageWorker>.Instance.LogoutProgress();
 			return;
 		}

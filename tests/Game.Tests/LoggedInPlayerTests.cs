@@ -5,7 +5,6 @@ using PROTOCOL.GAME.ID;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using ValtaNix.AuthServer.PROTOCOL;
-using WelmeVel.Framework.ActiveState;
 using Xunit;
 
 /// <summary>
@@ -91,19 +90,30 @@ public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 	}
 
 	/// <summary>
-	/// The change of the guest's login that a platform sign-in leads to (its player id as id and
-	/// password): the auth server takes it, and the next start logs in with it; an id that another
-	/// account has is refused with the game's message.
+	/// The main screen's Play Games button, pressed by a guest (not signed in to Play Games): the
+	/// login starts with the guest's switch to the device's Play Games player (its id as id and
+	/// password). An id that another account has is refused with the game's message; a free one is
+	/// taken, and the next start logs in with it.
 	/// </summary>
 	[Fact]
-	public void AGuestSwitchesToAnAccountThatLogsInNextStartAndATakenIdIsRefused()
+	public void AGuestsPlayGamesButtonSwitchesToAnAccountThatLogsInNextStartAndATakenIdIsRefused()
 	{
-		ActiveStateQueue states = new ActiveStateQueue();
-		ChangeLogin( states, "player-g" );
-		Assert.Equal( eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY, NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() );
-		Assert.IsType<LoginProcess>( states.Dequeue() );
+		Action press = () => NkUtil.GetChild( UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ).UIObject.transform, "Gplay_Main_btn" ).gameObject.SendMessage( "OnClick" );
+		try
+		{
+			PlayGameServices.devicePlayerId = "tester";
+			Assert.Equal( "LoginInfo Change Failed !!!!!", TerritoryTrainTests.SystemMessage( () => RunUntilLogged( "OwnerEnqueue : InputWaiting", press ) ) );
 
-		Assert.Equal( "LoginInfo Change Failed !!!!!", TerritoryTrainTests.SystemMessage( () => ChangeLogin( states, "tester" ) ) );
+			LoginJobTests.FirstStart( "guest", "guest" );
+			PlayGameServices.devicePlayerId = "player-g";
+			Assert.NotNull( RunUntilLogged( "OwnerEnqueue : LoginProcess", press ) );
+			Assert.Equal( eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY, NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() );
+		}
+		finally
+		{
+			PlayGameServices.devicePlayerId = null;
+			PlayGameServices.signOut();
+		}
 
 		LoginJobTests.FirstStart( "player-g", "player-g" );
 		Assert.Equal( "10002", NrTSingleton<LoginStageWorker>.Instance.GetUserSN() );
@@ -122,19 +132,5 @@ public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 		Assert.Equal( "Ranking battle is not open yet.", TerritoryTrainTests.SystemMessage( () => main.GetControl<UIButtonEx>( "PVP_MainUI_SelectRanking" ).SendMessage( "OnClick" ) ) );
 		Assert.Equal( "Free battle is not open yet.", TerritoryTrainTests.SystemMessage( () => main.GetControl<UIButtonEx>( "PVP_MainUI_SelectFree" ).SendMessage( "OnClick" ) ) );
 		main.Close();
-	}
-
-	static void ChangeLogin( ActiveStateQueue states, string id )
-	{
-		LoginStageWorker worker = NrTSingleton<LoginStageWorker>.Instance;
-		worker.SetUserLoginID( id );
-		worker.SetUserLoginPW( id );
-		states.Enqueue( new LoginInfo_Change( eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY ) );
-		states.Update();
-		for ( int wait = 0; wait < 400 && worker.GetSendMessageState( "LoginInfo_Change" ) == LoginStageWorker.eSendMessageState.SMS_WAITING; wait++ )
-		{
-			Thread.Sleep( 5 );
-		}
-		states.Update();
 	}
 }
