@@ -19,6 +19,9 @@
 // (n a number or the name of a request field); these change the totals before the answer is written.
 // A number array field's row gives its elements separated by commas ("BIDX<TAB>1,2,3"); a request's
 // number array matches by its numbers up to the first 0 ("[NAME unitkind=]": none).
+// A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
+// the process that runs both, when a test has set the purchase paid) is credited to each session:
+// the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -44,6 +47,9 @@ static class Program
 	// An answer field's name -> the total it carries.
 	private static Dictionary<string, string> totalFields = new Dictionary<string, string>();
 
+	// The sessions' links, with their totals.
+	private static Dictionary<Stream, Dictionary<string, long>> sessions = new Dictionary<Stream, Dictionary<string, long>>();
+
 	private static void Main(string[] args)
 	{
 		string[] self = null;
@@ -56,6 +62,7 @@ static class Program
 			}
 		}
 		ReadAnswers(args.Length > 1 ? args[1] : Path.Combine(AppContext.BaseDirectory, "gamedata.txt"));
+		ValtaNix.BillingServer.Connector.Verified += Credit;
 		TcpListener listener = new TcpListener(IPAddress.Parse(self[1]), int.Parse(self[2]));
 		listener.Start();
 		Console.WriteLine("GameServer listening on {0}:{1}", self[1], self[2]);
@@ -342,6 +349,10 @@ static class Program
 		{
 			NetworkStream stream = client.GetStream();
 			Dictionary<string, long> held = StartTotals();
+			lock (sessions)
+			{
+				sessions[stream] = held;
+			}
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -384,8 +395,33 @@ static class Program
 					}
 					if (answer != null)
 					{
-						Answer(stream, answer, request, held);
+						lock (stream)
+						{
+							Answer(stream, answer, request, held);
+						}
 					}
+				}
+			}
+		}
+	}
+
+	/// <summary> The billing server's verified purchase, answered to each live session (a closed one goes). </summary>
+	private static void Credit(ValtaNix.BillingServer.PROTOCOL.CB_VERIFIED_REQ verified)
+	{
+		lock (sessions)
+		{
+			foreach (KeyValuePair<Stream, Dictionary<string, long>> session in new List<KeyValuePair<Stream, Dictionary<string, long>>>(sessions))
+			{
+				try
+				{
+					lock (session.Key)
+					{
+						Answer(session.Key, answers["CB_VERIFIED_REQ"], verified, session.Value);
+					}
+				}
+				catch (Exception closed) when (closed is IOException || closed is ObjectDisposedException)
+				{
+					sessions.Remove(session.Key);
 				}
 			}
 		}

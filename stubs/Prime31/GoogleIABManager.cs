@@ -39,6 +39,22 @@ public class GoogleIABManager
 		}
 	}
 
+	internal static void raisePurchaseSucceeded(GooglePurchase purchase)
+	{
+		if (purchaseSucceededEvent != null)
+		{
+			purchaseSucceededEvent(purchase);
+		}
+	}
+
+	internal static void raiseConsumePurchaseSucceeded(GooglePurchase purchase)
+	{
+		if (consumePurchaseSucceededEvent != null)
+		{
+			consumePurchaseSucceededEvent(purchase);
+		}
+	}
+
 	internal static void raiseConsumePurchaseFailed(string error)
 	{
 		if (consumePurchaseFailedEvent != null)

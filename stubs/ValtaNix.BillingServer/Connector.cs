@@ -1,8 +1,10 @@
 // Stand-in for the billing server's client library (outside the project). No billing server is
-// reached and nothing is ever paid: the public key request is answered with no key and the store's
-// item list (ITEMS: the game server's cash kind, the store's product id), and every purchase
-// request with CB_ERROR_NFY, each on the next Update. Built into Game (see Game.csproj), beside the
-// billing PROTOCOL it uses.
+// reached and nothing is paid unless a test's own call sets the store stand-in's GoogleIAB.Paid:
+// the public key request is answered with no key and the store's item list (ITEMS: the game
+// server's cash kind, the store's product id), and every purchase request with CB_ERROR_NFY, each
+// on the next Update. Paid, a purchase gets its one-time key, and its receipt is verified: the
+// game server is told (Verified, which the game stand-in takes) and the product is consumed
+// (CB_CONSUME_NFY). Built into Game (see Game.csproj), beside the billing PROTOCOL it uses.
 using System.Collections.Generic;
 
 namespace ValtaNix.BillingServer
@@ -15,6 +17,9 @@ namespace ValtaNix.BillingServer
 
 		private BillingServerHandler _handler;
 		private Queue<object> _answers = new Queue<object>();
+
+		/// <summary> A verified purchase, for the game server, which credits it. </summary>
+		public static event System.Action<PROTOCOL.CB_VERIFIED_REQ> Verified;
 
 		public static Connector Instance
 		{
@@ -35,6 +40,14 @@ namespace ValtaNix.BillingServer
 				if (answer is PROTOCOL.CB_GETPUBLICKEY_ACK)
 				{
 					_handler.On_CB_GETPUBLICKEY_ACK((PROTOCOL.CB_GETPUBLICKEY_ACK)answer);
+				}
+				else if (answer is PROTOCOL.CB_GETOTPKEY_ACK)
+				{
+					_handler.On_CB_GETOTPKEY_ACK((PROTOCOL.CB_GETOTPKEY_ACK)answer);
+				}
+				else if (answer is PROTOCOL.CB_CONSUME_NFY)
+				{
+					_handler.On_CB_CONSUME_NFY((PROTOCOL.CB_CONSUME_NFY)answer);
 				}
 				else
 				{
@@ -60,12 +73,36 @@ namespace ValtaNix.BillingServer
 
 		public void GetOTPKey_REQ(int billingType, string hashID, long userSN, string hashIDTarget, long userSNTarget, string marketType, string productID)
 		{
-			Unpaid();
+			if (!GoogleIAB.Paid)
+			{
+				Unpaid();
+				return;
+			}
+			PROTOCOL.CB_GETOTPKEY_ACK ack = new PROTOCOL.CB_GETOTPKEY_ACK();
+			ack.OTPKEY = System.Guid.NewGuid().ToString();
+			ack.ProductID = productID;
+			_answers.Enqueue(ack);
 		}
 
 		public void Verified_REQ(string hashID, long userSN, string serverIdentify, string otpKey, string marketType, string productID, int type, int value, string receipt, string signature)
 		{
-			Unpaid();
+			if (!GoogleIAB.Paid)
+			{
+				Unpaid();
+				return;
+			}
+			PROTOCOL.CB_VERIFIED_REQ verified = new PROTOCOL.CB_VERIFIED_REQ();
+			verified.UserSN = userSN;
+			verified.ProductID = productID;
+			verified.bType = type;
+			verified.bValue = value;
+			if (Verified != null)
+			{
+				Verified(verified);
+			}
+			PROTOCOL.CB_CONSUME_NFY consume = new PROTOCOL.CB_CONSUME_NFY();
+			consume.ProductID = productID;
+			_answers.Enqueue(consume);
 		}
 
 		public void Invetory_REQ(string hashID, long userSN, string serverIdentify, string otpKey, string marketType, string productID, int type, int value, string receipt, string signature)

@@ -83,6 +83,30 @@ public class PlatformJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The cash shop's pack -> GS_ITEM_PURCHASE_INFO_GET_REQ -> Billing_Base.PurchaseItem, billing
+	/// set up as the territory loaded: the billing server refuses it unpaid, and the billing code
+	/// takes its error path (OnError).
+	/// </summary>
+	[Fact]
+	public void APurchaseIsStartedAndRefusedUnpaid()
+	{
+		Start( 150, new List<string>() );
+		// An account of master level 100, the level that may pay.
+		NrTSingleton<CUser>.Instance.MasterLevel = 100;
+
+		List<string> errors = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => { if ( type == LogType.Error && text.StartsWith( "빌링" ) ) errors.Add( text ); } );
+
+		GameObject cash = GameObject.Find( "UIEventCash" );
+		cash.SendMessage( "OnClickBuyCash04900", cash );
+		UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+		Run( 30 );
+		Application.RegisterLogCallback( null );
+
+		Assert.Equal( new[] { "빌링 - 에러 [0] - unpaid" }, errors );
+	}
+
+	/// <summary>
 	/// Once billing is set up (the store supported, the billing server's item list read), a listed
 	/// item's purchase asks the billing server for its key, which refuses it unpaid, and the billing
 	/// code takes its error path (OnError); an item not on the list is refused before that.

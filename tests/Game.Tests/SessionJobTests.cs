@@ -23,6 +23,8 @@ public class SessionJobTests : IDisposable
 		NrTSingleton<LoginStageWorker>.Instance.SetRelogin( false );
 		NrTSingleton<LoginStageWorker>.Instance.SetLogOut( false );
 		NrTSingleton<CUser>.Instance.MasterLevel = 0;
+		GlobalFunc.battle_mode = string.Empty;
+		GoogleIAB.Paid = false;
 		EngineLoop.Reset();
 		MonoPatch.patch_completed = false;
 	}
@@ -121,6 +123,27 @@ public class SessionJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The GM list's siege performance replay (Event29): the data's replay (ndt/replay, patched in
+	/// under its name's MD5) plays in SimReplayStage to its end.
+	/// </summary>
+	[Fact]
+	public void TheGMListsSiegePerformanceReplayPlaysToItsEnd()
+	{
+		EnterTerritory( 100 );
+		Simulator.SimBattleRoom before = SimBattleStage.battleRoom;
+
+		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
+		UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ).GetControl<UIButtonEx>( "Button_Event29" ).SendMessage( "OnClick" );
+		for ( int frame = 0; frame < 7000 && !( SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != before && SimBattleStage.battleRoom.IsEndGame ); frame++ )
+		{
+			EngineLoop.Step();
+		}
+
+		Assert.NotSame( before, SimBattleStage.battleRoom );
+		Assert.True( SimBattleStage.battleRoom.IsEndGame );
+	}
+
+	/// <summary>
 	/// The game settings' high quality -> QualityManager.ChagneQualityType -> QualitySettingStage
 	/// loads the tier's packages (none here) and goes back to the territory; the choice is kept.
 	/// </summary>
@@ -151,25 +174,32 @@ public class SessionJobTests : IDisposable
 	/// The main screen's rice -> the shop's treasure tab -> the game server's billing item (its
 	/// GS_BILLING_INFO_NFY; billing set up with the billing server as the territory loads) -> Yes ->
 	/// GS_ITEM_PURCHASE_INFO_GET_REQ -> the billing server, which refuses it unpaid: the game's own
-	/// box, and no cash.
+	/// box, and no cash. Paid at the store (the test's call), the same purchase is verified and the
+	/// game server's GS_ITEM_PURCHASE_INFO_SET_NFY brings the item's cash.
 	/// </summary>
 	[Fact]
-	public void AShopPurchaseReachesTheBillingServerAndIsRefusedUnpaid()
+	public void AShopPurchaseReachesTheBillingServerIsRefusedUnpaidAndBringsItsCashPaid()
 	{
 		EnterTerritory( 0 );
 		int cash = NrTSingleton<CUser>.Instance.Cash;
+		void Buy()
+		{
+			MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
+			NkUtil.GetChild( NkUtil.GetChild( main.UIObject.transform, "Resource1" ), "BuyButton" ).gameObject.SendMessage( "OnClick" );
+			NkUtil.GetChild( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ).UIObject.transform, "Cash0001" ).gameObject.SendMessage( "OnClick" );
+			Transform confirm = UIFormManager.Instance.FindUIForm<SpecialPanelCashDlg>( "SpecialPanel_Cash" ).UIObject.transform;
+			NkUtil.GetChild( NkUtil.GetChild( confirm, "Button_Type2" ), "Button_Yes" ).gameObject.SendMessage( "OnClick" );
+			PlatformJobTests.Run( 30 );
+		}
 
-		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
-		NkUtil.GetChild( NkUtil.GetChild( main.UIObject.transform, "Resource1" ), "BuyButton" ).gameObject.SendMessage( "OnClick" );
-		BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" );
-		NkUtil.GetChild( shop.UIObject.transform, "Cash0001" ).gameObject.SendMessage( "OnClick" );
-		SpecialPanelCashDlg confirm = UIFormManager.Instance.FindUIForm<SpecialPanelCashDlg>( "SpecialPanel_Cash" );
-		NkUtil.GetChild( NkUtil.GetChild( confirm.UIObject.transform, "Button_Type2" ), "Button_Yes" ).gameObject.SendMessage( "OnClick" );
-		PlatformJobTests.Run( 30 );
-
+		Buy();
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Interface", 2104 ), box.GetControl<UILabel>( "Label_Contents" ).text );
 		Assert.Equal( cash, NrTSingleton<CUser>.Instance.Cash );
+
+		GoogleIAB.Paid = true;
+		Buy();
+		Assert.Equal( cash + 1100, NrTSingleton<CUser>.Instance.Cash );
 	}
 
 	/// <summary> The main screen's Menu, then its game settings. </summary>
