@@ -121,6 +121,24 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
+	public void TheShopsCastleTabExtendsTheTerritoryToTheNextMapOnTheServersAnswer()
+	{
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+		Assert.False( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
+		Press( Main, "Button_Market" );
+		Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Castle02" );
+		Yes();
+		Assert.Equal( Scene.Type.EXTENSION, Scene.CurScene );
+
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Save" );
+		Yes();
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		Assert.Equal( 2, NrTSingleton<CTerritory>.Instance.GetMapUniq() );
+		Assert.True( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
+		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
 	public void AFriendOnTheFriendListIsVisitedWithoutMovingHisBuildingsAndReturnGoesHome()
 	{
 		Press( Main, "Button_Friend" );
