@@ -139,6 +139,18 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
+	public void TheMarketMakesThePressedGoodFromItsMaterials()
+	{
+		Press( Choose( 6L ), "Btn_Market", "Sprite_BtnFrame" );
+		MarketDlg market = UIFormManager.Instance.FindUIForm<MarketDlg>( MarketDlg.PREFNAME );
+		NkUtil.GetChild( market.UIObject.transform, "Grid_Goods" ).GetChild( 0 ).gameObject.SendMessage( "OnClick" );
+		Press( market, "RandomMarket", "Button_Start" );
+
+		Assert.Equal( 1, NrTSingleton<Inventory>.Instance.GetItemNum( 1, 1 ) );
+		Assert.Equal( 2, NrTSingleton<Inventory>.Instance.GetItemNum( 2, 1 ) );
+	}
+
+	[Fact]
 	public void AFriendOnTheFriendListIsVisitedWithoutMovingHisBuildingsAndReturnGoesHome()
 	{
 		Press( Main, "Button_Friend" );
