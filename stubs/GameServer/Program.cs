@@ -15,7 +15,8 @@
 // The player's totals: the "[TOTALS]" block's rows are "total<TAB>start<TAB>field<TAB>field...".
 // Each session (connection) holds the totals from their start values; every answer field named in
 // a row carries that total, and a row "field<TAB>total" in an answer section gives the field a
-// total by its name. An answer section's row "+total<TAB>n" adds n to it, "-total<TAB>n" takes n
+// total by its name (in a number array's row, each element that names a total). A total may be
+// any of the player's counts (an item's too). An answer section's row "+total<TAB>n" adds n to it, "-total<TAB>n" takes n
 // (n a number or the name of a request field); these change the totals before the answer is written.
 // A number array field's row gives its elements separated by commas ("BIDX<TAB>1,2,3"); a request's
 // number array matches by its numbers up to the first 0 ("[NAME unitkind=]": none).
@@ -279,9 +280,9 @@ static class Program
 			{
 				value = Text(request.GetType().GetField(value.Substring(1)).GetValue(request));
 			}
-			else if (held.ContainsKey(value))
+			else
 			{
-				value = held[value].ToString();
+				value = string.Join(",", Array.ConvertAll(value.Split(','), part => held.ContainsKey(part) ? held[part].ToString() : part));
 			}
 			if (row[0][0] != '+' && row[0][0] != '-')
 			{

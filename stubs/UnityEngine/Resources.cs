@@ -5,7 +5,7 @@
 // line, indented by tabs under its parent, followed (tab-separated) by the components it carries
 // where the code asks for more than one of a kind or the art sets a value ("UIButtonMessage
 // functionName=OnClickBuild target=UIEventBuildSelect": a field's value, an enum's by its name, a GameObject field's by
-// the prefab's or else the scene's object of that name); a line "." is the prefab's own root. A path
+// the prefab's or else the scene's object of that name, "." the prefab's root); a line "." is the prefab's own root. A path
 // matches its file in any case, as in Unity.
 using System;
 using System.Collections.Generic;
@@ -102,6 +102,10 @@ namespace UnityEngine
 
 		private static Transform Find(Transform parent, string name)
 		{
+			if (name == ".")
+			{
+				return parent;
+			}
 			foreach (Transform child in parent.Children)
 			{
 				Transform found = (child.name == name) ? child : Find(child, name);

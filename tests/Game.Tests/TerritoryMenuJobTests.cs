@@ -139,15 +139,71 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
-	public void TheMarketMakesThePressedGoodFromItsMaterials()
+	public void TheMarketMakesThePressedGoodFromItsMaterialsAndBuysItForRice()
 	{
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
 		Press( Choose( 6L ), "Btn_Market", "Sprite_BtnFrame" );
 		MarketDlg market = UIFormManager.Instance.FindUIForm<MarketDlg>( MarketDlg.PREFNAME );
-		NkUtil.GetChild( market.UIObject.transform, "Grid_Goods" ).GetChild( 0 ).gameObject.SendMessage( "OnClick" );
+		GameObject good = NkUtil.GetChild( market.UIObject.transform, "Grid_Goods" ).GetChild( 0 ).gameObject;
+		good.SendMessage( "OnClick" );
 		Press( market, "RandomMarket", "Button_Start" );
 
 		Assert.Equal( 1, NrTSingleton<Inventory>.Instance.GetItemNum( 1, 1 ) );
 		Assert.Equal( 2, NrTSingleton<Inventory>.Instance.GetItemNum( 2, 1 ) );
+
+		good.SendMessage( "OnClick" );
+		Press( market, "RandomMarket", "Button_BuyGold" );
+		Assert.Equal( 2, NrTSingleton<Inventory>.Instance.GetItemNum( 1, 1 ) );
+		Assert.Equal( rice - 50, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void AMailsBuildTimeReductionShortensThePickedWorkOnTheServersAnswer()
+	{
+		Press( Main, "Button_Mail" );
+		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
+		Press( mail, "01.Checkbox_receive" );
+		// The stand-in's second mail (8) carries the reduction: its row's receive button.
+		foreach ( Transform row in NkUtil.GetChild( mail.UIObject.transform, "MailListgrid" ) )
+		{
+			Transform receive = NkUtil.GetChild( NkUtil.GetChild( row, "btnReceiveMail" ), "Btn_ReceiveItem" );
+			if ( 8L.Equals( receive.GetComponent<UIButtonEx>().data ) )
+			{
+				receive.gameObject.SendMessage( "OnClick" );
+				break;
+			}
+		}
+		Frames( 30 );
+		// The first row is the palace's extension.
+		Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
+
+		CWork extension = NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork();
+		Assert.InRange( extension.GetCompleteTime() - PublicMethod.time(), 539, 540 );
+	}
+
+	[Fact]
+	public void TheGMListsQuickMakeFillsTheArmyAndItsQuickCashAddsToTheCash()
+	{
+		NrTSingleton<CUser>.Instance.MasterLevel = 100;
+		try
+		{
+			// The territory again, now with the GM button.
+			StageSystem.ReserveMoveStage( new TerritoryStage() );
+			Frames( 30 );
+			int cash = NrTSingleton<CUser>.Instance.Cash;
+			UIForm gm = UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" );
+			Press( gm, "Button_GM" );
+			Press( UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ), "Button_Event20" );
+			Assert.Equal( 20, NrTSingleton<CTerritory>.Instance.GetUnitCount( 1004 ) );
+
+			Press( gm, "Button_GM" );
+			Press( UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ), "Button_Event2" );
+			Assert.Equal( cash + 1000, NrTSingleton<CUser>.Instance.Cash );
+		}
+		finally
+		{
+			NrTSingleton<CUser>.Instance.MasterLevel = 0;
+		}
 	}
 
 	[Fact]

@@ -252,7 +252,7 @@ namespace PROTOCOL
             int workID = kGS_TIMESUBTRACT_BUILD_ACK.workID;
 
             //RefreshMailbox
-            CTerritoryBuilding kTerBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding(buildID);
+            CTerritoryBuilding kTerBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding((long)buildID);
             if (kTerBuilding == null)
                 return;
             CWork kWork = kTerBuilding.GetWork();
@@ -294,7 +294,7 @@ namespace PROTOCOL
             int workID = kGS_TIMESUBTRACT_UNITUPGRADE_ACK.workID;
 
             //RefreshMailbox
-            CTerritoryBuilding kTerBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding(buildID);
+            CTerritoryBuilding kTerBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding((long)buildID);
             if (kTerBuilding == null)
                 return;
             CWork kWork = kTerBuilding.GetWork();
@@ -333,7 +333,7 @@ namespace PROTOCOL
             int workID = kGS_TIMESUBTRACT_SIEGEUPGRADE_ACK.workID;
 
             //RefreshMailbox
-            CTerritoryBuilding kTerBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding(buildID);
+            CTerritoryBuilding kTerBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding((long)buildID);
             if (kTerBuilding == null)
                 return;
             CWork kWork = kTerBuilding.GetWork();
