@@ -65,14 +65,18 @@ public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 	}
 
 	/// <summary>
-	/// The community's board button (the player's own community 7) sets the player's school on the
-	/// auth server and opens the school's board with the key it gives.
+	/// The main screen's Menu, then its school button, open the player's own community (7); its
+	/// board button sets the player's school on the auth server and opens the school's board with
+	/// the key it gives.
 	/// </summary>
 	[Fact]
-	public void TheCommunitysBoardButtonSetsThePlayersSchoolAndOpensItsBoard()
+	public void TheMenusCommunityBoardButtonSetsThePlayersSchoolAndOpensItsBoard()
 	{
 		NrTSingleton<LocalCommunityManager>.Instance.SetLocalID( 7 );
-		LocalCommunityDlg community = UIFormManager.Instance.OpenUIForm<LocalCommunityDlg>( "LocalCommunity3" );
+		NkUtil.GetChild( UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ).UIObject.transform, "Button_Menu" ).gameObject.SendMessage( "OnClick" );
+		NkUtil.GetChild( UIFormManager.Instance.FindUIForm<SubMainDlg>( "Menu" ).UIObject.transform, "Button_School" ).gameObject.SendMessage( "OnClick" );
+		LocalCommunityDlg community = UIFormManager.Instance.FindUIForm<LocalCommunityDlg>( "LocalCommunity3" );
+		Assert.True( community.Visible );
 
 		string page = RunUntilLogged( "SchoolBoard/List.aspx?sid=7&otp=", () => community.GetControl<UIButtonEx>( "btn_Board" ).SendMessage( "OnClick" ) );
 		Assert.Matches( "otp=[0-9a-f-]{36} ", page );
@@ -102,11 +106,23 @@ public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 		try
 		{
 			PlayGameServices.devicePlayerId = "tester";
-			Assert.Equal( "LoginInfo Change Failed !!!!!", TerritoryTrainTests.SystemMessage( () => RunUntilLogged( "OwnerEnqueue : InputWaiting", press ) ) );
+			Assert.Equal( "LoginInfo Change Failed !!!!!", TerritoryTrainTests.SystemMessage( () =>
+			{
+				RunUntilLogged( "LoginInfo_Change result 2", press );
+				TerritoryMenuJobTests.Frames( 3 );
+			} ) );
 
 			LoginJobTests.FirstStart( "guest", "guest" );
 			PlayGameServices.devicePlayerId = "player-g";
-			Assert.NotNull( RunUntilLogged( "OwnerEnqueue : LoginProcess", press ) );
+			Assert.NotNull( RunUntilLogged( "LoginInfo_Change result 0", press ) );
+			// The login goes on with the new id, through the Play Games sign-in, to the server choice.
+			Func<SelectServerDlg> servers = () => UIFormManager.Instance.FindUIForm<SelectServerDlg>( "SelectServer_New" );
+			for ( int frame = 0; frame < 400 && ( servers() == null || !servers().Visible ); frame++ )
+			{
+				TerritoryMenuJobTests.Frames( 1 );
+			}
+			Assert.True( servers().Visible );
+			Assert.Equal( "player-g", NrTSingleton<LoginStageWorker>.Instance.GetUserLoginID() );
 			Assert.Equal( eAuthPlatformType.AUTH_PLATFORMTYPE_GOOGLEPLAY, NrTSingleton<LoginStageWorker>.Instance.GetLoginTryType() );
 		}
 		finally
