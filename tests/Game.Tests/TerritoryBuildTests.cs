@@ -51,6 +51,38 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		return menu;
 	}
 
+	/// <summary>
+	/// A building from the shop whose cost the store cannot hold (the forge, 5000 rice, over the
+	/// 2000 the warehouse holds) is refused with the store's message; one that the rice cannot
+	/// cover (a camp, 200, with 100) offers the missing rice for jade.
+	/// </summary>
+	[Fact]
+	public void AShopBuildBeyondTheStoreOrTheRiceIsRefusedWithItsMessage()
+	{
+		int rice = Territory.GetRice();
+		string item = "Forge01";
+		System.Action pickAndConfirm = () =>
+		{
+			TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Main, "Button_Market" );
+			TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), item );
+			GameObject.Find( "Button_OK" ).SendMessage( "OnClick" );
+			TerritoryMenuJobTests.Frames( 5 );
+		};
+		GlobalFunc.GetCamera().MoveCamera( 12f, 12f );
+		Assert.Equal( "The warehouse cannot hold that much rice. Upgrade the warehouse first.", TerritoryTrainTests.SystemMessage( pickAndConfirm ) );
+		Assert.Null( Territory.GetTempBuildling() );
+
+		Territory.SetRice( 100 );
+		item = "Camp01";
+		pickAndConfirm();
+		CashNoticeDlg offer = UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" );
+		Assert.Equal( "Not enough rice", offer.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "100 more rice is needed. Use jade for it?", offer.GetControl<UILabel>( "Label_Contents" ).text );
+		TerritoryMenuJobTests.Press( offer, "CloseButton" );
+		Assert.Null( Territory.GetTempBuildling() );
+		Territory.SetRice( rice );
+	}
+
 	[Fact]
 	public void TheUpgradeButtonStartsTheBuildingsExtensionAndTakesItsCost()
 	{

@@ -151,7 +151,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		int cash = NrTSingleton<CUser>.Instance.Cash;
 		NrTSingleton<CUser>.Instance.Cash = 0;
 		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
-		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
+		Assert.Equal( "You do not have enough jade. Go to the shop?", Box.GetControl<UILabel>( "Label_Contents" ).text );
 		Press( Box, "Button_No" );
 		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
 
