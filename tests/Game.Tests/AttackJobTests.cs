@@ -231,10 +231,11 @@ public class AttackJobTests : IDisposable
 
 	/// <summary>
 	/// The search costs the search cost table's rice of the palace's level (300 at level 1): with
-	/// less, the attack button shows its message and starts no search.
+	/// less, the attack button shows its message and starts no search. A search that the game
+	/// server refuses (no player to attack) shows its own message.
 	/// </summary>
 	[Fact]
-	public void WithLessRiceThanTheSearchCostTheAttackButtonStartsNoSearch()
+	public void WithLessRiceThanTheSearchCostTheAttackButtonStartsNoSearchAndARefusedSearchShowsItsMessage()
 	{
 		Login();
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
@@ -245,5 +246,9 @@ public class AttackJobTests : IDisposable
 		Assert.True(UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3").Visible);
 		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
+
+		GS_PLUNDER_TARGET_SEARCH_ACK refused = new GS_PLUNDER_TARGET_SEARCH_ACK();
+		refused.Result = -12;
+		Assert.Equal("No player to attack was found. Please try again later.", TerritoryTrainTests.SystemMessage(() => TerritoryTrainTests.Receive(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, refused)));
 	}
 }
