@@ -49,7 +49,8 @@ public class MainFramework : MonoBehaviour
 	public string Authkey_relogin = string.Empty;
 
 	public int version = 1313;
-	public string simulatordata = string.Empty;
+	// The simulator's date_minute: a record's replay from before it is refused (none here).
+	public string simulatordata = "0_0";
 
 	private float _lastBackButtonTime = 0f;
 

@@ -4,10 +4,15 @@
 // tables come from the data folder (default Resources): a file not in the folder is served from
 // there, and the patch list (patchlist.txt: path, size, version) names every file of its ndt/
 // folder, its MD5 the version. Any other missing file answers 404.
-// usage: HttpServer [folder] [NBuildSettings.txt] [data folder]
+// It stands in for the replay server too: at BS_ProjectTT's RePlayDownURL, a battle's replay
+// (SIEGE/<date>/replay_<id>.zip) is the zipped replay_<id>.json of the replay folder (default
+// none): the client keeps a battle's replay under that name in its data folder's SimDbgLog, the
+// file its upload sends, so that folder given here stands in for the upload.
+// usage: HttpServer [folder] [NBuildSettings.txt] [data folder] [replay folder]
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Security.Cryptography;
 using System.Text;
@@ -18,6 +23,7 @@ static class Program
 	{
 		string folder = Path.GetFullPath(args.Length > 0 ? args[0] : "stubs/HttpServer/patch");
 		string data = Path.GetFullPath(args.Length > 2 ? args[2] : "Resources");
+		string replays = args.Length > 3 ? Path.GetFullPath(args[3]) : null;
 		Dictionary<string, string> patch = new Dictionary<string, string>();
 		string section = string.Empty;
 		foreach (string raw in File.ReadAllLines(args.Length > 1 ? args[1] : "Resources/NBuildSettings.txt"))
@@ -31,15 +37,28 @@ static class Program
 			{
 				patch[line.Substring(0, line.IndexOf('\t'))] = line.Substring(line.IndexOf('\t') + 1);
 			}
+			else if (section == "[BS_ProjectTT]" && line.StartsWith("RePlayDownURL\t"))
+			{
+				patch["replay"] = line.Substring(line.IndexOf('\t') + 1).TrimEnd('/') + "/";
+			}
 		}
 		HttpListener listener = new HttpListener();
 		string prefix = patch["type"] + "://" + patch["rootPath"].TrimEnd('/') + "/";
 		listener.Prefixes.Add(prefix);
+		if (replays != null)
+		{
+			listener.Prefixes.Add(patch["replay"]);
+		}
 		listener.Start();
 		Console.WriteLine("HttpServer serving {0} at {1}", folder, prefix);
 		while (true)
 		{
 			HttpListenerContext context = listener.GetContext();
+			if (replays != null && context.Request.Url.AbsoluteUri.StartsWith(patch["replay"]))
+			{
+				Replay(context, Path.Combine(replays, Path.ChangeExtension(Path.GetFileName(context.Request.Url.AbsolutePath), ".json")));
+				continue;
+			}
 			string name = context.Request.Url.AbsolutePath.Substring(new Uri(prefix).AbsolutePath.Length);
 			string path = Path.GetFullPath(Path.Combine(folder, name));
 			if (!File.Exists(path))
@@ -65,6 +84,30 @@ static class Program
 			Console.WriteLine("HttpServer {0} {1}", context.Response.StatusCode, context.Request.Url.AbsolutePath);
 			context.Response.Close();
 		}
+	}
+
+	/// <summary>
+	/// Answers a replay's download: the replay file zipped as its one entry, or 404 if it is not there.
+	/// </summary>
+	private static void Replay(HttpListenerContext context, string file)
+	{
+		if (File.Exists(file))
+		{
+			MemoryStream zip = new MemoryStream();
+			using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+			using (Stream entry = archive.CreateEntry(Path.GetFileName(file)).Open())
+			{
+				entry.Write(File.ReadAllBytes(file));
+			}
+			context.Response.ContentLength64 = zip.Length;
+			context.Response.OutputStream.Write(zip.ToArray(), 0, (int)zip.Length);
+		}
+		else
+		{
+			context.Response.StatusCode = 404;
+		}
+		Console.WriteLine("HttpServer {0} {1}", context.Response.StatusCode, context.Request.Url.AbsolutePath);
+		context.Response.Close();
 	}
 
 	private static string PatchList(string data)

@@ -129,7 +129,7 @@ namespace UnityEngine
 			Time.s_RealTime += FixedStep;
 		}
 
-		/// <summary>Destroys every object, forgets coroutines, invokes and loaded assets, and sets time back to 0.</summary>
+		/// <summary>Destroys every object, forgets coroutines, invokes, loaded assets and the saved settings read, and sets time back to 0.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in s_Objects.ToArray())
@@ -144,6 +144,7 @@ namespace UnityEngine
 			s_Invokes.Clear();
 			s_Destroys.Clear();
 			Resources.Clear();
+			PlayerPrefs.Clear();
 			Time.s_Time = 0f;
 			Time.s_RealTime = 0f;
 			Time.s_FrameCount = 0;
@@ -484,10 +485,6 @@ namespace UnityEngine
 			if (waiting is AsyncOperation)
 			{
 				return ((AsyncOperation)waiting).isDone;
-			}
-			if (waiting is WWW)
-			{
-				return ((WWW)waiting).isDone;
 			}
 			return true;
 		}

@@ -61,6 +61,14 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
+		/// <summary>
+		/// Forgets the values read, as a new process does: the next use reads the file again.
+		/// </summary>
+		internal static void Clear()
+		{
+			s_Values = null;
+		}
+
 		public static void Save()
 		{
 			Dictionary<string, string> values = Values;

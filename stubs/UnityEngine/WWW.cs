@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine's UnityEngine.WWW: fetches a file:// or http(s):// URL in the
-// background (HttpClient for http); a coroutine that yields it resumes once it is done.
+// background (HttpClient for http); a coroutine or a stage's task that yields it resumes once it
+// is done (it is an enumerator that waits while not done, as Unity's CustomYieldInstruction).
 using System;
+using System.Collections;
 using System.IO;
 using System.Net.Http;
 using System.Text;
@@ -8,7 +10,7 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public class WWW : IDisposable
+	public class WWW : IDisposable, IEnumerator
 	{
 		private static readonly HttpClient s_Client = new HttpClient();
 
@@ -111,6 +113,20 @@ namespace UnityEngine
 				}
 				return m_Bundle;
 			}
+		}
+
+		public object Current
+		{
+			get { return null; }
+		}
+
+		public bool MoveNext()
+		{
+			return !isDone;
+		}
+
+		public void Reset()
+		{
 		}
 
 		public void Dispose()

@@ -112,11 +112,17 @@ public class AttackJobTests : IDisposable
 	/// <summary>
 	/// After the login (the server's quest states end the new player's tutorial), a tap on the map
 	/// selects the market; the main screen's attack button opens the attack choice, which first
-	/// plays its unlock (3.2 s).
+	/// plays its unlock (3.2 s). A master level from 98 (a game master's) has battles keep their hash log and replay.
 	/// </summary>
-	static SelectAttackDlg OpenTheAttackChoice()
+	static SelectAttackDlg OpenTheAttackChoice(int masterLevel = 0)
 	{
 		LoginJobTests.FirstStart("tester", "1111");
+		if (masterLevel > 0)
+		{
+			NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
+			// The hash log's folder, which the log names once a process (a device's data folder never moves).
+			Directory.CreateDirectory(Path.Combine(StandInServers.DataFolder, "SimDbgLog"));
+		}
 		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
 		Tap(market.baseGO.transform.position);
 		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
@@ -145,7 +151,12 @@ public class AttackJobTests : IDisposable
 	[Fact]
 	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
 	{
-		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		WinThePlunder(0);
+	}
+
+	static void WinThePlunder(int masterLevel)
+	{
+		OpenTheAttackChoice(masterLevel).GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
@@ -165,6 +176,20 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The battle of the type named, once its stage has set it up: three swordmen tapped onto the
+	/// map win it for the attacker.
+	/// </summary>
+	static void WinWithThreeSwordmen(Simulator.SimBattleRoom.eType type)
+	{
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Equal(type, room.Type);
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsEndGame, 7000));
+		Assert.Equal(0, room.winTeam);
+	}
+
+	/// <summary>
 	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
 	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
 	/// </summary>
@@ -174,28 +199,31 @@ public class AttackJobTests : IDisposable
 		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
 		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
 		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
-		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
-		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
-		Assert.Equal(Simulator.SimBattleRoom.eType.SIEGE_QUEST, room.Type);
-
-		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
-		Assert.True(Run(() => room.IsEndGame, 7000));
-		Assert.Equal(0, room.winTeam);
+		WinWithThreeSwordmen(Simulator.SimBattleRoom.eType.SIEGE_QUEST);
 		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
 	}
 
 	/// <summary>
 	/// The attack choice's conquest start (no wait left, so free) asks the game server
 	/// (GS_CONQUEST_START_REQ); its answer's seven targets start the conquest and open its dialog.
+	/// The first target's map piece searches it (GS_CONQUEST_TARGET_SEARCH_REQ); tapped swordmen win
+	/// its battle, whose result (GS_CONQUEST_RESULT_SET_REQ) is answered: the result dialog shows it
+	/// and the target counts as conquered.
 	/// </summary>
 	[Fact]
-	public void TheConquestStartsFromTheAttackChoiceWithTheServersSevenTargets()
+	public void TheConquestStartsFromTheAttackChoiceAndItsFirstTargetsBattleIsWonWithItsResult()
 	{
 		SelectAttackDlg choice = OpenTheAttackChoice();
 		Assert.False(NrTSingleton<ConquestWorker>.Instance.isConquestInProess());
 		choice.GetControl<UIButtonEx>("Button_Conquest2").SendMessage("OnClick");
 		Assert.True(Run(() => NrTSingleton<ConquestWorker>.Instance.isConquestInProess(), 300));
-		Assert.True(UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME).Visible);
+		ConquestDlg conquest = UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME);
+		Assert.True(conquest.Visible);
+
+		NkUtil.GetChild(NkUtil.GetChild(conquest.UIObject.transform, "Position01"), "MapPiece").gameObject.SendMessage("OnClick");
+		WinWithThreeSwordmen(Simulator.SimBattleRoom.eType.CONQUEST);
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
+		Assert.Equal(1, NrTSingleton<ConquestWorker>.Instance.GetCompleteCount());
 	}
 
 	/// <summary>
@@ -225,6 +253,35 @@ public class AttackJobTests : IDisposable
 		int winTeam = battle.battleRoom.winTeam;
 
 		Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(new SimReplayStage(path, true));
+		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
+		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
+	}
+
+	/// <summary>
+	/// A game master's won plunder keeps its replay where the client keeps it for upload
+	/// (SimDbgLog/replay_ID.json, which the replay server stand-in serves); back in the territory, the
+	/// battle record button's list, the record's detail and its replay button fetch it from
+	/// RePlayDownURL (SIEGE/DATE/replay_ID.zip), and it plays in SimReplayStage to the battle's end.
+	/// </summary>
+	[Fact]
+	public void AWonPlundersRecordReplaysItFromTheReplayServerToItsEnd()
+	{
+		WinThePlunder(98);
+		Simulator.Simulator battle = SimBattleStage.simulator;
+		int winTeam = battle.battleRoom.winTeam;
+		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
+		UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6") != null && UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").Visible, 600));
+
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_BattleRecord").gameObject.SendMessage("OnClick");
+		BattleRecordDlg records = UIFormManager.Instance.FindUIForm<BattleRecordDlg>("BattleRecord_New");
+		Assert.True(Run(() => Array.Exists(records.UIObject.GetComponentsInChildren<UILabel>(true), label => label.text == "neighbour"), 300));
+		UILabel record = Array.Find(records.UIObject.GetComponentsInChildren<UILabel>(true), label => label.text == "neighbour");
+		NkUtil.GetChild(record.transform.parent, "Btn_Detail").gameObject.SendMessage("OnClick");
+		BattleRecordDetailDlg detail = UIFormManager.Instance.FindUIForm<BattleRecordDetailDlg>("BattleRecord_Detail");
+		UIButtonEx replay = detail.GetControl<UIButtonEx>("Btn_Replay");
+		Assert.True(Run(() => replay.data != null, 300));
+		replay.SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
 	}

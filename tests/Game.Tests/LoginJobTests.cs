@@ -54,7 +54,12 @@ public class LoginJobTests : IDisposable
 		// The head-ups that an earlier test's buildings pooled went with its scene.
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
-		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
+		// The client's data folder (where it keeps its replays for the stand-ins' replay server), empty as on a new device.
+		string data = StandInServers.DataFolder;
+		if ( Directory.Exists( data ) )
+		{
+			Directory.Delete( data, true );
+		}
 		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password } ) );

@@ -13,7 +13,7 @@ using System.Threading;
 /// Runs the auth, game and patch web server stand-ins inside the test process, once, on free ports
 /// of 127.0.0.1 written to a server info file of the tests' own. Root is the folder that file is
 /// in, which the patch web server serves (with the tables of Resources) at RootUrl: the client's
-/// patch root.
+/// patch root. It serves the replays the client keeps in DataFolder, the client's data folder, at ReplayUrl.
 /// </summary>
 public static class StandInServers
 {
@@ -36,10 +36,10 @@ public static class StandInServers
 					File.WriteAllText(Path.Combine(root, "serverinfo.txt"), string.Format("AuthServer\t127.0.0.1\t{0}\nGameServer\t127.0.0.1\t{1}\n", authPort, gamePort));
 					httpPort = FreePort();
 					string settings = Path.Combine(root, "NBuildSettings.txt");
-					File.WriteAllText(settings, string.Format("[BS_NPatch]\ntype\thttp\nrootPath\t127.0.0.1:{0}/patch\n", httpPort));
+					File.WriteAllText(settings, string.Format("[BS_NPatch]\ntype\thttp\nrootPath\t127.0.0.1:{0}/patch\n[BS_ProjectTT]\nRePlayDownURL\thttp://127.0.0.1:{0}/replay\n", httpPort));
 					Run("AuthServer", authPort, Path.Combine(root, "serverinfo.txt"));
 					Run("GameServer", gamePort, Path.Combine(root, "serverinfo.txt"));
-					Run("HttpServer", httpPort, root, settings, UnityEngine.EngineLoop.ResourcesPath);
+					Run("HttpServer", httpPort, root, settings, UnityEngine.EngineLoop.ResourcesPath, Path.Combine(DataFolder, "SimDbgLog"));
 				}
 				return root;
 			}
@@ -49,6 +49,16 @@ public static class StandInServers
 	public static int GamePort
 	{
 		get { return (Root != null) ? gamePort : 0; }
+	}
+
+	public static string DataFolder
+	{
+		get { return Path.Combine(Root, "data"); }
+	}
+
+	public static string ReplayUrl
+	{
+		get { return (Root != null) ? string.Format("http://127.0.0.1:{0}/replay", httpPort) : null; }
 	}
 
 	public static string RootUrl
