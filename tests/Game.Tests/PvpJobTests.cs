@@ -83,13 +83,8 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => Scene.CurScene == Scene.Type.TERRITORY, 600 ) );
 	}
 
-	/// <summary>
-	/// The lobby's free battle opens the room list; its quick start (GS_PVP_QUICKSTART_REQ) opens the
-	/// room making, whose normal map (pvpmapinfo) makes a room (GS_PVP_CREATEROOM_REQ) with the player
-	/// as its chief; the room's back button leaves it (GS_PVP_LEAVEROOM_REQ).
-	/// </summary>
-	[Fact]
-	public void AFreeBattleRoomIsMadeFromTheQuickStartAndLeft()
+	/// <summary> The lobby's free battle, its room list's quick start and the room making's normal map: a room whose chief is the player. </summary>
+	static PVP_FreeRoomDlg MakeRoom()
 	{
 		EnterLobby();
 		Press( Lobby(), "PVP_MainUI_SelectFree" );
@@ -100,10 +95,25 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
 		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
 		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
+		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+	}
 
+	static Transform Slot( PVP_FreeRoomDlg room, int index, string control )
+	{
+		return NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + index ), control );
+	}
+
+	/// <summary>
+	/// The lobby's free battle opens the room list; its quick start (GS_PVP_QUICKSTART_REQ) opens the
+	/// room making, whose normal map (pvpmapinfo) makes a room (GS_PVP_CREATEROOM_REQ) with the player
+	/// as its chief; the room's back button leaves it (GS_PVP_LEAVEROOM_REQ).
+	/// </summary>
+	[Fact]
+	public void AFreeBattleRoomIsMadeFromTheQuickStartAndLeft()
+	{
+		PVP_FreeRoomDlg roomDlg = MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
-		Assert.True( Run( () => room.RoomID == 1, 300 ) );
-		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
 		Assert.True( roomDlg.Visible );
 		Assert.Equal( NrTSingleton<CUser>.Instance.UID, room.GetUserInfo( 0 ).UID );
 
@@ -113,11 +123,12 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The lobby's free battle opens the room list, whose answer (GS_PVP_ROOMLIST_ACK) lists the
-	/// stand-in's room: its chief and its filled and open slots.
+	/// The free battle's room list (GS_PVP_ROOMLIST_ACK) shows the stand-in's room; chosen and
+	/// entered (GS_PVP_ENTERROOM_REQ), its room shows the chief's and the player's slots; the start
+	/// button readies the player (GS_PVP_TYPE_CHANGE_REQ, type 7), and the chief's countdown begins.
 	/// </summary>
 	[Fact]
-	public void TheFreeBattlesRoomListShowsTheStandInsRoom()
+	public void AFreeBattleRoomIsChosenFromTheListEnteredAndItsPlayerReadiedForTheCountdown()
 	{
 		EnterLobby();
 		Press( Lobby(), "PVP_MainUI_SelectFree" );
@@ -127,6 +138,24 @@ public class PvpJobTests : IDisposable
 		Assert.Equal( "neighbour", NkUtil.GetChild( row, "Label_Name" ).GetComponent<UILabel>().text );
 		Assert.Equal( "1/2", NkUtil.GetChild( row, "Label_Num" ).GetComponent<UILabel>().text );
 		Assert.False( list.GetControl<UILabel>( "Label_NoRoomGuide" ).gameObject.activeSelf );
+
+		row.gameObject.SendMessage( "OnClick" );
+		list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		Assert.True( Run( () => room.RoomID == 2, 300 ) );
+		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+		Assert.True( roomDlg.Visible );
+		Assert.False( list.Visible );
+		Assert.Equal( "neighbour", Slot( roomDlg, 0, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.True( Slot( roomDlg, 0, "Sprite_BossIcon" ).gameObject.activeSelf );
+		Assert.Equal( "tester", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.Equal( "Ready", NkUtil.GetChild( roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).transform, "Label" ).GetComponent<UILabel>().text );
+
+		roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => roomDlg.m_bCountStart, 300 ) );
+		Assert.Equal( 1, room.GetUserInfo( 1 ).IsReady );
+		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
+		Assert.Equal( "Cancel ready", NkUtil.GetChild( roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).transform, "Label" ).GetComponent<UILabel>().text );
 	}
 
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>

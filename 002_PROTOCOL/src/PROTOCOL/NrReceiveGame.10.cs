@@ -12,10 +12,10 @@ namespace PROTOCOL
     {
         public static void GS_PVP_ENTERROOM_NFY(NkDeserializePacket kDeserializePacket)
         {
-			// When the client is not already in the match scene, it reports the new scene position
-			// to the server, clears any previous battle room and reserves the PvP stage. This
-			// happens before the result code is checked, so it runs even if entry fails.
-			if (Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.PVP_MATCH)
+			// When the client is not already in the PvP stage's scene, it reports the new scene
+			// position to the server, clears any previous battle room and reserves the PvP stage.
+			// This happens before the result code is checked, so it runs even if entry fails.
+			if (Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.PVP)
 			{
 				PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY req = new PROTOCOL.GAME.GS_MOVE_SCENE_POS_NFY();
 				req.ScenePos = (byte)(Teldetec.Framework.Stage.Scene.Type.PVP_MATCH);
