@@ -19,6 +19,7 @@ public class PvpJobTests : IDisposable
 		NrTSingleton<CUser>.Instance.SetActionFlag( new bool[72] );
 		NrTSingleton<CPvPAchievementBasic>.Instance.Clear();
 		NrTSingleton<CPvproom>.Instance.Initialize();
+		GlobalFunc.init_rid = 0;
 	}
 
 	/// <summary> A first start, whose patch brings the PvP tables. </summary>
@@ -156,6 +157,40 @@ public class PvpJobTests : IDisposable
 		Assert.Equal( 1, room.GetUserInfo( 1 ).IsReady );
 		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
 		Assert.Equal( "Cancel ready", NkUtil.GetChild( roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).transform, "Label" ).GetComponent<UILabel>().text );
+	}
+
+	/// <summary>
+	/// The room's chief invites by name (GS_PVP_INVITE_REQ): the stand-in's warden refuses, its
+	/// neighbour comes in ready; the chief makes a closed slot a CPU's (GS_PVP_TYPE_CHANGE_REQ, type
+	/// 5) and presses start: the countdown (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, the chief's
+	/// start (GS_PVP_BOSS_GAMESTART_REQ) is answered by the notice that starts the battle.
+	/// </summary>
+	[Fact]
+	public void TheRoomsChiefInvitesSetsASlotAndStartsTheCountdownToTheBattle()
+	{
+		PVP_FreeRoomDlg roomDlg = MakeRoom();
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		roomDlg.GetControl<UIButtonEx>( "Btn_Invite" ).SendMessage( "OnClick" );
+		PVP_PartyInviteDlg invite = UIFormManager.Instance.FindUIForm<PVP_PartyInviteDlg>( "PVP_PartyInvite2" );
+		invite.GetControl<UIInput>( "Input_Name" ).value = "warden";
+		Press( invite, "Button_Invite" );
+		UILabel shown = null;
+		Assert.True( Run( () => ( shown = SocialJobTests.SystemMessageLabel() ) != null && shown.text == "warden declined the invitation.", 300 ) );
+
+		invite.GetControl<UIInput>( "Input_Name" ).value = "neighbour";
+		Press( invite, "Button_Invite" );
+		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == 10002, 300 ) );
+		Assert.Equal( "neighbour", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
+
+		NkUtil.GetChild( Slot( roomDlg, 2, "Label_Npc" ), "Sprite_Bg" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => room.GetUserInfo( 2 ).UID == -1, 300 ) );
+		Assert.Equal( "NPC", Slot( roomDlg, 2, "Label_Name" ).GetComponent<UILabel>().text );
+
+		roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => roomDlg.m_bCountStart, 300 ) );
+		Assert.True( Run( () => GlobalFunc.init_rid == 1, 600 ) );
+		Assert.Equal( NrTSingleton<CUser>.Instance.UID, GlobalFunc.init_cuid );
 	}
 
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>

@@ -80,7 +80,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Assert.Equal( refused, shown.text );
 	}
 
-	static UILabel SystemMessageLabel()
+	internal static UILabel SystemMessageLabel()
 	{
 		SystemMessageDlg dlg = UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" );
 		return ( dlg == null ) ? null : NkUtil.GetChild( dlg.UIObject.transform, "Label_SystemMessage1" ).GetComponent<UILabel>();
