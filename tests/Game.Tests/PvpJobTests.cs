@@ -20,6 +20,7 @@ public class PvpJobTests : IDisposable
 		NrTSingleton<CPvPAchievementBasic>.Instance.Clear();
 		NrTSingleton<CPvproom>.Instance.Initialize();
 		GlobalFunc.init_rid = 0;
+		NrTSingleton<NewGuildManager>.Instance.Clear();
 	}
 
 	/// <summary> A first start, whose patch brings the PvP tables. </summary>
@@ -191,6 +192,27 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => roomDlg.m_bCountStart, 300 ) );
 		Assert.True( Run( () => GlobalFunc.init_rid == 1, 600 ) );
 		Assert.Equal( NrTSingleton<CUser>.Instance.UID, GlobalFunc.init_cuid );
+	}
+
+	/// <summary>
+	/// The PvP contents' guild league join, for a player in a guild (as its guild snapshot gives
+	/// it): the menu closes, the reinforcement is asked for (GS_PVP_REINFORCEMENT_GET_REQ) and the
+	/// PvP stage, entered again, opens the guild war on the league's state.
+	/// </summary>
+	[Fact]
+	public void TheContentsMenusGuildLeagueJoinOpensTheGuildWar()
+	{
+		EnterLobby();
+		PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK guild = new PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK();
+		guild.GuildInfo.i64GuildID = 501;
+		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( guild );
+		Press( Lobby(), "Button_PvpContents" );
+		PVPContentsMenuDlg menu = UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>( "PvpContents" );
+		NkUtil.GetChild( menu.UIObject.transform, "PvpContentsMenu_1" ).Find( "Button_Join" ).SendMessage( "OnClick" );
+		Assert.False( menu.Visible );
+		PVP_GuildBattleDlg war = null;
+		Assert.True( Run( () => ( war = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>( "pvp_guildwar" ) ) != null && war.Visible, 600 ) );
+		Assert.True( Run( () => PvpMenuJobTests.Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
 	}
 
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>

@@ -81,7 +81,7 @@ public class PvpMenuJobTests : IDisposable
 		Assert.True( Shows( records, "Label_Map", "The plain" ) );
 	}
 
-	static bool Shows( UIForm form, string label, string text )
+	internal static bool Shows( UIForm form, string label, string text )
 	{
 		return Array.Exists( form.UIObject.GetComponentsInChildren<UILabel>(), shown => shown.name == label && shown.text == text );
 	}
