@@ -19,6 +19,8 @@ public class PvpJobTests : IDisposable
 		NrTSingleton<CUser>.Instance.SetActionFlag( new bool[72] );
 		NrTSingleton<CPvPAchievementBasic>.Instance.Clear();
 		NrTSingleton<CPvproom>.Instance.Initialize();
+		GlobalFunc.init_rid = 0;
+		NrTSingleton<NewGuildManager>.Instance.Clear();
 	}
 
 	/// <summary> A first start, whose patch brings the PvP tables. </summary>
@@ -98,6 +100,11 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => Scene.CurScene == Scene.Type.TERRITORY, 600 ) );
 	}
 
+	static Transform Slot( PVP_FreeRoomDlg room, int index, string control )
+	{
+		return NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + index ), control );
+	}
+
 	/// <summary>
 	/// The lobby's free battle opens the room list; its quick start (GS_PVP_QUICKSTART_REQ) opens the
 	/// room making, whose normal map (pvpmapinfo) makes a room (GS_PVP_CREATEROOM_REQ) with the player
@@ -118,11 +125,12 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The lobby's free battle opens the room list, whose answer (GS_PVP_ROOMLIST_ACK) lists the
-	/// stand-in's room: its chief and its filled and open slots.
+	/// The free battle's room list (GS_PVP_ROOMLIST_ACK) shows the stand-in's room; chosen and
+	/// entered (GS_PVP_ENTERROOM_REQ), its room shows the chief's and the player's slots; the start
+	/// button readies the player (GS_PVP_TYPE_CHANGE_REQ, type 7), and the chief's countdown begins.
 	/// </summary>
 	[Fact]
-	public void TheFreeBattlesRoomListShowsTheStandInsRoom()
+	public void AFreeBattleRoomIsChosenFromTheListEnteredAndItsPlayerReadiedForTheCountdown()
 	{
 		EnterLobby();
 		Press( Lobby(), "PVP_MainUI_SelectFree" );
@@ -132,6 +140,80 @@ public class PvpJobTests : IDisposable
 		Assert.Equal( "neighbour", NkUtil.GetChild( row, "Label_Name" ).GetComponent<UILabel>().text );
 		Assert.Equal( "1/2", NkUtil.GetChild( row, "Label_Num" ).GetComponent<UILabel>().text );
 		Assert.False( list.GetControl<UILabel>( "Label_NoRoomGuide" ).gameObject.activeSelf );
+
+		row.gameObject.SendMessage( "OnClick" );
+		list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		Assert.True( Run( () => room.RoomID == 2, 300 ) );
+		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+		Assert.True( roomDlg.Visible );
+		Assert.False( list.Visible );
+		Assert.Equal( "neighbour", Slot( roomDlg, 0, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.True( Slot( roomDlg, 0, "Sprite_BossIcon" ).gameObject.activeSelf );
+		Assert.Equal( "tester", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.Equal( "Ready", NkUtil.GetChild( roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).transform, "Label" ).GetComponent<UILabel>().text );
+
+		roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => roomDlg.m_bCountStart, 300 ) );
+		Assert.Equal( 1, room.GetUserInfo( 1 ).IsReady );
+		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
+		Assert.Equal( "Cancel ready", NkUtil.GetChild( roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).transform, "Label" ).GetComponent<UILabel>().text );
+	}
+
+	/// <summary>
+	/// The room's chief invites by name (GS_PVP_INVITE_REQ): the stand-in's warden refuses, its
+	/// neighbour comes in ready; the chief makes a closed slot a CPU's (GS_PVP_TYPE_CHANGE_REQ, type
+	/// 5) and presses start: the countdown (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, the chief's
+	/// start (GS_PVP_BOSS_GAMESTART_REQ) is answered by the notice that starts the battle.
+	/// </summary>
+	[Fact]
+	public void TheRoomsChiefInvitesSetsASlotAndStartsTheCountdownToTheBattle()
+	{
+		EnterLobby();
+		PVP_FreeRoomDlg roomDlg = MakeRoom();
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		roomDlg.GetControl<UIButtonEx>( "Btn_Invite" ).SendMessage( "OnClick" );
+		PVP_PartyInviteDlg invite = UIFormManager.Instance.FindUIForm<PVP_PartyInviteDlg>( "PVP_PartyInvite2" );
+		invite.GetControl<UIInput>( "Input_Name" ).value = "warden";
+		Press( invite, "Button_Invite" );
+		UILabel shown = null;
+		Assert.True( Run( () => ( shown = SocialJobTests.SystemMessageLabel() ) != null && shown.text == "warden declined the invitation.", 300 ) );
+
+		invite.GetControl<UIInput>( "Input_Name" ).value = "neighbour";
+		Press( invite, "Button_Invite" );
+		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == 10002, 300 ) );
+		Assert.Equal( "neighbour", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
+
+		NkUtil.GetChild( Slot( roomDlg, 2, "Label_Npc" ), "Sprite_Bg" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => room.GetUserInfo( 2 ).UID == -1, 300 ) );
+		Assert.Equal( "NPC", Slot( roomDlg, 2, "Label_Name" ).GetComponent<UILabel>().text );
+
+		roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => roomDlg.m_bCountStart, 300 ) );
+		Assert.True( Run( () => GlobalFunc.init_rid == 1, 600 ) );
+		Assert.Equal( NrTSingleton<CUser>.Instance.UID, GlobalFunc.init_cuid );
+	}
+
+	/// <summary>
+	/// The PvP contents' guild league join, for a player in a guild (as its guild snapshot gives
+	/// it): the menu closes, the reinforcement is asked for (GS_PVP_REINFORCEMENT_GET_REQ) and the
+	/// PvP stage, entered again, opens the guild war on the league's state.
+	/// </summary>
+	[Fact]
+	public void TheContentsMenusGuildLeagueJoinOpensTheGuildWar()
+	{
+		EnterLobby();
+		PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK guild = new PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK();
+		guild.GuildInfo.i64GuildID = 501;
+		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( guild );
+		Press( Lobby(), "Button_PvpContents" );
+		PVPContentsMenuDlg menu = UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>( "PvpContents" );
+		NkUtil.GetChild( menu.UIObject.transform, "PvpContentsMenu_1" ).Find( "Button_Join" ).SendMessage( "OnClick" );
+		Assert.False( menu.Visible );
+		PVP_GuildBattleDlg war = null;
+		Assert.True( Run( () => ( war = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>( "pvp_guildwar" ) ) != null && war.Visible, 600 ) );
+		Assert.True( Run( () => PvpMenuJobTests.Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
 	}
 
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>
