@@ -89,7 +89,7 @@ public partial class MainCameraController : MonoBehaviour
 
 		if ( FollowTarget == null )
 		{
-			FollowTarget = new GameObject( "FollowTarget" );
+			FollowTarget = new GameObject( "CamTarget" );
 		}
 		m_fHeight = transform.position.y;
 	}
@@ -249,7 +249,8 @@ public partial class MainCameraController : MonoBehaviour
 
 	/// <summary>
 	/// A tap on the map (one touch ending), while the player has control: in the territory it
-	/// selects the building under it; in a battle it drops the unit chosen on the unit bar there.
+	/// selects the building under it; in a real-time battle the object under it takes the click, as
+	/// UICamera sends it; in a battle it drops the unit chosen on the unit bar there.
 	/// </summary>
 	private void UpdateTouch()
 	{
@@ -267,7 +268,15 @@ public partial class MainCameraController : MonoBehaviour
 		}
 		else if ( Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.SIMBATTLE )
 		{
-			TapDropUnit();
+			TBaseObj kPicked = BattleRoomViewer.IsRTS ? CheckPickObject() : null;
+			if ( kPicked != null )
+			{
+				kPicked.baseGO.SendMessage( "OnClick", SendMessageOptions.DontRequireReceiver );
+			}
+			else
+			{
+				TapDropUnit();
+			}
 		}
 	}
 

@@ -83,7 +83,7 @@ public class TerritoryObject : MonoBehaviour
 
 		// In a battle room or RTS replay, own buildings are tapped for aggro or range display,
 		// while other players' buildings go through PvP selection.
-		if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BATTLE_ROOM || NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_RTS)
+		if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BATTLE_ROOM || BattleRoomViewer.IsRTS || NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_RTS)
 		{
 			if (baseObj != null)
 			{

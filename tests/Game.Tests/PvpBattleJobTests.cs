@@ -43,4 +43,37 @@ public class PvpBattleJobTests : IDisposable
 		Assert.NotNull( battle.GetPlayer( -2 ).playerPalace );
 		Assert.NotNull( battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ).playerPalace );
 	}
+
+	/// <summary> A tap on a building of the battle, in the middle of its box, as the device reports it. </summary>
+	internal static void TapBuilding( Simulator.BattleUnit building )
+	{
+		GameObject go = BattleRoomViewer.Instance.GetUnit( building.ID ).get_obj().baseGO;
+		AttackJobTests.Tap( go.transform.position + go.GetComponent<BoxCollider>().center );
+	}
+
+	/// <summary>
+	/// A tap on the player's palace selects it and the battle dialog lists what it makes; its general
+	/// button makes a general (GS_PVP_UNIT_CREATE_REQ, the solo battle's own command), and the
+	/// automatic production makes the general's soldiers.
+	/// </summary>
+	[Fact]
+	public void ThePalacesGeneralButtonMakesAGeneralAndTheAutomaticProductionItsSoldiers()
+	{
+		PvpJobTests.EnterLobby();
+		StartTheCpuBattle();
+		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
+		Simulator.BattlePlayer me = SimBattleStage.battleRoom.GetPlayer( NrTSingleton<CUser>.Instance.UID );
+
+		TapBuilding( me.playerPalace );
+		Assert.Equal( me.playerPalace.ID, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.ID );
+		GameObject general = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit03" ).gameObject;
+		general.SendMessage( "OnPress", true );
+		general.SendMessage( "OnPress", false );
+		Assert.True( PvpJobTests.Run( () => me.GetGeneralList().Count == 1, 600 ) );
+		Assert.Equal( GameDef.KIND_GENERAL001, me.GetGeneralList()[0].Kind );
+
+		dlg._bottomLeftCtrl.Button_AutoMake.SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => me.GetGeneralList()[0].generalSoldiers.Count > 0, 900 ) );
+		Assert.Equal( GameDef.KIND_GENERAL001, SimBattleStage.battleRoom.GetPlayer( -2 ).GetGeneralList()[0].Kind );
+	}
 }
