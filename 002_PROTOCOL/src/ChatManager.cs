@@ -146,7 +146,7 @@ public class ChatManager : MonoBehaviour
     private bool    m_bStartResultReplay     = false;
     private eChatMode m_eChatMode            = eChatMode.CM_NONE;
     private bool m_bStartGuildChatInfo       = false;
-    private bool m_bGetGuildChatList         = true;
+    private bool m_bGetGuildChatList         = false;
     
     // ▷ caching
     private float m_fStartLimitChat          = 0f;

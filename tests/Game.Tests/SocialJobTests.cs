@@ -26,18 +26,18 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		}
 	}
 
-	static MainDlg Main
+	internal static MainDlg Main
 	{
 		get { return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ); }
 	}
 
-	static void Press( UIForm form, string control )
+	internal static void Press( UIForm form, string control )
 	{
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 	}
 
 	/// <summary> Runs frames (the main loop takes in the stand-in's answers) until done. </summary>
-	static void Run( Func<bool> done )
+	internal static void Run( Func<bool> done )
 	{
 		for ( int frame = 0; frame < 300 && !done(); frame++ )
 		{

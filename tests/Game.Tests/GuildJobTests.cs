@@ -1,0 +1,118 @@
+using System;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The guild jobs, from the main screen's guild button in the territory the login reaches, to the game
+/// stand-in's guild (Riverguard: its master and, once joined, the player).
+/// </summary>
+[Collection( "Stages" )]
+public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposable
+{
+	/// <summary> Each test starts out of the guild, on a new guild view. </summary>
+	public void Dispose()
+	{
+		NrTSingleton<NewGuildManager>.Instance.Clear();
+		UIFormManager.Instance.CloseUIForm( "Guild_MemberNews2" );
+		UIFormManager.Instance.CloseUIForm( "Guild_New4" );
+		UIFormManager.Instance.RemoveUIForm<GuildDlg>();
+		UIFormManager.Instance.CloseUIForm( ChatDlg.UI_NAME );
+	}
+
+	static GuildDlg OpenGuild()
+	{
+		SocialJobTests.Press( SocialJobTests.Main, "Button_Guild" );
+		return UIFormManager.Instance.FindUIForm<GuildDlg>( "Guild_New4" );
+	}
+
+	static Transform Child( UIForm form, params string[] path )
+	{
+		Transform found = form.UIObject.transform;
+		foreach ( string name in path )
+			found = NkUtil.GetChild( found, name );
+		return found;
+	}
+
+	static string Text( UIForm form, params string[] path )
+	{
+		return Child( form, path ).GetComponent<UILabel>().text;
+	}
+
+	/// <summary> The yes of the question the game asks. </summary>
+	static void Yes()
+	{
+		MessageBoxDlg box = null;
+		SocialJobTests.Run( () => ( box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ) ) != null && box.Visible );
+		box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+	}
+
+	/// <summary> The list's first guild, its More (the guild's details) and the join button there; the stand-in's master takes the player in at once. </summary>
+	static GuildDlg Join()
+	{
+		GuildDlg guild = OpenGuild();
+		SocialJobTests.Run( () => Text( guild, "GuildList01", "OtherGuild", "Label_Name" ) == "Riverguard" );
+		Child( guild, "GuildList01", "OtherGuild", "Button_More" ).gameObject.SendMessage( "OnClick" );
+		SocialJobTests.Run( () => Text( guild, "Label_bossName" ) == "neighbour" );
+		Child( guild, "btn_enter" ).gameObject.SendMessage( "OnClick" );
+		Yes();
+		SocialJobTests.Run( () => NrTSingleton<NewGuildManager>.Instance.GetMemberCount() == 2 );
+		return guild;
+	}
+
+	/// <summary> The guild button lists the stand-in's guild; its More shows the guild's details. </summary>
+	[Fact]
+	public void AGuildIsListedAndItsMoreShowsItsDetails()
+	{
+		GuildDlg guild = OpenGuild();
+		SocialJobTests.Run( () => Text( guild, "GuildList01", "OtherGuild", "Label_Name" ) == "Riverguard" );
+		Assert.Equal( "2", Text( guild, "GuildList01", "OtherGuild", "MemeberNum", "Label_Num" ) );
+		Assert.False( Child( guild, "GuildList02" ).gameObject.activeSelf );
+
+		Child( guild, "GuildList01", "OtherGuild", "Button_More" ).gameObject.SendMessage( "OnClick" );
+		SocialJobTests.Run( () => Text( guild, "Label_bossName" ) == "neighbour" );
+		Assert.Equal( "2/30", Text( guild, "Label_guildMemberNum" ) );
+		Assert.True( Child( guild, "btn_enter" ).gameObject.activeSelf );
+	}
+
+	/// <summary> The guild's join button and its question's yes: the player is in the guild, with its master. </summary>
+	[Fact]
+	public void AGuildIsJoinedFromItsDetails()
+	{
+		Join();
+		Assert.Equal( 501L, NrTSingleton<NewGuildManager>.Instance.GetGuildID() );
+		Assert.Equal( GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER, NrTSingleton<NewGuildManager>.Instance.GetMemberInfoFromPersonID( 10002L ).GetRank() );
+	}
+
+	/// <summary> Once in the guild, the guild button opens its members' tab (the master first, then the player), and the
+	/// player's own card leaves the guild. </summary>
+	[Fact]
+	public void TheMembersAreListedAndThePlayerLeavesTheGuild()
+	{
+		GuildDlg guild = Join();
+		SocialJobTests.Press( guild, "Button_Close" );
+		OpenGuild();
+		SocialJobTests.Press( guild, "Checkbox_memberList" );
+		ScrollGrid.CustomGrid grid = Child( guild, "GuildMemberListGrid" ).GetComponent<ScrollGrid.CustomGrid>();
+		SocialJobTests.Run( () => grid._dataManager != null && grid._dataManager._TotalDataCount == 2 );
+		Transform mine = NkUtil.GetChild( NkUtil.GetChild( grid.transform, "GuildMemberList_New2_1" ), "MyInfo" );
+		Assert.True( mine.gameObject.activeSelf );
+
+		NkUtil.GetChild( mine, "Btn_News" ).gameObject.SendMessage( "OnClick" );
+		SocialJobTests.Press( UIFormManager.Instance.FindUIForm<GuildMemberNewsDlg>( "Guild_MemberNews2" ), "btn_out" );
+		Yes();
+		SocialJobTests.Run( () => NrTSingleton<NewGuildManager>.Instance.GetGuildID() == 0 );
+		Assert.False( guild.Visible );
+	}
+
+	/// <summary> Once in the guild, the chat's guild tab lists the guild board's post. </summary>
+	[Fact]
+	public void TheGuildBoardsPostIsListedInTheChatsGuildTab()
+	{
+		Join();
+		SocialJobTests.Press( SocialJobTests.Main, "Button_OpenChat" );
+		ChatDlg chat = UIFormManager.Instance.FindUIForm<ChatDlg>( ChatDlg.UI_NAME );
+		SocialJobTests.Press( chat, "Checkbox_ChatGuild" );
+		ScrollGrid.CustomGrid grid = Child( chat, "GuildChatGrid" ).GetComponent<ScrollGrid.CustomGrid>();
+		SocialJobTests.Run( () => grid._dataManager != null && grid._dataManager._TotalDataList.Exists( row => TKString.NEWString( ( (ChatManager.tChatInfo)row ).szMsg ) == "Meet at the river at dawn." ) );
+	}
+}
