@@ -83,18 +83,23 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		Assert.Equal( GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER, NrTSingleton<NewGuildManager>.Instance.GetMemberInfoFromPersonID( 10002L ).GetRank() );
 	}
 
-	/// <summary> Once in the guild, the guild button opens its members' tab (the master first, then the player), and the
-	/// player's own card leaves the guild. </summary>
-	[Fact]
-	public void TheMembersAreListedAndThePlayerLeavesTheGuild()
+	/// <summary> Joined, the guild button again, and its members' tab: the master (his news first), then the player. </summary>
+	static Transform Members( GuildDlg guild )
 	{
-		GuildDlg guild = Join();
 		SocialJobTests.Press( guild, "Button_Close" );
 		OpenGuild();
 		SocialJobTests.Press( guild, "Checkbox_memberList" );
 		ScrollGrid.CustomGrid grid = Child( guild, "GuildMemberListGrid" ).GetComponent<ScrollGrid.CustomGrid>();
 		SocialJobTests.Run( () => grid._dataManager != null && grid._dataManager._TotalDataCount == 2 );
-		Transform mine = NkUtil.GetChild( NkUtil.GetChild( grid.transform, "GuildMemberList_New2_1" ), "MyInfo" );
+		return grid.transform;
+	}
+
+	/// <summary> Once in the guild, the guild button opens its members' tab, and the player's own card leaves the guild. </summary>
+	[Fact]
+	public void TheMembersAreListedAndThePlayerLeavesTheGuild()
+	{
+		GuildDlg guild = Join();
+		Transform mine = NkUtil.GetChild( NkUtil.GetChild( Members( guild ), "GuildMemberList_New2_1" ), "MyInfo" );
 		Assert.True( mine.gameObject.activeSelf );
 
 		NkUtil.GetChild( mine, "Btn_News" ).gameObject.SendMessage( "OnClick" );
@@ -114,5 +119,23 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		SocialJobTests.Press( chat, "Checkbox_ChatGuild" );
 		ScrollGrid.CustomGrid grid = Child( chat, "GuildChatGrid" ).GetComponent<ScrollGrid.CustomGrid>();
 		SocialJobTests.Run( () => grid._dataManager != null && grid._dataManager._TotalDataList.Exists( row => TKString.NEWString( ( (ChatManager.tChatInfo)row ).szMsg ) == "Meet at the river at dawn." ) );
+	}
+
+	/// <summary> The master's card in the members' tab shows his greeting and his news; the news's reward adds its rice. </summary>
+	[Fact]
+	public void TheMastersCardShowsHisNewsAndItsRewardIsClaimed()
+	{
+		Transform master = NkUtil.GetChild( NkUtil.GetChild( Members( Join() ), "GuildMemberList_New2_0" ), "OtherInfo" );
+		NkUtil.GetChild( master, "Btn_News" ).gameObject.SendMessage( "OnClick" );
+		GuildMemberNewsDlg card = UIFormManager.Instance.FindUIForm<GuildMemberNewsDlg>( "Guild_MemberNews2" );
+		SocialJobTests.Run( () => Text( card, "Label_Greeting" ) == "Hold the ford, friends." );
+		ScrollGrid.CustomGrid grid = Child( card, "Grid_NewsPanel" ).GetComponent<ScrollGrid.CustomGrid>();
+		SocialJobTests.Run( () => grid._dataManager != null && grid._dataManager._TotalDataCount == 1 );
+		Transform news = NkUtil.GetChild( grid.transform, "Guild_Newslist_0" );
+		Assert.Equal( "neighbour took a castle and shares the spoils.", NkUtil.GetChild( news, "Label_News" ).GetComponent<UILabel>().text );
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+
+		NkUtil.GetChild( news, "Btn_Reward" ).gameObject.SendMessage( "OnClick" );
+		SocialJobTests.Run( () => NrTSingleton<CTerritory>.Instance.GetRice() == rice + 100 );
 	}
 }

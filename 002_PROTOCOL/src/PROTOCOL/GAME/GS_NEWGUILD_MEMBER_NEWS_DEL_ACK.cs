@@ -7,6 +7,6 @@ namespace PROTOCOL.GAME
 		public int result;
 		public int cur_gold;
 		public int cur_cash;
-		public ITEM_INFO rewardItem;
+		public ITEM_INFO rewardItem = new ITEM_INFO();
 	}
 }

@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 		public long newsID;
 		public int reward_gold;
 		public int reward_cash;
-		public ITEM_INFO reward_Item;
+		public ITEM_INFO reward_Item = new ITEM_INFO();
 		public int old_reward_baseTime;
 		public int old_reward_count;
 	}
