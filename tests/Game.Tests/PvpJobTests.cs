@@ -61,6 +61,21 @@ public class PvpJobTests : IDisposable
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 	}
 
+	/// <summary> The lobby's free battle, its room list's quick start and the room making's normal map, until the room opens. </summary>
+	internal static PVP_FreeRoomDlg MakeRoom()
+	{
+		Press( Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 60 ) );
+		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
+		PVP_MakeRoomDlg make = null;
+		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
+		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
+		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
+		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+	}
+
 	/// <summary>
 	/// The main screen's PvP button enters PvPStage and its lobby, whose unlock effect opens the free
 	/// battle (GS_USER_ACTION_FLAG_SET_REQ, flag 41); that is the beginner task, whose reward is taken
@@ -92,24 +107,31 @@ public class PvpJobTests : IDisposable
 	public void AFreeBattleRoomIsMadeFromTheQuickStartAndLeft()
 	{
 		EnterLobby();
-		Press( Lobby(), "PVP_MainUI_SelectFree" );
-		PVP_FreeRoomListDlg list = null;
-		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 60 ) );
-		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
-		PVP_MakeRoomDlg make = null;
-		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
-		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
-		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
-
+		PVP_FreeRoomDlg roomDlg = MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
-		Assert.True( Run( () => room.RoomID == 1, 300 ) );
-		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
 		Assert.True( roomDlg.Visible );
 		Assert.Equal( NrTSingleton<CUser>.Instance.UID, room.GetUserInfo( 0 ).UID );
 
 		roomDlg.GetControl<UIButtonEx>( "Button_Pre" ).SendMessage( "OnClick" );
 		Assert.True( Run( () => room.GetUserInfo( 0 ).UID == 0, 300 ) );
 		Assert.False( roomDlg.Visible );
+	}
+
+	/// <summary>
+	/// The lobby's free battle opens the room list, whose answer (GS_PVP_ROOMLIST_ACK) lists the
+	/// stand-in's room: its chief and its filled and open slots.
+	/// </summary>
+	[Fact]
+	public void TheFreeBattlesRoomListShowsTheStandInsRoom()
+	{
+		EnterLobby();
+		Press( Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Transform row = null;
+		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && ( row = NkUtil.GetChild( list.UIObject.transform, "PvpRoomList_0" ) ) != null && row.gameObject.activeSelf, 300 ) );
+		Assert.Equal( "neighbour", NkUtil.GetChild( row, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.Equal( "1/2", NkUtil.GetChild( row, "Label_Num" ).GetComponent<UILabel>().text );
+		Assert.False( list.GetControl<UILabel>( "Label_NoRoomGuide" ).gameObject.activeSelf );
 	}
 
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>
