@@ -79,17 +79,17 @@ public static class NGUITools
 		return go == null ? null : FindInParents<T>(go.transform);
 	}
 
+	// The nearest object above that has one; blank art that has none above makes one up on the first.
 	public static T FindInParents<T>(Transform trans) where T : Component
 	{
 		for (Transform t = trans; t != null; t = t.parent)
 		{
-			T comp = t.GetComponent<T>();
-			if (comp != null)
+			if (t.gameObject.FindComponent(typeof(T)) != null)
 			{
-				return comp;
+				return (T)t.gameObject.FindComponent(typeof(T));
 			}
 		}
-		return null;
+		return trans == null ? null : trans.GetComponent<T>();
 	}
 
 	public static bool GetActive(Behaviour mb)

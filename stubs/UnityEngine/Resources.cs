@@ -62,10 +62,15 @@ namespace UnityEngine
 				asset = Placeholder(name, type);
 			}
 			// The dialogs' prefabs (UIFormManager's folder prefabs/ui/) are saved closed: a form
-			// starts in the closed list and opens with SetActive(true).
+			// starts in the closed list and opens with SetActive(true). A dialog's root is its NGUI
+			// panel, the one its controls' handlers find above them.
 			if (asset is GameObject && path.ToLowerInvariant().EndsWith("prefabs/ui/" + name.ToLowerInvariant()))
 			{
 				((GameObject)asset).SetActive(false);
+				if (((GameObject)asset).GetComponent("UIPanel") == null)
+				{
+					((GameObject)asset).AddComponent("UIPanel");
+				}
 			}
 			return asset;
 		}

@@ -122,4 +122,28 @@ public class PvpMenuJobTests : IDisposable
 		war.GetControl<UIToggle>( "Checkbox_BestMatches" ).SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_GuildNameA", "Riders" ), 300 ) );
 	}
+
+	/// <summary>
+	/// The lobby's day achievements (their button shown once the beginner task is done) open on the
+	/// PvP tab; the battles row, whose three battles the stand-in counted, takes its five jade
+	/// (GS_DAY_ACHIEVEMENT_COMPLETE_REQ).
+	/// </summary>
+	[Fact]
+	public void ADayAchievementsRewardIsTakenFromTheLobby()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "RewardGet_Button1" );
+		UIFormManager.Instance.FindUIForm<NpcGuideDlg>( "SoldierMakeGuide_New" ).GetControl<UIButtonEx>( "Button_RewardGet" ).SendMessage( "OnClick" );
+		GameObject button = NkUtil.GetChild( PvpJobTests.Lobby().UIObject.transform, "Button_DayAchievement" ).gameObject;
+		Assert.True( PvpJobTests.Run( () => button.activeSelf, 300 ) );
+		button.SendMessage( "OnClick" );
+		DayAchievementDlg day = UIFormManager.Instance.FindUIForm<DayAchievementDlg>( "DayAchievement" );
+		Transform row = NkUtil.GetChild( day.UIObject.transform, "DayAchievementContent_New01" );
+		Assert.Equal( "Play three battles", NkUtil.GetChild( row, "Label_Title" ).GetComponent<UILabel>().text );
+
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		NkUtil.GetChild( row, "RewardGet_Button" ).gameObject.SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<CDayAchievement>.Instance.GetStep( 1001 ) == 1, 300 ) );
+		Assert.Equal( cash + 5, NrTSingleton<CUser>.Instance.Cash );
+	}
 }

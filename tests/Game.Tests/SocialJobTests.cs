@@ -10,17 +10,20 @@ using Xunit;
 [Collection( "Stages" )]
 public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 {
-	/// <summary> One login for the class's tests; the login test's cleanup after them, and today's attendance not taken. </summary>
+	/// <summary> One login on an Android phone for the class's tests; the login test's cleanup after them, and today's attendance not taken. </summary>
 	public class Territory : IDisposable
 	{
 		public Territory()
 		{
+			// The game's phone: the menu's coupon entry is Android's (MainDlg's menu map).
+			EngineLoop.Platform = RuntimePlatform.Android;
 			LoginJobTests.FirstStart( "tester", "1111" );
 		}
 
 		public void Dispose()
 		{
 			new LoginJobTests().Dispose();
+			EngineLoop.Platform = RuntimePlatform.LinuxPlayer;
 			NrTSingleton<CUser>.Instance.Attandence_Reward_Count = 0;
 			NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete = false;
 		}
@@ -37,7 +40,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	}
 
 	/// <summary> Runs frames (the main loop takes in the stand-in's answers) until done. </summary>
-	static void Run( Func<bool> done )
+	internal static void Run( Func<bool> done )
 	{
 		for ( int frame = 0; frame < 300 && !done(); frame++ )
 		{
@@ -64,11 +67,14 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	[Fact]
 	public void ACouponIsClaimedFromTheMenuAndAWrongOneIsRefusedWithItsMessage()
 	{
-		// As the menu's Button_Coupon does (SubMainDlg.OnClickCoupon): the menu opens over uilevel.txt's SUB entries.
-		CouponInputDlg coupon = UIFormManager.Instance.OpenUIForm<CouponInputDlg>( "couponinput" );
+		Press( Main, "Button_Menu" );
+		SubMainDlg menu = UIFormManager.Instance.FindUIForm<SubMainDlg>( "Menu" );
+		Assert.True( NkUtil.GetChild( menu.UIObject.transform, "Button_Coupon" ).gameObject.activeSelf );
+		Press( menu, "Button_Coupon" );
+		CouponInputDlg coupon = UIFormManager.Instance.FindUIForm<CouponInputDlg>( "couponinput" );
 		NkUtil.GetChild( coupon.UIObject.transform, "InputText1" ).GetComponent<UIInput>().value = "WELCOME";
 		Press( coupon, "Button_Yes" );
-		coupon.Open();
+		Press( menu, "Button_Coupon" );
 		NkUtil.GetChild( coupon.UIObject.transform, "InputText1" ).GetComponent<UIInput>().value = "WRONG";
 		Press( coupon, "Button_Yes" );
 
@@ -133,18 +139,34 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Assert.Equal( "Good harvest this week.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ).ChatMsg );
 	}
 
-	/// <summary> The nickname box (as CTerritory.NickNameInput opens it for a new player) and its OK: the stand-in's
-	/// answer gives the player the name. </summary>
+	/// <summary> The friend list's invite button lists the stand-in's recommended player; its request button asks them,
+	/// and the answer leaves the row's cancel button in its place. </summary>
 	[Fact]
-	public void ANicknameIsSetFromTheNicknameBox()
+	public void ARecommendedPlayerIsAskedFromTheFriendListsInvite()
 	{
-		CharacterNameInsertDlg box = UIFormManager.Instance.OpenUIForm<CharacterNameInsertDlg>( "CharacterNameInsert_New2" );
-		box.SetType( CharacterNameInsertDlg.eType.NickName );
-		NkUtil.GetChild( box.UIObject.transform, "InputText" ).GetComponent<CustomUIInput>().value = "Wanderer";
-		Press( box, "Button_OK" );
+		Press( Main, "Button_Friend" );
+		FriendListDlg friends = UIFormManager.Instance.FindUIForm<FriendListDlg>( "FriendList_New" );
+		NkUtil.GetChild( NkUtil.GetChild( friends.UIObject.transform, "MyInfo" ), "Btn_Invite" ).gameObject.SendMessage( "OnClick" );
+		FriendInviteDlg invite = null;
+		Run( () => ( invite = UIFormManager.Instance.FindUIForm<FriendInviteDlg>( "FriendInvite_New" ) ) != null && invite.Visible );
+		Transform row = NkUtil.GetChild( invite.UIObject.transform, "List01" );
+		Assert.Equal( "newcomer", NkUtil.GetChild( NkUtil.GetChild( row, "UserInfo" ), "Label_Name" ).GetComponent<UILabel>().text );
 
-		Run( () => NrTSingleton<CUser>.Instance.CharName == "Wanderer" );
-		Assert.False( box.Visible );
+		NkUtil.GetChild( row, "Button_FriendRequest" ).gameObject.SendMessage( "OnClick" );
+		Run( () => NkUtil.GetChild( row, "Button_FriendRequestCancel" ).gameObject.activeSelf );
+		Assert.False( NkUtil.GetChild( row, "Button_FriendRequest" ).gameObject.activeSelf );
+	}
+
+	/// <summary> The board's write box (the one a friend's board opens too), cancelled: UIEventFriend closes the panel its
+	/// button is on, the box's. </summary>
+	[Fact]
+	public void TheWriteBoxClosesOnItsCancel()
+	{
+		Press( Main, "Button_Board" );
+		Press( UIFormManager.Instance.FindUIForm<BoardDlg>( "Board_New" ), "Button_Write" );
+		BoardWriteDlg write = UIFormManager.Instance.FindUIForm<BoardWriteDlg>( "Board_Write_New" );
+		Press( write, "Button_Cancel" );
+		Assert.False( write.Visible );
 	}
 
 	/// <summary> The attendance book (as the nickname's answer opens it) and the first day's button: the stand-in's
@@ -211,16 +233,16 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Press( Main, "Button_School" );
 		Press( UIFormManager.Instance.FindUIForm<SelectCommunityDlg>( "SelectCommunity" ), "Button_Yes" );
 		SelectSchoolDlg school = UIFormManager.Instance.FindUIForm<SelectSchoolDlg>( "Select_School" );
-		PressRow( school, "Grid_CityList", "CityList01" );
+		PressRow( school, "Grid_CityList", "1" );
 		Press( school, "Button_City_OK" );
-		PressRow( school, "Grid_DetailAddress", "DetailAddressList01" );
+		PressRow( school, "Grid_DetailAddress", "1_2" );
 		Press( school, "Button_DetailAddressOK" );
-		PressRow( school, "Grid_SchoolList", "SchoolList01" );
+		PressRow( school, "Grid_SchoolList", "1_2_1_3" );
 		Press( school, "Checkbox_Search" );
 		Transform search = NkUtil.GetChild( school.UIObject.transform, "SearchSchool" );
 		NkUtil.GetChild( search, "Input" ).GetComponent<UIInput>().value = "Hill";
 		NkUtil.GetChild( search, "Button" ).gameObject.SendMessage( "OnClick" );
-		PressRow( school, "DragGrid_SchoolList", "SchoolList01" );
+		PressRow( school, "DragGrid_SchoolList", "1_2_3_4" );
 		Press( school, "Button_SchoolOK" );
 		UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
 
@@ -230,14 +252,14 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Assert.Equal( 7, NrTSingleton<LocalCommunityManager>.Instance.GetLocalID() );
 	}
 
-	/// <summary> Presses a list's row once the stand-in's answer has shown it (a row the list made, whose button carries its entry). </summary>
-	static void PressRow( UIForm form, string grid, string row )
+	/// <summary> Presses a list's row once the stand-in's answer has shown it (a row the list made, whose button carries the entry). </summary>
+	static void PressRow( UIForm form, string grid, string entry )
 	{
 		Transform list = NkUtil.GetChild( form.UIObject.transform, grid );
 		Func<Transform> shown = () =>
 		{
 			foreach ( Transform child in list )
-				if ( child.name == row && child.gameObject.activeSelf && child.GetComponent<UIButtonEx>() != null && child.GetComponent<UIButtonEx>().data != null )
+				if ( child.gameObject.activeSelf && child.GetComponent<UIButtonEx>() != null && Convert.ToString( child.GetComponent<UIButtonEx>().data ) == entry )
 					return child;
 			return null;
 		};
