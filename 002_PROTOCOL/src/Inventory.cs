@@ -52,10 +52,10 @@ public class Inventory : NrTSingleton<Inventory>
 		return (null == item) ? 0 : item.num;
 	}
 
-	/// <summary> The highest level held of this kind, 0 when none is held. </summary>
+	/// <summary> The highest level held of this kind, the first level when none is held (its callers read the kind's table row at it). </summary>
 	public int GetItemLevel(int kind)
 	{
-		int level = 0;
+		int level = 1;
 		foreach (Item item in _items)
 		{
 			if (item.kind == kind && item.level > level)

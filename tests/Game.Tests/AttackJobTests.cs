@@ -241,7 +241,7 @@ public class AttackJobTests : IDisposable
 
 	/// <summary>
 	/// A GM's (master level 100) won plunder: its result saves the battle's replay under the plunder's
-	/// id (the stand-in's, 0); back in the territory, the GM list's replay (Event7) of that id plays it
+	/// id (the stand-in's, 1); back in the territory, the GM list's replay (Event7) of that id plays it
 	/// in SimReplayStage to its end, with the battle's outcome.
 	/// </summary>
 	[Fact]
@@ -262,7 +262,7 @@ public class AttackJobTests : IDisposable
 
 		UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").GetControl<UIButton>("Button_GM").SendMessage("OnClick");
 		GMListDlg list = UIFormManager.Instance.FindUIForm<GMListDlg>("GMList");
-		NkUtil.GetChild(NkUtil.GetChild(list.UIObject.transform, "Button_Event7"), "Input_Num").GetComponent<UIInput>().value = "0";
+		NkUtil.GetChild(NkUtil.GetChild(list.UIObject.transform, "Button_Event7"), "Input_Num").GetComponent<UIInput>().value = "1";
 		list.GetControl<UIButtonEx>("Button_Event7").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);

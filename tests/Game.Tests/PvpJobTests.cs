@@ -162,12 +162,11 @@ public class PvpJobTests : IDisposable
 
 	/// <summary>
 	/// The room's chief invites by name (GS_PVP_INVITE_REQ): the stand-in's warden refuses, its
-	/// neighbour comes in ready; the chief makes a closed slot a CPU's (GS_PVP_TYPE_CHANGE_REQ, type
-	/// 5) and presses start: the countdown (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, the chief's
+	/// neighbour comes in ready; the chief presses start (a CPU's slot is PvpBattleJobTests'): the countdown (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, the chief's
 	/// start (GS_PVP_BOSS_GAMESTART_REQ) is answered by the notice that starts the battle.
 	/// </summary>
 	[Fact]
-	public void TheRoomsChiefInvitesSetsASlotAndStartsTheCountdownToTheBattle()
+	public void TheRoomsChiefInvitesAndStartsTheCountdownToTheBattle()
 	{
 		EnterLobby();
 		PVP_FreeRoomDlg roomDlg = MakeRoom();
@@ -184,10 +183,6 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == 10002, 300 ) );
 		Assert.Equal( "neighbour", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
 		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
-
-		NkUtil.GetChild( Slot( roomDlg, 2, "Label_Npc" ), "Sprite_Bg" ).SendMessage( "OnClick" );
-		Assert.True( Run( () => room.GetUserInfo( 2 ).UID == -1, 300 ) );
-		Assert.Equal( "NPC", Slot( roomDlg, 2, "Label_Name" ).GetComponent<UILabel>().text );
 
 		roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" );
 		Assert.True( Run( () => roomDlg.m_bCountStart, 300 ) );
