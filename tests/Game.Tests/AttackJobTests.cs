@@ -190,15 +190,46 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The attack choice's quest map, its first siege quest and that quest's battle start.
+	/// </summary>
+	static void StartTheFirstQuestsBattle()
+	{
+		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// The first siege quest's battle left by its finish button (and the box's yes) once a swordman
+	/// is down: the quest is not complete, and the result's failure panel offers the quest's
+	/// recorded replay (questreplay.txt), which plays in SimReplayStage to its end, a won battle.
+	/// </summary>
+	[Fact]
+	public void ALeftQuestBattlesResultPlaysTheQuestsRecordedReplayToItsEnd()
+	{
+		StartTheFirstQuestsBattle();
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsBattleRun, 20));
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "Button_finishbattle").gameObject.SendMessage("OnClick");
+		UIFormManager.Instance.FindUIForm<MessageBoxDlg>("CommonPanel_New").GetControl<UIButton>("Button_Yes").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").Visible, 3000));
+		Assert.False(NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1));
+
+		UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").GetControl<UIButton>("ReplayButton").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != room && SimBattleStage.battleRoom.IsEndGame, 7000));
+		Assert.Equal(0, SimBattleStage.battleRoom.winTeam);
+	}
+
+	/// <summary>
 	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
 	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
 	/// </summary>
 	[Fact]
 	public void AQuestBattleFromTheQuestMapIsWonByTappedDropsAndCompletesItsQuest()
 	{
-		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
-		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
-		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
+		StartTheFirstQuestsBattle();
 		WinWithThreeSwordmen(Simulator.SimBattleRoom.eType.SIEGE_QUEST);
 		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
 	}
