@@ -271,19 +271,30 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A battle's replay saved to a local file plays in SimReplayStage (as the result and GM dialogs
-	/// start it) to its end, with the battle's outcome.
+	/// A GM's (master level 100) won plunder: its result saves the battle's replay under the plunder's
+	/// id (the stand-in's, 0); back in the territory, the GM list's replay (Event7) of that id plays it
+	/// in SimReplayStage to its end, with the battle's outcome.
 	/// </summary>
 	[Fact]
-	public void ABattlesReplayPlaysInSimReplayStageFromItsLocalFileToItsEnd()
+	public void TheGMListReplaysTheBattleItsResultSavedToItsEnd()
 	{
-		APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice();
+		SelectAttackDlg choice = OpenTheAttackChoice();
+		// The battle log's folder, which a process makes at its first battle in its one data folder.
+		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "SimDbgLog"));
+		NrTSingleton<CUser>.Instance.MasterLevel = 100;
+		choice.GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.Simulator battle = SimBattleStage.simulator;
-		string path = Path.Combine(Path.GetTempPath(), "attack-test-replay.json");
-		Assert.Equal(string.Empty, battle.SaveReplay(path));
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 7000));
 		int winTeam = battle.battleRoom.winTeam;
+		UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton") != null, 600));
 
-		Teldetec.Framework.Stage.StageSystem.ReserveMoveStage(new SimReplayStage(path, true));
+		UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").GetControl<UIButton>("Button_GM").SendMessage("OnClick");
+		GMListDlg list = UIFormManager.Instance.FindUIForm<GMListDlg>("GMList");
+		NkUtil.GetChild(NkUtil.GetChild(list.UIObject.transform, "Button_Event7"), "Input_Num").GetComponent<UIInput>().value = "0";
+		list.GetControl<UIButtonEx>("Button_Event7").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
 	}
@@ -319,10 +330,11 @@ public class AttackJobTests : IDisposable
 
 	/// <summary>
 	/// The search costs the search cost table's rice of the palace's level (300 at level 1): with
-	/// less, the attack button shows its message and starts no search.
+	/// less, the attack button shows its message and starts no search. A search that the game
+	/// server refuses (no player to attack) shows its own message.
 	/// </summary>
 	[Fact]
-	public void WithLessRiceThanTheSearchCostTheAttackButtonStartsNoSearch()
+	public void WithLessRiceThanTheSearchCostTheAttackButtonStartsNoSearchAndARefusedSearchShowsItsMessage()
 	{
 		Login();
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
@@ -333,5 +345,9 @@ public class AttackJobTests : IDisposable
 		Assert.True(UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3").Visible);
 		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
+
+		GS_PLUNDER_TARGET_SEARCH_ACK refused = new GS_PLUNDER_TARGET_SEARCH_ACK();
+		refused.Result = -12;
+		Assert.Equal("No player to attack was found. Please try again later.", TerritoryTrainTests.SystemMessage(() => TerritoryTrainTests.Receive(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, refused)));
 	}
 }
