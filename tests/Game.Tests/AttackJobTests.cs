@@ -112,11 +112,17 @@ public class AttackJobTests : IDisposable
 	/// <summary>
 	/// After the login (the server's quest states end the new player's tutorial), a tap on the map
 	/// selects the market; the main screen's attack button opens the attack choice, which first
-	/// plays its unlock (3.2 s).
+	/// plays its unlock (3.2 s). A master level from 98 (a game master's) has battles keep their hash log and replay.
 	/// </summary>
-	static SelectAttackDlg OpenTheAttackChoice()
+	static SelectAttackDlg OpenTheAttackChoice(int masterLevel = 0)
 	{
 		LoginJobTests.FirstStart("tester", "1111");
+		if (masterLevel > 0)
+		{
+			NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
+			// The hash log's folder, which the log names once a process (a device's data folder never moves).
+			Directory.CreateDirectory(Path.Combine(StandInServers.DataFolder, "SimDbgLog"));
+		}
 		TBuildingObj market = NrTSingleton<CTerritory>.Instance.GetBuildingFromKind(48).buildingObj;
 		Tap(market.baseGO.transform.position);
 		Assert.Same(market, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj);
@@ -145,7 +151,12 @@ public class AttackJobTests : IDisposable
 	[Fact]
 	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
 	{
-		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		WinThePlunder(0);
+	}
+
+	static void WinThePlunder(int masterLevel)
+	{
+		OpenTheAttackChoice(masterLevel).GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
@@ -165,37 +176,85 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The battle of the type named, once its stage has set it up: three swordmen tapped onto the
+	/// map win it for the attacker.
+	/// </summary>
+	static void WinWithThreeSwordmen(Simulator.SimBattleRoom.eType type)
+	{
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Equal(type, room.Type);
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsEndGame, 7000));
+		Assert.Equal(0, room.winTeam);
+	}
+
+	/// <summary>
+	/// The attack choice's quest map, its first siege quest and that quest's battle start.
+	/// </summary>
+	static void StartTheFirstQuestsBattle()
+	{
+		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
+	}
+
+	/// <summary>
+	/// The first siege quest's battle left by its finish button (and the box's yes) once a swordman
+	/// is down: the quest is not complete, and the result's failure panel offers the quest's
+	/// recorded replay (questreplay.txt), which plays in SimReplayStage to its end, a won battle.
+	/// </summary>
+	[Fact]
+	public void ALeftQuestBattlesResultPlaysTheQuestsRecordedReplayToItsEnd()
+	{
+		StartTheFirstQuestsBattle();
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsBattleRun, 20));
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "Button_finishbattle").gameObject.SendMessage("OnClick");
+		UIFormManager.Instance.FindUIForm<MessageBoxDlg>("CommonPanel_New").GetControl<UIButton>("Button_Yes").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").Visible, 3000));
+		Assert.False(NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1));
+
+		UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").GetControl<UIButton>("ReplayButton").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != room && SimBattleStage.battleRoom.IsEndGame, 7000));
+		Assert.Equal(0, SimBattleStage.battleRoom.winTeam);
+	}
+
+	/// <summary>
 	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
 	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
 	/// </summary>
 	[Fact]
 	public void AQuestBattleFromTheQuestMapIsWonByTappedDropsAndCompletesItsQuest()
 	{
-		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
-		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
-		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
-		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
-		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
-		Assert.Equal(Simulator.SimBattleRoom.eType.SIEGE_QUEST, room.Type);
-
-		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
-		Assert.True(Run(() => room.IsEndGame, 7000));
-		Assert.Equal(0, room.winTeam);
+		StartTheFirstQuestsBattle();
+		WinWithThreeSwordmen(Simulator.SimBattleRoom.eType.SIEGE_QUEST);
 		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
 	}
 
 	/// <summary>
 	/// The attack choice's conquest start (no wait left, so free) asks the game server
 	/// (GS_CONQUEST_START_REQ); its answer's seven targets start the conquest and open its dialog.
+	/// The first target's map piece searches it (GS_CONQUEST_TARGET_SEARCH_REQ); tapped swordmen win
+	/// its battle, whose result (GS_CONQUEST_RESULT_SET_REQ) is answered: the result dialog shows it
+	/// and the target counts as conquered.
 	/// </summary>
 	[Fact]
-	public void TheConquestStartsFromTheAttackChoiceWithTheServersSevenTargets()
+	public void TheConquestStartsFromTheAttackChoiceAndItsFirstTargetsBattleIsWonWithItsResult()
 	{
 		SelectAttackDlg choice = OpenTheAttackChoice();
 		Assert.False(NrTSingleton<ConquestWorker>.Instance.isConquestInProess());
 		choice.GetControl<UIButtonEx>("Button_Conquest2").SendMessage("OnClick");
 		Assert.True(Run(() => NrTSingleton<ConquestWorker>.Instance.isConquestInProess(), 300));
-		Assert.True(UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME).Visible);
+		ConquestDlg conquest = UIFormManager.Instance.FindUIForm<ConquestDlg>(ConquestDlg.UI_PREFAB_NAME);
+		Assert.True(conquest.Visible);
+
+		NkUtil.GetChild(NkUtil.GetChild(conquest.UIObject.transform, "Position01"), "MapPiece").gameObject.SendMessage("OnClick");
+		WinWithThreeSwordmen(Simulator.SimBattleRoom.eType.CONQUEST);
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
+		Assert.Equal(1, NrTSingleton<ConquestWorker>.Instance.GetCompleteCount());
 	}
 
 	/// <summary>
@@ -213,7 +272,7 @@ public class AttackJobTests : IDisposable
 
 	/// <summary>
 	/// A GM's (master level 100) won plunder: its result saves the battle's replay under the plunder's
-	/// id (the stand-in's, 0); back in the territory, the GM list's replay (Event7) of that id plays it
+	/// id (the stand-in's, 1); back in the territory, the GM list's replay (Event7) of that id plays it
 	/// in SimReplayStage to its end, with the battle's outcome.
 	/// </summary>
 	[Fact]
@@ -234,18 +293,48 @@ public class AttackJobTests : IDisposable
 
 		UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").GetControl<UIButton>("Button_GM").SendMessage("OnClick");
 		GMListDlg list = UIFormManager.Instance.FindUIForm<GMListDlg>("GMList");
-		NkUtil.GetChild(NkUtil.GetChild(list.UIObject.transform, "Button_Event7"), "Input_Num").GetComponent<UIInput>().value = "0";
+		NkUtil.GetChild(NkUtil.GetChild(list.UIObject.transform, "Button_Event7"), "Input_Num").GetComponent<UIInput>().value = "1";
 		list.GetControl<UIButtonEx>("Button_Event7").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
 	}
 
 	/// <summary>
-	/// The search costs the search cost table's rice of the palace's level (300 at level 1): with
-	/// less, the attack button shows its message and starts no search.
+	/// A game master's won plunder keeps its replay where the client keeps it for upload
+	/// (SimDbgLog/replay_ID.json, which the replay server stand-in serves); back in the territory, the
+	/// battle record button's list, the record's detail and its replay button fetch it from
+	/// RePlayDownURL (SIEGE/DATE/replay_ID.zip), and it plays in SimReplayStage to the battle's end.
 	/// </summary>
 	[Fact]
-	public void WithLessRiceThanTheSearchCostTheAttackButtonStartsNoSearch()
+	public void AWonPlundersRecordReplaysItFromTheReplayServerToItsEnd()
+	{
+		WinThePlunder(98);
+		Simulator.Simulator battle = SimBattleStage.simulator;
+		int winTeam = battle.battleRoom.winTeam;
+		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
+		UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6") != null && UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").Visible, 600));
+
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_BattleRecord").gameObject.SendMessage("OnClick");
+		BattleRecordDlg records = UIFormManager.Instance.FindUIForm<BattleRecordDlg>("BattleRecord_New");
+		Assert.True(Run(() => Array.Exists(records.UIObject.GetComponentsInChildren<UILabel>(true), label => label.text == "neighbour"), 300));
+		UILabel record = Array.Find(records.UIObject.GetComponentsInChildren<UILabel>(true), label => label.text == "neighbour");
+		NkUtil.GetChild(record.transform.parent, "Btn_Detail").gameObject.SendMessage("OnClick");
+		BattleRecordDetailDlg detail = UIFormManager.Instance.FindUIForm<BattleRecordDetailDlg>("BattleRecord_Detail");
+		UIButtonEx replay = detail.GetControl<UIButtonEx>("Btn_Replay");
+		Assert.True(Run(() => replay.data != null, 300));
+		replay.SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
+		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
+	}
+
+	/// <summary>
+	/// The search costs the search cost table's rice of the palace's level (300 at level 1): with
+	/// less, the attack button shows its message and starts no search. A search that the game
+	/// server refuses (no player to attack) shows its own message.
+	/// </summary>
+	[Fact]
+	public void WithLessRiceThanTheSearchCostTheAttackButtonStartsNoSearchAndARefusedSearchShowsItsMessage()
 	{
 		Login();
 		NrTSingleton<CTerritory>.Instance.IsSimulatorBattle = false;
@@ -256,5 +345,9 @@ public class AttackJobTests : IDisposable
 		Assert.True(UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3").Visible);
 		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 		Assert.Equal(300, NrTSingleton<CTerritory>.Instance.CostFindEnemy());
+
+		GS_PLUNDER_TARGET_SEARCH_ACK refused = new GS_PLUNDER_TARGET_SEARCH_ACK();
+		refused.Result = -12;
+		Assert.Equal("No player to attack was found. Please try again later.", TerritoryTrainTests.SystemMessage(() => TerritoryTrainTests.Receive(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, refused)));
 	}
 }

@@ -54,7 +54,12 @@ public class LoginJobTests : IDisposable
 		// The head-ups that an earlier test's buildings pooled went with its scene.
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
-		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
+		// The client's data folder (where it keeps its replays for the stand-ins' replay server), empty as on a new device.
+		string data = StandInServers.DataFolder;
+		if ( Directory.Exists( data ) )
+		{
+			Directory.Delete( data, true );
+		}
 		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password } ) );
@@ -163,5 +168,22 @@ public class LoginJobTests : IDisposable
 			System.Threading.Thread.Sleep( 5 );
 		}
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	/// <summary>
+	/// A new player (the stand-ins' newcomer, whose name is not set yet) finds the nickname box as
+	/// the territory opens; its OK sets the name that the game server takes.
+	/// </summary>
+	[Fact]
+	public void ANewPlayerNamesThemselvesInTheBoxTheTerritoryOpens()
+	{
+		FirstStart( "newcomer", "newcomer" );
+		CharacterNameInsertDlg box = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>( "CharacterNameInsert_New2" );
+		Assert.True( box.Visible );
+		box.GetControl<CustomUIInput>( "InputText" ).value = "Wanderer";
+		box.GetControl<UIButton>( "Button_OK" ).SendMessage( "OnClick" );
+
+		SocialJobTests.Run( () => NrTSingleton<CUser>.Instance.CharName == "Wanderer" );
+		Assert.False( box.Visible );
 	}
 }

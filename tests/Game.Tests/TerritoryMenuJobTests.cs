@@ -121,6 +121,92 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
+	public void TheShopsCastleTabExtendsTheTerritoryToTheNextMapOnTheServersAnswer()
+	{
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+		Assert.False( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
+		Press( Main, "Button_Market" );
+		Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Castle02" );
+		Yes();
+		Assert.Equal( Scene.Type.EXTENSION, Scene.CurScene );
+
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Save" );
+		Yes();
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		Assert.Equal( 2, NrTSingleton<CTerritory>.Instance.GetMapUniq() );
+		Assert.True( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
+		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void TheMarketMakesThePressedGoodFromItsMaterialsAndBuysItForRice()
+	{
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+		Press( Choose( 6L ), "Btn_Market", "Sprite_BtnFrame" );
+		MarketDlg market = UIFormManager.Instance.FindUIForm<MarketDlg>( MarketDlg.PREFNAME );
+		GameObject good = NkUtil.GetChild( market.UIObject.transform, "Grid_Goods" ).GetChild( 0 ).gameObject;
+		good.SendMessage( "OnClick" );
+		Press( market, "RandomMarket", "Button_Start" );
+
+		Assert.Equal( 1, NrTSingleton<Inventory>.Instance.GetItemNum( 1, 1 ) );
+		Assert.Equal( 2, NrTSingleton<Inventory>.Instance.GetItemNum( 2, 1 ) );
+
+		good.SendMessage( "OnClick" );
+		Press( market, "RandomMarket", "Button_BuyGold" );
+		Assert.Equal( 2, NrTSingleton<Inventory>.Instance.GetItemNum( 1, 1 ) );
+		Assert.Equal( rice - 50, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void AMailsBuildTimeReductionShortensThePickedWorkOnTheServersAnswer()
+	{
+		Press( Main, "Button_Mail" );
+		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
+		Press( mail, "01.Checkbox_receive" );
+		// The stand-in's second mail (8) carries the reduction: its row's receive button.
+		foreach ( Transform row in NkUtil.GetChild( mail.UIObject.transform, "MailListgrid" ) )
+		{
+			Transform receive = NkUtil.GetChild( NkUtil.GetChild( row, "btnReceiveMail" ), "Btn_ReceiveItem" );
+			if ( 8L.Equals( receive.GetComponent<UIButtonEx>().data ) )
+			{
+				receive.gameObject.SendMessage( "OnClick" );
+				break;
+			}
+		}
+		Frames( 30 );
+		// The first row is the palace's extension.
+		Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
+
+		CWork extension = NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork();
+		Assert.InRange( extension.GetCompleteTime() - PublicMethod.time(), 539, 540 );
+	}
+
+	[Fact]
+	public void TheGMListsQuickMakeFillsTheArmyAndItsQuickCashAddsToTheCash()
+	{
+		NrTSingleton<CUser>.Instance.MasterLevel = 100;
+		try
+		{
+			// The territory again, now with the GM button.
+			StageSystem.ReserveMoveStage( new TerritoryStage() );
+			Frames( 30 );
+			int cash = NrTSingleton<CUser>.Instance.Cash;
+			UIForm gm = UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" );
+			Press( gm, "Button_GM" );
+			Press( UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ), "Button_Event20" );
+			Assert.Equal( 20, NrTSingleton<CTerritory>.Instance.GetUnitCount( 1004 ) );
+
+			Press( gm, "Button_GM" );
+			Press( UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ), "Button_Event2" );
+			Assert.Equal( cash + 1000, NrTSingleton<CUser>.Instance.Cash );
+		}
+		finally
+		{
+			NrTSingleton<CUser>.Instance.MasterLevel = 0;
+		}
+	}
+
+	[Fact]
 	public void AFriendOnTheFriendListIsVisitedWithoutMovingHisBuildingsAndReturnGoesHome()
 	{
 		Press( Main, "Button_Friend" );
@@ -161,7 +247,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		int cash = NrTSingleton<CUser>.Instance.Cash;
 		NrTSingleton<CUser>.Instance.Cash = 0;
 		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
-		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
+		Assert.Equal( "You do not have enough jade. Go to the shop?", Box.GetControl<UILabel>( "Label_Contents" ).text );
 		Press( Box, "Button_No" );
 		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
 
