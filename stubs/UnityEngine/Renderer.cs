@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Renderer: a renderer; nothing is drawn. Its materials
-// are blank until the code sets them.
+// are blank (a blank shader) until the code sets them.
 namespace UnityEngine
 {
 	public class Renderer : Component
@@ -20,7 +20,7 @@ namespace UnityEngine
 			{
 				if (m_Materials == null || m_Materials.Length == 0)
 				{
-					m_Materials = new Material[] { new Material((Shader)null) };
+					m_Materials = new Material[] { new Material(Shader.Find(string.Empty)) };
 				}
 				return m_Materials;
 			}

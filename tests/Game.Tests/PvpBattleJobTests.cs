@@ -76,4 +76,27 @@ public class PvpBattleJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => me.GetGeneralList()[0].generalSoldiers.Count > 0, 900 ) );
 		Assert.Equal( GameDef.KIND_GENERAL001, SimBattleStage.battleRoom.GetPlayer( -2 ).GetGeneralList()[0].Kind );
 	}
+
+	/// <summary>
+	/// The battle dialog's finish button, answered yes, ends the battle: its result goes to the
+	/// stand-in (GS_PVP_PLUNDER_RESULT_SET_REQ), whose answer shows the result; the result's OK
+	/// shows the summary, and the summary's OK returns to the lobby.
+	/// </summary>
+	[Fact]
+	public void TheFinishButtonEndsTheBattleItsResultShowsAndItsOkReturnsToTheLobby()
+	{
+		PvpJobTests.EnterLobby();
+		StartTheCpuBattle();
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		TerritoryMenuJobTests.Yes();
+		PVP_BattleResultDlg result = null;
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 300 ) );
+		Assert.Equal( (byte)SimBattleStage.battleRoom.winTeam, NrTSingleton<CPvproom>.Instance.WinnerTeamID );
+
+		PvpJobTests.Press( result, "Button_OK" );
+		PVP_BattleResultAllDlg summary = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" );
+		Assert.True( summary.Visible );
+		PvpJobTests.Press( summary, "Btn_Ok" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+	}
 }

@@ -377,9 +377,14 @@ namespace Simulator
 				playerList[i].InitUpgrade();
 		}
 
+		/// <summary>
+		/// The map is loaded: a real-time battle runs from here (a siege from the first drop).
+		/// </summary>
 		public void OnStageLoadCompleted()
 		{
 			readyWaitTime = elapsedTime;
+			if (BattleType == eBattleType.RTS)
+				StartBattle();
 		}
 
 		/// <summary>
