@@ -54,7 +54,12 @@ public class LoginJobTests : IDisposable
 		// The head-ups that an earlier test's buildings pooled went with its scene.
 		typeof( NrTSingleton<HeadUpManager> ).GetField( "instance", BindingFlags.NonPublic | BindingFlags.Static ).SetValue( null, null );
 		PROTOCOL.BaseNet_Game.GetInstance().Quit();
-		string data = Path.Combine( Path.GetTempPath(), "login-test-" + Guid.NewGuid().ToString( "N" ) );
+		// The client's data folder (where it keeps its replays for the stand-ins' replay server), empty as on a new device.
+		string data = StandInServers.DataFolder;
+		if ( Directory.Exists( data ) )
+		{
+			Directory.Delete( data, true );
+		}
 		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
 		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password } ) );
@@ -137,7 +142,8 @@ public class LoginJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A refused password shows the login's failure box and opens the id/password window again;
+	/// A refused password shows the login's failure box over the server's reason and opens the
+	/// id/password window again;
 	/// the player types the right one there and enters the territory.
 	/// </summary>
 	[Fact]
@@ -149,6 +155,7 @@ public class LoginJobTests : IDisposable
 
 		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButtonL_New" );
 		Assert.Equal( NTextManager.Instance.GetText( "Systemlogin", "22" ), box.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "The ID or password is wrong.", box.GetControl<UILabel>( "Label_Contents" ).text );
 		Assert.Equal( Scene.Type.LOGIN, Scene.CurScene );
 		Assert.Equal( string.Empty, NrTSingleton<LoginStageWorker>.Instance.GetAuthKey() );
 		Assert.True( UIFormManager.Instance.FindUIForm<LoginDlg>( "LoginPanel_New2" ).GetControl<UIInput>( "InputPW" ).gameObject.activeInHierarchy );
@@ -161,5 +168,22 @@ public class LoginJobTests : IDisposable
 			System.Threading.Thread.Sleep( 5 );
 		}
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	/// <summary>
+	/// A new player (the stand-ins' newcomer, whose name is not set yet) finds the nickname box as
+	/// the territory opens; its OK sets the name that the game server takes.
+	/// </summary>
+	[Fact]
+	public void ANewPlayerNamesThemselvesInTheBoxTheTerritoryOpens()
+	{
+		FirstStart( "newcomer", "newcomer" );
+		CharacterNameInsertDlg box = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>( "CharacterNameInsert_New2" );
+		Assert.True( box.Visible );
+		box.GetControl<CustomUIInput>( "InputText" ).value = "Wanderer";
+		box.GetControl<UIButton>( "Button_OK" ).SendMessage( "OnClick" );
+
+		SocialJobTests.Run( () => NrTSingleton<CUser>.Instance.CharName == "Wanderer" );
+		Assert.False( box.Visible );
 	}
 }

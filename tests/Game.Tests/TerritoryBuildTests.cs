@@ -51,6 +51,38 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		return menu;
 	}
 
+	/// <summary>
+	/// A building from the shop whose cost the store cannot hold (the forge, 5000 rice, over the
+	/// 2000 the warehouse holds) is refused with the store's message; one that the rice cannot
+	/// cover (a camp, 200, with 100) offers the missing rice for jade.
+	/// </summary>
+	[Fact]
+	public void AShopBuildBeyondTheStoreOrTheRiceIsRefusedWithItsMessage()
+	{
+		int rice = Territory.GetRice();
+		string item = "Forge01";
+		System.Action pickAndConfirm = () =>
+		{
+			TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Main, "Button_Market" );
+			TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), item );
+			GameObject.Find( "Button_OK" ).SendMessage( "OnClick" );
+			TerritoryMenuJobTests.Frames( 5 );
+		};
+		GlobalFunc.GetCamera().MoveCamera( 12f, 12f );
+		Assert.Equal( "The warehouse cannot hold that much rice. Upgrade the warehouse first.", TerritoryTrainTests.SystemMessage( pickAndConfirm ) );
+		Assert.Null( Territory.GetTempBuildling() );
+
+		Territory.SetRice( 100 );
+		item = "Camp01";
+		pickAndConfirm();
+		CashNoticeDlg offer = UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" );
+		Assert.Equal( "Not enough rice", offer.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "100 more rice is needed. Use jade for it?", offer.GetControl<UILabel>( "Label_Contents" ).text );
+		TerritoryMenuJobTests.Press( offer, "CloseButton" );
+		Assert.Null( Territory.GetTempBuildling() );
+		Territory.SetRice( rice );
+	}
+
 	[Fact]
 	public void TheUpgradeButtonStartsTheBuildingsExtensionAndTakesItsCost()
 	{
@@ -91,18 +123,30 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	}
 
 	[Fact]
-	public void TheBarracksMenuTrainsThePressedUnitAndTheServersAnswerTakesItsCost()
+	public void TheBarracksMenuTrainsThePressedUnitAndAPressOnTheQueuedUnitStopsItAndGivesItsCostBack()
 	{
 		int rice = Territory.GetRice();
 		CTerritoryBuilding barracks = Territory.GetBuilding( 7L );
 		PressInMenu( 7L, "Btn_ProduceUnit" );
 		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
+		GameObject events = GameObject.Find( "UIEventMakeUnit" );
 		GameObject swordman = NkUtil.GetChild( dialog.UIObject.transform, "MakeUnitButton_New01" ).gameObject;
-		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnPressMake", swordman );
-		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnReleaseMake", swordman );
+		events.SendMessage( "OnPressMake", swordman );
+		events.SendMessage( "OnReleaseMake", swordman );
 		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
 
 		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( rice - 20, Territory.GetRice() );
+
+		// The queued unit pressed: the training stops, the unit leaves the queue, Start sends the rest.
+		GameObject queued = NkUtil.GetChild( dialog.UIObject.transform, "CancelButton_New01" ).gameObject;
+		events.SendMessage( "OnPressCancel", queued );
+		events.SendMessage( "OnReleaseCancel", queued );
+		TerritoryMenuJobTests.Frames( 30 );
+		Assert.True( barracks.getUnitTrainingWorker().isStopped() );
+		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
+
+		Assert.Equal( 0, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
+		Assert.Equal( rice, Territory.GetRice() );
 	}
 }

@@ -94,20 +94,60 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
-	public void EditModeFromTheMainScreenSavesAMovedBuildingAndGoesBackToTheTerritory()
+	public void EditModeFromTheMainScreenTakesAMoveBackOnExitAndKeepsItOnSave()
+	{
+		// Exit: the cancel answer's cells put the market back.
+		MapCell cell = MoveInEditMode( 6L, new Vector3( 14.5f, 0f, 20.5f ), "Button_Exit" );
+		Assert.Equal( new[] { 15, 0 }, new[] { cell.X, cell.Y } );
+
+		cell = MoveInEditMode( 3L, new Vector3( 9.5f, 0f, 20.5f ), "Button_Save" );
+		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
+	}
+
+	/// <summary> Edit mode from the main screen, a building dragged, the button pressed and confirmed; the building's cell back in the territory. </summary>
+	static MapCell MoveInEditMode( long building, Vector3 to, string button )
 	{
 		Press( Main, "Button_EditMode" );
 		Assert.Equal( Scene.Type.TERRITORY_EDIT, Scene.CurScene );
 		Assert.True( NrTSingleton<CTerritoryEdit>.Instance.IsEditMode );
 
-		Drag( NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).buildingObj, new Vector3( 9.5f, 0f, 20.5f ) );
+		Drag( NrTSingleton<CTerritory>.Instance.GetBuilding( building ).buildingObj, to );
 		Assert.True( NrTSingleton<CTerritoryEdit>.Instance.IsMovedBuilding );
-		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Save" );
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), button );
 		Yes();
 
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
-		MapCell cell = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).cell;
-		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
+		return NrTSingleton<CTerritory>.Instance.GetBuilding( building ).cell;
+	}
+
+	[Fact]
+	public void TheShopsCastleTabExtendsTheTerritoryToTheNextMapOnTheServersAnswer()
+	{
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+		Assert.False( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
+		Press( Main, "Button_Market" );
+		Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Castle02" );
+		Yes();
+		Assert.Equal( Scene.Type.EXTENSION, Scene.CurScene );
+
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Save" );
+		Yes();
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		Assert.Equal( 2, NrTSingleton<CTerritory>.Instance.GetMapUniq() );
+		Assert.True( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
+		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void TheMarketMakesThePressedGoodFromItsMaterials()
+	{
+		Press( Choose( 6L ), "Btn_Market", "Sprite_BtnFrame" );
+		MarketDlg market = UIFormManager.Instance.FindUIForm<MarketDlg>( MarketDlg.PREFNAME );
+		NkUtil.GetChild( market.UIObject.transform, "Grid_Goods" ).GetChild( 0 ).gameObject.SendMessage( "OnClick" );
+		Press( market, "RandomMarket", "Button_Start" );
+
+		Assert.Equal( 1, NrTSingleton<Inventory>.Instance.GetItemNum( 1, 1 ) );
+		Assert.Equal( 2, NrTSingleton<Inventory>.Instance.GetItemNum( 2, 1 ) );
 	}
 
 	[Fact]
@@ -151,7 +191,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		int cash = NrTSingleton<CUser>.Instance.Cash;
 		NrTSingleton<CUser>.Instance.Cash = 0;
 		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
-		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
+		Assert.Equal( "You do not have enough jade. Go to the shop?", Box.GetControl<UILabel>( "Label_Contents" ).text );
 		Press( Box, "Button_No" );
 		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
 
