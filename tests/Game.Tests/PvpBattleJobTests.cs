@@ -11,18 +11,34 @@ using Xunit;
 [Collection( "Stages" )]
 public class PvpBattleJobTests : IDisposable
 {
+	/// <summary> The login's state, and the battle's scene and dialogs, are not left to the next test. </summary>
 	public void Dispose()
 	{
 		new PvpJobTests().Dispose();
+		EngineLoop.Reset();
 	}
 
-	/// <summary> The lobby's free battle, its quick start's room with a CPU in slot 1, and its start. </summary>
+	/// <summary> A member row's control in the room, as the player presses it. </summary>
+	static void PressSlot( PVP_FreeRoomDlg room, int slot, string control )
+	{
+		NkUtil.GetChild( NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + slot ), control ), "Sprite" + ( control == "Label_Npc" ? "_Bg" : string.Empty ) ).gameObject.SendMessage( "OnClick" );
+	}
+
+	/// <summary>
+	/// The lobby's free battle, its quick start's room, whose chief closes slots 1 and 3 and puts a
+	/// CPU in slot 2 (the other team's), and its start.
+	/// </summary>
 	internal static void StartTheCpuBattle()
 	{
 		PVP_FreeRoomDlg room = PvpJobTests.MakeRoom();
-		Transform slot = NkUtil.GetChild( room.UIObject.transform, "RoomMember2_01" );
-		NkUtil.GetChild( NkUtil.GetChild( slot, "Label_Npc" ), "Sprite_Bg" ).gameObject.SendMessage( "OnClick" );
-		Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.GetUserInfo( 1 ).UID < 0, 300 ) );
+		CPvproom pvpRoom = NrTSingleton<CPvproom>.Instance;
+		foreach ( int slot in new int[] { 1, 3 } )
+		{
+			PressSlot( room, slot, "Sprite_Out" );
+			Assert.True( PvpJobTests.Run( () => !pvpRoom.GetUserInfo( slot ).IsSlotInPlayer, 300 ) );
+		}
+		PressSlot( room, 2, "Label_Npc" );
+		Assert.True( PvpJobTests.Run( () => pvpRoom.GetUserInfo( 2 ).UID < 0, 300 ) );
 		PvpJobTests.Press( room, "Btn_Start" );
 		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 1500 ) );
 	}

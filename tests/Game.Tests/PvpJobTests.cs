@@ -186,7 +186,7 @@ public class PvpJobTests : IDisposable
 		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
 
 		NkUtil.GetChild( Slot( roomDlg, 2, "Label_Npc" ), "Sprite_Bg" ).SendMessage( "OnClick" );
-		Assert.True( Run( () => room.GetUserInfo( 2 ).UID == -1, 300 ) );
+		Assert.True( Run( () => room.GetUserInfo( 2 ).UID == -2, 300 ) );
 		Assert.Equal( "NPC", Slot( roomDlg, 2, "Label_Name" ).GetComponent<UILabel>().text );
 
 		roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" );
