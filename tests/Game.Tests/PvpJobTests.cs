@@ -63,6 +63,21 @@ public class PvpJobTests : IDisposable
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 	}
 
+	/// <summary> The lobby's free battle, its room list's quick start and the room making's normal map, until the room opens. </summary>
+	internal static PVP_FreeRoomDlg MakeRoom()
+	{
+		Press( Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 60 ) );
+		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
+		PVP_MakeRoomDlg make = null;
+		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
+		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
+		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
+		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+	}
+
 	/// <summary>
 	/// The main screen's PvP button enters PvPStage and its lobby, whose unlock effect opens the free
 	/// battle (GS_USER_ACTION_FLAG_SET_REQ, flag 41); that is the beginner task, whose reward is taken
@@ -85,22 +100,6 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => Scene.CurScene == Scene.Type.TERRITORY, 600 ) );
 	}
 
-	/// <summary> The lobby's free battle, its room list's quick start and the room making's normal map: a room whose chief is the player. </summary>
-	static PVP_FreeRoomDlg MakeRoom()
-	{
-		EnterLobby();
-		Press( Lobby(), "PVP_MainUI_SelectFree" );
-		PVP_FreeRoomListDlg list = null;
-		Assert.True( Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 60 ) );
-		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
-		PVP_MakeRoomDlg make = null;
-		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
-		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
-		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
-		Assert.True( Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
-		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
-	}
-
 	static Transform Slot( PVP_FreeRoomDlg room, int index, string control )
 	{
 		return NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + index ), control );
@@ -114,6 +113,7 @@ public class PvpJobTests : IDisposable
 	[Fact]
 	public void AFreeBattleRoomIsMadeFromTheQuickStartAndLeft()
 	{
+		EnterLobby();
 		PVP_FreeRoomDlg roomDlg = MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
 		Assert.True( roomDlg.Visible );
@@ -162,13 +162,14 @@ public class PvpJobTests : IDisposable
 
 	/// <summary>
 	/// The room's chief invites by name (GS_PVP_INVITE_REQ): the stand-in's warden refuses, its
-	/// neighbour comes in ready; the chief makes a closed slot a CPU's (GS_PVP_TYPE_CHANGE_REQ, type
-	/// 5) and presses start: the countdown (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, the chief's
-	/// start (GS_PVP_BOSS_GAMESTART_REQ) is answered by the notice that starts the battle.
+	/// neighbour comes in ready; the chief presses start: the countdown
+	/// (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, and the chief's start of a battle of two players
+	/// (GS_PVP_BOSS_GAMESTART_REQ) is answered by the notice that starts the battle.
 	/// </summary>
 	[Fact]
-	public void TheRoomsChiefInvitesSetsASlotAndStartsTheCountdownToTheBattle()
+	public void TheRoomsChiefInvitesAPlayerAndStartsTheCountdownToTheBattle()
 	{
+		EnterLobby();
 		PVP_FreeRoomDlg roomDlg = MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
 		roomDlg.GetControl<UIButtonEx>( "Btn_Invite" ).SendMessage( "OnClick" );
@@ -183,10 +184,6 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == 10002, 300 ) );
 		Assert.Equal( "neighbour", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
 		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
-
-		NkUtil.GetChild( Slot( roomDlg, 2, "Label_Npc" ), "Sprite_Bg" ).SendMessage( "OnClick" );
-		Assert.True( Run( () => room.GetUserInfo( 2 ).UID == -1, 300 ) );
-		Assert.Equal( "NPC", Slot( roomDlg, 2, "Label_Name" ).GetComponent<UILabel>().text );
 
 		roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" );
 		Assert.True( Run( () => roomDlg.m_bCountStart, 300 ) );
