@@ -162,12 +162,11 @@ public class PvpJobTests : IDisposable
 
 	/// <summary>
 	/// The room's chief invites by name (GS_PVP_INVITE_REQ): the stand-in's warden refuses, its
-	/// neighbour comes in ready; the chief presses start: the countdown
-	/// (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, and the chief's start of a battle of two players
-	/// (GS_PVP_BOSS_GAMESTART_REQ) is answered by the notice that starts the battle.
+	/// neighbour comes in ready; the chief presses start (a CPU's slot is PvpBattleJobTests'): the countdown (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, the chief's
+	/// start (GS_PVP_BOSS_GAMESTART_REQ) is answered by the notice that starts the battle.
 	/// </summary>
 	[Fact]
-	public void TheRoomsChiefInvitesAPlayerAndStartsTheCountdownToTheBattle()
+	public void TheRoomsChiefInvitesAndStartsTheCountdownToTheBattle()
 	{
 		EnterLobby();
 		PVP_FreeRoomDlg roomDlg = MakeRoom();

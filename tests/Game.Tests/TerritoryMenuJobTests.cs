@@ -121,6 +121,36 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
+	public void TheShopsCastleTabExtendsTheTerritoryToTheNextMapOnTheServersAnswer()
+	{
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+		Assert.False( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
+		Press( Main, "Button_Market" );
+		Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Castle02" );
+		Yes();
+		Assert.Equal( Scene.Type.EXTENSION, Scene.CurScene );
+
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Save" );
+		Yes();
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		Assert.Equal( 2, NrTSingleton<CTerritory>.Instance.GetMapUniq() );
+		Assert.True( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
+		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	[Fact]
+	public void TheMarketMakesThePressedGoodFromItsMaterials()
+	{
+		Press( Choose( 6L ), "Btn_Market", "Sprite_BtnFrame" );
+		MarketDlg market = UIFormManager.Instance.FindUIForm<MarketDlg>( MarketDlg.PREFNAME );
+		NkUtil.GetChild( market.UIObject.transform, "Grid_Goods" ).GetChild( 0 ).gameObject.SendMessage( "OnClick" );
+		Press( market, "RandomMarket", "Button_Start" );
+
+		Assert.Equal( 1, NrTSingleton<Inventory>.Instance.GetItemNum( 1, 1 ) );
+		Assert.Equal( 2, NrTSingleton<Inventory>.Instance.GetItemNum( 2, 1 ) );
+	}
+
+	[Fact]
 	public void AFriendOnTheFriendListIsVisitedWithoutMovingHisBuildingsAndReturnGoesHome()
 	{
 		Press( Main, "Button_Friend" );
@@ -161,7 +191,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		int cash = NrTSingleton<CUser>.Instance.Cash;
 		NrTSingleton<CUser>.Instance.Cash = 0;
 		Press( Choose( 5L ), "Btn_UseCash", "Sprite_BtnFrame" );
-		Assert.Equal( ValtaNix.NTextManager.Instance.GetText( "System", "18" ), Box.GetControl<UILabel>( "Label_Contents" ).text );
+		Assert.Equal( "You do not have enough jade. Go to the shop?", Box.GetControl<UILabel>( "Label_Contents" ).text );
 		Press( Box, "Button_No" );
 		Assert.True( NrTSingleton<CTerritory>.Instance.GetBuilding( 5L ).IsBuilding() );
 
