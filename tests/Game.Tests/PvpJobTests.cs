@@ -162,7 +162,9 @@ public class PvpJobTests : IDisposable
 
 	/// <summary>
 	/// The room's chief invites by name (GS_PVP_INVITE_REQ): the stand-in's warden refuses, its
-	/// neighbour comes in ready; the chief presses start (a CPU's slot is PvpBattleJobTests'): the countdown (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, the chief's
+	/// neighbour comes in ready; the chief puts the neighbour in the red team (GS_PVP_TYPE_CHANGE_REQ,
+	/// type 2), which the neighbour readies for again, and presses start (a CPU's slot is
+	/// PvpBattleJobTests'): the countdown (GS_PVP_GAMESTART_COUNTDOWN_REQ) runs out, the chief's
 	/// start (GS_PVP_BOSS_GAMESTART_REQ) is answered by the notice that starts the battle.
 	/// </summary>
 	[Fact]
@@ -183,6 +185,12 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == 10002, 300 ) );
 		Assert.Equal( "neighbour", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
 		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
+
+		NkUtil.GetChild( Slot( roomDlg, 1, "Sprite_Team" ), "Sprite_able" ).SendMessage( "OnClick" );
+		Transform red = NkUtil.GetChild( NkUtil.GetChild( UIFormManager.Instance.FindUIForm<PVP_FreeRoom_TeamSelectDlg>( "PVP_FreeRoom_TeamSelect" ).UIObject.transform, "PVP_FreeRoom_TeamSelect2" ), "Label_3Red" );
+		NkUtil.GetChild( red, "Sprite_able" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => room.GetUserInfo( 1 ).Team == 3 && room.GetUserInfo( 1 ).IsReady == 1, 300 ) );
+		Assert.True( Slot( roomDlg, 1, "Label_Red" ).gameObject.activeSelf );
 
 		roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" );
 		Assert.True( Run( () => roomDlg.m_bCountStart, 300 ) );
