@@ -13,9 +13,9 @@ public class InventoryJobTests : IClassFixture<SocialJobTests.Territory>
 
 		UIPanel panel = UITool.GetPanel( "ItemStorage_Inventory" );
 		Assert.True( panel.gameObject.activeInHierarchy );
-		Transform slot = NkUtil.GetChild( panel.transform, "ItemButton120_1" );
+		Transform slot = NkUtil.GetChild( panel.transform, "ItemButton120_4" );
 		Assert.Equal( "Boulder", NkUtil.GetChild( slot, "Label_Name" ).GetComponent<UILabel>().text );
 		Assert.Equal( "3", NkUtil.GetChild( slot, "Label_count" ).GetComponent<UILabel>().text );
-		Assert.False( NkUtil.GetChild( panel.transform, "ItemButton120_2" ).gameObject.activeSelf );
+		Assert.False( NkUtil.GetChild( panel.transform, "ItemButton120_5" ).gameObject.activeSelf );
 	}
 }
