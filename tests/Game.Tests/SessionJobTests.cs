@@ -123,6 +123,22 @@ public class SessionJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The GM list's PvP test battle (Event15): its four CPUs, played by the cpuai's performanceAi
+	/// script, enter the battle, which runs.
+	/// </summary>
+	[Fact]
+	public void TheGMListsPvpTestBattleEntersItsFourCpus()
+	{
+		EnterTerritory( 100 );
+
+		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
+		UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ).GetControl<UIButtonEx>( "Button_Event15" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 30, 600 ) );
+		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( -5 ) );
+		Assert.Equal( "pvp_test", GlobalFunc.battle_mode );
+	}
+
+	/// <summary>
 	/// The GM list's siege performance replay (Event29): the data's replay (ndt/replay, patched in
 	/// under its name's MD5) plays in SimReplayStage to its end.
 	/// </summary>
