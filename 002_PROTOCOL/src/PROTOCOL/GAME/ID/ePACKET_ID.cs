@@ -2,7 +2,7 @@ namespace PROTOCOL.GAME.ID
 {
 	/// <summary>
 	/// Game server packet ids, numbered in name order; GS_UNIT_TRAINING_CLIENT_LOG_NFY is 1895, the
-	/// number its sender used, and GS_PVP_ROOMLIST_ACK (its handler's, left out of the order) 1935. NrReceiveGame registers each handler under the member of its name.
+	/// number its sender used, and GS_PVP_ROOMLIST_ACK and GS_CONQUEST_REWARD_ACK (their handlers', left out of the order) 1935 and 1936. NrReceiveGame registers each handler under the member of its name.
 	/// </summary>
 	public enum ePACKET_ID
 	{
@@ -86,6 +86,7 @@ namespace PROTOCOL.GAME.ID
 		GS_COMMUNITYSRV_DOWN_NFY = 1399,
 		GS_CONQUEST_RESULT_SET_ACK = 1400,
 		GS_CONQUEST_RESULT_SET_REQ = 1401,
+		GS_CONQUEST_REWARD_ACK = 1936,
 		GS_CONQUEST_REWARD_REQ = 1402,
 		GS_CONQUEST_START_ACK = 1403,
 		GS_CONQUEST_START_REQ = 1404,
