@@ -100,7 +100,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
 		Press( mail, "01.Checkbox_receive" );
 		ScrollGrid.CustomGrid grid = NkUtil.GetChild( mail.UIObject.transform, "MailListgrid" ).GetComponent<ScrollGrid.CustomGrid>();
-		Run( () => grid._dataManager._TotalDataCount == 2 );
+		Run( () => grid._dataManager._TotalDataCount == 3 );
 		Transform row = NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_0" ), "btnReceiveMail" );
 		Assert.True( row.gameObject.activeSelf );
 		int swordmen = NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN );

@@ -122,31 +122,59 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.Equal( rice + 60, Territory.GetRice() );
 	}
 
+	/// <summary> The barracks' menu opened, a swordman pressed and the training started. </summary>
+	static MakeUnitDlg TrainASwordman()
+	{
+		PressInMenu( 7L, "Btn_ProduceUnit" );
+		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
+		PressUnit( dialog, "OnPressMake", "OnReleaseMake", "MakeUnitButton_New01" );
+		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
+		return dialog;
+	}
+
+	/// <summary> The queued unit pressed (the training stops, the unit leaves the queue) and Start sending the rest. </summary>
+	static void StopTheQueuedUnit( MakeUnitDlg dialog )
+	{
+		PressUnit( dialog, "OnPressCancel", "OnReleaseCancel", "CancelButton_New01" );
+		TerritoryMenuJobTests.Frames( 30 );
+		Assert.True( Territory.GetBuilding( 7L ).getUnitTrainingWorker().isStopped() );
+		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
+	}
+
+	static void PressUnit( MakeUnitDlg dialog, string press, string release, string button )
+	{
+		GameObject events = GameObject.Find( "UIEventMakeUnit" );
+		GameObject pressed = NkUtil.GetChild( dialog.UIObject.transform, button ).gameObject;
+		events.SendMessage( press, pressed );
+		events.SendMessage( release, pressed );
+	}
+
 	[Fact]
 	public void TheBarracksMenuTrainsThePressedUnitAndAPressOnTheQueuedUnitStopsItAndGivesItsCostBack()
 	{
 		int rice = Territory.GetRice();
 		CTerritoryBuilding barracks = Territory.GetBuilding( 7L );
-		PressInMenu( 7L, "Btn_ProduceUnit" );
-		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
-		GameObject events = GameObject.Find( "UIEventMakeUnit" );
-		GameObject swordman = NkUtil.GetChild( dialog.UIObject.transform, "MakeUnitButton_New01" ).gameObject;
-		events.SendMessage( "OnPressMake", swordman );
-		events.SendMessage( "OnReleaseMake", swordman );
-		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
+		MakeUnitDlg dialog = TrainASwordman();
 
 		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( rice - 20, Territory.GetRice() );
 
-		// The queued unit pressed: the training stops, the unit leaves the queue, Start sends the rest.
-		GameObject queued = NkUtil.GetChild( dialog.UIObject.transform, "CancelButton_New01" ).gameObject;
-		events.SendMessage( "OnPressCancel", queued );
-		events.SendMessage( "OnReleaseCancel", queued );
-		TerritoryMenuJobTests.Frames( 30 );
-		Assert.True( barracks.getUnitTrainingWorker().isStopped() );
-		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
-
+		StopTheQueuedUnit( dialog );
 		Assert.Equal( 0, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( rice, Territory.GetRice() );
+	}
+
+	[Fact]
+	public void AMailsTrainingTimeReductionShortensTheBarracksTrainingOnTheServersAnswer()
+	{
+		TerritoryUnitTrainingWorker worker = Territory.GetBuilding( 7L ).getUnitTrainingWorker();
+		MakeUnitDlg dialog = TrainASwordman();
+		TerritoryMenuJobTests.ReceiveTheMail( 9L );
+		// With the training time, the barracks' training is the first row.
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
+
+		// The stand-in's answer: the last unit done a minute ago, as offsets from now.
+		Assert.InRange( worker.getLatestTrainingCompleted() - PublicMethod.time(), -61, -60 );
+		StopTheQueuedUnit( dialog );
 	}
 }

@@ -160,25 +160,31 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	[Fact]
 	public void AMailsBuildTimeReductionShortensThePickedWorkOnTheServersAnswer()
 	{
+		// The stand-in's second mail (8) carries the build time reduction.
+		ReceiveTheMail( 8L );
+		// The first row is the palace's extension.
+		Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
+
+		CWork extension = NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork();
+		Assert.InRange( extension.GetCompleteTime() - PublicMethod.time(), 539, 540 );
+	}
+
+	/// <summary> The mailbox opened from the main screen and the receive button of the stand-in's mail pressed. </summary>
+	internal static void ReceiveTheMail( long mailID )
+	{
 		Press( Main, "Button_Mail" );
 		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
 		Press( mail, "01.Checkbox_receive" );
-		// The stand-in's second mail (8) carries the reduction: its row's receive button.
 		foreach ( Transform row in NkUtil.GetChild( mail.UIObject.transform, "MailListgrid" ) )
 		{
 			Transform receive = NkUtil.GetChild( NkUtil.GetChild( row, "btnReceiveMail" ), "Btn_ReceiveItem" );
-			if ( 8L.Equals( receive.GetComponent<UIButtonEx>().data ) )
+			if ( mailID.Equals( receive.GetComponent<UIButtonEx>().data ) )
 			{
 				receive.gameObject.SendMessage( "OnClick" );
 				break;
 			}
 		}
 		Frames( 30 );
-		// The first row is the palace's extension.
-		Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
-
-		CWork extension = NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork();
-		Assert.InRange( extension.GetCompleteTime() - PublicMethod.time(), 539, 540 );
 	}
 
 	[Fact]

@@ -398,9 +398,8 @@ namespace PROTOCOL
             CTerritoryBuilding TerBuilding = NrTSingleton<CTerritory>.Instance.GetBuilding(kGS_TIMESUBTRACT_UNITTRAINING_ACK.buildID);
             TerritoryUnitTrainingWorker worker = TerBuilding.getUnitTrainingWorker();
 
-            // Unlike the cash-complete handler, these times are passed on as received, with no
-            // current time added.
-            worker.Set(kGS_TIMESUBTRACT_UNITTRAINING_ACK.latestTrainingCompleted_new, kGS_TIMESUBTRACT_UNITTRAINING_ACK.beginTrainingTime_new);
+            // As in the cash-complete handler, these times are offsets from now.
+            worker.Set(kGS_TIMESUBTRACT_UNITTRAINING_ACK.latestTrainingCompleted_new + PublicMethod.time(), kGS_TIMESUBTRACT_UNITTRAINING_ACK.beginTrainingTime_new + PublicMethod.time());
 
             //RefreshMailbox
             MailBoxDlg kMailBoxDlg = UIFormManager.Instance.FindUIForm<MailBoxDlg>("Mail_New");
