@@ -23,6 +23,10 @@
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
+// Rooms.cs: the free PvP rooms that sessions share (a session's room making, from the data's
+// answer, lists the room to the others; entering it, the ready, the chief's countdown and start and
+// the battle's players go to all its members), and their battle's hash comparison (each frame sync's
+// hash against the chief's: GS_PVP_HASHKEY_FAILED_NFY to the room on a mismatch).
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -35,7 +39,7 @@ using PROTOCOL;
 using PROTOCOL.GAME.ID;
 using ValtaNix.Net.Serialization;
 
-static class Program
+static partial class Program
 {
 	private class Section
 	{
@@ -71,7 +75,8 @@ static class Program
 		{
 			TcpClient client = listener.AcceptTcpClient();
 			// A client that drops its link ends its session, not the server.
-			new Thread(() => { try { Serve(client); } catch (IOException) { } }) { IsBackground = true }.Start();
+			Stream link = client.GetStream();
+			new Thread(() => { try { Serve(client); } catch (IOException) { } finally { Leave(link); } }) { IsBackground = true }.Start();
 		}
 	}
 
@@ -217,6 +222,7 @@ static class Program
 				continue;
 			}
 			object obj = Build(FindClass(section.Name), sections, sections.IndexOf(section), request, held);
+			Share(stream, obj);
 			ePACKET_ID packetId;
 			if (Enum.TryParse(section.Name, out packetId))
 			{
@@ -378,6 +384,10 @@ static class Program
 				}
 				string name = ((ePACKET_ID)header.type).ToString();
 				Console.WriteLine("GameServer received {0}", name);
+				if (Together(stream, (ePACKET_ID)header.type, body))
+				{
+					continue;
+				}
 				List<Section> answer;
 				if (answers.TryGetValue(name, out answer) || AnsweredByField(name))
 				{

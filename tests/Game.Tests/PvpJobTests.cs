@@ -24,10 +24,10 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary> A first start, whose patch brings the PvP tables. </summary>
-	static MainDlg Login()
+	static MainDlg Login( string id = "tester", string password = "1111" )
 	{
 		new PvpJobTests().Dispose();
-		LoginJobTests.FirstStart( "tester", "1111" );
+		LoginJobTests.FirstStart( id, password );
 		return UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 	}
 
@@ -52,9 +52,9 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary> The main screen's PvP button, until the lobby's unlock effect has opened the free battle. </summary>
-	internal static void EnterLobby()
+	internal static void EnterLobby( string id = "tester", string password = "1111" )
 	{
-		Press( Login(), "Button_PVP" );
+		Press( Login( id, password ), "Button_PVP" );
 		Assert.True( Run( () => Lobby() != null && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
 	}
 

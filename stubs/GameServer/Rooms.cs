@@ -1,0 +1,299 @@
+// Stand-in for the game server (outside the project), its part that sessions share: the free PvP
+// rooms that players meet in, and the comparison of their simulators' hashes in a battle.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using PROTOCOL.COMMON;
+using PROTOCOL.GAME;
+using PROTOCOL.GAME.ID;
+using ValtaNix.Net.Serialization;
+
+static partial class Program
+{
+	/// <summary> A room that sessions share: its slots, its members' links (with their slots), and its battle. </summary>
+	private class Room
+	{
+		public int Id;
+		public byte BattleType;
+		public int GroundMapKind;
+		public int MaxRoomUser;
+		public PVP_USER_INFO[] Slots = new PVP_USER_INFO[5];
+		public Dictionary<Stream, int> Members = new Dictionary<Stream, int>();
+		// The members whose battle start is complete (GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY).
+		public HashSet<Stream> Moved = new HashSet<Stream>();
+		// The battle's lock-step: its frame, and the events (a SYNC_HEADER_INFO's id and its body) its next frame sync carries.
+		public int Frame;
+		public List<KeyValuePair<ePACKET_ID, object>> Events = new List<KeyValuePair<ePACKET_ID, object>>();
+		// Each frame's hashes by member (HashOf), and the frames found equal on every member.
+		public Dictionary<int, Dictionary<Stream, long>> Hashes = new Dictionary<int, Dictionary<Stream, long>>();
+		public int ComparedFrames;
+	}
+
+	// The rooms by id, and each session's player (its login answer).
+	private static Dictionary<int, Room> rooms = new Dictionary<int, Room>();
+	private static Dictionary<Stream, GS_LOGIN_ACK> players = new Dictionary<Stream, GS_LOGIN_ACK>();
+
+	/// <summary> The frames whose hashes every member of the room reported equal (0 for no room). </summary>
+	public static int ComparedFrames(int roomId)
+	{
+		lock (rooms)
+		{
+			return rooms.ContainsKey(roomId) ? rooms[roomId].ComparedFrames : 0;
+		}
+	}
+
+	/// <summary>
+	/// What the answer's object tells the shared part: the session's player (the login), its new
+	/// room (the room making's answer, the player its chief in slot 0), and to a room list the rooms
+	/// that other sessions made, after the data's (a room has four open slots, two a team, as the client makes it).
+	/// </summary>
+	private static void Share(Stream stream, object answer)
+	{
+		lock (rooms)
+		{
+			if (answer is GS_LOGIN_ACK)
+			{
+				players[stream] = (GS_LOGIN_ACK)answer;
+			}
+			else if (answer is GS_PVP_CREATEROOM_ACK && players.ContainsKey(stream))
+			{
+				GS_PVP_CREATEROOM_ACK made = (GS_PVP_CREATEROOM_ACK)answer;
+				Leave(stream);
+				Room room = new Room { Id = made.i32RoomID, BattleType = made.byBattleType, GroundMapKind = made.i32GroundMapKind, MaxRoomUser = made.i32MaxRoomUser };
+				for (int i = 0; i < room.Slots.Length; i++)
+				{
+					room.Slots[i] = new PVP_USER_INFO { bySlotIndex = (byte)i, Team = (byte)((i < 2) ? 1 : 2), Nation = 1, IsSlotInPlayer = i < 4 };
+				}
+				Seat(room, stream, 0, made.i32SelectGeneral);
+				room.Slots[0].byIsChief = 1;
+				rooms[room.Id] = room;
+			}
+			else if (answer is GS_PVP_ROOMLIST_ACK)
+			{
+				GS_PVP_ROOMLIST_ACK list = (GS_PVP_ROOMLIST_ACK)answer;
+				List<PVP_ROOM_INFO> listed = new List<PVP_ROOM_INFO>(list.sRoomInfos ?? new PVP_ROOM_INFO[0]);
+				foreach (Room room in rooms.Values)
+				{
+					if (!room.Members.ContainsKey(stream))
+					{
+						listed.Add(new PVP_ROOM_INFO { RoomID = room.Id, ChiefUID = room.Slots[0].UID, PvpMapKind = 1, GroundMapKind = room.GroundMapKind, BattleType = room.BattleType, i32MaxRoomUser = room.MaxRoomUser, PVPUserInfos = room.Slots });
+					}
+				}
+				list.sRoomInfos = listed.ToArray();
+			}
+		}
+	}
+
+	/// <summary> The session's player in the room's slot, ready, with the general it chose. </summary>
+	private static void Seat(Room room, Stream stream, int slot, int general)
+	{
+		PVP_USER_INFO user = room.Slots[slot];
+		user.UID = players[stream].UserID;
+		user.NickName = (char[])players[stream].NickName.Clone();
+		user.Kind = (general == 0) ? 1021 : general;
+		user.byUserType = 1;
+		user.Level = 1;
+		user.IsReady = 1;
+		room.Members[stream] = slot;
+	}
+
+	/// <summary> The session leaves its rooms (a room its chief leaves goes). </summary>
+	private static void Leave(Stream stream)
+	{
+		lock (rooms)
+		{
+			foreach (Room room in new List<Room>(rooms.Values))
+			{
+				if (room.Members.ContainsKey(stream) && room.Members[stream] == 0)
+				{
+					rooms.Remove(room.Id);
+				}
+				room.Members.Remove(stream);
+			}
+		}
+	}
+
+	/// <summary> The packet to each member of the room (a closed link is skipped). </summary>
+	private static void ToRoom(Room room, ePACKET_ID id, object packet)
+	{
+		MemoryStream body = new MemoryStream();
+		Write(body, packet);
+		foreach (Stream member in room.Members.Keys)
+		{
+			try
+			{
+				lock (member)
+				{
+					Send(member, id, body);
+				}
+			}
+			catch (Exception closed) when (closed is IOException || closed is ObjectDisposedException)
+			{
+			}
+		}
+	}
+
+	/// <summary>
+	/// A request that a room shared with another session answers, to all its members: entering it
+	/// (a free slot of the team with fewer players), the ready, the chief's countdown and start,
+	/// and, once every member's battle start is complete, the battle's players; a frame sync's hash
+	/// is compared (HashOf). False for a request the data answers (one player's room).
+	/// </summary>
+	private static bool Together(Stream stream, ePACKET_ID id, byte[] body)
+	{
+		if (id != ePACKET_ID.GS_PVP_ENTERROOM_REQ && id != ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ && id != ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ
+			&& id != ePACKET_ID.GS_PVP_BOSS_GAMESTART_REQ && id != ePACKET_ID.GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && id != ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY
+			&& id != ePACKET_ID.GS_PVP_LEAVEROOM_REQ)
+		{
+			return false;
+		}
+		object request = Activator.CreateInstance(FindClass(id.ToString()));
+		new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
+		lock (rooms)
+		{
+			Room room = null;
+			foreach (Room shared in rooms.Values)
+			{
+				room = shared.Members.ContainsKey(stream) ? shared : room;
+			}
+			if (request is GS_PVP_ENTERROOM_REQ && rooms.ContainsKey(((GS_PVP_ENTERROOM_REQ)request).i32RoomID) && players.ContainsKey(stream))
+			{
+				room = rooms[((GS_PVP_ENTERROOM_REQ)request).i32RoomID];
+				int slot = FreeSlot(room);
+				Seat(room, stream, slot, ((GS_PVP_ENTERROOM_REQ)request).i32SelectGeneral);
+				room.Slots[slot].IsReady = 0;
+				ToRoom(room, ePACKET_ID.GS_PVP_ENTERROOM_NFY, new GS_PVP_ENTERROOM_NFY { i64EnterUserUID = players[stream].UserID, SlotInfo = room.Slots, byBattleType = room.BattleType, i32GroundMapKind = room.GroundMapKind, i32MaxRoomUser = room.MaxRoomUser, i32RoomID = room.Id });
+				return true;
+			}
+			GS_PVP_TYPE_CHANGE_REQ change = request as GS_PVP_TYPE_CHANGE_REQ;
+			if (room != null && change != null && change.i32RoomChangeType == 3)
+			{
+				room.Slots[change.bySlotPos].IsSlotInPlayer = false;
+			}
+			if (room == null || room.Members.Count < 2)
+			{
+				if (request is GS_PVP_LEAVEROOM_REQ)
+				{
+					Leave(stream);
+				}
+				return false;
+			}
+			if (change != null && change.i32RoomChangeType == 7)
+			{
+				PVP_USER_INFO user = room.Slots[room.Members[stream]];
+				user.IsReady = (byte)(1 - user.IsReady);
+				ToRoom(room, ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = user.bySlotIndex, userslot = user, i32RoomChangeType = 7, i32SelectIndex = user.bySlotIndex });
+			}
+			else if (request is GS_PVP_GAMESTART_COUNTDOWN_REQ)
+			{
+				ToRoom(room, ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_NFY, new GS_PVP_GAMESTART_COUNTDOWN_NFY());
+			}
+			else if (request is GS_PVP_BOSS_GAMESTART_REQ)
+			{
+				ToRoom(room, ePACKET_ID.GS_PVP_BATTLESTART_NFY, new GS_PVP_BATTLESTART_NFY { i64ChiedUID = room.Slots[0].UID, i32RoomID = room.Id, byBattleType = room.BattleType });
+			}
+			else if (request is GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && room.Moved.Add(stream) && room.Moved.Count == room.Members.Count)
+			{
+				ToRoom(room, ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, BattleInfo(room));
+			}
+			else if (request is CLIENT_GS_FRAME_SYNC_NFY)
+			{
+				HashOf(room, stream, (CLIENT_GS_FRAME_SYNC_NFY)request);
+			}
+			else if (request is GS_PVP_LEAVEROOM_REQ)
+			{
+				ToRoom(room, ePACKET_ID.GS_PVP_LEAVEROOM_NFY, new GS_PVP_LEAVEROOM_NFY { LeaveUID = players[stream].UserID });
+				Leave(stream);
+			}
+			return change == null || change.i32RoomChangeType == 7;
+		}
+	}
+
+	/// <summary> The first open free slot of the team with fewer players in the room. </summary>
+	private static int FreeSlot(Room room)
+	{
+		int[] count = new int[3];
+		foreach (int taken in room.Members.Values)
+		{
+			count[room.Slots[taken].Team]++;
+		}
+		int team = (count[1] > count[2]) ? 2 : 1;
+		for (int i = 0; i < 4; i++)
+		{
+			if (room.Slots[i].UID == 0 && room.Slots[i].IsSlotInPlayer && room.Slots[i].Team == team)
+			{
+				return i;
+			}
+		}
+		return Array.FindIndex(room.Slots, slot => slot.UID == 0 && slot.IsSlotInPlayer);
+	}
+
+	/// <summary> The battle's players: the room's members, each on its own map place, with the data's starting gold. </summary>
+	private static GS_PVP_USERS_BATTLEINFO_NFY BattleInfo(Room room)
+	{
+		GS_PVP_USERS_BATTLEINFO_NFY info = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = room.GroundMapKind, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = room.Id, UserInfos = new PVP_USER_INFO[5] };
+		int place = 0;
+		for (int i = 0; i < info.UserInfos.Length; i++)
+		{
+			info.UserInfos[i] = new PVP_USER_INFO();
+		}
+		foreach (PVP_USER_INFO slot in room.Slots)
+		{
+			if (slot.UID != 0)
+			{
+				slot.MapPosIndex = (byte)place;
+				slot.Gold = 1000;
+				info.UserInfos[place++] = slot;
+			}
+		}
+		return info;
+	}
+
+	/// <summary>
+	/// A member's frame sync: its hash is that frame's only where the client had simulated past it
+	/// (its own frame beyond the server's; before, the client sends its latest). A frame is compared
+	/// once every member has given such a hash: equal, it counts; each member whose hash differs
+	/// from the chief's is named to the room in GS_PVP_HASHKEY_FAILED_NFY, the next frame sync's event.
+	/// </summary>
+	private static void HashOf(Room room, Stream stream, CLIENT_GS_FRAME_SYNC_NFY sync)
+	{
+		if (sync.i32ClientFrame <= sync.i32SrvFrame)
+		{
+			return;
+		}
+		Dictionary<Stream, long> hashes;
+		if (!room.Hashes.TryGetValue(sync.i32SrvFrame, out hashes))
+		{
+			hashes = room.Hashes[sync.i32SrvFrame] = new Dictionary<Stream, long>();
+		}
+		hashes[stream] = sync.i64HashValue;
+		if (hashes.Count < room.Members.Count)
+		{
+			return;
+		}
+		room.Hashes.Remove(sync.i32SrvFrame);
+		long chief = hashes[Chief(room)];
+		bool equal = true;
+		foreach (KeyValuePair<Stream, long> hash in hashes)
+		{
+			if (hash.Value != chief)
+			{
+				equal = false;
+				room.Events.Add(new KeyValuePair<ePACKET_ID, object>(ePACKET_ID.GS_PVP_HASHKEY_FAILED_NFY, new GS_PVP_HASHKEY_FAILED_NFY { failed_uid = room.Slots[room.Members[hash.Key]].UID, serverframe = sync.i32SrvFrame }));
+			}
+		}
+		room.ComparedFrames += equal ? 1 : 0;
+	}
+
+	private static Stream Chief(Room room)
+	{
+		foreach (KeyValuePair<Stream, int> member in room.Members)
+		{
+			if (member.Value == 0)
+			{
+				return member.Key;
+			}
+		}
+		return null;
+	}
+}
