@@ -21,8 +21,7 @@ static partial class Program
 		public Dictionary<Stream, int> Members = new Dictionary<Stream, int>();
 		// The members whose battle start is complete (GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY).
 		public HashSet<Stream> Moved = new HashSet<Stream>();
-		// The battle's lock-step: its frame, and the events (a SYNC_HEADER_INFO's id and its body) its next frame sync carries.
-		public int Frame;
+		// The events (a SYNC_HEADER_INFO's id and its body) its battle's next frame sync carries.
 		public List<KeyValuePair<ePACKET_ID, object>> Events = new List<KeyValuePair<ePACKET_ID, object>>();
 		// Each frame's hashes by member (HashOf), and the frames found equal on every member.
 		public Dictionary<int, Dictionary<Stream, long>> Hashes = new Dictionary<int, Dictionary<Stream, long>>();
@@ -250,28 +249,25 @@ static partial class Program
 	}
 
 	/// <summary>
-	/// A member's frame sync: its hash is that frame's only where the client had simulated past it
-	/// (its own frame beyond the server's; before, the client sends its latest). A frame is compared
-	/// once every member has given such a hash: equal, it counts; each member whose hash differs
-	/// from the chief's is named to the room in GS_PVP_HASHKEY_FAILED_NFY, the next frame sync's event.
+	/// A member's frame sync: its hash is of the frame the server asked for, or of the client's own
+	/// frame while it is short of that (the latest it made). A frame is compared once every member
+	/// has given its hash: equal, it counts; a member's that differs from the chief's is named to the
+	/// room, GS_PVP_HASHKEY_FAILED_NFY among the next frame sync's events.
 	/// </summary>
 	private static void HashOf(Room room, Stream stream, CLIENT_GS_FRAME_SYNC_NFY sync)
 	{
-		if (sync.i32ClientFrame <= sync.i32SrvFrame)
-		{
-			return;
-		}
+		int frame = Math.Min(sync.i32SrvFrame, sync.i32ClientFrame);
 		Dictionary<Stream, long> hashes;
-		if (!room.Hashes.TryGetValue(sync.i32SrvFrame, out hashes))
+		if (!room.Hashes.TryGetValue(frame, out hashes))
 		{
-			hashes = room.Hashes[sync.i32SrvFrame] = new Dictionary<Stream, long>();
+			hashes = room.Hashes[frame] = new Dictionary<Stream, long>();
 		}
 		hashes[stream] = sync.i64HashValue;
 		if (hashes.Count < room.Members.Count)
 		{
 			return;
 		}
-		room.Hashes.Remove(sync.i32SrvFrame);
+		room.Hashes.Remove(frame);
 		long chief = hashes[Chief(room)];
 		bool equal = true;
 		foreach (KeyValuePair<Stream, long> hash in hashes)
@@ -279,7 +275,7 @@ static partial class Program
 			if (hash.Value != chief)
 			{
 				equal = false;
-				room.Events.Add(new KeyValuePair<ePACKET_ID, object>(ePACKET_ID.GS_PVP_HASHKEY_FAILED_NFY, new GS_PVP_HASHKEY_FAILED_NFY { failed_uid = room.Slots[room.Members[hash.Key]].UID, serverframe = sync.i32SrvFrame }));
+				room.Events.Add(new KeyValuePair<ePACKET_ID, object>(ePACKET_ID.GS_PVP_HASHKEY_FAILED_NFY, new GS_PVP_HASHKEY_FAILED_NFY { failed_uid = room.Slots[room.Members[hash.Key]].UID, serverframe = frame }));
 			}
 		}
 		room.ComparedFrames += equal ? 1 : 0;
