@@ -1831,6 +1831,23 @@ namespace Simulator
 			BattlePlayer defense = GetDefensePlayer();
 			if (offense == null || defense == null)
 				return;
+			// A PvP battle of users on every side (each on the offense, the defense only the map's
+			// NPC, uid -1): it ends when one team alone has players left in the game.
+			if (type == eType.PVP && defense.uid == -1)
+			{
+				int lastTeam = -1;
+				for (int i = 0; i < playerList.Count; i++)
+				{
+					if (playerList[i].uid == -1 || playerList[i].GameOver)
+						continue;
+					if (lastTeam >= 0 && lastTeam != playerList[i].teamID)
+						return;
+					lastTeam = playerList[i].teamID;
+				}
+				if (lastTeam >= 0)
+					EndGame(lastTeam);
+				return;
+			}
 
 			if (offense.GameOver)
 			{
