@@ -43,10 +43,9 @@ public static class GameDef
 		E_DB_MATCHING_LOADING,
 		E_DB_MATCHED_LOADING,
 		E_DB_USERJOIN_LOADING,
-		// The league's phases before the battle: signing up is over and the join is checked
-		// (PRE), and waiting for the match (E_WAITING); both come from the server like the others.
+		// The league's phase before the battle where signing up is over and the join is checked;
+		// it comes from the server like the others.
 		PRE,
-		E_WAITING,
 		E_MAX_SIZE
 	}
 	

@@ -1,7 +1,8 @@
 // Stand-in for the game server (outside the project). Listens on the GameServer row of the server
 // info file, sends GS_ENCRYPTKEY_NFY on connect, and answers each request named in gamedata.txt
 // with the packets listed under it there: a "[..._REQ]" line starts the answer to that request
-// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]"),
+// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]";
+// to a request without that field, when the session's last request that had it had that value),
 // each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
@@ -354,6 +355,7 @@ static class Program
 			{
 				sessions[stream] = held;
 			}
+			Dictionary<string, string> seen = new Dictionary<string, string>();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -383,6 +385,7 @@ static class Program
 				{
 					object request = Activator.CreateInstance(FindClass(name));
 					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
+					answer = Recalled(name, request, seen) ?? answer;
 					// "[NAME field=value]" answers the request whose field has that value (an enum by
 					// its number, a text by its characters) in place of the plain "[NAME]".
 					foreach (FieldInfo field in request.GetType().GetFields())
@@ -426,6 +429,29 @@ static class Program
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// The "[NAME field=value]" answer for a field the request does not carry, by the value the
+	/// field had in the session's last request that carried it (the league asked for after a
+	/// request that named the player's guild); the request's own fields are then remembered.
+	/// </summary>
+	private static List<Section> Recalled(string name, object request, Dictionary<string, string> seen)
+	{
+		List<Section> recalled = null;
+		foreach (KeyValuePair<string, string> field in seen)
+		{
+			List<Section> special;
+			if (request.GetType().GetField(field.Key) == null && answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Key, field.Value), out special))
+			{
+				recalled = special;
+			}
+		}
+		foreach (FieldInfo field in request.GetType().GetFields())
+		{
+			seen[field.Name] = Text(field.GetValue(request));
+		}
+		return recalled;
 	}
 
 	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>

@@ -207,16 +207,30 @@ public class PvpJobTests : IDisposable
 	public void TheContentsMenusGuildLeagueJoinOpensTheGuildWar()
 	{
 		EnterLobby();
+		PVP_GuildBattleDlg war = OpenGuildWar( 501, 1 );
+		Assert.True( Run( () => PvpMenuJobTests.Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
+	}
+
+	/// <summary>
+	/// The player in guild id with its rank (as the guild's snapshot gives them), the PvP contents'
+	/// guild league join, until the guild war opens.
+	/// </summary>
+	internal static PVP_GuildBattleDlg OpenGuildWar( long id, byte rank )
+	{
 		PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK guild = new PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK();
-		guild.GuildInfo.i64GuildID = 501;
+		guild.GuildInfo.i64GuildID = id;
 		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( guild );
+		PROTOCOL.COMMON.NEWGUILDMEMBER_INFO member = new PROTOCOL.COMMON.NEWGUILDMEMBER_INFO();
+		member.i64PersonID = NrTSingleton<CUser>.Instance.UID;
+		member.ui8Rank = rank;
+		NrTSingleton<NewGuildManager>.Instance.AddMemberInfo( member );
 		Press( Lobby(), "Button_PvpContents" );
 		PVPContentsMenuDlg menu = UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>( "PvpContents" );
 		NkUtil.GetChild( menu.UIObject.transform, "PvpContentsMenu_1" ).Find( "Button_Join" ).SendMessage( "OnClick" );
 		Assert.False( menu.Visible );
 		PVP_GuildBattleDlg war = null;
 		Assert.True( Run( () => ( war = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>( "pvp_guildwar" ) ) != null && war.Visible, 600 ) );
-		Assert.True( Run( () => PvpMenuJobTests.Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
+		return war;
 	}
 
 	/// <summary> The mode choice's PvP side (as the table load opens the choice) opens the lobby. </summary>

@@ -124,6 +124,27 @@ public class PvpMenuJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// An officer's guild, whose league signs guilds up (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ after
+	/// the guild's GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: matching), is signed up from the guild
+	/// war's join (GS_PVP_GUILDBATTLE_JOIN_REQ): the join turns to its cancel, the title to the
+	/// signed-up league.
+	/// </summary>
+	[Fact]
+	public void AnOfficerSignsTheGuildUpForTheLeague()
+	{
+		PvpJobTests.EnterLobby();
+		PVP_GuildBattleDlg war = PvpJobTests.OpenGuildWar( 502, 3 );
+		Transform preparing = war.UIObject.transform.Find( "Progress/PreparingBattle" );
+		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_BattleTime", "Guilds sign up for the league of 1:00:00." ), 300 ) );
+		Assert.True( PvpJobTests.Run( () => preparing.Find( "Button_Enter" ).gameObject.activeSelf, 300 ) );
+
+		preparing.Find( "Button_Enter" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => preparing.Find( "Button_Cancel" ).gameObject.activeSelf, 300 ) );
+		Assert.False( preparing.Find( "Button_Enter" ).gameObject.activeSelf );
+		Assert.True( Shows( war, "Label_BattleTime", "Signed up for the league of 1:00:00." ) );
+	}
+
+	/// <summary>
 	/// The lobby's day achievements (their button shown once the beginner task is done) open on the
 	/// PvP tab; the battles row, whose three battles the stand-in counted, takes its five jade
 	/// (GS_DAY_ACHIEVEMENT_COMPLETE_REQ).

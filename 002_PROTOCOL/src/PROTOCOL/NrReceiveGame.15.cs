@@ -281,9 +281,10 @@ namespace PROTOCOL
             NrTSingleton<PVP_GuildBattleManager>.Instance.IsMyGuildJoin = flag;
             NrTSingleton<PVP_GuildBattleManager>.Instance.IsUserJoin = gs_pvp_guildbattle_myguild_isjoin_ack.byIsExistUser == 1;
             NrTSingleton<PVP_GuildBattleManager>.Instance.IsGuildMatched = gs_pvp_guildbattle_myguild_isjoin_ack.byIsMatchedGuild == 1;
-            // The join button and labels are refreshed only while the guild battle is waiting and
-            // the league info tab is visible. The flags above are stored in every state.
-            if (NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() == GameDef.E_PVP_GUILDBATTLE_STATE.E_WAITING)
+            // The join button and labels are refreshed only while guilds sign up for the league (its
+            // matching, when the dialog's join sends) and the league info tab is visible. The flags
+            // above are stored in every state.
+            if (NrTSingleton<PVP_GuildBattleManager>.Instance.Get_State() == GameDef.E_PVP_GUILDBATTLE_STATE.E_GUILD_MATCHING)
             {
                 PVP_GuildBattleDlg guildBattleDlg = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>("pvp_guildwar");
                 if (((guildBattleDlg != null) && guildBattleDlg.Visible) && (guildBattleDlg.Get_State() == PVP_GuildBattleDlg.E_UI_TYPE.E_LEAGUE_INFO))
