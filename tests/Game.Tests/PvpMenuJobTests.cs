@@ -145,6 +145,29 @@ public class PvpMenuJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// A member of a signed-up guild in the league's call to arms (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ
+	/// after the guild's GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: joined) joins with the shown general
+	/// from the guild war's enter (GS_PVP_GUILDBATTLE_USERJOIN_REQ), which turns to its cancel; the
+	/// list button shows the joined members (GS_PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ).
+	/// </summary>
+	[Fact]
+	public void AMemberJoinsTheGuildsBattleAndTheJoinedMembersAreListed()
+	{
+		PvpJobTests.EnterLobby();
+		PVP_GuildBattleDlg war = PvpJobTests.OpenGuildWar( 503, 1 );
+		Transform join = war.UIObject.transform.Find( "Progress/JoinBattle" );
+		Assert.True( PvpJobTests.Run( () => join.gameObject.activeSelf && join.Find( "Button_Enter" ).gameObject.activeSelf, 300 ) );
+		join.Find( "Button_Enter" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => join.Find( "Button_Join" ).gameObject.activeSelf, 300 ) );
+		Assert.False( join.Find( "Button_Enter" ).gameObject.activeSelf );
+
+		join.Find( "Button_List" ).SendMessage( "OnClick" );
+		PVP_GuildBattle_ParticipateDlg list = UIFormManager.Instance.FindUIForm<PVP_GuildBattle_ParticipateDlg>( "pvp_guildwar_participantlist" );
+		Assert.True( PvpJobTests.Run( () => Shows( list, "Label_Count", "Joined 2 / 3" ), 300 ) );
+		Assert.True( Shows( list, "Label_UserName", "tester" ) );
+	}
+
+	/// <summary>
 	/// The lobby's day achievements (their button shown once the beginner task is done) open on the
 	/// PvP tab; the battles row, whose three battles the stand-in counted, takes its five jade
 	/// (GS_DAY_ACHIEVEMENT_COMPLETE_REQ).
