@@ -63,8 +63,8 @@ public class PvpJobTests : IDisposable
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 	}
 
-	/// <summary> The lobby's free battle, its room list's quick start and the room making's normal map, until the room opens. </summary>
-	internal static PVP_FreeRoomDlg MakeRoom()
+	/// <summary> The lobby's free battle, its room list's quick start and the room making's map tab (normal, or Checkbox_Raid), until the room opens. </summary>
+	internal static PVP_FreeRoomDlg MakeRoom( string tab = "Checkbox_Normal" )
 	{
 		Press( Lobby(), "PVP_MainUI_SelectFree" );
 		PVP_FreeRoomListDlg list = null;
@@ -72,7 +72,7 @@ public class PvpJobTests : IDisposable
 		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
 		PVP_MakeRoomDlg make = null;
 		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
-		make.GetControl<UIButtonEx>( "Checkbox_Normal" ).SendMessage( "OnClick" );
+		make.GetControl<UIButtonEx>( tab ).SendMessage( "OnClick" );
 		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
 		Assert.True( Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
 		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
@@ -122,6 +122,28 @@ public class PvpJobTests : IDisposable
 		roomDlg.GetControl<UIButtonEx>( "Button_Pre" ).SendMessage( "OnClick" );
 		Assert.True( Run( () => room.GetUserInfo( 0 ).UID == 0, 300 ) );
 		Assert.False( roomDlg.Visible );
+	}
+
+	/// <summary>
+	/// A room made on the custom map (the room making's raid tab: its slots laid out from the usemap
+	/// tables) shows each slot's role; the chief's role opens the role choice, whose second role moves
+	/// the chief to that slot (GS_PVP_FREEROOM_SLOT_CHANGE_REQ).
+	/// </summary>
+	[Fact]
+	public void TheCustomMapRoomsChiefMovesToTheSlotOfAnotherRole()
+	{
+		EnterLobby();
+		PVP_FreeRoomDlg roomDlg = MakeRoom( "Checkbox_Raid" );
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		Assert.Equal( "Vanguard", Slot( roomDlg, 0, "Label_BlueRole" ).GetComponent<UILabel>().text );
+		NkUtil.GetChild( Slot( roomDlg, 0, "Sprite_Role" ), "Sprite_able" ).SendMessage( "OnClick" );
+		PVP_FreeRoom_RoleSelectDlg roles = UIFormManager.Instance.FindUIForm<PVP_FreeRoom_RoleSelectDlg>( "pvp_freeroom_roleselect" );
+		NkUtil.GetChild( roles.GetControl<UILabel>( "Label_2Green" ).transform, "Sprite_able" ).SendMessage( "OnClick" );
+		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == NrTSingleton<CUser>.Instance.UID, 300 ) );
+		Assert.Equal( 0, room.GetUserInfo( 0 ).UID );
+		Assert.Equal( "tester", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.True( Slot( roomDlg, 1, "Sprite_BossIcon" ).gameObject.activeSelf );
+		Assert.Equal( "Guard", Slot( roomDlg, 1, "Label_BlueRole" ).GetComponent<UILabel>().text );
 	}
 
 	/// <summary>
