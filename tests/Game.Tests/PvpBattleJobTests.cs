@@ -96,7 +96,7 @@ public class PvpBattleJobTests : IDisposable
 	/// <summary>
 	/// The battle dialog's finish button, answered yes, ends the battle: its result goes to the
 	/// stand-in (GS_PVP_PLUNDER_RESULT_SET_REQ), whose answer shows the result; the result's OK
-	/// shows the summary, and the summary's OK returns to the lobby.
+	/// shows the summary with the room's player, and the summary's OK returns to the lobby.
 	/// </summary>
 	[Fact]
 	public void TheFinishButtonEndsTheBattleItsResultShowsAndItsOkReturnsToTheLobby()
@@ -112,6 +112,7 @@ public class PvpBattleJobTests : IDisposable
 		PvpJobTests.Press( result, "Button_OK" );
 		PVP_BattleResultAllDlg summary = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" );
 		Assert.True( summary.Visible );
+		Assert.True( PvpMenuJobTests.Shows( summary, "Label_Name", "tester" ) );
 		PvpJobTests.Press( summary, "Btn_Ok" );
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
 	}

@@ -450,7 +450,9 @@ namespace PROTOCOL
 			{
 				if(dlg.Visible == true)
 				{
-					dlg.Close();
+					// Hidden as the other battle starts hide it: the dialog's own Close leaves the
+					// room, whose players the battle's result lists.
+					UIFormManager.Instance.CloseUIForm<PVP_FreeRoomDlg>("PVP_FreeRoom2");
 				}
 			}
 
