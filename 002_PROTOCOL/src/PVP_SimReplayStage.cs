@@ -326,7 +326,11 @@ public class PVP_SimReplayStage : AStage
 		RoadPointSystem.RoadPointMain roadPointMain = new  RoadPointSystem.RoadPointMain();
 		roadPointMain.InitRoadPointClient();
 		
-		battleRoom.LoadMap(NavGridMain.GetService(),roadPointMain);
+		// A blank scene has no nav grid: the map is read from its tile file, as the battle stage does.
+		if (_pathFinderGO != null)
+			battleRoom.LoadMap(NavGridMain.GetService(),roadPointMain);
+		else
+			battleRoom.LoadMap4Server(battleRoom.MapUnique);
 
 		// Must follow LoadMap; the replay data is applied onto the loaded map.
 		this.simulator.InitReplayData(this.rdata);

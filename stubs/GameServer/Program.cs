@@ -23,6 +23,10 @@
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
+// The PvP record: each session keeps the PvP battles its player played (its
+// GS_PVP_PLUNDER_RESULT_SET_REQs); the answer to the PvP record page (GS_PVP_PLUNDER_RESULT2_GET_ACK)
+// lists them, newest first, before gamedata's records: a battle's PlunderID is its room id, under
+// which the client keeps its replay; its date is the day it was played.
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -362,6 +366,7 @@ static class Program
 				keys[0].Rows.Add(new string[] { field, random.Next(1, 256).ToString() });
 			}
 			Answer(stream, keys, null, held);
+			List<Section> played = new List<Section>();
 			while (true)
 			{
 				byte[] head = new byte[PacketHeader.SIZE];
@@ -394,6 +399,7 @@ static class Program
 							answer = special;
 						}
 					}
+					answer = Played(request, answer, played);
 					if (answer != null)
 					{
 						lock (stream)
@@ -426,6 +432,44 @@ static class Program
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// A played PvP battle's result kept as its record's sections (the battle first, then its players);
+	/// the PvP record page's answer with the kept records after its packet section.
+	/// </summary>
+	private static List<Section> Played(object request, List<Section> answer, List<Section> played)
+	{
+		PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_SET_REQ result = request as PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_SET_REQ;
+		if (result != null)
+		{
+			List<Section> record = new List<Section> { new Section { Name = "PVP_BATTLE_RECORD_INFO" } };
+			record[0].Rows.Add(new string[] { "PlunderID", result.i32RoomID.ToString() });
+			record[0].Rows.Add(new string[] { "GroundMapKind", result.i32PVPGroundMapID.ToString() });
+			record[0].Rows.Add(new string[] { "EndTimeElapse", result.i64EndTimeElapsed.ToString() });
+			record[0].Rows.Add(new string[] { "AttackDate", DateTime.Now.ToString("yyyyMMdd") });
+			record[0].Rows.Add(new string[] { "WinTeamID", result.byWinnerTeam.ToString() });
+			for (int i = 0; i < result.i64UIDs.Length; i++)
+			{
+				if (result.i64UIDs[i] != 0)
+				{
+					Section user = new Section { Name = ".UserInfo" };
+					user.Rows.Add(new string[] { "UserID", result.i64UIDs[i].ToString() });
+					user.Rows.Add(new string[] { "NickName", Text(result.NickName[i].NickName) });
+					user.Rows.Add(new string[] { "TeamID", result.i32UsersTeamID[i].ToString() });
+					user.Rows.Add(new string[] { "KillCount", result.i32UsersUnitKillCnt[i].ToString() });
+					record.Add(user);
+				}
+			}
+			played.InsertRange(0, record);
+		}
+		if (answer == null || answer.Count == 0 || answer[0].Name != "GS_PVP_PLUNDER_RESULT2_GET_ACK")
+		{
+			return answer;
+		}
+		List<Section> listed = new List<Section>(answer);
+		listed.InsertRange(1, played);
+		return listed;
 	}
 
 	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>

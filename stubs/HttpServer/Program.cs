@@ -5,9 +5,10 @@
 // there, and the patch list (patchlist.txt: path, size, version) names every file of its ndt/
 // folder, its MD5 the version. Any other missing file answers 404.
 // It stands in for the replay server too: at BS_ProjectTT's RePlayDownURL, a battle's replay
-// (SIEGE/<date>/replay_<id>.zip) is the zipped replay_<id>.json of the replay folder (default
-// none): the client keeps a battle's replay under that name in its data folder's SimDbgLog, the
-// file its upload sends, so that folder given here stands in for the upload.
+// (SIEGE/<date>/replay_<id>.zip, a PvP battle's RTS/<date>/replay_<id>.zip) is the zipped
+// replay_<id>.json of the replay folder (default none): the client keeps a battle's replay under
+// that name in its data folder's SimDbgLog, the file its upload sends, so that folder given here
+// stands in for the upload.
 // usage: HttpServer [folder] [NBuildSettings.txt] [data folder] [replay folder]
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using Xunit;
@@ -67,6 +68,17 @@ public class PvpBattleJobTests : IDisposable
 		AttackJobTests.Tap( go.transform.position + go.GetComponent<BoxCollider>().center );
 	}
 
+	/// <summary> The player's palace tapped, and the battle dialog's general button pressed, until the general is made. </summary>
+	static void MakeAGeneral( AttackMainPvPDlg dlg, Simulator.BattlePlayer me )
+	{
+		TapBuilding( me.playerPalace );
+		Assert.Equal( me.playerPalace.ID, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.ID );
+		GameObject general = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit03" ).gameObject;
+		general.SendMessage( "OnPress", true );
+		general.SendMessage( "OnPress", false );
+		Assert.True( PvpJobTests.Run( () => me.GetGeneralList().Count == 1, 600 ) );
+	}
+
 	/// <summary>
 	/// A tap on the player's palace selects it and the battle dialog lists what it makes; its general
 	/// button makes a general (GS_PVP_UNIT_CREATE_REQ, the solo battle's own command), and the
@@ -80,17 +92,22 @@ public class PvpBattleJobTests : IDisposable
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
 		Simulator.BattlePlayer me = SimBattleStage.battleRoom.GetPlayer( NrTSingleton<CUser>.Instance.UID );
 
-		TapBuilding( me.playerPalace );
-		Assert.Equal( me.playerPalace.ID, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.ID );
-		GameObject general = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit03" ).gameObject;
-		general.SendMessage( "OnPress", true );
-		general.SendMessage( "OnPress", false );
-		Assert.True( PvpJobTests.Run( () => me.GetGeneralList().Count == 1, 600 ) );
+		MakeAGeneral( dlg, me );
 		Assert.Equal( GameDef.KIND_GENERAL001, me.GetGeneralList()[0].Kind );
 
 		dlg._bottomLeftCtrl.Button_AutoMake.SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => me.GetGeneralList()[0].generalSoldiers.Count > 0, 900 ) );
 		Assert.Equal( GameDef.KIND_GENERAL001, SimBattleStage.battleRoom.GetPlayer( -2 ).GetGeneralList()[0].Kind );
+	}
+
+	/// <summary> The battle dialog's finish button, answered yes, until the result shows. </summary>
+	static PVP_BattleResultDlg FinishTheBattle()
+	{
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		TerritoryMenuJobTests.Yes();
+		PVP_BattleResultDlg result = null;
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 300 ) );
+		return result;
 	}
 
 	/// <summary>
@@ -103,10 +120,7 @@ public class PvpBattleJobTests : IDisposable
 	{
 		PvpJobTests.EnterLobby();
 		StartTheCpuBattle();
-		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
-		TerritoryMenuJobTests.Yes();
-		PVP_BattleResultDlg result = null;
-		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 300 ) );
+		PVP_BattleResultDlg result = FinishTheBattle();
 		Assert.Equal( (byte)SimBattleStage.battleRoom.winTeam, NrTSingleton<CPvproom>.Instance.WinnerTeamID );
 
 		PvpJobTests.Press( result, "Button_OK" );
@@ -114,5 +128,41 @@ public class PvpBattleJobTests : IDisposable
 		Assert.True( summary.Visible );
 		PvpJobTests.Press( summary, "Btn_Ok" );
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+	}
+
+	/// <summary>
+	/// A game master's (master level 98) CPU battle, a general made and the battle finished, keeps its
+	/// replay under its room id (SimDbgLog/replay_ID.json, which the replay server stand-in serves);
+	/// back in the lobby, the battle record lists it (the stand-in's played battle), and its detail's
+	/// replay button fetches it from RePlayDownURL (RTS/DATE/replay_ID.zip) and plays it in
+	/// PVP_SimReplayStage to the battle's end: the same winner and the same final hash.
+	/// </summary>
+	[Fact]
+	public void APlayedBattlesRecordReplaysItInThePvPReplayStageToTheSameEnd()
+	{
+		PvpJobTests.EnterLobby();
+		NrTSingleton<CUser>.Instance.MasterLevel = 98;
+		Directory.CreateDirectory( Path.Combine( StandInServers.DataFolder, "SimDbgLog" ) );
+		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
+		StartTheCpuBattle();
+		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
+		MakeAGeneral( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
+		PVP_BattleResultDlg result = FinishTheBattle();
+		int winTeam = battle.winTeam;
+		int hash = battle.GetSimulatorHashValueLast();
+		PvpJobTests.Press( result, "Button_OK" );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" ), "Btn_Ok" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_BattleRecord" );
+		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
+		UIButtonEx detail = null;
+		Assert.True( PvpJobTests.Run( () => ( detail = Array.Find( records.UIObject.GetComponentsInChildren<UIButtonEx>(), button => button.name == "Btn_Detail" && button.data != null ) ) != null, 300 ) );
+		Assert.Equal( battle.RoomID, ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)detail.data ).PlunderID );
+		detail.SendMessage( "OnClick" );
+		UIFormManager.Instance.FindUIForm<PVP_BattleRecordDetailDlg>( "PVP_BattleRecord_Detail_New" ).GetControl<UIButtonEx>( "Btn_Replay" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != battle && SimBattleStage.battleRoom.simulator.isEndSim, 7000 ) );
+		Assert.Equal( winTeam, SimBattleStage.battleRoom.winTeam );
+		Assert.Equal( hash, SimBattleStage.battleRoom.GetSimulatorHashValueLast() );
 	}
 }
