@@ -131,25 +131,23 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A game master's (master level 98) CPU battle, a general made and the battle finished, keeps its
-	/// replay under its room id (SimDbgLog/replay_ID.json, which the replay server stand-in serves);
-	/// back in the lobby, the battle record lists it (the stand-in's played battle), and its detail's
-	/// replay button fetches it from RePlayDownURL (RTS/DATE/replay_ID.zip) and plays it in
-	/// PVP_SimReplayStage to the battle's end: the same winner and the same final hash.
+	/// A CPU battle played by a player of the master level given (a general made, then the battle
+	/// finished, its winner and final hash given back); back in the lobby, the battle record's newest
+	/// row (the stand-in's played battle, under its room id) and its detail's replay button pressed.
 	/// </summary>
-	[Fact]
-	public void APlayedBattlesRecordReplaysItInThePvPReplayStageToTheSameEnd()
+	static void PlayTheBattleAndPressItsRecordsReplay( int masterLevel, out int winTeam, out int hash )
 	{
 		PvpJobTests.EnterLobby();
-		NrTSingleton<CUser>.Instance.MasterLevel = 98;
+		NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
 		Directory.CreateDirectory( Path.Combine( StandInServers.DataFolder, "SimDbgLog" ) );
 		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
 		StartTheCpuBattle();
 		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
 		MakeAGeneral( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
 		PVP_BattleResultDlg result = FinishTheBattle();
-		int winTeam = battle.winTeam;
-		int hash = battle.GetSimulatorHashValueLast();
+		winTeam = battle.winTeam;
+		hash = battle.GetSimulatorHashValueLast();
+		int room = battle.RoomID;
 		PvpJobTests.Press( result, "Button_OK" );
 		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" ), "Btn_Ok" );
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
@@ -158,11 +156,38 @@ public class PvpBattleJobTests : IDisposable
 		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
 		UIButtonEx detail = null;
 		Assert.True( PvpJobTests.Run( () => ( detail = Array.Find( records.UIObject.GetComponentsInChildren<UIButtonEx>(), button => button.name == "Btn_Detail" && button.data != null ) ) != null, 300 ) );
-		Assert.Equal( battle.RoomID, ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)detail.data ).PlunderID );
+		Assert.Equal( room, ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)detail.data ).PlunderID );
 		detail.SendMessage( "OnClick" );
 		UIFormManager.Instance.FindUIForm<PVP_BattleRecordDetailDlg>( "PVP_BattleRecord_Detail_New" ).GetControl<UIButtonEx>( "Btn_Replay" ).SendMessage( "OnClick" );
-		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != battle && SimBattleStage.battleRoom.simulator.isEndSim, 7000 ) );
+	}
+
+	/// <summary>
+	/// A game master's (master level 98) battle keeps its replay under its room id
+	/// (SimDbgLog/replay_ID.json, which the replay server stand-in serves): its record's replay
+	/// button fetches it from RePlayDownURL (RTS/DATE/replay_ID.zip) and plays it in
+	/// PVP_SimReplayStage to the battle's end: the same winner and the same final hash.
+	/// </summary>
+	[Fact]
+	public void APlayedBattlesRecordReplaysItInThePvPReplayStageToTheSameEnd()
+	{
+		int winTeam, hash;
+		PlayTheBattleAndPressItsRecordsReplay( 98, out winTeam, out hash );
+		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator.isEndSim, 7000 ) );
 		Assert.Equal( winTeam, SimBattleStage.battleRoom.winTeam );
 		Assert.Equal( hash, SimBattleStage.battleRoom.GetSimulatorHashValueLast() );
+	}
+
+	/// <summary>
+	/// A player's battle (no game master) keeps no replay, so its record's replay finds none at
+	/// RePlayDownURL, and the replay stage goes back to the lobby.
+	/// </summary>
+	[Fact]
+	public void APlayersBattleKeepsNoReplayAndItsRecordsReplayReturnsToTheLobby()
+	{
+		int winTeam, hash;
+		PlayTheBattleAndPressItsRecordsReplay( 0, out winTeam, out hash );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_RTS, 300 ) );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_NONE && PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 1500 ) );
+		Assert.Equal( Scene.Type.PVP, Scene.CurScene );
 	}
 }
