@@ -20,13 +20,13 @@
 // (n a number or the name of a request field); these change the totals before the answer is written.
 // A number array field's row gives its elements separated by commas ("BIDX<TAB>1,2,3"); a request's
 // number array matches by its numbers up to the first 0 ("[NAME unitkind=]": none).
-// A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
-// the process that runs both, when a test has set the purchase paid) is credited to each session:
-// the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
 // The PvP record: each session keeps the PvP battles its player played (its
 // GS_PVP_PLUNDER_RESULT_SET_REQs); the answer to the PvP record page (GS_PVP_PLUNDER_RESULT2_GET_ACK)
 // lists them, newest first, before gamedata's records: a battle's PlunderID is its room id, under
 // which the client keeps its replay; its date is the day it was played.
+// A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
+// the process that runs both, when a test has set the purchase paid) is credited to each session:
+// the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -434,6 +434,19 @@ static class Program
 		}
 	}
 
+	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>
+	private static bool AnsweredByField(string name)
+	{
+		foreach (string key in answers.Keys)
+		{
+			if (key.StartsWith(name + " "))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
 	/// <summary>
 	/// A played PvP battle's result kept as its record's sections (the battle first, then its players);
 	/// the PvP record page's answer with the kept records after its packet section.
@@ -470,18 +483,5 @@ static class Program
 		List<Section> listed = new List<Section>(answer);
 		listed.InsertRange(1, played);
 		return listed;
-	}
-
-	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>
-	private static bool AnsweredByField(string name)
-	{
-		foreach (string key in answers.Keys)
-		{
-			if (key.StartsWith(name + " "))
-			{
-				return true;
-			}
-		}
-		return false;
 	}
 }
