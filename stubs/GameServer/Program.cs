@@ -23,6 +23,13 @@
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
+// A networked PvP battle runs in lock-step (LockStepRoom.cs): Answer hands each answer packet to
+// it first, which joins the session to the battle's room, stamps the server frame of an answer in
+// a running room and queues a battle command's notice for the room's next
+// GS_CLIENT_PVP_FRAME_SYNC_NFY (outside a running room such an answer is not sent); Serve tells it
+// each request's name, which readies a session for the key frames or leaves the room. A notice the
+// client sends is answered by a "[NAME field=value]" section (GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY).
+// A record's class is one of the PROTOCOL namespaces or Simulator's (PVP_REINFORCEMENT_INFO).
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -84,7 +91,7 @@ static class Program
 			if (line.StartsWith("[") && line.EndsWith("]"))
 			{
 				string name = line.Substring(1, line.Length - 2);
-				if (name.Split(' ')[0].EndsWith("_REQ"))
+				if (name.Split(' ')[0].EndsWith("_REQ") || name.Contains("="))
 				{
 					current = new List<Section>();
 					answers[name] = current;
@@ -113,11 +120,30 @@ static class Program
 		}
 	}
 
+	/// <summary> A field's row in the first answer section of that name (a setting the client is sent). </summary>
+	internal static string Setting(string section, string field)
+	{
+		foreach (List<Section> sections in answers.Values)
+		{
+			foreach (Section answer in sections)
+			{
+				foreach (string[] row in answer.Rows)
+				{
+					if (answer.Name == section && row[0] == field)
+					{
+						return row[1];
+					}
+				}
+			}
+		}
+		return null;
+	}
+
 	private static Type FindClass(string name)
 	{
 		foreach (Type type in typeof(ePACKET_ID).Assembly.GetTypes())
 		{
-			if (type.Name == name && type.Namespace != null && type.Namespace.StartsWith("PROTOCOL"))
+			if (type.Name == name && type.Namespace != null && (type.Namespace.StartsWith("PROTOCOL") || type.Namespace == "Simulator"))
 			{
 				return type;
 			}
@@ -160,13 +186,13 @@ static class Program
 		return values;
 	}
 
-	private static void Write(Stream body, object obj)
+	internal static void Write(Stream body, object obj)
 	{
 		int size;
 		new RawSerializer(obj.GetType(), false).Serialize(obj, body, out size);
 	}
 
-	private static void Send(Stream stream, ePACKET_ID id, MemoryStream body)
+	internal static void Send(Stream stream, ePACKET_ID id, MemoryStream body)
 	{
 		PacketHeader header = new PacketHeader();
 		header.size = (ushort)(PacketHeader.SIZE + body.Length);
@@ -225,9 +251,12 @@ static class Program
 					Send(stream, id, body);
 				}
 				id = packetId;
-				body = new MemoryStream();
+				body = LockStepRoom.Takes(stream, packetId, obj) ? null : new MemoryStream();
 			}
-			Write(body, obj);
+			if (body != null)
+			{
+				Write(body, obj);
+			}
 		}
 		if (body != null)
 		{
@@ -378,6 +407,7 @@ static class Program
 				}
 				string name = ((ePACKET_ID)header.type).ToString();
 				Console.WriteLine("GameServer received {0}", name);
+				LockStepRoom.Heard(stream, name);
 				List<Section> answer;
 				if (answers.TryGetValue(name, out answer) || AnsweredByField(name))
 				{

@@ -149,7 +149,7 @@ namespace Simulator
 		public string DefNickName = string.Empty;
 		public int TargetRankingGroup;
 		public int winTeam = -1;
-		public int recentsyncframe;
+		public int recentsyncframe = -1;
 		public bool dbgStopAiBattleUnit;
 		public bool dbgStopAiMoveTo;
 		public Action<BattlePlayer, int> callBackAddPlayer;
