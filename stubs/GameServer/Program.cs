@@ -1,7 +1,8 @@
 // Stand-in for the game server (outside the project). Listens on the GameServer row of the server
 // info file, sends GS_ENCRYPTKEY_NFY on connect, and answers each request named in gamedata.txt
 // with the packets listed under it there: a "[..._REQ]" line starts the answer to that request
-// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]"),
+// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]";
+// to a request without that field, when the session's last request that had it had that value),
 // each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
@@ -20,6 +21,10 @@
 // (n a number or the name of a request field); these change the totals before the answer is written.
 // A number array field's row gives its elements separated by commas ("BIDX<TAB>1,2,3"); a request's
 // number array matches by its numbers up to the first 0 ("[NAME unitkind=]": none).
+// The PvP record: each session keeps the PvP battles its player played (its
+// GS_PVP_PLUNDER_RESULT_SET_REQs); the answer to the PvP record page (GS_PVP_PLUNDER_RESULT2_GET_ACK)
+// lists them, newest first, before gamedata's records: a battle's PlunderID is its room id, under
+// which the client keeps its replay; its date is the day it was played.
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
@@ -27,6 +32,13 @@
 // answer, lists the room to the others; entering it, the ready, the chief's countdown and start and
 // the battle's players go to all its members), and their battle's hash comparison (each frame sync's
 // hash against the chief's: GS_PVP_HASHKEY_FAILED_NFY to the room on a mismatch).
+// A networked PvP battle runs in lock-step (LockStepRoom.cs): Answer hands each answer packet to
+// it first, which joins the session to the battle's room, stamps the server frame of an answer in
+// a running room and queues a battle command's notice for the room's next
+// GS_CLIENT_PVP_FRAME_SYNC_NFY (outside a running room such an answer is not sent); Serve tells it
+// each request's name, which readies a session for the key frames or leaves the room. A notice the
+// client sends is answered by a "[NAME field=value]" section (GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY).
+// A record's class is one of the PROTOCOL namespaces or Simulator's (PVP_REINFORCEMENT_INFO).
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -89,7 +101,7 @@ static partial class Program
 			if (line.StartsWith("[") && line.EndsWith("]"))
 			{
 				string name = line.Substring(1, line.Length - 2);
-				if (name.Split(' ')[0].EndsWith("_REQ"))
+				if (name.Split(' ')[0].EndsWith("_REQ") || name.Contains("="))
 				{
 					current = new List<Section>();
 					answers[name] = current;
@@ -118,11 +130,30 @@ static partial class Program
 		}
 	}
 
+	/// <summary> A field's row in the first answer section of that name (a setting the client is sent). </summary>
+	internal static string Setting(string section, string field)
+	{
+		foreach (List<Section> sections in answers.Values)
+		{
+			foreach (Section answer in sections)
+			{
+				foreach (string[] row in answer.Rows)
+				{
+					if (answer.Name == section && row[0] == field)
+					{
+						return row[1];
+					}
+				}
+			}
+		}
+		return null;
+	}
+
 	private static Type FindClass(string name)
 	{
 		foreach (Type type in typeof(ePACKET_ID).Assembly.GetTypes())
 		{
-			if (type.Name == name && type.Namespace != null && type.Namespace.StartsWith("PROTOCOL"))
+			if (type.Name == name && type.Namespace != null && (type.Namespace.StartsWith("PROTOCOL") || type.Namespace == "Simulator"))
 			{
 				return type;
 			}
@@ -165,13 +196,13 @@ static partial class Program
 		return values;
 	}
 
-	private static void Write(Stream body, object obj)
+	internal static void Write(Stream body, object obj)
 	{
 		int size;
 		new RawSerializer(obj.GetType(), false).Serialize(obj, body, out size);
 	}
 
-	private static void Send(Stream stream, ePACKET_ID id, MemoryStream body)
+	internal static void Send(Stream stream, ePACKET_ID id, MemoryStream body)
 	{
 		PacketHeader header = new PacketHeader();
 		header.size = (ushort)(PacketHeader.SIZE + body.Length);
@@ -231,9 +262,12 @@ static partial class Program
 					Send(stream, id, body);
 				}
 				id = packetId;
-				body = new MemoryStream();
+				body = LockStepRoom.Takes(stream, packetId, obj) ? null : new MemoryStream();
 			}
-			Write(body, obj);
+			if (body != null)
+			{
+				Write(body, obj);
+			}
 		}
 		if (body != null)
 		{
@@ -360,6 +394,7 @@ static partial class Program
 			{
 				sessions[stream] = held;
 			}
+			Dictionary<string, string> seen = new Dictionary<string, string>();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -368,6 +403,7 @@ static partial class Program
 				keys[0].Rows.Add(new string[] { field, random.Next(1, 256).ToString() });
 			}
 			Answer(stream, keys, null, held);
+			List<Section> played = new List<Section>();
 			while (true)
 			{
 				byte[] head = new byte[PacketHeader.SIZE];
@@ -384,6 +420,7 @@ static partial class Program
 				}
 				string name = ((ePACKET_ID)header.type).ToString();
 				Console.WriteLine("GameServer received {0}", name);
+				LockStepRoom.Heard(stream, name);
 				if (Together(stream, (ePACKET_ID)header.type, body))
 				{
 					continue;
@@ -393,6 +430,7 @@ static partial class Program
 				{
 					object request = Activator.CreateInstance(FindClass(name));
 					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
+					answer = Recalled(name, request, seen) ?? answer;
 					// "[NAME field=value]" answers the request whose field has that value (an enum by
 					// its number, a text by its characters) in place of the plain "[NAME]".
 					foreach (FieldInfo field in request.GetType().GetFields())
@@ -404,6 +442,7 @@ static partial class Program
 							answer = special;
 						}
 					}
+					answer = Played(request, answer, played);
 					if (answer != null)
 					{
 						lock (stream)
@@ -438,6 +477,29 @@ static partial class Program
 		}
 	}
 
+	/// <summary>
+	/// The "[NAME field=value]" answer for a field the request does not carry, by the value the
+	/// field had in the session's last request that carried it (the league asked for after a
+	/// request that named the player's guild); the request's own fields are then remembered.
+	/// </summary>
+	private static List<Section> Recalled(string name, object request, Dictionary<string, string> seen)
+	{
+		List<Section> recalled = null;
+		foreach (KeyValuePair<string, string> field in seen)
+		{
+			List<Section> special;
+			if (request.GetType().GetField(field.Key) == null && answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Key, field.Value), out special))
+			{
+				recalled = special;
+			}
+		}
+		foreach (FieldInfo field in request.GetType().GetFields())
+		{
+			seen[field.Name] = Text(field.GetValue(request));
+		}
+		return recalled;
+	}
+
 	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>
 	private static bool AnsweredByField(string name)
 	{
@@ -449,5 +511,43 @@ static partial class Program
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// A played PvP battle's result kept as its record's sections (the battle first, then its players);
+	/// the PvP record page's answer with the kept records after its packet section.
+	/// </summary>
+	private static List<Section> Played(object request, List<Section> answer, List<Section> played)
+	{
+		PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_SET_REQ result = request as PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_SET_REQ;
+		if (result != null)
+		{
+			List<Section> record = new List<Section> { new Section { Name = "PVP_BATTLE_RECORD_INFO" } };
+			record[0].Rows.Add(new string[] { "PlunderID", result.i32RoomID.ToString() });
+			record[0].Rows.Add(new string[] { "GroundMapKind", result.i32PVPGroundMapID.ToString() });
+			record[0].Rows.Add(new string[] { "EndTimeElapse", result.i64EndTimeElapsed.ToString() });
+			record[0].Rows.Add(new string[] { "AttackDate", DateTime.Now.ToString("yyyyMMdd") });
+			record[0].Rows.Add(new string[] { "WinTeamID", result.byWinnerTeam.ToString() });
+			for (int i = 0; i < result.i64UIDs.Length; i++)
+			{
+				if (result.i64UIDs[i] != 0)
+				{
+					Section user = new Section { Name = ".UserInfo" };
+					user.Rows.Add(new string[] { "UserID", result.i64UIDs[i].ToString() });
+					user.Rows.Add(new string[] { "NickName", Text(result.NickName[i].NickName) });
+					user.Rows.Add(new string[] { "TeamID", result.i32UsersTeamID[i].ToString() });
+					user.Rows.Add(new string[] { "KillCount", result.i32UsersUnitKillCnt[i].ToString() });
+					record.Add(user);
+				}
+			}
+			played.InsertRange(0, record);
+		}
+		if (answer == null || answer.Count == 0 || answer[0].Name != "GS_PVP_PLUNDER_RESULT2_GET_ACK")
+		{
+			return answer;
+		}
+		List<Section> listed = new List<Section>(answer);
+		listed.InsertRange(1, played);
+		return listed;
 	}
 }

@@ -21,23 +21,21 @@ static partial class Program
 		public Dictionary<Stream, int> Members = new Dictionary<Stream, int>();
 		// The members whose battle start is complete (GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY).
 		public HashSet<Stream> Moved = new HashSet<Stream>();
-		// The events (a SYNC_HEADER_INFO's id and its body) its battle's next frame sync carries.
-		public List<KeyValuePair<ePACKET_ID, object>> Events = new List<KeyValuePair<ePACKET_ID, object>>();
-		// Each frame's hashes by member (HashOf), and the frames found equal on every member.
+		// Each frame's hashes by member (HashOf), and the frames compared: found unequal, equal.
 		public Dictionary<int, Dictionary<Stream, long>> Hashes = new Dictionary<int, Dictionary<Stream, long>>();
-		public int ComparedFrames;
+		public int[] Compared = new int[2];
 	}
 
 	// The rooms by id, and each session's player (its login answer).
 	private static Dictionary<int, Room> rooms = new Dictionary<int, Room>();
 	private static Dictionary<Stream, GS_LOGIN_ACK> players = new Dictionary<Stream, GS_LOGIN_ACK>();
 
-	/// <summary> The frames whose hashes every member of the room reported equal (0 for no room). </summary>
-	public static int ComparedFrames(int roomId)
+	/// <summary> The frames of the room whose hashes every member gave, found equal or not (0 for no room). </summary>
+	public static int HashFrames(int roomId, bool equal)
 	{
 		lock (rooms)
 		{
-			return rooms.ContainsKey(roomId) ? rooms[roomId].ComparedFrames : 0;
+			return rooms.ContainsKey(roomId) ? rooms[roomId].Compared[equal ? 1 : 0] : 0;
 		}
 	}
 
@@ -112,24 +110,34 @@ static partial class Program
 		}
 	}
 
-	/// <summary> The packet to each member of the room (a closed link is skipped). </summary>
-	private static void ToRoom(Room room, ePACKET_ID id, object packet)
+	/// <summary>
+	/// The packet to each member of the room, as an answer is sent (its lock-step first; a closed
+	/// link is skipped), once the rooms' lock is left: an answer takes it inside its link's lock.
+	/// </summary>
+	private static void ToRoom(List<Action> sends, Room room, ePACKET_ID id, object packet)
 	{
+		List<Stream> members = new List<Stream>(room.Members.Keys);
 		MemoryStream body = new MemoryStream();
 		Write(body, packet);
-		foreach (Stream member in room.Members.Keys)
+		sends.Add(() =>
 		{
-			try
+			foreach (Stream member in members)
 			{
-				lock (member)
+				try
 				{
-					Send(member, id, body);
+					if (!LockStepRoom.Takes(member, id, packet))
+					{
+						lock (member)
+						{
+							Send(member, id, body);
+						}
+					}
+				}
+				catch (Exception closed) when (closed is IOException || closed is ObjectDisposedException)
+				{
 				}
 			}
-			catch (Exception closed) when (closed is IOException || closed is ObjectDisposedException)
-			{
-			}
-		}
+		});
 	}
 
 	/// <summary>
@@ -148,64 +156,74 @@ static partial class Program
 		}
 		object request = Activator.CreateInstance(FindClass(id.ToString()));
 		new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
+		List<Action> sends = new List<Action>();
+		bool answered;
 		lock (rooms)
 		{
-			Room room = null;
-			foreach (Room shared in rooms.Values)
+			answered = Answered(stream, request, sends);
+		}
+		sends.ForEach(send => send());
+		return answered;
+	}
+
+	/// <summary> Answered to the shared room (its notices among the sends), or not (false). </summary>
+	private static bool Answered(Stream stream, object request, List<Action> sends)
+	{
+		Room room = null;
+		foreach (Room shared in rooms.Values)
+		{
+			room = shared.Members.ContainsKey(stream) ? shared : room;
+		}
+		if (request is GS_PVP_ENTERROOM_REQ && rooms.ContainsKey(((GS_PVP_ENTERROOM_REQ)request).i32RoomID) && players.ContainsKey(stream))
+		{
+			room = rooms[((GS_PVP_ENTERROOM_REQ)request).i32RoomID];
+			int slot = FreeSlot(room);
+			Seat(room, stream, slot, ((GS_PVP_ENTERROOM_REQ)request).i32SelectGeneral);
+			room.Slots[slot].IsReady = 0;
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_ENTERROOM_NFY, new GS_PVP_ENTERROOM_NFY { i64EnterUserUID = players[stream].UserID, SlotInfo = room.Slots, byBattleType = room.BattleType, i32GroundMapKind = room.GroundMapKind, i32MaxRoomUser = room.MaxRoomUser, i32RoomID = room.Id });
+			return true;
+		}
+		GS_PVP_TYPE_CHANGE_REQ change = request as GS_PVP_TYPE_CHANGE_REQ;
+		if (room != null && change != null && change.i32RoomChangeType == 3)
+		{
+			room.Slots[change.bySlotPos].IsSlotInPlayer = false;
+		}
+		if (room == null || room.Members.Count < 2)
+		{
+			if (request is GS_PVP_LEAVEROOM_REQ)
 			{
-				room = shared.Members.ContainsKey(stream) ? shared : room;
-			}
-			if (request is GS_PVP_ENTERROOM_REQ && rooms.ContainsKey(((GS_PVP_ENTERROOM_REQ)request).i32RoomID) && players.ContainsKey(stream))
-			{
-				room = rooms[((GS_PVP_ENTERROOM_REQ)request).i32RoomID];
-				int slot = FreeSlot(room);
-				Seat(room, stream, slot, ((GS_PVP_ENTERROOM_REQ)request).i32SelectGeneral);
-				room.Slots[slot].IsReady = 0;
-				ToRoom(room, ePACKET_ID.GS_PVP_ENTERROOM_NFY, new GS_PVP_ENTERROOM_NFY { i64EnterUserUID = players[stream].UserID, SlotInfo = room.Slots, byBattleType = room.BattleType, i32GroundMapKind = room.GroundMapKind, i32MaxRoomUser = room.MaxRoomUser, i32RoomID = room.Id });
-				return true;
-			}
-			GS_PVP_TYPE_CHANGE_REQ change = request as GS_PVP_TYPE_CHANGE_REQ;
-			if (room != null && change != null && change.i32RoomChangeType == 3)
-			{
-				room.Slots[change.bySlotPos].IsSlotInPlayer = false;
-			}
-			if (room == null || room.Members.Count < 2)
-			{
-				if (request is GS_PVP_LEAVEROOM_REQ)
-				{
-					Leave(stream);
-				}
-				return false;
-			}
-			if (change != null && change.i32RoomChangeType == 7)
-			{
-				PVP_USER_INFO user = room.Slots[room.Members[stream]];
-				user.IsReady = (byte)(1 - user.IsReady);
-				ToRoom(room, ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = user.bySlotIndex, userslot = user, i32RoomChangeType = 7, i32SelectIndex = user.bySlotIndex });
-			}
-			else if (request is GS_PVP_GAMESTART_COUNTDOWN_REQ)
-			{
-				ToRoom(room, ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_NFY, new GS_PVP_GAMESTART_COUNTDOWN_NFY());
-			}
-			else if (request is GS_PVP_BOSS_GAMESTART_REQ)
-			{
-				ToRoom(room, ePACKET_ID.GS_PVP_BATTLESTART_NFY, new GS_PVP_BATTLESTART_NFY { i64ChiedUID = room.Slots[0].UID, i32RoomID = room.Id, byBattleType = room.BattleType });
-			}
-			else if (request is GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && room.Moved.Add(stream) && room.Moved.Count == room.Members.Count)
-			{
-				ToRoom(room, ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, BattleInfo(room));
-			}
-			else if (request is CLIENT_GS_FRAME_SYNC_NFY)
-			{
-				HashOf(room, stream, (CLIENT_GS_FRAME_SYNC_NFY)request);
-			}
-			else if (request is GS_PVP_LEAVEROOM_REQ)
-			{
-				ToRoom(room, ePACKET_ID.GS_PVP_LEAVEROOM_NFY, new GS_PVP_LEAVEROOM_NFY { LeaveUID = players[stream].UserID });
 				Leave(stream);
 			}
-			return change == null || change.i32RoomChangeType == 7;
+			return false;
 		}
+		if (change != null && change.i32RoomChangeType == 7)
+		{
+			PVP_USER_INFO user = room.Slots[room.Members[stream]];
+			user.IsReady = (byte)(1 - user.IsReady);
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = user.bySlotIndex, userslot = user, i32RoomChangeType = 7, i32SelectIndex = user.bySlotIndex });
+		}
+		else if (request is GS_PVP_GAMESTART_COUNTDOWN_REQ)
+		{
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_NFY, new GS_PVP_GAMESTART_COUNTDOWN_NFY());
+		}
+		else if (request is GS_PVP_BOSS_GAMESTART_REQ)
+		{
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_BATTLESTART_NFY, new GS_PVP_BATTLESTART_NFY { i64ChiedUID = room.Slots[0].UID, i32RoomID = room.Id, byBattleType = room.BattleType });
+		}
+		else if (request is GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && room.Moved.Add(stream) && room.Moved.Count == room.Members.Count)
+		{
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_USERS_BATTLEINFO_NFY, BattleInfo(room));
+		}
+		else if (request is CLIENT_GS_FRAME_SYNC_NFY)
+		{
+			HashOf(room, stream, (CLIENT_GS_FRAME_SYNC_NFY)request);
+		}
+		else if (request is GS_PVP_LEAVEROOM_REQ)
+		{
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_LEAVEROOM_NFY, new GS_PVP_LEAVEROOM_NFY { LeaveUID = players[stream].UserID });
+			Leave(stream);
+		}
+		return change == null || change.i32RoomChangeType == 7;
 	}
 
 	/// <summary> The first open free slot of the team with fewer players in the room. </summary>
@@ -252,7 +270,8 @@ static partial class Program
 	/// A member's frame sync: its hash is of the frame the server asked for, or of the client's own
 	/// frame while it is short of that (the latest it made). A frame is compared once every member
 	/// has given its hash: equal, it counts; a member's that differs from the chief's is named to the
-	/// room, GS_PVP_HASHKEY_FAILED_NFY among the next frame sync's events.
+	/// room (each client's own failure is its uid), GS_PVP_HASHKEY_FAILED_NFY among its lock-step's
+	/// next events, at the frame the clients apply it.
 	/// </summary>
 	private static void HashOf(Room room, Stream stream, CLIENT_GS_FRAME_SYNC_NFY sync)
 	{
@@ -275,10 +294,10 @@ static partial class Program
 			if (hash.Value != chief)
 			{
 				equal = false;
-				room.Events.Add(new KeyValuePair<ePACKET_ID, object>(ePACKET_ID.GS_PVP_HASHKEY_FAILED_NFY, new GS_PVP_HASHKEY_FAILED_NFY { failed_uid = room.Slots[room.Members[hash.Key]].UID, serverframe = frame }));
+				LockStepRoom.Takes(stream, ePACKET_ID.GS_PVP_HASHKEY_FAILED_NFY, new GS_PVP_HASHKEY_FAILED_NFY { failed_uid = room.Slots[room.Members[hash.Key]].UID });
 			}
 		}
-		room.ComparedFrames += equal ? 1 : 0;
+		room.Compared[equal ? 1 : 0]++;
 	}
 
 	private static Stream Chief(Room room)

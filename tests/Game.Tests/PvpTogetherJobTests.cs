@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
+using ValtaNix;
 using Xunit;
 
 /// <summary>
@@ -16,45 +17,95 @@ public class PvpTogetherJobTests : IDisposable
 		new PvpBattleJobTests().Dispose();
 	}
 
-	/// <summary> The frames of room 1 whose hashes the game stand-in found equal on both players. </summary>
-	static int ComparedFrames()
+	/// <summary> The frames of room 1 whose hashes the game stand-in compared, found equal or not. </summary>
+	static int HashFrames( bool equal )
 	{
-		return (int)Assembly.Load( "GameServer" ).GetType( "Program" ).GetMethod( "ComparedFrames" ).Invoke( null, new object[] { 1 } );
+		return (int)Assembly.Load( "GameServer" ).GetType( "Program" ).GetMethod( "HashFrames" ).Invoke( null, new object[] { 1, equal } );
 	}
 
-	/// <summary> A player's battle, from its start: both players in it. </summary>
+	/// <summary> A player's running battle, until frames compared, ended by its finish button to its result. </summary>
 	static void PlayToTheResult()
 	{
-		Assert.True( PvpJobTests.Run( () => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.GetPlayer( 10002 ) != null, 3000 ) );
 		Assert.Equal( "pvp_battle", GlobalFunc.battle_mode );
 		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( 10001 ) );
+		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( 10002 ) );
+		Assert.True( PvpJobTests.Run( () => HashFrames( true ) >= 10, 3000 ) );
+		Assert.Equal( 0, HashFrames( false ) );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		TerritoryMenuJobTests.Yes();
+		PVP_BattleResultDlg result = null;
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 600 ) );
 	}
 
-	/// <summary> The guest (in the SecondClient): the lobby's free battle lists the tester's room; entered, its start button readies the guest. </summary>
+	/// <summary> The guest (in the SecondClient): the lobby's free battle lists the tester's room; entered, its start button readies the guest for the battle. </summary>
+	static void GuestEntersTheRoom()
+	{
+		PvpJobTests.EnterLobby( "guest", "guest" );
+		PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Transform row = null;
+		Assert.True( PvpJobTests.Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 300 ) );
+		// Until the tester's room is made, the list's refresh.
+		for ( int i = 0; i < 100 && !PvpJobTests.Run( () => ( row = NkUtil.GetChild( list.UIObject.transform, "PvpRoomList_1" ) ) != null && row.gameObject.activeSelf, 60 ); i++ )
+		{
+			list.GetControl<UIButtonEx>( "Btn_ResultRefresh" ).SendMessage( "OnClick" );
+		}
+		row.gameObject.SendMessage( "OnClick" );
+		list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" ), "Btn_Start" );
+		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
+	}
+
 	public static void Guest()
 	{
 		try
 		{
-			PvpJobTests.EnterLobby( "guest", "guest" );
-			PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectFree" );
-			PVP_FreeRoomListDlg list = null;
-			Transform row = null;
-			Assert.True( PvpJobTests.Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 300 ) );
-			// Until the tester's room is made, the list's refresh.
-			for ( int i = 0; i < 100 && !PvpJobTests.Run( () => ( row = NkUtil.GetChild( list.UIObject.transform, "PvpRoomList_1" ) ) != null && row.gameObject.activeSelf, 60 ); i++ )
-			{
-				list.GetControl<UIButtonEx>( "Btn_ResultRefresh" ).SendMessage( "OnClick" );
-			}
-			row.gameObject.SendMessage( "OnClick" );
-			list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );
-			Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
-			PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" ), "Btn_Start" );
+			GuestEntersTheRoom();
 			PlayToTheResult();
 		}
 		finally
 		{
 			new PvpBattleJobTests().Dispose();
 		}
+	}
+
+	/// <summary> The guest whose simulator goes out of step (its palace's hit points its own): told so, its box's OK returns it to the lobby. </summary>
+	public static void GuestOutOfStep()
+	{
+		try
+		{
+			GuestEntersTheRoom();
+			Assert.True( PvpJobTests.Run( () => HashFrames( true ) >= 3, 3000 ) );
+			SimBattleStage.battleRoom.GetPlayer( 10002 ).playerPalace.HP -= 1;
+			MessageBoxDlg box = null;
+			Assert.True( PvpJobTests.Run( () => ( box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" ) ) != null && box.Visible, 600 ) );
+			Assert.Equal( NTextManager.Instance.GetText( "System", "385" ), box.GetControl<UILabel>( "Label_Contents" ).text );
+			PvpJobTests.Press( box, "Button_Yes" );
+			Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+		}
+		finally
+		{
+			new PvpBattleJobTests().Dispose();
+		}
+	}
+
+	/// <summary> The tester makes a free room, closes its other team's slots, and, the guest in and ready, starts the battle. </summary>
+	static Thread StartWithTheGuest( string guestPart )
+	{
+		Thread guest = SecondClient.Run( typeof( PvpTogetherJobTests ), guestPart );
+		PvpJobTests.EnterLobby();
+		PVP_FreeRoomDlg roomDlg = PvpJobTests.MakeRoom();
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		foreach ( int slot in new int[] { 1, 3 } )
+		{
+			PvpBattleJobTests.PressSlot( roomDlg, slot, "Sprite_Out" );
+			Assert.True( PvpJobTests.Run( () => !room.GetUserInfo( slot ).IsSlotInPlayer, 300 ) );
+		}
+		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 2 ).UID == 10002 && room.GetUserInfo( 2 ).IsReady == 1, 20000 ) );
+		PvpJobTests.Press( roomDlg, "Btn_Start" );
+		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
+		return guest;
 	}
 
 	/// <summary>
@@ -66,18 +117,21 @@ public class PvpTogetherJobTests : IDisposable
 	[Fact]
 	public void TwoPlayersMeetInAFreeRoomAndPlayItsBattleInLockStepWithEqualHashes()
 	{
-		Thread guest = SecondClient.Run( typeof( PvpTogetherJobTests ), "Guest" );
-		PvpJobTests.EnterLobby();
-		PVP_FreeRoomDlg roomDlg = PvpJobTests.MakeRoom();
-		CPvproom room = NrTSingleton<CPvproom>.Instance;
-		foreach ( int slot in new int[] { 1, 3 } )
-		{
-			PvpBattleJobTests.PressSlot( roomDlg, slot, "Sprite_Out" );
-			Assert.True( PvpJobTests.Run( () => !room.GetUserInfo( slot ).IsSlotInPlayer, 300 ) );
-		}
-		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 2 ).UID == 10002 && room.GetUserInfo( 2 ).IsReady == 1, 20000 ) );
-		PvpJobTests.Press( roomDlg, "Btn_Start" );
+		Thread guest = StartWithTheGuest( "Guest" );
 		PlayToTheResult();
+		Assert.True( guest.Join( TimeSpan.FromMinutes( 2 ) ) );
+		Assert.Null( SecondClient.Failure );
+	}
+
+	/// <summary>
+	/// A hash that differs from the chief's (the guest's simulator out of step) is named to the room
+	/// (GS_PVP_HASHKEY_FAILED_NFY, a frame sync's event): the guest is told it left the battle.
+	/// </summary>
+	[Fact]
+	public void AGuestOutOfStepIsToldByTheHashCheckAndReturnsToTheLobby()
+	{
+		Thread guest = StartWithTheGuest( "GuestOutOfStep" );
+		Assert.True( PvpJobTests.Run( () => HashFrames( false ) > 0, 3000 ) );
 		Assert.True( guest.Join( TimeSpan.FromMinutes( 2 ) ) );
 		Assert.Null( SecondClient.Failure );
 	}
