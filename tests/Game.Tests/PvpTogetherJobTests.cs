@@ -57,6 +57,7 @@ public class PvpTogetherJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
 	}
 
+	/// <summary> The guest's part of the battle with equal hashes. </summary>
 	public static void Guest()
 	{
 		try
