@@ -100,13 +100,11 @@ public class PvpBattleJobTests : IDisposable
 		Assert.Equal( GameDef.KIND_GENERAL001, SimBattleStage.battleRoom.GetPlayer( -2 ).GetGeneralList()[0].Kind );
 	}
 
-	/// <summary> The battle dialog's finish button, answered yes, until the result shows. </summary>
-	static PVP_BattleResultDlg FinishTheBattle()
+	/// <summary> Frames until the battle's result shows. </summary>
+	static PVP_BattleResultDlg TheResult( int frames )
 	{
-		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
-		TerritoryMenuJobTests.Yes();
 		PVP_BattleResultDlg result = null;
-		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 300 ) );
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, frames ) );
 		return result;
 	}
 
@@ -120,7 +118,9 @@ public class PvpBattleJobTests : IDisposable
 	{
 		PvpJobTests.EnterLobby();
 		StartTheCpuBattle();
-		PVP_BattleResultDlg result = FinishTheBattle();
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		TerritoryMenuJobTests.Yes();
+		PVP_BattleResultDlg result = TheResult( 300 );
 		Assert.Equal( (byte)SimBattleStage.battleRoom.winTeam, NrTSingleton<CPvproom>.Instance.WinnerTeamID );
 
 		PvpJobTests.Press( result, "Button_OK" );
@@ -131,8 +131,8 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A CPU battle played by a player of the master level given (a general made, then the battle
-	/// finished, its winner and final hash given back); back in the lobby, the battle record's newest
+	/// A CPU battle played by a player of the master level given (a general and, by the automatic
+	/// production, its soldiers made) to its end (its winner and final hash given back); back in the lobby, the battle record's newest
 	/// row (the stand-in's played battle, under its room id) and its detail's replay button pressed.
 	/// </summary>
 	static void PlayTheBattleAndPressItsRecordsReplay( int masterLevel, out int winTeam, out int hash )
@@ -143,8 +143,10 @@ public class PvpBattleJobTests : IDisposable
 		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
 		StartTheCpuBattle();
 		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
-		MakeAGeneral( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
-		PVP_BattleResultDlg result = FinishTheBattle();
+		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
+		MakeAGeneral( dlg, battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
+		dlg._bottomLeftCtrl.Button_AutoMake.SendMessage( "OnClick" );
+		PVP_BattleResultDlg result = TheResult( 3000 );
 		winTeam = battle.winTeam;
 		hash = battle.GetSimulatorHashValueLast();
 		int room = battle.RoomID;
@@ -172,7 +174,7 @@ public class PvpBattleJobTests : IDisposable
 	{
 		int winTeam, hash;
 		PlayTheBattleAndPressItsRecordsReplay( 98, out winTeam, out hash );
-		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator.isEndSim, 7000 ) );
+		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.IsEndGame, 7000 ) );
 		Assert.Equal( winTeam, SimBattleStage.battleRoom.winTeam );
 		Assert.Equal( hash, SimBattleStage.battleRoom.GetSimulatorHashValueLast() );
 	}
