@@ -1,7 +1,8 @@
 // Stand-in for the game server (outside the project). Listens on the GameServer row of the server
 // info file, sends GS_ENCRYPTKEY_NFY on connect, and answers each request named in gamedata.txt
 // with the packets listed under it there: a "[..._REQ]" line starts the answer to that request
-// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]"),
+// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]";
+// to a request without that field, when the session's last request that had it had that value),
 // each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
@@ -27,6 +28,13 @@
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
+// A networked PvP battle runs in lock-step (LockStepRoom.cs): Answer hands each answer packet to
+// it first, which joins the session to the battle's room, stamps the server frame of an answer in
+// a running room and queues a battle command's notice for the room's next
+// GS_CLIENT_PVP_FRAME_SYNC_NFY (outside a running room such an answer is not sent); Serve tells it
+// each request's name, which readies a session for the key frames or leaves the room. A notice the
+// client sends is answered by a "[NAME field=value]" section (GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY).
+// A record's class is one of the PROTOCOL namespaces or Simulator's (PVP_REINFORCEMENT_INFO).
 // usage: GameServer [serverinfo.txt] [gamedata.txt]
 using System;
 using System.Collections.Generic;
@@ -88,7 +96,7 @@ static class Program
 			if (line.StartsWith("[") && line.EndsWith("]"))
 			{
 				string name = line.Substring(1, line.Length - 2);
-				if (name.Split(' ')[0].EndsWith("_REQ"))
+				if (name.Split(' ')[0].EndsWith("_REQ") || name.Contains("="))
 				{
 					current = new List<Section>();
 					answers[name] = current;
@@ -117,11 +125,30 @@ static class Program
 		}
 	}
 
+	/// <summary> A field's row in the first answer section of that name (a setting the client is sent). </summary>
+	internal static string Setting(string section, string field)
+	{
+		foreach (List<Section> sections in answers.Values)
+		{
+			foreach (Section answer in sections)
+			{
+				foreach (string[] row in answer.Rows)
+				{
+					if (answer.Name == section && row[0] == field)
+					{
+						return row[1];
+					}
+				}
+			}
+		}
+		return null;
+	}
+
 	private static Type FindClass(string name)
 	{
 		foreach (Type type in typeof(ePACKET_ID).Assembly.GetTypes())
 		{
-			if (type.Name == name && type.Namespace != null && type.Namespace.StartsWith("PROTOCOL"))
+			if (type.Name == name && type.Namespace != null && (type.Namespace.StartsWith("PROTOCOL") || type.Namespace == "Simulator"))
 			{
 				return type;
 			}
@@ -164,13 +191,13 @@ static class Program
 		return values;
 	}
 
-	private static void Write(Stream body, object obj)
+	internal static void Write(Stream body, object obj)
 	{
 		int size;
 		new RawSerializer(obj.GetType(), false).Serialize(obj, body, out size);
 	}
 
-	private static void Send(Stream stream, ePACKET_ID id, MemoryStream body)
+	internal static void Send(Stream stream, ePACKET_ID id, MemoryStream body)
 	{
 		PacketHeader header = new PacketHeader();
 		header.size = (ushort)(PacketHeader.SIZE + body.Length);
@@ -229,9 +256,12 @@ static class Program
 					Send(stream, id, body);
 				}
 				id = packetId;
-				body = new MemoryStream();
+				body = LockStepRoom.Takes(stream, packetId, obj) ? null : new MemoryStream();
 			}
-			Write(body, obj);
+			if (body != null)
+			{
+				Write(body, obj);
+			}
 		}
 		if (body != null)
 		{
@@ -358,6 +388,7 @@ static class Program
 			{
 				sessions[stream] = held;
 			}
+			Dictionary<string, string> seen = new Dictionary<string, string>();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -383,11 +414,13 @@ static class Program
 				}
 				string name = ((ePACKET_ID)header.type).ToString();
 				Console.WriteLine("GameServer received {0}", name);
+				LockStepRoom.Heard(stream, name);
 				List<Section> answer;
 				if (answers.TryGetValue(name, out answer) || AnsweredByField(name))
 				{
 					object request = Activator.CreateInstance(FindClass(name));
 					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
+					answer = Recalled(name, request, seen) ?? answer;
 					// "[NAME field=value]" answers the request whose field has that value (an enum by
 					// its number, a text by its characters) in place of the plain "[NAME]".
 					foreach (FieldInfo field in request.GetType().GetFields())
@@ -432,6 +465,29 @@ static class Program
 				}
 			}
 		}
+	}
+
+	/// <summary>
+	/// The "[NAME field=value]" answer for a field the request does not carry, by the value the
+	/// field had in the session's last request that carried it (the league asked for after a
+	/// request that named the player's guild); the request's own fields are then remembered.
+	/// </summary>
+	private static List<Section> Recalled(string name, object request, Dictionary<string, string> seen)
+	{
+		List<Section> recalled = null;
+		foreach (KeyValuePair<string, string> field in seen)
+		{
+			List<Section> special;
+			if (request.GetType().GetField(field.Key) == null && answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Key, field.Value), out special))
+			{
+				recalled = special;
+			}
+		}
+		foreach (FieldInfo field in request.GetType().GetFields())
+		{
+			seen[field.Name] = Text(field.GetValue(request));
+		}
+		return recalled;
 	}
 
 	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>
