@@ -1,7 +1,8 @@
 // Stand-in for the game server (outside the project). Listens on the GameServer row of the server
 // info file, sends GS_ENCRYPTKEY_NFY on connect, and answers each request named in gamedata.txt
 // with the packets listed under it there: a "[..._REQ]" line starts the answer to that request
-// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]"),
+// ("[..._REQ field=value]" to a request with that value, with or without a plain "[..._REQ]";
+// to a request without that field, when the session's last request that had it had that value),
 // each following "[NAME]" section is one object of the project's class NAME with "field<TAB>value"
 // rows, over the values of the request's fields of the same name (so the login's auth key comes
 // back in GS_PATCH_START_NFY; a number in the answer field's own number type). An object whose
@@ -20,6 +21,10 @@
 // (n a number or the name of a request field); these change the totals before the answer is written.
 // A number array field's row gives its elements separated by commas ("BIDX<TAB>1,2,3"); a request's
 // number array matches by its numbers up to the first 0 ("[NAME unitkind=]": none).
+// The PvP record: each session keeps the PvP battles its player played (its
+// GS_PVP_PLUNDER_RESULT_SET_REQs); the answer to the PvP record page (GS_PVP_PLUNDER_RESULT2_GET_ACK)
+// lists them, newest first, before gamedata's records: a battle's PlunderID is its room id, under
+// which the client keeps its replay; its date is the day it was played.
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
@@ -383,6 +388,7 @@ static class Program
 			{
 				sessions[stream] = held;
 			}
+			Dictionary<string, string> seen = new Dictionary<string, string>();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -391,6 +397,7 @@ static class Program
 				keys[0].Rows.Add(new string[] { field, random.Next(1, 256).ToString() });
 			}
 			Answer(stream, keys, null, held);
+			List<Section> played = new List<Section>();
 			while (true)
 			{
 				byte[] head = new byte[PacketHeader.SIZE];
@@ -413,6 +420,7 @@ static class Program
 				{
 					object request = Activator.CreateInstance(FindClass(name));
 					new RawSerializer(request.GetType(), false).Deserialize(request, new MemoryStream(body));
+					answer = Recalled(name, request, seen) ?? answer;
 					// "[NAME field=value]" answers the request whose field has that value (an enum by
 					// its number, a text by its characters) in place of the plain "[NAME]".
 					foreach (FieldInfo field in request.GetType().GetFields())
@@ -424,6 +432,7 @@ static class Program
 							answer = special;
 						}
 					}
+					answer = Played(request, answer, played);
 					if (answer != null)
 					{
 						lock (stream)
@@ -458,6 +467,29 @@ static class Program
 		}
 	}
 
+	/// <summary>
+	/// The "[NAME field=value]" answer for a field the request does not carry, by the value the
+	/// field had in the session's last request that carried it (the league asked for after a
+	/// request that named the player's guild); the request's own fields are then remembered.
+	/// </summary>
+	private static List<Section> Recalled(string name, object request, Dictionary<string, string> seen)
+	{
+		List<Section> recalled = null;
+		foreach (KeyValuePair<string, string> field in seen)
+		{
+			List<Section> special;
+			if (request.GetType().GetField(field.Key) == null && answers.TryGetValue(string.Format("{0} {1}={2}", name, field.Key, field.Value), out special))
+			{
+				recalled = special;
+			}
+		}
+		foreach (FieldInfo field in request.GetType().GetFields())
+		{
+			seen[field.Name] = Text(field.GetValue(request));
+		}
+		return recalled;
+	}
+
 	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>
 	private static bool AnsweredByField(string name)
 	{
@@ -469,5 +501,43 @@ static class Program
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// A played PvP battle's result kept as its record's sections (the battle first, then its players);
+	/// the PvP record page's answer with the kept records after its packet section.
+	/// </summary>
+	private static List<Section> Played(object request, List<Section> answer, List<Section> played)
+	{
+		PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_SET_REQ result = request as PROTOCOL.GAME.GS_PVP_PLUNDER_RESULT_SET_REQ;
+		if (result != null)
+		{
+			List<Section> record = new List<Section> { new Section { Name = "PVP_BATTLE_RECORD_INFO" } };
+			record[0].Rows.Add(new string[] { "PlunderID", result.i32RoomID.ToString() });
+			record[0].Rows.Add(new string[] { "GroundMapKind", result.i32PVPGroundMapID.ToString() });
+			record[0].Rows.Add(new string[] { "EndTimeElapse", result.i64EndTimeElapsed.ToString() });
+			record[0].Rows.Add(new string[] { "AttackDate", DateTime.Now.ToString("yyyyMMdd") });
+			record[0].Rows.Add(new string[] { "WinTeamID", result.byWinnerTeam.ToString() });
+			for (int i = 0; i < result.i64UIDs.Length; i++)
+			{
+				if (result.i64UIDs[i] != 0)
+				{
+					Section user = new Section { Name = ".UserInfo" };
+					user.Rows.Add(new string[] { "UserID", result.i64UIDs[i].ToString() });
+					user.Rows.Add(new string[] { "NickName", Text(result.NickName[i].NickName) });
+					user.Rows.Add(new string[] { "TeamID", result.i32UsersTeamID[i].ToString() });
+					user.Rows.Add(new string[] { "KillCount", result.i32UsersUnitKillCnt[i].ToString() });
+					record.Add(user);
+				}
+			}
+			played.InsertRange(0, record);
+		}
+		if (answer == null || answer.Count == 0 || answer[0].Name != "GS_PVP_PLUNDER_RESULT2_GET_ACK")
+		{
+			return answer;
+		}
+		List<Section> listed = new List<Section>(answer);
+		listed.InsertRange(1, played);
+		return listed;
 	}
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using Xunit;
@@ -67,6 +68,17 @@ public class PvpBattleJobTests : IDisposable
 		AttackJobTests.Tap( go.transform.position + go.GetComponent<BoxCollider>().center );
 	}
 
+	/// <summary> The player's palace tapped, and the battle dialog's general button pressed, until the general is made. </summary>
+	static void MakeAGeneral( AttackMainPvPDlg dlg, Simulator.BattlePlayer me )
+	{
+		TapBuilding( me.playerPalace );
+		Assert.Equal( me.playerPalace.ID, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.ID );
+		GameObject general = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit03" ).gameObject;
+		general.SendMessage( "OnPress", true );
+		general.SendMessage( "OnPress", false );
+		Assert.True( PvpJobTests.Run( () => me.GetGeneralList().Count == 1, 600 ) );
+	}
+
 	/// <summary>
 	/// A tap on the player's palace selects it and the battle dialog lists what it makes; its general
 	/// button makes a general (GS_PVP_UNIT_CREATE_REQ, the solo battle's own command), and the
@@ -80,12 +92,7 @@ public class PvpBattleJobTests : IDisposable
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
 		Simulator.BattlePlayer me = SimBattleStage.battleRoom.GetPlayer( NrTSingleton<CUser>.Instance.UID );
 
-		TapBuilding( me.playerPalace );
-		Assert.Equal( me.playerPalace.ID, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.ID );
-		GameObject general = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit03" ).gameObject;
-		general.SendMessage( "OnPress", true );
-		general.SendMessage( "OnPress", false );
-		Assert.True( PvpJobTests.Run( () => me.GetGeneralList().Count == 1, 600 ) );
+		MakeAGeneral( dlg, me );
 		Assert.Equal( GameDef.KIND_GENERAL001, me.GetGeneralList()[0].Kind );
 
 		dlg._bottomLeftCtrl.Button_AutoMake.SendMessage( "OnClick" );
@@ -93,26 +100,95 @@ public class PvpBattleJobTests : IDisposable
 		Assert.Equal( GameDef.KIND_GENERAL001, SimBattleStage.battleRoom.GetPlayer( -2 ).GetGeneralList()[0].Kind );
 	}
 
+	/// <summary> The battle dialog's finish button, answered yes, until the result shows. </summary>
+	static PVP_BattleResultDlg FinishTheBattle()
+	{
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		TerritoryMenuJobTests.Yes();
+		PVP_BattleResultDlg result = null;
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 300 ) );
+		return result;
+	}
+
 	/// <summary>
 	/// The battle dialog's finish button, answered yes, ends the battle: its result goes to the
 	/// stand-in (GS_PVP_PLUNDER_RESULT_SET_REQ), whose answer shows the result; the result's OK
-	/// shows the summary, and the summary's OK returns to the lobby.
+	/// shows the summary with the room's player, and the summary's OK returns to the lobby.
 	/// </summary>
 	[Fact]
 	public void TheFinishButtonEndsTheBattleItsResultShowsAndItsOkReturnsToTheLobby()
 	{
 		PvpJobTests.EnterLobby();
 		StartTheCpuBattle();
-		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
-		TerritoryMenuJobTests.Yes();
-		PVP_BattleResultDlg result = null;
-		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 300 ) );
+		PVP_BattleResultDlg result = FinishTheBattle();
 		Assert.Equal( (byte)SimBattleStage.battleRoom.winTeam, NrTSingleton<CPvproom>.Instance.WinnerTeamID );
 
 		PvpJobTests.Press( result, "Button_OK" );
 		PVP_BattleResultAllDlg summary = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" );
 		Assert.True( summary.Visible );
+		Assert.True( PvpMenuJobTests.Shows( summary, "Label_Name", "tester" ) );
 		PvpJobTests.Press( summary, "Btn_Ok" );
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+	}
+
+	/// <summary>
+	/// A CPU battle played by a player of the master level given (a general made, then the battle
+	/// finished, its winner and final hash given back); back in the lobby, the battle record's newest
+	/// row (the stand-in's played battle, under its room id) and its detail's replay button pressed.
+	/// </summary>
+	static void PlayTheBattleAndPressItsRecordsReplay( int masterLevel, out int winTeam, out int hash )
+	{
+		PvpJobTests.EnterLobby();
+		NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
+		Directory.CreateDirectory( Path.Combine( StandInServers.DataFolder, "SimDbgLog" ) );
+		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
+		StartTheCpuBattle();
+		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
+		MakeAGeneral( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
+		PVP_BattleResultDlg result = FinishTheBattle();
+		winTeam = battle.winTeam;
+		hash = battle.GetSimulatorHashValueLast();
+		int room = battle.RoomID;
+		PvpJobTests.Press( result, "Button_OK" );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" ), "Btn_Ok" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_BattleRecord" );
+		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
+		UIButtonEx detail = null;
+		Assert.True( PvpJobTests.Run( () => ( detail = Array.Find( records.UIObject.GetComponentsInChildren<UIButtonEx>(), button => button.name == "Btn_Detail" && button.data != null ) ) != null, 300 ) );
+		Assert.Equal( room, ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)detail.data ).PlunderID );
+		detail.SendMessage( "OnClick" );
+		UIFormManager.Instance.FindUIForm<PVP_BattleRecordDetailDlg>( "PVP_BattleRecord_Detail_New" ).GetControl<UIButtonEx>( "Btn_Replay" ).SendMessage( "OnClick" );
+	}
+
+	/// <summary>
+	/// A game master's (master level 98) battle keeps its replay under its room id
+	/// (SimDbgLog/replay_ID.json, which the replay server stand-in serves): its record's replay
+	/// button fetches it from RePlayDownURL (RTS/DATE/replay_ID.zip) and plays it in
+	/// PVP_SimReplayStage to the battle's end: the same winner and the same final hash.
+	/// </summary>
+	[Fact]
+	public void APlayedBattlesRecordReplaysItInThePvPReplayStageToTheSameEnd()
+	{
+		int winTeam, hash;
+		PlayTheBattleAndPressItsRecordsReplay( 98, out winTeam, out hash );
+		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator.isEndSim, 7000 ) );
+		Assert.Equal( winTeam, SimBattleStage.battleRoom.winTeam );
+		Assert.Equal( hash, SimBattleStage.battleRoom.GetSimulatorHashValueLast() );
+	}
+
+	/// <summary>
+	/// A player's battle (no game master) keeps no replay, so its record's replay finds none at
+	/// RePlayDownURL, and the replay stage goes back to the lobby.
+	/// </summary>
+	[Fact]
+	public void APlayersBattleKeepsNoReplayAndItsRecordsReplayReturnsToTheLobby()
+	{
+		int winTeam, hash;
+		PlayTheBattleAndPressItsRecordsReplay( 0, out winTeam, out hash );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_RTS, 300 ) );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_NONE && PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 1500 ) );
+		Assert.Equal( Scene.Type.PVP, Scene.CurScene );
 	}
 }
