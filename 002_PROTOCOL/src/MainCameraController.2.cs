@@ -25,6 +25,25 @@ public partial class MainCameraController
 	}
 
 	/// <summary>
+	/// In a real-time battle the viewer follows the press of the build menu's building each frame
+	/// (OnUpdateUICheck: the building picked up, then placed where the finger lifts); the picked
+	/// building follows the finger on the ground.
+	/// </summary>
+	partial void UpdateBuildingDrag()
+	{
+		if ( Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.SIMBATTLE || BattleRoomViewer.IsRTS == false || BattleRoomViewer.Instance == null )
+		{
+			return;
+		}
+		Vector3 kPos;
+		if ( m_eDragMode == eDragMode.PickBuilding && Input.touchCount == 1 && PickTerrain( GetInputPoint(), out kPos ) )
+		{
+			NrTSingleton<TSelectBuildingManager>.Instance.Drag( kPos );
+		}
+		BattleRoomViewer.Instance.OnUpdateUICheck();
+	}
+
+	/// <summary>
 	/// The unit or building under the input point; null where none is.
 	/// </summary>
 	public TBaseObj CheckPickObject()

@@ -99,6 +99,7 @@ public partial class MainCameraController : MonoBehaviour
 		++m_iFrame;
 
 		UpdateTouch();
+		UpdateBuildingDrag();
 		UpdateUnitTracking();
 		SendMultiMoveReserved();
 
@@ -247,14 +248,17 @@ public partial class MainCameraController : MonoBehaviour
 
 	partial void UpdateUnitTracking();
 
+	partial void UpdateBuildingDrag();
+
 	/// <summary>
 	/// A tap on the map (one touch ending), while the player has control: in the territory it
 	/// selects the building under it; in a real-time battle the object under it takes the click, as
-	/// UICamera sends it; in a battle it drops the unit chosen on the unit bar there.
+	/// UICamera sends it; in a battle it drops the unit chosen on the unit bar there. A finger that
+	/// places a picked building is no tap.
 	/// </summary>
 	private void UpdateTouch()
 	{
-		if ( DisableClientControl || Input.touchCount != 1 || Input.GetTouch( 0 ).phase != TouchPhase.Ended )
+		if ( DisableClientControl || m_eDragMode == eDragMode.PickBuilding || Input.touchCount != 1 || Input.GetTouch( 0 ).phase != TouchPhase.Ended )
 		{
 			return;
 		}

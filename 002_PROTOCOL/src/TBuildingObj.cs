@@ -1576,13 +1576,13 @@ public class TBuildingObj : TBaseObj
 	}
 
 	/// <summary>
-	/// Checks a footprint for ADVENTURE placement. Every cell must be out of fog for the player's
-	/// team, navigable, and free of defence tower and trap agents. Any other battle type returns
-	/// false.
+	/// Checks a footprint for placement in a real-time (PvP) or ADVENTURE battle. Every cell must be
+	/// out of fog for the player's team, navigable, and free of defence tower and trap agents. Any
+	/// other battle type returns false.
 	/// </summary>
 	public static bool CanRTSConstructBuilding(int posX, int posY, int sizeX, int sizeY)
 	{
-		if (SimBattleStage.battleRoom == null || SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.ADVENTURE)
+		if (SimBattleStage.battleRoom == null || (SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.ADVENTURE && SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.RTS))
 		{
 			return false;
 		}

@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's UnityEngine.Input: the input devices. Nothing is pressed and there
-// are no touches but those a test puts on the screen (Tap), which it reports as the device does: a
-// tap is a touch that began in one frame and ended in the next.
+// are no touches but those a test puts on the screen (Tap, Hold/Lift), which it reports as the device
+// does: a tap is a touch that began in one frame and ended in the next; a held finger moves until
+// lifted; the mouse position is the last touch's, as the device's simulated mouse.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -9,6 +10,9 @@ namespace UnityEngine
 	{
 		private static readonly List<Touch> s_Taps = new List<Touch>();
 		private static Touch[] s_Touches = new Touch[0];
+		private static Vector3 s_LastPosition = Vector3.zero;
+		private static Touch? s_Finger = null;
+		private static bool s_Lifted = false;
 
 		public static bool multiTouchEnabled { get; set; }
 
@@ -24,7 +28,7 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition
 		{
-			get { return Vector3.zero; }
+			get { return s_LastPosition; }
 		}
 
 		public static Touch GetTouch(int index)
@@ -60,6 +64,25 @@ namespace UnityEngine
 		}
 
 		/// <summary>
+		/// A finger (fingerId 1) put on the screen, or moved while held, to a screen point: it begins in
+		/// the next frame and moves there in the frames after, until Lift.
+		/// </summary>
+		public static void Hold(Vector2 position)
+		{
+			Touch touch = new Touch();
+			touch.fingerId = 1;
+			touch.position = position;
+			touch.phase = s_Finger.HasValue ? TouchPhase.Moved : TouchPhase.Began;
+			s_Finger = touch;
+		}
+
+		/// <summary> The held finger lifted: its touch ends in the next frame where it was. </summary>
+		public static void Lift()
+		{
+			s_Lifted = true;
+		}
+
+		/// <summary>
 		/// The touches of a new frame (EngineLoop.Step): those that began last frame end, taps put
 		/// since begin.
 		/// </summary>
@@ -68,7 +91,7 @@ namespace UnityEngine
 			List<Touch> now = new List<Touch>();
 			foreach (Touch touch in s_Touches)
 			{
-				if (touch.phase == TouchPhase.Began)
+				if (touch.phase == TouchPhase.Began && touch.fingerId == 0)
 				{
 					Touch ended = touch;
 					ended.phase = TouchPhase.Ended;
@@ -77,7 +100,20 @@ namespace UnityEngine
 			}
 			now.AddRange(s_Taps);
 			s_Taps.Clear();
+			if (s_Finger.HasValue)
+			{
+				Touch finger = s_Finger.Value;
+				finger.phase = s_Lifted ? TouchPhase.Ended : finger.phase;
+				now.Add(finger);
+				finger.phase = TouchPhase.Moved;
+				s_Finger = s_Lifted ? (Touch?)null : finger;
+				s_Lifted = false;
+			}
 			s_Touches = now.ToArray();
+			if (now.Count > 0)
+			{
+				s_LastPosition = new Vector3(now[0].position.x, now[0].position.y, 0f);
+			}
 		}
 	}
 }

@@ -80,24 +80,62 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A tap on the player's palace selects it and the battle dialog lists what it makes; its general
-	/// button makes a general (GS_PVP_UNIT_CREATE_REQ, the solo battle's own command), and the
-	/// automatic production makes the general's soldiers.
+	/// The build menu's tower dragged onto the map stands where the finger lifts, under
+	/// construction (GS_PVP_BUILD_REQ, the solo battle's own command). A tap on the player's palace
+	/// selects it and the battle dialog lists what it makes; its general button makes a general
+	/// (GS_PVP_UNIT_CREATE_REQ); the side bar's general dragged from itself to a ground point takes
+	/// it as its target and walks (GS_PVP_GENERAL_TARGETING_REQ); the automatic production makes the
+	/// general's soldiers.
 	/// </summary>
 	[Fact]
-	public void ThePalacesGeneralButtonMakesAGeneralAndTheAutomaticProductionItsSoldiers()
+	public void ATowerIsDraggedFromTheBuildMenuAndThePalacesGeneralMadeSentByADragAndGivenSoldiers()
 	{
 		PvpJobTests.EnterLobby();
 		StartTheCpuBattle();
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
 		Simulator.BattlePlayer me = SimBattleStage.battleRoom.GetPlayer( NrTSingleton<CUser>.Instance.UID );
 
+		Vector3 spot = me.playerPalace.CenterPos + new Vector3( 0f, 0f, 10f );
+		Transform menu = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.DEFAULT].transform;
+		Assert.True( PvpJobTests.Run( () => menu.GetChild( 0 ).name == "BuildingPanel_tower", 300 ) );
+		Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 0f, 0f, 2f ), spot );
+		Simulator.BattleUnit tower = null;
+		Assert.True( PvpJobTests.Run( () => ( tower = me.GetBuildingList().Find( b => b.Kind == 998 ) ) != null, 300 ) );
+		Assert.Equal( new Vector3( 8f, 0f, 19f ), tower.Pos );
+		Assert.Equal( Simulator.BattleUnit.eState.Buildup, tower.State );
+
 		MakeAGeneral( dlg, me );
-		Assert.Equal( GameDef.KIND_GENERAL001, me.GetGeneralList()[0].Kind );
+		Simulator.BattleUnit general = me.GetGeneralList()[0];
+		Assert.Equal( GameDef.KIND_GENERAL001, general.Kind );
+		Vector3 from = general.CenterPos;
+		Vector3 to = from + new Vector3( 5f, 0f, 6f );
+		Drag( dlg._topRightCtrl.Gird_GeneralControl.transform.GetChild( 1 ).gameObject, from, to );
+		Assert.True( PvpJobTests.Run( () => Vector3.Distance( general.lastTargetingPosition, to ) < 0.01f, 60 ) );
+		Assert.Equal( Simulator.BattleUnit.eState.Move, general.State );
 
 		dlg._bottomLeftCtrl.Button_AutoMake.SendMessage( "OnClick" );
-		Assert.True( PvpJobTests.Run( () => me.GetGeneralList()[0].generalSoldiers.Count > 0, 900 ) );
+		Assert.True( PvpJobTests.Run( () => general.generalSoldiers.Count > 0, 900 ) );
 		Assert.Equal( GameDef.KIND_GENERAL001, SimBattleStage.battleRoom.GetPlayer( -2 ).GetGeneralList()[0].Kind );
+	}
+
+	/// <summary>
+	/// A finger put on the map at the first world point, a control pressed under it (as UICamera
+	/// sends its click), the finger moved over the other points and lifted, as the device reports it.
+	/// </summary>
+	internal static void Drag( GameObject control, params Vector3[] world )
+	{
+		foreach ( Vector3 point in world )
+		{
+			Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint( point );
+			Input.Hold( new Vector2( screen.x, screen.y ) );
+			EngineLoop.Step();
+			if ( point == world[0] )
+				control.SendMessage( "OnClick" );
+			EngineLoop.Step();
+		}
+		Input.Lift();
+		EngineLoop.Step();
+		EngineLoop.Step();
 	}
 
 	/// <summary> Frames until the battle's result shows. </summary>

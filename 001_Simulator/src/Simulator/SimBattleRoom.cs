@@ -788,11 +788,15 @@ namespace Simulator
 
 		/// <summary>
 		/// A building of a player (defence buildings, PvP start buildings), with its state and
-		/// completion frame from the message.
+		/// completion frame from the message: a setup message's (no frame) waits for the map, one
+		/// placed in the battle (on a frame) stands at once.
 		/// </summary>
 		public void AddBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo, bool isPvPStartBuilding)
 		{
-			pendingCreates.Add(() => CreateBuilding(uid, viewer, binfo));
+			if (binfo.frame >= 0)
+				CreateBuilding(uid, viewer, binfo);
+			else
+				pendingCreates.Add(() => CreateBuilding(uid, viewer, binfo));
 		}
 
 		BattleUnit CreateBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo)
