@@ -146,20 +146,25 @@ public class PvpMenuJobTests : IDisposable
 
 	/// <summary>
 	/// A member of a signed-up guild in the league's call to arms (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ
-	/// after the guild's GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: joined) joins with the shown general
-	/// from the guild war's enter (GS_PVP_GUILDBATTLE_USERJOIN_REQ), which turns to its cancel; the
-	/// list button shows the joined members (GS_PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ).
+	/// after the guild's GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: joined) picks a general in the general
+	/// choice the guild war's general opens, whose start joins with it
+	/// (GS_PVP_GUILDBATTLE_USERJOIN_REQ): the guild war shows the general and its enter turns to its
+	/// cancel; the list button shows the joined members (GS_PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ).
 	/// </summary>
 	[Fact]
-	public void AMemberJoinsTheGuildsBattleAndTheJoinedMembersAreListed()
+	public void AMemberJoinsTheGuildsBattleWithAGeneralAndTheJoinedMembersAreListed()
 	{
 		PvpJobTests.EnterLobby();
 		PVP_GuildBattleDlg war = PvpJobTests.OpenGuildWar( 503, 1 );
 		Transform join = war.UIObject.transform.Find( "Progress/JoinBattle" );
 		Assert.True( PvpJobTests.Run( () => join.gameObject.activeSelf && join.Find( "Button_Enter" ).gameObject.activeSelf, 300 ) );
-		join.Find( "Button_Enter" ).SendMessage( "OnClick" );
+		join.Find( "GeneralSelected" ).SendMessage( "OnClick" );
+		PVP_RankingStartDlg choice = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" );
+		PvpJobTests.Press( choice, "General02" );
+		PvpJobTests.Press( choice, "Btn_Start" );
 		Assert.True( PvpJobTests.Run( () => join.Find( "Button_Join" ).gameObject.activeSelf, 300 ) );
 		Assert.False( join.Find( "Button_Enter" ).gameObject.activeSelf );
+		Assert.True( Shows( war, "Label_UnitName", "Yuri" ) );
 
 		join.Find( "Button_List" ).SendMessage( "OnClick" );
 		PVP_GuildBattle_ParticipateDlg list = UIFormManager.Instance.FindUIForm<PVP_GuildBattle_ParticipateDlg>( "pvp_guildwar_participantlist" );
