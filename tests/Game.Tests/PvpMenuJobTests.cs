@@ -104,12 +104,17 @@ public class PvpMenuJobTests : IDisposable
 	/// The lobby's guild war shows the ended league (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ); its
 	/// result button opens the day's result (GS_PVP_GUILDBATTLE_RESULT_GUILD_INFO_GET_REQ) with its
 	/// members; the best matches tab lists the stand-in's match
-	/// (GS_PVP_GUILDBATTLE_BESTMATCH_LIST_GET_REQ).
+	/// (GS_PVP_GUILDBATTLE_BESTMATCH_LIST_GET_REQ), the league table its pair of guilds
+	/// (GS_PVP_GUILDBATTLE_LEAGUETABLE_GET_REQ) and the records the guild's past league
+	/// (GS_PVP_GUILDBATTLE_RESULT_LIST_GET_REQ).
 	/// </summary>
 	[Fact]
-	public void TheGuildWarShowsTheEndedLeagueItsResultAndItsBestMatch()
+	public void TheGuildWarShowsTheEndedLeagueItsResultBestMatchTableAndRecords()
 	{
 		PvpJobTests.EnterLobby();
+		PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK guild = new PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK();
+		guild.GuildInfo.i64GuildID = 501;
+		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( guild );
 		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_PVPGuildWar" );
 		PVP_GuildBattleDlg war = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>( "pvp_guildwar" );
 		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
@@ -121,6 +126,11 @@ public class PvpMenuJobTests : IDisposable
 
 		war.GetControl<UIToggle>( "Checkbox_BestMatches" ).SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_GuildNameA", "Riders" ), 300 ) );
+
+		war.GetControl<UIToggle>( "Checkbox_BattleProgram" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_GuildName_Right", "Wardens" ), 300 ) );
+		war.GetControl<UIToggle>( "Checkbox_BattleRecords" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_GuildName", "Hillmen" ), 300 ) );
 	}
 
 	/// <summary>
