@@ -679,6 +679,7 @@ class SubBattleRoomViewer
     public void Update(float elapsed)
 	{
         CheckFrameSync();
+        OnUpdateUICheck();
 
         NrTSingleton<BulletViewManager>.Instance.Update();
 

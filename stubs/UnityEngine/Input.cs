@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's UnityEngine.Input: the input devices. Nothing is pressed and there
 // are no touches but those a test puts on the screen (Tap), which it reports as the device does: a
-// tap is a touch that began in one frame and ended in the next.
+// tap is a touch that began in one frame and ended in the next; the mouse position is the last touch's,
+// as the device reports it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -22,9 +23,11 @@ namespace UnityEngine
 			get { return (Touch[])s_Touches.Clone(); }
 		}
 
+		private static Vector3 s_LastTouch = Vector3.zero;
+
 		public static Vector3 mousePosition
 		{
-			get { return Vector3.zero; }
+			get { return s_LastTouch; }
 		}
 
 		public static Touch GetTouch(int index)
@@ -57,6 +60,7 @@ namespace UnityEngine
 			touch.position = position;
 			touch.phase = TouchPhase.Began;
 			s_Taps.Add(touch);
+			s_LastTouch = new Vector3(position.x, position.y, 0f);
 		}
 
 		/// <summary>

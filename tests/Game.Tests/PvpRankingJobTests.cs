@@ -20,10 +20,13 @@ public class PvpRankingJobTests : IDisposable
 	/// <summary>
 	/// The ranking choice opens the ranking start, whose match button (GS_PVP_RANKINGBATTLE_REQ) is
 	/// answered by the match with the CPU, the battle start and, after the move's completion, the
-	/// battle's players; the battle runs on the stand-in's key frames, the palace's general button
-	/// makes a general through them (not solo, the client applies only the echoed
-	/// GS_PVP_UNIT_CREATE_NFY); the finish button ends the battle at
-	/// the stand-in's end frame, its result shows and returns to the lobby.
+	/// battle's players; the battle runs on the stand-in's key frames, all through which (not solo,
+	/// the client applies only the echoed notices) the build list's tower, pressed and dropped by
+	/// the finger beside the palace, stands there (GS_PVP_BUILD_NFY), the palace's general button
+	/// makes a general (GS_PVP_UNIT_CREATE_NFY), and its portrait, pressed, then a tap on the CPU's
+	/// palace, sends it there (GS_PVP_GENERAL_TARGETING_NFY). The general falls to the CPU's side,
+	/// whose attacks break the player's palace (about two minutes at the key frames' real pace):
+	/// the CPU's team wins, the result shows the defeat and returns to the lobby.
 	/// </summary>
 	[Fact]
 	public void TheRankingBattleIsMatchedPlayedOnTheStandInsKeyFramesToItsResultAndTheLobby()
@@ -40,16 +43,36 @@ public class PvpRankingJobTests : IDisposable
 		Simulator.BattlePlayer me = battle.GetPlayer( NrTSingleton<CUser>.Instance.UID );
 
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
+		int buildings = me.GetBuildingList().Count;
+		dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.DEFAULT].transform.Find( "BuildingPanel_tower" ).gameObject.SendMessage( "OnClick" );
+		Vector3 site = me.playerPalace.Pos + new Vector3( 5f, 0f, 2f );
+		AttackJobTests.Tap( site + new Vector3( 1f, 0f, 6f ) );
+		NrTSingleton<TSelectBuildingManager>.Instance.Drag( site );
+		Assert.True( PvpJobTests.Run( () => me.GetBuildingList().Count == buildings + 1, 300 ) );
+		Assert.Equal( 998, me.GetBuildingList()[buildings].Kind );
+		Assert.Equal( new Vector3( 12f, 0f, 9f ), me.GetBuildingList()[buildings].Pos );
+
 		PvpBattleJobTests.TapBuilding( me.playerPalace );
 		GameObject general = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit03" ).gameObject;
 		general.SendMessage( "OnPress", true );
 		general.SendMessage( "OnPress", false );
 		Assert.True( PvpJobTests.Run( () => me.GetGeneralList().Count == 1, 6000 ) );
 
-		PvpJobTests.Press( dlg, "Button_finishbattle" );
-		TerritoryMenuJobTests.Yes();
+		Simulator.BattleUnit leader = me.GetGeneralList()[0];
+		Vector3 target = battle.GetPlayer( -2 ).playerPalace.CenterPos;
+		float far = Vector3.Distance( leader.Pos, target );
+		dlg._topRightCtrl.Gird_GeneralControl.transform.Find( "General01" ).gameObject.SendMessage( "OnClick" );
+		AttackJobTests.Tap( target );
+		Assert.True( PvpJobTests.Run( () => Vector3.Distance( leader.Pos, target ) < far - 2f, 900 ) );
+		Assert.Equal( target.x, leader.targetingPosition.x, 2 );
+		Assert.Equal( target.z, leader.targetingPosition.z, 2 );
+
 		PVP_BattleResultDlg result = null;
-		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 600 ) );
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 60000 ) );
+		Assert.Equal( 0, me.playerPalace.HP );
+		Assert.Equal( 2, NrTSingleton<CPvproom>.Instance.WinnerTeamID );
+		Assert.True( NkUtil.GetChild( result.UIObject.transform, "Sprite_Defeat" ).gameObject.activeSelf );
+		Assert.False( NkUtil.GetChild( result.UIObject.transform, "Sprite_Victory" ).gameObject.activeSelf );
 		PvpJobTests.Press( result, "Button_OK" );
 		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" ), "Btn_Ok" );
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );

@@ -78,6 +78,8 @@ namespace Simulator
 			/// </summary>
 			BT_PVP = RTS,
 			PVP_TEAM = RTS,
+			/// <summary> The PvP battle as the battle's buildings (TBuildingObj) name it. </summary>
+			ADVENTURE = RTS,
 			/// <summary>
 			/// Modes the screens test for that no room of this build is made as.
 			/// </summary>
@@ -89,7 +91,6 @@ namespace Simulator
 			TYPE_DUMMY_ATTACK,
 			SOLO,
 			Solo = SOLO,
-			ADVENTURE,
 			PVE_R,
 			BOSSRAID,
 			PVP_SOLO,
@@ -179,6 +180,8 @@ namespace Simulator
 		BreakPoint breakPoint = new BreakPoint();
 		List<int> hashList = new List<int>();
 		List<Action> pendingCreates = new List<Action>();
+		// The map's objects are made (CreateDefenseBuildingObject): a building comes in at once.
+		bool mapObjectsCreated;
 
 		short lastUnitID;
 		int dbgFogSightTeamID = -1;
@@ -397,6 +400,7 @@ namespace Simulator
 		{
 			List<Action> creates = new List<Action>(pendingCreates);
 			pendingCreates.Clear();
+			mapObjectsCreated = true;
 			for (int i = 0; i < creates.Count; i++)
 				creates[i]();
 
@@ -787,12 +791,15 @@ namespace Simulator
 		}
 
 		/// <summary>
-		/// A building of a player (defence buildings, PvP start buildings), with its state and
-		/// completion frame from the message.
+		/// A building of a player (defence buildings, PvP start buildings, one built in the battle),
+		/// with its state and completion frame from the message.
 		/// </summary>
 		public void AddBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo, bool isPvPStartBuilding)
 		{
-			pendingCreates.Add(() => CreateBuilding(uid, viewer, binfo));
+			if (mapObjectsCreated)
+				CreateBuilding(uid, viewer, binfo);
+			else
+				pendingCreates.Add(() => CreateBuilding(uid, viewer, binfo));
 		}
 
 		BattleUnit CreateBuilding(long uid, ISimUnitViewer viewer, SimAddBuilding binfo)
