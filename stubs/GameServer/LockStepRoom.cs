@@ -5,8 +5,8 @@
 // GS_PVP_STANDBY_REQ; once every session that joined is ready, the room sends each of them
 // GS_CLIENT_PVP_FRAME_SYNC_NFY every battle_frame_ms of GS_INIT_SETTING_NFY, its key frame going up
 // by its persyncframe from 0 (the client's simulator starts at key frame 0 and runs one key frame's
-// window past the last one it was sent). An answer that carries a server frame (i32SrvFrame or
-// SrvFrame) is the lock-step's: to a session of a running room it is stamped with the frame every
+// window past the last one it was sent). An answer that carries a server frame (i32SrvFrame,
+// SrvFrame or serverframe) is the lock-step's: to a session of a running room it is stamped with the frame every
 // client applies it at (one window past the next key frame), and a battle command's notice that a
 // frame sync carries (`carried`) is queued for the next frame sync, to every session of the room,
 // another (GS_BATTLE_ENDSIM_NFY) sent at once; outside a running room (a solo battle applies its own
@@ -30,7 +30,7 @@ class LockStepRoom
 		ePACKET_ID.GS_PVP_UNIT_CREATE_NFY, ePACKET_ID.GS_PVP_UNIT_UPGRADE_NFY, ePACKET_ID.GS_PVP_GENERAL_TARGETING_NFY,
 		ePACKET_ID.GS_PVP_GENERAL_TARGETING2_NFY, ePACKET_ID.GS_PVP_CAMP_ATTACK_ORDER_NFY, ePACKET_ID.GS_ATTACK_ANGLE_NFY,
 		ePACKET_ID.GS_PVP_ATTACK_TARGET_SELECT_ACK, ePACKET_ID.GS_PVP_CAMPUNITPLAN_NFY, ePACKET_ID.GS_UNIT_CALL_NFY,
-		ePACKET_ID.GS_USE_MAGIC_NFY,
+		ePACKET_ID.GS_USE_MAGIC_NFY, ePACKET_ID.GS_PVP_HASHKEY_FAILED_NFY,
 	};
 
 	private static Dictionary<int, LockStepRoom> rooms = new Dictionary<int, LockStepRoom>();
@@ -58,7 +58,7 @@ class LockStepRoom
 				Join(session, (GS_PVP_USERS_BATTLEINFO_NFY)packet);
 				return false;
 			}
-			FieldInfo frameField = packet.GetType().GetField("i32SrvFrame") ?? packet.GetType().GetField("SrvFrame");
+			FieldInfo frameField = packet.GetType().GetField("i32SrvFrame") ?? packet.GetType().GetField("SrvFrame") ?? packet.GetType().GetField("serverframe");
 			if (frameField == null)
 			{
 				return false;

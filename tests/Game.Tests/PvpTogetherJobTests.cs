@@ -1,0 +1,139 @@
+using System;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+using ValtaNix;
+using Xunit;
+
+/// <summary>
+/// Two players in one PvP battle: the tester's client here, the guest's a SecondClient, each from
+/// its own start against the same game stand-in, which shares the room and compares their hashes.
+/// </summary>
+[Collection( "Stages" )]
+public class PvpTogetherJobTests : IDisposable
+{
+	public void Dispose()
+	{
+		new PvpBattleJobTests().Dispose();
+	}
+
+	/// <summary> The frames of room 1 whose hashes the game stand-in compared, found equal or not. </summary>
+	static int HashFrames( bool equal )
+	{
+		return (int)Assembly.Load( "GameServer" ).GetType( "Program" ).GetMethod( "HashFrames" ).Invoke( null, new object[] { 1, equal } );
+	}
+
+	/// <summary> A player's running battle, until frames compared, ended by its finish button to its result. </summary>
+	static void PlayToTheResult()
+	{
+		Assert.Equal( "pvp_battle", GlobalFunc.battle_mode );
+		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( 10001 ) );
+		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( 10002 ) );
+		Assert.True( PvpJobTests.Run( () => HashFrames( true ) >= 10, 3000 ) );
+		Assert.Equal( 0, HashFrames( false ) );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		TerritoryMenuJobTests.Yes();
+		PVP_BattleResultDlg result = null;
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 600 ) );
+	}
+
+	/// <summary> The guest (in the SecondClient): the lobby's free battle lists the tester's room; entered, its start button readies the guest for the battle. </summary>
+	static void GuestEntersTheRoom()
+	{
+		PvpJobTests.EnterLobby( "guest", "guest" );
+		PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectFree" );
+		PVP_FreeRoomListDlg list = null;
+		Transform row = null;
+		Assert.True( PvpJobTests.Run( () => ( list = UIFormManager.Instance.FindUIForm<PVP_FreeRoomListDlg>( "PVP_FreeRoomList2" ) ) != null && list.Visible, 300 ) );
+		// Until the tester's room is made, the list's refresh.
+		for ( int i = 0; i < 100 && !PvpJobTests.Run( () => ( row = NkUtil.GetChild( list.UIObject.transform, "PvpRoomList_1" ) ) != null && row.gameObject.activeSelf, 60 ); i++ )
+		{
+			list.GetControl<UIButtonEx>( "Btn_ResultRefresh" ).SendMessage( "OnClick" );
+		}
+		row.gameObject.SendMessage( "OnClick" );
+		list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" ), "Btn_Start" );
+		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
+	}
+
+	/// <summary> The guest's part of the battle with equal hashes. </summary>
+	public static void Guest()
+	{
+		try
+		{
+			GuestEntersTheRoom();
+			PlayToTheResult();
+		}
+		finally
+		{
+			new PvpBattleJobTests().Dispose();
+		}
+	}
+
+	/// <summary> The guest whose simulator goes out of step (its palace's hit points its own): told so, its box's OK returns it to the lobby. </summary>
+	public static void GuestOutOfStep()
+	{
+		try
+		{
+			GuestEntersTheRoom();
+			Assert.True( PvpJobTests.Run( () => HashFrames( true ) >= 3, 3000 ) );
+			SimBattleStage.battleRoom.GetPlayer( 10002 ).playerPalace.HP -= 1;
+			MessageBoxDlg box = null;
+			Assert.True( PvpJobTests.Run( () => ( box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" ) ) != null && box.Visible, 600 ) );
+			Assert.Equal( NTextManager.Instance.GetText( "System", "385" ), box.GetControl<UILabel>( "Label_Contents" ).text );
+			PvpJobTests.Press( box, "Button_Yes" );
+			Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+		}
+		finally
+		{
+			new PvpBattleJobTests().Dispose();
+		}
+	}
+
+	/// <summary> The tester makes a free room, closes its other team's slots, and, the guest in and ready, starts the battle. </summary>
+	static Thread StartWithTheGuest( string guestPart )
+	{
+		Thread guest = SecondClient.Run( typeof( PvpTogetherJobTests ), guestPart );
+		PvpJobTests.EnterLobby();
+		PVP_FreeRoomDlg roomDlg = PvpJobTests.MakeRoom();
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		foreach ( int slot in new int[] { 1, 3 } )
+		{
+			PvpBattleJobTests.PressSlot( roomDlg, slot, "Sprite_Out" );
+			Assert.True( PvpJobTests.Run( () => !room.GetUserInfo( slot ).IsSlotInPlayer, 300 ) );
+		}
+		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 2 ).UID == 10002 && room.GetUserInfo( 2 ).IsReady == 1, 20000 ) );
+		PvpJobTests.Press( roomDlg, "Btn_Start" );
+		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
+		return guest;
+	}
+
+	/// <summary>
+	/// The tester makes a free room; the guest enters it from the list and readies (both see the
+	/// room's GS_PVP_ENTERROOM_NFY and GS_PVP_TYPE_CHANGE_NFY); the chief's start starts the battle
+	/// for both (GS_PVP_USERS_BATTLEINFO_NFY), played in lock-step: each reports its hash in its
+	/// frame syncs (CLIENT_GS_FRAME_SYNC_NFY), which the stand-in finds equal, and each ends it to its result.
+	/// </summary>
+	[Fact]
+	public void TwoPlayersMeetInAFreeRoomAndPlayItsBattleInLockStepWithEqualHashes()
+	{
+		Thread guest = StartWithTheGuest( "Guest" );
+		PlayToTheResult();
+		Assert.True( guest.Join( TimeSpan.FromMinutes( 2 ) ) );
+		Assert.Null( SecondClient.Failure );
+	}
+
+	/// <summary>
+	/// A hash that differs from the chief's (the guest's simulator out of step) is named to the room
+	/// (GS_PVP_HASHKEY_FAILED_NFY, a frame sync's event): the guest is told it left the battle.
+	/// </summary>
+	[Fact]
+	public void AGuestOutOfStepIsToldByTheHashCheckAndReturnsToTheLobby()
+	{
+		Thread guest = StartWithTheGuest( "GuestOutOfStep" );
+		Assert.True( PvpJobTests.Run( () => HashFrames( false ) > 0, 3000 ) );
+		Assert.True( guest.Join( TimeSpan.FromMinutes( 2 ) ) );
+		Assert.Null( SecondClient.Failure );
+	}
+}
