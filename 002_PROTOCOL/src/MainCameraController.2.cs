@@ -25,9 +25,8 @@ public partial class MainCameraController
 	}
 
 	/// <summary>
-	/// In a real-time battle the viewer follows the press of the build menu's building each frame
-	/// (OnUpdateUICheck: the building picked up, then placed where the finger lifts); the picked
-	/// building follows the finger on the ground.
+	/// In a real-time battle the building picked from the build menu follows the finger on the
+	/// ground (the viewer places it where the finger lifts).
 	/// </summary>
 	partial void UpdateBuildingDrag()
 	{
@@ -40,7 +39,6 @@ public partial class MainCameraController
 		{
 			NrTSingleton<TSelectBuildingManager>.Instance.Drag( kPos );
 		}
-		BattleRoomViewer.Instance.OnUpdateUICheck();
 	}
 
 	/// <summary>

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's UnityEngine.Input: the input devices. Nothing is pressed and there
 // are no touches but those a test puts on the screen (Tap, Hold/Lift), which it reports as the device
 // does: a tap is a touch that began in one frame and ended in the next; a held finger moves until
-// lifted; the mouse position is the last touch's, as the device's simulated mouse.
+// lifted; the mouse position is the last touch's, as the device reports it.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,7 +10,6 @@ namespace UnityEngine
 	{
 		private static readonly List<Touch> s_Taps = new List<Touch>();
 		private static Touch[] s_Touches = new Touch[0];
-		private static Vector3 s_LastPosition = Vector3.zero;
 		private static Touch? s_Finger = null;
 		private static bool s_Lifted = false;
 
@@ -26,9 +25,11 @@ namespace UnityEngine
 			get { return (Touch[])s_Touches.Clone(); }
 		}
 
+		private static Vector3 s_LastTouch = Vector3.zero;
+
 		public static Vector3 mousePosition
 		{
-			get { return s_LastPosition; }
+			get { return s_LastTouch; }
 		}
 
 		public static Touch GetTouch(int index)
@@ -61,6 +62,7 @@ namespace UnityEngine
 			touch.position = position;
 			touch.phase = TouchPhase.Began;
 			s_Taps.Add(touch);
+			s_LastTouch = new Vector3(position.x, position.y, 0f);
 		}
 
 		/// <summary>
@@ -74,6 +76,7 @@ namespace UnityEngine
 			touch.position = position;
 			touch.phase = s_Finger.HasValue ? TouchPhase.Moved : TouchPhase.Began;
 			s_Finger = touch;
+			s_LastTouch = new Vector3(position.x, position.y, 0f);
 		}
 
 		/// <summary> The held finger lifted: its touch ends in the next frame where it was. </summary>
@@ -110,10 +113,6 @@ namespace UnityEngine
 				s_Lifted = false;
 			}
 			s_Touches = now.ToArray();
-			if (now.Count > 0)
-			{
-				s_LastPosition = new Vector3(now[0].position.x, now[0].position.y, 0f);
-			}
 		}
 	}
 }
