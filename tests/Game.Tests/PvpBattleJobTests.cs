@@ -121,6 +121,8 @@ public class PvpBattleJobTests : IDisposable
 	/// <summary>
 	/// A finger put on the map at the first world point, a control pressed under it (as UICamera
 	/// sends its click), the finger moved over the other points and lifted, as the device reports it.
+	/// Each touch is held until the battle has run a frame on it, as the viewer reads the finger
+	/// there, and the battle waits for its key frames.
 	/// </summary>
 	internal static void Drag( GameObject control, params Vector3[] world )
 	{
@@ -128,14 +130,20 @@ public class PvpBattleJobTests : IDisposable
 		{
 			Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint( point );
 			Input.Hold( new Vector2( screen.x, screen.y ) );
-			EngineLoop.Step();
+			ABattleFrame();
 			if ( point == world[0] )
 				control.SendMessage( "OnClick" );
-			EngineLoop.Step();
+			ABattleFrame();
 		}
 		Input.Lift();
-		EngineLoop.Step();
-		EngineLoop.Step();
+		ABattleFrame();
+		ABattleFrame();
+	}
+
+	static void ABattleFrame()
+	{
+		int frame = SimBattleStage.simulator.curSimFrame;
+		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator.curSimFrame > frame, 300 ) );
 	}
 
 	/// <summary> Frames until the battle's result shows. </summary>
