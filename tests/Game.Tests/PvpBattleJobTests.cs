@@ -121,8 +121,8 @@ public class PvpBattleJobTests : IDisposable
 	/// <summary>
 	/// A finger put on the map at the first world point, a control pressed under it (as UICamera
 	/// sends its click), the finger moved over the other points and lifted, as the device reports it.
-	/// Each touch is held until the battle has run a frame on it, as the viewer reads the finger
-	/// there, and the battle waits for its key frames.
+	/// Each touch is held until the battle has run a frame on it: the viewer reads the finger only
+	/// in the battle's own frames, which the stage's pending work can hold back.
 	/// </summary>
 	internal static void Drag( GameObject control, params Vector3[] world )
 	{
