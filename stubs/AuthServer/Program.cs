@@ -1,7 +1,8 @@
 // Stand-in for the auth server (outside the project). Listens on the AuthServer row of the
 // server info file and answers the board list, manual and auto login, and the server info with
 // one world and one server row: the GameServer row of the same file. Accounts and worlds come
-// from authdata.txt. For an account's userSN it also answers the web pages' one-time keys, the
+// from authdata.txt (an account's row: id, password, userSN, last world and, for a game master,
+// its master level). For an account's userSN it also answers the web pages' one-time keys, the
 // region school (kept for the account), the push token (kept) and the change of an account's id
 // and password (kept while it runs, so the next login takes the new ones; result 0, or
 // 1 for an unknown account, 2 for an id that another account has). Frames and packets are the project's own (HEADER, RawSerializer, from Game).
@@ -276,6 +277,7 @@ static class Program
 		ack.authkey = Guid.NewGuid().ToString();
 		ack.lastConnectWorldID = int.Parse(account[3]);
 		ack.lastConnectCharName = account[0];
+		ack.masterlevel = (account.Length > 4) ? int.Parse(account[4]) : 0;
 		lock (issuedKeys)
 		{
 			issuedKeys[ack.authkey] = account;

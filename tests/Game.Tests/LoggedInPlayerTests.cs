@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using PROTOCOL.GAME.ID;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using ValtaNix.AuthServer.PROTOCOL;
@@ -50,18 +49,17 @@ public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 	}
 
 	/// <summary>
-	/// The game server's news notice shows the main screen's news button; pressed, it asks the auth
-	/// server for the page's key, and the news page opens in the web view with it.
+	/// The game server's news notice at login shows the main screen's news button; pressed, it asks
+	/// the auth server for the page's key, and the news page opens in the web view with it.
 	/// </summary>
 	[Fact]
 	public void TheNewsButtonOpensTheNewsPageWithTheKeyTheAuthServerGives()
 	{
-		TerritoryTrainTests.Receive( ePACKET_ID.GS_SEND_NEWS_NFY );
 		GameObject news = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" ).UIObject.transform, "Button_News" ).gameObject;
 		Assert.True( news.activeSelf );
 
 		string page = RunUntilLogged( "mobilenotice/default.aspx?OTP=", () => news.SendMessage( "OnClick" ) );
-		Assert.Matches( "OpenURL .*mobilenotice/default.aspx\\?OTP=[0-9a-f-]{36} ", page );
+		Assert.Matches( "OpenURL http://127.0.0.1:[0-9]+/mobilenotice/default.aspx\\?OTP=[0-9a-f-]{36} ", page );
 	}
 
 	/// <summary>
@@ -79,7 +77,7 @@ public class LoggedInPlayerTests : IClassFixture<LoggedInPlayerTests.Session>
 		Assert.True( community.Visible );
 
 		string page = RunUntilLogged( "SchoolBoard/List.aspx?sid=7&otp=", () => community.GetControl<UIButtonEx>( "btn_Board" ).SendMessage( "OnClick" ) );
-		Assert.Matches( "otp=[0-9a-f-]{36} ", page );
+		Assert.Matches( "OpenURL http://127.0.0.1:[0-9]+/SchoolBoard/List.aspx\\?sid=7&otp=[0-9a-f-]{36} ", page );
 	}
 
 	/// <summary>

@@ -24,7 +24,7 @@ public class PlatformJobTests : IDisposable
 		MonoPatch.patch_completed = false;
 	}
 
-	internal static string Start( int frames, List<string> dataErrors )
+	internal static string Start( int frames, List<string> dataErrors, string id = "tester", string password = "1111" )
 	{
 		EngineLoop.Reset();
 		// As in a new process: an earlier login's tables, territory and installation help gone.
@@ -35,7 +35,7 @@ public class PlatformJobTests : IDisposable
 		DEFINE.PatchDefine.localRoot = data;
 		File.WriteAllText( Path.Combine( data, NPatch.Launcher.PATCH_LIST_NAME ), "ndt/audio_bgm_set.txt\t0\t0\n" );
 		Application.RegisterLogCallback( ( text, stack, type ) => { if ( type != LogType.Log && text.Contains( Path.Combine( data, "ndt" ) ) ) dataErrors.Add( text ); } );
-		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", "tester", "--password", "1111" } ) );
+		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password } ) );
 		Application.RegisterLogCallback( null );
 		return data;
 	}

@@ -30,12 +30,13 @@ public class SessionJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// In the territory, as the login leaves it; of master level 100 (the GM button's), if asked.
+	/// In the territory, as the login leaves it, logged in as the stand-in's account: tester, or gm
+	/// (master level 100, the GM button's) or demo (99, the restart's) with its master level.
 	/// </summary>
-	static void EnterTerritory( int masterLevel )
+	static void EnterTerritory( string account = "tester", int masterLevel = 0 )
 	{
-		PlatformJobTests.Start( 150, new List<string>() );
-		NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
+		PlatformJobTests.Start( 150, new List<string>(), account, account == "tester" ? "1111" : account );
+		Assert.Equal( masterLevel, NrTSingleton<CUser>.Instance.MasterLevel );
 		StageSystem.ReserveMoveStage( new TerritoryStage() );
 		PlatformJobTests.Run( 30 );
 	}
@@ -49,7 +50,7 @@ public class SessionJobTests : IDisposable
 	[Fact]
 	public void ALinkDroppedInTheTerritoryIsLoggedInAgainAfterTheAskingBoxAndTheTerritoryGoesOn()
 	{
-		EnterTerritory( 0 );
+		EnterTerritory();
 		PROTOCOL.BaseNet_Game net = PROTOCOL.BaseNet_Game.GetInstance();
 		// The server away: the link's address answers no more.
 		System.Net.Sockets.TcpListener away = new System.Net.Sockets.TcpListener( System.Net.IPAddress.Loopback, 0 );
@@ -80,13 +81,13 @@ public class SessionJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The main screen's restart (a tester's, master level 99) -> its box's Yes -> GS_USER_RESTART_REQ
+	/// The main screen's restart (the demo account's, master level 99) -> its box's Yes -> GS_USER_RESTART_REQ
 	/// -> GS_USER_RESTART_ACK: back to the login, asking for the id again.
 	/// </summary>
 	[Fact]
 	public void RestartFromTheMainScreenReturnsToTheLogin()
 	{
-		EnterTerritory( 99 );
+		EnterTerritory( "demo", 99 );
 
 		MainDlg main = UIFormManager.Instance.FindUIForm<MainDlg>( "yMainUI_New6" );
 		NkUtil.GetChild( main.UIObject.transform, "Button_Restart" ).gameObject.SendMessage( "OnClick" );
@@ -98,14 +99,14 @@ public class SessionJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The GM button -> the GM list -> a quest's pass (Event6) and reset (Event12) ->
+	/// The GM account's GM button -> the GM list -> a quest's pass (Event6) and reset (Event12) ->
 	/// GS_GM_QUEST_PASS_REQ / GS_GM_QUEST_RESET_REQ -> the stand-in's GS_QUEST_INFO_NFY: the quest
 	/// (the tutorial's second) done, then not.
 	/// </summary>
 	[Fact]
 	public void TheGMListPassesAQuestAndResetsIt()
 	{
-		EnterTerritory( 100 );
+		EnterTerritory( "gm", 100 );
 		QuestManager quests = NrTSingleton<QuestManager>.Instance;
 
 		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
@@ -129,7 +130,7 @@ public class SessionJobTests : IDisposable
 	[Fact]
 	public void TheGMListsPvpTestBattleEntersItsFourCpus()
 	{
-		EnterTerritory( 100 );
+		EnterTerritory( "gm", 100 );
 
 		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
 		UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ).GetControl<UIButtonEx>( "Button_Event15" ).SendMessage( "OnClick" );
@@ -145,7 +146,7 @@ public class SessionJobTests : IDisposable
 	[Fact]
 	public void TheGMListsSiegePerformanceReplayPlaysToItsEnd()
 	{
-		EnterTerritory( 100 );
+		EnterTerritory( "gm", 100 );
 		Simulator.SimBattleRoom before = SimBattleStage.battleRoom;
 
 		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
@@ -166,7 +167,7 @@ public class SessionJobTests : IDisposable
 	[Fact]
 	public void AQualityChosenInTheGameSettingsEntersItsStageReturnsAndIsKept()
 	{
-		EnterTerritory( 0 );
+		EnterTerritory();
 		QualityManager.eQualityType before = QualityManager.Instance.GetQualityType();
 
 		OpenGameSettings().GetControl<UIButtonEx>( "Button_Quality2" ).SendMessage( "OnClick" );
@@ -196,7 +197,7 @@ public class SessionJobTests : IDisposable
 	[Fact]
 	public void AShopPurchaseReachesTheBillingServerIsRefusedUnpaidAndBringsItsCashPaid()
 	{
-		EnterTerritory( 0 );
+		EnterTerritory();
 		int cash = NrTSingleton<CUser>.Instance.Cash;
 		void Buy()
 		{
@@ -232,7 +233,7 @@ public class SessionJobTests : IDisposable
 	[Fact]
 	public void TheMenusGameSettingsShowTheIntroductionAndLogoutReturnsToTheLogin()
 	{
-		EnterTerritory( 0 );
+		EnterTerritory();
 		NrTSingleton<CUser>.Instance.Introduction = "hello";
 
 		GameSetting_NewDlg settings = OpenGameSettings();

@@ -1,0 +1,6 @@
+namespace PROTOCOL.GAME
+{
+	public class GS_SEND_NEWS_NFY
+	{
+	}
+}
