@@ -292,15 +292,14 @@ public class GMListDlg : UIForm
 		Close();
 	}
 	/// <summary>
-	/// Replays the battle whose number is typed: the replay its result saved (SimDbgLog/replay_<plunder
-	/// id>.json; the battle's exit saves replay_<room type>_<time>.json there).
+	/// The split numbers (a record's replay code, date_id) name the replay, as the record's replay does.
 	/// </summary>
 	void OnClick_Button_Event7()
 	{
 		UIInput input = GetInputContol("Button_Event7", "Input_Num");
-		string path = string.Format("{0}/SimDbgLog/replay_{1}.json", Application.persistentDataPath, input.value);
+		string[] numbers = input.value.Split('_');
 
-		SimReplayStage sim = new SimReplayStage(path, true);
+		SimReplayStage sim = new SimReplayStage(GlobalFunc.GetReplayURL(true, numbers[0], Convert.ToInt64(numbers[1])));
 		StageSystem.ReserveMoveStage(sim);
 		
 		Close();

@@ -23,8 +23,8 @@
 // number array matches by its numbers up to the first 0 ("[NAME unitkind=]": none).
 // The PvP record: each session keeps the PvP battles its player played (its
 // GS_PVP_PLUNDER_RESULT_SET_REQs); the answer to the PvP record page (GS_PVP_PLUNDER_RESULT2_GET_ACK)
-// lists them, newest first, before gamedata's records: a battle's PlunderID is its room id, under
-// which the client keeps its replay; its date is the day it was played.
+// lists them, newest first, before gamedata's records: a battle's PlunderID is its room id; its
+// date is the day it was played (gamedata's record's replay is the HTTP stand-in's shipped one).
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.

@@ -6,9 +6,10 @@
 // folder, its MD5 the version. Any other missing file answers 404.
 // It stands in for the replay server too: at BS_ProjectTT's RePlayDownURL, a battle's replay
 // (SIEGE/<date>/replay_<id>.zip, a PvP battle's RTS/<date>/replay_<id>.zip) is the zipped
-// replay_<id>.json of the replay folder (default none): the client keeps a battle's replay under
+// replay_<id>.json of the replay folder (default the shipped one below): the client keeps a battle's replay under
 // that name in its data folder's SimDbgLog, the file its upload sends, so that folder given here
-// stands in for the upload.
+// stands in for the upload; else the server's own recorded replay of that name, shipped in replay/
+// beside this program (the game stand-in's PvP record's).
 // usage: HttpServer [folder] [NBuildSettings.txt] [data folder] [replay folder]
 using System;
 using System.Collections.Generic;
@@ -24,7 +25,7 @@ static class Program
 	{
 		string folder = Path.GetFullPath(args.Length > 0 ? args[0] : "stubs/HttpServer/patch");
 		string data = Path.GetFullPath(args.Length > 2 ? args[2] : "Resources");
-		string replays = args.Length > 3 ? Path.GetFullPath(args[3]) : null;
+		string replays = args.Length > 3 ? Path.GetFullPath(args[3]) : Path.Combine(AppContext.BaseDirectory, "replay");
 		Dictionary<string, string> patch = new Dictionary<string, string>();
 		string section = string.Empty;
 		foreach (string raw in File.ReadAllLines(args.Length > 1 ? args[1] : "Resources/NBuildSettings.txt"))
@@ -46,18 +47,16 @@ static class Program
 		HttpListener listener = new HttpListener();
 		string prefix = patch["type"] + "://" + patch["rootPath"].TrimEnd('/') + "/";
 		listener.Prefixes.Add(prefix);
-		if (replays != null)
-		{
-			listener.Prefixes.Add(patch["replay"]);
-		}
+		listener.Prefixes.Add(patch["replay"]);
 		listener.Start();
 		Console.WriteLine("HttpServer serving {0} at {1}", folder, prefix);
 		while (true)
 		{
 			HttpListenerContext context = listener.GetContext();
-			if (replays != null && context.Request.Url.AbsoluteUri.StartsWith(patch["replay"]))
+			if (context.Request.Url.AbsoluteUri.StartsWith(patch["replay"]))
 			{
-				Replay(context, Path.Combine(replays, Path.ChangeExtension(Path.GetFileName(context.Request.Url.AbsolutePath), ".json")));
+				string file = Path.ChangeExtension(Path.GetFileName(context.Request.Url.AbsolutePath), ".json");
+				Replay(context, File.Exists(Path.Combine(replays, file)) ? Path.Combine(replays, file) : Path.Combine(AppContext.BaseDirectory, "replay", file));
 				continue;
 			}
 			string name = context.Request.Url.AbsolutePath.Substring(new Uri(prefix).AbsolutePath.Length);

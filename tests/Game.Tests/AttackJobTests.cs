@@ -272,8 +272,9 @@ public class AttackJobTests : IDisposable
 
 	/// <summary>
 	/// A GM's (master level 100) won plunder: its result saves the battle's replay under the plunder's
-	/// id (the stand-in's, 1); back in the territory, the GM list's replay (Event7) of that id plays it
-	/// in SimReplayStage to its end, with the battle's outcome.
+	/// id (the stand-in's, 1), which the replay server stand-in serves; back in the territory, the GM
+	/// list's replay (Event7) of the record's code (date_id) fetches it from RePlayDownURL
+	/// (SIEGE/DATE/replay_ID.zip) and plays it in SimReplayStage to its end, with the battle's outcome.
 	/// </summary>
 	[Fact]
 	public void TheGMListReplaysTheBattleItsResultSavedToItsEnd()
@@ -282,6 +283,7 @@ public class AttackJobTests : IDisposable
 		// The battle log's folder, which a process makes at its first battle in its one data folder.
 		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "SimDbgLog"));
 		NrTSingleton<CUser>.Instance.MasterLevel = 100;
+		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
 		choice.GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.Simulator battle = SimBattleStage.simulator;
@@ -293,7 +295,7 @@ public class AttackJobTests : IDisposable
 
 		UIFormManager.Instance.FindUIForm<GMButtonDlg>("GMButton").GetControl<UIButton>("Button_GM").SendMessage("OnClick");
 		GMListDlg list = UIFormManager.Instance.FindUIForm<GMListDlg>("GMList");
-		NkUtil.GetChild(NkUtil.GetChild(list.UIObject.transform, "Button_Event7"), "Input_Num").GetComponent<UIInput>().value = "1";
+		NkUtil.GetChild(NkUtil.GetChild(list.UIObject.transform, "Button_Event7"), "Input_Num").GetComponent<UIInput>().value = "20261213_1";
 		list.GetControl<UIButtonEx>("Button_Event7").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);

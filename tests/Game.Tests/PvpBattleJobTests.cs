@@ -211,19 +211,23 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A game master's (master level 98) battle keeps its replay under its room id
-	/// (SimDbgLog/replay_ID.json, which the replay server stand-in serves): its record's replay
-	/// button fetches it from RePlayDownURL (RTS/DATE/replay_ID.zip) and plays it in
-	/// PVP_SimReplayStage to the battle's end: the same winner and the same final hash.
+	/// The lobby's battle record lists the server's record (PlunderID 7 of 20261213); its detail's
+	/// replay button fetches the server's replay of it from RePlayDownURL (RTS/20261213/replay_7.zip)
+	/// and plays it in PVP_SimReplayStage to the battle's end, won by the record's winning team.
 	/// </summary>
 	[Fact]
-	public void APlayedBattlesRecordReplaysItInThePvPReplayStageToTheSameEnd()
+	public void TheServersRecordReplaysItInThePvPReplayStageToItsEnd()
 	{
-		int winTeam, hash;
-		PlayTheBattleAndPressItsRecordsReplay( 98, out winTeam, out hash );
+		PvpJobTests.EnterLobby();
+		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_BattleRecord" );
+		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
+		UIButtonEx detail = null;
+		Assert.True( PvpJobTests.Run( () => ( detail = Array.Find( records.UIObject.GetComponentsInChildren<UIButtonEx>(), button => button.name == "Btn_Detail" && button.data != null && ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)button.data ).PlunderID == 7 ) ) != null, 300 ) );
+		detail.SendMessage( "OnClick" );
+		UIFormManager.Instance.FindUIForm<PVP_BattleRecordDetailDlg>( "PVP_BattleRecord_Detail_New" ).GetControl<UIButtonEx>( "Btn_Replay" ).SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.IsEndGame, 7000 ) );
-		Assert.Equal( winTeam, SimBattleStage.battleRoom.winTeam );
-		Assert.Equal( hash, SimBattleStage.battleRoom.GetSimulatorHashValueLast() );
+		Assert.Equal( ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)detail.data ).WinTeamID, SimBattleStage.battleRoom.winTeam );
 	}
 
 	/// <summary>

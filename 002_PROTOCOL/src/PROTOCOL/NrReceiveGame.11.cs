@@ -338,12 +338,6 @@ namespace PROTOCOL
 			// Clearing the disconnect tick count ends disconnect tracking for the finished battle.
 			NrTSingleton<CAutoRelogin>.Instance.m_lPVP_DisConnectTickCount = 0;
             NrTSingleton<PVP_BattleRecordManager>.Instance.clear();
-            // A game master's battle keeps its replay, as a siege's result does, under the battle
-            // room's id, which its result told the server.
-            if (SimBattleStage.simulator.FrameHashLogger.active)
-            {
-                SimBattleStage.simulator.SaveReplay(string.Format("{0}/SimDbgLog/replay_{1}.json", UnityEngine.Application.persistentDataPath, SimBattleStage.battleRoom.RoomID), SimBattleStage.battleRoom.MapUnique);
-            }
 
             // After a use-map battle, the achievement list is requested again so it reflects the
             // battle just finished.
