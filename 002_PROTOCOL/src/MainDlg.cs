@@ -91,8 +91,8 @@ public class MainDlg : UIForm
     private UIButton _buttonMarket = null;
     private UIButton _buttonUnitCondition = null;
     private UIButton _buttonAchievement = null;
-    private UIButtonEx _buttonBoard = null;
-    private UIButtonEx _buttonMailBox = null;
+    private UIButton _buttonBoard = null;
+    private UIButton _buttonMailBox = null;
     private UIButton _buttonInventory = null;   // 창고
     private UIButton _buttonGeneralInfo = null;
     private UIButtonEx _buttonNews = null;
@@ -330,8 +330,8 @@ public class MainDlg : UIForm
         this.BindControl<UIButton>(this._scrollViewGrid.transform, ref this._buttonMarket, "Button_Market");
         this.BindControl<UIButton>(this._BottomRight, ref this._buttonUnitCondition, "Button_UnitCondition");
         this.BindControl<UIButton>(this._scrollViewGrid.transform, ref this._buttonAchievement, "Button_Achievement");
-        this.BindControl<UIButtonEx>(this._scrollViewGrid.transform, ref this._buttonBoard, "Button_Board");
-        this.BindControl<UIButtonEx>(this._scrollViewGrid.transform, ref this._buttonMailBox, "Button_Mail");
+        this.BindControl<UIButton>(this._scrollViewGrid.transform, ref this._buttonBoard, "Button_Board");
+        this.BindControl<UIButton>(this._scrollViewGrid.transform, ref this._buttonMailBox, "Button_Mail");
         this.BindControl<UIButtonEx>(this._TopLeft, ref this._buttonNews, "Button_News");
         this._NewsNotice = NkUtil.GetChildNoRecursive(this._buttonNews.transform, "Notice");
         // The News button's "Available" badge is always hidden here; only its Notice child is used
