@@ -19,6 +19,10 @@
 // total by its name (in a number array's row, each element that names a total). A total may be
 // any of the player's counts (an item's too). An answer section's row "+total<TAB>n" adds n to it, "-total<TAB>n" takes n
 // (n a number or the name of a request field); these change the totals before the answer is written.
+// A total's name may carry "{FIELD}", the request's field's value ("Item{ItemKind}": the count of the
+// item kind asked for); such a total the data does not start is 0. An n "TABLE:FIELD:COLUMN" is the
+// number in that column (from 0) of the client's table TABLE (a copy of Resources/ndt's beside this
+// program) in the row whose first column is the request's field FIELD (a general's price by its kind).
 // A number array field's row gives its elements separated by commas ("BIDX<TAB>1,2,3"); a request's
 // number array matches by its numbers up to the first 0 ("[NAME unitkind=]": none).
 // The PvP record: each session keeps the PvP battles its player played (its
@@ -234,11 +238,41 @@ static partial class Program
 				if (row[0][0] == '+' || row[0][0] == '-')
 				{
 					FieldInfo asked = (request == null) ? null : request.GetType().GetField(row[1]);
-					long amount = (asked != null) ? Convert.ToInt64(asked.GetValue(request)) : long.Parse(row[1]);
-					held[row[0].Substring(1)] += (row[0][0] == '+') ? amount : -amount;
+					long amount = (asked != null) ? Convert.ToInt64(asked.GetValue(request)) : row[1].Contains(":") ? Listed(row[1].Split(':'), request) : long.Parse(row[1]);
+					string total = Named(row[0].Substring(1), request);
+					long had;
+					held.TryGetValue(total, out had);
+					held[total] = had + ((row[0][0] == '+') ? amount : -amount);
 				}
 			}
 		}
+	}
+
+	/// <summary> The number a table lists for the request: { table, field, column }. </summary>
+	private static long Listed(string[] where, object request)
+	{
+		string key = Text(request.GetType().GetField(where[1]).GetValue(request));
+		foreach (string line in File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, where[0])))
+		{
+			string[] columns = line.Split('\t');
+			if (columns[0] == key)
+			{
+				return long.Parse(columns[int.Parse(where[2])]);
+			}
+		}
+		throw new InvalidDataException(where[0] + " lists no " + key);
+	}
+
+	/// <summary> A total's name with its "{FIELD}" the request's field's value. </summary>
+	private static string Named(string name, object request)
+	{
+		int open = name.IndexOf('{');
+		if (open < 0 || request == null)
+		{
+			return name;
+		}
+		int close = name.IndexOf('}', open);
+		return name.Substring(0, open) + Text(request.GetType().GetField(name.Substring(open + 1, close - open - 1)).GetValue(request)) + name.Substring(close + 1);
 	}
 
 	private static void Answer(Stream stream, List<Section> sections, object request, Dictionary<string, long> held)
@@ -329,7 +363,7 @@ static partial class Program
 			}
 			else
 			{
-				value = string.Join(",", Array.ConvertAll(value.Split(','), part => held.ContainsKey(part) ? held[part].ToString() : part));
+				value = string.Join(",", Array.ConvertAll(value.Split(','), part => held.ContainsKey(Named(part, request)) ? held[Named(part, request)].ToString() : (Named(part, request) != part) ? "0" : part));
 			}
 			if (row[0][0] != '+' && row[0][0] != '-')
 			{
