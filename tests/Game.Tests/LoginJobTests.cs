@@ -135,9 +135,8 @@ public class LoginJobTests : IDisposable
 		Assert.True( NrTSingleton<QuestManager>.Instance.IsComplete( 0, 0, 1 ) );
 		NkUtil.GetChild( main.UIObject.transform, "Button_Attack" ).gameObject.SendMessage( "OnClick" );
 		Assert.Equal( "The first siege", UIFormManager.Instance.FindUIForm<SelectAttackDlg>( "SelectAttack4" ).GetControl<UILabel>( "Label_ChapterTitle" ).text );
-		UIButtonEx search = new GameObject( "Button_Search" ).AddComponent<UIButtonEx>();
-		search.onClick.Add( new EventDelegate( GameObject.Find( "UIEventMain" ).GetComponent<MonoBehaviour>(), "OnSearchEnemy" ) );
-		search.SendMessage( "OnClick" );
+		NkUtil.GetChild( main.UIObject.transform, "Button_Menu" ).gameObject.SendMessage( "OnClick" );
+		NkUtil.GetChild( UIFormManager.Instance.FindUIForm<SubMainDlg>( "Menu" ).UIObject.transform, "Button_Search" ).gameObject.SendMessage( "OnClick" );
 		Assert.Equal( "<The first siege>", UIFormManager.Instance.FindUIForm<QuestSelectDlg>( "QuestSelect_New7" ).GetControl<UILabel>( "Label_QuestName" ).text );
 	}
 
