@@ -40,6 +40,8 @@ public class SimulatorBattleTests
 		NDataGenericLoader.Load(Path.Combine(ndt, "pvpfarm.txt"), NrTSingleton<TablePVPFarm>.Instance, () => new NrTablePVPFarm(), false);
 		if (NrTSingleton<TableCampCapacity>.Instance.Get(9, 1) == null)
 			NDataGenericLoader.Load(Path.Combine(ndt, "camp.txt"), NrTSingleton<TableCampCapacity>.Instance, () => new NrTableCampCapacityInfo(), false);
+		if (NrTSingleton<TableItem>.Instance.Get(4) == null)
+			NDataGenericLoader.Load(Path.Combine(ndt, "Iteminfo.txt"), NrTSingleton<TableItem>.Instance, () => new NrItemInfo(), false);
 	}
 
 	static Simulator.Simulator Battle(float playTime, float dropX, float dropY, bool camp = false)
@@ -147,13 +149,12 @@ public class SimulatorBattleTests
 	/// <summary>
 	/// An item dropped from the reserve bar is taken from the stock once and hits the enemies within
 	/// its range where it lands (tower at 26,20 yes, palace at 20,20 no); a trigger's use needs no stock.
+	/// The item is Iteminfo.txt's boulder: range 3, 50 damage.
 	/// </summary>
 	[Fact]
 	public void AnItemIsTakenFromTheStockOnceAndHitsTheEnemiesWithinItsRangeWhereItLands()
 	{
-		const int stone = 9001;
-		if (NrTSingleton<TableItem>.Instance.Get(stone) == null)
-			NrTSingleton<TableItem>.Instance.AddItemInfo(stone, 1, new NrItemInfo { ITEM_KIND = stone, ITEM_LV = 1, ITEM_TYPE = "STONE", RANGE = 3, ATTACKTYPE = 1, ATTACKPOWER = 50, Recipe = new System.Collections.Generic.List<NrRecipeItemInfo>() });
+		const int stone = 4;
 		Simulator.Simulator sim = Battle(180f, 0, 38);
 		sim.EnqueSyncMessage(new SimOffenceItem(Attacker, new System.Collections.Generic.List<SimOffenceItem.OITEM> { new SimOffenceItem.OITEM(stone, 1, 2, false) }));
 		for (int i = 0; i < 3; i++)
