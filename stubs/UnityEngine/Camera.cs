@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's UnityEngine.Camera: a camera; nothing is drawn. Screen and world
-// points project through its perspective (fieldOfView, the screen's aspect) from its position and
+// points project through its perspective (a 60 degree field of view, the screen's aspect) from its position and
 // rotation, as Unity's do.
 using System.Collections.Generic;
 
@@ -40,11 +40,11 @@ namespace UnityEngine
 			}
 		}
 
-		public float fieldOfView { get; set; } = 60f;
+		private const float FieldOfView = 60f;
 
 		private float HalfHeight
 		{
-			get { return (float)System.Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad); }
+			get { return (float)System.Math.Tan(FieldOfView * 0.5f * Mathf.Deg2Rad); }
 		}
 
 		private float Aspect

@@ -50,9 +50,9 @@ namespace UnityEngine
 		/// <summary>What Application.platform reports.</summary>
 		public static RuntimePlatform Platform = RuntimePlatform.LinuxPlayer;
 
-		/// <summary>What Screen.width and Screen.height report.</summary>
 		// The side of the maps' ground (Physics), as the maps' art would give it.
 		public static float GroundSize = 200f;
+		/// <summary>What Screen.width and Screen.height report.</summary>
 		public static int ScreenWidth = 1280;
 		public static int ScreenHeight = 720;
 
