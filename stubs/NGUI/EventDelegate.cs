@@ -40,6 +40,18 @@ public class EventDelegate
 		}
 	}
 
+	/// <summary> This call in a copied tree: on the copy of its target where the target was copied. </summary>
+	internal EventDelegate CopyOnto(Dictionary<Object, Object> copies)
+	{
+		EventDelegate copy = (EventDelegate)MemberwiseClone();
+		Object mapped;
+		if (mTarget != null && copies.TryGetValue(mTarget, out mapped))
+		{
+			copy.target = (MonoBehaviour)mapped;
+		}
+		return copy;
+	}
+
 	bool Matches(Callback call)
 	{
 		if (mCachedCallback != null)

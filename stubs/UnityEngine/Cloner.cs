@@ -1,5 +1,6 @@
 // Part of the UnityEngine stand-in: what Object.Instantiate does. A GameObject is copied with its
-// children and components (fields copied; references into the copied tree point at the copy).
+// children and components (fields copied; references into the copied tree point at the copy; a
+// control's event list is the copy's own, as Unity copies a serialized list, its calls on the copy).
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -84,6 +85,12 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
+					List<EventDelegate> calls = field.GetValue(copy) as List<EventDelegate>;
+					if (calls != null)
+					{
+						field.SetValue(copy, calls.ConvertAll(call => call.CopyOnto(map)));
+						continue;
+					}
 					if (!typeof(Object).IsAssignableFrom(field.FieldType))
 					{
 						continue;

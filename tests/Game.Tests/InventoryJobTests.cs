@@ -4,12 +4,13 @@ using Xunit;
 [Collection( "Stages" )]
 public class InventoryJobTests : IClassFixture<SocialJobTests.Territory>
 {
-	/// <summary> The main menu's storage button opens the inventory on the item the login's item list gave the player
+	/// <summary> The menu's storage button opens the inventory on the item the login's item list gave the player
 	/// (three boulders); the item table's other slots stay hidden. </summary>
 	[Fact]
 	public void TheInventoryOpensOnThePlayersItem()
 	{
-		SocialJobTests.Press( SocialJobTests.Main, "Button_Inventory" );
+		SocialJobTests.Press( SocialJobTests.Main, "Button_Menu" );
+		SocialJobTests.Press( UIFormManager.Instance.FindUIForm<SubMainDlg>( "Menu" ), "Button_Inventory" );
 
 		UIPanel panel = UITool.GetPanel( "ItemStorage_Inventory" );
 		Assert.True( panel.gameObject.activeInHierarchy );

@@ -92,23 +92,50 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		return ( dlg == null ) ? null : NkUtil.GetChild( dlg.UIObject.transform, "Label_SystemMessage1" ).GetComponent<UILabel>();
 	}
 
-	/// <summary> The main screen's mail button, the receive tab: the stand-in's mail is listed and its claim button takes its swordmen. </summary>
+	/// <summary> The main screen's mail button, the receive tab: the stand-in's four mails are listed once each. A row
+	/// pressed is read once; the mail's receive button takes its swordmen, and the jade mail's row button its jade. </summary>
 	[Fact]
-	public void TheMailListShowsAMailAndTakingItsAttachmentAddsIt()
+	public void AMailIsReadAndTwoMailsAttachmentsAreTakenEachIntoItsTotal()
 	{
 		Press( Main, "Button_Mail" );
 		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
 		Press( mail, "01.Checkbox_receive" );
 		ScrollGrid.CustomGrid grid = NkUtil.GetChild( mail.UIObject.transform, "MailListgrid" ).GetComponent<ScrollGrid.CustomGrid>();
-		Run( () => grid._dataManager._TotalDataCount == 3 );
-		Transform row = NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_0" ), "btnReceiveMail" );
-		Assert.True( row.gameObject.activeSelf );
-		int swordmen = NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN );
-
-		NkUtil.GetChild( row, "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" );
-		// The answer carries the swordmen's new total.
+		Run( () => grid._dataManager._TotalDataCount == 4 );
+		Func<int, Transform> row = n => NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_" + n ), "btnReceiveMail" );
+		Assert.Equal( 1, Sent( "GS_MAILBOX_GET_REQ", () => row( 0 ).gameObject.SendMessage( "OnClick" ) ) );
+		MailBoxContentsDlg contents = UIFormManager.Instance.FindUIForm<MailBoxContentsDlg>( "MailContents_New" );
+		Assert.True( contents.Visible );
+		Press( contents, "btn_receiveItem" );
 		Run( () => NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN ) == 11 );
-		Assert.True( swordmen < 11 );
+
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		Assert.Equal( 10L, row( 3 ).GetComponent<UIButtonEx>().data );
+		Assert.Equal( 1, Sent( "GS_MAILBOX_APPENDING_GET_REQ", () => NkUtil.GetChild( row( 3 ), "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" ) ) );
+		Assert.Equal( cash + 50, NrTSingleton<CUser>.Instance.Cash );
+		Assert.Equal( 4, grid._dataManager._TotalDataCount );
+	}
+
+	/// <summary> How many times the game stand-in received the request over the press and the frames after it. </summary>
+	internal static int Sent( string request, Action press )
+	{
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter heard = new System.IO.StringWriter();
+		Console.SetOut( System.IO.TextWriter.Synchronized( heard ) );
+		try
+		{
+			press();
+			for ( int frame = 0; frame < 40; frame++ )
+			{
+				EngineLoop.Step();
+				Thread.Sleep( 5 );
+			}
+		}
+		finally
+		{
+			Console.SetOut( console );
+		}
+		return Array.FindAll( heard.ToString().Split( '\n' ), line => line.Trim() == "GameServer received " + request ).Length;
 	}
 
 	/// <summary> The main screen's protection reward button: the stand-in's ten cash come into the player's cash. </summary>
@@ -209,10 +236,12 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		return shown;
 	}
 
-	/// <summary> The events' ranking card opens the ranking event; its ranking tab and whole-ranking button list the stand-in's three rows. </summary>
+	/// <summary> The event the login told of shows the main screen's event button; the events' ranking card opens the ranking
+	/// event, whose ranking tab and whole-ranking button list the stand-in's three rows. </summary>
 	[Fact]
 	public void TheRankingEventListsItsRows()
 	{
+		Assert.True( NkUtil.GetChild( Main.UIObject.transform, "Button_Event" ).gameObject.activeInHierarchy );
 		Press( Main, "Button_Event" );
 		EngineLoop.Step();
 		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
