@@ -404,6 +404,7 @@ static partial class Program
 			}
 			Answer(stream, keys, null, held);
 			List<Section> played = new List<Section>();
+			List<Section> posts = new List<Section>();
 			while (true)
 			{
 				byte[] head = new byte[PacketHeader.SIZE];
@@ -443,6 +444,7 @@ static partial class Program
 						}
 					}
 					answer = Played(request, answer, played);
+					answer = Posted(request, answer, posts);
 					if (answer != null)
 					{
 						lock (stream)
@@ -511,6 +513,37 @@ static partial class Program
 			}
 		}
 		return false;
+	}
+
+	/// <summary>
+	/// A board post the session wrote (GS_STORYCHAT_SET_REQ) kept as its record, its id the next after the
+	/// data's posts and the ones written before (the acceptance's CommentID); the board's page
+	/// (GS_STORYCHAT_GET_ACK) lists them, newest first, before the data's posts.
+	/// </summary>
+	private static List<Section> Posted(object request, List<Section> answer, List<Section> posts)
+	{
+		PROTOCOL.GAME.GS_STORYCHAT_SET_REQ post = request as PROTOCOL.GAME.GS_STORYCHAT_SET_REQ;
+		if (post != null && answer != null)
+		{
+			string id = (Count(answers["GS_STORYCHAT_GET_REQ"], 0, "STORYCHAT_INFO") + posts.Count + 1).ToString();
+			Section record = new Section { Name = "STORYCHAT_INFO" };
+			record.Rows.Add(new string[] { "i64ChatID", id });
+			record.Rows.Add(new string[] { "szNickName", Text(post.szNickName) });
+			record.Rows.Add(new string[] { "szChatMsg", Text(post.szCharMsg) });
+			record.Rows.Add(new string[] { "i16UserLevel", post.UserLevel.ToString() });
+			posts.Insert(0, record);
+			Section accepted = new Section { Name = answer[0].Name };
+			accepted.Rows.AddRange(answer[0].Rows);
+			accepted.Rows.Add(new string[] { "CommentID", id });
+			return new List<Section> { accepted };
+		}
+		if (answer == null || answer.Count == 0 || answer[0].Name != "GS_STORYCHAT_GET_ACK")
+		{
+			return answer;
+		}
+		List<Section> listed = new List<Section>(answer);
+		listed.InsertRange(1, posts);
+		return listed;
 	}
 
 	/// <summary>

@@ -149,7 +149,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	}
 
 	/// <summary> The main screen's board button, its write button and the write box's confirm: the post goes to the
-	/// stand-in, whose acceptance closes the box and lists the board again (the stand-in's post). </summary>
+	/// stand-in, whose acceptance closes the box and lists the board again, the written post first. </summary>
 	[Fact]
 	public void ABoardPostIsWrittenAndTheBoardListedAgain()
 	{
@@ -163,13 +163,14 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Press( write, "Button_Confirm" );
 
 		Run( () => !write.Visible && NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ) != null );
-		Assert.Equal( "Good harvest this week.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ).ChatMsg );
+		Assert.Equal( "Hello, neighbours.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 0 ).ChatMsg );
+		Assert.Equal( "Good harvest this week.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1 ).ChatMsg );
 	}
 
 	/// <summary> The friend list's invite button lists the stand-in's recommended player; its request button asks them,
-	/// and the answer leaves the row's cancel button in its place. </summary>
+	/// and the answer leaves the row's cancel button in its place; the cancel, answered, gives the request button back. </summary>
 	[Fact]
-	public void ARecommendedPlayerIsAskedFromTheFriendListsInvite()
+	public void ARecommendedPlayerIsAskedFromTheFriendListsInviteAndTheRequestCancelled()
 	{
 		Press( Main, "Button_Friend" );
 		FriendListDlg friends = UIFormManager.Instance.FindUIForm<FriendListDlg>( "FriendList_New" );
@@ -182,6 +183,10 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		NkUtil.GetChild( row, "Button_FriendRequest" ).gameObject.SendMessage( "OnClick" );
 		Run( () => NkUtil.GetChild( row, "Button_FriendRequestCancel" ).gameObject.activeSelf );
 		Assert.False( NkUtil.GetChild( row, "Button_FriendRequest" ).gameObject.activeSelf );
+
+		NkUtil.GetChild( row, "Button_FriendRequestCancel" ).gameObject.SendMessage( "OnClick" );
+		Run( () => NkUtil.GetChild( row, "Button_FriendRequest" ).gameObject.activeSelf );
+		Assert.False( NkUtil.GetChild( row, "Button_FriendRequestCancel" ).gameObject.activeSelf );
 	}
 
 	/// <summary> The board's write box (the one a friend's board opens too), cancelled: UIEventFriend closes the panel its
@@ -197,7 +202,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	}
 
 	/// <summary> The attendance book (as the nickname's answer opens it) and the first day's button: the stand-in's
-	/// answer counts the day and marks today's reward taken. </summary>
+	/// answer counts the day, marks today's reward taken and adds the day's jade to the cash. </summary>
 	[Fact]
 	public void TodaysAttendanceIsClaimedFromTheAttendanceBook()
 	{
@@ -205,9 +210,10 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete = false;
 		AttendanceDlg book = UIFormManager.Instance.GetUIForm<AttendanceDlg>( AttendanceDlg.PREFABNAME, "UI Root (2D)" );
 		book.Open();
+		int cash = NrTSingleton<CUser>.Instance.Cash;
 		NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day1" ), "Button_Ok" ).gameObject.SendMessage( "OnClick" );
 
-		Run( () => NrTSingleton<CUser>.Instance.Attandence_Reward_Count == 1 );
+		Run( () => NrTSingleton<CUser>.Instance.Attandence_Reward_Count == 1 && NrTSingleton<CUser>.Instance.Cash == cash + 1 );
 		Assert.True( NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete );
 		Assert.False( NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day2" ), "Button_Ok" ).GetComponent<UIButtonEx>().enabled );
 	}
