@@ -351,7 +351,7 @@ public class GuildDlg : UIForm {
 		BindEvent(guildInfoData.btn_push, OnClick_SendPush);
 
 		BindEvent(guildListData.btn_searchGuild, OnClick_SearchGuild);
-		BindEvent(guildListData.toggle_onlyRecruit, OnClick_OnlyRecruit);
+		BindEvent(guildListData.btn_onlyRecruit, OnClick_OnlyRecruit);
 
 		for (int i=0; i<guildListData.guildData.Count; ++i)
 		{
@@ -733,7 +733,7 @@ public class GuildDlg : UIForm {
 
 	private void OnToggle_GuildInfo()
 	{
-		if (UIToggle.current.value == false)
+		if (UIToggle.current.value == false || cur_tab == eGuildTab.GUILD_INFO)
 			return;
 		
 		// With no guild chosen from the list, the info tab falls back to the player's own guild.

@@ -65,29 +65,10 @@ public class SelectCommunityDlg : UIForm
 	//===================================================================================
 	private void OnClickYes()
 	{
-		// The school dialog is opened first so that the server's region-list reply or the cached
-		// list has a form to fill.
-		SelectSchoolDlg SelectSchoolDlg = UIFormManager.Instance.OpenUIForm<SelectSchoolDlg>("Select_School", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		// The school dialog asks for the region list on its Open, or draws the cached one.
+		UIFormManager.Instance.OpenUIForm<SelectSchoolDlg>("Select_School", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
-		// The region list is requested from the server only when none is cached; otherwise the
-		// already opened dialog is refreshed from the cache.
-		if (0 >= NrTSingleton<LocalCommunityManager>.Instance.GetSiInfoList().Count)
-		{
-			GS_LOCAL_COMMUNITY_SI_LIST_REQ Req = new GS_LOCAL_COMMUNITY_SI_LIST_REQ();
-			Req.IsSchool = true;
-			SendPacket.GetInstance().SendObject(ePACKET_ID.GS_LOCAL_COMMUNITY_SI_LIST_REQ, Req);
-			// The loading spinner stays up until the region-list reply arrives; it is not hidden
-			// here.
-			GlobalFunc.ShowLoadingSpin(true, LoadingAniDlg.eMode.CENTER);
-
-		}
-		else if (null != SelectSchoolDlg)
-		{
-			SelectSchoolDlg.UpdateSiList();
-		}
-
-		// This dialog closes in both branches, so the school dialog remains as the only one on
-		// screen.
+		// This dialog closes, so the school dialog remains as the only one on screen.
 		UIFormManager.Instance.CloseUIForm<SelectCommunityDlg>("SelectCommunity");
 	}
 

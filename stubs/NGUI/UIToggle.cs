@@ -2,7 +2,9 @@
 // gameObject.SendMessage("OnClick")) flips value; a change of value runs the onChange delegates with
 // UIToggle.current set to the toggle. Until Start, value sets only the starting state. option,
 // ToggleOptions and _RecentState (whether the last change came from a click) are the game's own
-// additions to NGUI's UIToggle.
+// additions to NGUI's UIToggle. Toggles of one group (a tab bar) are radio buttons: one turned on
+// turns the group's other enabled toggles off, and an on toggle is not turned off by a click or by
+// value unless optionCanBeNone.
 using System.Collections.Generic;
 
 public class UIToggle : UIWidgetContainer
@@ -24,6 +26,10 @@ public class UIToggle : UIWidgetContainer
 
 	public static UIToggle current;
 
+	static List<UIToggle> list = new List<UIToggle>();
+
+	public int group;
+
 	public bool startsActive;
 	public bool instantTween;
 	public bool optionCanBeNone;
@@ -40,8 +46,21 @@ public class UIToggle : UIWidgetContainer
 		set
 		{
 			_RecentState = TOGGLE_RECENT_STATE.BY_SCRIPT;
-			Set(value);
+			if (!mStarted || group == 0 || value || optionCanBeNone)
+			{
+				Set(value);
+			}
 		}
+	}
+
+	void OnEnable()
+	{
+		list.Add(this);
+	}
+
+	void OnDisable()
+	{
+		list.Remove(this);
 	}
 
 	void Start()
@@ -57,7 +76,7 @@ public class UIToggle : UIWidgetContainer
 
 	void OnClick()
 	{
-		if (enabled)
+		if (enabled && (group == 0 || !value || optionCanBeNone))
 		{
 			_RecentState = TOGGLE_RECENT_STATE.BY_USER;
 			Set(!value);
@@ -73,6 +92,16 @@ public class UIToggle : UIWidgetContainer
 		}
 		else if (mIsActive != state)
 		{
+			if (group != 0 && state)
+			{
+				foreach (UIToggle other in list.ToArray())
+				{
+					if (other != this && other.group == group)
+					{
+						other.Set(false);
+					}
+				}
+			}
 			mIsActive = state;
 			if (current == null)
 			{

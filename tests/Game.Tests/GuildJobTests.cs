@@ -59,16 +59,17 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		return guild;
 	}
 
-	/// <summary> The guild button lists the stand-in's guild; its More shows the guild's details. </summary>
+	/// <summary> The guild button lists the stand-in's guild; its More shows the guild's details; each asks once. </summary>
 	[Fact]
 	public void AGuildIsListedAndItsMoreShowsItsDetails()
 	{
-		GuildDlg guild = OpenGuild();
+		GuildDlg guild = null;
+		Assert.Equal( 1, SocialJobTests.Sent( "GS_NEWGUILD_LIST_REQ", () => guild = OpenGuild() ) );
 		SocialJobTests.Run( () => Text( guild, "GuildList01", "OtherGuild", "Label_Name" ) == "Riverguard" );
 		Assert.Equal( "2", Text( guild, "GuildList01", "OtherGuild", "MemeberNum", "Label_Num" ) );
 		Assert.False( Child( guild, "GuildList02" ).gameObject.activeSelf );
 
-		Child( guild, "GuildList01", "OtherGuild", "Button_More" ).gameObject.SendMessage( "OnClick" );
+		Assert.Equal( 1, SocialJobTests.Sent( "GS_NEWGUILD_DETAILINFO_REQ", () => Child( guild, "GuildList01", "OtherGuild", "Button_More" ).gameObject.SendMessage( "OnClick" ) ) );
 		SocialJobTests.Run( () => Text( guild, "Label_bossName" ) == "neighbour" );
 		Assert.Equal( "2/30", Text( guild, "Label_guildMemberNum" ) );
 		Assert.True( Child( guild, "btn_enter" ).gameObject.activeSelf );
@@ -94,13 +95,17 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		return grid.transform;
 	}
 
-	/// <summary> Once in the guild, the guild button opens its members' tab, and the player's own card leaves the guild. </summary>
+	/// <summary> Once in the guild, the guild button opens its members' tab (again on a third opening, which asks the
+	/// guild's info once), and the player's own card leaves the guild. </summary>
 	[Fact]
 	public void TheMembersAreListedAndThePlayerLeavesTheGuild()
 	{
 		GuildDlg guild = Join();
-		Transform mine = NkUtil.GetChild( NkUtil.GetChild( Members( guild ), "GuildMemberList_New2_1" ), "MyInfo" );
-		Assert.True( mine.gameObject.activeSelf );
+		Members( guild );
+		Transform members = null;
+		Assert.Equal( 1, SocialJobTests.Sent( "GS_NEWGUILD_INFO_REQ", () => members = Members( guild ) ) );
+		Transform mine = NkUtil.GetChild( NkUtil.GetChild( members, "GuildMemberList_New2_1" ), "MyInfo" );
+		Assert.True( mine.gameObject.activeInHierarchy );
 
 		NkUtil.GetChild( mine, "Btn_News" ).gameObject.SendMessage( "OnClick" );
 		SocialJobTests.Press( UIFormManager.Instance.FindUIForm<GuildMemberNewsDlg>( "Guild_MemberNews2" ), "btn_out" );

@@ -261,17 +261,18 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Run( () => grid._dataManager._TotalDataCount == 3 );
 	}
 	/// <summary> The main screen's school button and the choice's yes; the city, its district, the district's schools and
-	/// the name search list the stand-in's rows; the found school is joined and the community view shows its info. </summary>
+	/// the name search list the stand-in's rows (the cities and the schools each asked once); the found school is joined
+	/// and the community view shows its info. </summary>
 	[Fact]
 	public void ACommunityIsChosenFromItsListsAndItsInfoShown()
 	{
 		Press( Main, "Button_School" );
-		Press( UIFormManager.Instance.FindUIForm<SelectCommunityDlg>( "SelectCommunity" ), "Button_Yes" );
+		Assert.Equal( 1, Sent( "GS_LOCAL_COMMUNITY_SI_LIST_REQ", () => Press( UIFormManager.Instance.FindUIForm<SelectCommunityDlg>( "SelectCommunity" ), "Button_Yes" ) ) );
 		SelectSchoolDlg school = UIFormManager.Instance.FindUIForm<SelectSchoolDlg>( "Select_School" );
 		PressRow( school, "Grid_CityList", "1" );
 		Press( school, "Button_City_OK" );
 		PressRow( school, "Grid_DetailAddress", "1_2" );
-		Press( school, "Button_DetailAddressOK" );
+		Assert.Equal( 1, Sent( "GS_LOCAL_COMMUNITY_SCHOOL_LIST_REQ", () => Press( school, "Button_DetailAddressOK" ) ) );
 		PressRow( school, "Grid_SchoolList", "1_2_1_3" );
 		Press( school, "Checkbox_Search" );
 		Transform search = NkUtil.GetChild( school.UIObject.transform, "SearchSchool" );
