@@ -92,23 +92,50 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		return ( dlg == null ) ? null : NkUtil.GetChild( dlg.UIObject.transform, "Label_SystemMessage1" ).GetComponent<UILabel>();
 	}
 
-	/// <summary> The main screen's mail button, the receive tab: the stand-in's mail is listed and its claim button takes its swordmen. </summary>
+	/// <summary> The main screen's mail button, the receive tab: the stand-in's four mails are listed once each. A row
+	/// pressed is read once; the mail's receive button takes its swordmen, and the jade mail's row button its jade. </summary>
 	[Fact]
-	public void TheMailListShowsAMailAndTakingItsAttachmentAddsIt()
+	public void AMailIsReadAndTwoMailsAttachmentsAreTakenEachIntoItsTotal()
 	{
 		Press( Main, "Button_Mail" );
 		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
 		Press( mail, "01.Checkbox_receive" );
 		ScrollGrid.CustomGrid grid = NkUtil.GetChild( mail.UIObject.transform, "MailListgrid" ).GetComponent<ScrollGrid.CustomGrid>();
-		Run( () => grid._dataManager._TotalDataCount == 3 );
-		Transform row = NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_0" ), "btnReceiveMail" );
-		Assert.True( row.gameObject.activeSelf );
-		int swordmen = NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN );
-
-		NkUtil.GetChild( row, "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" );
-		// The answer carries the swordmen's new total.
+		Run( () => grid._dataManager._TotalDataCount == 4 );
+		Func<int, Transform> row = n => NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_" + n ), "btnReceiveMail" );
+		Assert.Equal( 1, Sent( "GS_MAILBOX_GET_REQ", () => row( 0 ).gameObject.SendMessage( "OnClick" ) ) );
+		MailBoxContentsDlg contents = UIFormManager.Instance.FindUIForm<MailBoxContentsDlg>( "MailContents_New" );
+		Assert.True( contents.Visible );
+		Press( contents, "btn_receiveItem" );
 		Run( () => NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN ) == 11 );
-		Assert.True( swordmen < 11 );
+
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		Assert.Equal( 10L, row( 3 ).GetComponent<UIButtonEx>().data );
+		Assert.Equal( 1, Sent( "GS_MAILBOX_APPENDING_GET_REQ", () => NkUtil.GetChild( row( 3 ), "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" ) ) );
+		Assert.Equal( cash + 50, NrTSingleton<CUser>.Instance.Cash );
+		Assert.Equal( 4, grid._dataManager._TotalDataCount );
+	}
+
+	/// <summary> How many times the game stand-in received the request over the press and the frames after it. </summary>
+	internal static int Sent( string request, Action press )
+	{
+		System.IO.TextWriter console = Console.Out;
+		System.IO.StringWriter heard = new System.IO.StringWriter();
+		Console.SetOut( System.IO.TextWriter.Synchronized( heard ) );
+		try
+		{
+			press();
+			for ( int frame = 0; frame < 40; frame++ )
+			{
+				EngineLoop.Step();
+				Thread.Sleep( 5 );
+			}
+		}
+		finally
+		{
+			Console.SetOut( console );
+		}
+		return Array.FindAll( heard.ToString().Split( '\n' ), line => line.Trim() == "GameServer received " + request ).Length;
 	}
 
 	/// <summary> The main screen's protection reward button: the stand-in's ten cash come into the player's cash. </summary>
@@ -122,7 +149,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	}
 
 	/// <summary> The main screen's board button, its write button and the write box's confirm: the post goes to the
-	/// stand-in, whose acceptance closes the box and lists the board again (the stand-in's post). </summary>
+	/// stand-in, whose acceptance closes the box and lists the board again, the written post first. </summary>
 	[Fact]
 	public void ABoardPostIsWrittenAndTheBoardListedAgain()
 	{
@@ -136,13 +163,14 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Press( write, "Button_Confirm" );
 
 		Run( () => !write.Visible && NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ) != null );
-		Assert.Equal( "Good harvest this week.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1L ).ChatMsg );
+		Assert.Equal( "Hello, neighbours.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 0 ).ChatMsg );
+		Assert.Equal( "Good harvest this week.", NrTSingleton<CStoryChat>.Instance.GetStoryChatInfo( 1 ).ChatMsg );
 	}
 
 	/// <summary> The friend list's invite button lists the stand-in's recommended player; its request button asks them,
-	/// and the answer leaves the row's cancel button in its place. </summary>
+	/// and the answer leaves the row's cancel button in its place; the cancel, answered, gives the request button back. </summary>
 	[Fact]
-	public void ARecommendedPlayerIsAskedFromTheFriendListsInvite()
+	public void ARecommendedPlayerIsAskedFromTheFriendListsInviteAndTheRequestCancelled()
 	{
 		Press( Main, "Button_Friend" );
 		FriendListDlg friends = UIFormManager.Instance.FindUIForm<FriendListDlg>( "FriendList_New" );
@@ -155,6 +183,10 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		NkUtil.GetChild( row, "Button_FriendRequest" ).gameObject.SendMessage( "OnClick" );
 		Run( () => NkUtil.GetChild( row, "Button_FriendRequestCancel" ).gameObject.activeSelf );
 		Assert.False( NkUtil.GetChild( row, "Button_FriendRequest" ).gameObject.activeSelf );
+
+		NkUtil.GetChild( row, "Button_FriendRequestCancel" ).gameObject.SendMessage( "OnClick" );
+		Run( () => NkUtil.GetChild( row, "Button_FriendRequest" ).gameObject.activeSelf );
+		Assert.False( NkUtil.GetChild( row, "Button_FriendRequestCancel" ).gameObject.activeSelf );
 	}
 
 	/// <summary> The board's write box (the one a friend's board opens too), cancelled: UIEventFriend closes the panel its
@@ -170,7 +202,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	}
 
 	/// <summary> The attendance book (as the nickname's answer opens it) and the first day's button: the stand-in's
-	/// answer counts the day and marks today's reward taken. </summary>
+	/// answer counts the day, marks today's reward taken and adds the day's jade to the cash. </summary>
 	[Fact]
 	public void TodaysAttendanceIsClaimedFromTheAttendanceBook()
 	{
@@ -178,9 +210,10 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete = false;
 		AttendanceDlg book = UIFormManager.Instance.GetUIForm<AttendanceDlg>( AttendanceDlg.PREFABNAME, "UI Root (2D)" );
 		book.Open();
+		int cash = NrTSingleton<CUser>.Instance.Cash;
 		NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day1" ), "Button_Ok" ).gameObject.SendMessage( "OnClick" );
 
-		Run( () => NrTSingleton<CUser>.Instance.Attandence_Reward_Count == 1 );
+		Run( () => NrTSingleton<CUser>.Instance.Attandence_Reward_Count == 1 && NrTSingleton<CUser>.Instance.Cash == cash + 1 );
 		Assert.True( NrTSingleton<CUser>.Instance.Is_Daily_Attendence_Reward_Complete );
 		Assert.False( NkUtil.GetChild( NkUtil.GetChild( book.UIObject.transform, "Day2" ), "Button_Ok" ).GetComponent<UIButtonEx>().enabled );
 	}
@@ -209,10 +242,12 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		return shown;
 	}
 
-	/// <summary> The events' ranking card opens the ranking event; its ranking tab and whole-ranking button list the stand-in's three rows. </summary>
+	/// <summary> The event the login told of shows the main screen's event button; the events' ranking card opens the ranking
+	/// event, whose ranking tab and whole-ranking button list the stand-in's three rows. </summary>
 	[Fact]
 	public void TheRankingEventListsItsRows()
 	{
+		Assert.True( NkUtil.GetChild( Main.UIObject.transform, "Button_Event" ).gameObject.activeInHierarchy );
 		Press( Main, "Button_Event" );
 		EngineLoop.Step();
 		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
@@ -226,17 +261,18 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Run( () => grid._dataManager._TotalDataCount == 3 );
 	}
 	/// <summary> The main screen's school button and the choice's yes; the city, its district, the district's schools and
-	/// the name search list the stand-in's rows; the found school is joined and the community view shows its info. </summary>
+	/// the name search list the stand-in's rows (the cities and the schools each asked once); the found school is joined
+	/// and the community view shows its info. </summary>
 	[Fact]
 	public void ACommunityIsChosenFromItsListsAndItsInfoShown()
 	{
 		Press( Main, "Button_School" );
-		Press( UIFormManager.Instance.FindUIForm<SelectCommunityDlg>( "SelectCommunity" ), "Button_Yes" );
+		Assert.Equal( 1, Sent( "GS_LOCAL_COMMUNITY_SI_LIST_REQ", () => Press( UIFormManager.Instance.FindUIForm<SelectCommunityDlg>( "SelectCommunity" ), "Button_Yes" ) ) );
 		SelectSchoolDlg school = UIFormManager.Instance.FindUIForm<SelectSchoolDlg>( "Select_School" );
 		PressRow( school, "Grid_CityList", "1" );
 		Press( school, "Button_City_OK" );
 		PressRow( school, "Grid_DetailAddress", "1_2" );
-		Press( school, "Button_DetailAddressOK" );
+		Assert.Equal( 1, Sent( "GS_LOCAL_COMMUNITY_SCHOOL_LIST_REQ", () => Press( school, "Button_DetailAddressOK" ) ) );
 		PressRow( school, "Grid_SchoolList", "1_2_1_3" );
 		Press( school, "Checkbox_Search" );
 		Transform search = NkUtil.GetChild( school.UIObject.transform, "SearchSchool" );
