@@ -1100,6 +1100,7 @@ class CTerritory : NrTSingleton<CTerritory>
 
 	public void RemoveUnitForBattle(int kind)
 	{
+		GetUnitGroup(kind).Remove();
     }
 
     public int GetBuildingCount(int kind)

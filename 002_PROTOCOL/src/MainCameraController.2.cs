@@ -95,14 +95,15 @@ public partial class MainCameraController
 
 	/// <summary>
 	/// A tap in a battle drops the unit kind chosen on the unit bar at the ground point tapped, when
-	/// the viewer says one of that kind may be deployed; the simulator takes the drop two frames on.
+	/// units may be dropped there and the viewer says one of that kind may be deployed (which takes
+	/// it from the territory); the simulator takes the drop two frames on.
 	/// </summary>
 	private void TapDropUnit()
 	{
 		int kind = BattleRoomViewer.SelectedUnitKind;
 		GameDef.eReserveUnitType eType = BattleRoomViewer.GetSelectReserveUnitType();
 		Vector3 kPos;
-		if ( kind < 0 || BattleRoomViewer.Instance == null || SimBattleStage.simulator == null || PickTerrain( GetInputPoint(), out kPos ) == false || BattleRoomViewer.Instance.CanDeployReserveUnit( eType, kind ) == false )
+		if ( kind < 0 || BattleRoomViewer.Instance == null || SimBattleStage.simulator == null || PickTerrain( GetInputPoint(), out kPos ) == false || SimBattleStage.battleRoom.CanDropAt( kPos.x, kPos.z ) == false || BattleRoomViewer.Instance.CanDeployReserveUnit( eType, kind ) == false )
 		{
 			return;
 		}

@@ -10,7 +10,8 @@
 // client applies it at (one window past the next key frame), and a battle command's notice that a
 // frame sync carries (`carried`) is queued for the next frame sync, to every session of the room,
 // another (GS_BATTLE_ENDSIM_NFY) sent at once; outside a running room (a solo battle applies its own
-// commands and ends itself) it is dropped. A session leaves with its result
+// commands and ends itself) it is dropped, but for the battle's end (GS_BATTLE_ENDSIM_NFY), answered
+// at the frame the client named. A session leaves with its result
 // (GS_PVP_PLUNDER_RESULT_SET_REQ) or when its link drops; the room ends with its last session.
 using System;
 using System.Collections.Generic;
@@ -66,7 +67,7 @@ class LockStepRoom
 			LockStepRoom room = Of(session);
 			if (room == null || room.timer == null)
 			{
-				return true;
+				return packetId != ePACKET_ID.GS_BATTLE_ENDSIM_NFY;
 			}
 			frameField.SetValue(packet, room.frame + room.step);
 			if (!carried.Contains(packetId))

@@ -190,7 +190,9 @@ namespace UnityEngine
 					found.Add((T)(object)c);
 				}
 			}
-			if (found.Count == 0 && MakesUp(typeof(T)))
+			// A toggle's art takes its click through the toggle's change handlers (NGUI's UIToggle.current
+			// set), so a click route is made up only where the placeholder holds no toggle.
+			if (found.Count == 0 && MakesUp(typeof(T)) && !(typeof(T).Name == "UIButtonMessage" && GetComponent("UIToggle") != null))
 			{
 				found.Add((T)(object)AddComponent(typeof(T)));
 			}

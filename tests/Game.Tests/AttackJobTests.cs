@@ -154,25 +154,73 @@ public class AttackJobTests : IDisposable
 		WinThePlunder(0);
 	}
 
+	/// <summary>
+	/// The unit bar's count label of the slot named.
+	/// </summary>
+	static string BarCount(string slot)
+	{
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
+		return NkUtil.GetChild(NkUtil.GetChild(bar, slot), "Label_count").GetComponent<UILabel>().text;
+	}
+
+	/// <summary>
+	/// The errors the game logs (a press's exception among them) while the action runs.
+	/// </summary>
+	static System.Collections.Generic.List<string> Errors(Action action)
+	{
+		System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (text.Contains("Exception")) errors.Add(text); });
+		action();
+		Application.RegisterLogCallback(null);
+		return errors;
+	}
+
 	static void WinThePlunder(int masterLevel)
 	{
 		OpenTheAttackChoice(masterLevel).GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
-		Drop("Unit01", new Vector3(20.5f, 0f, 20.5f));
-		Run(() => false, 5);
-		Assert.Empty(player.GetUnitList());
-		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
-		Drop("Unit02", new Vector3(8.5f, 0f, 10.5f), new Vector3(9.5f, 0f, 10.5f), new Vector3(10.5f, 0f, 10.5f));
-		Assert.True(Run(() => player.GetUnitList().Count == 6, 20));
+		Assert.Equal("6", BarCount("Unit01"));
+		Assert.Empty(Errors(() =>
+		{
+			Drop("Unit01", new Vector3(20.5f, 0f, 20.5f));
+			Run(() => false, 5);
+			Assert.Empty(player.GetUnitList());
+			Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+			Drop("Unit02", new Vector3(8.5f, 0f, 10.5f), new Vector3(9.5f, 0f, 10.5f), new Vector3(10.5f, 0f, 10.5f));
+			Assert.True(Run(() => player.GetUnitList().Count == 6, 20));
+		}));
 		Assert.Equal(3, player.GetDeployUnitCount(GameDef.KIND_SWORDMAN));
+		// The bar counts down as the units are dropped, and they have left the territory.
+		Assert.Equal("3", BarCount("Unit01"));
+		Assert.Equal("11", BarCount("Unit02"));
+		Assert.Equal(3, NrTSingleton<CTerritory>.Instance.GetUnitGroup(GameDef.KIND_SWORDMAN).Count);
 
 		Assert.True(Run(() => room.IsEndGame, 7000));
 		Assert.Equal(0, room.winTeam);
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
 		// The search cost 300 of the 1000; nothing of the target's (no storage) was looted.
 		Assert.Equal(700, NrTSingleton<CTerritory>.Instance.GetRice());
+	}
+
+	/// <summary>
+	/// The battle screen's new search (Button_FindEnemy) before any drop: the game server's next
+	/// target (GS_PLUNDER_TARGET_SEARCH_REQ) replaces the battle, whose units are all at hand.
+	/// </summary>
+	[Fact]
+	public void TheBattlesNewSearchBringsTheNextTargetsBattle()
+	{
+		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Empty(Errors(() =>
+		{
+			NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "Button_FindEnemy").gameObject.SendMessage("OnClick");
+			Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != room && SimBattleStage.simulator.is1stSyncPassed, 900));
+		}));
+		Assert.Equal(400, NrTSingleton<CTerritory>.Instance.GetRice());
+		Assert.Equal("6", BarCount("Unit01"));
 	}
 
 	/// <summary>

@@ -886,23 +886,34 @@ namespace Simulator
 		}
 
 		/// <summary>
+		/// Whether a unit may be dropped at (x, y): not outside the map or inside the castle (the
+		/// viewer shows the refusal).
+		/// </summary>
+		public bool CanDropAt(float x, float y)
+		{
+			MapCell cell = cellManager.GetCell(x, y);
+			if (cell == null || cell.Block || cell.IsATB(MapCell.eCELLATB.CELLATB_UNITDROPLIMIT))
+			{
+				simBattleViewer.BuildDropFail(new Vector3(x, 0, y));
+				return false;
+			}
+			return true;
+		}
+
+		/// <summary>
 		/// A player's drop of a reserved unit at (x, y): refused outside the map, inside the
 		/// castle or when the player has none of that kind left.
 		/// </summary>
 		public BattleUnit DeploySoldier(ISimUnitViewer viewer, long uid, int iReserveType, int kind, float x, float y)
 		{
 			BattlePlayer player = GetPlayer(uid);
-			if (player == null || player.GameOver)
+			if (player == null || player.GameOver || !CanDropAt(x, y))
 				return null;
-			MapCell cell = cellManager.GetCell(x, y);
-			if (cell == null || cell.Block || cell.IsATB(MapCell.eCELLATB.CELLATB_UNITDROPLIMIT))
-			{
-				simBattleViewer.BuildDropFail(new Vector3(x, 0, y));
-				return null;
-			}
 			GameDef.eReserveUnitType reserveType = (GameDef.eReserveUnitType)iReserveType;
 			if (!player.DelReservedUnit(reserveType, kind))
 				return null;
+			// The unit bar shows the reserve left.
+			simBattleViewer.UpdateReserveUnitUI();
 
 			BattleUnit unit = new BattleUnit(this, NextUnitID(), 0, player.teamID, uid, kind, 0, x, y, player.GetUnitLevel(kind), 0, 0, -1, 0, false, null);
 			unit = AddUnit(unit, viewer);
