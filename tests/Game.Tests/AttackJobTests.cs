@@ -224,6 +224,51 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// A new player (newcomer) plays the tutorial from the Player's start: the shield time's info
+	/// button and its dialog's close complete the first tutorial quest, whose result's close brings
+	/// the territory back with the next one; its attack button starts the tutorial's quest battle,
+	/// where the chosen swordmen tapped onto the map win it, and the quest's completion comes with
+	/// the result, its rice in the totals. Then the territory asks the player's name (the nickname
+	/// box), whose OK sets the name that the game server takes.
+	/// </summary>
+	[Fact]
+	public void ANewPlayerPlaysTheTutorialThroughItsQuestBattleToTheResult()
+	{
+		LoginJobTests.FirstStart("newcomer", "newcomer");
+		QuestManager quests = NrTSingleton<QuestManager>.Instance;
+		Assert.Equal("000.00.001", quests.SelectedQuest);
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "InfoButton").gameObject.SendMessage("OnClick");
+		UIFormManager.Instance.FindUIForm<ShieldTimeInfoDlg>("ShieldTimeInfo").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => quests.IsComplete(0, 0, 1) && UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto") != null, 300));
+		UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => quests.SelectedQuest == "000.00.002", 600));
+
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "TutoUnitGrid");
+		NkUtil.GetChild(bar, "Unit01").gameObject.SendMessage("OnClick");
+		Tap(new Vector3(8.5f, 0f, 8.5f));
+		Tap(new Vector3(9.5f, 0f, 8.5f));
+		Tap(new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsEndGame, 7000));
+		Assert.Equal(0, room.winTeam);
+		Assert.True(Run(() => quests.IsComplete(0, 0, 2) && UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto") != null && UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto").Visible, 3000));
+		Assert.Equal(rice + 200, NrTSingleton<CTerritory>.Instance.GetRice());
+
+		// The territory after the tutorial asks the new player's name, which the game server takes.
+		UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2") != null && UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2").Visible, 600));
+		CharacterNameInsertDlg box = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
+		box.GetControl<CustomUIInput>("InputText").value = "Wanderer";
+		box.GetControl<UIButton>("Button_OK").SendMessage("OnClick");
+		Assert.True(Run(() => NrTSingleton<CUser>.Instance.CharName == "Wanderer", 300));
+		Assert.False(box.Visible);
+	}
+
+	/// <summary>
 	/// The battle of the type named, once its stage has set it up: three swordmen tapped onto the
 	/// map win it for the attacker.
 	/// </summary>

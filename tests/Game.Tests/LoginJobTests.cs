@@ -169,21 +169,4 @@ public class LoginJobTests : IDisposable
 		}
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
-
-	/// <summary>
-	/// A new player (the stand-ins' newcomer, whose name is not set yet) finds the nickname box as
-	/// the territory opens; its OK sets the name that the game server takes.
-	/// </summary>
-	[Fact]
-	public void ANewPlayerNamesThemselvesInTheBoxTheTerritoryOpens()
-	{
-		FirstStart( "newcomer", "newcomer" );
-		CharacterNameInsertDlg box = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>( "CharacterNameInsert_New2" );
-		Assert.True( box.Visible );
-		box.GetControl<CustomUIInput>( "InputText" ).value = "Wanderer";
-		box.GetControl<UIButton>( "Button_OK" ).SendMessage( "OnClick" );
-
-		SocialJobTests.Run( () => NrTSingleton<CUser>.Instance.CharName == "Wanderer" );
-		Assert.False( box.Visible );
-	}
 }
