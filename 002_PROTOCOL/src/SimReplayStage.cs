@@ -36,7 +36,7 @@ public class SimReplayStage : AStage
     //--------------------
     public override Scene.Type SceneType()
     {
-        return Scene.Type.BATTLE;
+        return Scene.Type.REPLAY;
     }
 
     //--------------------

@@ -395,7 +395,6 @@ public class TBuildingObj : TBaseObj
 			this.ShowGrid(false);
 		}
 		this.ReturnBuildingPart();
-		this.objectComponent.BaseObj = null;
 		base.OnRemove();
 	}
 
