@@ -422,6 +422,18 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The attack choice's search with less rice than it costs is refused with its message.
+	/// </summary>
+	[Fact]
+	public void TheAttackChoicesSearchWithTooLittleRiceIsRefusedWithItsMessage()
+	{
+		SelectAttackDlg choice = OpenTheAttackChoice();
+		NrTSingleton<CTerritory>.Instance.SetRice(299, null, false);
+		Assert.Equal("You do not have enough rice to search for an enemy. Gather more rice and try again.", TerritoryTrainTests.SystemMessage(() => choice.GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick")));
+		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
+	}
+
+	/// <summary>
 	/// The search costs the search cost table's rice of the palace's level (300 at level 1): with
 	/// less, the attack button shows its message and starts no search. A search that the game
 	/// server refuses (no player to attack) shows its own message.
