@@ -154,25 +154,118 @@ public class AttackJobTests : IDisposable
 		WinThePlunder(0);
 	}
 
+	/// <summary>
+	/// The unit bar's count label of the slot named.
+	/// </summary>
+	static string BarCount(string slot)
+	{
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
+		return NkUtil.GetChild(NkUtil.GetChild(bar, slot), "Label_count").GetComponent<UILabel>().text;
+	}
+
+	/// <summary>
+	/// The errors the game logs (a press's exception among them) while the action runs.
+	/// </summary>
+	static System.Collections.Generic.List<string> Errors(Action action)
+	{
+		System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
+		Application.RegisterLogCallback((text, stack, type) => { if (text.Contains("Exception")) errors.Add(text); });
+		action();
+		Application.RegisterLogCallback(null);
+		return errors;
+	}
+
 	static void WinThePlunder(int masterLevel)
 	{
 		OpenTheAttackChoice(masterLevel).GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
-		Drop("Unit01", new Vector3(20.5f, 0f, 20.5f));
-		Run(() => false, 5);
-		Assert.Empty(player.GetUnitList());
-		Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
-		Drop("Unit02", new Vector3(8.5f, 0f, 10.5f), new Vector3(9.5f, 0f, 10.5f), new Vector3(10.5f, 0f, 10.5f));
-		Assert.True(Run(() => player.GetUnitList().Count == 6, 20));
+		Assert.Equal("6", BarCount("Unit01"));
+		Assert.Empty(Errors(() =>
+		{
+			Drop("Unit01", new Vector3(20.5f, 0f, 20.5f));
+			Run(() => false, 5);
+			Assert.Empty(player.GetUnitList());
+			Drop("Unit01", new Vector3(8.5f, 0f, 8.5f), new Vector3(9.5f, 0f, 8.5f), new Vector3(10.5f, 0f, 8.5f));
+			Drop("Unit02", new Vector3(8.5f, 0f, 10.5f), new Vector3(9.5f, 0f, 10.5f), new Vector3(10.5f, 0f, 10.5f));
+			Assert.True(Run(() => player.GetUnitList().Count == 6, 20));
+		}));
 		Assert.Equal(3, player.GetDeployUnitCount(GameDef.KIND_SWORDMAN));
+		// The bar counts down as the units are dropped, and they have left the territory.
+		Assert.Equal("3", BarCount("Unit01"));
+		Assert.Equal("11", BarCount("Unit02"));
+		Assert.Equal(3, NrTSingleton<CTerritory>.Instance.GetUnitGroup(GameDef.KIND_SWORDMAN).Count);
 
 		Assert.True(Run(() => room.IsEndGame, 7000));
 		Assert.Equal(0, room.winTeam);
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
 		// The search cost 300 of the 1000; nothing of the target's (no storage) was looted.
 		Assert.Equal(700, NrTSingleton<CTerritory>.Instance.GetRice());
+	}
+
+	/// <summary>
+	/// The battle screen's new search (Button_FindEnemy) before any drop: the game server's next
+	/// target (GS_PLUNDER_TARGET_SEARCH_REQ) replaces the battle, whose units are all at hand.
+	/// </summary>
+	[Fact]
+	public void TheBattlesNewSearchBringsTheNextTargetsBattle()
+	{
+		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Empty(Errors(() =>
+		{
+			NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "Button_FindEnemy").gameObject.SendMessage("OnClick");
+			Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != room && SimBattleStage.simulator.is1stSyncPassed, 900));
+		}));
+		Assert.Equal(400, NrTSingleton<CTerritory>.Instance.GetRice());
+		Assert.Equal("6", BarCount("Unit01"));
+	}
+
+	/// <summary>
+	/// A new player (newcomer) plays the tutorial from the Player's start: the shield time's info
+	/// button and its dialog's close complete the first tutorial quest, whose result's close brings
+	/// the territory back with the next one; its attack button starts the tutorial's quest battle,
+	/// where the chosen swordmen tapped onto the map win it, and the quest's completion comes with
+	/// the result, its rice in the totals. Then the territory asks the player's name (the nickname
+	/// box), whose OK sets the name that the game server takes.
+	/// </summary>
+	[Fact]
+	public void ANewPlayerPlaysTheTutorialThroughItsQuestBattleToTheResult()
+	{
+		LoginJobTests.FirstStart("newcomer", "newcomer");
+		QuestManager quests = NrTSingleton<QuestManager>.Instance;
+		Assert.Equal("000.00.001", quests.SelectedQuest);
+		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
+
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "InfoButton").gameObject.SendMessage("OnClick");
+		UIFormManager.Instance.FindUIForm<ShieldTimeInfoDlg>("ShieldTimeInfo").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => quests.IsComplete(0, 0, 1) && UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto") != null, 300));
+		UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => quests.SelectedQuest == "000.00.002", 600));
+
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "TutoUnitGrid");
+		NkUtil.GetChild(bar, "Unit01").gameObject.SendMessage("OnClick");
+		Tap(new Vector3(8.5f, 0f, 8.5f));
+		Tap(new Vector3(9.5f, 0f, 8.5f));
+		Tap(new Vector3(10.5f, 0f, 8.5f));
+		Assert.True(Run(() => room.IsEndGame, 7000));
+		Assert.Equal(0, room.winTeam);
+		Assert.True(Run(() => quests.IsComplete(0, 0, 2) && UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto") != null && UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto").Visible, 3000));
+		Assert.Equal(rice + 200, NrTSingleton<CTerritory>.Instance.GetRice());
+
+		// The territory after the tutorial asks the new player's name, which the game server takes.
+		UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2") != null && UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2").Visible, 600));
+		CharacterNameInsertDlg box = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
+		box.GetControl<CustomUIInput>("InputText").value = "Wanderer";
+		box.GetControl<UIButton>("Button_OK").SendMessage("OnClick");
+		Assert.True(Run(() => NrTSingleton<CUser>.Instance.CharName == "Wanderer", 300));
+		Assert.False(box.Visible);
 	}
 
 	/// <summary>
@@ -328,6 +421,18 @@ public class AttackJobTests : IDisposable
 		replay.SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
+	}
+
+	/// <summary>
+	/// The attack choice's search with less rice than it costs is refused with its message.
+	/// </summary>
+	[Fact]
+	public void TheAttackChoicesSearchWithTooLittleRiceIsRefusedWithItsMessage()
+	{
+		SelectAttackDlg choice = OpenTheAttackChoice();
+		NrTSingleton<CTerritory>.Instance.SetRice(299, null, false);
+		Assert.Equal("You do not have enough rice to search for an enemy. Gather more rice and try again.", TerritoryTrainTests.SystemMessage(() => choice.GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick")));
+		Assert.False(NrTSingleton<CTerritory>.Instance.IsSimulatorBattle);
 	}
 
 	/// <summary>
