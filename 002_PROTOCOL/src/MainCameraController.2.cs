@@ -25,19 +25,28 @@ public partial class MainCameraController
 	}
 
 	/// <summary>
-	/// In a real-time battle the building picked from the build menu follows the finger on the
-	/// ground (the viewer places it where the finger lifts).
+	/// In a real-time battle, and where buildings are picked, the picked building follows the
+	/// finger on the ground while it moves (the battle's viewer places it where the finger lifts).
+	/// In edit mode, the castle extension and the quest map's editor the stored buildings' list is
+	/// checked each frame (OnUpdateUICheck: a finger moved from the list onto the map picks the
+	/// building chosen there, and drops it where it lifts).
 	/// </summary>
 	partial void UpdateBuildingDrag()
 	{
-		if ( Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.SIMBATTLE || BattleRoomViewer.IsRTS == false || BattleRoomViewer.Instance == null )
+		bool bBattle = Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.SIMBATTLE && BattleRoomViewer.IsRTS && BattleRoomViewer.Instance != null;
+		if ( bBattle == false && IsBuildingScene() == false )
 		{
 			return;
 		}
 		Vector3 kPos;
-		if ( m_eDragMode == eDragMode.PickBuilding && Input.touchCount == 1 && PickTerrain( GetInputPoint(), out kPos ) )
+		if ( m_eDragMode == eDragMode.PickBuilding && Input.touchCount == 1 && Input.GetTouch( 0 ).phase == TouchPhase.Moved && PickTerrain( GetInputPoint(), out kPos ) )
 		{
 			NrTSingleton<TSelectBuildingManager>.Instance.Drag( kPos );
+		}
+		if ( bBattle == false )
+		{
+			NrTSingleton<CTerritoryEdit>.Instance.OnUpdateUICheck();
+			NrTSingleton<CQuestTerritoryEdit>.Instance.OnUpdateUICheck();
 		}
 	}
 

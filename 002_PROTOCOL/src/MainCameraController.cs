@@ -49,6 +49,7 @@ public partial class MainCameraController : MonoBehaviour
 	private bool m_bCameraLock = false;
 	private bool m_bBeforeLandingTouch = false;
 	private eDragMode m_eDragMode = eDragMode.None;
+	private bool m_bFingerPick = false;
 	private Rect m_CamArea = new Rect( 0f, 0f, 0f, 0f );
 	private float m_fShakeAmount = 0f;
 	private float m_fShakeFade = 1f;
@@ -251,18 +252,22 @@ public partial class MainCameraController : MonoBehaviour
 	partial void UpdateBuildingDrag();
 
 	/// <summary>
-	/// A tap on the map (one touch ending), while the player has control: in the territory it
-	/// selects the building under it; in a real-time battle the object under it takes the click, as
-	/// UICamera sends it; in a battle it drops the unit chosen on the unit bar there. A finger that
-	/// places a picked building is no tap.
+	/// A tap on the map (one touch ending), while the player has control: where buildings are
+	/// picked it selects the building under it; in a real-time battle the object under it takes the
+	/// click, as UICamera sends it; in a battle it drops the unit chosen on the unit bar there. A
+	/// finger that places a picked building is no tap.
 	/// </summary>
 	private void UpdateTouch()
 	{
-		if ( DisableClientControl || m_eDragMode == eDragMode.PickBuilding || Input.touchCount != 1 || Input.GetTouch( 0 ).phase != TouchPhase.Ended )
+		if ( DisableClientControl || Input.touchCount != 1 || ( IsBuildingScene() && UpdateFingerPick( Input.GetTouch( 0 ).phase ) ) )
 		{
 			return;
 		}
-		if ( Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.TERRITORY )
+		if ( m_eDragMode == eDragMode.PickBuilding || Input.GetTouch( 0 ).phase != TouchPhase.Ended )
+		{
+			return;
+		}
+		if ( IsBuildingScene() )
 		{
 			TBuildingObj kBuilding = CheckPickObject() as TBuildingObj;
 			if ( kBuilding != null )
@@ -282,6 +287,52 @@ public partial class MainCameraController : MonoBehaviour
 				TapDropUnit();
 			}
 		}
+	}
+
+	/// <summary>
+	/// The scenes where buildings are picked and moved: the territory, its edit mode, the castle
+	/// extension and the quest map's editor (CQuestTerritoryEdit).
+	/// </summary>
+	private static bool IsBuildingScene()
+	{
+		Teldetec.Framework.Stage.Scene.Type eScene = Teldetec.Framework.Stage.Scene.CurScene;
+		return eScene == Teldetec.Framework.Stage.Scene.Type.TERRITORY || eScene == Teldetec.Framework.Stage.Scene.Type.TERRITORY_EDIT || eScene == Teldetec.Framework.Stage.Scene.Type.EXTENSION || eScene == Teldetec.Framework.Stage.Scene.Type.SpecialTerritoryEditScene;
+	}
+
+	/// <summary>
+	/// A finger put down on a picked building starts its drag (SetdragBuildingFixPos); when the
+	/// finger that moved it lifts, the building is released there, or goes back where it was if it
+	/// cannot stand there (ReleaseCancelSelectBuilding); a new building from the shop stays picked
+	/// for its OK. True while the touch is such a drag's; a finger lifted without moving it is a tap.
+	/// </summary>
+	private bool UpdateFingerPick( TouchPhase ePhase )
+	{
+		TSelectBuildingManager kManager = NrTSingleton<TSelectBuildingManager>.Instance;
+		RaycastHit kHit;
+		if ( ePhase == TouchPhase.Began && m_eDragMode == eDragMode.None && Physics.Raycast( CamMain.ScreenPointToRay( GetInputPoint() ), out kHit, float.MaxValue, -1 ) && kHit.collider != null )
+		{
+			kManager.SetdragBuildingFixPos( kHit, ref m_eDragMode );
+			m_bFingerPick = m_eDragMode == eDragMode.PickBuilding;
+		}
+		else if ( ePhase == TouchPhase.Ended && m_bFingerPick )
+		{
+			m_bFingerPick = false;
+			m_eDragMode = eDragMode.None;
+			if ( kManager.isDrag == false )
+			{
+				return false;
+			}
+			if ( kManager.SelectObj != null && kManager.SelectObj.tempObject )
+			{
+				kManager.ReleaseSelectBuilding();
+			}
+			else
+			{
+				kManager.ReleaseCancelSelectBuilding();
+			}
+			return true;
+		}
+		return m_bFingerPick;
 	}
 
 	public void SetCamArea( float x, float y, float width, float height )

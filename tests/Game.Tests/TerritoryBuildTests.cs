@@ -98,18 +98,21 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.Equal( rice - 600, Territory.GetRice() );
 	}
 
+	/// <summary>
+	/// The lumber depot held by the finger and lifted over the palace goes back to its cell; moved
+	/// and lifted on free ground, it stands where the server's answer puts it.
+	/// </summary>
 	[Fact]
-	public void ADraggedBuildingMovesWhereTheServerAnswersAndADropOnTheStandingPalaceIsRefused()
+	public void ABuildingMovedByTheFingerStandsWhereItIsLiftedAndOneLiftedOverThePalaceGoesBack()
 	{
 		TBuildingObj depot = Territory.GetBuilding( 3L ).buildingObj;
 		TerritoryMenuJobTests.Drag( depot, new Vector3( 30.5f, 0f, 30.5f ) );
-		TerritoryMenuJobTests.Frames( 20 );
-		MapCell cell = Territory.GetBuilding( 3L ).cell;
-		Assert.Equal( new[] { 9, 0 }, new[] { cell.X, cell.Y } );
+		Assert.Equal( new Vector3( 9f, 0f, 0f ), depot.Pos );
+		Assert.Null( NrTSingleton<TSelectBuildingManager>.Instance.SelectObj );
 
 		TerritoryMenuJobTests.Drag( depot, new Vector3( 6.5f, 0f, 12.5f ) );
 		TerritoryMenuJobTests.Frames( 20 );
-		cell = Territory.GetBuilding( 3L ).cell;
+		MapCell cell = Territory.GetBuilding( 3L ).cell;
 		Assert.Equal( new[] { 5, 11 }, new[] { cell.X, cell.Y } );
 	}
 

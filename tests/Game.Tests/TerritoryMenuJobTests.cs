@@ -77,15 +77,31 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Press( Box, "Button_Yes" );
 	}
 
-	/// <summary> A building picked up and dropped on another cell, as the move test drags it. </summary>
+	/// <summary> The map panned over a building and a point; the building tapped on its first cell, then held there by the finger, moved to the point and lifted. </summary>
 	internal static void Drag( TBuildingObj building, Vector3 to )
 	{
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( building );
-		building.Select();
-		NrTSingleton<TSelectBuildingManager>.Instance.Drag( to );
-		Thread.Sleep( 1000 * (int)Mathf.Ceil( NrTSingleton<TSelectBuildingManager>.Instance.BuildingMovetime ) );
-		NrTSingleton<TSelectBuildingManager>.Instance.ReleaseSelectBuilding();
+		Vector3 on = building.Pos + new Vector3( 0.5f, 0f, 0.5f );
+		GlobalFunc.GetCamera().MoveCamera( ( on.x + to.x ) / 2f, ( on.z + to.z ) / 2f );
+		AttackJobTests.Tap( on );
+		Finger( OnScreen( on ), OnScreen( to ) );
+	}
+
+	/// <summary> A finger put on the screen at the first point, moved over the others and lifted, as the device reports it. </summary>
+	internal static void Finger( params Vector2[] screen )
+	{
+		foreach ( Vector2 point in screen )
+		{
+			Input.Hold( point );
+			Frames( 2 );
+		}
+		Input.Lift();
 		Frames( 5 );
+	}
+
+	internal static Vector2 OnScreen( Vector3 world )
+	{
+		Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint( world );
+		return new Vector2( screen.x, screen.y );
 	}
 
 	internal static MainDlg Main
@@ -118,6 +134,34 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		return NrTSingleton<CTerritory>.Instance.GetBuilding( building ).cell;
+	}
+
+	/// <summary>
+	/// In edit mode the barracks, tapped and sent to the list by its one-move button, is chosen on
+	/// the list and dragged by the finger from the list onto the map, where it stands after the save.
+	/// </summary>
+	[Fact]
+	public void AStoredBuildingIsDraggedFromEditModesListOntoTheMap()
+	{
+		Press( Main, "Button_EditMode" );
+		EditModeDlg edit = UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" );
+		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 7L );
+		// The map panned over the barracks and the free ground beside it, as the player looks.
+		GlobalFunc.GetCamera().MoveCamera( 22f, 8f );
+		AttackJobTests.Tap( barracks.buildingObj.Pos + new Vector3( 0.5f, 0f, 0.5f ) );
+		Press( edit, "BottomArea", "Button_OneMove" );
+		Assert.Equal( Vector3.zero, barracks.buildingObj.Pos );
+
+		// The list's item pressed, then the finger put on the list (the screen's foot, under the
+		// list panel's top) and moved onto the map.
+		Press( edit, "BottomArea", "BuildingListDragPanel", "Building01" );
+		Finger( new Vector2( 640f, 100f ), OnScreen( new Vector3( 24.5f, 0f, 14.5f ) ) );
+		Assert.Equal( new Vector3( 23f, 0f, 13f ), barracks.buildingObj.Pos );
+
+		Press( edit, "BottomArea", "Button_Save" );
+		Yes();
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		Assert.Equal( new[] { 23, 13 }, new[] { barracks.cell.X, barracks.cell.Y } );
 	}
 
 	[Fact]
