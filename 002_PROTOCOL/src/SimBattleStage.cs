@@ -1589,7 +1589,7 @@ public class SimBattleStage : AStage {
 		sim.SetInteropCallback(BattleUnitViewer.Creator, BattleViewer.Creator, null, null);
 
 		sim.EnqueSyncMessage(new SimInitData(GameDef.SIMULATOR_SYNC, GameDef.SIMULATOR_UPDATETIME, (short)CPUbattleAck.GroundMapKind,
-			(short)CPUbattleAck.PvpMapKind, 0, 3, true, CPUbattleAck.i32RandSeed, NrTSingleton<CPvproom>.Instance.Get_Rice, 0, NrTSingleton<CUser>.Instance.UID, false, 
+			(short)CPUbattleAck.PvpMapKind, GlobalFunc.init_rid, 3, true, CPUbattleAck.i32RandSeed, NrTSingleton<CPvproom>.Instance.Get_Rice, 0, NrTSingleton<CUser>.Instance.UID, false, 
 			NrTSingleton<CPvproom>.Instance.BattleType,
 			GameDef.PLAYTIME_SEC_PVP, -10000, string.Empty, 0, 0, NrTSingleton<CUser>.Instance.HashLogWrite));
 

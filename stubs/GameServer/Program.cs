@@ -9,7 +9,10 @@
 // class has an ePACKET_ID is a packet of its own; any other object (a record) follows the packet
 // before it in the same frame. A value "#NAME" counts the sections named NAME that follow, up to the
 // next packet (or, for a nested NAME, up to the next section less deep); "=FIELD" is the value of
-// the request's field FIELD. A section "[.field]" is
+// the request's field FIELD; "@FIELD" the session's: its player's (its login answer's) field, else
+// the field's value in the session's last request that had it. A section "[LATER ms]" holds the
+// rest of the answer back that long; the session's next request of the same name (a cancel) drops
+// it. A section "[.field]" is
 // a record nested in the object before it with one dot fewer: the next element of that object's
 // array field (a class field: the record itself); "[..field]" nests in that record, and so on.
 // Frames are the project's own (PacketHeader, RawSerializer).
@@ -166,7 +169,9 @@ static partial class Program
 		FieldInfo field = obj.GetType().GetField(name);
 		if (field.FieldType == typeof(char[]))
 		{
-			char[] chars = (char[])field.GetValue(obj) ?? new char[((LengthAttribute)Attribute.GetCustomAttribute(field, typeof(LengthAttribute))).Length];
+			// A text of its own (not the request's, which the same name may have given it).
+			char[] given = (char[])field.GetValue(obj);
+			char[] chars = new char[(given != null) ? given.Length : ((LengthAttribute)Attribute.GetCustomAttribute(field, typeof(LengthAttribute))).Length];
 			field.SetValue(obj, chars);
 			value.CopyTo(0, chars, 0, Math.Min(value.Length, chars.Length - 1));
 		}
@@ -241,7 +246,7 @@ static partial class Program
 		}
 	}
 
-	private static void Answer(Stream stream, List<Section> sections, object request, Dictionary<string, long> held)
+	private static void Answer(Stream stream, List<Section> sections, object request, Dictionary<string, long> held, Dictionary<string, string> seen)
 	{
 		ePACKET_ID id = 0;
 		MemoryStream body = null;
@@ -252,7 +257,7 @@ static partial class Program
 			{
 				continue;
 			}
-			object obj = Build(FindClass(section.Name), sections, sections.IndexOf(section), request, held);
+			object obj = Build(FindClass(section.Name), sections, sections.IndexOf(section), request, held, stream, seen);
 			Share(stream, obj);
 			ePACKET_ID packetId;
 			if (Enum.TryParse(section.Name, out packetId))
@@ -298,8 +303,8 @@ static partial class Program
 	}
 
 	// One object of the section at index: the request's fields of the same name, the section's rows
-	// ("#NAME" counted), then the records nested in it.
-	private static object Build(Type type, List<Section> sections, int index, object request, Dictionary<string, long> held)
+	// ("#NAME" counted, "@FIELD" the session's), then the records nested in it.
+	private static object Build(Type type, List<Section> sections, int index, object request, Dictionary<string, long> held, Stream stream, Dictionary<string, string> seen)
 	{
 		object obj = Activator.CreateInstance(type);
 		foreach (FieldInfo field in obj.GetType().GetFields())
@@ -327,6 +332,10 @@ static partial class Program
 			{
 				value = Text(request.GetType().GetField(value.Substring(1)).GetValue(request));
 			}
+			else if (value.StartsWith("@"))
+			{
+				value = Session(stream, seen, value.Substring(1));
+			}
 			else
 			{
 				value = string.Join(",", Array.ConvertAll(value.Split(','), part => held.ContainsKey(part) ? held[part].ToString() : part));
@@ -344,7 +353,7 @@ static partial class Program
 			{
 				FieldInfo field = type.GetField(sections[i].Name.TrimStart('.'));
 				Type elementType = field.FieldType.IsArray ? field.FieldType.GetElementType() : field.FieldType;
-				object record = Build(elementType, sections, i, request, held);
+				object record = Build(elementType, sections, i, request, held, stream, seen);
 				if (!field.FieldType.IsArray)
 				{
 					field.SetValue(obj, record);
@@ -402,8 +411,12 @@ static partial class Program
 			{
 				keys[0].Rows.Add(new string[] { field, random.Next(1, 256).ToString() });
 			}
-			Answer(stream, keys, null, held);
+			Answer(stream, keys, null, held, null);
 			List<Section> played = new List<Section>();
+			// The rest of an answer held back by its "[LATER ms]" section, the request it answers, and its timer.
+			List<Section> later = null;
+			string laterName = null;
+			Timer waiting = null;
 			while (true)
 			{
 				byte[] head = new byte[PacketHeader.SIZE];
@@ -425,6 +438,10 @@ static partial class Program
 				{
 					continue;
 				}
+				lock (stream)
+				{
+					later = (laterName == name) ? null : later;
+				}
 				List<Section> answer;
 				if (answers.TryGetValue(name, out answer) || AnsweredByField(name))
 				{
@@ -443,11 +460,41 @@ static partial class Program
 						}
 					}
 					answer = Played(request, answer, played);
+					int at = (answer == null) ? -1 : answer.FindIndex(section => section.Name.StartsWith("LATER "));
+					if (at >= 0)
+					{
+						List<Section> rest = answer.GetRange(at + 1, answer.Count - at - 1);
+						Dictionary<string, string> then = new Dictionary<string, string>(seen);
+						lock (stream)
+						{
+							later = rest;
+							laterName = name;
+						}
+						waiting = new Timer(state =>
+						{
+							lock (stream)
+							{
+								if (later == rest)
+								{
+									later = null;
+									waiting.Dispose();
+									try
+									{
+										Answer(stream, rest, request, held, then);
+									}
+									catch (Exception closed) when (closed is IOException || closed is ObjectDisposedException)
+									{
+									}
+								}
+							}
+						}, null, int.Parse(answer[at].Name.Substring(6)), Timeout.Infinite);
+						answer = answer.GetRange(0, at);
+					}
 					if (answer != null)
 					{
 						lock (stream)
 						{
-							Answer(stream, answer, request, held);
+							Answer(stream, answer, request, held, seen);
 						}
 					}
 				}
@@ -466,7 +513,7 @@ static partial class Program
 				{
 					lock (session.Key)
 					{
-						Answer(session.Key, answers["CB_VERIFIED_REQ"], verified, session.Value);
+						Answer(session.Key, answers["CB_VERIFIED_REQ"], verified, session.Value, null);
 					}
 				}
 				catch (Exception closed) when (closed is IOException || closed is ObjectDisposedException)
@@ -498,6 +545,24 @@ static partial class Program
 			seen[field.Name] = Text(field.GetValue(request));
 		}
 		return recalled;
+	}
+
+	/// <summary>
+	/// A "@FIELD" value: the field of the session's player (its login answer), else its value in the
+	/// session's last request that had it (the general the player chose).
+	/// </summary>
+	private static string Session(Stream stream, Dictionary<string, string> seen, string name)
+	{
+		lock (rooms)
+		{
+			FieldInfo field = typeof(PROTOCOL.GAME.GS_LOGIN_ACK).GetField(name);
+			if (field != null && players.ContainsKey(stream))
+			{
+				return Text(field.GetValue(players[stream]));
+			}
+		}
+		string value;
+		return seen.TryGetValue(name, out value) ? value : "0";
 	}
 
 	/// <summary> Whether a "[NAME field=value]" answer stands for the request NAME. </summary>

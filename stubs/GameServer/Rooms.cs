@@ -16,6 +16,7 @@ static partial class Program
 		public int Id;
 		public byte BattleType;
 		public int GroundMapKind;
+		public int PvpMapKind;
 		public int MaxRoomUser;
 		public PVP_USER_INFO[] Slots = new PVP_USER_INFO[5];
 		public Dictionary<Stream, int> Members = new Dictionary<Stream, int>();
@@ -56,12 +57,12 @@ static partial class Program
 			{
 				GS_PVP_CREATEROOM_ACK made = (GS_PVP_CREATEROOM_ACK)answer;
 				Leave(stream);
-				Room room = new Room { Id = made.i32RoomID, BattleType = made.byBattleType, GroundMapKind = made.i32GroundMapKind, MaxRoomUser = made.i32MaxRoomUser };
+				Room room = new Room { Id = made.i32RoomID, BattleType = made.byBattleType, GroundMapKind = made.i32GroundMapKind, PvpMapKind = made.i32PvpMapKind, MaxRoomUser = made.i32MaxRoomUser };
 				for (int i = 0; i < room.Slots.Length; i++)
 				{
-					room.Slots[i] = new PVP_USER_INFO { bySlotIndex = (byte)i, Team = (byte)((i < 2) ? 1 : 2), Nation = 1, IsSlotInPlayer = i < 4 };
+					room.Slots[i] = new PVP_USER_INFO { bySlotIndex = (byte)i, Team = (byte)((i < 2) ? 1 : 2), IsSlotInPlayer = i < 4 };
 				}
-				Seat(room, stream, 0, made.i32SelectGeneral);
+				Seat(room, stream, 0, made.i32SelectGeneral, made.bySelectGeneral_Nation);
 				room.Slots[0].byIsChief = 1;
 				rooms[room.Id] = room;
 			}
@@ -73,7 +74,7 @@ static partial class Program
 				{
 					if (!room.Members.ContainsKey(stream))
 					{
-						listed.Add(new PVP_ROOM_INFO { RoomID = room.Id, ChiefUID = room.Slots[0].UID, PvpMapKind = 1, GroundMapKind = room.GroundMapKind, BattleType = room.BattleType, i32MaxRoomUser = room.MaxRoomUser, PVPUserInfos = room.Slots });
+						listed.Add(new PVP_ROOM_INFO { RoomID = room.Id, ChiefUID = room.Slots[0].UID, PvpMapKind = room.PvpMapKind, GroundMapKind = room.GroundMapKind, BattleType = room.BattleType, i32MaxRoomUser = room.MaxRoomUser, PVPUserInfos = room.Slots });
 					}
 				}
 				list.sRoomInfos = listed.ToArray();
@@ -81,15 +82,16 @@ static partial class Program
 		}
 	}
 
-	/// <summary> The session's player in the room's slot, ready, with the general it chose. </summary>
-	private static void Seat(Room room, Stream stream, int slot, int general)
+	/// <summary> The session's player (its level) in the room's slot, ready, with the general it chose and the general's nation. </summary>
+	private static void Seat(Room room, Stream stream, int slot, int general, byte nation)
 	{
 		PVP_USER_INFO user = room.Slots[slot];
 		user.UID = players[stream].UserID;
 		user.NickName = (char[])players[stream].NickName.Clone();
-		user.Kind = (general == 0) ? 1021 : general;
+		user.Kind = general;
+		user.Nation = nation;
 		user.byUserType = 1;
-		user.Level = 1;
+		user.Level = players[stream].Level;
 		user.IsReady = 1;
 		room.Members[stream] = slot;
 	}
@@ -178,7 +180,7 @@ static partial class Program
 		{
 			room = rooms[((GS_PVP_ENTERROOM_REQ)request).i32RoomID];
 			int slot = FreeSlot(room);
-			Seat(room, stream, slot, ((GS_PVP_ENTERROOM_REQ)request).i32SelectGeneral);
+			Seat(room, stream, slot, ((GS_PVP_ENTERROOM_REQ)request).i32SelectGeneral, ((GS_PVP_ENTERROOM_REQ)request).bySelectGeneral_Nation);
 			room.Slots[slot].IsReady = 0;
 			ToRoom(sends, room, ePACKET_ID.GS_PVP_ENTERROOM_NFY, new GS_PVP_ENTERROOM_NFY { i64EnterUserUID = players[stream].UserID, SlotInfo = room.Slots, byBattleType = room.BattleType, i32GroundMapKind = room.GroundMapKind, i32MaxRoomUser = room.MaxRoomUser, i32RoomID = room.Id });
 			return true;
@@ -245,10 +247,10 @@ static partial class Program
 		return Array.FindIndex(room.Slots, slot => slot.UID == 0 && slot.IsSlotInPlayer);
 	}
 
-	/// <summary> The battle's players: the room's members, each on its own map place, with the data's starting gold. </summary>
+	/// <summary> The battle's players: the room's members, each on its own map place, with the data's starting gold (the CPU battle's). </summary>
 	private static GS_PVP_USERS_BATTLEINFO_NFY BattleInfo(Room room)
 	{
-		GS_PVP_USERS_BATTLEINFO_NFY info = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = room.GroundMapKind, PvpMapKind = 1, i32RandSeed = 7, i32RoomId = room.Id, UserInfos = new PVP_USER_INFO[5] };
+		GS_PVP_USERS_BATTLEINFO_NFY info = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = room.GroundMapKind, PvpMapKind = (short)room.PvpMapKind, i32RandSeed = 7, i32RoomId = room.Id, UserInfos = new PVP_USER_INFO[5] };
 		int place = 0;
 		for (int i = 0; i < info.UserInfos.Length; i++)
 		{
@@ -259,7 +261,7 @@ static partial class Program
 			if (slot.UID != 0)
 			{
 				slot.MapPosIndex = (byte)place;
-				slot.Gold = 1000;
+				slot.Gold = long.Parse(Setting(".UserInfos", "Gold"));
 				info.UserInfos[place++] = slot;
 			}
 		}

@@ -74,8 +74,9 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
 		make.GetControl<UIButtonEx>( tab ).SendMessage( "OnClick" );
 		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
-		Assert.True( Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
-		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+		PVP_FreeRoomDlg room = null;
+		Assert.True( Run( () => ( room = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" ) ) != null && room.Visible && NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
+		return room;
 	}
 
 	/// <summary>

@@ -1,4 +1,5 @@
 using System;
+using Teldetec.Framework.Stage;
 using UnityEngine;
 using Xunit;
 
@@ -79,6 +80,44 @@ public class PvpMenuJobTests : IDisposable
 		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
 		Assert.True( PvpJobTests.Run( () => Shows( records, "Label_KillCount", "12" ), 300 ) );
 		Assert.True( Shows( records, "Label_Map", "The plain" ) );
+	}
+
+	/// <summary>
+	/// Two CPU battles of a player (not the tester), each ended by its finish button: each is the
+	/// player's, and each is listed in the battle record under its own room id, newest first.
+	/// </summary>
+	[Fact]
+	public void TwoCpuBattlesAreRecordedEachUnderItsOwnRoomId()
+	{
+		PvpJobTests.EnterLobby( "guest", "guest" );
+		int first = PlayACpuBattle();
+		int second = PlayACpuBattle();
+		Assert.NotEqual( first, second );
+
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_BattleRecord" );
+		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
+		UIButtonEx[] details = null;
+		Assert.True( PvpJobTests.Run( () => ( details = Array.FindAll( records.UIObject.GetComponentsInChildren<UIButtonEx>(), button => button.name == "Btn_Detail" && button.data != null ) ).Length >= 2, 300 ) );
+		Assert.Equal( second, ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)details[0].data ).PlunderID );
+		Assert.Equal( first, ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)details[1].data ).PlunderID );
+	}
+
+	/// <summary> A CPU battle from the lobby, ended by its finish button back to the lobby; its room id. </summary>
+	static int PlayACpuBattle()
+	{
+		PvpBattleJobTests.StartTheCpuBattle();
+		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
+		Assert.NotNull( battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ).playerPalace );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		TerritoryMenuJobTests.Yes();
+		PVP_BattleResultDlg result = null;
+		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 300 ) );
+		PvpJobTests.Press( result, "Button_OK" );
+		PVP_BattleResultAllDlg summary = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" );
+		Assert.True( Shows( summary, "Label_Name", "guest" ) );
+		PvpJobTests.Press( summary, "Btn_Ok" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+		return battle.RoomID;
 	}
 
 	internal static bool Shows( UIForm form, string label, string text )

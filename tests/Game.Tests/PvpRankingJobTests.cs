@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using Xunit;
@@ -15,6 +16,30 @@ public class PvpRankingJobTests : IDisposable
 	public void Dispose()
 	{
 		new PvpBattleJobTests().Dispose();
+	}
+
+	/// <summary>
+	/// The ranking start's match button (GS_PVP_RANKINGBATTLE_REQ) opens the waiting dialog while
+	/// the stand-in holds the match back; its cancel (the request's byCancel) is answered by the
+	/// cancel, and the lobby stays, with no battle after the match's time.
+	/// </summary>
+	[Fact]
+	public void TheRankingBattlesWaitIsCancelledBackToTheLobby()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectRanking" );
+		PVP_RankingStartDlg start = null;
+		Assert.True( PvpJobTests.Run( () => ( start = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" ) ) != null && start.Visible, 120 ) );
+		PvpJobTests.Press( start, "Btn_Start" );
+		PVP_WaitingRankingBattleDlg waiting = null;
+		Assert.True( PvpJobTests.Run( () => ( waiting = UIFormManager.Instance.FindUIForm<PVP_WaitingRankingBattleDlg>( "PVP_WaitingRankingBattle" ) ) != null && waiting.Visible, 300 ) );
+		PvpJobTests.Press( waiting, "Btn_RoomMake" );
+		Assert.False( waiting.Visible );
+		Thread.Sleep( 3000 );
+		PvpJobTests.Run( () => false, 100 );
+		Assert.NotEqual( 3, NrTSingleton<CPvproom>.Instance.RoomID );
+		Assert.Equal( Scene.Type.PVP, Scene.CurScene );
+		Assert.True( PvpJobTests.Lobby().Visible );
 	}
 
 	/// <summary>
