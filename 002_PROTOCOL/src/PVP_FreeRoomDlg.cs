@@ -865,7 +865,7 @@ public class PVP_FreeRoomDlg : UIForm
 			return;
 		}
 		// At zero, only the room leader re-runs the start checks and sends the start request.
-		// Other members just stop ticking.
+		// Other members stop ticking with their Start and Back on again, to leave if no start comes.
 		if (m_nGameStart_CountNum <= 0)
 		{
 			if (ChiefUID == NrTSingleton<CUser>.Instance.UID)
@@ -881,6 +881,10 @@ public class PVP_FreeRoomDlg : UIForm
 					// back on.
 					Active_StartButton(true);
 				}
+			}
+			else
+			{
+				Active_StartButton(true);
 			}
 			return;
 		}

@@ -150,10 +150,11 @@ public class PvpJobTests : IDisposable
 	/// <summary>
 	/// The free battle's room list (GS_PVP_ROOMLIST_ACK) shows the stand-in's room; chosen and
 	/// entered (GS_PVP_ENTERROOM_REQ), its room shows the chief's and the player's slots; the start
-	/// button readies the player (GS_PVP_TYPE_CHANGE_REQ, type 7), and the chief's countdown begins.
+	/// button readies the player (GS_PVP_TYPE_CHANGE_REQ, type 7), and the chief's countdown begins;
+	/// the chief does not start, and at the countdown's end the room's back button leaves it.
 	/// </summary>
 	[Fact]
-	public void AFreeBattleRoomIsChosenFromTheListEnteredAndItsPlayerReadiedForTheCountdown()
+	public void AFreeBattleRoomIsChosenFromTheListEnteredAndItsPlayerReadiedForTheCountdownAndLeft()
 	{
 		EnterLobby();
 		Press( Lobby(), "PVP_MainUI_SelectFree" );
@@ -181,6 +182,13 @@ public class PvpJobTests : IDisposable
 		Assert.Equal( 1, room.GetUserInfo( 1 ).IsReady );
 		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
 		Assert.Equal( "Cancel ready", NkUtil.GetChild( roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).transform, "Label" ).GetComponent<UILabel>().text );
+
+		UIButtonEx back = roomDlg.GetControl<UIButtonEx>( "Button_Pre" );
+		Assert.False( back.isEnabled );
+		Assert.True( Run( () => back.isEnabled, 600 ) );
+		back.SendMessage( "OnClick" );
+		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == 0, 300 ) );
+		Assert.False( roomDlg.Visible );
 	}
 
 	/// <summary>
