@@ -59,14 +59,14 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		return guild;
 	}
 
-	/// <summary> The guild button lists the stand-in's guild; its More shows the guild's details. </summary>
+	/// <summary> The guild button lists the stand-in's three guilds; the first one's More shows its details. </summary>
 	[Fact]
 	public void AGuildIsListedAndItsMoreShowsItsDetails()
 	{
 		GuildDlg guild = OpenGuild();
 		SocialJobTests.Run( () => Text( guild, "GuildList01", "OtherGuild", "Label_Name" ) == "Riverguard" );
 		Assert.Equal( "2", Text( guild, "GuildList01", "OtherGuild", "MemeberNum", "Label_Num" ) );
-		Assert.False( Child( guild, "GuildList02" ).gameObject.activeSelf );
+		Assert.False( Child( guild, "GuildList04" ).gameObject.activeSelf );
 
 		Child( guild, "GuildList01", "OtherGuild", "Button_More" ).gameObject.SendMessage( "OnClick" );
 		SocialJobTests.Run( () => Text( guild, "Label_bossName" ) == "neighbour" );

@@ -24,7 +24,7 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary> A first start, whose patch brings the PvP tables. </summary>
-	static MainDlg Login( string id = "tester", string password = "1111" )
+	internal static MainDlg Login( string id = "tester", string password = "1111" )
 	{
 		new PvpJobTests().Dispose();
 		LoginJobTests.FirstStart( id, password );
@@ -255,6 +255,12 @@ public class PvpJobTests : IDisposable
 		member.i64PersonID = NrTSingleton<CUser>.Instance.UID;
 		member.ui8Rank = rank;
 		NrTSingleton<NewGuildManager>.Instance.AddMemberInfo( member );
+		return GuildWar();
+	}
+
+	/// <summary> The PvP contents' guild league join, until the guild war opens. </summary>
+	internal static PVP_GuildBattleDlg GuildWar()
+	{
 		Press( Lobby(), "Button_PvpContents" );
 		PVPContentsMenuDlg menu = UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>( "PvpContents" );
 		NkUtil.GetChild( menu.UIObject.transform, "PvpContentsMenu_1" ).Find( "Button_Join" ).SendMessage( "OnClick" );

@@ -173,16 +173,16 @@ public class PvpMenuJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// An officer's guild, whose league signs guilds up (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ after
-	/// the guild's GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: matching), is signed up from the guild
+	/// The guild list's second guild, joined from its details, whose master makes the player an
+	/// officer; its league signs guilds up (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ after the guild's
+	/// GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: matching), and the guild is signed up from the guild
 	/// war's join (GS_PVP_GUILDBATTLE_JOIN_REQ): the join turns to its cancel, the title to the
-	/// signed-up league.
+	/// signed-up league, and the banner names the guild.
 	/// </summary>
 	[Fact]
 	public void AnOfficerSignsTheGuildUpForTheLeague()
 	{
-		PvpJobTests.EnterLobby();
-		PVP_GuildBattleDlg war = PvpJobTests.OpenGuildWar( 502, 3 );
+		PVP_GuildBattleDlg war = JoinTheGuildAndOpenItsWar( "GuildList02", "Wardens" );
 		Transform preparing = war.UIObject.transform.Find( "Progress/PreparingBattle" );
 		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_BattleTime", "Guilds sign up for the league of 1:00:00." ), 300 ) );
 		Assert.True( PvpJobTests.Run( () => preparing.Find( "Button_Enter" ).gameObject.activeSelf, 300 ) );
@@ -191,10 +191,36 @@ public class PvpMenuJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => preparing.Find( "Button_Cancel" ).gameObject.activeSelf, 300 ) );
 		Assert.False( preparing.Find( "Button_Enter" ).gameObject.activeSelf );
 		Assert.True( Shows( war, "Label_BattleTime", "Signed up for the league of 1:00:00." ) );
+		Assert.True( PvpJobTests.Run( () => SocialJobTests.SystemMessageLabel().text == "Wardens signed up for the guild league.", 300 ) );
 	}
 
 	/// <summary>
-	/// A member of a signed-up guild in the league's call to arms (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ
+	/// The main screen's guild button, the list's guild of that row, its details' join and the
+	/// question's yes, until the player is in it; then the lobby, and its guild league's war.
+	/// </summary>
+	static PVP_GuildBattleDlg JoinTheGuildAndOpenItsWar( string row, string name )
+	{
+		MainDlg main = PvpJobTests.Login();
+		PvpJobTests.Press( main, "Button_Guild" );
+		GuildDlg guild = UIFormManager.Instance.FindUIForm<GuildDlg>( "Guild_New4" );
+		Transform listed = null;
+		Assert.True( PvpJobTests.Run( () => ( listed = NkUtil.GetChild( NkUtil.GetChild( guild.UIObject.transform, row ), "OtherGuild" ) ) != null && NkUtil.GetChild( listed, "Label_Name" ).GetComponent<UILabel>().text == name, 300 ) );
+		NkUtil.GetChild( listed, "Button_More" ).SendMessage( "OnClick" );
+		Assert.True( PvpJobTests.Run( () => NkUtil.GetChild( guild.UIObject.transform, "Label_bossName" ).GetComponent<UILabel>().text == "warden", 300 ) );
+		PvpJobTests.Press( guild, "btn_enter" );
+		MessageBoxDlg box = null;
+		Assert.True( PvpJobTests.Run( () => ( box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ) ) != null && box.Visible, 60 ) );
+		PvpJobTests.Press( box, "Button_Yes" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<NewGuildManager>.Instance.GetMemberCount() == 2, 300 ) );
+		Assert.Equal( name, NrTSingleton<NewGuildManager>.Instance.GetGuildName() );
+		PvpJobTests.Press( guild, "Button_Close" );
+		PvpJobTests.Press( main, "Button_PVP" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
+		return PvpJobTests.GuildWar();
+	}
+
+	/// <summary>
+	/// A member of a signed-up guild (the guild list's third, joined from its details) in the league's call to arms (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ
 	/// after the guild's GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: joined) picks a general in the general
 	/// choice the guild war's general opens, whose start joins with it
 	/// (GS_PVP_GUILDBATTLE_USERJOIN_REQ): the guild war shows the general and its enter turns to its
@@ -203,8 +229,7 @@ public class PvpMenuJobTests : IDisposable
 	[Fact]
 	public void AMemberJoinsTheGuildsBattleWithAGeneralAndTheJoinedMembersAreListed()
 	{
-		PvpJobTests.EnterLobby();
-		PVP_GuildBattleDlg war = PvpJobTests.OpenGuildWar( 503, 1 );
+		PVP_GuildBattleDlg war = JoinTheGuildAndOpenItsWar( "GuildList03", "Hillmen" );
 		Transform join = war.UIObject.transform.Find( "Progress/JoinBattle" );
 		Assert.True( PvpJobTests.Run( () => join.gameObject.activeSelf && join.Find( "Button_Enter" ).gameObject.activeSelf, 300 ) );
 		join.Find( "GeneralSelected" ).SendMessage( "OnClick" );
