@@ -59,7 +59,7 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		return guild;
 	}
 
-	/// <summary> The guild button lists the stand-in's guild; its More shows the guild's details; each asks once. </summary>
+	/// <summary> The guild button lists the stand-in's three guilds; the first one's More shows its details; each asks once. </summary>
 	[Fact]
 	public void AGuildIsListedAndItsMoreShowsItsDetails()
 	{
@@ -67,7 +67,7 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		Assert.Equal( 1, SocialJobTests.Sent( "GS_NEWGUILD_LIST_REQ", () => guild = OpenGuild() ) );
 		SocialJobTests.Run( () => Text( guild, "GuildList01", "OtherGuild", "Label_Name" ) == "Riverguard" );
 		Assert.Equal( "2", Text( guild, "GuildList01", "OtherGuild", "MemeberNum", "Label_Num" ) );
-		Assert.False( Child( guild, "GuildList02" ).gameObject.activeSelf );
+		Assert.False( Child( guild, "GuildList04" ).gameObject.activeSelf );
 
 		Assert.Equal( 1, SocialJobTests.Sent( "GS_NEWGUILD_DETAILINFO_REQ", () => Child( guild, "GuildList01", "OtherGuild", "Button_More" ).gameObject.SendMessage( "OnClick" ) ) );
 		SocialJobTests.Run( () => Text( guild, "Label_bossName" ) == "neighbour" );

@@ -24,7 +24,7 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary> A first start, whose patch brings the PvP tables. </summary>
-	static MainDlg Login( string id = "tester", string password = "1111" )
+	internal static MainDlg Login( string id = "tester", string password = "1111" )
 	{
 		new PvpJobTests().Dispose();
 		LoginJobTests.FirstStart( id, password );
@@ -74,8 +74,9 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
 		make.GetControl<UIButtonEx>( tab ).SendMessage( "OnClick" );
 		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
-		Assert.True( Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
-		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+		PVP_FreeRoomDlg room = null;
+		Assert.True( Run( () => ( room = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" ) ) != null && room.Visible && NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
+		return room;
 	}
 
 	/// <summary>
@@ -149,10 +150,11 @@ public class PvpJobTests : IDisposable
 	/// <summary>
 	/// The free battle's room list (GS_PVP_ROOMLIST_ACK) shows the stand-in's room; chosen and
 	/// entered (GS_PVP_ENTERROOM_REQ), its room shows the chief's and the player's slots; the start
-	/// button readies the player (GS_PVP_TYPE_CHANGE_REQ, type 7), and the chief's countdown begins.
+	/// button readies the player (GS_PVP_TYPE_CHANGE_REQ, type 7), and the chief's countdown begins;
+	/// the chief does not start, and at the countdown's end the room's back button leaves it.
 	/// </summary>
 	[Fact]
-	public void AFreeBattleRoomIsChosenFromTheListEnteredAndItsPlayerReadiedForTheCountdown()
+	public void AFreeBattleRoomIsChosenFromTheListEnteredAndItsPlayerReadiedForTheCountdownAndLeft()
 	{
 		EnterLobby();
 		Press( Lobby(), "PVP_MainUI_SelectFree" );
@@ -180,6 +182,13 @@ public class PvpJobTests : IDisposable
 		Assert.Equal( 1, room.GetUserInfo( 1 ).IsReady );
 		Assert.True( Slot( roomDlg, 1, "Label_Ready" ).gameObject.activeSelf );
 		Assert.Equal( "Cancel ready", NkUtil.GetChild( roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).transform, "Label" ).GetComponent<UILabel>().text );
+
+		UIButtonEx back = roomDlg.GetControl<UIButtonEx>( "Button_Pre" );
+		Assert.False( back.isEnabled );
+		Assert.True( Run( () => back.isEnabled, 600 ) );
+		back.SendMessage( "OnClick" );
+		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == 0, 300 ) );
+		Assert.False( roomDlg.Visible );
 	}
 
 	/// <summary>
@@ -246,6 +255,12 @@ public class PvpJobTests : IDisposable
 		member.i64PersonID = NrTSingleton<CUser>.Instance.UID;
 		member.ui8Rank = rank;
 		NrTSingleton<NewGuildManager>.Instance.AddMemberInfo( member );
+		return GuildWar();
+	}
+
+	/// <summary> The PvP contents' guild league join, until the guild war opens. </summary>
+	internal static PVP_GuildBattleDlg GuildWar()
+	{
 		Press( Lobby(), "Button_PvpContents" );
 		PVPContentsMenuDlg menu = UIFormManager.Instance.FindUIForm<PVPContentsMenuDlg>( "PvpContents" );
 		NkUtil.GetChild( menu.UIObject.transform, "PvpContentsMenu_1" ).Find( "Button_Join" ).SendMessage( "OnClick" );
