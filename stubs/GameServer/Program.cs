@@ -28,6 +28,9 @@
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
+// Territory.cs: the player's territory each session holds (its buildings' indexes, cells, turns
+// and works, its map, its barracks' training queues), which gives the territory's answers their
+// indexes, cells and costs.
 // Rooms.cs: the free PvP rooms that sessions share (a session's room making, from the data's
 // answer, lists the room to the others; entering it, the ready, the chief's countdown and start and
 // the battle's players go to all its members), and their battle's hash comparison (each frame sync's
@@ -395,6 +398,7 @@ static partial class Program
 				sessions[stream] = held;
 			}
 			Dictionary<string, string> seen = new Dictionary<string, string>();
+			Territory land = StartTerritory();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -442,7 +446,7 @@ static partial class Program
 							answer = special;
 						}
 					}
-					answer = Played(request, answer, played);
+					answer = Territorial(request, Played(request, answer, played), land);
 					if (answer != null)
 					{
 						lock (stream)

@@ -189,7 +189,7 @@ namespace PROTOCOL
 
                 // A null result leaves that building without an attached object, and the loop
                 // moves on.
-                buildingObject = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, (short)(-1), territoryBuilding.IDX, (float)territoryBuilding.cell.X, (float)territoryBuilding.cell.Y, territoryBuilding.kind, territoryBuilding.subkind, territoryBuilding.level, true, true, 1);
+                buildingObject = TObjectManager.CreateBuilding(NrTSingleton<CUser>.Instance.UID, (short)(-1), territoryBuilding.IDX, (float)territoryBuilding.cell.X, (float)territoryBuilding.cell.Y, territoryBuilding.kind, territoryBuilding.subkind, territoryBuilding.level, true, true, (int)GameDef.eBattleType.BATTLE_TYPE_4_VS_4);
                 
                 if (buildingObject == null)
                     continue;

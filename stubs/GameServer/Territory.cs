@@ -1,0 +1,221 @@
+// Part of the game server stand-in (outside the project): the player's territory that a session
+// holds, from the data's territory after the patch end (GS_TERRITORYINFO_NFY's map, the
+// GS_ALL_OBJLIST_NFY's buildings and works), changed by the requests that change it and written
+// into the answers that carry it: a build takes the first free building index and each build, extend or
+// removal the next work index (GS_COMMAND_ACK's TARGETIDX and WORKIDX; an extend or removal names
+// its building by its cell); a move, the edit mode's and the castle extension's save and a turn
+// (GS_BUILDING_ROTATE_SET_REQ, which the protocol answers with no packet) keep the cells, the
+// turn and the map, which the edit mode's and the extension's exit answer (as last saved); a
+// building finished for cash sends its work's completion (GS_WORK_COMPLETE_NFY); a barracks'
+// training queue costs its units' rice (unitinfo.txt's MakeCostRice), taken for what the new
+// queue adds and given back for what it drops.
+using System.Collections.Generic;
+using System.IO;
+using PROTOCOL.GAME;
+using ValtaNix;
+using static GameDef;
+
+static partial class Program
+{
+	private class Building
+	{
+		public int Kind;
+		public short X;
+		public short Y;
+		public int SubKind;
+		public long Work;
+		public eCOMMAND_TYPE WorkType;
+	}
+
+	private class Territory
+	{
+		public short Map;
+		public SortedDictionary<long, Building> Buildings = new SortedDictionary<long, Building>();
+		public long LastWork;
+		// A training building's index -> the rice its queue cost.
+		public Dictionary<long, long> Training = new Dictionary<long, long>();
+	}
+
+	private class Rows : List<BaseTable.NrUnitInfo>, ITable
+	{
+		public void Add(ISetRow data)
+		{
+			base.Add((BaseTable.NrUnitInfo)data);
+		}
+	}
+
+	private static Rows units;
+
+	private static string Row(Section section, string field)
+	{
+		foreach (string[] row in section.Rows)
+		{
+			if (row[0] == field)
+			{
+				return row[1];
+			}
+		}
+		return "0";
+	}
+
+	/// <summary> The territory that the patch end's answer sends. </summary>
+	private static Territory StartTerritory()
+	{
+		Territory land = new Territory();
+		foreach (Section section in answers["GS_PATCH_END_REQ"])
+		{
+			if (section.Name == "GS_TERRITORYINFO_NFY")
+			{
+				land.Map = short.Parse(Row(section, "MapUniq"));
+			}
+			else if (section.Name == "BUILD_INFO")
+			{
+				Building building = new Building { Kind = int.Parse(Row(section, "i32BuildKind")), X = short.Parse(Row(section, "i16Cell_X")), Y = short.Parse(Row(section, "i16Cell_Y")), SubKind = int.Parse(Row(section, "i32SubKind")) };
+				land.Buildings[long.Parse(Row(section, "i64IDX"))] = building;
+			}
+			else if (section.Name == "WORK_INFO")
+			{
+				long work = long.Parse(Row(section, "i64IDX"));
+				Building building = land.Buildings[long.Parse(Row(section, "i64Target_IDX"))];
+				building.Work = work;
+				building.WorkType = (eCOMMAND_TYPE)System.Enum.Parse(typeof(eCOMMAND_TYPE), Row(section, "uiCommandType"));
+				land.LastWork = System.Math.Max(land.LastWork, work);
+			}
+		}
+		return land;
+	}
+
+	/// <summary> The answer with the rows that the session's territory gives it, the territory changed by the request. </summary>
+	private static List<Section> Territorial(object request, List<Section> answer, Territory land)
+	{
+		if (answer == null)
+		{
+			return null;
+		}
+		List<Section> given = new List<Section>(answer);
+		GS_COMMAND_REQ command = request as GS_COMMAND_REQ;
+		if (command != null && (command.CommandType == eCOMMAND_TYPE.BUILD || command.CommandType == eCOMMAND_TYPE.EXTEND || command.CommandType == eCOMMAND_TYPE.REMOVE))
+		{
+			long target = 0;
+			if (command.CommandType == eCOMMAND_TYPE.BUILD)
+			{
+				while (land.Buildings.ContainsKey(++target))
+				{
+				}
+				land.Buildings[target] = new Building { Kind = command.Kind, X = command.Cell_X, Y = command.Cell_Y, SubKind = command.SkillKind };
+			}
+			foreach (KeyValuePair<long, Building> building in land.Buildings)
+			{
+				if (target == 0 && building.Value.X == command.Cell_X && building.Value.Y == command.Cell_Y)
+				{
+					target = building.Key;
+				}
+			}
+			land.Buildings[target].Work = ++land.LastWork;
+			land.Buildings[target].WorkType = command.CommandType;
+			Give(given, "GS_COMMAND_ACK", "TARGETIDX", target.ToString(), "WORKIDX", land.LastWork.ToString());
+		}
+		GS_BUILD_MOVE_REQ move = request as GS_BUILD_MOVE_REQ;
+		if (move != null && land.Buildings.ContainsKey(move.BIDX))
+		{
+			land.Buildings[move.BIDX].X = move.Target_Cell_X;
+			land.Buildings[move.BIDX].Y = move.Target_Cell_Y;
+		}
+		GS_BUILD_POS_EDIT_OK_REQ saved = request as GS_BUILD_POS_EDIT_OK_REQ;
+		if (saved != null)
+		{
+			Save(land, saved.BIDX, saved.CellX, saved.CellY, saved.Subkind);
+		}
+		GS_CASTLE_EXTEND_OK_REQ extended = request as GS_CASTLE_EXTEND_OK_REQ;
+		if (extended != null)
+		{
+			land.Map = extended.CastleIDX;
+			Save(land, extended.BIDX, extended.CellX, extended.CellY, extended.Subkind);
+		}
+		if (request is GS_BUILD_POS_EDIT_CANCEL_REQ || request is GS_CASTLE_EXTEND_CANCEL_REQ)
+		{
+			List<string> idx = new List<string>(), x = new List<string>(), y = new List<string>(), turn = new List<string>();
+			foreach (KeyValuePair<long, Building> building in land.Buildings)
+			{
+				idx.Add(building.Key.ToString());
+				x.Add(building.Value.X.ToString());
+				y.Add(building.Value.Y.ToString());
+				turn.Add(building.Value.SubKind.ToString());
+			}
+			Give(given, answer[0].Name, "BIDX", string.Join(",", idx), "CellX", string.Join(",", x), "CellY", string.Join(",", y));
+			Give(given, "GS_BUILD_POS_EDIT_CANCEL_ACK", "SubKind", string.Join(",", turn));
+			Give(given, "GS_CASTLE_EXTEND_CANCEL_ACK", "CastleIDX", land.Map.ToString());
+		}
+		GS_BUILDING_ROTATE_SET_REQ turned = request as GS_BUILDING_ROTATE_SET_REQ;
+		if (turned != null && land.Buildings.ContainsKey(turned.BIDX))
+		{
+			land.Buildings[turned.BIDX].SubKind = (int)turned.Angle;
+		}
+		GS_CASH_USE_SET_REQ finished = request as GS_CASH_USE_SET_REQ;
+		if (finished != null && finished.Type == (byte)eCASHCOMMAND_TYPE.CASH_USE_BUILD_END && land.Buildings.ContainsKey(finished.BIDX))
+		{
+			Building building = land.Buildings[finished.BIDX];
+			Give(given, "GS_WORK_COMPLETE_NFY", "CommandType", ((int)building.WorkType).ToString(), "Target_IDX", finished.BIDX.ToString(), "Kind", building.Kind.ToString(), "IDX", building.Work.ToString());
+			building.Work = 0;
+		}
+		GS_UNIT_TRAINING_START_REQ training = request as GS_UNIT_TRAINING_START_REQ;
+		if (training != null)
+		{
+			long cost = 0;
+			for (int i = 0; i < training.unitkind.Length && training.unitkind[i] != 0; i++)
+			{
+				cost += training.unitnum[i] * Unit(training.unitkind[i]).MakeCostRice;
+			}
+			long paid;
+			land.Training.TryGetValue(training.buildID, out paid);
+			land.Training[training.buildID] = cost;
+			Give(given, "GS_UNIT_TRAINING_START_ACK", "-Rice", (cost - paid).ToString());
+		}
+		return given;
+	}
+
+	private static void Save(Territory land, long[] idx, short[] x, short[] y, int[] turn)
+	{
+		for (int i = 0; i < idx.Length; i++)
+		{
+			Building building;
+			if (land.Buildings.TryGetValue(idx[i], out building))
+			{
+				building.X = x[i];
+				building.Y = y[i];
+				building.SubKind = turn[i];
+			}
+		}
+	}
+
+	/// <summary> The answer's section of that name, in the answer a copy with the rows (field, value, field, value...) added. </summary>
+	private static void Give(List<Section> answer, string name, params string[] rows)
+	{
+		int index = answer.FindIndex(section => section.Name == name);
+		if (index < 0)
+		{
+			return;
+		}
+		Section given = new Section { Name = name };
+		given.Rows.AddRange(answer[index].Rows);
+		for (int i = 0; i < rows.Length; i += 2)
+		{
+			given.Rows.Add(new string[] { rows[i], rows[i + 1] });
+		}
+		answer[index] = given;
+	}
+
+	/// <summary> The unit's level-1 row of the unit table beside the stand-in. </summary>
+	private static BaseTable.NrUnitInfo Unit(int kind)
+	{
+		lock (answers)
+		{
+			if (units == null)
+			{
+				units = new Rows();
+				NDataGenericLoader.Load(Path.Combine(System.AppContext.BaseDirectory, "unitinfo.txt"), units, () => new BaseTable.NrUnitInfo(), false);
+			}
+		}
+		return units.Find(unit => unit.Kind == kind && unit.Level == 1);
+	}
+}
