@@ -6,9 +6,10 @@
 // its building by its cell); a move, the edit mode's and the castle extension's save and a turn
 // (GS_BUILDING_ROTATE_SET_REQ, which the protocol answers with no packet) keep the cells, the
 // turn and the map, which the edit mode's and the extension's exit answer (as last saved); a
-// building finished for cash sends its work's completion (GS_WORK_COMPLETE_NFY); a barracks'
-// training queue costs its units' rice (unitinfo.txt's MakeCostRice), taken for what the new
-// queue adds and given back for what it drops.
+// building finished for cash sends its work's completion (GS_WORK_COMPLETE_NFY). A build or
+// extend costs the rice and wood and takes the time of its kind's level in buildinginfo.txt; a
+// barracks' training queue costs its units' rice (unitinfo.txt's MakeCostRice), taken for what
+// the new queue adds and given back for what it drops.
 using System.Collections.Generic;
 using System.IO;
 using PROTOCOL.GAME;
@@ -36,15 +37,21 @@ static partial class Program
 		public Dictionary<long, long> Training = new Dictionary<long, long>();
 	}
 
-	private class Rows : List<BaseTable.NrUnitInfo>, ITable
+	private class Rows<T> : List<T>, ITable where T : ISetRow, new()
 	{
+		public Rows(string file)
+		{
+			NDataGenericLoader.Load(Path.Combine(System.AppContext.BaseDirectory, file), this, () => new T(), false);
+		}
+
 		public void Add(ISetRow data)
 		{
-			base.Add((BaseTable.NrUnitInfo)data);
+			base.Add((T)data);
 		}
 	}
 
-	private static Rows units;
+	private static Rows<BaseTable.NrUnitInfo> units;
+	private static Rows<BaseTable.NrBuildingInfo> buildings;
 
 	private static string Row(Section section, string field)
 	{
@@ -114,6 +121,11 @@ static partial class Program
 			land.Buildings[target].Work = ++land.LastWork;
 			land.Buildings[target].WorkType = command.CommandType;
 			Give(given, "GS_COMMAND_ACK", "TARGETIDX", target.ToString(), "WORKIDX", land.LastWork.ToString());
+			if (command.CommandType != eCOMMAND_TYPE.REMOVE)
+			{
+				BaseTable.NrBuildingInfo level = Tables().buildings.Find(row => row.Kind == command.Kind && row.Level == command.Level);
+				Give(given, "GS_COMMAND_ACK", "-Rice", level.CostRice.ToString(), "-Tree", level.CostTree.ToString(), "CompleteTime", level.BuildTime.ToString());
+			}
 		}
 		GS_BUILD_MOVE_REQ move = request as GS_BUILD_MOVE_REQ;
 		if (move != null && land.Buildings.ContainsKey(move.BIDX))
@@ -164,7 +176,7 @@ static partial class Program
 			long cost = 0;
 			for (int i = 0; i < training.unitkind.Length && training.unitkind[i] != 0; i++)
 			{
-				cost += training.unitnum[i] * Unit(training.unitkind[i]).MakeCostRice;
+				cost += training.unitnum[i] * Tables().units.Find(unit => unit.Kind == training.unitkind[i] && unit.Level == 1).MakeCostRice;
 			}
 			long paid;
 			land.Training.TryGetValue(training.buildID, out paid);
@@ -205,17 +217,17 @@ static partial class Program
 		answer[index] = given;
 	}
 
-	/// <summary> The unit's level-1 row of the unit table beside the stand-in. </summary>
-	private static BaseTable.NrUnitInfo Unit(int kind)
+	/// <summary> The unit and building tables beside the stand-in, read once. </summary>
+	private static (Rows<BaseTable.NrUnitInfo> units, Rows<BaseTable.NrBuildingInfo> buildings) Tables()
 	{
 		lock (answers)
 		{
 			if (units == null)
 			{
-				units = new Rows();
-				NDataGenericLoader.Load(Path.Combine(System.AppContext.BaseDirectory, "unitinfo.txt"), units, () => new BaseTable.NrUnitInfo(), false);
+				units = new Rows<BaseTable.NrUnitInfo>("unitinfo.txt");
+				buildings = new Rows<BaseTable.NrBuildingInfo>("buildinginfo.txt");
 			}
 		}
-		return units.Find(unit => unit.Kind == kind && unit.Level == 1);
+		return (units, buildings);
 	}
 }
