@@ -96,11 +96,13 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	[Fact]
 	public void EditModeFromTheMainScreenTakesAMoveBackOnExitAndKeepsItOnSave()
 	{
-		// Exit: the cancel answer's cells put the market back.
-		MapCell cell = MoveInEditMode( 6L, new Vector3( 14.5f, 0f, 20.5f ), "Button_Exit" );
-		Assert.Equal( new[] { 15, 0 }, new[] { cell.X, cell.Y } );
+		MapCell cell = MoveInEditMode( 3L, new Vector3( 9.5f, 0f, 20.5f ), "Button_Save" );
+		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
 
-		cell = MoveInEditMode( 3L, new Vector3( 9.5f, 0f, 20.5f ), "Button_Save" );
+		// Exit: the cancel answer's cells, as last saved, put the market back and keep the depot's move.
+		cell = MoveInEditMode( 6L, new Vector3( 14.5f, 0f, 20.5f ), "Button_Exit" );
+		Assert.Equal( new[] { 15, 0 }, new[] { cell.X, cell.Y } );
+		cell = NrTSingleton<CTerritory>.Instance.GetBuilding( 3L ).cell;
 		Assert.Equal( new[] { 8, 19 }, new[] { cell.X, cell.Y } );
 	}
 
@@ -125,17 +127,28 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
 		Assert.False( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
-		Press( Main, "Button_Market" );
-		Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Castle02" );
+		// Exit: back on the first map, as saved, from where the castle tab enters again.
+		EnterTheExtension();
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Exit" );
 		Yes();
-		Assert.Equal( Scene.Type.EXTENSION, Scene.CurScene );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		Assert.Equal( 1, NrTSingleton<CTerritory>.Instance.GetMapUniq() );
 
+		EnterTheExtension();
 		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Save" );
 		Yes();
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		Assert.Equal( 2, NrTSingleton<CTerritory>.Instance.GetMapUniq() );
 		Assert.True( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
 		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
+	}
+
+	static void EnterTheExtension()
+	{
+		Press( Main, "Button_Market" );
+		Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Castle02" );
+		Yes();
+		Assert.Equal( Scene.Type.EXTENSION, Scene.CurScene );
 	}
 
 	[Fact]
@@ -239,7 +252,10 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	public void ANaturalObjectIsDemolishedFromItsMenuForItsCostInRice()
 	{
 		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
-		Press( Choose( 9L ), "Btn_Demolish", "Sprite_BtnFrame" );
+		// The map panned to the tree and a tap on it, which opens its menu.
+		GlobalFunc.GetCamera().MoveCamera( 21f, 6f );
+		AttackJobTests.Tap( new Vector3( 21f, 0f, 6f ) );
+		Press( UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" ), "Btn_Demolish", "Sprite_BtnFrame" );
 		Yes();
 
 		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 9L ).status );
@@ -278,5 +294,11 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Frames( 1 );
 
 		Assert.InRange( tower.subkind, 10, 30 );
+
+		// The stand-in keeps the turn: edit mode's exit answers the turns as saved.
+		Press( Main, "Button_EditMode" );
+		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Exit" );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 10L ).subkind, 10, 30 );
 	}
 }

@@ -7,7 +7,7 @@ namespace PROTOCOL.GAME
 		public int Result;
 		public short CastleIDX;
 		[Length(250)]
-		public int[] BIDX;
+		public long[] BIDX;
 		[Length(250)]
 		public short[] CellX;
 		[Length(250)]
