@@ -2,7 +2,9 @@
 // gameObject.SendMessage("OnClick")) flips value; a change of value runs the onChange delegates with
 // UIToggle.current set to the toggle. Until Start, value sets only the starting state. option,
 // ToggleOptions and _RecentState (whether the last change came from a click) are the game's own
-// additions to NGUI's UIToggle.
+// additions to NGUI's UIToggle. Toggles of one group (a group other than 0) are radio buttons: one
+// turned on turns the group's other enabled toggles off, and one that is on is not turned off by a
+// click or a value (unless optionCanBeNone).
 using System.Collections.Generic;
 
 public class UIToggle : UIWidgetContainer
@@ -24,6 +26,10 @@ public class UIToggle : UIWidgetContainer
 
 	public static UIToggle current;
 
+	static List<UIToggle> list = new List<UIToggle>();
+
+	public int group;
+
 	public bool startsActive;
 	public bool instantTween;
 	public bool optionCanBeNone;
@@ -40,8 +46,18 @@ public class UIToggle : UIWidgetContainer
 		set
 		{
 			_RecentState = TOGGLE_RECENT_STATE.BY_SCRIPT;
-			Set(value);
+			Switch(value);
 		}
+	}
+
+	void OnEnable()
+	{
+		list.Add(this);
+	}
+
+	void OnDisable()
+	{
+		list.Remove(this);
 	}
 
 	void Start()
@@ -60,8 +76,27 @@ public class UIToggle : UIWidgetContainer
 		if (enabled)
 		{
 			_RecentState = TOGGLE_RECENT_STATE.BY_USER;
-			Set(!value);
+			Switch(!value);
 		}
+	}
+
+	void Switch(bool state)
+	{
+		if (group != 0 && mStarted)
+		{
+			if (!state && !optionCanBeNone)
+			{
+				return;
+			}
+			foreach (UIToggle other in list.ToArray())
+			{
+				if (state && other != this && other.group == group)
+				{
+					other.Set(false);
+				}
+			}
+		}
+		Set(state);
 	}
 
 	void Set(bool state)

@@ -20,23 +20,38 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		get { return NrTSingleton<CTerritory>.Instance; }
 	}
 
+	/// <summary> An item of the shop picked and placed where the map was panned to, as the player looks where to build. </summary>
+	static CTerritoryBuilding Place( string item, float x, float z )
+	{
+		TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Main, "Button_Market" );
+		GlobalFunc.GetCamera().MoveCamera( x, z );
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), item );
+		GameObject.Find( "Button_OK" ).SendMessage( "OnClick" );
+		TerritoryMenuJobTests.Frames( 20 );
+		return Territory.GetBuildingList()[Territory.GetBuildingList().Count - 1];
+	}
+
 	[Fact]
 	public void ABuildingPickedInTheShopAndConfirmedGoesToTheServerAndStandsUnderConstruction()
 	{
 		int rice = Territory.GetRice();
-		TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Main, "Button_Market" );
-		// The map panned to a free spot, as the player looks where to build.
-		GlobalFunc.GetCamera().MoveCamera( 12f, 12f );
-		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Barrack01" );
-		Assert.Equal( 10, Territory.GetTempBuildling().kind );
-		GameObject.Find( "Button_OK" ).SendMessage( "OnClick" );
-		TerritoryMenuJobTests.Frames( 20 );
-
-		CTerritoryBuilding barracks = Territory.GetBuilding( 4L );
+		int workers = Territory.GetUsageWorkerNum();
+		CTerritoryBuilding barracks = Place( "Barrack01", 12f, 12f );
 		Assert.Equal( 10, barracks.kind );
 		Assert.True( barracks.IsBuilding() );
 		Assert.InRange( barracks.GetCompleteTime() - PublicMethod.time(), 59, 60 );
 		Assert.Equal( rice - 300, Territory.GetRice() );
+
+		// Finished now for cash, its worker freed for a second building, a farm, under its own
+		// index and for its own cost.
+		PressInMenu( barracks.IDX, "Btn_UseCash" );
+		Assert.False( barracks.IsBuilding() );
+		CTerritoryBuilding farm = Place( "Farm01", 16f, 16f );
+		Assert.NotEqual( barracks.IDX, farm.IDX );
+		Assert.Equal( 0, farm.kind );
+		Assert.True( farm.IsBuilding() );
+		Assert.Equal( rice - 400, Territory.GetRice() );
+		Assert.Equal( workers + 1, Territory.GetUsageWorkerNum() );
 	}
 
 	/// <summary> The building chosen on the map and a button of its menu pressed. </summary>
@@ -83,19 +98,40 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Territory.SetRice( rice );
 	}
 
+	/// <summary> The lumber depot's upgrade: its level 2's cost, and the answer's work on the depot, not the warehouse. </summary>
 	[Fact]
 	public void TheUpgradeButtonStartsTheBuildingsExtensionAndTakesItsCost()
 	{
 		// A worker freed first: the farm under construction finished now for cash (the three are
-		// the palace's extension, the farm and the barracks the shop's test places).
+		// the palace's extension, the farm and the upgrade another test starts).
 		PressInMenu( 5L, "Btn_UseCash" );
 		int rice = Territory.GetRice();
-		PressInMenu( 2L, "Btn_Extend" );
+		PressInMenu( 3L, "Btn_Extend" );
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
 
-		CTerritoryBuilding warehouse = Territory.GetBuilding( 2L );
-		Assert.Equal( CTerritoryBuilding.Status.EXTENDING, warehouse.status );
+		Assert.Equal( CTerritoryBuilding.Status.EXTENDING, Territory.GetBuilding( 3L ).status );
+		Assert.Equal( CTerritoryBuilding.Status.BUILDED, Territory.GetBuilding( 2L ).status );
 		Assert.Equal( rice - 600, Territory.GetRice() );
+	}
+
+	/// <summary> The shop's treasure tab (pressed again, it stays open) and its 10% rice bought for jade. </summary>
+	[Fact]
+	public void ATreasureItemOfTheShopBuysItsRiceForJade()
+	{
+		int rice = Territory.GetRice();
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Main, "Button_Market" );
+		BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" );
+		TerritoryMenuJobTests.Press( shop, "Checkbox_Treasure" );
+		TerritoryMenuJobTests.Press( shop, "Checkbox_Treasure" );
+		Transform treasure = NkUtil.GetChild( shop.UIObject.transform, "Button_Treasure" );
+		Assert.True( treasure.gameObject.activeInHierarchy );
+		Assert.False( NkUtil.GetChild( shop.UIObject.transform, "Button_Resource" ).gameObject.activeInHierarchy );
+		NkUtil.GetChild( treasure, "Rice10" ).gameObject.SendMessage( "OnClick" );
+		TerritoryMenuJobTests.Frames( 30 );
+
+		Assert.True( Territory.GetRice() > rice );
+		Assert.True( NrTSingleton<CUser>.Instance.Cash < cash );
 	}
 
 	[Fact]
@@ -122,12 +158,13 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.Equal( rice + 60, Territory.GetRice() );
 	}
 
-	/// <summary> The barracks' menu opened, a swordman pressed and the training started. </summary>
-	static MakeUnitDlg TrainASwordman()
+	/// <summary> The barracks' menu opened, the swordman's button pressed for each swordman and the training started. </summary>
+	static MakeUnitDlg TrainSwordmen( int swordmen )
 	{
 		PressInMenu( 7L, "Btn_ProduceUnit" );
 		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
-		PressUnit( dialog, "OnPressMake", "OnReleaseMake", "MakeUnitButton_New01" );
+		for ( int i = 0; i < swordmen; i++ )
+			PressUnit( dialog, "MakeUnitButton_New01" );
 		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
 		return dialog;
 	}
@@ -135,18 +172,19 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	/// <summary> The queued unit pressed (the training stops, the unit leaves the queue) and Start sending the rest. </summary>
 	static void StopTheQueuedUnit( MakeUnitDlg dialog )
 	{
-		PressUnit( dialog, "OnPressCancel", "OnReleaseCancel", "CancelButton_New01" );
+		PressUnit( dialog, "CancelButton_New01" );
 		TerritoryMenuJobTests.Frames( 30 );
 		Assert.True( Territory.GetBuilding( 7L ).getUnitTrainingWorker().isStopped() );
 		TerritoryMenuJobTests.Press( dialog, "Button_Start" );
 	}
 
-	static void PressUnit( MakeUnitDlg dialog, string press, string release, string button )
+	/// <summary> A unit's button pressed and released, as the finger does. </summary>
+	static void PressUnit( MakeUnitDlg dialog, string button )
 	{
-		GameObject events = GameObject.Find( "UIEventMakeUnit" );
 		GameObject pressed = NkUtil.GetChild( dialog.UIObject.transform, button ).gameObject;
-		events.SendMessage( press, pressed );
-		events.SendMessage( release, pressed );
+		pressed.SendMessage( "OnPress", true );
+		pressed.SendMessage( "OnPress", false );
+		TerritoryMenuJobTests.Frames( 5 );
 	}
 
 	[Fact]
@@ -154,21 +192,21 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	{
 		int rice = Territory.GetRice();
 		CTerritoryBuilding barracks = Territory.GetBuilding( 7L );
-		MakeUnitDlg dialog = TrainASwordman();
+		MakeUnitDlg dialog = TrainSwordmen( 2 );
 
-		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
-		Assert.Equal( rice - 20, Territory.GetRice() );
+		Assert.Equal( 2, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
+		Assert.Equal( rice - 40, Territory.GetRice() );
 
 		StopTheQueuedUnit( dialog );
-		Assert.Equal( 0, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
-		Assert.Equal( rice, Territory.GetRice() );
+		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
+		Assert.Equal( rice - 20, Territory.GetRice() );
 	}
 
 	[Fact]
 	public void AMailsTrainingTimeReductionShortensTheBarracksTrainingOnTheServersAnswer()
 	{
 		TerritoryUnitTrainingWorker worker = Territory.GetBuilding( 7L ).getUnitTrainingWorker();
-		MakeUnitDlg dialog = TrainASwordman();
+		MakeUnitDlg dialog = TrainSwordmen( 1 );
 		TerritoryMenuJobTests.ReceiveTheMail( 9L );
 		// With the training time, the barracks' training is the first row.
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
