@@ -118,12 +118,16 @@ static partial class Program
 					target = building.Key;
 				}
 			}
-			land.Buildings[target].Work = ++land.LastWork;
-			land.Buildings[target].WorkType = command.CommandType;
-			Give(given, "GS_COMMAND_ACK", "TARGETIDX", target.ToString(), "WORKIDX", land.LastWork.ToString());
-			if (command.CommandType != eCOMMAND_TYPE.REMOVE)
+			Building targeted;
+			if (land.Buildings.TryGetValue(target, out targeted))
 			{
-				BaseTable.NrBuildingInfo level = Tables().buildings.Find(row => row.Kind == command.Kind && row.Level == command.Level);
+				targeted.Work = ++land.LastWork;
+				targeted.WorkType = command.CommandType;
+				Give(given, "GS_COMMAND_ACK", "TARGETIDX", target.ToString(), "WORKIDX", land.LastWork.ToString());
+			}
+			BaseTable.NrBuildingInfo level = Tables().buildings.Find(row => row.Kind == command.Kind && row.Level == command.Level);
+			if (command.CommandType != eCOMMAND_TYPE.REMOVE && level != null)
+			{
 				Give(given, "GS_COMMAND_ACK", "-Rice", level.CostRice.ToString(), "-Tree", level.CostTree.ToString(), "CompleteTime", level.BuildTime.ToString());
 			}
 		}
@@ -176,7 +180,8 @@ static partial class Program
 			long cost = 0;
 			for (int i = 0; i < training.unitkind.Length && training.unitkind[i] != 0; i++)
 			{
-				cost += training.unitnum[i] * Tables().units.Find(unit => unit.Kind == training.unitkind[i] && unit.Level == 1).MakeCostRice;
+				BaseTable.NrUnitInfo unit = Tables().units.Find(row => row.Kind == training.unitkind[i] && row.Level == 1);
+				cost += (unit == null) ? 0 : training.unitnum[i] * unit.MakeCostRice;
 			}
 			long paid;
 			land.Training.TryGetValue(training.buildID, out paid);
