@@ -5,12 +5,13 @@ using UnityEngine;
 /// The player at the device, for the Player's --id and --password: where a person would tap, it
 /// ticks the login panel's three terms boxes and agrees, answers yes to each message box shown
 /// (the services terms, the download without Wi-Fi), types the id and password into the login
-/// panel and presses its login button, once, and chooses the territory on the mode choice. Taps go in as UICamera sends them ("OnClick").
+/// panel and presses its login button, once, and chooses the territory (or, with Pvp, the PvP side) on the mode choice. Taps go in as UICamera sends them ("OnClick").
 /// </summary>
 public class LoginUser
 {
 	public string Id;
 	public string Password;
+	public bool Pvp;
 
 	private bool loginPressed;
 
@@ -19,7 +20,7 @@ public class LoginUser
 		SelectModeDlg mode = ( Id == null ) ? null : UIFormManager.Instance.FindUIForm<SelectModeDlg>( "SelectMode_New" );
 		if ( mode != null && mode.gameObject.activeInHierarchy )
 		{
-			mode.GetControl<UIButton>( "Sprite_L" ).SendMessage( "OnClick" );
+			mode.GetControl<UIButton>( Pvp ? "Sprite_R" : "Sprite_L" ).SendMessage( "OnClick" );
 		}
 		// A box may stand after the login panel has closed (the download without Wi-Fi).
 		foreach ( UIForm box in ( ( Id == null ) ? null : UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() ) ?? new List<UIForm>() )

@@ -7,12 +7,13 @@ using UnityEngine;
 /// Does the Unity host's part: builds the first scene's objects (the NGUI root with its camera and
 /// anchor, UIEvent, the main camera, the installation help's @GameHelper, and @Startup holding the
 /// Startup and CheckNetAlive scripts) and runs the frame loop, one frame per frame time. What the game logs goes to the console.
-/// usage: Player [--frames N] [--data DIR] [--server URL] [--id ID --password PASSWORD]
+/// usage: Player [--frames N] [--data DIR] [--server URL] [--id ID --password PASSWORD [--mode pvp]]
 ///   --frames    frames to run (default 300, 10 seconds)
 ///   --data      the folder Application.persistentDataPath names (PlayerPrefs, downloads)
 ///   --server    where the server list is served (default: NBuildSettings' BS_NPatch, 127.0.0.1)
 ///   --id, --password  the player at the device: taps the login panel's terms, the services box
 ///             and logs in with these, as LoginUser does
+///   --mode pvp  the player at the device chooses the mode choice's PvP side (default: the territory)
 /// </summary>
 public static class Program
 {
@@ -42,8 +43,11 @@ public static class Program
 			case "--password":
 				user.Password = args[ i + 1 ];
 				break;
+			case "--mode":
+				user.Pvp = args[ i + 1 ] == "pvp";
+				break;
 			default:
-				Console.Error.WriteLine( "usage: Player [--frames N] [--data DIR] [--server URL] [--id ID --password PASSWORD]" );
+				Console.Error.WriteLine( "usage: Player [--frames N] [--data DIR] [--server URL] [--id ID --password PASSWORD [--mode pvp]]" );
 				return 2;
 			}
 		}
@@ -94,9 +98,11 @@ public static class Program
 		}
 
 		// The scene's camera: under "Main Camera", the camera Cam01_Default, tagged as Unity tags the
-		// main camera, with its controller script found by name; it looks down on the map.
+		// main camera, with its controller script found by name; it looks down on the map from the
+		// controller's height (60), which a battle entered before the territory keeps.
 		GameObject mainCamera = new GameObject( "Cam01_Default" );
 		mainCamera.transform.parent = new GameObject( "Main Camera" ).transform;
+		mainCamera.transform.position = new Vector3( 0f, 60f, 0f );
 		mainCamera.transform.rotation = Quaternion.Euler( 90f, 0f, 0f );
 		mainCamera.tag = "MainCamera";
 		mainCamera.AddComponent( Type.GetType( "MainCameraController, Assembly-CSharp" ) );

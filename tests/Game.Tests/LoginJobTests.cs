@@ -48,7 +48,7 @@ public class LoginJobTests : IDisposable
 		}
 	}
 
-	internal static void Start( string id, string password, int frames )
+	internal static void Start( string id, string password, int frames, string mode = "territory" )
 	{
 		EngineLoop.Reset();
 		// The head-ups that an earlier test's buildings pooled went with its scene.
@@ -62,19 +62,19 @@ public class LoginJobTests : IDisposable
 		}
 		// The patch's local root, which the game reads from persistentDataPath once a process.
 		DEFINE.PatchDefine.localRoot = data;
-		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password } ) );
+		Assert.Equal( 0, Program.Main( new[] { "--frames", frames.ToString(), "--data", data, "--server", StandInServers.RootUrl, "--id", id, "--password", password, "--mode", mode } ) );
 	}
 
 	/// <summary>
 	/// A first start as in a new process: the other tests' tables gone, the patch to do, and the
 	/// installation help, which runs once a process, made anew.
 	/// </summary>
-	internal static void FirstStart( string id, string password )
+	internal static void FirstStart( string id, string password, string mode = "territory" )
 	{
 		MonoPatch.patch_completed = false;
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 		new LoginJobTests().Dispose();
-		Start( id, password, 400 );
+		Start( id, password, 400, mode );
 	}
 
 	/// <summary>

@@ -80,7 +80,8 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The build menu's tower dragged onto the map stands where the finger lifts, under
+	/// Entered from the mode choice's PvP side (no territory before it), the build menu's tower
+	/// dragged onto the map stands where the finger lifts, under
 	/// construction (GS_PVP_BUILD_REQ, the solo battle's own command). A tap on the player's palace
 	/// selects it and the battle dialog lists what it makes; its general button makes a general
 	/// (GS_PVP_UNIT_CREATE_REQ); the side bar's general dragged from itself to a ground point takes
@@ -90,7 +91,7 @@ public class PvpBattleJobTests : IDisposable
 	[Fact]
 	public void ATowerIsDraggedFromTheBuildMenuAndThePalacesGeneralMadeSentByADragAndGivenSoldiers()
 	{
-		PvpJobTests.EnterLobby();
+		PvpJobTests.EnterLobbyFromTheModeChoice();
 		StartTheCpuBattle();
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
 		Simulator.BattlePlayer me = SimBattleStage.battleRoom.GetPlayer( NrTSingleton<CUser>.Instance.UID );

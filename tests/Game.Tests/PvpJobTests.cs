@@ -58,6 +58,14 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => Lobby() != null && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
 	}
 
+	/// <summary> A first start whose player chooses the mode choice's PvP side (no territory entered), until the lobby's unlock effect has opened the free battle. </summary>
+	internal static void EnterLobbyFromTheModeChoice()
+	{
+		new PvpJobTests().Dispose();
+		LoginJobTests.FirstStart( "tester", "1111", "pvp" );
+		Assert.True( Run( () => Lobby() != null && Lobby().Visible && NrTSingleton<CUser>.Instance.GetActionFlag( 41 ), 600 ) );
+	}
+
 	internal static void Press( UIForm form, string control )
 	{
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
