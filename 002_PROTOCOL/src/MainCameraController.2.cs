@@ -25,8 +25,9 @@ public partial class MainCameraController
 	}
 
 	/// <summary>
-	/// In a real-time battle the building picked from the build menu follows the finger on the
-	/// ground (the viewer places it where the finger lifts).
+	/// In a real-time battle the viewer follows the press of the build menu's building each frame
+	/// (OnUpdateUICheck: picked up, then placed where the finger lifts), not in the battle's frames,
+	/// which wait for key frames; the picked building follows the finger on the ground.
 	/// </summary>
 	partial void UpdateBuildingDrag()
 	{
@@ -39,6 +40,7 @@ public partial class MainCameraController
 		{
 			NrTSingleton<TSelectBuildingManager>.Instance.Drag( kPos );
 		}
+		BattleRoomViewer.Instance.OnUpdateUICheck();
 	}
 
 	/// <summary>

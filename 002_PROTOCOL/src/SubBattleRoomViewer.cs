@@ -679,7 +679,6 @@ class SubBattleRoomViewer
     public void Update(float elapsed)
 	{
         CheckFrameSync();
-        OnUpdateUICheck();
 
         NrTSingleton<BulletViewManager>.Instance.Update();
 

@@ -121,9 +121,8 @@ public class PvpBattleJobTests : IDisposable
 
 	/// <summary>
 	/// A finger put on the map at the first world point, a control pressed under it (as UICamera
-	/// sends its click), the finger moved over the other points and lifted, as the device reports it.
-	/// Each touch is held until the battle has run a frame on it: the viewer reads the finger only
-	/// in the battle's own frames, which the stage's pending work can hold back.
+	/// sends its click), the finger moved over the other points and lifted, as the device reports
+	/// it: each touch held for two of the Player's frames, whether the battle has run a frame or not.
 	/// </summary>
 	internal static void Drag( GameObject control, params Vector3[] world )
 	{
@@ -131,20 +130,13 @@ public class PvpBattleJobTests : IDisposable
 		{
 			Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint( point );
 			Input.Hold( new Vector2( screen.x, screen.y ) );
-			ABattleFrame();
+			PvpJobTests.Run( () => false, 1 );
 			if ( point == world[0] )
 				control.SendMessage( "OnClick" );
-			ABattleFrame();
+			PvpJobTests.Run( () => false, 1 );
 		}
 		Input.Lift();
-		ABattleFrame();
-		ABattleFrame();
-	}
-
-	static void ABattleFrame()
-	{
-		int frame = SimBattleStage.simulator.curSimFrame;
-		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator.curSimFrame > frame, 300 ) );
+		PvpJobTests.Run( () => false, 2 );
 	}
 
 	/// <summary> Frames until the battle's result shows. </summary>

@@ -18,6 +18,23 @@ public class PvpRankingJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The build list's tower dragged by the finger beside the player's palace, while the battle
+	/// waits for its key frame (as the finger mostly comes), stands there (GS_PVP_BUILD_REQ, its
+	/// GS_PVP_BUILD_NFY echoed in a key frame).
+	/// </summary>
+	internal static void DragATowerBesideThePalace( AttackMainPvPDlg dlg, Simulator.BattlePlayer me )
+	{
+		int buildings = me.GetBuildingList().Count;
+		Vector3 site = me.playerPalace.Pos + new Vector3( 5f, 0f, 2f );
+		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator.isWaitKeyFrame, 300 ) );
+		PvpBattleJobTests.Drag( dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.DEFAULT].transform.Find( "BuildingPanel_tower" ).gameObject, site + new Vector3( 0f, 0f, 2f ), site );
+		Assert.True( PvpJobTests.Run( () => me.GetBuildingList().Count == buildings + 1, 300 ) );
+		Assert.Equal( 998, me.GetBuildingList()[buildings].Kind );
+		// Where the finger lifted (the tower's corner cell).
+		Assert.Equal( site - new Vector3( 1f, 0f, 1f ), me.GetBuildingList()[buildings].Pos );
+	}
+
+	/// <summary>
 	/// The ranking choice opens the ranking start, whose match button (GS_PVP_RANKINGBATTLE_REQ) is
 	/// answered by the match with the CPU, the battle start and, after the move's completion, the
 	/// battle's players; the battle runs on the stand-in's key frames, all through which (not solo,
@@ -43,14 +60,7 @@ public class PvpRankingJobTests : IDisposable
 		Simulator.BattlePlayer me = battle.GetPlayer( NrTSingleton<CUser>.Instance.UID );
 
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
-		int buildings = me.GetBuildingList().Count;
-		dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.DEFAULT].transform.Find( "BuildingPanel_tower" ).gameObject.SendMessage( "OnClick" );
-		Vector3 site = me.playerPalace.Pos + new Vector3( 5f, 0f, 2f );
-		AttackJobTests.Tap( site + new Vector3( 1f, 0f, 6f ) );
-		NrTSingleton<TSelectBuildingManager>.Instance.Drag( site );
-		Assert.True( PvpJobTests.Run( () => me.GetBuildingList().Count == buildings + 1, 300 ) );
-		Assert.Equal( 998, me.GetBuildingList()[buildings].Kind );
-		Assert.Equal( new Vector3( 12f, 0f, 9f ), me.GetBuildingList()[buildings].Pos );
+		DragATowerBesideThePalace( dlg, me );
 
 		PvpBattleJobTests.TapBuilding( me.playerPalace );
 		GameObject general = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit03" ).gameObject;

@@ -112,13 +112,15 @@ public class PvpTogetherJobTests : IDisposable
 	/// <summary>
 	/// The tester makes a free room; the guest enters it from the list and readies (both see the
 	/// room's GS_PVP_ENTERROOM_NFY and GS_PVP_TYPE_CHANGE_NFY); the chief's start starts the battle
-	/// for both (GS_PVP_USERS_BATTLEINFO_NFY), played in lock-step: each reports its hash in its
-	/// frame syncs (CLIENT_GS_FRAME_SYNC_NFY), which the stand-in finds equal, and each ends it to its result.
+	/// for both (GS_PVP_USERS_BATTLEINFO_NFY), played in lock-step: the tester's tower, dragged from
+	/// the build list by the finger, stands; each reports its hash in its frame syncs
+	/// (CLIENT_GS_FRAME_SYNC_NFY), which the stand-in finds equal, and each ends it to its result.
 	/// </summary>
 	[Fact]
 	public void TwoPlayersMeetInAFreeRoomAndPlayItsBattleInLockStepWithEqualHashes()
 	{
 		Thread guest = StartWithTheGuest( "Guest" );
+		PvpRankingJobTests.DragATowerBesideThePalace( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), SimBattleStage.battleRoom.GetPlayer( 10001 ) );
 		PlayToTheResult();
 		Assert.True( guest.Join( TimeSpan.FromMinutes( 2 ) ) );
 		Assert.Null( SecondClient.Failure );
