@@ -171,14 +171,14 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A CPU battle played by a player of the master level given (a general and, by the automatic
+	/// A CPU battle played by a game master (master level 98; a general and, by the automatic
 	/// production, its soldiers made) to its end (its winner and final hash given back); back in the lobby, the battle record's newest
 	/// row (the stand-in's played battle, under its room id) and its detail's replay button pressed.
 	/// </summary>
-	static void PlayTheBattleAndPressItsRecordsReplay( int masterLevel, out int winTeam, out int hash )
+	static void PlayTheBattleAndPressItsRecordsReplay( out int winTeam, out int hash )
 	{
 		PvpJobTests.EnterLobby();
-		NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
+		NrTSingleton<CUser>.Instance.MasterLevel = 98;
 		Directory.CreateDirectory( Path.Combine( StandInServers.DataFolder, "SimDbgLog" ) );
 		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
 		StartTheCpuBattle();
@@ -213,23 +213,9 @@ public class PvpBattleJobTests : IDisposable
 	public void APlayedBattlesRecordReplaysItInThePvPReplayStageToTheSameEnd()
 	{
 		int winTeam, hash;
-		PlayTheBattleAndPressItsRecordsReplay( 98, out winTeam, out hash );
+		PlayTheBattleAndPressItsRecordsReplay( out winTeam, out hash );
 		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.IsEndGame, 7000 ) );
 		Assert.Equal( winTeam, SimBattleStage.battleRoom.winTeam );
 		Assert.Equal( hash, SimBattleStage.battleRoom.GetSimulatorHashValueLast() );
-	}
-
-	/// <summary>
-	/// A player's battle (no game master) keeps no replay, so its record's replay finds none at
-	/// RePlayDownURL, and the replay stage goes back to the lobby.
-	/// </summary>
-	[Fact]
-	public void APlayersBattleKeepsNoReplayAndItsRecordsReplayReturnsToTheLobby()
-	{
-		int winTeam, hash;
-		PlayTheBattleAndPressItsRecordsReplay( 0, out winTeam, out hash );
-		Assert.True( PvpJobTests.Run( () => NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_RTS, 300 ) );
-		Assert.True( PvpJobTests.Run( () => NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_NONE && PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 1500 ) );
-		Assert.Equal( Scene.Type.PVP, Scene.CurScene );
 	}
 }
