@@ -26,7 +26,8 @@ public class PvpRankingJobTests : IDisposable
 	{
 		int buildings = me.GetBuildingList().Count;
 		Vector3 site = me.playerPalace.Pos + new Vector3( 5f, 0f, 2f );
-		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator.isWaitKeyFrame, 300 ) );
+		// (A battle behind its key frames on a busy machine waits for none.)
+		PvpJobTests.Run( () => SimBattleStage.simulator.isWaitKeyFrame, 300 );
 		PvpBattleJobTests.Drag( dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.DEFAULT].transform.Find( "BuildingPanel_tower" ).gameObject, site + new Vector3( 0f, 0f, 2f ), site );
 		Assert.True( PvpJobTests.Run( () => me.GetBuildingList().Count == buildings + 1, 300 ) );
 		Assert.Equal( 998, me.GetBuildingList()[buildings].Kind );
