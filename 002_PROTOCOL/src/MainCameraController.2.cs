@@ -26,10 +26,12 @@ public partial class MainCameraController
 
 	/// <summary>
 	/// In a real-time battle, and where buildings are picked, the picked building follows the
-	/// finger on the ground while it moves (the battle's viewer places it where the finger lifts).
-	/// In edit mode, the castle extension and the quest map's editor the stored buildings' list is
-	/// checked each frame (OnUpdateUICheck: a finger moved from the list onto the map picks the
-	/// building chosen there, and drops it where it lifts).
+	/// finger on the ground while it moves. In the battle the viewer follows the press of the build
+	/// menu's building each frame (OnUpdateUICheck: picked up, then placed where the finger lifts),
+	/// not in the battle's frames, which wait for key frames. In edit mode, the castle extension and
+	/// the quest map's editor the stored buildings' list is checked each frame (OnUpdateUICheck: a
+	/// finger moved from the list onto the map picks the building chosen there, and drops it where
+	/// it lifts).
 	/// </summary>
 	partial void UpdateBuildingDrag()
 	{
@@ -43,7 +45,11 @@ public partial class MainCameraController
 		{
 			NrTSingleton<TSelectBuildingManager>.Instance.Drag( kPos );
 		}
-		if ( bBattle == false )
+		if ( bBattle )
+		{
+			BattleRoomViewer.Instance.OnUpdateUICheck();
+		}
+		else
 		{
 			NrTSingleton<CTerritoryEdit>.Instance.OnUpdateUICheck();
 			NrTSingleton<CQuestTerritoryEdit>.Instance.OnUpdateUICheck();

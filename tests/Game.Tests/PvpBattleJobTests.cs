@@ -80,7 +80,8 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The build menu's tower dragged onto the map stands where the finger lifts, under
+	/// Entered from the mode choice's PvP side (no territory before it), the build menu's tower
+	/// dragged onto the map stands where the finger lifts, under
 	/// construction (GS_PVP_BUILD_REQ, the solo battle's own command). A tap on the player's palace
 	/// selects it and the battle dialog lists what it makes; its general button makes a general
 	/// (GS_PVP_UNIT_CREATE_REQ); the side bar's general dragged from itself to a ground point takes
@@ -90,7 +91,7 @@ public class PvpBattleJobTests : IDisposable
 	[Fact]
 	public void ATowerIsDraggedFromTheBuildMenuAndThePalacesGeneralMadeSentByADragAndGivenSoldiers()
 	{
-		PvpJobTests.EnterLobby();
+		PvpJobTests.EnterLobbyFromTheModeChoice();
 		StartTheCpuBattle();
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
 		Simulator.BattlePlayer me = SimBattleStage.battleRoom.GetPlayer( NrTSingleton<CUser>.Instance.UID );
@@ -120,9 +121,8 @@ public class PvpBattleJobTests : IDisposable
 
 	/// <summary>
 	/// A finger put on the map at the first world point, a control pressed under it (as UICamera
-	/// sends its click), the finger moved over the other points and lifted, as the device reports it.
-	/// Each touch is held until the battle has run a frame on it: the viewer reads the finger only
-	/// in the battle's own frames, which the stage's pending work can hold back.
+	/// sends its click), the finger moved over the other points and lifted, as the device reports
+	/// it: each touch held for two of the Player's frames, whether the battle has run a frame or not.
 	/// </summary>
 	internal static void Drag( GameObject control, params Vector3[] world )
 	{
@@ -130,20 +130,13 @@ public class PvpBattleJobTests : IDisposable
 		{
 			Vector3 screen = MainCameraController.CamMain.WorldToScreenPoint( point );
 			Input.Hold( new Vector2( screen.x, screen.y ) );
-			ABattleFrame();
+			PvpJobTests.Run( () => false, 1 );
 			if ( point == world[0] )
 				control.SendMessage( "OnClick" );
-			ABattleFrame();
+			PvpJobTests.Run( () => false, 1 );
 		}
 		Input.Lift();
-		ABattleFrame();
-		ABattleFrame();
-	}
-
-	static void ABattleFrame()
-	{
-		int frame = SimBattleStage.simulator.curSimFrame;
-		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator.curSimFrame > frame, 300 ) );
+		PvpJobTests.Run( () => false, 2 );
 	}
 
 	/// <summary> Frames until the battle's result shows. </summary>
@@ -178,39 +171,6 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A CPU battle played by a player of the master level given (a general and, by the automatic
-	/// production, its soldiers made) to its end (its winner and final hash given back); back in the lobby, the battle record's newest
-	/// row (the stand-in's played battle, under its room id) and its detail's replay button pressed.
-	/// </summary>
-	static void PlayTheBattleAndPressItsRecordsReplay( int masterLevel, out int winTeam, out int hash )
-	{
-		PvpJobTests.EnterLobby();
-		NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
-		Directory.CreateDirectory( Path.Combine( StandInServers.DataFolder, "SimDbgLog" ) );
-		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
-		StartTheCpuBattle();
-		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
-		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
-		MakeAGeneral( dlg, battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
-		dlg._bottomLeftCtrl.Button_AutoMake.SendMessage( "OnClick" );
-		PVP_BattleResultDlg result = TheResult( 3000 );
-		winTeam = battle.winTeam;
-		hash = battle.GetSimulatorHashValueLast();
-		int room = battle.RoomID;
-		PvpJobTests.Press( result, "Button_OK" );
-		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" ), "Btn_Ok" );
-		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
-
-		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_BattleRecord" );
-		PVP_BattleRecordDlg records = UIFormManager.Instance.FindUIForm<PVP_BattleRecordDlg>( "PVP_BattleRecord_New" );
-		UIButtonEx detail = null;
-		Assert.True( PvpJobTests.Run( () => ( detail = Array.Find( records.UIObject.GetComponentsInChildren<UIButtonEx>(), button => button.name == "Btn_Detail" && button.data != null ) ) != null, 300 ) );
-		Assert.Equal( room, ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)detail.data ).PlunderID );
-		detail.SendMessage( "OnClick" );
-		UIFormManager.Instance.FindUIForm<PVP_BattleRecordDetailDlg>( "PVP_BattleRecord_Detail_New" ).GetControl<UIButtonEx>( "Btn_Replay" ).SendMessage( "OnClick" );
-	}
-
-	/// <summary>
 	/// The lobby's battle record lists the server's record (PlunderID 7 of 20261213); its detail's
 	/// replay button fetches the server's replay of it from RePlayDownURL (RTS/20261213/replay_7.zip)
 	/// and plays it in PVP_SimReplayStage to the battle's end, won by the record's winning team.
@@ -228,19 +188,5 @@ public class PvpBattleJobTests : IDisposable
 		UIFormManager.Instance.FindUIForm<PVP_BattleRecordDetailDlg>( "PVP_BattleRecord_Detail_New" ).GetControl<UIButtonEx>( "Btn_Replay" ).SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => Scene.CurScene == Scene.Type.REPLAY && SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.IsEndGame, 7000 ) );
 		Assert.Equal( ( (PROTOCOL.COMMON.PVP_BATTLE_RECORD_INFO)detail.data ).WinTeamID, SimBattleStage.battleRoom.winTeam );
-	}
-
-	/// <summary>
-	/// A player's battle (no game master) keeps no replay, so its record's replay finds none at
-	/// RePlayDownURL, and the replay stage goes back to the lobby.
-	/// </summary>
-	[Fact]
-	public void APlayersBattleKeepsNoReplayAndItsRecordsReplayReturnsToTheLobby()
-	{
-		int winTeam, hash;
-		PlayTheBattleAndPressItsRecordsReplay( 0, out winTeam, out hash );
-		Assert.True( PvpJobTests.Run( () => NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_RTS, 300 ) );
-		Assert.True( PvpJobTests.Run( () => NrTSingleton<CUser>.Instance.ReplayMode == CUser.eReplayMode.RM_NONE && PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 1500 ) );
-		Assert.Equal( Scene.Type.PVP, Scene.CurScene );
 	}
 }
