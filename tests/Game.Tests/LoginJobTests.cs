@@ -38,6 +38,9 @@ public class LoginJobTests : IDisposable
 			field.SetValue( null, field.FieldType.IsAbstract || field.FieldType.IsValueType ? null : Activator.CreateInstance( field.FieldType ) );
 		}
 		Scene.CurScene = Scene.Type.NONE;
+		// A battle or replay the test ended in keeps its viewer and its RTS mode till the stage's exit, which ends them.
+		BattleRoomViewer.IsRTS = false;
+		BattleRoomViewer.Release();
 		// Every singleton of the game (the tables among them) made anew on next use.
 		foreach ( Type type in typeof( DataLoadLoop ).Assembly.GetTypes() )
 		{
