@@ -24,9 +24,6 @@ public class SessionJobTests : IDisposable
 		NrTSingleton<LoginStageWorker>.Instance.SetLogOut( false );
 		NrTSingleton<CUser>.Instance.MasterLevel = 0;
 		GlobalFunc.battle_mode = string.Empty;
-		// The battle or replay that the GM list started goes with it: its viewer and its RTS mode, which a later quest's completion reads.
-		BattleRoomViewer.Release();
-		BattleRoomViewer.IsRTS = false;
 		GoogleIAB.Paid = false;
 		EngineLoop.Reset();
 		MonoPatch.patch_completed = false;
