@@ -300,7 +300,8 @@ public partial class MainCameraController : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A finger put down on a picked building starts its drag (SetdragBuildingFixPos); when the
+	/// A finger put down on a picked building starts its drag (SetdragBuildingFixPos; none while
+	/// nothing is picked: a building's own CancelSelect leaves it on the manager's list); when the
 	/// finger that moved it lifts, the building is released there, or goes back where it was if it
 	/// cannot stand there (ReleaseCancelSelectBuilding); a new building from the shop stays picked
 	/// for its OK. True while the touch is such a drag's; a finger lifted without moving it is a tap.
@@ -309,7 +310,7 @@ public partial class MainCameraController : MonoBehaviour
 	{
 		TSelectBuildingManager kManager = NrTSingleton<TSelectBuildingManager>.Instance;
 		RaycastHit kHit;
-		if ( ePhase == TouchPhase.Began && m_eDragMode == eDragMode.None && Physics.Raycast( CamMain.ScreenPointToRay( GetInputPoint() ), out kHit, float.MaxValue, -1 ) && kHit.collider != null )
+		if ( ePhase == TouchPhase.Began && m_eDragMode == eDragMode.None && kManager.SelectObj != null && Physics.Raycast( CamMain.ScreenPointToRay( GetInputPoint() ), out kHit, float.MaxValue, -1 ) && kHit.collider != null )
 		{
 			kManager.SetdragBuildingFixPos( kHit, ref m_eDragMode );
 			m_bFingerPick = m_eDragMode == eDragMode.PickBuilding;

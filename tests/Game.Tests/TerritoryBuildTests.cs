@@ -43,24 +43,31 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.Equal( rice - 300, Territory.GetRice() );
 
 		// Finished now for cash, its worker freed for a second building, a farm, under its own
-		// index and for its own cost.
+		// index and for its own cost, which is finished for cash too.
 		PressInMenu( barracks.IDX, "Btn_UseCash" );
 		Assert.False( barracks.IsBuilding() );
+		Assert.Equal( workers, Territory.GetUsageWorkerNum() );
 		CTerritoryBuilding farm = Place( "Farm01", 16f, 16f );
 		Assert.NotEqual( barracks.IDX, farm.IDX );
 		Assert.Equal( 0, farm.kind );
 		Assert.True( farm.IsBuilding() );
 		Assert.Equal( rice - 400, Territory.GetRice() );
 		Assert.Equal( workers + 1, Territory.GetUsageWorkerNum() );
+		PressInMenu( farm.IDX, "Btn_UseCash" );
+		Assert.False( farm.IsBuilding() );
+		Assert.Equal( workers, Territory.GetUsageWorkerNum() );
+		Assert.Same( barracks, Territory.GetBuilding( barracks.IDX ) );
+
+		// The finished farm is no longer picked: a finger drawn over it does not move it.
+		Vector3 on = farm.buildingObj.Pos + new Vector3( 0.5f, 0f, 0.5f );
+		TerritoryMenuJobTests.Finger( TerritoryMenuJobTests.OnScreen( on ), TerritoryMenuJobTests.OnScreen( on + new Vector3( 4f, 0f, 0f ) ) );
+		Assert.Equal( new[] { 16, 16 }, new[] { farm.cell.X, farm.cell.Y } );
 	}
 
 	/// <summary> The building chosen on the map and a button of its menu pressed. </summary>
 	static SelectBuildingDlg PressInMenu( long idx, string button )
 	{
-		TBuildingObj building = Territory.GetBuilding( idx ).buildingObj;
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( building );
-		building.Select();
-		SelectBuildingDlg menu = UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" );
+		SelectBuildingDlg menu = TerritoryMenuJobTests.Choose( idx );
 		NkUtil.GetChild( NkUtil.GetChild( menu.UIObject.transform, button ), "Sprite_BtnFrame" ).gameObject.SendMessage( "OnClick" );
 		TerritoryMenuJobTests.Frames( 30 );
 		return menu;

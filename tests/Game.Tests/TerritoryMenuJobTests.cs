@@ -56,12 +56,12 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Frames( 30 );
 	}
 
-	/// <summary> A tap on a building of the territory, which opens its menu. </summary>
-	static SelectBuildingDlg Choose( long building )
+	/// <summary> The map panned to a building of the territory and a tap on its first cell, which opens its menu. </summary>
+	internal static SelectBuildingDlg Choose( long building )
 	{
-		TBuildingObj chosen = NrTSingleton<CTerritory>.Instance.GetBuilding( building ).buildingObj;
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( chosen );
-		chosen.Select();
+		Vector3 on = NrTSingleton<CTerritory>.Instance.GetBuilding( building ).buildingObj.Pos + new Vector3( 0.5f, 0f, 0.5f );
+		GlobalFunc.GetCamera().MoveCamera( on.x, on.z );
+		AttackJobTests.Tap( on );
 		return UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" );
 	}
 
