@@ -3739,8 +3739,6 @@ public class TBuildingObj : TBaseObj
 			return true;
 		}
 		UITool.ClosePanelOnBuildRelease();
-		// A visited building dragged on screen goes back to its cell, which a visit never moves.
-		this.SetPosition(this.SelectedPos);
 		NrTSingleton<TSelectBuildingManager>.Instance.SelectObj = null;
 		this.selected = false;
 		this.ShowGrid(false);

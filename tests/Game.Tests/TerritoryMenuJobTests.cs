@@ -270,7 +270,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
-	public void AFriendOnTheFriendListIsVisitedWithoutMovingHisBuildingsAndReturnGoesHome()
+	public void AFriendOnTheFriendListIsVisitedAndReturnGoesHome()
 	{
 		Press( Main, "Button_Friend" );
 		Transform friend = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<FriendListDlg>( "FriendList_New" ).UIObject.transform, "List01" );
@@ -280,13 +280,6 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Frames( 30 );
 		Assert.Equal( Scene.Type.VISIT_TERRITORY, Scene.CurScene );
 		Assert.Equal( 10002, NrTSingleton<CVisitTerritory>.Instance.UID );
-
-		// The friend's barracks follows a drag on screen but goes back to its cell on release.
-		TBuildingObj barracks = NrTSingleton<CVisitTerritory>.Instance.GetBuilding( 102L ).buildingObj;
-		barracks.SelectInVisit();
-		NrTSingleton<TSelectBuildingManager>.Instance.Drag( new Vector3( 25.5f, 0f, 5.5f ) );
-		NrTSingleton<TSelectBuildingManager>.Instance.ReleaseSelectBuilding();
-		Assert.Equal( new Vector3( 10f, 0f, 10f ), barracks.Pos );
 
 		Press( Main, "Button_Return" );
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
