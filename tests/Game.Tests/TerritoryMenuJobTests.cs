@@ -320,7 +320,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	public void ATowerTurnsWhileItsRotateButtonIsHeldAndTheTurnIsSentOnRelease()
 	{
 		CTerritoryBuilding tower = NrTSingleton<CTerritory>.Instance.GetBuilding( 10L );
-		tower.buildingObj.Select();
+		Choose( 10L );
 		GameObject left = NkUtil.GetChild( NkUtil.GetChild( tower.buildingObj.baseGO.transform, "Btn_attack_fov_button" ), "Button1" ).gameObject;
 
 		left.SendMessage( "OnPress", true );
