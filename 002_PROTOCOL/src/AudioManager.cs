@@ -1388,7 +1388,7 @@ public class AudioManager : MonoBehaviour
 			yield return base.StartCoroutine(this.LoadStreamingSound(path, keep0track));
 			// A single-entry set loops the streamed clip itself, since BGMLoopControl only
 			// advances sets with more than one entry.
-			if (this.BGMSetList != null && this.BGMSetList.Count == 1)
+			if (this.BGMSetList.Count == 1)
 			{
 				this.curBGM.loop = true;
 			}
