@@ -65,10 +65,12 @@ public class SelectCommunityDlg : UIForm
 	//===================================================================================
 	private void OnClickYes()
 	{
-		// The school dialog asks for the region list on its Open, or draws the cached one.
-		UIFormManager.Instance.OpenUIForm<SelectSchoolDlg>("Select_School", TsLoadRequest.LoadType.None, "UI Root (2D)");
+		// The school dialog is opened first so that the server's region-list reply or the cached
+		// list has a form to fill.
+		SelectSchoolDlg SelectSchoolDlg = UIFormManager.Instance.OpenUIForm<SelectSchoolDlg>("Select_School", TsLoadRequest.LoadType.None, "UI Root (2D)");
 
-		// This dialog closes, so the school dialog remains as the only one on screen.
+		// This dialog closes, so the school dialog remains as the only one on
+		// screen.
 		UIFormManager.Instance.CloseUIForm<SelectCommunityDlg>("SelectCommunity");
 	}
 

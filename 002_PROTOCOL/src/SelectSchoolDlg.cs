@@ -317,8 +317,7 @@ public class SelectSchoolDlg : UIForm
 	private void	OnCheckElementary()
 	{
 		// NGUI toggles fire on both check and uncheck; only the newly checked toggle in the group
-		// should switch the view and send a request. The elementary list the district's OK asked
-		// for is not asked again when the toggle, set on at Open, starts on being shown.
+		// should switch the view and send a request.
 		bool isChecked = UIToggle.current.value;
 		if(!isChecked || _selectType == eSelectType.ELEMENTARY)
 			return;
