@@ -18,6 +18,16 @@ public class PvpRankingJobTests : IDisposable
 		new PvpBattleJobTests().Dispose();
 	}
 
+	/// <summary> From the lobby, the ranking choice opens the ranking start, whose match button is pressed. </summary>
+	static void PressTheRankingStartsMatch()
+	{
+		PvpJobTests.EnterLobby();
+		PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectRanking" );
+		PVP_RankingStartDlg start = null;
+		Assert.True( PvpJobTests.Run( () => ( start = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" ) ) != null && start.Visible, 120 ) );
+		PvpJobTests.Press( start, "Btn_Start" );
+	}
+
 	/// <summary>
 	/// The ranking start's match button (GS_PVP_RANKINGBATTLE_REQ) opens the waiting dialog while
 	/// the stand-in holds the match back; its cancel (the request's byCancel) is answered by the
@@ -26,11 +36,7 @@ public class PvpRankingJobTests : IDisposable
 	[Fact]
 	public void TheRankingBattlesWaitIsCancelledBackToTheLobby()
 	{
-		PvpJobTests.EnterLobby();
-		PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectRanking" );
-		PVP_RankingStartDlg start = null;
-		Assert.True( PvpJobTests.Run( () => ( start = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" ) ) != null && start.Visible, 120 ) );
-		PvpJobTests.Press( start, "Btn_Start" );
+		PressTheRankingStartsMatch();
 		PVP_WaitingRankingBattleDlg waiting = null;
 		Assert.True( PvpJobTests.Run( () => ( waiting = UIFormManager.Instance.FindUIForm<PVP_WaitingRankingBattleDlg>( "PVP_WaitingRankingBattle" ) ) != null && waiting.Visible, 300 ) );
 		PvpJobTests.Press( waiting, "Btn_RoomMake" );
@@ -74,11 +80,7 @@ public class PvpRankingJobTests : IDisposable
 	[Fact]
 	public void TheRankingBattleIsMatchedPlayedOnTheStandInsKeyFramesToItsResultAndTheLobby()
 	{
-		PvpJobTests.EnterLobby();
-		PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectRanking" );
-		PVP_RankingStartDlg start = null;
-		Assert.True( PvpJobTests.Run( () => ( start = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" ) ) != null && start.Visible, 120 ) );
-		PvpJobTests.Press( start, "Btn_Start" );
+		PressTheRankingStartsMatch();
 		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 1500 ) );
 		Assert.Equal( "pvp_battle", GlobalFunc.battle_mode );
 		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
