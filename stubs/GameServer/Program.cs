@@ -21,7 +21,7 @@
 // a row carries that total, and a row "field<TAB>total" in an answer section gives the field a
 // total by its name (in a number array's row, each element that names a total). A total may be
 // any of the player's counts (an item's too). An answer section's row "+total<TAB>n" adds n to it, "-total<TAB>n" takes n
-// (n a number or the name of a request field); these change the totals before the answer is written.
+// (n a number, the name of a request field or a total); these change the totals before the answer is written.
 // A total's name may carry "{FIELD}", the request's field's value ("Item{ItemKind}": the count of the
 // item kind asked for); such a total the data does not start is 0. An n "TABLE:FIELD:COLUMN" is the
 // number in that column (from 0) of the client's table TABLE (a copy of Resources/ndt's beside this
@@ -38,6 +38,7 @@
 // Territory.cs: the player's territory each session holds (its buildings' indexes, cells, turns
 // and works, its map, its barracks' training queues), which gives the territory's answers their
 // indexes, cells and costs.
+// Rewards.cs: a mail's attachment and the protection reward, each taken once by the session.
 // Rooms.cs: the free PvP rooms that sessions share (a session's room making, from the data's
 // answer, lists the room to the others; entering it, the ready, the chief's countdown and start and
 // the battle's players go to all its members), and their battle's hash comparison (each frame sync's
@@ -246,7 +247,7 @@ static partial class Program
 				if (row[0][0] == '+' || row[0][0] == '-')
 				{
 					FieldInfo asked = (request == null) ? null : request.GetType().GetField(row[1]);
-					long amount = (asked != null) ? Convert.ToInt64(asked.GetValue(request)) : row[1].Contains(":") ? Listed(row[1].Split(':'), request) : long.Parse(row[1]);
+					long amount = (asked != null) ? Convert.ToInt64(asked.GetValue(request)) : row[1].Contains(":") ? Listed(row[1].Split(':'), request) : held.ContainsKey(row[1]) ? held[row[1]] : long.Parse(row[1]);
 					string total = Named(row[0].Substring(1), request);
 					long had;
 					held.TryGetValue(total, out had);
@@ -452,6 +453,8 @@ static partial class Program
 			Answer(stream, keys, null, held, null);
 			List<Section> played = new List<Section>();
 			List<Section> posts = new List<Section>();
+			List<string> taken = new List<string>();
+			DateTime counted = DateTime.Now;
 			// The rest of an answer held back by its "[LATER ms]" section, the request it answers, and its timer.
 			List<Section> later = null;
 			string laterName = null;
@@ -499,7 +502,8 @@ static partial class Program
 						}
 					}
 					answer = Territorial(request, Played(request, answer, played), land);
-					answer = Posted(request, answer, posts);
+					answer = Taken(request, Posted(request, answer, posts), taken);
+					counted = Protect(request, held, counted);
 					int at = (answer == null) ? -1 : answer.FindIndex(section => section.Name.StartsWith("LATER "));
 					if (at >= 0)
 					{

@@ -93,7 +93,8 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	}
 
 	/// <summary> The main screen's mail button, the receive tab: the stand-in's four mails are listed once each. A row
-	/// pressed is read once; the mail's receive button takes its swordmen, and the jade mail's row button its jade. </summary>
+	/// pressed is read once; the mail's receive button takes its swordmen, and the jade mail's row button its jade;
+	/// the list, asked again, offers neither mail a second take. </summary>
 	[Fact]
 	public void AMailIsReadAndTwoMailsAttachmentsAreTakenEachIntoItsTotal()
 	{
@@ -114,6 +115,8 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Assert.Equal( 1, Sent( "GS_MAILBOX_APPENDING_GET_REQ", () => NkUtil.GetChild( row( 3 ), "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" ) ) );
 		Assert.Equal( cash + 50, NrTSingleton<CUser>.Instance.Cash );
 		Assert.Equal( 4, grid._dataManager._TotalDataCount );
+		Assert.False( NkUtil.GetChild( row( 0 ), "Btn_ReceiveItem" ).gameObject.activeSelf );
+		Assert.False( NkUtil.GetChild( row( 3 ), "Btn_ReceiveItem" ).gameObject.activeSelf );
 	}
 
 	/// <summary> How many times the game stand-in received the request over the press and the frames after it. </summary>
@@ -138,14 +141,18 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		return Array.FindAll( heard.ToString().Split( '\n' ), line => line.Trim() == "GameServer received " + request ).Length;
 	}
 
-	/// <summary> The main screen's protection reward button: the stand-in's ten cash come into the player's cash. </summary>
+	/// <summary> The main screen's protection reward button: the jade the login's connect time built up (ten, one a
+	/// 140 seconds) comes into the player's cash; pressed again right after, it gives nothing more. </summary>
 	[Fact]
-	public void TheProtectionRewardIsClaimedIntoTheCash()
+	public void TheProtectionRewardIsClaimedIntoTheCashOnce()
 	{
 		int cash = NrTSingleton<CUser>.Instance.Cash;
 		Press( Main, "Button_GiveJade" );
-		Run( () => NrTSingleton<CUser>.Instance.Cash == cash + 10 );
-		Assert.Equal( 10, NrTSingleton<CUser>.Instance.ProtectReceivedCash );
+		Run( () => NrTSingleton<CUser>.Instance.ProtectReceivedCash >= 10 );
+		Assert.Equal( cash + NrTSingleton<CUser>.Instance.ProtectReceivedCash, NrTSingleton<CUser>.Instance.Cash );
+		cash = NrTSingleton<CUser>.Instance.Cash;
+		Assert.Equal( 1, Sent( "GS_PROTECT_CASH_REWARD_GET_REQ", () => Press( Main, "Button_GiveJade" ) ) );
+		Assert.Equal( cash, NrTSingleton<CUser>.Instance.Cash );
 	}
 
 	/// <summary> The main screen's board button, its write button and the write box's confirm: the post goes to the
@@ -242,8 +249,9 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		return shown;
 	}
 
-	/// <summary> The event the login told of shows the main screen's event button; the events' ranking card opens the ranking
-	/// event, whose ranking tab and whole-ranking button list the stand-in's three rows. </summary>
+	/// <summary> The event the login told of shows the main screen's event button; the events' ranking card shows the
+	/// player's ranks, its backdrop gone, and opens the ranking event, whose ranking tab lists the hall of fame's two
+	/// rows and whose whole-ranking button the stand-in's three. </summary>
 	[Fact]
 	public void TheRankingEventListsItsRows()
 	{
@@ -251,13 +259,16 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Press( Main, "Button_Event" );
 		EngineLoop.Step();
 		Transform card = NkUtil.GetChild( UIFormManager.Instance.FindUIForm<EventDlg>( "Events2" ).UIObject.transform, "EventContentsMenu01" );
+		Run( () => NkUtil.GetChild( card, "Label_DayRankingNum" ).GetComponent<UILabel>().text == "2" );
+		Assert.Equal( "3", NkUtil.GetChild( card, "Label_TotalRankingNum" ).GetComponent<UILabel>().text );
+		Assert.False( UIFormManager.Instance.GetUIForm<LoadingAniDlg>( "LoadingSpin_New" ).Visible );
 		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
 		RankingEventDetailDlg detail = UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME );
 		EngineLoop.Step();
 		Press( detail, "Checkbox_RankingInfo" );
-		Press( detail, "Sprite_ContentsFrame2" );
-
 		ScrollGrid.CustomGrid grid = NkUtil.GetChild( detail.UIObject.transform, "EventRankingGrid" ).GetComponent<ScrollGrid.CustomGrid>();
+		Run( () => grid._dataManager._TotalDataCount == 2 );
+		Press( detail, "Sprite_ContentsFrame2" );
 		Run( () => grid._dataManager._TotalDataCount == 3 );
 	}
 	/// <summary> The main screen's school button and the choice's yes; the city, its district, the district's schools and
