@@ -441,7 +441,7 @@ static partial class Program
 				sessions[stream] = held;
 			}
 			Dictionary<string, string> seen = new Dictionary<string, string>();
-			Territory land = StartTerritory();
+			Territory land = new Territory();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -498,6 +498,7 @@ static partial class Program
 							answer = special;
 						}
 					}
+					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer) : land;
 					answer = Territorial(request, Played(request, answer, played), land);
 					answer = Posted(request, answer, posts);
 					int at = (answer == null) ? -1 : answer.FindIndex(section => section.Name.StartsWith("LATER "));

@@ -1,5 +1,5 @@
 // Part of the game server stand-in (outside the project): the player's territory that a session
-// holds, from the data's territory after the patch end (GS_TERRITORYINFO_NFY's map, the
+// holds, from the territory its own patch end answer sends (GS_TERRITORYINFO_NFY's map, the
 // GS_ALL_OBJLIST_NFY's buildings and works), changed by the requests that change it and written
 // into the answers that carry it: a build takes the first free building index and each build, extend or
 // removal the next work index (GS_COMMAND_ACK's TARGETIDX and WORKIDX; an extend or removal names
@@ -7,9 +7,11 @@
 // (GS_BUILDING_ROTATE_SET_REQ, which the protocol answers with no packet) keep the cells, the
 // turn and the map, which the edit mode's and the extension's exit answer (as last saved); a
 // building finished for cash sends its work's completion (GS_WORK_COMPLETE_NFY). A build or
-// extend costs the rice and wood and takes the time of its kind's level in buildinginfo.txt; a
-// barracks' training queue costs its units' rice (unitinfo.txt's MakeCostRice), taken for what
-// the new queue adds and given back for what it drops.
+// extend costs the rice and wood and takes the time of its kind's level in buildinginfo.txt (a
+// removal its destroy time), kept as the work's completion time (the total Work<index>) that a
+// mail's time reduction takes from; a barracks' training queue costs its units' rice
+// (unitinfo.txt's MakeCostRice), taken for what the new queue adds and given back for what it
+// drops, and takes their MakeTime, which a mail's time reduction takes from.
 using System.Collections.Generic;
 using System.IO;
 using PROTOCOL.GAME;
@@ -35,6 +37,8 @@ static partial class Program
 		public long LastWork;
 		// A training building's index -> the rice its queue cost.
 		public Dictionary<long, long> Training = new Dictionary<long, long>();
+		// A training building's index -> its queue's time (unitinfo.txt's MakeTime) and the rest of it.
+		public Dictionary<long, long[]> Queues = new Dictionary<long, long[]>();
 	}
 
 	private class Rows<T> : List<T>, ITable where T : ISetRow, new()
@@ -65,11 +69,11 @@ static partial class Program
 		return "0";
 	}
 
-	/// <summary> The territory that the patch end's answer sends. </summary>
-	private static Territory StartTerritory()
+	/// <summary> The territory that the session's patch end answer sends. </summary>
+	private static Territory StartTerritory(List<Section> answer)
 	{
 		Territory land = new Territory();
-		foreach (Section section in answers["GS_PATCH_END_REQ"])
+		foreach (Section section in answer)
 		{
 			if (section.Name == "GS_TERRITORYINFO_NFY")
 			{
@@ -118,17 +122,18 @@ static partial class Program
 					target = building.Key;
 				}
 			}
+			BaseTable.NrBuildingInfo level = Tables().buildings.Find(row => row.Kind == command.Kind && row.Level == command.Level);
+			string time = (level == null) ? "0" : ((command.CommandType == eCOMMAND_TYPE.REMOVE) ? level.i32DestroyTime : level.BuildTime).ToString();
 			Building targeted;
 			if (land.Buildings.TryGetValue(target, out targeted))
 			{
 				targeted.Work = ++land.LastWork;
 				targeted.WorkType = command.CommandType;
-				Give(given, "GS_COMMAND_ACK", "TARGETIDX", target.ToString(), "WORKIDX", land.LastWork.ToString());
+				Give(given, "GS_COMMAND_ACK", "TARGETIDX", target.ToString(), "WORKIDX", land.LastWork.ToString(), "CompleteTime", time, "+Work" + land.LastWork, time);
 			}
-			BaseTable.NrBuildingInfo level = Tables().buildings.Find(row => row.Kind == command.Kind && row.Level == command.Level);
 			if (command.CommandType != eCOMMAND_TYPE.REMOVE && level != null)
 			{
-				Give(given, "GS_COMMAND_ACK", "-Rice", level.CostRice.ToString(), "-Tree", level.CostTree.ToString(), "CompleteTime", level.BuildTime.ToString());
+				Give(given, "GS_COMMAND_ACK", "-Rice", level.CostRice.ToString(), "-Tree", level.CostTree.ToString());
 			}
 		}
 		GS_BUILD_MOVE_REQ move = request as GS_BUILD_MOVE_REQ;
@@ -177,16 +182,26 @@ static partial class Program
 		GS_UNIT_TRAINING_START_REQ training = request as GS_UNIT_TRAINING_START_REQ;
 		if (training != null)
 		{
-			long cost = 0;
+			long cost = 0, time = 0;
 			for (int i = 0; i < training.unitkind.Length && training.unitkind[i] != 0; i++)
 			{
 				BaseTable.NrUnitInfo unit = Tables().units.Find(row => row.Kind == training.unitkind[i] && row.Level == 1);
 				cost += (unit == null) ? 0 : training.unitnum[i] * unit.MakeCostRice;
+				time += (unit == null) ? 0 : training.unitnum[i] * unit.MakeTime;
 			}
 			long paid;
 			land.Training.TryGetValue(training.buildID, out paid);
 			land.Training[training.buildID] = cost;
+			land.Queues[training.buildID] = new long[] { time, time };
 			Give(given, "GS_UNIT_TRAINING_START_ACK", "-Rice", (cost - paid).ToString());
+		}
+		GS_TIMESUBTRACT_UNITTRAINING_REQ subtract = request as GS_TIMESUBTRACT_UNITTRAINING_REQ;
+		long[] queue;
+		if (subtract != null && land.Queues.TryGetValue(subtract.buildID, out queue))
+		{
+			// The rest of the queue's time less the reduction; its last unit done that much before the whole queue's time.
+			queue[1] = System.Math.Max(queue[1] - subtract.timeSubtract, 0);
+			Give(given, "GS_TIMESUBTRACT_UNITTRAINING_ACK", "latestTrainingCompleted_new", (queue[1] - queue[0]).ToString(), "beginTrainingTime_new", (queue[1] - queue[0]).ToString());
 		}
 		return given;
 	}

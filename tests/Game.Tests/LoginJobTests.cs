@@ -171,4 +171,21 @@ public class LoginJobTests : IDisposable
 		}
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 	}
+
+	/// <summary>
+	/// The warehouse's upgrade started in the session (its level 2's two minutes, with the worker
+	/// that the palace's extension and the farm leave) keeps the rest of its time after a mail's
+	/// minute off, in the second row after the palace's.
+	/// </summary>
+	[Fact]
+	public void AMailsBuildTimeReductionLeavesAnUpgradeStartedInTheSessionTheRestOfItsTime()
+	{
+		FirstStart( "tester", "1111" );
+		TerritoryBuildTests.PressInMenu( 2L, "Btn_Extend" );
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
+		TerritoryMenuJobTests.ReceiveTheMail( 8L );
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition02", "Btn_TimeSubtract" );
+
+		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).GetWork().GetCompleteTime() - PublicMethod.time(), 59, 60 );
+	}
 }

@@ -21,7 +21,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	}
 
 	/// <summary> An item of the shop picked and placed where the map was panned to, as the player looks where to build. </summary>
-	static CTerritoryBuilding Place( string item, float x, float z )
+	internal static CTerritoryBuilding Place( string item, float x, float z )
 	{
 		TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Main, "Button_Market" );
 		GlobalFunc.GetCamera().MoveCamera( x, z );
@@ -65,7 +65,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	}
 
 	/// <summary> The building chosen on the map and a button of its menu pressed. </summary>
-	static SelectBuildingDlg PressInMenu( long idx, string button )
+	internal static SelectBuildingDlg PressInMenu( long idx, string button )
 	{
 		SelectBuildingDlg menu = TerritoryMenuJobTests.Choose( idx );
 		NkUtil.GetChild( NkUtil.GetChild( menu.UIObject.transform, button ), "Sprite_BtnFrame" ).gameObject.SendMessage( "OnClick" );
@@ -216,13 +216,15 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	public void AMailsTrainingTimeReductionShortensTheBarracksTrainingOnTheServersAnswer()
 	{
 		TerritoryUnitTrainingWorker worker = Territory.GetBuilding( 7L ).getUnitTrainingWorker();
-		MakeUnitDlg dialog = TrainSwordmen( 1 );
+		MakeUnitDlg dialog = TrainSwordmen( 3 );
 		TerritoryMenuJobTests.ReceiveTheMail( 9L );
 		// With the training time, the barracks' training is the first row.
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
 
-		// The stand-in's answer: the last unit done a minute ago, as offsets from now.
-		Assert.InRange( worker.getLatestTrainingCompleted() - PublicMethod.time(), -61, -60 );
+		// The queue's 90 seconds (three swordmen's 30) less the minute.
+		Assert.InRange( worker.remainTrainingTime(), 29, 30 );
+		PressUnit( dialog, "CancelButton_New01" );
+		PressUnit( dialog, "CancelButton_New01" );
 		StopTheQueuedUnit( dialog );
 	}
 }
