@@ -199,7 +199,7 @@ static partial class Program
 		long[] queue;
 		if (subtract != null && land.Queues.TryGetValue(subtract.buildID, out queue))
 		{
-			// The rest of the queue's time less the reduction; its last unit done that much before the whole queue's time.
+			// The queue's rest less the reduction (none left at most); the client ends the queue its whole time after the last unit's completion.
 			queue[1] = System.Math.Max(queue[1] - subtract.timeSubtract, 0);
 			Give(given, "GS_TIMESUBTRACT_UNITTRAINING_ACK", "latestTrainingCompleted_new", (queue[1] - queue[0]).ToString(), "beginTrainingTime_new", (queue[1] - queue[0]).ToString());
 		}
