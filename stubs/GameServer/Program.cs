@@ -442,7 +442,7 @@ static partial class Program
 				sessions[stream] = held;
 			}
 			Dictionary<string, string> seen = new Dictionary<string, string>();
-			Territory land = StartTerritory();
+			Territory land = new Territory();
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -501,6 +501,7 @@ static partial class Program
 							answer = special;
 						}
 					}
+					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer) : land;
 					answer = Territorial(request, Played(request, answer, played), land);
 					answer = Taken(request, Posted(request, answer, posts), taken);
 					counted = Protect(request, held, counted);
