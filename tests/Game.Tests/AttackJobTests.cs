@@ -147,11 +147,18 @@ public class AttackJobTests : IDisposable
 	/// As a person plays it: the attack choice's plunder search finds the
 	/// stand-in's target; the unit bar's swordmen and archers are dropped by taps on the map (one on
 	/// the enemy palace refused), the battle is won and the result's answer brings the rice it leaves.
+	/// Back in the territory, the next search, with fewer than 20 soldiers left, is refused with its message.
 	/// </summary>
 	[Fact]
 	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
 	{
 		WinThePlunder(0);
+		UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6") != null && UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").Visible, 600));
+		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
+		Run(() => false, 100);
+		SelectAttackDlg choice = UIFormManager.Instance.FindUIForm<SelectAttackDlg>("SelectAttack4");
+		Assert.Equal("You need at least 20 soldiers to search for an enemy. Train more units.", TerritoryTrainTests.SystemMessage(() => choice.GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick")));
 	}
 
 	/// <summary>

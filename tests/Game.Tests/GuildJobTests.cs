@@ -38,12 +38,14 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		return Child( form, path ).GetComponent<UILabel>().text;
 	}
 
-	/// <summary> The yes of the question the game asks. </summary>
-	static void Yes()
+	/// <summary> The yes of the question the game asks; the question's words. </summary>
+	static string Yes()
 	{
 		MessageBoxDlg box = null;
 		SocialJobTests.Run( () => ( box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ) ) != null && box.Visible );
+		string question = box.GetControl<UILabel>( "Label_Contents" ).text;
 		box.GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
+		return question;
 	}
 
 	/// <summary> The list's first guild, its More (the guild's details) and the join button there; the stand-in's master takes the player in at once. </summary>
@@ -54,7 +56,7 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		Child( guild, "GuildList01", "OtherGuild", "Button_More" ).gameObject.SendMessage( "OnClick" );
 		SocialJobTests.Run( () => Text( guild, "Label_bossName" ) == "neighbour" );
 		Child( guild, "btn_enter" ).gameObject.SendMessage( "OnClick" );
-		Yes();
+		Assert.Equal( "Apply to join Riverguard?", Yes() );
 		SocialJobTests.Run( () => NrTSingleton<NewGuildManager>.Instance.GetMemberCount() == 2 );
 		return guild;
 	}

@@ -82,7 +82,7 @@ public class PvpBattleJobTests : IDisposable
 	/// <summary>
 	/// Entered from the mode choice's PvP side (no territory before it), the build menu's tower
 	/// dragged onto the map stands where the finger lifts, under
-	/// construction (GS_PVP_BUILD_REQ, the solo battle's own command). A tap on the player's palace
+	/// construction (GS_PVP_BUILD_REQ, the solo battle's own command); a second one dropped there is refused. A tap on the player's palace
 	/// selects it and the battle dialog lists what it makes; its general button makes a general
 	/// (GS_PVP_UNIT_CREATE_REQ); the side bar's general dragged from itself to a ground point takes
 	/// it as its target and walks (GS_PVP_GENERAL_TARGETING_REQ); the automatic production makes the
@@ -104,6 +104,9 @@ public class PvpBattleJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => ( tower = me.GetBuildingList().Find( b => b.Kind == 998 ) ) != null, 300 ) );
 		Assert.Equal( new Vector3( 8f, 0f, 19f ), tower.Pos );
 		Assert.Equal( Simulator.BattleUnit.eState.Buildup, tower.State );
+		// A second tower dropped on the first one's cell is refused with its message.
+		Assert.Equal( "You cannot build there.", TerritoryTrainTests.SystemMessage( () => Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 0f, 0f, 2f ), spot ) ) );
+		Assert.Single( me.GetBuildingList().FindAll( b => b.Kind == 998 ) );
 
 		MakeAGeneral( dlg, me );
 		Simulator.BattleUnit general = me.GetGeneralList()[0];

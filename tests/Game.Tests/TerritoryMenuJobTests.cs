@@ -191,6 +191,8 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		Press( Main, "Button_Market" );
 		Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Castle02" );
+		Assert.Equal( "Extend the territory", Box.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "Extend the territory to this castle? Place your buildings on the new map, then save.", Box.GetControl<UILabel>( "Label_Contents" ).text );
 		Yes();
 		Assert.Equal( Scene.Type.EXTENSION, Scene.CurScene );
 	}
