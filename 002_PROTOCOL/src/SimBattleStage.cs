@@ -300,8 +300,7 @@ public class SimBattleStage : AStage {
 		BattleRoomViewer.Instance.BattleEndSetting();
 		BattleRoomViewer.Release();
 		
-        // A blank scene brings no nav grid and so no agents on it.
-        NavMeshPlus.Plugin.NavGridMain.GetService()?.ClearNavAgent();
+        NavMeshPlus.Plugin.NavGridMain.GetService().ClearNavAgent();
 		TObjectManager.Clear_AllObject();
 		if (simulator != null) {
 			simulator.ResetSimulator();

@@ -112,8 +112,7 @@ public class SimReplayStage : AStage
 
         BattleRoomViewer.Release();
 
-        // A blank scene brings no nav grid and so no agents on it.
-        NavMeshPlus.Plugin.NavGridMain.GetService()?.ClearNavAgent();
+        NavMeshPlus.Plugin.NavGridMain.GetService().ClearNavAgent();
         TObjectManager.Clear_AllObject();
         if (simulator != null)
         {

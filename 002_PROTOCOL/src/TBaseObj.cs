@@ -1302,8 +1302,8 @@ public abstract class TBaseObj
     public virtual void OnUpdate()
     {
         // A logic position of exactly zero is treated as "not set", so an object whose logic
-        // position is the world origin is never pulled toward it; a removed object has no body.
-        if (logicPosition != Vector3.zero && baseGO != null && logicPosition != baseGO.transform.position)
+        // position is the world origin is never pulled toward it.
+        if (logicPosition != Vector3.zero && logicPosition != baseGO.transform.position)
         {
             //Logic 상의 위치와 3차원 오브젝트의 위치를 같게 맞춘다.
             //SmoothDamp로 이동, 이동에 소요시간이 너무 차이나는 경우에는 그냥 이동하도록 처리

@@ -395,6 +395,7 @@ public class TBuildingObj : TBaseObj
 			this.ShowGrid(false);
 		}
 		this.ReturnBuildingPart();
+		this.objectComponent.BaseObj = null;
 		base.OnRemove();
 	}
 
