@@ -112,14 +112,13 @@ public class AttackJobTests : IDisposable
 	/// <summary>
 	/// After the login (the server's quest states end the new player's tutorial), a tap on the map
 	/// selects the market; the main screen's attack button opens the attack choice, which first
-	/// plays its unlock (3.2 s). A master level from 98 (a game master's) has battles keep their hash log and replay.
+	/// plays its unlock (3.2 s). A game master's login (gm) has battles keep their hash log and replay.
 	/// </summary>
-	static SelectAttackDlg OpenTheAttackChoice(int masterLevel = 0)
+	static SelectAttackDlg OpenTheAttackChoice(string account = "tester")
 	{
-		LoginJobTests.FirstStart("tester", "1111");
-		if (masterLevel > 0)
+		LoginJobTests.FirstStart(account, account == "gm" ? "gm" : "1111");
+		if (account == "gm")
 		{
-			NrTSingleton<CUser>.Instance.MasterLevel = masterLevel;
 			// The hash log's folder, which the log names once a process (a device's data folder never moves).
 			Directory.CreateDirectory(Path.Combine(StandInServers.DataFolder, "SimDbgLog"));
 		}
@@ -151,7 +150,7 @@ public class AttackJobTests : IDisposable
 	[Fact]
 	public void APlunderSearchedFromTheAttackButtonIsWonByTappedDropsOfTwoKindsAndBringsTheRice()
 	{
-		WinThePlunder(0);
+		WinThePlunder("tester");
 	}
 
 	/// <summary>
@@ -175,9 +174,9 @@ public class AttackJobTests : IDisposable
 		return errors;
 	}
 
-	static void WinThePlunder(int masterLevel)
+	static void WinThePlunder(string account)
 	{
-		OpenTheAttackChoice(masterLevel).GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		OpenTheAttackChoice(account).GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
@@ -372,10 +371,7 @@ public class AttackJobTests : IDisposable
 	[Fact]
 	public void TheGMListReplaysTheBattleItsResultSavedToItsEnd()
 	{
-		SelectAttackDlg choice = OpenTheAttackChoice();
-		// The battle log's folder, which a process makes at its first battle in its one data folder.
-		Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "SimDbgLog"));
-		NrTSingleton<CUser>.Instance.MasterLevel = 100;
+		SelectAttackDlg choice = OpenTheAttackChoice("gm");
 		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
 		choice.GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
@@ -403,7 +399,7 @@ public class AttackJobTests : IDisposable
 	[Fact]
 	public void AWonPlundersRecordReplaysItFromTheReplayServerToItsEnd()
 	{
-		WinThePlunder(98);
+		WinThePlunder("gm");
 		Simulator.Simulator battle = SimBattleStage.simulator;
 		int winTeam = battle.battleRoom.winTeam;
 		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;

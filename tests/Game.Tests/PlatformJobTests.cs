@@ -90,9 +90,8 @@ public class PlatformJobTests : IDisposable
 	[Fact]
 	public void APurchaseIsStartedAndRefusedUnpaid()
 	{
-		Start( 150, new List<string>() );
-		// An account of master level 100, the level that may pay.
-		NrTSingleton<CUser>.Instance.MasterLevel = 100;
+		// The GM account, of master level 100, the level that may pay.
+		Start( 150, new List<string>(), "gm", "gm" );
 
 		List<string> errors = new List<string>();
 		Application.RegisterLogCallback( ( text, stack, type ) => { if ( type == LogType.Error && text.StartsWith( "빌링" ) ) errors.Add( text ); } );

@@ -124,6 +124,25 @@ public class SessionJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The GM account's GM list: its quick make (Event20) fills the army, its quick cash (Event2)
+	/// adds to the cash.
+	/// </summary>
+	[Fact]
+	public void TheGMListsQuickMakeFillsTheArmyAndItsQuickCashAddsToTheCash()
+	{
+		EnterTerritory( "gm", 100 );
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		UIForm gm = UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" );
+		TerritoryMenuJobTests.Press( gm, "Button_GM" );
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ), "Button_Event20" );
+		Assert.Equal( 20, NrTSingleton<CTerritory>.Instance.GetUnitCount( 1004 ) );
+
+		TerritoryMenuJobTests.Press( gm, "Button_GM" );
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ), "Button_Event2" );
+		Assert.Equal( cash + 1000, NrTSingleton<CUser>.Instance.Cash );
+	}
+
+	/// <summary>
 	/// The GM list's PvP test battle (Event15): its four CPUs, played by the cpuai's performanceAi
 	/// script, enter the battle, which runs.
 	/// </summary>

@@ -245,31 +245,6 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	[Fact]
-	public void TheGMListsQuickMakeFillsTheArmyAndItsQuickCashAddsToTheCash()
-	{
-		NrTSingleton<CUser>.Instance.MasterLevel = 100;
-		try
-		{
-			// The territory again, now with the GM button.
-			StageSystem.ReserveMoveStage( new TerritoryStage() );
-			Frames( 30 );
-			int cash = NrTSingleton<CUser>.Instance.Cash;
-			UIForm gm = UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" );
-			Press( gm, "Button_GM" );
-			Press( UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ), "Button_Event20" );
-			Assert.Equal( 20, NrTSingleton<CTerritory>.Instance.GetUnitCount( 1004 ) );
-
-			Press( gm, "Button_GM" );
-			Press( UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ), "Button_Event2" );
-			Assert.Equal( cash + 1000, NrTSingleton<CUser>.Instance.Cash );
-		}
-		finally
-		{
-			NrTSingleton<CUser>.Instance.MasterLevel = 0;
-		}
-	}
-
-	[Fact]
 	public void AFriendOnTheFriendListIsVisitedAndReturnGoesHome()
 	{
 		Press( Main, "Button_Friend" );
