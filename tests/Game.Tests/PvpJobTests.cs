@@ -238,32 +238,15 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The PvP contents' guild league join, for a player in a guild (as its guild snapshot gives
-	/// it): the menu closes, the reinforcement is asked for (GS_PVP_REINFORCEMENT_GET_REQ) and the
+	/// The PvP contents' guild league join, for a player in a guild (joined from the guild list):
+	/// the menu closes, the reinforcement is asked for (GS_PVP_REINFORCEMENT_GET_REQ) and the
 	/// PvP stage, entered again, opens the guild war on the league's state.
 	/// </summary>
 	[Fact]
 	public void TheContentsMenusGuildLeagueJoinOpensTheGuildWar()
 	{
-		EnterLobby();
-		PVP_GuildBattleDlg war = OpenGuildWar( 501, 1 );
+		PVP_GuildBattleDlg war = PvpMenuJobTests.JoinTheGuildAndOpenItsWar( "GuildList01", "Riverguard" );
 		Assert.True( Run( () => PvpMenuJobTests.Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
-	}
-
-	/// <summary>
-	/// The player in guild id with its rank (as the guild's snapshot gives them), the PvP contents'
-	/// guild league join, until the guild war opens.
-	/// </summary>
-	internal static PVP_GuildBattleDlg OpenGuildWar( long id, byte rank )
-	{
-		PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK guild = new PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK();
-		guild.GuildInfo.i64GuildID = id;
-		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( guild );
-		PROTOCOL.COMMON.NEWGUILDMEMBER_INFO member = new PROTOCOL.COMMON.NEWGUILDMEMBER_INFO();
-		member.i64PersonID = NrTSingleton<CUser>.Instance.UID;
-		member.ui8Rank = rank;
-		NrTSingleton<NewGuildManager>.Instance.AddMemberInfo( member );
-		return GuildWar();
 	}
 
 	/// <summary> The PvP contents' guild league join, until the guild war opens. </summary>

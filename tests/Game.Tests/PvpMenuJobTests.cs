@@ -198,7 +198,7 @@ public class PvpMenuJobTests : IDisposable
 	/// The main screen's guild button, the list's guild of that row, its details' join and the
 	/// question's yes, until the player is in it; then the lobby, and its guild league's war.
 	/// </summary>
-	static PVP_GuildBattleDlg JoinTheGuildAndOpenItsWar( string row, string name )
+	internal static PVP_GuildBattleDlg JoinTheGuildAndOpenItsWar( string row, string name )
 	{
 		MainDlg main = PvpJobTests.Login();
 		PvpJobTests.Press( main, "Button_Guild" );
@@ -206,7 +206,7 @@ public class PvpMenuJobTests : IDisposable
 		Transform listed = null;
 		Assert.True( PvpJobTests.Run( () => ( listed = NkUtil.GetChild( NkUtil.GetChild( guild.UIObject.transform, row ), "OtherGuild" ) ) != null && NkUtil.GetChild( listed, "Label_Name" ).GetComponent<UILabel>().text == name, 300 ) );
 		NkUtil.GetChild( listed, "Button_More" ).SendMessage( "OnClick" );
-		Assert.True( PvpJobTests.Run( () => NkUtil.GetChild( guild.UIObject.transform, "Label_bossName" ).GetComponent<UILabel>().text == "warden", 300 ) );
+		Assert.True( PvpJobTests.Run( () => guild.UIObject.transform.Find( "InfoDetail/Left/Label_Name" ).GetComponent<UILabel>().text == name, 300 ) );
 		PvpJobTests.Press( guild, "btn_enter" );
 		MessageBoxDlg box = null;
 		Assert.True( PvpJobTests.Run( () => ( box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ) ) != null && box.Visible, 60 ) );
