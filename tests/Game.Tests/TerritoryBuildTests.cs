@@ -137,8 +137,9 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		NkUtil.GetChild( treasure, "Rice10" ).gameObject.SendMessage( "OnClick" );
 		TerritoryMenuJobTests.Frames( 30 );
 
-		Assert.True( Territory.GetRice() > rice );
-		Assert.True( NrTSingleton<CUser>.Instance.Cash < cash );
+		// Rice10: a tenth of the store's 2000 rice, at its price of one jade, as the answer's totals give them.
+		Assert.Equal( rice + 200, Territory.GetRice() );
+		Assert.Equal( cash - 1, NrTSingleton<CUser>.Instance.Cash );
 	}
 
 	/// <summary>
