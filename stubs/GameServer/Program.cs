@@ -283,7 +283,7 @@ static partial class Program
 		return name.Substring(0, open) + Text(request.GetType().GetField(name.Substring(open + 1, close - open - 1)).GetValue(request)) + name.Substring(close + 1);
 	}
 
-		private static void Answer(Stream stream, List<Section> sections, object request, Dictionary<string, long> held, Dictionary<string, string> seen)
+	private static void Answer(Stream stream, List<Section> sections, object request, Dictionary<string, long> held, Dictionary<string, string> seen)
 	{
 		ePACKET_ID id = 0;
 		MemoryStream body = null;
