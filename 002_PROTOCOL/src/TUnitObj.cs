@@ -374,6 +374,15 @@ public class TUnitObj : TBaseObj
 		}
 	}
 
+	/// <summary>
+	/// A removed unit lets go of its controller, whose Update runs no more on it.
+	/// </summary>
+	public override void OnRemove()
+	{
+		unitController.obj = null;
+		base.OnRemove();
+	}
+
 
 	public override void  CheckShow (bool show)
 	{
