@@ -109,6 +109,9 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 
 		NkUtil.GetChild( mine, "Btn_News" ).gameObject.SendMessage( "OnClick" );
 		SocialJobTests.Press( UIFormManager.Instance.FindUIForm<GuildMemberNewsDlg>( "Guild_MemberNews2" ), "btn_out" );
+		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" );
+		Assert.Equal( "Guild", box.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "Leave the guild?", box.GetControl<UILabel>( "Label_Contents" ).text );
 		Yes();
 		SocialJobTests.Run( () => NrTSingleton<NewGuildManager>.Instance.GetGuildID() == 0 );
 		Assert.False( guild.Visible );

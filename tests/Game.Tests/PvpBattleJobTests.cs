@@ -104,6 +104,8 @@ public class PvpBattleJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => ( tower = me.GetBuildingList().Find( b => b.Kind == 998 ) ) != null, 300 ) );
 		Assert.Equal( new Vector3( 8f, 0f, 19f ), tower.Pos );
 		Assert.Equal( Simulator.BattleUnit.eState.Buildup, tower.State );
+		Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 6f, 0f, -10f ), spot + new Vector3( 6f, 0f, -12f ) );
+		Assert.True( PvpJobTests.Run( () => SocialJobTests.SystemMessageLabel().text == "You cannot build more buildings at the same time.", 30 ) );
 
 		MakeAGeneral( dlg, me );
 		Simulator.BattleUnit general = me.GetGeneralList()[0];

@@ -293,6 +293,8 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		GlobalFunc.GetCamera().MoveCamera( 21f, 6f );
 		AttackJobTests.Tap( new Vector3( 21f, 0f, 6f ) );
 		Press( UIFormManager.Instance.FindUIForm<SelectBuildingDlg>( "SelectBuilding" ), "Btn_Demolish", "Sprite_BtnFrame" );
+		Assert.Equal( "Demolish", Box.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "Demolish this for 100 rice? It takes 1 min.", Box.GetControl<UILabel>( "Label_Contents" ).text );
 		Yes();
 
 		Assert.Equal( CTerritoryBuilding.Status.REMOVEING, NrTSingleton<CTerritory>.Instance.GetBuilding( 9L ).status );
