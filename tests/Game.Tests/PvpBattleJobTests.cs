@@ -107,6 +107,9 @@ public class PvpBattleJobTests : IDisposable
 		// A second tower dropped on the first one's cell is refused with its message.
 		Assert.Equal( "You cannot build there.", TerritoryTrainTests.SystemMessage( () => Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 0f, 0f, 2f ), spot ) ) );
 		Assert.Single( me.GetBuildingList().FindAll( b => b.Kind == 998 ) );
+		// One on a free cell while the first builds is refused with its own.
+		Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 6f, 0f, -10f ), spot + new Vector3( 6f, 0f, -12f ) );
+		Assert.True( PvpJobTests.Run( () => SocialJobTests.SystemMessageLabel().text == "You cannot build more buildings at the same time.", 30 ) );
 
 		MakeAGeneral( dlg, me );
 		Simulator.BattleUnit general = me.GetGeneralList()[0];
