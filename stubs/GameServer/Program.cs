@@ -38,6 +38,8 @@
 // Territory.cs: the player's territory each session holds (its buildings' indexes, cells, turns
 // and works, its map, its barracks' training queues), which gives the territory's answers their
 // indexes, cells and costs.
+// Refused.cs: what a session has done already, refused a second time (a quest's completion, a
+// guild's join while in a guild).
 // Rooms.cs: the free PvP rooms that sessions share (a session's room making, from the data's
 // answer, lists the room to the others; entering it, the ready, the chief's countdown and start and
 // the battle's players go to all its members), and their battle's hash comparison (each frame sync's
@@ -452,6 +454,7 @@ static partial class Program
 			Answer(stream, keys, null, held, null);
 			List<Section> played = new List<Section>();
 			List<Section> posts = new List<Section>();
+			HashSet<string> done = new HashSet<string>();
 			// The rest of an answer held back by its "[LATER ms]" section, the request it answers, and its timer.
 			List<Section> later = null;
 			string laterName = null;
@@ -500,6 +503,7 @@ static partial class Program
 					}
 					answer = Territorial(request, Played(request, answer, played), land);
 					answer = Posted(request, answer, posts);
+					answer = Refused(request, answer, done, held, stream, seen);
 					int at = (answer == null) ? -1 : answer.FindIndex(section => section.Name.StartsWith("LATER "));
 					if (at >= 0)
 					{

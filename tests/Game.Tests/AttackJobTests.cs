@@ -228,8 +228,9 @@ public class AttackJobTests : IDisposable
 	/// button and its dialog's close complete the first tutorial quest, whose result's close brings
 	/// the territory back with the next one; its attack button starts the tutorial's quest battle,
 	/// where the chosen swordmen tapped onto the map win it, and the quest's completion comes with
-	/// the result, its rice in the totals. Then the territory asks the player's name (the nickname
-	/// box), whose OK sets the name that the game server takes.
+	/// the result (once: the battle's result after the quest's completion is refused as a quest done),
+	/// its rice in the totals. Then the territory asks the player's name (the nickname box), whose OK
+	/// sets the name that the game server takes.
 	/// </summary>
 	[Fact]
 	public void ANewPlayerPlaysTheTutorialThroughItsQuestBattleToTheResult()
@@ -261,6 +262,9 @@ public class AttackJobTests : IDisposable
 		// The territory after the tutorial asks the new player's name, which the game server takes.
 		UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2") != null && UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2").Visible, 600));
+		// The result does not open again over it, after the second that a full destruction's result waits.
+		Thread.Sleep(1100);
+		Assert.False(Run(() => UIFormManager.Instance.FindUIForm<BattleResultTutoDlg>("BattleResultPanel_Tuto") != null, 30));
 		CharacterNameInsertDlg box = UIFormManager.Instance.FindUIForm<CharacterNameInsertDlg>("CharacterNameInsert_New2");
 		box.GetControl<CustomUIInput>("InputText").value = "Wanderer";
 		box.GetControl<UIButton>("Button_OK").SendMessage("OnClick");

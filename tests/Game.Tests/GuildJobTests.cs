@@ -9,9 +9,14 @@ using Xunit;
 [Collection( "Stages" )]
 public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposable
 {
-	/// <summary> Each test starts out of the guild, on a new guild view. </summary>
+	/// <summary> Each test starts out of the guild (left at the game server too), on a new guild view. </summary>
 	public void Dispose()
 	{
+		if ( NrTSingleton<NewGuildManager>.Instance.GetGuildID() != 0 )
+		{
+			PROTOCOL.SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_NEWGUILD_MEMBER_LEAVE_REQ, new PROTOCOL.GAME.GS_NEWGUILD_MEMBER_LEAVE_REQ() );
+			SocialJobTests.Run( () => NrTSingleton<NewGuildManager>.Instance.GetGuildID() == 0 );
+		}
 		NrTSingleton<NewGuildManager>.Instance.Clear();
 		UIFormManager.Instance.CloseUIForm( "Guild_MemberNews2" );
 		UIFormManager.Instance.CloseUIForm( "Guild_New4" );
@@ -75,13 +80,19 @@ public class GuildJobTests : IClassFixture<SocialJobTests.Territory>, IDisposabl
 		Assert.True( Child( guild, "btn_enter" ).gameObject.activeSelf );
 	}
 
-	/// <summary> The guild's join button and its question's yes: the player is in the guild, with its master. </summary>
+	/// <summary> The guild's join button and its question's yes: the player is in the guild, with its master; the join
+	/// pressed again is refused with its message. </summary>
 	[Fact]
 	public void AGuildIsJoinedFromItsDetails()
 	{
-		Join();
+		GuildDlg guild = Join();
 		Assert.Equal( 501L, NrTSingleton<NewGuildManager>.Instance.GetGuildID() );
 		Assert.Equal( GAME.NewGuildDefine.eNEWGUILD_MEMBER_RANK.MEMBER_MASTER, NrTSingleton<NewGuildManager>.Instance.GetMemberInfoFromPersonID( 10002L ).GetRank() );
+
+		Child( guild, "btn_enter" ).gameObject.SendMessage( "OnClick" );
+		Yes();
+		SocialJobTests.Run( () => SocialJobTests.SystemMessageLabel().text == "You are already in a guild." );
+		Assert.Equal( 501L, NrTSingleton<NewGuildManager>.Instance.GetGuildID() );
 	}
 
 	/// <summary> Joined, the guild button again, and its members' tab: the master (his news first), then the player. </summary>
