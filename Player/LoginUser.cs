@@ -5,7 +5,8 @@ using UnityEngine;
 /// The player at the device, for the Player's --id and --password: where a person would tap, it
 /// ticks the login panel's three terms boxes and agrees, answers yes to each message box shown
 /// (the services terms, the download without Wi-Fi), types the id and password into the login
-/// panel and presses its login button, once, and chooses the territory (or, with Pvp, the PvP side) on the mode choice. Taps go in as UICamera sends them ("OnClick").
+/// panel and presses its login button, once, and chooses the territory (or, with Pvp, the PvP side) on the mode choice
+/// once it stands, the player's territory and quests taken in. Taps go in as UICamera sends them ("OnClick").
 /// </summary>
 public class LoginUser
 {
@@ -18,7 +19,8 @@ public class LoginUser
 	public void Tap()
 	{
 		SelectModeDlg mode = ( Id == null ) ? null : UIFormManager.Instance.FindUIForm<SelectModeDlg>( "SelectMode_New" );
-		if ( mode != null && mode.gameObject.activeInHierarchy )
+		// The choice stands once the game has taken in what the patch end brings (the territory, the quests after it).
+		if ( mode != null && mode.gameObject.activeInHierarchy && NrTSingleton<CTerritory>.Instance.AllDataReceived )
 		{
 			mode.GetControl<UIButton>( Pvp ? "Sprite_R" : "Sprite_L" ).SendMessage( "OnClick" );
 		}

@@ -72,12 +72,12 @@ public class LoginJobTests : IDisposable
 	/// A first start as in a new process: the other tests' tables gone, the patch to do, and the
 	/// installation help, which runs once a process, made anew.
 	/// </summary>
-	internal static void FirstStart( string id, string password, string mode = "territory" )
+	internal static void FirstStart( string id, string password, string mode = "territory", int frames = 400 )
 	{
 		MonoPatch.patch_completed = false;
 		NrTSingleton<CTerritory>.Instance.AllDataReceived = false;
 		new LoginJobTests().Dispose();
-		Start( id, password, 400, mode );
+		Start( id, password, frames, mode );
 	}
 
 	/// <summary>
