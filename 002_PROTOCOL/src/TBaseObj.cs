@@ -215,7 +215,7 @@ public abstract class TBaseObj
         // the local user, and is always treated as allied.
         float pY = Pos.z;
         UnityEngine.Object.Destroy(baseGO);
-        _CreateGameObject(NrTSingleton<CUser>.Instance.UID, id, "Prefabs/building/" + prefName, (int)pX, (int)pY, subkind, true, 1);
+        _CreateGameObject(NrTSingleton<CUser>.Instance.UID, id, "Prefabs/building/" + prefName, (int)pX, (int)pY, subkind, true, (int)GameDef.eBattleType.BATTLE_TYPE_4_VS_4);
     }
     /// <summary>
     /// 게임 오브젝트 생성
