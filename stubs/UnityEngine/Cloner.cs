@@ -53,6 +53,7 @@ namespace UnityEngine
 			clone.tag = source.tag;
 			clone.layer = source.layer;
 			clone.IsPlaceholder = source.IsPlaceholder;
+			clone.IsView = source.IsView;
 			clone.SetActive(source.activeSelf);
 			Transform t = clone.transform;
 			t.localPosition = source.transform.localPosition;

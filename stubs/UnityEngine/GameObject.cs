@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine's UnityEngine.GameObject: a named node of the scene with its
 // components. A placeholder (a prefab or asset that is not on disk) makes blank children on lookup
 // and adds a component when one is asked for (not one asked as a pattern base), so that the code
-// that binds to it can run.
+// that binds to it can run; a view's object (a NAME.prefab file's) has only the components it lists.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -12,6 +12,7 @@ namespace UnityEngine
 	{
 		internal readonly List<Component> ComponentList = new List<Component>();
 		internal bool IsPlaceholder;
+		internal bool IsView;
 		internal bool IsAsset;
 		private readonly Transform m_Transform;
 		private bool m_ActiveSelf = true;
@@ -156,11 +157,11 @@ namespace UnityEngine
 		/// <summary>
 		/// A placeholder makes up a component asked of it, but not one asked as a pattern base (a
 		/// show, hide or looping pattern, the UI's UIPatternBase kinds): which pattern plays is the
-		/// art's, and blank art has none. A pattern of a named kind is made up.
+		/// art's, and blank art has none. A pattern of a named kind is made up. A view's object makes up none.
 		/// </summary>
 		private bool MakesUp(Type type)
 		{
-			return IsPlaceholder && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (type.BaseType == null || type.BaseType.Name != "UIPatternBase");
+			return IsPlaceholder && !IsView && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && (type.BaseType == null || type.BaseType.Name != "UIPatternBase");
 		}
 
 		public T GetComponent<T>()

@@ -2,8 +2,8 @@
 // A text file loads as a TextAsset; a prefab that is not on disk loads as a blank placeholder
 // GameObject (a dialog's, under prefabs/ui/, inactive), other missing art as a blank asset of the
 // asked type. A NAME.prefab file is blank art with the children its code walks: one child name a
-// line, indented by tabs under its parent, followed (tab-separated) by the components it carries
-// where the code asks for more than one of a kind or the art sets a value ("UIButtonMessage
+// line, indented by tabs under its parent, followed (tab-separated) by the components it carries,
+// each one its code asks for ("UIButtonMessage
 // functionName=OnClickBuild target=UIEventBuildSelect": a field's value, an enum's by its name, a GameObject field's by
 // the prefab's or else the scene's object of that name, "." the prefab's root); a line "." is the prefab's own root. A path
 // matches its file in any case, as in Unity.
@@ -78,6 +78,7 @@ namespace UnityEngine
 		private static GameObject LoadPrefab(string name, string[] lines)
 		{
 			GameObject root = (GameObject)Placeholder(name, typeof(GameObject));
+			root.IsView = true;
 			List<Transform> parents = new List<Transform> { root.transform };
 			foreach (string line in lines)
 			{
@@ -92,6 +93,7 @@ namespace UnityEngine
 				{
 					go = new GameObject(child[0]);
 					go.IsPlaceholder = true;
+					go.IsView = true;
 					EngineLoop.MakeAsset(go);
 					go.transform.SetParent(parents[depth], false);
 					parents.RemoveRange(depth + 1, parents.Count - depth - 1);

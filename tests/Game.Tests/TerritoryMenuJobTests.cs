@@ -171,8 +171,9 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	{
 		int rice = NrTSingleton<CTerritory>.Instance.GetRice();
 		Assert.False( NrTSingleton<TerritoryMap>.Instance.GetCell( 45, 45 ).IsInside() );
-		// Exit: back on the first map, as saved, from where the castle tab enters again.
-		EnterTheExtension();
+		// Entered after the treasure tab and the army tab, each tab showing its list. Exit: back
+		// on the first map, as saved, from where the castle tab enters again.
+		EnterTheExtension( "Treasure", "Army", "Castle" );
 		Press( UIFormManager.Instance.FindUIForm<EditModeDlg>( "EditMode_New3" ), "Button_Exit" );
 		Yes();
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
@@ -187,10 +188,16 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Assert.Equal( rice - 100, NrTSingleton<CTerritory>.Instance.GetRice() );
 	}
 
-	static void EnterTheExtension()
+	static void EnterTheExtension( params string[] tabs )
 	{
 		Press( Main, "Button_Market" );
-		Press( UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" ), "Castle02" );
+		BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" );
+		foreach ( string tab in tabs )
+		{
+			Press( shop, "Checkbox_" + tab );
+			Assert.True( NkUtil.GetChild( shop.UIObject.transform, "Button_" + tab ).gameObject.activeInHierarchy );
+		}
+		Press( shop, "Castle02" );
 		Yes();
 		Assert.Equal( Scene.Type.EXTENSION, Scene.CurScene );
 	}
