@@ -836,6 +836,8 @@ public class TBuildingObj : TBaseObj
 			return;
 		}
 		this.buildcontinue = transform.gameObject;
+		// The buttons of this model only: an upgrade's new model (ChangeGameObject) makes its own four.
+		this.buildcontinue_buttons.Clear();
 		this.buildcontinue.SetActive(false);
 		string[] array = new string[]
 		{

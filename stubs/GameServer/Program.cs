@@ -442,6 +442,19 @@ static partial class Program
 			}
 			Dictionary<string, string> seen = new Dictionary<string, string>();
 			Territory land = StartTerritory();
+			land.Send = notice =>
+			{
+				lock (stream)
+				{
+					try
+					{
+						Answer(stream, notice, null, held, seen);
+					}
+					catch (Exception closed) when (closed is IOException || closed is ObjectDisposedException)
+					{
+					}
+				}
+			};
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });

@@ -6,7 +6,8 @@
 // its building by its cell); a move, the edit mode's and the castle extension's save and a turn
 // (GS_BUILDING_ROTATE_SET_REQ, which the protocol answers with no packet) keep the cells, the
 // turn and the map, which the edit mode's and the extension's exit answer (as last saved); a
-// building finished for cash sends its work's completion (GS_WORK_COMPLETE_NFY). A build or
+// building finished for cash, or a build or extend whose time runs out, sends its work's
+// completion (GS_WORK_COMPLETE_NFY). A build or
 // extend costs the rice and wood and takes the time of its kind's level in buildinginfo.txt; a
 // barracks' training queue costs its units' rice (unitinfo.txt's MakeCostRice), taken for what
 // the new queue adds and given back for what it drops.
@@ -35,6 +36,8 @@ static partial class Program
 		public long LastWork;
 		// A training building's index -> the rice its queue cost.
 		public Dictionary<long, long> Training = new Dictionary<long, long>();
+		// Sends a notice to the session, out of an answer.
+		public System.Action<List<Section>> Send;
 	}
 
 	private class Rows<T> : List<T>, ITable where T : ISetRow, new()
@@ -129,6 +132,7 @@ static partial class Program
 			if (command.CommandType != eCOMMAND_TYPE.REMOVE && level != null)
 			{
 				Give(given, "GS_COMMAND_ACK", "-Rice", level.CostRice.ToString(), "-Tree", level.CostTree.ToString(), "CompleteTime", level.BuildTime.ToString());
+				Due(land, target, land.LastWork, level.BuildTime);
 			}
 		}
 		GS_BUILD_MOVE_REQ move = request as GS_BUILD_MOVE_REQ;
@@ -170,9 +174,7 @@ static partial class Program
 		GS_CASH_USE_SET_REQ finished = request as GS_CASH_USE_SET_REQ;
 		if (finished != null && finished.Type == (byte)eCASHCOMMAND_TYPE.CASH_USE_BUILD_END && land.Buildings.ContainsKey(finished.BIDX))
 		{
-			Building building = land.Buildings[finished.BIDX];
-			Give(given, "GS_WORK_COMPLETE_NFY", "CommandType", ((int)building.WorkType).ToString(), "Target_IDX", finished.BIDX.ToString(), "Kind", building.Kind.ToString(), "IDX", building.Work.ToString());
-			building.Work = 0;
+			Complete(given, finished.BIDX, land.Buildings[finished.BIDX]);
 		}
 		GS_UNIT_TRAINING_START_REQ training = request as GS_UNIT_TRAINING_START_REQ;
 		if (training != null)
@@ -189,6 +191,26 @@ static partial class Program
 			Give(given, "GS_UNIT_TRAINING_START_ACK", "-Rice", (cost - paid).ToString());
 		}
 		return given;
+	}
+
+	/// <summary> The building's work completed in the answer (GS_WORK_COMPLETE_NFY): the building is idle. </summary>
+	private static void Complete(List<Section> answer, long target, Building building)
+	{
+		Give(answer, "GS_WORK_COMPLETE_NFY", "CommandType", ((int)building.WorkType).ToString(), "Target_IDX", target.ToString(), "Kind", building.Kind.ToString(), "IDX", building.Work.ToString());
+		building.Work = 0;
+	}
+
+	/// <summary> When the work's time runs out, its completion sent to the session, if the work still stands (not finished for cash). </summary>
+	private static async void Due(Territory land, long target, long work, int seconds)
+	{
+		await System.Threading.Tasks.Task.Delay(seconds * 1000);
+		Building building;
+		if (land.Buildings.TryGetValue(target, out building) && building.Work == work)
+		{
+			List<Section> done = answers["GS_CASH_USE_SET_REQ Type=3"].FindAll(section => section.Name == "GS_WORK_COMPLETE_NFY");
+			Complete(done, target, building);
+			land.Send(done);
+		}
 	}
 
 	private static void Save(Territory land, long[] idx, short[] x, short[] y, int[] turn)

@@ -105,7 +105,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Territory.SetRice( rice );
 	}
 
-	/// <summary> The lumber depot's upgrade: its level 2's cost, and the answer's work on the depot, not the warehouse. </summary>
+	/// <summary> The lumber depot's upgrade: its level 2's cost, the answer's work on the depot, not the warehouse, and its finish for cash. </summary>
 	[Fact]
 	public void TheUpgradeButtonStartsTheBuildingsExtensionAndTakesItsCost()
 	{
@@ -113,12 +113,17 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		// the palace's extension, the farm and the upgrade another test starts).
 		PressInMenu( 5L, "Btn_UseCash" );
 		int rice = Territory.GetRice();
+		int workers = Territory.GetUsageWorkerNum();
 		PressInMenu( 3L, "Btn_Extend" );
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
 
 		Assert.Equal( CTerritoryBuilding.Status.EXTENDING, Territory.GetBuilding( 3L ).status );
 		Assert.Equal( CTerritoryBuilding.Status.BUILDED, Territory.GetBuilding( 2L ).status );
 		Assert.Equal( rice - 600, Territory.GetRice() );
+
+		// Finished now for cash: level 2, idle, its worker free.
+		PressInMenu( 3L, "Btn_UseCash" );
+		Assert.Equal( new object[] { 2, CTerritoryBuilding.Status.BUILDED, workers }, new object[] { Territory.GetBuilding( 3L ).level, Territory.GetBuilding( 3L ).status, Territory.GetUsageWorkerNum() } );
 	}
 
 	/// <summary> The shop's treasure tab (pressed again, it stays open) and its 10% rice bought for jade. </summary>
