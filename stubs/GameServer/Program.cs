@@ -445,6 +445,19 @@ static partial class Program
 			}
 			Dictionary<string, string> seen = new Dictionary<string, string>();
 			Territory land = new Territory();
+			System.Action<List<Section>> send = notice =>
+			{
+				lock (stream)
+				{
+					try
+					{
+						Answer(stream, notice, null, held, seen);
+					}
+					catch (Exception closed) when (closed is IOException || closed is ObjectDisposedException)
+					{
+					}
+				}
+			};
 			Random random = new Random();
 			List<Section> keys = new List<Section>();
 			keys.Add(new Section { Name = ePACKET_ID.GS_ENCRYPTKEY_NFY.ToString() });
@@ -505,6 +518,7 @@ static partial class Program
 						}
 					}
 					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer) : land;
+					land.Send = send;
 					answer = Territorial(request, Played(request, answer, played), land);
 					answer = Taken(request, Posted(request, answer, posts), taken);
 					counted = Protect(request, held, counted);
