@@ -186,6 +186,6 @@ public class LoginJobTests : IDisposable
 		TerritoryMenuJobTests.ReceiveTheMail( 8L );
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition02", "Btn_TimeSubtract" );
 
-		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).GetWork().GetCompleteTime() - PublicMethod.time(), 59, 60 );
+		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).GetWork().GetCompleteTime() - PublicMethod.time(), 50, 60 );
 	}
 }

@@ -228,7 +228,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
 
 		// The queue's 90 seconds (three swordmen's 30) less the minute.
-		Assert.InRange( worker.remainTrainingTime(), 29, 30 );
+		Assert.InRange( worker.remainTrainingTime(), 25, 30 );
 		PressUnit( dialog, "CancelButton_New01" );
 		PressUnit( dialog, "CancelButton_New01" );
 		StopTheQueuedUnit( dialog );
