@@ -188,4 +188,21 @@ public class LoginJobTests : IDisposable
 
 		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).GetWork().GetCompleteTime() - PublicMethod.time(), 59, 60 );
 	}
+
+	/// <summary>
+	/// The rice store filled from the shop's treasure tab (its full-store item), the farm's collect is
+	/// refused with the full store's words (a login of its own: the territory tests' collects and buys need room).
+	/// </summary>
+	[Fact]
+	public void AFarmsCollectWithTheRiceStoreFilledFromTheShopIsRefused()
+	{
+		FirstStart( "tester", "1111" );
+		TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Main, "Button_Market" );
+		BuildSelectDlg shop = UIFormManager.Instance.FindUIForm<BuildSelectDlg>( "BuildSelect_New4" );
+		TerritoryMenuJobTests.Press( shop, "Checkbox_Treasure" );
+		NkUtil.GetChild( shop.UIObject.transform, "RiceMAX" ).gameObject.SendMessage( "OnClick" );
+		TerritoryMenuJobTests.Frames( 30 );
+
+		Assert.Equal( "The storehouse is full. Upgrade it to collect more.", TerritoryTrainTests.SystemMessage( () => TerritoryBuildTests.PressInMenu( 11L, "Btn_CollectCoin" ) ) );
+	}
 }

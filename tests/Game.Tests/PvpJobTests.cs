@@ -136,7 +136,8 @@ public class PvpJobTests : IDisposable
 	/// <summary>
 	/// A room made on the custom map (the room making's raid tab: its slots laid out from the usemap
 	/// tables) shows each slot's role; the chief's role opens the role choice, whose second role moves
-	/// the chief to that slot (GS_PVP_FREEROOM_SLOT_CHANGE_REQ).
+	/// the chief to that slot (GS_PVP_FREEROOM_SLOT_CHANGE_REQ); its start alone
+	/// (its one player's slot ready, its four roles not filled) is refused.
 	/// </summary>
 	[Fact]
 	public void TheCustomMapRoomsChiefMovesToTheSlotOfAnotherRole()
@@ -145,6 +146,7 @@ public class PvpJobTests : IDisposable
 		PVP_FreeRoomDlg roomDlg = MakeRoom( "Checkbox_Raid" );
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
 		Assert.Equal( "Vanguard", Slot( roomDlg, 0, "Label_BlueRole" ).GetComponent<UILabel>().text );
+		Assert.Equal( "Not enough players are ready to start.", TerritoryTrainTests.SystemMessage( () => roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" ) ) );
 		NkUtil.GetChild( Slot( roomDlg, 0, "Sprite_Role" ), "Sprite_able" ).SendMessage( "OnClick" );
 		PVP_FreeRoom_RoleSelectDlg roles = UIFormManager.Instance.FindUIForm<PVP_FreeRoom_RoleSelectDlg>( "pvp_freeroom_roleselect" );
 		NkUtil.GetChild( roles.GetControl<UILabel>( "Label_2Green" ).transform, "Sprite_able" ).SendMessage( "OnClick" );
