@@ -519,7 +519,7 @@ static partial class Program
 					}
 					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer) : land;
 					land.Send = send;
-					answer = Territorial(request, Played(request, answer, played), land);
+					answer = Territorial(request, Played(request, answer, played), land, held);
 					answer = Taken(request, Posted(request, answer, posts), taken);
 					counted = Protect(request, held, counted);
 					answer = Refused(request, answer, done, held, stream, seen);

@@ -7,7 +7,7 @@
 // (GS_BUILDING_ROTATE_SET_REQ, which the protocol answers with no packet) keep the cells, the
 // turn and the map, which the edit mode's and the extension's exit answer (as last saved); a
 // building finished for cash, or a build or extend whose time runs out, sends its work's
-// completion (GS_WORK_COMPLETE_NFY). A build or
+// completion (GS_WORK_COMPLETE_NFY) (a reduced one when the rest its reduction answers runs out). A build or
 // extend costs the rice and wood and takes the time of its kind's level in buildinginfo.txt (a
 // removal its destroy time), kept as the work's completion time (the total Work<index>) that a
 // mail's time reduction takes from; a barracks' training queue costs its units' rice
@@ -100,7 +100,7 @@ static partial class Program
 	}
 
 	/// <summary> The answer with the rows that the session's territory gives it, the territory changed by the request. </summary>
-	private static List<Section> Territorial(object request, List<Section> answer, Territory land)
+	private static List<Section> Territorial(object request, List<Section> answer, Territory land, Dictionary<string, long> held)
 	{
 		if (answer == null)
 		{
@@ -196,6 +196,13 @@ static partial class Program
 			land.Training[training.buildID] = cost;
 			land.Queues[training.buildID] = new long[] { time, time };
 			Give(given, "GS_UNIT_TRAINING_START_ACK", "-Rice", (cost - paid).ToString());
+		}
+		GS_TIMESUBTRACT_BUILD_REQ reduced = request as GS_TIMESUBTRACT_BUILD_REQ;
+		long rest;
+		if (reduced != null && held.TryGetValue("Work" + reduced.workID, out rest))
+		{
+			// The work completes when the rest its answer gives runs out, if not before.
+			Due(land, reduced.buildID, reduced.workID, (int)System.Math.Max(rest - reduced.timeSubtract, 0));
 		}
 		GS_TIMESUBTRACT_UNITTRAINING_REQ subtract = request as GS_TIMESUBTRACT_UNITTRAINING_REQ;
 		long[] queue;
