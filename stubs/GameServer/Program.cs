@@ -517,9 +517,9 @@ static partial class Program
 							answer = special;
 						}
 					}
-					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer) : land;
+					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer, held) : land;
 					land.Send = send;
-					answer = Territorial(request, Played(request, answer, played), land, held);
+					answer = Territorial(request, Played(request, answer, played), land);
 					answer = Taken(request, Posted(request, answer, posts), taken);
 					counted = Protect(request, held, counted);
 					answer = Refused(request, answer, done, held, stream, seen);

@@ -9,10 +9,10 @@
 // building finished for cash, or a build or extend whose time runs out, sends its work's
 // completion (GS_WORK_COMPLETE_NFY) (a reduced one when the rest its reduction answers runs out). A build or
 // extend costs the rice and wood and takes the time of its kind's level in buildinginfo.txt (a
-// removal its destroy time), kept as the work's completion time (the total Work<index>) that a
-// mail's time reduction takes from; a barracks' training queue costs its units' rice
+// removal its destroy time), kept as the moment its work completes, which a mail's time
+// reduction brings forward; a barracks' training queue costs its units' rice
 // (unitinfo.txt's MakeCostRice), taken for what the new queue adds and given back for what it
-// drops, and takes their MakeTime, which a mail's time reduction takes from.
+// drops, and takes their MakeTime, to a moment a mail's time reduction brings forward.
 using System.Collections.Generic;
 using System.IO;
 using PROTOCOL.GAME;
@@ -29,6 +29,8 @@ static partial class Program
 		public int SubKind;
 		public long Work;
 		public eCOMMAND_TYPE WorkType;
+		// The moment its work completes.
+		public System.DateTime End;
 	}
 
 	private class Territory
@@ -38,8 +40,8 @@ static partial class Program
 		public long LastWork;
 		// A training building's index -> the rice its queue cost.
 		public Dictionary<long, long> Training = new Dictionary<long, long>();
-		// A training building's index -> its queue's time (unitinfo.txt's MakeTime) and the rest of it.
-		public Dictionary<long, long[]> Queues = new Dictionary<long, long[]>();
+		// A training building's index -> its queue's time (unitinfo.txt's MakeTime) and the moment it ends.
+		public Dictionary<long, (long time, System.DateTime end)> Queues = new Dictionary<long, (long time, System.DateTime end)>();
 		// Sends a notice to the session, out of an answer.
 		public System.Action<List<Section>> Send;
 	}
@@ -73,7 +75,7 @@ static partial class Program
 	}
 
 	/// <summary> The territory that the session's patch end answer sends. </summary>
-	private static Territory StartTerritory(List<Section> answer)
+	private static Territory StartTerritory(List<Section> answer, Dictionary<string, long> held)
 	{
 		Territory land = new Territory();
 		foreach (Section section in answer)
@@ -93,6 +95,8 @@ static partial class Program
 				Building building = land.Buildings[long.Parse(Row(section, "i64Target_IDX"))];
 				building.Work = work;
 				building.WorkType = (eCOMMAND_TYPE)System.Enum.Parse(typeof(eCOMMAND_TYPE), Row(section, "uiCommandType"));
+				string left = Row(section, "i64CompleteTime");
+				building.End = System.DateTime.Now.AddSeconds(held.ContainsKey(left) ? held[left] : long.Parse(left));
 				land.LastWork = System.Math.Max(land.LastWork, work);
 			}
 		}
@@ -100,7 +104,7 @@ static partial class Program
 	}
 
 	/// <summary> The answer with the rows that the session's territory gives it, the territory changed by the request. </summary>
-	private static List<Section> Territorial(object request, List<Section> answer, Territory land, Dictionary<string, long> held)
+	private static List<Section> Territorial(object request, List<Section> answer, Territory land)
 	{
 		if (answer == null)
 		{
@@ -132,7 +136,8 @@ static partial class Program
 			{
 				targeted.Work = ++land.LastWork;
 				targeted.WorkType = command.CommandType;
-				Give(given, "GS_COMMAND_ACK", "TARGETIDX", target.ToString(), "WORKIDX", land.LastWork.ToString(), "CompleteTime", time, "+Work" + land.LastWork, time);
+				targeted.End = System.DateTime.Now.AddSeconds(int.Parse(time));
+				Give(given, "GS_COMMAND_ACK", "TARGETIDX", target.ToString(), "WORKIDX", land.LastWork.ToString(), "CompleteTime", time);
 			}
 			if (command.CommandType != eCOMMAND_TYPE.REMOVE && level != null)
 			{
@@ -194,25 +199,34 @@ static partial class Program
 			long paid;
 			land.Training.TryGetValue(training.buildID, out paid);
 			land.Training[training.buildID] = cost;
-			land.Queues[training.buildID] = new long[] { time, time };
+			land.Queues[training.buildID] = (time, System.DateTime.Now.AddSeconds(time));
 			Give(given, "GS_UNIT_TRAINING_START_ACK", "-Rice", (cost - paid).ToString());
 		}
 		GS_TIMESUBTRACT_BUILD_REQ reduced = request as GS_TIMESUBTRACT_BUILD_REQ;
-		long rest;
-		if (reduced != null && held.TryGetValue("Work" + reduced.workID, out rest))
+		Building worked;
+		if (reduced != null && land.Buildings.TryGetValue(reduced.buildID, out worked) && worked.Work == reduced.workID)
 		{
-			// The work completes when the rest its answer gives runs out, if not before.
-			Due(land, reduced.buildID, reduced.workID, (int)System.Math.Max(rest - reduced.timeSubtract, 0));
+			// The work's completion brought forward; the answer gives the rest from now, and the work completes when it runs out.
+			worked.End = worked.End.AddSeconds(-reduced.timeSubtract);
+			int rest = Rest(worked.End);
+			Give(given, "GS_TIMESUBTRACT_BUILD_ACK", "new_completeTime", rest.ToString());
+			Due(land, reduced.buildID, reduced.workID, rest);
 		}
 		GS_TIMESUBTRACT_UNITTRAINING_REQ subtract = request as GS_TIMESUBTRACT_UNITTRAINING_REQ;
-		long[] queue;
-		if (subtract != null && land.Queues.TryGetValue(subtract.buildID, out queue))
+		if (subtract != null && land.Queues.ContainsKey(subtract.buildID))
 		{
-			// The queue's rest less the reduction (none left at most); the client ends the queue its whole time after the last unit's completion.
-			queue[1] = System.Math.Max(queue[1] - subtract.timeSubtract, 0);
-			Give(given, "GS_TIMESUBTRACT_UNITTRAINING_ACK", "latestTrainingCompleted_new", (queue[1] - queue[0]).ToString(), "beginTrainingTime_new", (queue[1] - queue[0]).ToString());
+			// The queue's end brought forward; the client ends the queue its whole time after the last unit's completion.
+			(long time, System.DateTime end) queue = (land.Queues[subtract.buildID].time, land.Queues[subtract.buildID].end.AddSeconds(-subtract.timeSubtract));
+			land.Queues[subtract.buildID] = queue;
+			Give(given, "GS_TIMESUBTRACT_UNITTRAINING_ACK", "latestTrainingCompleted_new", (Rest(queue.end) - queue.time).ToString(), "beginTrainingTime_new", (Rest(queue.end) - queue.time).ToString());
 		}
 		return given;
+	}
+
+	/// <summary> The seconds from now to the moment (none once it is past). </summary>
+	private static int Rest(System.DateTime moment)
+	{
+		return (int)System.Math.Max((moment - System.DateTime.Now).TotalSeconds, 0);
 	}
 
 	/// <summary> The building's work completed in the answer (GS_WORK_COMPLETE_NFY): the building is idle. </summary>

@@ -226,13 +226,14 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	[Fact]
 	public void AMailsBuildTimeReductionShortensThePickedWorkOnTheServersAnswer()
 	{
+		CWork extension = NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork();
+		long before = extension.GetCompleteTime();
 		// The stand-in's second mail (8) carries the build time reduction.
 		ReceiveTheMail( 8L );
 		// The first row is the palace's extension.
 		Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
 
-		CWork extension = NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork();
-		Assert.InRange( extension.GetCompleteTime() - PublicMethod.time(), 539, 540 );
+		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork().GetCompleteTime(), before - 62, before - 58 );
 	}
 
 	/// <summary> The mailbox opened from the main screen and the receive button of the stand-in's mail pressed. </summary>
