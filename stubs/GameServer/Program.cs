@@ -32,13 +32,16 @@
 // GS_PVP_PLUNDER_RESULT_SET_REQs); the answer to the PvP record page (GS_PVP_PLUNDER_RESULT2_GET_ACK)
 // lists them, newest first, before gamedata's records: a battle's PlunderID is its room id; its
 // date is the day it was played (gamedata's record's replay is the HTTP stand-in's shipped one).
+// The school search (GS_LOCAL_COMMUNITY_SEARCH_SCHOOL_REQ) answers the schools of its data whose
+// names hold the typed text.
 // A purchase the billing server verified (ValtaNix.BillingServer.Connector.Verified, raised only in
 // the process that runs both, when a test has set the purchase paid) is credited to each session:
 // the "[CB_VERIFIED_REQ]" answer is written over the verified purchase's fields.
 // Territory.cs: the player's territory each session holds (its buildings' indexes, cells, turns
 // and works, its map, its barracks' training queues), which gives the territory's answers their
 // indexes, cells and costs.
-// Rewards.cs: a mail's attachment and the protection reward, each taken once by the session.
+// Rewards.cs: a mail's attachment and the protection reward, each taken once by the session; a
+// taken mail in the history list instead of the received one.
 // Refused.cs: what a session has done already, refused a second time (a quest's completion, a
 // guild's join while in a guild).
 // Rooms.cs: the free PvP rooms that sessions share (a session's room making, from the data's
@@ -520,7 +523,7 @@ static partial class Program
 					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer, held) : land;
 					land.Send = send;
 					answer = Territorial(request, Played(request, answer, played), land);
-					answer = Taken(request, Posted(request, answer, posts), taken);
+					answer = History(request, Taken(request, Posted(request, Searched(request, answer), posts), taken), taken, held);
 					counted = Protect(request, held, counted);
 					answer = Refused(request, answer, done, held, stream, seen);
 					int at = (answer == null) ? -1 : answer.FindIndex(section => section.Name.StartsWith("LATER "));
@@ -639,6 +642,18 @@ static partial class Program
 			}
 		}
 		return false;
+	}
+
+	/// <summary> The school search's answer: the schools of its list whose names hold the typed text. </summary>
+	private static List<Section> Searched(object request, List<Section> answer)
+	{
+		PROTOCOL.GAME.GS_LOCAL_COMMUNITY_SEARCH_SCHOOL_REQ search = request as PROTOCOL.GAME.GS_LOCAL_COMMUNITY_SEARCH_SCHOOL_REQ;
+		if (search == null)
+		{
+			return answer;
+		}
+		string typed = Text(search.SchoolName);
+		return answer.FindAll(section => section.Name != "LOCAL_COMMUNITY_SCHOOL_INFO" || Row(section, "SchoolName").IndexOf(typed, StringComparison.OrdinalIgnoreCase) >= 0);
 	}
 
 	/// <summary>

@@ -94,9 +94,10 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 
 	/// <summary> The main screen's mail button, the receive tab: the stand-in's four mails are listed once each. A row
 	/// pressed is read once; the mail's receive button takes its swordmen, and the jade mail's row button its jade;
-	/// the list, asked again, offers neither mail a second take. </summary>
+	/// each taken mail leaves the list and its count (the tab's and the main screen's badges) for the history tab,
+	/// where its row reads it. </summary>
 	[Fact]
-	public void AMailIsReadAndTwoMailsAttachmentsAreTakenEachIntoItsTotal()
+	public void AMailIsReadAndTwoMailsAttachmentsAreTakenEachIntoItsTotalAndItsHistory()
 	{
 		Press( Main, "Button_Mail" );
 		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
@@ -108,15 +109,23 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		MailBoxContentsDlg contents = UIFormManager.Instance.FindUIForm<MailBoxContentsDlg>( "MailContents_New" );
 		Assert.True( contents.Visible );
 		Press( contents, "btn_receiveItem" );
-		Run( () => NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN ) == 11 );
+		Run( () => NrTSingleton<CTerritory>.Instance.GetUnitCount( GameDef.KIND_SWORDMAN ) == 11 && grid._dataManager._TotalDataCount == 3 );
 
 		int cash = NrTSingleton<CUser>.Instance.Cash;
-		Assert.Equal( 10L, row( 3 ).GetComponent<UIButtonEx>().data );
-		Assert.Equal( 1, Sent( "GS_MAILBOX_APPENDING_GET_REQ", () => NkUtil.GetChild( row( 3 ), "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" ) ) );
+		Assert.Equal( 10L, row( 2 ).GetComponent<UIButtonEx>().data );
+		Assert.Equal( 1, Sent( "GS_MAILBOX_APPENDING_GET_REQ", () => NkUtil.GetChild( row( 2 ), "Btn_ReceiveItem" ).gameObject.SendMessage( "OnClick" ) ) );
 		Assert.Equal( cash + 50, NrTSingleton<CUser>.Instance.Cash );
-		Assert.Equal( 4, grid._dataManager._TotalDataCount );
-		Assert.False( NkUtil.GetChild( row( 0 ), "Btn_ReceiveItem" ).gameObject.activeSelf );
-		Assert.False( NkUtil.GetChild( row( 3 ), "Btn_ReceiveItem" ).gameObject.activeSelf );
+		Assert.Equal( 2, grid._dataManager._TotalDataCount );
+		Assert.Equal( "2[-]", NkUtil.GetChild( NkUtil.GetChild( mail.UIObject.transform, "01.Checkbox_receive" ), "Label_number" ).GetComponent<UILabel>().text );
+		Assert.Equal( "2[-]", NkUtil.GetChild( NkUtil.GetChild( Main.UIObject.transform, "Button_Mail" ), "Label_Complete" ).GetComponent<UILabel>().text );
+
+		Press( mail, "03.Checkbox_history" );
+		Run( () => grid._dataManager._TotalDataCount == 2 && NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_1" ), "btnHistoryMail" ).gameObject.activeSelf );
+		Transform history = NkUtil.GetChild( NkUtil.GetChild( grid.transform, "MailListContent_New_1" ), "btnHistoryMail" );
+		Assert.Equal( 10L, history.GetComponent<UIButtonEx>().data );
+		history.gameObject.SendMessage( "OnClick" );
+		UILabel read = NkUtil.GetChild( NkUtil.GetChild( contents.UIObject.transform, "Item" ), "Label_mail" ).GetComponent<UILabel>();
+		Run( () => contents.Visible && read.text == "Fifty jade for the new season." );
 	}
 
 	/// <summary> How many times the game stand-in received the request over the press and the frames after it. </summary>
@@ -271,9 +280,10 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Press( detail, "Sprite_ContentsFrame2" );
 		Run( () => grid._dataManager._TotalDataCount == 3 );
 	}
-	/// <summary> The main screen's school button and the choice's yes; the city, its district, the district's schools and
-	/// the name search list the stand-in's rows (the cities and the schools each asked once); the found school is joined
-	/// and the community view shows its info. </summary>
+	/// <summary> The main screen's school button and the choice's yes; the city, its district and the district's schools
+	/// list the stand-in's rows (the cities and the schools each asked once), the name search the schools whose names
+	/// hold the typed text (none with the no-result notice, then one); the found school is joined and the community
+	/// view shows its info. </summary>
 	[Fact]
 	public void ACommunityIsChosenFromItsListsAndItsInfoShown()
 	{
@@ -287,8 +297,14 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		PressRow( school, "Grid_SchoolList", "1_2_1_3" );
 		Press( school, "Checkbox_Search" );
 		Transform search = NkUtil.GetChild( school.UIObject.transform, "SearchSchool" );
+		NkUtil.GetChild( search, "Input" ).GetComponent<UIInput>().value = "Zzyzx";
+		NkUtil.GetChild( search, "Button" ).gameObject.SendMessage( "OnClick" );
+		Run( () => SystemMessageLabel() != null && SystemMessageLabel().text == ValtaNix.NTextManager.Instance.GetText( "Notify", 199 ) );
+		Assert.Equal( 0, Shown( school, "DragGrid_SchoolList" ) );
 		NkUtil.GetChild( search, "Input" ).GetComponent<UIInput>().value = "Hill";
 		NkUtil.GetChild( search, "Button" ).gameObject.SendMessage( "OnClick" );
+		Run( () => Shown( school, "DragGrid_SchoolList" ) > 0 );
+		Assert.Equal( 1, Shown( school, "DragGrid_SchoolList" ) );
 		PressRow( school, "DragGrid_SchoolList", "1_2_3_4" );
 		Press( school, "Button_SchoolOK" );
 		UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ).GetControl<UIButton>( "Button_Yes" ).SendMessage( "OnClick" );
@@ -297,6 +313,15 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Run( () => ( community = UIFormManager.Instance.FindUIForm<LocalCommunityDlg>( "LocalCommunity3" ) ) != null
 			&& community.GetControl<UILabel>( "Label_CommunityName" ).text == "Hill High School" );
 		Assert.Equal( 7, NrTSingleton<LocalCommunityManager>.Instance.GetLocalID() );
+	}
+
+	/// <summary> The rows a list shows (each a row the list made, whose button carries an entry). </summary>
+	static int Shown( UIForm form, string grid )
+	{
+		int shown = 0;
+		foreach ( Transform child in NkUtil.GetChild( form.UIObject.transform, grid ) )
+			shown += ( child.gameObject.activeSelf && child.GetComponent<UIButtonEx>() != null && child.GetComponent<UIButtonEx>().data != null ) ? 1 : 0;
+		return shown;
 	}
 
 	/// <summary> Presses a list's row once the stand-in's answer has shown it (a row the list made, whose button carries the entry). </summary>
