@@ -38,7 +38,7 @@
 // Territory.cs: the player's territory each session holds (its buildings' indexes, cells, turns
 // and works, its map, its barracks' training queues), which gives the territory's answers their
 // indexes, cells and costs.
-// Rewards.cs: a mail's attachment and the protection reward, each taken once by the session.
+// Rewards.cs: a mail's attachment or time reduction and the protection reward, each taken once by the session.
 // Refused.cs: what a session has done already, refused a second time (a quest's completion, a
 // guild's join while in a guild).
 // Rooms.cs: the free PvP rooms that sessions share (a session's room making, from the data's

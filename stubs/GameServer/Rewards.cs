@@ -1,7 +1,7 @@
 // Part of the game server stand-in (outside the project): the rewards a session takes once. A mail's
-// attachment the session took (GS_MAILBOX_APPENDING_GET_REQ) is gone from its mail: the answers'
-// sections of that mail (its list record, its reading, a second take) carry no attachment and add
-// nothing. The protection reward (GS_PROTECT_CASH_REWARD_GET_REQ) pays what the session's connect
+// attachment the session took (GS_MAILBOX_APPENDING_GET_REQ) or time reduction it used (a
+// GS_TIMESUBTRACT_*_REQ, which names it by its mailID) is gone from its mail: the answers' sections
+// of that mail (its list record, its reading, a second take) carry no attachment and add nothing. The protection reward (GS_PROTECT_CASH_REWARD_GET_REQ) pays what the session's connect
 // time has built up since its last take, as the client counts it (MainDlg): one jade a 140 seconds,
 // at most 30 a take and 50 in all.
 using System;
@@ -11,12 +11,12 @@ using PROTOCOL.GAME;
 
 static partial class Program
 {
-	private static readonly string[] attachment = { "Cash", "Rice", "Tree", "ItemKind", "ItemNum", "UnitKind", "UnitNum", "i32Exploit" };
+	private static readonly string[] attachment = { "Cash", "Rice", "Tree", "ItemKind", "ItemNum", "UnitKind", "UnitNum", "i32Exploit", "buildTimeSubtract", "timeSubtractType" };
 
-	/// <summary> The answer less the attachments of the mails the session took; a take adds its mail to them. </summary>
+	/// <summary> The answer less the attachments of the mails the session took; a take or a reduction adds its mail to them. </summary>
 	private static List<Section> Taken(object request, List<Section> answer, List<string> taken)
 	{
-		FieldInfo mail = request.GetType().GetField("MailID");
+		FieldInfo mail = request.GetType().GetField("MailID") ?? request.GetType().GetField("mailID");
 		string id = (mail == null) ? null : Text(mail.GetValue(request));
 		List<Section> left = (answer == null) ? null : new List<Section>();
 		for (int i = 0; left != null && i < answer.Count; i++)
@@ -35,7 +35,7 @@ static partial class Program
 			}
 			left.Add(section);
 		}
-		if (request is GS_MAILBOX_APPENDING_GET_REQ)
+		if (request is GS_MAILBOX_APPENDING_GET_REQ || (mail != null && mail.Name == "mailID"))
 		{
 			taken.Add(id);
 		}

@@ -277,13 +277,16 @@ public class AttackJobTests : IDisposable
 		Assert.True(Run(() => NrTSingleton<CUser>.Instance.CharName == "Wanderer", 300));
 		Assert.False(box.Visible);
 
-		// Its building takes the first free index of its own territory (a palace and a warehouse),
-		// and the edit mode's exit answers its own buildings where they stand.
+		// Its building takes the first free index of its own territory (a palace, a warehouse and a
+		// camp), and the edit mode, entered and left with no exception, answers its own buildings where they stand.
 		CTerritoryBuilding farm = TerritoryBuildTests.Place("Farm01", 12f, 12f);
 		Assert.Equal(3L, farm.IDX);
 		int[] cell = { farm.cell.X, farm.cell.Y };
-		TerritoryMenuJobTests.Press(TerritoryMenuJobTests.Main, "Button_EditMode");
-		TerritoryMenuJobTests.Press(UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3"), "Button_Exit");
+		Assert.Empty(Errors(() =>
+		{
+			TerritoryMenuJobTests.Press(TerritoryMenuJobTests.Main, "Button_EditMode");
+			TerritoryMenuJobTests.Press(UIFormManager.Instance.FindUIForm<EditModeDlg>("EditMode_New3"), "Button_Exit");
+		}));
 		Assert.Equal(cell, new[] { NrTSingleton<CTerritory>.Instance.GetBuilding(3L).cell.X, NrTSingleton<CTerritory>.Instance.GetBuilding(3L).cell.Y });
 	}
 

@@ -234,10 +234,14 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
 
 		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork().GetCompleteTime(), before - 62, before - 58 );
+
+		// Used once, the mail's reduction is gone: its row in the list offers no receive button, and its press offers no reduction again.
+		Assert.False( ReceiveTheMail( 8L ).gameObject.activeSelf );
+		Assert.False( NkUtil.GetChild( NkUtil.GetChild( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ).UIObject.transform, "TimeSubtractCondition01" ), "Btn_TimeSubtract" ).gameObject.activeInHierarchy );
 	}
 
-	/// <summary> The mailbox opened from the main screen and the receive button of the stand-in's mail pressed. </summary>
-	internal static void ReceiveTheMail( long mailID )
+	/// <summary> The mailbox opened from the main screen and the receive button of the stand-in's mail pressed (the button). </summary>
+	internal static Transform ReceiveTheMail( long mailID )
 	{
 		Press( Main, "Button_Mail" );
 		MailBoxDlg mail = UIFormManager.Instance.FindUIForm<MailBoxDlg>( "Mail_New" );
@@ -248,10 +252,12 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 			if ( mailID.Equals( receive.GetComponent<UIButtonEx>().data ) )
 			{
 				receive.gameObject.SendMessage( "OnClick" );
-				break;
+				Frames( 30 );
+				return receive;
 			}
 		}
 		Frames( 30 );
+		return null;
 	}
 
 	[Fact]
