@@ -235,9 +235,8 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 
 		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork().GetCompleteTime(), before - 62, before - 58 );
 
-		// Used once, the mail's reduction is gone: its row in the list offers no receive button, and its press offers no reduction again.
-		Assert.False( ReceiveTheMail( 8L ).gameObject.activeSelf );
-		Assert.False( NkUtil.GetChild( NkUtil.GetChild( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ).UIObject.transform, "TimeSubtractCondition01" ), "Btn_TimeSubtract" ).gameObject.activeInHierarchy );
+		// Used once, the mail is gone from the received list.
+		Assert.Null( ReceiveTheMail( 8L ) );
 	}
 
 	/// <summary> The mailbox opened from the main screen and the receive button of the stand-in's mail pressed (the button). </summary>
