@@ -205,4 +205,32 @@ public class LoginJobTests : IDisposable
 
 		Assert.Equal( "The storehouse is full. Upgrade it to collect more.", TerritoryTrainTests.SystemMessage( () => TerritoryBuildTests.PressInMenu( 11L, "Btn_CollectCoin" ) ) );
 	}
+
+	/// <summary>
+	/// The barracks' swordman button (after its menu's training button) refuses the 21st swordman,
+	/// beyond the camps' room (40, 20 taken), with the camps' words: the queue, closed and its change
+	/// declined, sends nothing. With the rice left by the warehouse's upgrade (400, twenty swordmen's),
+	/// the 21st is refused with the rice's words (the rice asked first) and twenty are sent (a login of
+	/// its own: the territory tests' training needs room).
+	/// </summary>
+	[Fact]
+	public void TheBarracksRefusesAUnitBeyondTheCampsAndOneBeyondTheRice()
+	{
+		FirstStart( "tester", "1111" );
+		CTerritory territory = NrTSingleton<CTerritory>.Instance;
+		TerritoryUnitTrainingWorker worker = territory.GetBuilding( 7L ).getUnitTrainingWorker();
+		TerritoryBuildTests.PressInMenu( 7L, "Btn_ProduceUnit" );
+		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
+		for ( int i = 0; i < 20; i++ )
+			TerritoryBuildTests.PressUnit( dialog, "MakeUnitButton_New01" );
+		Assert.Equal( "All camps are full. Build or upgrade a camp to train more units.", TerritoryTrainTests.SystemMessage( () => TerritoryBuildTests.PressUnit( dialog, "MakeUnitButton_New01" ) ) );
+		TerritoryMenuJobTests.Press( dialog, "CloseButton" );
+		TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Box, "Button_No" );
+		Assert.Equal( new object[] { 0, false, 1000 }, new object[] { worker.getTrainingUnitKindNum(), worker.isStopped(), territory.GetRice() } );
+
+		TerritoryBuildTests.PressInMenu( 2L, "Btn_Extend" );
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
+		Assert.Equal( "Not enough rice to train this unit.", TerritoryTrainTests.SystemMessage( () => TerritoryBuildTests.TrainSwordmen( 21 ) ) );
+		Assert.Equal( new object[] { 20, false, 0 }, new object[] { worker.GetTrainingUnitNum( 1004 ), worker.isStopped(), territory.GetRice() } );
+	}
 }

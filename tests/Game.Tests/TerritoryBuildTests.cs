@@ -175,7 +175,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	}
 
 	/// <summary> The barracks' menu opened, the swordman's button pressed for each swordman and the training started. </summary>
-	static MakeUnitDlg TrainSwordmen( int swordmen )
+	internal static MakeUnitDlg TrainSwordmen( int swordmen )
 	{
 		PressInMenu( 7L, "Btn_ProduceUnit" );
 		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
@@ -195,7 +195,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 	}
 
 	/// <summary> A unit's button pressed and released, as the finger does. </summary>
-	static void PressUnit( MakeUnitDlg dialog, string button )
+	internal static void PressUnit( MakeUnitDlg dialog, string button )
 	{
 		GameObject pressed = NkUtil.GetChild( dialog.UIObject.transform, button ).gameObject;
 		pressed.SendMessage( "OnPress", true );

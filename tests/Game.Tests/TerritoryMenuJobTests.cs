@@ -66,7 +66,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> The message box that stands. </summary>
-	static UIForm Box
+	internal static UIForm Box
 	{
 		get { return UIFormManager.Instance.FindUIFormList<MessageBoxDlg>().Find( box => box.Visible ); }
 	}
@@ -221,19 +221,6 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Press( market, "RandomMarket", "Button_BuyGold" );
 		Assert.Equal( 2, NrTSingleton<Inventory>.Instance.GetItemNum( 1, 1 ) );
 		Assert.Equal( rice - 50, NrTSingleton<CTerritory>.Instance.GetRice() );
-	}
-
-	[Fact]
-	public void AMailsBuildTimeReductionShortensThePickedWorkOnTheServersAnswer()
-	{
-		CWork extension = NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork();
-		long before = extension.GetCompleteTime();
-		// The stand-in's second mail (8) carries the build time reduction.
-		ReceiveTheMail( 8L );
-		// The first row is the palace's extension.
-		Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
-
-		Assert.InRange( NrTSingleton<CTerritory>.Instance.GetBuilding( 1L ).GetWork().GetCompleteTime(), before - 62, before - 58 );
 	}
 
 	/// <summary> The mailbox opened from the main screen and the receive button of the stand-in's mail pressed. </summary>

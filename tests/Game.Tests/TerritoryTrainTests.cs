@@ -1,5 +1,4 @@
 using System.IO;
-using System.Threading;
 using BaseTable;
 using PROTOCOL;
 using PROTOCOL.COMMON;
@@ -14,10 +13,9 @@ using Xunit;
 [Collection( "Stages" )]
 public class TerritoryTrainTests : System.IDisposable
 {
-	/// <summary> The stages' other tests start without this test's link or hidden camp. </summary>
+	/// <summary> The stages' other tests start without this test's hidden camp. </summary>
 	public void Dispose()
 	{
-		BaseNet_Game.GetInstance().Quit();
 		NrTSingleton<CTerritory>.Instance.bAbleCampUnitObject = true;
 	}
 
@@ -70,8 +68,6 @@ public class TerritoryTrainTests : System.IDisposable
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "pvp_uilevel.txt" ), NrTSingleton<TablePvPUILevel>.Instance, () => new NrPvPUILevel(), false );
 		if ( NrTSingleton<TableUILevel>.Instance.GetList( 1, "MAIN" ) == null )
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "uilevel.txt" ), NrTSingleton<TableUILevel>.Instance, () => new NrUILevel(), false );
-		if ( NrTSingleton<TablePrefabControl>.Instance.GetList( "MakeUnit_New4", "Grid_MakeBarrack" ) == null )
-			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "prefabcontrol.txt" ), NrTSingleton<TablePrefabControl>.Instance, () => new NrPrefabControlInfo(), false );
 		if ( NrTSingleton<TableGroundInfo>.Instance.Get( 1 ) == null )
 			NDataGenericLoader.Load( Path.Combine( EngineLoop.ResourcesPath, "ndt", "groundinfo.txt" ), NrTSingleton<TableGroundInfo>.Instance, () => new NrGroundInfo(), false );
 	}
@@ -101,6 +97,8 @@ public class TerritoryTrainTests : System.IDisposable
 		if ( NrReceiveGame.m_kDicReceivePacketFunction == null )
 			NrReceiveGame.RegisterReceivePacketFunction();
 		LoadTables();
+		// The first scene's UI root, where a building's messages open.
+		UIFormManagerTests.BuildUIRoot();
 		GS_TERRITORYINFO_NFY territory = new GS_TERRITORYINFO_NFY();
 		territory.MapUniq = 1;
 		territory.Rice = 1000;
@@ -114,92 +112,6 @@ public class TerritoryTrainTests : System.IDisposable
 		if ( main.GetComponent<MainFramework>() == null )
 			Object.DestroyImmediate( main );
 		NrTSingleton<CTerritory>.Instance.CreateAllBuildingObject();
-	}
-
-	/// <summary> Links to the game server stand-in as the login does; its encryption key is taken as given. </summary>
-	static void Connect()
-	{
-		BaseNet_Game net = BaseNet_Game.GetInstance();
-		Assert.True( net.ConnectGameServer( "127.0.0.1", StandInServers.GamePort ) );
-		bool keyed = false;
-		for ( int frame = 0; frame < 200 && !keyed; frame++ )
-		{
-			Thread.Sleep( 10 );
-			net.Update( ( buffer, index, header ) => { keyed = true; return 0; } );
-		}
-	}
-
-	/// <summary> Runs frames (the main framework's packet handling and stage) until the condition holds. </summary>
-	static void RunUntil( System.Func<bool> done )
-	{
-		for ( int frame = 0; frame < 200 && !done(); frame++ )
-		{
-			Thread.Sleep( 10 );
-			EngineLoop.Step();
-			NrTSingleton<NrUpdateProcessor>.Instance.MainUpdate();
-			StageSystem.Update();
-		}
-	}
-
-	/// <summary> The first scene's UI root, and the click handlers that the dialogs look up there. </summary>
-	static void UIEvents( params System.Type[] handlers )
-	{
-		UIFormManagerTests.BuildUIRoot();
-		GameObject uiEvent = GameObject.Find( "UIEvent" ) ?? new GameObject( "UIEvent" );
-		foreach ( System.Type handler in handlers )
-		{
-			if ( GameObject.Find( handler.Name ) == null )
-			{
-				GameObject handlerObject = new GameObject( handler.Name );
-				handlerObject.transform.parent = uiEvent.transform;
-				handlerObject.AddComponent( handler );
-			}
-		}
-	}
-
-	/// <summary> The barracks chosen, its menu's training button pressed (MakeUnitDlg opens), and a tap on the swordman's
-	/// button: its press and release, as its button messages send them. </summary>
-	static MakeUnitDlg TapSwordmanInTraining( CTerritoryBuilding barracks )
-	{
-		UIEvents( typeof( UIEventMakeUnit ), typeof( UIEventUnitInfo ), typeof( UIEventCash ) );
-		NrTSingleton<TSelectBuildingManager>.Instance.SelectBuilding( barracks.buildingObj );
-		UIFormManager.Instance.OpenUIForm<SelectBuildingDlg>( "SelectBuilding", TsLoadRequest.LoadType.None ).OnClickMakeSolider();
-		MakeUnitDlg dialog = UIFormManager.Instance.FindUIForm<MakeUnitDlg>( "MakeUnit_New4" );
-		GameObject swordman = NkUtil.GetChild( dialog.UIObject.transform, "MakeUnitButton_New01" ).gameObject;
-		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnPressMake", swordman );
-		GameObject.Find( "UIEventMakeUnit" ).SendMessage( "OnReleaseMake", swordman );
-		return dialog;
-	}
-
-	[Fact]
-	public void ATapWithTooLittleRiceShowsItsOwnMessageAndSendsNothing()
-	{
-		EnterTerritory();
-		Connect();
-		NrTSingleton<CTerritory>.Instance.SetRice( 10 );
-		CTerritoryBuilding barracks = NrTSingleton<CTerritory>.Instance.GetBuilding( 2L );
-		MakeUnitDlg dialog = null;
-		Assert.Equal( "Not enough rice to train this unit.", SystemMessage( () => dialog = TapSwordmanInTraining( barracks ) ) );
-
-		// A tap that passes pauses the barracks' training first (GS_UNIT_TRAINING_STOP_REQ, answered at once).
-		RunUntil( () => barracks.getUnitTrainingWorker().isStopped() );
-		dialog.Close();
-
-		Assert.True( UIFormManager.Instance.FindUIForm<SystemMessageDlg>( "SystemMessage_New3" ).Visible );
-		Assert.False( barracks.getUnitTrainingWorker().isStopped() );
-		Assert.Equal( 10, NrTSingleton<CTerritory>.Instance.GetRice() );
-	}
-
-	[Fact]
-	public void ATapWithTheCampsFullShowsItsOwnMessageAndStartsNoTraining()
-	{
-		EnterTerritory();
-		NrTSingleton<CTerritory>.Instance.AddUnit( 1004, (int)NrTSingleton<CTerritory>.Instance.GetMaxSoldier( GameDef.eSOLIDER_TYPE.NORMAL ) );
-		MakeUnitDlg dialog = null;
-
-		Assert.Equal( "All camps are full. Build or upgrade a camp to train more units.", SystemMessage( () => dialog = TapSwordmanInTraining( NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ) ) ) );
-		dialog.Close();
-		Assert.Equal( 0, NrTSingleton<CTerritory>.Instance.GetBuilding( 2L ).getUnitTrainingWorker().getTrainingUnitKindNum() );
 	}
 
 	static int[] Slots( params int[] values )
