@@ -12,7 +12,11 @@
 // removal its destroy time), kept as the moment its work completes, which a mail's time
 // reduction brings forward; a barracks' training queue costs its units' rice
 // (unitinfo.txt's MakeCostRice), taken for what the new queue adds and given back for what it
-// drops, and takes their MakeTime, to a moment a mail's time reduction brings forward.
+// drops, and takes their MakeTime, to a moment a mail's time reduction brings forward; its units
+// come (GS_UNIT_TRAINING_COMPLETED_NFY, with the queue left and the counts of the kinds done, from
+// the player's units in the patch end answer) on the client's 180 second grid from the queue's last
+// completion, or at its end. A completion whose time has run out already at a request follows that
+// request's answer.
 using System.Collections.Generic;
 using System.IO;
 using PROTOCOL.GAME;
@@ -40,8 +44,10 @@ static partial class Program
 		public long LastWork;
 		// A training building's index -> the rice its queue cost.
 		public Dictionary<long, long> Training = new Dictionary<long, long>();
-		// A training building's index -> its queue's time (unitinfo.txt's MakeTime) and the moment it ends.
-		public Dictionary<long, (long time, System.DateTime end)> Queues = new Dictionary<long, (long time, System.DateTime end)>();
+		// A training building's index -> its queue's time (unitinfo.txt's MakeTime), the moment it ends and its units (kinds and counts).
+		public Dictionary<long, (long time, System.DateTime end, int[] kinds, int[] nums)> Queues = new Dictionary<long, (long time, System.DateTime end, int[] kinds, int[] nums)>();
+		// A unit kind -> the player's count.
+		public Dictionary<int, int> Units = new Dictionary<int, int>();
 		// Sends a notice to the session, out of an answer.
 		public System.Action<List<Section>> Send;
 	}
@@ -99,6 +105,10 @@ static partial class Program
 				building.End = System.DateTime.Now.AddSeconds(held.ContainsKey(left) ? held[left] : long.Parse(left));
 				land.LastWork = System.Math.Max(land.LastWork, work);
 			}
+			else if (section.Name == "UNIT_INFO")
+			{
+				land.Units[int.Parse(Row(section, "i32UnitKind"))] = int.Parse(Row(section, "i32Cnt"));
+			}
 		}
 		return land;
 	}
@@ -142,7 +152,7 @@ static partial class Program
 			if (command.CommandType != eCOMMAND_TYPE.REMOVE && level != null)
 			{
 				Give(given, "GS_COMMAND_ACK", "-Rice", level.CostRice.ToString(), "-Tree", level.CostTree.ToString());
-				Due(land, target, land.LastWork, level.BuildTime);
+				Due(land, given, target, land.LastWork, level.BuildTime);
 			}
 		}
 		GS_BUILD_MOVE_REQ move = request as GS_BUILD_MOVE_REQ;
@@ -199,8 +209,9 @@ static partial class Program
 			long paid;
 			land.Training.TryGetValue(training.buildID, out paid);
 			land.Training[training.buildID] = cost;
-			land.Queues[training.buildID] = (time, System.DateTime.Now.AddSeconds(time));
+			land.Queues[training.buildID] = (time, System.DateTime.Now.AddSeconds(time), (int[])training.unitkind.Clone(), (int[])training.unitnum.Clone());
 			Give(given, "GS_UNIT_TRAINING_START_ACK", "-Rice", (cost - paid).ToString());
+			Trained(land, given, training.buildID);
 		}
 		GS_TIMESUBTRACT_BUILD_REQ reduced = request as GS_TIMESUBTRACT_BUILD_REQ;
 		Building worked;
@@ -210,15 +221,17 @@ static partial class Program
 			worked.End = worked.End.AddSeconds(-reduced.timeSubtract);
 			int rest = Rest(worked.End);
 			Give(given, "GS_TIMESUBTRACT_BUILD_ACK", "new_completeTime", rest.ToString());
-			Due(land, reduced.buildID, reduced.workID, rest);
+			Due(land, given, reduced.buildID, reduced.workID, rest);
 		}
 		GS_TIMESUBTRACT_UNITTRAINING_REQ subtract = request as GS_TIMESUBTRACT_UNITTRAINING_REQ;
 		if (subtract != null && land.Queues.ContainsKey(subtract.buildID))
 		{
 			// The queue's end brought forward; the client ends the queue its whole time after the last unit's completion.
-			(long time, System.DateTime end) queue = (land.Queues[subtract.buildID].time, land.Queues[subtract.buildID].end.AddSeconds(-subtract.timeSubtract));
+			(long time, System.DateTime end, int[] kinds, int[] nums) queue = land.Queues[subtract.buildID];
+			queue.end = queue.end.AddSeconds(-subtract.timeSubtract);
 			land.Queues[subtract.buildID] = queue;
 			Give(given, "GS_TIMESUBTRACT_UNITTRAINING_ACK", "latestTrainingCompleted_new", (Rest(queue.end) - queue.time).ToString(), "beginTrainingTime_new", (Rest(queue.end) - queue.time).ToString());
+			Trained(land, given, subtract.buildID);
 		}
 		return given;
 	}
@@ -236,16 +249,95 @@ static partial class Program
 		building.Work = 0;
 	}
 
-	/// <summary> When the work's time runs out, its completion sent to the session, if the work still stands (not finished for cash). </summary>
-	private static async void Due(Territory land, long target, long work, int seconds)
+	/// <summary>
+	/// When the work's time runs out, its completion sent to the session, if the work still stands (not
+	/// finished for cash); with no time left, after the request's answer.
+	/// </summary>
+	private static async void Due(Territory land, List<Section> answer, long target, long work, int seconds)
 	{
-		await System.Threading.Tasks.Task.Delay(seconds * 1000);
+		if (seconds > 0)
+		{
+			await System.Threading.Tasks.Task.Delay(seconds * 1000);
+			answer = null;
+		}
 		Building building;
 		if (land.Buildings.TryGetValue(target, out building) && building.Work == work)
 		{
 			List<Section> done = answers["GS_CASH_USE_SET_REQ Type=3"].FindAll(section => section.Name == "GS_WORK_COMPLETE_NFY");
 			Complete(done, target, building);
-			land.Send(done);
+			Notice(land, answer, done);
+		}
+	}
+
+	/// <summary> The notice sent to the session, or, in a request's answer, after its packets. </summary>
+	private static void Notice(Territory land, List<Section> answer, List<Section> notice)
+	{
+		if (answer == null)
+		{
+			land.Send(notice);
+		}
+		else
+		{
+			answer.AddRange(notice);
+		}
+	}
+
+	/// <summary>
+	/// At the training queue's next moment (the client's 180 second grid from its last completion, or
+	/// its end), the units done by then completed (GS_UNIT_TRAINING_COMPLETED_NFY: the queue left and
+	/// the player's counts of the kinds done), if the queue still ends when it did; then its next moment.
+	/// </summary>
+	private static async void Trained(Territory land, List<Section> answer, long barracks)
+	{
+		(long time, System.DateTime end, int[] kinds, int[] nums) queue = land.Queues[barracks];
+		System.DateTime end = queue.end;
+		int seconds = (int)System.Math.Min(Rest(end), 180 - (queue.time - Rest(end)) % 180);
+		if (seconds > 0)
+		{
+			await System.Threading.Tasks.Task.Delay(seconds * 1000);
+			answer = null;
+			queue = land.Queues[barracks];
+		}
+		if (queue.end != end)
+		{
+			return;
+		}
+		long done = queue.time - Rest(end);
+		int[] kinds = new int[queue.kinds.Length], nums = new int[queue.nums.Length];
+		List<Section> notice = new List<Section> { new Section { Name = "GS_UNIT_TRAINING_COMPLETED_NFY" } };
+		for (int i = 0, left = 0; i < queue.kinds.Length && queue.kinds[i] != 0; i++)
+		{
+			BaseTable.NrUnitInfo unit = Tables().units.Find(row => row.Kind == queue.kinds[i] && row.Level == 1);
+			int finished = (unit == null) ? queue.nums[i] : (int)System.Math.Min(queue.nums[i], done / unit.MakeTime);
+			done = (finished < queue.nums[i]) ? 0 : done - finished * ((unit == null) ? 0 : unit.MakeTime);
+			if (finished < queue.nums[i])
+			{
+				kinds[left] = queue.kinds[i];
+				nums[left++] = queue.nums[i] - finished;
+			}
+			if (finished > 0 && unit != null)
+			{
+				queue.time -= finished * unit.MakeTime;
+				land.Training[barracks] -= finished * unit.MakeCostRice;
+				int had;
+				land.Units.TryGetValue(unit.Kind, out had);
+				land.Units[unit.Kind] = had + finished;
+				Section record = new Section { Name = "UNIT_INFO" };
+				record.Rows.Add(new string[] { "i32UnitKind", unit.Kind.ToString() });
+				record.Rows.Add(new string[] { "i32Cnt", land.Units[unit.Kind].ToString() });
+				record.Rows.Add(new string[] { "i32UnitLevel", "1" });
+				notice.Add(record);
+			}
+		}
+		if (notice.Count > 1)
+		{
+			land.Queues[barracks] = (queue.time, end, kinds, nums);
+			Give(notice, notice[0].Name, "buildID", barracks.ToString(), "latestTrainingCompleted", (Rest(end) - queue.time).ToString(), "beginTrainingTime", (Rest(end) - queue.time).ToString(), "unitKind_training", string.Join(",", kinds), "unitNum_training", string.Join(",", nums), "unitNum", "#UNIT_INFO");
+			Notice(land, answer, notice);
+		}
+		if (kinds[0] != 0)
+		{
+			Trained(land, null, barracks);
 		}
 	}
 

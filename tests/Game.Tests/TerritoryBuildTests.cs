@@ -42,9 +42,15 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.InRange( barracks.GetCompleteTime() - PublicMethod.time(), 59, 60 );
 		Assert.Equal( rice - 300, Territory.GetRice() );
 
-		// Finished now for cash, its worker freed for a second building, a farm, under its own
-		// index and for its own cost, which is finished for cash too.
-		PressInMenu( barracks.IDX, "Btn_UseCash" );
+		// Its minute taken by the stand-in's mail of a minute (8): the answer (which asks for the
+		// mailbox's list again and takes the mail's buttons away), then the work's completion; its
+		// worker freed for a second building, a farm, under its own index and for its own cost,
+		// which is finished now for cash.
+		TerritoryMenuJobTests.ReceiveTheMail( 8L );
+		TimeSubtractDlg reduction = UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" );
+		UIButtonEx row = System.Array.Find( reduction.UIObject.GetComponentsInChildren<UIButtonEx>(), button => button.name == "Btn_TimeSubtract" && ( (TimeSubtractDlg.TimeSubtractObject)button.data ).building == barracks );
+		Assert.Equal( 1, SocialJobTests.Sent( "GS_MAILBOX_LIST_GET_REQ", () => row.gameObject.SendMessage( "OnClick" ) ) );
+		Assert.DoesNotContain( reduction.UIObject.GetComponentsInChildren<UIButtonEx>(), button => button.name == "Btn_TimeSubtract" );
 		Assert.False( barracks.IsBuilding() );
 		Assert.Equal( workers, Territory.GetUsageWorkerNum() );
 		CTerritoryBuilding farm = Place( "Farm01", 16f, 16f );
@@ -218,19 +224,22 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.Equal( rice - 20, Territory.GetRice() );
 	}
 
+	/// <summary> Three swordmen trained, their queue shortened by a mail's minute, and on hand when its rest runs out. </summary>
 	[Fact]
-	public void AMailsTrainingTimeReductionShortensTheBarracksTrainingOnTheServersAnswer()
+	public void AMailsTrainingTimeReductionShortensTheBarracksTrainingOnTheServersAnswerAndTheSwordmenComeWhenItsRestRunsOut()
 	{
 		TerritoryUnitTrainingWorker worker = Territory.GetBuilding( 7L ).getUnitTrainingWorker();
-		MakeUnitDlg dialog = TrainSwordmen( 3 );
+		int swordmen = Territory.GetUnitCount( 1004 );
+		TrainSwordmen( 3 );
 		TerritoryMenuJobTests.ReceiveTheMail( 9L );
 		// With the training time, the barracks' training is the first row.
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<TimeSubtractDlg>( "TimeSubtract" ), "TimeSubtractCondition01", "Btn_TimeSubtract" );
 
 		// The queue's 90 seconds (three swordmen's 30) less the minute.
 		Assert.InRange( worker.remainTrainingTime(), 25, 30 );
-		PressUnit( dialog, "CancelButton_New01" );
-		PressUnit( dialog, "CancelButton_New01" );
-		StopTheQueuedUnit( dialog );
+		for ( int i = 0; i < 40 && worker.getTrainingUnitKindNum() > 0; i++ )
+			TerritoryMenuJobTests.Frames( 100 );
+		Assert.Equal( swordmen + 3, Territory.GetUnitCount( 1004 ) );
+		Assert.Equal( 0, worker.getTrainingUnitKindNum() );
 	}
 }
