@@ -518,6 +518,9 @@ public class SimBattleStage : AStage {
 		
 		// 정확하지는 않아 보이지만 땜빵으로 복귀
 		if( GlobalFunc.battle_mode != "hunt_battle" ) {
+			// The map starts clean, as every stage's does before its cells are loaded: an earlier
+			// battle's buildings leave their cells blocked.
+			NrTSingleton<TerritoryMap>.Instance.Initialize();
 			NrTSingleton<CTerritory>.Instance.CastleWallColliderOff(territoryname);
 		}
 		

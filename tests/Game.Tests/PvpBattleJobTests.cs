@@ -146,7 +146,7 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary> Frames until the battle's result shows. </summary>
-	static PVP_BattleResultDlg TheResult( int frames )
+	internal static PVP_BattleResultDlg TheResult( int frames )
 	{
 		PVP_BattleResultDlg result = null;
 		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, frames ) );

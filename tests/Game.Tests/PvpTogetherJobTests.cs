@@ -95,7 +95,6 @@ public class PvpTogetherJobTests : IDisposable
 	static Thread StartWithTheGuest( string guestPart )
 	{
 		Thread guest = SecondClient.Run( typeof( PvpTogetherJobTests ), guestPart );
-		PvpJobTests.EnterLobby();
 		PVP_FreeRoomDlg roomDlg = PvpJobTests.MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
 		foreach ( int slot in new int[] { 1, 3 } )
@@ -110,15 +109,25 @@ public class PvpTogetherJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The tester makes a free room; the guest enters it from the list and readies (both see the
-	/// room's GS_PVP_ENTERROOM_NFY and GS_PVP_TYPE_CHANGE_NFY); the chief's start starts the battle
-	/// for both (GS_PVP_USERS_BATTLEINFO_NFY), played in lock-step: the tester's tower, dragged from
-	/// the build list by the finger, stands; each reports its hash in its frame syncs
-	/// (CLIENT_GS_FRAME_SYNC_NFY), which the stand-in finds equal, and each ends it to its result.
+	/// After a CPU battle with a tower beside the palace, ended to the lobby, the tester makes a free
+	/// room; the guest enters it from the list and readies (both see the room's GS_PVP_ENTERROOM_NFY
+	/// and GS_PVP_TYPE_CHANGE_NFY); the chief's start starts the battle for both
+	/// (GS_PVP_USERS_BATTLEINFO_NFY), played in lock-step: the tester's tower, dragged from the build
+	/// list by the finger, stands where the CPU battle's stood (the battle's map starts clean); each
+	/// reports its hash in its frame syncs (CLIENT_GS_FRAME_SYNC_NFY), which the stand-in finds
+	/// equal, and each ends it to its result.
 	/// </summary>
 	[Fact]
 	public void TwoPlayersMeetInAFreeRoomAndPlayItsBattleInLockStepWithEqualHashes()
 	{
+		PvpJobTests.EnterLobby();
+		PvpBattleJobTests.StartTheCpuBattle();
+		PvpRankingJobTests.DragATowerBesideThePalace( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), SimBattleStage.battleRoom.GetPlayer( 10001 ) );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		TerritoryMenuJobTests.Yes();
+		PvpJobTests.Press( PvpBattleJobTests.TheResult( 600 ), "Button_OK" );
+		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" ), "Btn_Ok" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
 		Thread guest = StartWithTheGuest( "Guest" );
 		PvpRankingJobTests.DragATowerBesideThePalace( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), SimBattleStage.battleRoom.GetPlayer( 10001 ) );
 		PlayToTheResult();
@@ -133,6 +142,7 @@ public class PvpTogetherJobTests : IDisposable
 	[Fact]
 	public void AGuestOutOfStepIsToldByTheHashCheckAndReturnsToTheLobby()
 	{
+		PvpJobTests.EnterLobby();
 		Thread guest = StartWithTheGuest( "GuestOutOfStep" );
 		Assert.True( PvpJobTests.Run( () => HashFrames( false ) > 0, 3000 ) );
 		Assert.True( guest.Join( TimeSpan.FromMinutes( 2 ) ) );
