@@ -48,8 +48,15 @@ public class UIButton : UIButtonColor
 		if (current == null && isEnabled)
 		{
 			current = this;
-			EventDelegate.Execute(onClick);
-			current = null;
+			// A handler's exception (the engine logs it) leaves the next click free.
+			try
+			{
+				EventDelegate.Execute(onClick);
+			}
+			finally
+			{
+				current = null;
+			}
 		}
 	}
 }

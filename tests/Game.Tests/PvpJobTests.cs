@@ -158,10 +158,11 @@ public class PvpJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The free battle's room list (GS_PVP_ROOMLIST_ACK) shows the stand-in's room; chosen and
-	/// entered (GS_PVP_ENTERROOM_REQ), its room shows the chief's and the player's slots; the start
-	/// button readies the player (GS_PVP_TYPE_CHANGE_REQ, type 7), and the chief's countdown begins;
-	/// the chief does not start, and at the countdown's end the room's back button leaves it.
+	/// The free battle's room list (GS_PVP_ROOMLIST_ACK) shows the stand-in's room; its Enter pressed
+	/// before a room is chosen stops no later press; chosen and entered (GS_PVP_ENTERROOM_REQ), its
+	/// room shows the chief's and the player's slots; the start button readies the player
+	/// (GS_PVP_TYPE_CHANGE_REQ, type 7), and the chief's countdown begins; the chief does not start,
+	/// and at the countdown's end the room's back button leaves it.
 	/// </summary>
 	[Fact]
 	public void AFreeBattleRoomIsChosenFromTheListEnteredAndItsPlayerReadiedForTheCountdownAndLeft()
@@ -174,6 +175,8 @@ public class PvpJobTests : IDisposable
 		Assert.Equal( "neighbour", NkUtil.GetChild( row, "Label_Name" ).GetComponent<UILabel>().text );
 		Assert.Equal( "1/2", NkUtil.GetChild( row, "Label_Num" ).GetComponent<UILabel>().text );
 		Assert.False( list.GetControl<UILabel>( "Label_NoRoomGuide" ).gameObject.activeSelf );
+		// Enter with no room chosen throws (logged, as the device logs it); the next presses work.
+		list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );
 
 		row.gameObject.SendMessage( "OnClick" );
 		list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );

@@ -99,9 +99,10 @@ public class SessionJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The GM account's GM button -> the GM list -> a quest's pass (Event6) and reset (Event12) ->
-	/// GS_GM_QUEST_PASS_REQ / GS_GM_QUEST_RESET_REQ -> the stand-in's GS_QUEST_INFO_NFY: the quest
-	/// (the tutorial's second) done, then not.
+	/// The GM account's GM button -> the GM list -> (after a replay code without '_', Event7, which
+	/// stops no later press) a quest's pass (Event6) and reset (Event12) -> GS_GM_QUEST_PASS_REQ /
+	/// GS_GM_QUEST_RESET_REQ -> the stand-in's GS_QUEST_INFO_NFY: the quest (the tutorial's second)
+	/// done, then not.
 	/// </summary>
 	[Fact]
 	public void TheGMListPassesAQuestAndResetsIt()
@@ -111,6 +112,9 @@ public class SessionJobTests : IDisposable
 
 		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
 		GMListDlg list = UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" );
+		// A replay code without its '_' throws (logged, as the device logs it); the next presses work.
+		NkUtil.GetChild( NkUtil.GetChild( list.UIObject.transform, "Button_Event7" ), "Input_Num" ).GetComponent<UIInput>().value = "7";
+		list.GetControl<UIButtonEx>( "Button_Event7" ).SendMessage( "OnClick" );
 		NkUtil.GetChild( NkUtil.GetChild( list.UIObject.transform, "Button_Event6" ), "Input_quest" ).GetComponent<UIInput>().value = "000.00.002";
 		list.GetControl<UIButtonEx>( "Button_Event6" ).SendMessage( "OnClick" );
 		PlatformJobTests.Run( 30 );
