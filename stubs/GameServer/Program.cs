@@ -10,7 +10,8 @@
 // before it in the same frame. A value "#NAME" counts the sections named NAME that follow, up to the
 // next packet (or, for a nested NAME, up to the next section less deep); "=FIELD" is the value of
 // the request's field FIELD; "@FIELD" the session's: its player's (its login answer's) field, else
-// the field's value in the session's last request that had it. A section "[LATER ms]" holds the
+// the field's value in the session's last request that had it; "%FIELD" the hash of the map that the
+// answer's field FIELD (a row above) names, as the server reads it (SimBattleRoom.LoadMap4Server). A section "[LATER ms]" holds the
 // rest of the answer back that long; the session's next request of the same name (a cancel) drops
 // it. A section "[.field]" is
 // a record nested in the object before it with one dot fewer: the next element of that object's
@@ -376,6 +377,10 @@ static partial class Program
 			{
 				value = Session(stream, seen, value.Substring(1));
 			}
+			else if (value.StartsWith("%"))
+			{
+				value = MapHash(Convert.ToInt16(type.GetField(value.Substring(1)).GetValue(obj))).ToString();
+			}
 			else
 			{
 				value = string.Join(",", Array.ConvertAll(value.Split(','), part => held.ContainsKey(Named(part, request)) ? held[Named(part, request)].ToString() : (Named(part, request) != part) ? "0" : part));
@@ -417,6 +422,12 @@ static partial class Program
 			}
 		}
 		return obj;
+	}
+
+	/// <summary> The hash of the map a battle plays, as the server reads that map (its tile file). </summary>
+	private static int MapHash(short mapUnique)
+	{
+		return new Simulator.SimBattleRoom(null, 0, 0, Simulator.SimBattleRoom.eType.SIEGE, 0, 0, false, 0, 0f, 0, string.Empty, 0, 0).LoadMap4Server(mapUnique);
 	}
 
 	private static int Count(List<Section> sections, int index, string name)

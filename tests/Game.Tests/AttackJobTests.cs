@@ -211,6 +211,25 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// A game master's (gm's) plunder from the attack button: the stand-in's search answer carries the
+	/// hash of the map it names, which the battle's map gives too: no map warning shows.
+	/// </summary>
+	[Fact]
+	public void AGameMastersPlunderShowsNoMapWarning()
+	{
+		OpenTheAttackChoice("gm").GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+		Run(() =>
+		{
+			SystemMessageDlg message = UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3");
+			shown.Add(message == null ? null : message.GetControl<UILabel>("Label_SystemMessage1").text);
+			return false;
+		}, 600);
+		Assert.True(SimBattleStage.simulator.is1stSyncPassed);
+		Assert.DoesNotContain("MAP hash value is different!", shown);
+	}
+
+	/// <summary>
 	/// The battle screen's new search (Button_FindEnemy) before any drop: the game server's next
 	/// target (GS_PLUNDER_TARGET_SEARCH_REQ) replaces the battle, whose units are all at hand.
 	/// </summary>
