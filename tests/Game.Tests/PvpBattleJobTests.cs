@@ -154,7 +154,8 @@ public class PvpBattleJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The battle dialog's finish button, answered yes, ends the battle: its result goes to the
+	/// The battle dialog's finish button asks with words (PvP 115 under "Leave the battle"), and,
+	/// answered yes, ends the battle: its result goes to the
 	/// stand-in (GS_PVP_PLUNDER_RESULT_SET_REQ), whose answer shows the result; the result's OK
 	/// shows the summary with the room's player, and the summary's OK returns to the lobby.
 	/// </summary>
@@ -164,6 +165,8 @@ public class PvpBattleJobTests : IDisposable
 		PvpJobTests.EnterLobby();
 		StartTheCpuBattle();
 		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
+		Assert.Equal( "Leave the battle", TerritoryMenuJobTests.Box.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "Leave the battle now? It ends here for you.", TerritoryMenuJobTests.Box.GetControl<UILabel>( "Label_Contents" ).text );
 		TerritoryMenuJobTests.Yes();
 		PVP_BattleResultDlg result = TheResult( 300 );
 		Assert.Equal( (byte)SimBattleStage.battleRoom.winTeam, NrTSingleton<CPvproom>.Instance.WinnerTeamID );

@@ -66,7 +66,7 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 	}
 
 	/// <summary> The message box that stands. </summary>
-	static UIForm Box
+	internal static UIForm Box
 	{
 		get { return UIFormManager.Instance.FindUIFormList<MessageBoxDlg>().Find( box => box.Visible ); }
 	}
