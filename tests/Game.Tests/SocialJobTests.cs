@@ -262,9 +262,15 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Run( () => NkUtil.GetChild( card, "Label_DayRankingNum" ).GetComponent<UILabel>().text == "2" );
 		Assert.Equal( "3", NkUtil.GetChild( card, "Label_TotalRankingNum" ).GetComponent<UILabel>().text );
 		Assert.False( UIFormManager.Instance.GetUIForm<LoadingAniDlg>( "LoadingSpin_New" ).Visible );
-		NkUtil.GetChild( NkUtil.GetChild( card, "WeeklyRanking" ), "Button_Join" ).gameObject.SendMessage( "OnClick" );
+		// The card's title (the event's row) and description (today's event's row), the screen's title and its event tab's description.
+		Transform ranking = NkUtil.GetChild( card, "WeeklyRanking" );
+		Assert.Equal( "Ranking event", NkUtil.GetChild( ranking, "Label_ContentsTitle" ).GetComponent<UILabel>().text );
+		Assert.Equal( "Score the most in exploration today.", NkUtil.GetChild( ranking, "Label_ContentsInfo" ).GetComponent<UILabel>().text );
+		NkUtil.GetChild( ranking, "Button_Join" ).gameObject.SendMessage( "OnClick" );
 		RankingEventDetailDlg detail = UIFormManager.Instance.FindUIForm<RankingEventDetailDlg>( RankingEventDetailDlg.FORM_NAME );
 		EngineLoop.Step();
+		Assert.Equal( "Exploration", NkUtil.GetChild( detail.UIObject.transform, "Label_Title" ).GetComponent<UILabel>().text );
+		Assert.Equal( "Score the most in exploration today.", NkUtil.GetChild( detail.UIObject.transform, "Label_EventInfo" ).GetComponent<UILabel>().text );
 		Press( detail, "Checkbox_RankingInfo" );
 		ScrollGrid.CustomGrid grid = NkUtil.GetChild( detail.UIObject.transform, "EventRankingGrid" ).GetComponent<ScrollGrid.CustomGrid>();
 		Run( () => grid._dataManager._TotalDataCount == 2 );
