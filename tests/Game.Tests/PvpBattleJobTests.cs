@@ -112,6 +112,8 @@ public class PvpBattleJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => SocialJobTests.SystemMessageLabel().text == "You cannot build more buildings at the same time.", 30 ) );
 
 		MakeAGeneral( dlg, me );
+		// The banner names the general that entered (its row's name key, PvP text 1).
+		Assert.True( PvpJobTests.Run( () => SocialJobTests.SystemMessageLabel().text == "General has entered the battle.", 300 ) );
 		Simulator.BattleUnit general = me.GetGeneralList()[0];
 		Assert.Equal( GameDef.KIND_GENERAL001, general.Kind );
 		Vector3 from = general.CenterPos;
