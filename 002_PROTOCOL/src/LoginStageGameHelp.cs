@@ -290,7 +290,11 @@ public class LoginStageGameHelp : NrTSingleton<LoginStageGameHelp>
             navGridPath.gridCells.useOverWallDetour = false;    // Simulator쪽의 AfterLoadMap에서 켜줄 것임
         }
 
-        SimBattleStage.battleRoom.LoadMap(NavMeshPlus.Plugin.NavGridMain.GetService(), null );
+        // A blank scene has no nav grid: the help's map is read from its tile file, as the server reads it.
+        if (navGrid != null)
+            SimBattleStage.battleRoom.LoadMap(NavMeshPlus.Plugin.NavGridMain.GetService(), null );
+        else
+            SimBattleStage.battleRoom.LoadMap4Server(SimBattleStage.battleRoom.MapUnique);
 
         GameObject gameHelperObj = GameObject.Find( "@GameHelper" );
         if( gameHelperObj != null )

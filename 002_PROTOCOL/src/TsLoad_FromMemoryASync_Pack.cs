@@ -42,6 +42,11 @@ public class TsLoad_FromMemoryASync_Pack : TsLoader.ILoad
 		if( base.Load(LoadData) == false )
         {
 			Debug.LogError(string.Format("어셋번들 파일이 존재하지 않습니다 FilePath : {0}", AssetBundle_FilePath));
+			// Missing art: without its bundle the pack loads empty, and its completion is called.
+			strKeyName = LoadData.fileName.Replace(assetBundleExt, string.Empty);
+			LoadData.Obj = new GameObject(LoadData.filePath);
+			TsLoaderManager.Instance.Pack_LoadFunctionCall(strKeyName, LoadData.Obj as GameObject);
+			TsLoaderManager.Instance.CompleteLoadFunctionRemove(strKeyName);
 			yield break;
 		}
 

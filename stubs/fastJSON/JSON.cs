@@ -3,6 +3,7 @@
 // defaults: a "$type" where the declared type is not the stored one, public fields and writable
 // properties only, members marked JsonIgnore or XmlIgnore left out.
 using Newtonsoft.Json;
+using Newtonsoft.Json.Serialization;
 
 namespace fastJSON
 {
@@ -14,6 +15,9 @@ namespace fastJSON
 		{
 			TypeNameHandling = TypeNameHandling.Auto,
 			ContractResolver = new FastJsonContractResolver(),
+			// A "$type" is looked up by a binder of this load's own: Newtonsoft's shared one keeps the
+			// types it found, those of another load of the game (a test's second client).
+			SerializationBinder = new DefaultSerializationBinder(),
 		};
 
 		public static string ToNiceJSON(object obj)

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Teldetec.Framework.Stage;
 using UnityEngine;
@@ -81,5 +82,34 @@ public class PlayerTests
 
 		Assert.True( watch.runCheck );
 		EngineLoop.Reset();
+	}
+
+	/// <summary>
+	/// The first start's installation help, kept playing past the patch's end by its loop switch (the tests'
+	/// local patch ends within a frame): the loading screen shows its stage's title, and both players' units
+	/// move on its map.
+	/// </summary>
+	[Fact]
+	public void TheFirstStartsInstallationHelpShowsItsStagesTitleAndItsUnitsMove()
+	{
+		GlobalFunc.GameHelperLoop = true;
+		try
+		{
+			LoginJobTests.FirstStart( "tester", "1111", "territory", 60 );
+			LoadingNew_FirstDlg loading = UIFormManager.Instance.FindUIForm<LoadingNew_FirstDlg>( "Loadingnew_First2" );
+			Assert.Equal( "Soldiers in battle", loading.GetControl<UILabel>( "Label_Title" ).text );
+			System.Collections.Generic.List<Simulator.BattleUnit> units = SimBattleStage.battleRoom.GetAllUnitList();
+			Assert.Equal( new long[] { -2, -3 }, units.ConvertAll( u => u.CurPlayer.uid ).Distinct() );
+			Vector3[] from = units.ConvertAll( u => u.Pos ).ToArray();
+			for ( int frame = 0; frame < 30; frame++ )
+				EngineLoop.Step();
+			Assert.All( units, u => Assert.NotEqual( from[units.IndexOf( u )], u.Pos ) );
+		}
+		finally
+		{
+			GlobalFunc.GameHelperLoop = false;
+			NrTSingleton<LoginStageGameHelp>.Instance.Release();
+			new LoginJobTests().Dispose();
+		}
 	}
 }
