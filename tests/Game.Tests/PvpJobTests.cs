@@ -273,4 +273,29 @@ public class PvpJobTests : IDisposable
 		mode.GetControl<UIButton>( "Sprite_R" ).SendMessage( "OnClick" );
 		Assert.True( Run( () => Lobby() != null && Lobby().Visible, 300 ) );
 	}
+
+	/// <summary>
+	/// The lobby's unlock starts the ranking battle's tutorial (4), whose message points at the ranking choice;
+	/// pressed, it completes (GS_PVP_TUTORIAL_COMPLETE_SET_REQ) and leads to the free battle's (1), which the
+	/// free choice completes.
+	/// </summary>
+	[Fact]
+	public void TheLobbysRankingAndFreeBattleTutorialsRunFromTheirChoices()
+	{
+		EnterLobby();
+		PVP_UITutorial_Manager tutorial = NrTSingleton<PVP_UITutorial_Manager>.Instance;
+		Assert.True( Run( () => tutorial.Get_Tutorial_Type() == 4, 60 ) );
+		PVP_UITutorialDlg message = UIFormManager.Instance.FindUIForm<PVP_UITutorialDlg>( "QuestLabel_New" );
+		UILabel text = NkUtil.GetChild( message.UIObject.transform, "Label" ).GetComponent<UILabel>();
+		Assert.Equal( "The ranking battle is open. Tap it to find a rival.", text.text );
+		Press( Lobby(), "PVP_MainUI_SelectRanking" );
+		PVP_RankingStartDlg start = null;
+		Assert.True( Run( () => ( start = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" ) ) != null && start.Visible && tutorial.Get_IsComplete( 4 ), 300 ) );
+		Assert.Equal( 1, tutorial.Get_Tutorial_Type() );
+		Assert.Equal( "The free battle is open. Tap it to make a room.", text.text );
+		Press( start, "Button_Close" );
+		Press( Lobby(), "PVP_MainUI_SelectFree" );
+		Assert.True( Run( () => tutorial.Get_IsComplete( 1 ), 300 ) );
+		Assert.False( message.Visible );
+	}
 }
