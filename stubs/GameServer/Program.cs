@@ -533,8 +533,8 @@ static partial class Program
 					}
 					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer, held) : land;
 					land.Send = send;
-					answer = Territorial(request, Played(request, answer, played), land);
-					answer = History(request, Taken(request, Posted(request, Searched(request, answer), posts), taken), taken, held);
+					answer = History(request, Taken(request, Posted(request, Searched(request, Played(request, answer, played)), posts), taken), taken, held);
+					answer = Territorial(request, answer, land);
 					counted = Protect(request, held, counted);
 					answer = Refused(request, answer, done, held, stream, seen);
 					int at = (answer == null) ? -1 : answer.FindIndex(section => section.Name.StartsWith("LATER "));

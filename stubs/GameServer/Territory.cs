@@ -16,7 +16,7 @@
 // come (GS_UNIT_TRAINING_COMPLETED_NFY, with the queue left and the counts of the kinds done, from
 // the player's units in the patch end answer) on the client's 180 second grid from the queue's last
 // completion, or at its end. A completion whose time has run out already at a request follows that
-// request's answer.
+// request's answer. The player's unit counts follow a mail's units and a quick make's counts.
 using System.Collections.Generic;
 using System.IO;
 using PROTOCOL.GAME;
@@ -232,6 +232,19 @@ static partial class Program
 			land.Queues[subtract.buildID] = queue;
 			Give(given, "GS_TIMESUBTRACT_UNITTRAINING_ACK", "latestTrainingCompleted_new", (Rest(queue.end) - queue.time).ToString(), "beginTrainingTime_new", (Rest(queue.end) - queue.time).ToString());
 			Trained(land, given, subtract.buildID);
+		}
+		// A mail's units come on top of the player's (its answer carries their total); a quick make's counts are the player's.
+		Section mailed = (request is GS_MAILBOX_APPENDING_GET_REQ) ? given.Find(section => section.Name == "GS_MAILBOX_APPENDING_GET_ACK") : null;
+		if (mailed != null && Row(mailed, "UnitKind") != "0")
+		{
+			int kind = int.Parse(Row(mailed, "UnitKind")), had;
+			land.Units.TryGetValue(kind, out had);
+			land.Units[kind] = had + int.Parse(Row(mailed, "UnitNum"));
+			Give(given, mailed.Name, "UnitNum", land.Units[kind].ToString());
+		}
+		foreach (Section made in given.FindAll(section => request is GS_QUICKMAKE_REQ && section.Name == "UNIT_INFO"))
+		{
+			land.Units[int.Parse(Row(made, "i32UnitKind"))] = int.Parse(Row(made, "i32Cnt"));
 		}
 		return given;
 	}
