@@ -11,9 +11,9 @@
 // next packet (or, for a nested NAME, up to the next section less deep); "=FIELD" is the value of
 // the request's field FIELD; "@FIELD" the session's: its player's (its login answer's) field, else
 // the field's value in the session's last request that had it; "%FIELD" the hash of the map that the
-// answer's field FIELD (a row above) names, as the server reads it (SimBattleRoom.LoadMap4Server). A section "[LATER ms]" holds the
-// rest of the answer back that long; the session's next request of the same name (a cancel) drops
-// it. A section "[.field]" is
+// answer's field FIELD (a row above) names, as the server reads it (SimBattleRoom.LoadMap4Server).
+// A section "[LATER ms]" holds the rest of the answer back that long; the session's next request of
+// the same name (a cancel) drops it. A section "[.field]" is
 // a record nested in the object before it with one dot fewer: the next element of that object's
 // array field (a class field: the record itself); "[..field]" nests in that record, and so on.
 // Frames are the project's own (PacketHeader, RawSerializer).
