@@ -172,7 +172,7 @@ public class AttackJobTests : IDisposable
 	/// <summary>
 	/// The errors the game logs (a press's exception among them) while the action runs.
 	/// </summary>
-	static System.Collections.Generic.List<string> Errors(Action action)
+	internal static System.Collections.Generic.List<string> Errors(Action action)
 	{
 		System.Collections.Generic.List<string> errors = new System.Collections.Generic.List<string>();
 		Application.RegisterLogCallback((text, stack, type) => { if (text.Contains("Exception")) errors.Add(text); });

@@ -95,7 +95,7 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 	/// <summary> The main screen's mail button, the receive tab: the stand-in's four mails are listed once each. A row
 	/// pressed is read once; the mail's receive button takes its swordmen, and the jade mail's row button its jade;
 	/// each taken mail leaves the list and its count (the tab's and the main screen's badges) for the history tab,
-	/// where its row reads it. </summary>
+	/// where its row reads it and its OK closes it. </summary>
 	[Fact]
 	public void AMailIsReadAndTwoMailsAttachmentsAreTakenEachIntoItsTotalAndItsHistory()
 	{
@@ -126,6 +126,8 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		history.gameObject.SendMessage( "OnClick" );
 		UILabel read = NkUtil.GetChild( NkUtil.GetChild( contents.UIObject.transform, "Item" ), "Label_mail" ).GetComponent<UILabel>();
 		Run( () => contents.Visible && read.text == "Fifty jade for the new season." );
+		Assert.Empty( AttackJobTests.Errors( () => Press( contents, "btn_ok" ) ) );
+		Assert.False( contents.Visible );
 	}
 
 	/// <summary> How many times the game stand-in received the request over the press and the frames after it. </summary>

@@ -4,7 +4,7 @@ namespace PROTOCOL.GAME
 {
 	public class GS_MAILBOX_HISTORY_GET_ACK
 	{
-		public int MailID;
+		public long MailID;
 		public int Cash;
 		public int Rice;
 		public int Tree;
