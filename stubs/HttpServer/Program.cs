@@ -2,8 +2,10 @@
 // stubs/HttpServer/patch, which holds serverinfo.txt, the servers' addresses) at the patch root
 // the client is set to, BS_NPatch's type://rootPath/ in Resources/NBuildSettings.txt. The data
 // tables come from the data folder (default Resources): a file not in the folder is served from
-// there, and the patch list (patchlist.txt: path, size, version) names every file of its ndt/
-// folder, its MD5 the version. Any other missing file answers 404.
+// there, and the patch list (patchlist.txt: path, size, version, platform, pack type) names every
+// file of its ndt/ folder, its MD5 the version, WEB the platform; the files of prepack.txt, shipped
+// beside this program (those the installation help reads), are the prepack (PREPATCH), downloaded
+// before the rest, the others RESOURCE. Any other missing file answers 404.
 // It stands in for the replay server too: at BS_ProjectTT's RePlayDownURL, a battle's replay
 // (SIEGE/<date>/replay_<id>.zip, a PvP battle's RTS/<date>/replay_<id>.zip) is the zipped
 // replay_<id>.json of the replay folder (default the shipped one below): the client keeps a battle's replay under
@@ -112,11 +114,13 @@ static class Program
 
 	private static string PatchList(string data)
 	{
+		List<string> prepack = new List<string>(File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "prepack.txt")));
 		StringBuilder list = new StringBuilder();
 		foreach (string file in Directory.GetFiles(Path.Combine(data, "ndt"), "*", SearchOption.AllDirectories))
 		{
 			byte[] content = File.ReadAllBytes(file);
-			list.AppendFormat("{0}\t{1}\t{2}\n", Path.GetRelativePath(data, file).Replace('\\', '/'), content.Length, Convert.ToHexString(MD5.HashData(content)));
+			string path = Path.GetRelativePath(data, file).Replace('\\', '/');
+			list.AppendFormat("{0}\t{1}\t{2}\tWEB\t{3}\n", path, content.Length, Convert.ToHexString(MD5.HashData(content)), prepack.Contains(path) ? "PREPATCH" : "RESOURCE");
 		}
 		return list.ToString();
 	}

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 namespace NPatch
 {
 	/// <summary>
-	/// The files of the last patch list the launcher read, by path: size, version and the platform
-	/// each is built for.
+	/// The files of the last patch list the launcher read, by path: size, version, the platform
+	/// each is built for and the pack it belongs to.
 	/// </summary>
 	public class FinalPatchList
 	{
@@ -14,6 +14,7 @@ namespace NPatch
 			public long size;
 			public string version;
 			public Platform.Type ePlatform;
+			public PACKTYPE packType;
 		}
 
 		static FinalPatchList _instance = new FinalPatchList();

@@ -9,9 +9,10 @@ namespace NPatch
 {
 	/// <summary>
 	/// The patch: on its own thread it reads the patch list at the remote root (one row a file:
-	/// path, size, version, platform) into FinalPatchList, downloads each file whose version differs from the local list, once
-	/// the handler's check lets it (Wi-Fi), installs the downloaded files under the local root,
-	/// writes the local list and finishes. The handler sees each stage on the main thread.
+	/// path, size, version, platform, pack type) into FinalPatchList, downloads each file whose version differs from the local list, once
+	/// the handler's check lets it (Wi-Fi), installs the downloaded files under the local root, the
+	/// prepack's first and the rest after the handler's end of the prepack, writes the local list
+	/// and finishes. The handler sees each stage on the main thread.
 	/// </summary>
 	public class Launcher
 	{
@@ -138,50 +139,23 @@ namespace NPatch
 					}
 					Stage = NPATCHSTAGE.CHECKTASK;
 
-					error = ERRORLEVEL.ERR_NETWORKEXCEPTION;
-					_status.taskType = TASKTYPE.DOWNLOAD;
+					// The prepack (the files the handler's end-of-prepack work reads) is downloaded and
+					// installed first; that work runs on the main thread, and the rest downloads after it.
 					string tempRoot = Path.Combine(_localRoot, "patchtemp");
-					for (int i = 0; i < needed.Count; ++i)
+					Fetch(client, needed.FindAll(f => f.packType == PACKTYPE.PREPATCH), tempRoot, ref error);
+					if (isFirst || !_isCallPrepackEndFuncOnlyFirstPatch)
 					{
-						thread.CheckAbort();
-						_handler.OnStartDownloadPack(needed[i].path, i);
-						byte[] content = client.GetByteArrayAsync(_remoteRoot + "/" + needed[i].path).Result;
-						string tempPath = Path.Combine(tempRoot, needed[i].path);
-						Directory.CreateDirectory(Path.GetDirectoryName(tempPath));
-						File.WriteAllBytes(tempPath, content);
-						_status.totalDownloadProcessedSize += content.Length;
-						_handler.nowCount++;
+						Stage = NPATCHSTAGE.STARTPRETASK;
+						while (Stage == NPATCHSTAGE.STARTPRETASK)
+						{
+							thread.CheckAbort();
+							Thread.Sleep(10);
+						}
 					}
-
-					error = ERRORLEVEL.ERR_INSTALLFAILED;
-					_status.taskType = TASKTYPE.INSTALL;
-					_status.packInstallSize = _status.totalDownloadProcessedSize;
-					for (int i = 0; i < needed.Count; ++i)
-					{
-						thread.CheckAbort();
-						_handler.OnStartInstallPack(needed[i].path, i);
-						string path = Path.Combine(_localRoot, needed[i].path);
-						Directory.CreateDirectory(Path.GetDirectoryName(path));
-						File.Copy(Path.Combine(tempRoot, needed[i].path), path, true);
-						_status.packInstallProcessedSize += new FileInfo(path).Length;
-						_handler.nowCount++;
-					}
-					if (Directory.Exists(tempRoot))
-						Directory.Delete(tempRoot, true);
+					Fetch(client, needed.FindAll(f => f.packType != PACKTYPE.PREPATCH), tempRoot, ref error);
 
 					error = ERRORLEVEL.ERR_IOEXCEPTION;
 					File.WriteAllText(localListPath, remoteList);
-				}
-
-				// The handler's end-of-prepack work runs on the main thread; the patch ends after it.
-				if (isFirst || !_isCallPrepackEndFuncOnlyFirstPatch)
-				{
-					Stage = NPATCHSTAGE.STARTPRETASK;
-					while (Stage == NPATCHSTAGE.STARTPRETASK)
-					{
-						thread.CheckAbort();
-						Thread.Sleep(10);
-					}
 				}
 
 				Finish(ERRORLEVEL.SUCCESS, string.Empty);
@@ -195,6 +169,42 @@ namespace NPatch
 			}
 		}
 
+		/// <summary>
+		/// Downloads the files under the temp root, then installs them under the local root.
+		/// </summary>
+		void Fetch(HttpClient client, List<FinalPatchList.PatchFile> needed, string tempRoot, ref ERRORLEVEL error)
+		{
+			error = ERRORLEVEL.ERR_NETWORKEXCEPTION;
+			_status.taskType = TASKTYPE.DOWNLOAD;
+			for (int i = 0; i < needed.Count; ++i)
+			{
+				thread.CheckAbort();
+				_handler.OnStartDownloadPack(needed[i].path, i);
+				byte[] content = client.GetByteArrayAsync(_remoteRoot + "/" + needed[i].path).Result;
+				string tempPath = Path.Combine(tempRoot, needed[i].path);
+				Directory.CreateDirectory(Path.GetDirectoryName(tempPath));
+				File.WriteAllBytes(tempPath, content);
+				_status.totalDownloadProcessedSize += content.Length;
+				_handler.nowCount++;
+			}
+
+			error = ERRORLEVEL.ERR_INSTALLFAILED;
+			_status.taskType = TASKTYPE.INSTALL;
+			_status.packInstallSize = _status.totalDownloadProcessedSize;
+			for (int i = 0; i < needed.Count; ++i)
+			{
+				thread.CheckAbort();
+				_handler.OnStartInstallPack(needed[i].path, i);
+				string path = Path.Combine(_localRoot, needed[i].path);
+				Directory.CreateDirectory(Path.GetDirectoryName(path));
+				File.Copy(Path.Combine(tempRoot, needed[i].path), path, true);
+				_status.packInstallProcessedSize += new FileInfo(path).Length;
+				_handler.nowCount++;
+			}
+			if (Directory.Exists(tempRoot))
+				Directory.Delete(tempRoot, true);
+		}
+
 		void Finish(ERRORLEVEL errorLevel, string errorString)
 		{
 			_handler.errorLevel = errorLevel;
@@ -203,8 +213,8 @@ namespace NPatch
 		}
 
 		/// <summary>
-		/// Rows of path, size, version and platform (AND, IOS or WEB; WEB when missing), split by
-		/// tabs; other rows are skipped.
+		/// Rows of path, size, version, platform (AND, IOS or WEB; WEB when missing) and pack type
+		/// (RESOURCE when missing), split by tabs; other rows are skipped.
 		/// </summary>
 		static List<FinalPatchList.PatchFile> ReadList(string text)
 		{
@@ -222,6 +232,8 @@ namespace NPatch
 				f.version = cols[2];
 				if (cols.Length < 4 || !Enum.TryParse(cols[3], out f.ePlatform))
 					f.ePlatform = Platform.Type.WEB;
+				if (cols.Length > 4)
+					Enum.TryParse(cols[4], out f.packType);
 				files.Add(f);
 			}
 			return files;
