@@ -326,9 +326,9 @@ public class AttackJobTests : IDisposable
 	/// <summary>
 	/// The attack choice's quest map, its first siege quest and that quest's battle start.
 	/// </summary>
-	static void StartTheFirstQuestsBattle()
+	static void StartTheFirstQuestsBattle(string account = "tester")
 	{
-		OpenTheAttackChoice().GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
+		OpenTheAttackChoice(account).GetControl<UIButtonEx>("Button_Map").SendMessage("OnClick");
 		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectDlg>("QuestSelect_New7").UIObject.transform, "QuestState_Selected").gameObject.SendMessage("OnClick");
 		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<QuestSelectBattleStartDlg>("QuestSelect_BattleStart_New").UIObject.transform, "BattleStartButton").gameObject.SendMessage("OnClick");
 	}
@@ -359,11 +359,15 @@ public class AttackJobTests : IDisposable
 	/// <summary>
 	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
 	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
+	/// A game master (gm) plays it: the battle's answer carries its map's hash, so no map warning shows.
 	/// </summary>
 	[Fact]
 	public void AQuestBattleFromTheQuestMapIsWonByTappedDropsAndCompletesItsQuest()
 	{
-		StartTheFirstQuestsBattle();
+		StartTheFirstQuestsBattle("gm");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		SystemMessageDlg message = UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3");
+		Assert.NotEqual("MAP hash value is different!", message == null ? null : message.GetControl<UILabel>("Label_SystemMessage1").text);
 		WinWithThreeSwordmen(Simulator.SimBattleRoom.eType.SIEGE_QUEST);
 		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
 	}

@@ -17,7 +17,7 @@ namespace NavMeshPlus.Plugin
 			RoadPoints rp;
 			if (roadPoints.TryGetValue(mapID, out rp))
 				return rp;
-			TextAsset text = Resources.Load(string.Format("Ndt/@server/roadpoint_{0}", mapID)) as TextAsset;
+			TextAsset text = Resources.Load<TextAsset>(string.Format("Ndt/@server/roadpoint_{0}", mapID));
 			if (text != null)
 				rp = fastJSON.JSON.ToObject<RoadPoints>(text.text);
 			roadPoints[mapID] = rp;
