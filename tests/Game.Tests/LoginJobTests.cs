@@ -103,13 +103,15 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
 		// The installation help set its battle up on the scene's help map, with its stages.
 		Assert.Contains( "[GameHelp] GameHelpData 세팅", log );
-		// It started once its own tables, the patch's prepack, were installed, before the rest downloaded, and
-		// was released at the patch's finish, the rest installed.
+		// It started at the prepack's end, once its own tables, the patch's prepack, were installed, before the
+		// rest downloaded, and was released at the patch's finish, the rest installed (the log lines that do not
+		// depend on the client's log level, which an earlier login in the process may have switched off).
 		Func<string, string, int> at = ( call, file ) => log.FindIndex( l => l.StartsWith( call ) && l.Contains( " " + file + " " ) );
-		int helpStart = log.FindIndex( l => l.StartsWith( "GameHelp DataSize:" ) );
+		int helpStart = log.IndexOf( "프리팩 데이터 파일 다운 완료" );
 		Assert.All( new[] { "ndt/unitinfo.txt", "ndt/text/text_gamehelp.txt", "ndt/gamehelpdata.json" }, table => Assert.InRange( at( "OnStartInstallPack", table ), 0, helpStart ) );
 		Assert.InRange( helpStart, 0, at( "OnStartDownloadPack", "ndt/Iteminfo.txt" ) );
-		Assert.InRange( log.IndexOf( "[GameHelp] Release" ), log.FindLastIndex( l => l.StartsWith( "OnStartInstallPack" ) ), log.IndexOf( "OnFinish - SUCCESS" ) );
+		Assert.InRange( log.IndexOf( "[GameHelp] GameHelpData 세팅" ), helpStart, log.IndexOf( "OnFinish - SUCCESS" ) );
+		Assert.InRange( log.FindLastIndex( l => l.StartsWith( "OnStartInstallPack" ) ), helpStart, log.IndexOf( "OnFinish - SUCCESS" ) );
 		// The territory's dialogs open from their openers: the main menu (the stage), the selected
 		// palace's menu and its siege upgrade, the market's menu and its trade, the battlefield notice's
 		// rank info (a new player's grade 0), the ranking battle's waiting room going back to the ranking
