@@ -148,7 +148,8 @@ public class SessionJobTests : IDisposable
 
 	/// <summary>
 	/// The GM list's PvP test battle (Event15): its four CPUs, played by the cpuai's performanceAi
-	/// script, enter the battle, which runs.
+	/// script, enter the battle on its map (83: its ground, tile files, palaces and PvP map row,
+	/// whose minimap loads), which runs with no exception logged.
 	/// </summary>
 	[Fact]
 	public void TheGMListsPvpTestBattleEntersItsFourCpus()
@@ -156,8 +157,11 @@ public class SessionJobTests : IDisposable
 		EnterTerritory( "gm", 100 );
 
 		UIFormManager.Instance.FindUIForm<GMButtonDlg>( "GMButton" ).GetControl<UIButton>( "Button_GM" ).SendMessage( "OnClick" );
-		UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ).GetControl<UIButtonEx>( "Button_Event15" ).SendMessage( "OnClick" );
-		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 30, 600 ) );
+		Assert.Empty( AttackJobTests.Errors( () =>
+		{
+			UIFormManager.Instance.FindUIForm<GMListDlg>( "GMList" ).GetControl<UIButtonEx>( "Button_Event15" ).SendMessage( "OnClick" );
+			Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.curSimFrame > 30, 600 ) );
+		} ) );
 		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( -5 ) );
 		Assert.Equal( "pvp_test", GlobalFunc.battle_mode );
 	}

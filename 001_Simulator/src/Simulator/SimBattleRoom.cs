@@ -1679,7 +1679,7 @@ namespace Simulator
 					pos[i] = pos[i - posCnt];
 					continue;
 				}
-				int at = simRandom.Range(0, free.Count);
+				int at = simRandom.Range(0, free.Count - 1);
 				pos[i] = free[at];
 				free.RemoveAt(at);
 			}
