@@ -96,19 +96,19 @@ public class PvpBattleJobTests : IDisposable
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
 		Simulator.BattlePlayer me = SimBattleStage.battleRoom.GetPlayer( NrTSingleton<CUser>.Instance.UID );
 
-		Vector3 spot = me.playerPalace.CenterPos + new Vector3( 0f, 0f, 10f );
+		Vector3 spot = me.playerPalace.CenterPos + new Vector3( 0.5f, 0f, 10.5f );
 		Transform menu = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.DEFAULT].transform;
 		Assert.True( PvpJobTests.Run( () => menu.GetChild( 0 ).name == "BuildingPanel_tower", 300 ) );
 		Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 0f, 0f, 2f ), spot );
 		Simulator.BattleUnit tower = null;
 		Assert.True( PvpJobTests.Run( () => ( tower = me.GetBuildingList().Find( b => b.Kind == 998 ) ) != null, 300 ) );
-		Assert.Equal( new Vector3( 8f, 0f, 19f ), tower.Pos );
+		Assert.Equal( new Vector3( Mathf.Floor( spot.x ) - 1f, 0f, Mathf.Floor( spot.z ) - 1f ), tower.Pos );
 		Assert.Equal( Simulator.BattleUnit.eState.Buildup, tower.State );
 		// A second tower dropped on the first one's cell is refused with its message.
 		Assert.Equal( "You cannot build there.", TerritoryTrainTests.SystemMessage( () => Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 0f, 0f, 2f ), spot ) ) );
 		Assert.Single( me.GetBuildingList().FindAll( b => b.Kind == 998 ) );
 		// One on a free cell while the first builds is refused with its own.
-		Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 6f, 0f, -10f ), spot + new Vector3( 6f, 0f, -12f ) );
+		Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 6f, 0f, -6f ), spot + new Vector3( 6f, 0f, -8f ) );
 		Assert.True( PvpJobTests.Run( () => SocialJobTests.SystemMessageLabel().text == "You cannot build more buildings at the same time.", 30 ) );
 
 		MakeAGeneral( dlg, me );
