@@ -87,12 +87,14 @@ public class PlayerTests
 	/// <summary>
 	/// The first start's installation help, kept playing past the patch's end by its loop switch (the tests'
 	/// local patch ends within a frame): the loading screen shows its stage's title, and both players' units
-	/// move on its map.
+	/// move on its map, its battle's frames running through (no simulator error logged).
 	/// </summary>
 	[Fact]
 	public void TheFirstStartsInstallationHelpShowsItsStagesTitleAndItsUnitsMove()
 	{
 		GlobalFunc.GameHelperLoop = true;
+		System.Collections.Generic.List<string> frameErrors = new System.Collections.Generic.List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => { if ( type == LogType.Error && text.StartsWith( "roomID:" ) ) lock ( frameErrors ) frameErrors.Add( text ); } );
 		try
 		{
 			LoginJobTests.FirstStart( "tester", "1111", "territory", 60 );
@@ -104,9 +106,11 @@ public class PlayerTests
 			for ( int frame = 0; frame < 30; frame++ )
 				EngineLoop.Step();
 			Assert.All( units, u => Assert.NotEqual( from[units.IndexOf( u )], u.Pos ) );
+			Assert.Empty( frameErrors );
 		}
 		finally
 		{
+			Application.RegisterLogCallback( null );
 			GlobalFunc.GameHelperLoop = false;
 			NrTSingleton<LoginStageGameHelp>.Instance.Release();
 			new LoginJobTests().Dispose();

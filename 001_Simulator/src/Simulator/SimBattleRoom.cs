@@ -1801,7 +1801,10 @@ namespace Simulator
 			bulletMgr.Update(elapsedTime);
 			if (battleWeather != null)
 				battleWeather.Update(elapsedTime);
-			if (CallBackUseMapUpdate != null)
+			// The custom map's triggers run in its own battle (USEMAP), whose players the battle stage
+			// loads into the use map (UseMap_Setting); the installation help, an RTS room, only sends
+			// the use map's commands and has no players or triggers in it.
+			if (CallBackUseMapUpdate != null && BattleType == eBattleType.USEMAP)
 				CallBackUseMapUpdate(elapsedTime);
 
 			revealerList.RemoveAll(r => r.endTime <= elapsedTime);
