@@ -243,5 +243,13 @@ public class LoginJobTests : IDisposable
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
 		Assert.Equal( "Not enough rice to train this unit.", TerritoryTrainTests.SystemMessage( () => TerritoryBuildTests.TrainSwordmen( 21 ) ) );
 		Assert.Equal( new object[] { 20, false, 0 }, new object[] { worker.GetTrainingUnitNum( 1004 ), worker.isStopped(), territory.GetRice() } );
+
+		// The camp's upgrade info, with the rice gone and the three workers at work (the
+		// palace's extension, the farm and the warehouse's upgrade): its name, the rice's red label
+		// and the workers' notice alone.
+		TerritoryBuildTests.PressInMenu( 8L, "Btn_Extend" );
+		BuildingUpgradeInfoDlg info = UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" );
+		Assert.Equal( "Camp", info.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( new object[] { true, "Not enough workers.", false }, new object[] { info.GetControl<UILabel>( "Label_red" ).gameObject.activeSelf, info.GetControl<UILabel>( "Label_4.notify" ).text, info.GetControl<UILabel>( "Label_4.notify2" ).gameObject.activeSelf } );
 	}
 }
