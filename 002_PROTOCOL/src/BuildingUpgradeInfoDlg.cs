@@ -527,12 +527,11 @@ public class BuildingUpgradeInfoDlg : UIForm
              not_enough_menpower = false,
              not_enough_prisoner = false,
              max_level_done = false,
-             palace_level_low = false,
-             barrack_count_low = false;
-        // The check overwrites it with the ground level the next level needs when the ground is
-        // too low. Only values 2 and 3 pick a notice below.
+             palace_level_low = false;
+        // The value is passed by ref and may be overwritten by the check. Only values 2 and 3 pick
+        // a max-level notice below.
         int cant_opened_num = 1;
-        bool canUpgrade = NowLevel_building.CheckUpgrade_UINotify(ref palace_level_low, ref need_rice, ref not_enough_menpower, ref max_level_done, ref barrack_count_low, ref cant_opened_num);
+        bool canUpgrade = NowLevel_building.CheckUpgrade_UINotify(ref need_rice, ref not_enough_menpower, ref not_enough_prisoner, ref max_level_done, ref palace_level_low, ref cant_opened_num);
 
         if (canUpgrade)
         {
@@ -644,7 +643,7 @@ public class BuildingUpgradeInfoDlg : UIForm
             }
 
             // Each of these conditions adds one notice. Several can apply at once, in the order:
-            // manpower, prisoners, ground level, palace.
+            // manpower, prisoners, max level, palace.
             if (max_level_done && cant_opened_num == 2)
             {
                 lb_require_notify_text.Add(NTextManager.Instance.GetText("Interface", "90"));

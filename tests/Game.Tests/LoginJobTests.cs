@@ -222,7 +222,8 @@ public class LoginJobTests : IDisposable
 	/// beyond the camps' room (40, 20 taken), with the camps' words: the queue, closed and its change
 	/// declined, sends nothing. With the rice left by the warehouse's upgrade (400, twenty swordmen's),
 	/// the 21st is refused with the rice's words (the rice asked first) and twenty are sent (a login of
-	/// its own: the territory tests' training needs room).
+	/// its own: the territory tests' training needs room). The upgrade info's notices: the one
+	/// barracks' before, the camp's (no rice, no worker) after.
 	/// </summary>
 	[Fact]
 	public void TheBarracksRefusesAUnitBeyondTheCampsAndOneBeyondTheRice()
@@ -239,17 +240,24 @@ public class LoginJobTests : IDisposable
 		TerritoryMenuJobTests.Press( TerritoryMenuJobTests.Box, "Button_No" );
 		Assert.Equal( new object[] { 0, false, 1000 }, new object[] { worker.getTrainingUnitKindNum(), worker.isStopped(), territory.GetRice() } );
 
+		// The barracks' upgrade info, with the palace, the rice and a worker at hand: the second
+		// barracks' notice alone.
+		TerritoryBuildTests.PressInMenu( 7L, "Btn_Extend" );
+		BuildingUpgradeInfoDlg info = UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" );
+		Assert.Equal( new object[] { "Build a second barracks first.", false }, new object[] { info.GetControl<UILabel>( "Label_4.notify" ).text, info.GetControl<UILabel>( "Label_4.notify2" ).gameObject.activeSelf } );
+		TerritoryMenuJobTests.Press( info, "CloseButton" );
+
 		TerritoryBuildTests.PressInMenu( 2L, "Btn_Extend" );
 		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
 		Assert.Equal( "Not enough rice to train this unit.", TerritoryTrainTests.SystemMessage( () => TerritoryBuildTests.TrainSwordmen( 21 ) ) );
 		Assert.Equal( new object[] { 20, false, 0 }, new object[] { worker.GetTrainingUnitNum( 1004 ), worker.isStopped(), territory.GetRice() } );
 
 		// The camp's upgrade info, with the rice gone and the three workers at work (the
-		// palace's extension, the farm and the warehouse's upgrade): its name, the rice's red label
-		// and the workers' notice alone.
+		// palace's extension, the farm and the warehouse's upgrade): its name, the palace's
+		// requirement not red (the palace is high enough), the rice's notice and the prisoners'.
 		TerritoryBuildTests.PressInMenu( 8L, "Btn_Extend" );
-		BuildingUpgradeInfoDlg info = UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" );
+		info = UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" );
 		Assert.Equal( "Camp", info.GetControl<UILabel>( "Label_Title" ).text );
-		Assert.Equal( new object[] { true, "Not enough workers.", false }, new object[] { info.GetControl<UILabel>( "Label_red" ).gameObject.activeSelf, info.GetControl<UILabel>( "Label_4.notify" ).text, info.GetControl<UILabel>( "Label_4.notify2" ).gameObject.activeSelf } );
+		Assert.Equal( new object[] { true, false, "Not enough rice or jade to upgrade.", "No worker is free. Prisoners needed to work instead: 1", false }, new object[] { info.GetControl<UILabel>( "Label_2.requireConditionNumber" ).gameObject.activeSelf, info.GetControl<UILabel>( "Label_2.requireConditionNumber2" ).gameObject.activeSelf, info.GetControl<UILabel>( "Label_4.notify" ).text, info.GetControl<UILabel>( "Label_4.notify2" ).text, info.GetControl<UILabel>( "Label_4.notify3" ).gameObject.activeSelf } );
 	}
 }
