@@ -68,6 +68,8 @@ public class InventoryDlg : NrTSingleton<InventoryDlg> {
 			UIButtonEx button = UITool.GetControl<UIButtonEx>(item_panel.gameObject, string.Format("ItemButton120_{0}", i+1));
 			uiinfo.ItemButtons[i].btn_button = button;
 			uiinfo.ItemButtons[i].cb_button = button.GetComponent<UIToggle>();
+			// A slot turned on shows the kind UpdateUI put on its button; the slot turned off is passed over.
+			EventDelegate.Add(uiinfo.ItemButtons[i].cb_button.onChange, delegate { if (UIToggle.current.value) OnItemChecked((int)button.data); });
 			uiinfo.ItemButtons[i].lb_count = UITool.GetControl<UILabel>(button.gameObject, "Label_count");
 			uiinfo.ItemButtons[i].lb_level = UITool.GetControl<UILabel>(button.gameObject, "Label_level");
 			uiinfo.ItemButtons[i].spr_Icon = UITool.GetControl<UISprite>(button.gameObject, "Sprite_item");

@@ -5,7 +5,7 @@ using Xunit;
 public class InventoryJobTests : IClassFixture<SocialJobTests.Territory>
 {
 	/// <summary> The menu's storage button opens the inventory on the item the login's item list gave the player
-	/// (three boulders); the item table's other slots stay hidden. </summary>
+	/// (three boulders); the item table's other slots stay hidden. A slot turned on shows its item's explanation, type and cost. </summary>
 	[Fact]
 	public void TheInventoryOpensOnThePlayersItem()
 	{
@@ -18,5 +18,13 @@ public class InventoryJobTests : IClassFixture<SocialJobTests.Territory>
 		Assert.Equal( "Boulder", NkUtil.GetChild( slot, "Label_Name" ).GetComponent<UILabel>().text );
 		Assert.Equal( "3", NkUtil.GetChild( slot, "Label_count" ).GetComponent<UILabel>().text );
 		Assert.False( NkUtil.GetChild( panel.transform, "ItemButton120_5" ).gameObject.activeSelf );
+
+		// The detail panel: slot 1's heal potion, ticked on opening, then slot 2's herb (a material, made of nothing) pressed.
+		Transform info = NkUtil.GetChild( panel.transform, "ItemInfo" );
+		System.Func<string[]> detail = () => System.Array.ConvertAll( new[] { "Label_Explain", "Label_Type", "Label_Cost" }, label => NkUtil.GetChild( info, label ).GetComponent<UILabel>().text ?? "" );
+		SocialJobTests.Run( () => detail()[0] != "" );
+		Assert.Equal( new[] { "Heals the units around the place it is used.", "공성물품", "Herb 1개" }, detail() );
+		NkUtil.GetChild( panel.transform, "ItemButton120_2" ).gameObject.SendMessage( "OnClick" );
+		Assert.Equal( new[] { "A herb from the fields; the market makes heal potions from it.", "재료물품", "" }, detail() );
 	}
 }

@@ -111,7 +111,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Territory.SetRice( rice );
 	}
 
-	/// <summary> The lumber depot's upgrade: its level 2's cost, the answer's work on the depot, not the warehouse, and its finish for cash. </summary>
+	/// <summary> The lumber depot's upgrade: its level 2's cost, the answer's work on the depot, not the warehouse, its finish for cash, and its info at level 2. </summary>
 	[Fact]
 	public void TheUpgradeButtonStartsTheBuildingsExtensionAndTakesItsCost()
 	{
@@ -130,6 +130,11 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		// Finished now for cash: level 2, idle, its worker free.
 		PressInMenu( 3L, "Btn_UseCash" );
 		Assert.Equal( new object[] { 2, CTerritoryBuilding.Status.BUILDED, workers }, new object[] { Territory.GetBuilding( 3L ).level, Territory.GetBuilding( 3L ).status, Territory.GetUsageWorkerNum() } );
+
+		// Its info: level 2 and the depot's description.
+		PressInMenu( 3L, "Btn_Info" );
+		BuildingInfoDlg info = UIFormManager.Instance.FindUIForm<BuildingInfoDlg>( "BuildingInfo3_New" );
+		Assert.Equal( new[] { "Lv.2", "Stores the lumber of the territory." }, new[] { info.GetControl<UILabel>( "Label_level" ).text, info.GetControl<UILabel>( "Label_info" ).text } );
 	}
 
 	/// <summary> The shop's treasure tab (pressed again, it stays open) and its 10% rice bought for jade. </summary>
