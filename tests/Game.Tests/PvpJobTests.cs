@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Teldetec.Framework.Stage;
 using UnityEngine;
@@ -71,8 +72,8 @@ public class PvpJobTests : IDisposable
 		NkUtil.GetChild( form.UIObject.transform, control ).gameObject.SendMessage( "OnClick" );
 	}
 
-	/// <summary> The lobby's free battle, its room list's quick start and the room making's map tab (normal, or Checkbox_Raid), until the room opens. </summary>
-	internal static PVP_FreeRoomDlg MakeRoom( string tab = "Checkbox_Normal" )
+	/// <summary> The lobby's free battle, its room list's quick start and the room making's map tab (normal, or Checkbox_Raid; the room making first given to atTheMaps), until the room opens. </summary>
+	internal static PVP_FreeRoomDlg MakeRoom( string tab = "Checkbox_Normal", Action<PVP_MakeRoomDlg> atTheMaps = null )
 	{
 		Press( Lobby(), "PVP_MainUI_SelectFree" );
 		PVP_FreeRoomListDlg list = null;
@@ -80,6 +81,10 @@ public class PvpJobTests : IDisposable
 		list.GetControl<UIButtonEx>( "Btn_FastEnter" ).SendMessage( "OnClick" );
 		PVP_MakeRoomDlg make = null;
 		Assert.True( Run( () => ( make = UIFormManager.Instance.FindUIForm<PVP_MakeRoomDlg>( "PVP_MakeRoom2" ) ) != null && make.Visible, 300 ) );
+		if ( atTheMaps != null )
+		{
+			atTheMaps( make );
+		}
 		make.GetControl<UIButtonEx>( tab ).SendMessage( "OnClick" );
 		make.GetControl<UIButtonEx>( "Btn_MakeRoom" ).SendMessage( "OnClick" );
 		PVP_FreeRoomDlg room = null;
@@ -114,16 +119,47 @@ public class PvpJobTests : IDisposable
 		return NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + index ), control );
 	}
 
+	/// <summary> Each map of each tab pressed, its map info shows three achievements in words (pvp_battle_reward, usemapControl), none missed. </summary>
+	static void EachMapsInfoShowsThreeAchievements( PVP_MakeRoomDlg make )
+	{
+		List<string> missed = new List<string>();
+		int pressed = 0;
+		Application.RegisterLogCallback( ( line, stack, type ) => { if ( line.Contains( "ndt is null" ) ) missed.Add( line ); } );
+		foreach ( string tab in new[] { "Checkbox_Raid", "Checkbox_Normal" } )
+		{
+			make.GetControl<UIButtonEx>( tab ).SendMessage( "OnClick" );
+			foreach ( Transform map in NkUtil.GetChild( make.UIObject.transform, "Grid_MapList" ) )
+			{
+				if ( !map.gameObject.activeSelf )
+				{
+					continue;
+				}
+				map.gameObject.SendMessage( "OnClick" );
+				pressed++;
+				Transform info = NkUtil.GetChild( make.UIObject.transform, "MapTooltip" );
+				make.GetControl<UIButtonEx>( "Btn_MapTooltip" ).SendMessage( "OnClick" );
+				for ( int i = 1; i <= 3; i++ )
+				{
+					Assert.Matches( "[A-Za-z]+ ", NkUtil.GetChild( info, "Label_Achievement" + i ).GetComponent<UILabel>().text );
+				}
+			}
+		}
+		Application.RegisterLogCallback( null );
+		Assert.Equal( 2, pressed );
+		Assert.Empty( missed );
+	}
+
 	/// <summary>
 	/// The lobby's free battle opens the room list; its quick start (GS_PVP_QUICKSTART_REQ) opens the
-	/// room making, whose normal map (pvpmapinfo) makes a room (GS_PVP_CREATEROOM_REQ) with the player
-	/// as its chief; the room's back button leaves it (GS_PVP_LEAVEROOM_REQ).
+	/// room making, each of whose maps' info shows its three achievements, and whose normal map
+	/// (pvpmapinfo) makes a room (GS_PVP_CREATEROOM_REQ) with the player as its chief; the room's back
+	/// button leaves it (GS_PVP_LEAVEROOM_REQ).
 	/// </summary>
 	[Fact]
 	public void AFreeBattleRoomIsMadeFromTheQuickStartAndLeft()
 	{
 		EnterLobby();
-		PVP_FreeRoomDlg roomDlg = MakeRoom();
+		PVP_FreeRoomDlg roomDlg = MakeRoom( "Checkbox_Normal", EachMapsInfoShowsThreeAchievements );
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
 		Assert.True( roomDlg.Visible );
 		Assert.Equal( NrTSingleton<CUser>.Instance.UID, room.GetUserInfo( 0 ).UID );
