@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Threading;
 using Teldetec.Framework.Stage;
 using UnityEngine;
@@ -18,25 +19,46 @@ public class PvpRankingJobTests : IDisposable
 		new PvpBattleJobTests().Dispose();
 	}
 
-	/// <summary> From the lobby, the ranking choice opens the ranking start, whose match button is pressed. </summary>
-	static void PressTheRankingStartsMatch()
+	/// <summary> From the lobby, the ranking choice opens the ranking start (each general pressed first, if asked), whose match button is pressed. </summary>
+	static void PressTheRankingStartsMatch( bool eachGeneralFirst = false )
 	{
 		PvpJobTests.EnterLobby();
 		PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectRanking" );
 		PVP_RankingStartDlg start = null;
 		Assert.True( PvpJobTests.Run( () => ( start = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" ) ) != null && start.Visible, 120 ) );
+		if ( eachGeneralFirst )
+			PressEachGeneral( start );
 		PvpJobTests.Press( start, "Btn_Start" );
 	}
 
 	/// <summary>
-	/// The ranking start's match button (GS_PVP_RANKINGBATTLE_REQ) opens the waiting dialog while
+	/// Each of the stand-in's six generals pressed in a general select shows its own name, skill,
+	/// nation and explanation (its make-unit row, pvpunit.txt, and its texts).
+	/// </summary>
+	internal static void PressEachGeneral( PVP_RankingStartDlg choice )
+	{
+		string[] names = { "Ondal", "Yuri", "Yeolgi", "Eulji Mundeok", "Muhyul", "Gwanggaeto" };
+		string[] explains = { "A general of humble birth who rides out against the raiders of the north.", "A king who moved his capital and leads his own guard.", "A young officer who carries word through the enemy lines.", "A general who draws the invaders deep and breaks them at the river.", "A king who leads his army to take the neighbouring lands.", "A great king who widens the kingdom's borders." };
+		for ( int i = 0; i < names.Length; i++ )
+		{
+			PvpJobTests.Press( choice, "General0" + ( i + 1 ) );
+			Assert.True( PvpMenuJobTests.Shows( choice, "Label_UnitName", names[i] ) );
+			Assert.True( PvpMenuJobTests.Shows( choice, "Label_Text", "Command" ) );
+			Assert.True( PvpMenuJobTests.Shows( choice, "Label_NationName", "Goguryeo" ) );
+			Assert.True( PvpMenuJobTests.Shows( choice, "Label_Explain", explains[i] ) );
+		}
+	}
+
+	/// <summary>
+	/// The ranking start's generals, each pressed, show their own texts; its match button
+	/// (GS_PVP_RANKINGBATTLE_REQ) opens the waiting dialog while
 	/// the stand-in holds the match back; its cancel (the request's byCancel) is answered by the
 	/// cancel, and the lobby stays, with no battle after the match's time.
 	/// </summary>
 	[Fact]
 	public void TheRankingBattlesWaitIsCancelledBackToTheLobby()
 	{
-		PressTheRankingStartsMatch();
+		PressTheRankingStartsMatch( true );
 		PVP_WaitingRankingBattleDlg waiting = null;
 		Assert.True( PvpJobTests.Run( () => ( waiting = UIFormManager.Instance.FindUIForm<PVP_WaitingRankingBattleDlg>( "PVP_WaitingRankingBattle" ) ) != null && waiting.Visible, 300 ) );
 		PvpJobTests.Press( waiting, "Btn_RoomMake" );
@@ -71,7 +93,8 @@ public class PvpRankingJobTests : IDisposable
 	/// answered by the match with the CPU, the battle start and, after the move's completion, the
 	/// battle's players; the battle runs on the stand-in's key frames, all through which (not solo,
 	/// the client applies only the echoed notices) the build list's tower, pressed and dropped by
-	/// the finger beside the palace, stands there (GS_PVP_BUILD_NFY), the palace's general button
+	/// the finger beside the palace, stands there (GS_PVP_BUILD_NFY) and, once finished, with its two
+	/// archers (no "UnitInfo is null" logged), the palace's general button
 	/// makes a general (GS_PVP_UNIT_CREATE_NFY), and its portrait, pressed, then a tap on the CPU's
 	/// palace, sends it there (GS_PVP_GENERAL_TARGETING_NFY). The general falls to the CPU's side,
 	/// whose attacks break the player's palace (about two minutes at the key frames' real pace):
@@ -86,6 +109,8 @@ public class PvpRankingJobTests : IDisposable
 		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
 		Assert.False( battle.IsSoloPlay );
 		Simulator.BattlePlayer me = battle.GetPlayer( NrTSingleton<CUser>.Instance.UID );
+		List<string> missing = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => { if ( text.StartsWith( "UnitInfo is null" ) ) lock ( missing ) missing.Add( text ); } );
 
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
 		DragATowerBesideThePalace( dlg, me );
@@ -105,8 +130,13 @@ public class PvpRankingJobTests : IDisposable
 		Assert.Equal( target.x, leader.targetingPosition.x, 2 );
 		Assert.Equal( target.z, leader.targetingPosition.z, 2 );
 
+		// The tower, once finished, stands with its two archers (their PvP unit rows, kind 1023).
+		Simulator.BattleUnit tower = me.GetBuildingList().Find( b => b.Kind == 998 );
+		bool archers = false;
 		PVP_BattleResultDlg result = null;
-		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 60000 ) );
+		Assert.True( PvpJobTests.Run( () => ( archers |= me.UnitList.FindAll( u => u.Kind == 1023 && u.hostTarget == tower ).Count == 2 ) && ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 60000 ) );
+		Application.RegisterLogCallback( null );
+		Assert.Empty( missing );
 		Assert.Equal( 0, me.playerPalace.HP );
 		Assert.Equal( 2, NrTSingleton<CPvproom>.Instance.WinnerTeamID );
 		Assert.True( NkUtil.GetChild( result.UIObject.transform, "Sprite_Defeat" ).gameObject.activeSelf );
