@@ -6,7 +6,8 @@ using UnityEngine;
 /// ticks the login panel's three terms boxes and agrees, answers yes to each message box shown
 /// (the services terms, the download without Wi-Fi), types the id and password into the login
 /// panel and presses its login button, once, and chooses the territory (or, with Pvp, the PvP side) on the mode choice
-/// once it stands, the player's territory and quests taken in. Taps go in as UICamera sends them ("OnClick").
+/// once it stands, the player's territory and quests taken in; where the choice has gone unchosen, into the PvP
+/// lobby, it takes the territory by the lobby's territory button (not with Pvp). Taps go in as UICamera sends them ("OnClick").
 /// </summary>
 public class LoginUser
 {
@@ -15,6 +16,7 @@ public class LoginUser
 	public bool Pvp;
 
 	private bool loginPressed;
+	private bool modeChosen;
 
 	public void Tap()
 	{
@@ -23,6 +25,15 @@ public class LoginUser
 		if ( mode != null && mode.gameObject.activeInHierarchy && NrTSingleton<CTerritory>.Instance.AllDataReceived )
 		{
 			mode.GetControl<UIButton>( Pvp ? "Sprite_R" : "Sprite_L" ).SendMessage( "OnClick" );
+			modeChosen = true;
+		}
+		// The choice goes at the preload's end, which enters the PvP lobby: where it went unchosen, the lobby's
+		// territory button takes the territory.
+		PVP_MainUIDlg lobby = ( Id == null || Pvp || modeChosen ) ? null : UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>( "PVP_MainUI6" );
+		if ( lobby != null && lobby.Visible && NrTSingleton<CTerritory>.Instance.AllDataReceived )
+		{
+			lobby.GetControl<UIButtonEx>( "Button_Territory" ).SendMessage( "OnClick" );
+			modeChosen = true;
 		}
 		// A box may stand after the login panel has closed (the download without Wi-Fi).
 		foreach ( UIForm box in ( ( Id == null ) ? null : UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() ) ?? new List<UIForm>() )

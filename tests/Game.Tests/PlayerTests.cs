@@ -64,6 +64,32 @@ public class PlayerTests
 	}
 
 	/// <summary>
+	/// A start where the player at the device waits while the mode choice stands: the preload's end puts the PvP
+	/// lobby in its place, and the player takes the lobby's territory button.
+	/// </summary>
+	[Fact]
+	public void AStartWhoseChoiceWentUnchosenReachesTheTerritoryByTheLobbysButton()
+	{
+		new PvpJobTests().Dispose();
+		LoginJobTests.FirstStart( "tester", "1111", "territory", 1 );
+		LoginUser user = new LoginUser { Id = "tester", Password = "1111" };
+		bool lobby = false;
+		for ( int frame = 0; frame < 900 && !( lobby && Scene.CurScene == Scene.Type.TERRITORY ); frame++ )
+		{
+			EngineLoop.Step();
+			if ( NrTSingleton<MoviePlayer>.Instance.IsPlaying() )
+				GameObject.Find( "@MainFrameWork" ).SendMessage( "AudioPlay", "0" );
+			lobby |= PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible;
+			SelectModeDlg mode = UIFormManager.Instance.FindUIForm<SelectModeDlg>( "SelectMode_New" );
+			if ( mode == null || !mode.gameObject.activeInHierarchy )
+				user.Tap();
+			Thread.Sleep( TimeSpan.FromSeconds( EngineLoop.FixedStep ) );
+		}
+		Assert.True( lobby );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	/// <summary>
 	/// The first scene's keep-alive watch: three unanswered requests would cut the link at the
 	/// timeout check; the game server's answer (GS_KEEP_ALIVE_ACK) clears them and the watch runs on.
 	/// </summary>
