@@ -365,9 +365,15 @@ public class AttackJobTests : IDisposable
 	public void AQuestBattleFromTheQuestMapIsWonByTappedDropsAndCompletesItsQuest()
 	{
 		StartTheFirstQuestsBattle("gm");
-		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
-		SystemMessageDlg message = UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3");
-		Assert.NotEqual("MAP hash value is different!", message == null ? null : message.GetControl<UILabel>("Label_SystemMessage1").text);
+		System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
+		Run(() =>
+		{
+			SystemMessageDlg message = UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3");
+			shown.Add(message == null ? null : message.GetControl<UILabel>("Label_SystemMessage1").text);
+			return false;
+		}, 600);
+		Assert.True(SimBattleStage.simulator.is1stSyncPassed);
+		Assert.DoesNotContain("MAP hash value is different!", shown);
 		WinWithThreeSwordmen(Simulator.SimBattleRoom.eType.SIEGE_QUEST);
 		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
 	}
