@@ -68,11 +68,20 @@ public class PvpBattleJobTests : IDisposable
 		AttackJobTests.Tap( go.transform.position + go.GetComponent<BoxCollider>().center );
 	}
 
-	/// <summary> The player's palace tapped, and the battle dialog's general button pressed, until the general is made. </summary>
+	/// <summary>
+	/// The player's palace tapped; its swordsman button held shows the swordsman's title and
+	/// explanation with its make time (PvP 832) before it is let go; the battle dialog's
+	/// general button pressed, until the general is made.
+	/// </summary>
 	static void MakeAGeneral( AttackMainPvPDlg dlg, Simulator.BattlePlayer me )
 	{
 		TapBuilding( me.playerPalace );
 		Assert.Equal( me.playerPalace.ID, NrTSingleton<TSelectBuildingManager>.Instance.SelectObj.ID );
+		GameObject swordman = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit01" ).gameObject;
+		swordman.SendMessage( "OnPress", true );
+		Assert.True( PvpJobTests.Run( () => dlg._bottomLeftCtrl.Label_SelectedInfo.text == "A swordsman with sword and shield who fights up close. Made in 10 seconds.", 120 ) );
+		Assert.Equal( "Swordsman", dlg._bottomLeftCtrl.Label_SelectedInfoTitle.text );
+		swordman.SendMessage( "OnPress", false );
 		GameObject general = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.BUILDING].transform.Find( "MakeUnit03" ).gameObject;
 		general.SendMessage( "OnPress", true );
 		general.SendMessage( "OnPress", false );
