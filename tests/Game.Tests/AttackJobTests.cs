@@ -274,6 +274,7 @@ public class AttackJobTests : IDisposable
 		NkUtil.GetChild(UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").UIObject.transform, "Button_Attack").gameObject.SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
+		Assert.Equal("The first battle", room.DefNickName);
 		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "TutoUnitGrid");
 		NkUtil.GetChild(bar, "Unit01").gameObject.SendMessage("OnClick");
 		Tap(new Vector3(8.5f, 0f, 8.5f));
