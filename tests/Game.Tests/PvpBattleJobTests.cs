@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Teldetec.Framework.Stage;
 using UnityEngine;
@@ -46,18 +47,24 @@ public class PvpBattleJobTests : IDisposable
 
 	/// <summary>
 	/// The room's start sends GS_PVP_CPUBATTLE_REQ; the answer's player and CPU enter the battle
-	/// stage, each with its palace, and the CPU played by its AI (cpuai).
+	/// stage, each with its palace, and the CPU played by its AI (cpuai), each side's CPU control
+	/// row found (no "CPUCONTROL Error" logged).
 	/// </summary>
 	[Fact]
 	public void TheFreeRoomsStartWithACpuLoadsTheBattleStage()
 	{
 		PvpJobTests.EnterLobby();
+		List<string> missing = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => { if ( text.Contains( "CPUCONTROL Error" ) ) lock ( missing ) missing.Add( text ); } );
 		StartTheCpuBattle();
+		Application.RegisterLogCallback( null );
+		Assert.Empty( missing );
 		Assert.Equal( Scene.Type.SIMULATOR_BATTLE, Scene.CurScene );
 		Assert.Equal( "cpu_battle", GlobalFunc.battle_mode );
 		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
 		Assert.NotNull( battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
 		Assert.NotNull( battle.GetPlayer( -2 ).playerPalace );
+		Assert.Equal( "pvpcpu", battle.GetPlayer( -2 ).aiName );
 		Assert.NotNull( battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ).playerPalace );
 	}
 
