@@ -13,11 +13,12 @@ using Xunit;
 [Collection( "Stages" )]
 public class PvpJobTests : IDisposable
 {
-	/// <summary> The player's PvP state (action flags, beginner tasks, room) goes with the login. </summary>
+	/// <summary> The player's PvP state (action flags, running lobby tutorial, beginner tasks, room) goes with the login. </summary>
 	public void Dispose()
 	{
 		new LoginJobTests().Dispose();
 		NrTSingleton<CUser>.Instance.SetActionFlag( new bool[72] );
+		NrTSingleton<PVP_UITutorial_Manager>.Instance.ClearTutorial();
 		NrTSingleton<CPvPAchievementBasic>.Instance.Clear();
 		NrTSingleton<CPvproom>.Instance.Initialize();
 		GlobalFunc.init_rid = 0;

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Teldetec.Framework.Stage;
 using UnityEngine;
 using Xunit;
@@ -84,14 +85,24 @@ public class PvpMenuJobTests : IDisposable
 
 	/// <summary>
 	/// Two CPU battles of a player (not the tester), each ended by its finish button: each is the
-	/// player's, and each is listed in the battle record under its own room id, newest first.
+	/// player's, and each is listed in the battle record under its own room id, newest first. The
+	/// lobby the first returns to (action flag 41 set) finds its free battle tutorial's opening
+	/// quest (contents_constant 10008, no "NrContentsConstant is null" logged) and, its entry
+	/// done, points at the free battle (tutorial 2), completed by the second's free battle press.
 	/// </summary>
 	[Fact]
 	public void TwoCpuBattlesAreRecordedEachUnderItsOwnRoomId()
 	{
 		PvpJobTests.EnterLobby( "guest", "guest" );
+		List<string> missing = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => { if ( text.Contains( "NrContentsConstant is null" ) ) lock ( missing ) missing.Add( text ); } );
 		int first = PlayACpuBattle();
+		PVP_UITutorial_Manager tutorial = NrTSingleton<PVP_UITutorial_Manager>.Instance;
+		Assert.True( PvpJobTests.Run( () => tutorial.Get_Tutorial_Type() == 2, 300 ) );
 		int second = PlayACpuBattle();
+		Application.RegisterLogCallback( null );
+		Assert.Empty( missing );
+		Assert.True( tutorial.Get_IsComplete( 2 ) );
 		Assert.NotEqual( first, second );
 
 		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_BattleRecord" );
