@@ -2529,7 +2529,7 @@ public class TUnitObj : TBaseObj
 					string path = "Prefabs/Effects/eff_hit_red";
 					InstantObjectManager.Make(path, this.CenterPos, 2.0f);
 				}
-				else if( NrTSingleton<TableUnitInfo>.Instance.is_smallsize_unit(this.kind))
+				else if( NrTSingleton<TableUnitInfo>.Instance.is_smallsize_unit(this.kind, type))
 				{
 					string path = "Prefabs/Effects/eff_hit_red";
 					InstantObjectManager.Make(path, this.CenterPos, 2.0f);

@@ -111,10 +111,12 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Territory.SetRice( rice );
 	}
 
-	/// <summary> The lumber depot's upgrade: its level 2's cost, the answer's work on the depot, not the warehouse, its finish for cash, and its info at level 2. </summary>
+	/// <summary> The lumber depot's upgrade: its level 2's cost, the answer's work on the depot, not the warehouse, its finish for cash, and its info at level 2, its row read in the territory's table (buildinginfo.txt), not the PvP one the building objects look up. </summary>
 	[Fact]
 	public void TheUpgradeButtonStartsTheBuildingsExtensionAndTakesItsCost()
 	{
+		System.Collections.Generic.List<string> missing = new System.Collections.Generic.List<string>();
+		Application.RegisterLogCallback( ( line, stack, type ) => { if ( line.StartsWith( "해당 건물의 정보가 존재하지 않습니다" ) ) missing.Add( line ); } );
 		// A worker freed first: the farm under construction finished now for cash (the three are
 		// the palace's extension, the farm and the upgrade another test starts).
 		PressInMenu( 5L, "Btn_UseCash" );
@@ -135,6 +137,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		PressInMenu( 3L, "Btn_Info" );
 		BuildingInfoDlg info = UIFormManager.Instance.FindUIForm<BuildingInfoDlg>( "BuildingInfo3_New" );
 		Assert.Equal( new[] { "Lv.2", "Stores the lumber of the territory." }, new[] { info.GetControl<UILabel>( "Label_level" ).text, info.GetControl<UILabel>( "Label_info" ).text } );
+		Assert.Empty( missing );
 	}
 
 	/// <summary> The shop's treasure tab (pressed again, it stays open) and its 10% rice bought for jade. </summary>

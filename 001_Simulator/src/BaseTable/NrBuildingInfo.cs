@@ -373,19 +373,20 @@ namespace BaseTable
 		}
 
 		/// <summary>
-		/// The row of the kind at the level in the current mode's table (the territory's calls).
+		/// The row of the kind at the level in the territory's (siege) table: the territory's calls,
+		/// whichever table a battle or the PvP lobby looked up last.
 		/// </summary>
 		public NrBuildingInfo Get( int kind, int level )
 		{
-			return Get( kind, level, useInfoType );
+			return Get( kind, level, NrBuildingInfoType.SIEGE );
 		}
 
 		/// <summary>
-		/// The level 1 row of the kind in the current mode's table.
+		/// The level 1 row of the kind in the territory's (siege) table.
 		/// </summary>
 		public NrBuildingInfo Get( int kind )
 		{
-			return Get( kind, 1, useInfoType );
+			return Get( kind, 1, NrBuildingInfoType.SIEGE );
 		}
 
         public int FindBuildingKIndByCode(string code, NrBuildingInfoType type)

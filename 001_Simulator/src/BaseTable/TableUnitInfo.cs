@@ -114,11 +114,12 @@ namespace BaseTable
 		}
 
 		/// <summary>
-		/// The level 1 row of the kind in the current mode's table.
+		/// The level 1 row of the kind in the territory's (siege) table: the territory's calls, whichever
+		/// table a battle loaded or left set last.
 		/// </summary>
 		public NrUnitInfo Get(int kind)
 		{
-			return Get(kind, 1, useInfoType);
+			return Get(kind, 1, NrUnitInfoType.SIEGE);
 		}
 
 		public NrUnitInfo Get(int kind, Simulator.SimBattleRoom.eType type)
@@ -127,11 +128,11 @@ namespace BaseTable
 		}
 
 		/// <summary>
-		/// The row of the kind at the level in the current mode's table.
+		/// The row of the kind at the level in the territory's (siege) table.
 		/// </summary>
 		public NrUnitInfo Get(int kind, int level)
 		{
-			return Get(kind, level, useInfoType);
+			return Get(kind, level, NrUnitInfoType.SIEGE);
 		}
 
 		/// <summary>
@@ -161,7 +162,7 @@ namespace BaseTable
 
 		public bool IsGeneral(int kind)
 		{
-			return IsGeneral(kind, useInfoType);
+			return IsGeneral(kind, NrUnitInfoType.SIEGE);
 		}
 
 		/// <summary>
@@ -201,7 +202,7 @@ namespace BaseTable
 
 		public List<int> GeneralKindList()
 		{
-			return GeneralKindList(useInfoType);
+			return GeneralKindList(NrUnitInfoType.SIEGE);
 		}
 
 		public List<int> KindList(NrUnitInfoType type)
@@ -211,7 +212,7 @@ namespace BaseTable
 
 		public List<int> KindList()
 		{
-			return KindList(useInfoType);
+			return KindList(NrUnitInfoType.SIEGE);
 		}
 
 		/// <summary>
@@ -257,11 +258,11 @@ namespace BaseTable
 		}
 
 		/// <summary>
-		/// A unit of one cell (Size 1 or less) in the current mode's table.
+		/// A unit of one cell (Size 1 or less) in the table of the type (the territory's unless named).
 		/// </summary>
-		public bool is_smallsize_unit(int kind)
+		public bool is_smallsize_unit(int kind, NrUnitInfoType type = NrUnitInfoType.SIEGE)
 		{
-			NrUnitInfo info = Get(kind);
+			NrUnitInfo info = Get(kind, type);
 			return info != null && info.Size <= 1;
 		}
 
