@@ -218,6 +218,15 @@ public class AttackJobTests : IDisposable
 	public void AGameMastersPlunderShowsNoMapWarning()
 	{
 		OpenTheAttackChoice("gm").GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		NoMapWarningIn600Frames();
+	}
+
+	/// <summary>
+	/// The system message read every frame of the battle's first 600: the first sync passes and no
+	/// map warning shows (it shows a moment after the sync and clears after about 3 s).
+	/// </summary>
+	static void NoMapWarningIn600Frames()
+	{
 		System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
 		Run(() =>
 		{
@@ -366,15 +375,7 @@ public class AttackJobTests : IDisposable
 	public void AQuestBattleFromTheQuestMapIsWonByTappedDropsAndCompletesItsQuest()
 	{
 		StartTheFirstQuestsBattle("gm");
-		System.Collections.Generic.List<string> shown = new System.Collections.Generic.List<string>();
-		Run(() =>
-		{
-			SystemMessageDlg message = UIFormManager.Instance.FindUIForm<SystemMessageDlg>("SystemMessage_New3");
-			shown.Add(message == null ? null : message.GetControl<UILabel>("Label_SystemMessage1").text);
-			return false;
-		}, 600);
-		Assert.True(SimBattleStage.simulator.is1stSyncPassed);
-		Assert.DoesNotContain("MAP hash value is different!", shown);
+		NoMapWarningIn600Frames();
 		WinWithThreeSwordmen(Simulator.SimBattleRoom.eType.SIEGE_QUEST);
 		Assert.True(Run(() => NrTSingleton<QuestManager>.Instance.IsComplete(1, 1, 1) && UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 600));
 	}
