@@ -10,7 +10,8 @@
 // completion (GS_WORK_COMPLETE_NFY) (a reduced one when the rest its reduction answers runs out). A build or
 // extend costs the rice and wood and takes the time of its kind's level in buildinginfo.txt (a
 // removal its destroy time), kept as the moment its work completes, which a mail's time
-// reduction brings forward; a barracks' training queue costs its units' rice
+// reduction brings forward; a work's cancel (GS_COMMAND_CANCEL_REQ) drops it (a build's building
+// with it) and gives back the rice and wood it took; a barracks' training queue costs its units' rice
 // (unitinfo.txt's MakeCostRice), taken for what the new queue adds and given back for what it
 // drops, and takes their MakeTime, to a moment a mail's time reduction brings forward; its units
 // come (GS_UNIT_TRAINING_COMPLETED_NFY, with the queue left and the counts of the kinds done, from
@@ -33,6 +34,9 @@ static partial class Program
 		public int SubKind;
 		public long Work;
 		public eCOMMAND_TYPE WorkType;
+		// The rice and wood its work took (which the work's cancel gives back).
+		public long Rice;
+		public long Tree;
 		// The moment its work completes.
 		public System.DateTime End;
 	}
@@ -104,6 +108,11 @@ static partial class Program
 				string left = Row(section, "i64CompleteTime");
 				building.End = System.DateTime.Now.AddSeconds(held.ContainsKey(left) ? held[left] : long.Parse(left));
 				land.LastWork = System.Math.Max(land.LastWork, work);
+				// A build took its level's cost, an extend the next level's.
+				int level = int.Parse(Row(answer.Find(built => built.Name == "BUILD_INFO" && Row(built, "i64IDX") == Row(section, "i64Target_IDX")), "i32Level"));
+				BaseTable.NrBuildingInfo cost = (building.WorkType == eCOMMAND_TYPE.REMOVE) ? null : Tables().buildings.Find(row => row.Kind == building.Kind && row.Level == level + ((building.WorkType == eCOMMAND_TYPE.EXTEND) ? 1 : 0));
+				building.Rice = (cost == null) ? 0 : cost.CostRice;
+				building.Tree = (cost == null) ? 0 : cost.CostTree;
 			}
 			else if (section.Name == "UNIT_INFO")
 			{
@@ -153,6 +162,28 @@ static partial class Program
 			{
 				Give(given, "GS_COMMAND_ACK", "-Rice", level.CostRice.ToString(), "-Tree", level.CostTree.ToString());
 				Due(land, given, target, land.LastWork, level.BuildTime);
+			}
+		}
+		// What a work took: its answer's rice and wood.
+		Section took = (command != null) ? given.Find(section => section.Name == "GS_COMMAND_ACK") : null;
+		Building working;
+		if (took != null && land.Buildings.TryGetValue(long.Parse(Row(took, "TARGETIDX")), out working))
+		{
+			working.Rice = long.Parse(Row(took, "-Rice"));
+			working.Tree = long.Parse(Row(took, "-Tree"));
+		}
+		// A work's cancel: the work dropped (a build's building with it) and what it took given back,
+		// under the cancel of the work's type.
+		GS_COMMAND_CANCEL_REQ cancel = request as GS_COMMAND_CANCEL_REQ;
+		Building undone;
+		if (cancel != null && land.Buildings.TryGetValue(cancel.BIDX, out undone) && undone.Work != 0)
+		{
+			eCOMMAND_TYPE type = (undone.WorkType == eCOMMAND_TYPE.REMOVE) ? eCOMMAND_TYPE.REMOVE_CANCEL : undone.WorkType + (byte)eCOMMAND_TYPE.CANCEL_TYPE_MIN;
+			Give(given, "GS_COMMAND_CANCEL_ACK", "CommandType", ((int)type).ToString(), "+Rice", undone.Rice.ToString(), "+Tree", undone.Tree.ToString());
+			undone.Work = 0;
+			if (undone.WorkType == eCOMMAND_TYPE.BUILD)
+			{
+				land.Buildings.Remove(cancel.BIDX);
 			}
 		}
 		GS_BUILD_MOVE_REQ move = request as GS_BUILD_MOVE_REQ;

@@ -140,6 +140,33 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.Empty( missing );
 	}
 
+	/// <summary>
+	/// Upgrade pressed again on a building in its work asks to cancel it, and its Yes takes the work back
+	/// with its worker, rice and wood: the warehouse's upgrade leaves it built at level 1, a barracks' build leaves no barracks.
+	/// </summary>
+	[Fact]
+	public void UpgradePressedOnAWorkCancelsItAndGivesItsCostBack()
+	{
+		System.Func<object[]> state = () => new object[] { Territory.GetRice(), Territory.GetTree(), Territory.GetUsageWorkerNum() };
+		object[] before = state();
+		PressInMenu( 2L, "Btn_Extend" );
+		TerritoryMenuJobTests.Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
+		Assert.Equal( CTerritoryBuilding.Status.EXTENDING, Territory.GetBuilding( 2L ).status );
+		PressInMenu( 2L, "Btn_Extend" );
+		Assert.Equal( new[] { "Cancel Upgrade", "Upgrade is in progress." }, new[] { TerritoryMenuJobTests.Box.GetControl<UILabel>( "Label_Title" ).text, TerritoryMenuJobTests.Box.GetControl<UILabel>( "Label_Contents" ).text } );
+		TerritoryMenuJobTests.Yes();
+		Assert.Equal( new object[] { 1, CTerritoryBuilding.Status.BUILDED }, new object[] { Territory.GetBuilding( 2L ).level, Territory.GetBuilding( 2L ).status } );
+		Assert.Equal( before, state() );
+
+		CTerritoryBuilding barracks = Place( "Barrack01", 24f, 14f );
+		Assert.True( barracks.IsBuilding() );
+		PressInMenu( barracks.IDX, "Btn_Extend" );
+		Assert.Equal( "Cancel Building", TerritoryMenuJobTests.Box.GetControl<UILabel>( "Label_Title" ).text );
+		TerritoryMenuJobTests.Yes();
+		Assert.Null( Territory.GetBuilding( barracks.IDX ) );
+		Assert.Equal( before, state() );
+	}
+
 	/// <summary> The shop's treasure tab (pressed again, it stays open) and its 10% rice bought for jade. </summary>
 	[Fact]
 	public void ATreasureItemOfTheShopBuysItsRiceForJade()
