@@ -97,6 +97,7 @@ public class PvpBattleJobTests : IDisposable
 
 	/// <summary>
 	/// Entered from the mode choice's PvP side (no territory before it), the build menu's tower
+	/// button held shows its title and explanation with its build time (PvP 835); the tower
 	/// dragged onto the map stands where the finger lifts, under
 	/// construction (GS_PVP_BUILD_REQ, the solo battle's own command); a second one dropped there is refused. A tap on the player's palace
 	/// selects it and the battle dialog lists what it makes; its general button makes a general
@@ -115,6 +116,10 @@ public class PvpBattleJobTests : IDisposable
 		Vector3 spot = me.playerPalace.CenterPos + new Vector3( 0.5f, 0f, 10.5f );
 		Transform menu = dlg._bottomLeftCtrl.GirdList[AttackMainPvPDlg.eGridType.DEFAULT].transform;
 		Assert.True( PvpJobTests.Run( () => menu.GetChild( 0 ).name == "BuildingPanel_tower", 300 ) );
+		menu.GetChild( 0 ).gameObject.SendMessage( "OnPress", true );
+		Assert.True( PvpJobTests.Run( () => dlg._bottomLeftCtrl.Label_SelectedInfo.text == "Archers on the tower shoot at the enemies that come near. Built in 20 seconds.", 120 ) );
+		Assert.Equal( "Tower", dlg._bottomLeftCtrl.Label_SelectedInfoTitle.text );
+		menu.GetChild( 0 ).gameObject.SendMessage( "OnPress", false );
 		Drag( menu.GetChild( 0 ).gameObject, spot + new Vector3( 0f, 0f, 2f ), spot );
 		Simulator.BattleUnit tower = null;
 		Assert.True( PvpJobTests.Run( () => ( tower = me.GetBuildingList().Find( b => b.Kind == 998 ) ) != null, 300 ) );
