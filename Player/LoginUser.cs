@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Teldetec.Framework.Stage;
 using UnityEngine;
 
 /// <summary>
@@ -6,8 +7,9 @@ using UnityEngine;
 /// ticks the login panel's three terms boxes and agrees, answers yes to each message box shown
 /// (the services terms, the download without Wi-Fi), types the id and password into the login
 /// panel and presses its login button, once, and chooses the territory (or, with Pvp, the PvP side) on the mode choice
-/// once it stands, the player's territory and quests taken in; where the choice has gone unchosen, into the PvP
-/// lobby, it takes the territory by the lobby's territory button (not with Pvp). Taps go in as UICamera sends them ("OnClick").
+/// once it stands, the player's territory and quests taken in; where the preload's end put the PvP lobby in the
+/// choice's place (the choice unchosen, or pressed too late to act), it presses the lobby's territory button while
+/// the lobby stands, until the territory is entered (not with Pvp). Taps go in as UICamera sends them ("OnClick").
 /// </summary>
 public class LoginUser
 {
@@ -16,7 +18,7 @@ public class LoginUser
 	public bool Pvp;
 
 	private bool loginPressed;
-	private bool modeChosen;
+	private bool territoryEntered;
 
 	public void Tap()
 	{
@@ -25,15 +27,15 @@ public class LoginUser
 		if ( mode != null && mode.gameObject.activeInHierarchy && NrTSingleton<CTerritory>.Instance.AllDataReceived )
 		{
 			mode.GetControl<UIButton>( Pvp ? "Sprite_R" : "Sprite_L" ).SendMessage( "OnClick" );
-			modeChosen = true;
 		}
-		// The choice goes at the preload's end, which enters the PvP lobby: where it went unchosen, the lobby's
-		// territory button takes the territory.
-		PVP_MainUIDlg lobby = ( Id == null || Pvp || modeChosen ) ? null : UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>( "PVP_MainUI6" );
+		// The choice goes at the preload's end, which enters the PvP lobby, with a press made too late (the choice acts
+		// 0.3 s after it): the lobby's territory button takes the territory, pressed again where the lobby drops it
+		// (its unlock effect running).
+		territoryEntered |= Scene.CurScene == Scene.Type.TERRITORY;
+		PVP_MainUIDlg lobby = ( Id == null || Pvp || territoryEntered ) ? null : UIFormManager.Instance.FindUIForm<PVP_MainUIDlg>( "PVP_MainUI6" );
 		if ( lobby != null && lobby.Visible && NrTSingleton<CTerritory>.Instance.AllDataReceived )
 		{
 			lobby.GetControl<UIButtonEx>( "Button_Territory" ).SendMessage( "OnClick" );
-			modeChosen = true;
 		}
 		// A box may stand after the login panel has closed (the download without Wi-Fi).
 		foreach ( UIForm box in ( ( Id == null ) ? null : UIFormManager.Instance.FindUIFormList<MessageBoxDlg>() ) ?? new List<UIForm>() )

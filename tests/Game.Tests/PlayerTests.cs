@@ -64,16 +64,20 @@ public class PlayerTests
 	}
 
 	/// <summary>
-	/// A start where the player at the device waits while the mode choice stands: the preload's end puts the PvP
-	/// lobby in its place, and the player takes the lobby's territory button.
+	/// A start where the player at the device waits while the mode choice stands, or presses it 13 frames after it
+	/// stands (10 before the preload's end, too late for the choice to act): the preload's end puts the PvP lobby in
+	/// its place, and the player takes the lobby's territory button.
 	/// </summary>
-	[Fact]
-	public void AStartWhoseChoiceWentUnchosenReachesTheTerritoryByTheLobbysButton()
+	[Theory]
+	[InlineData( 900 )]
+	[InlineData( 13 )]
+	public void AStartWhoseChoiceWentUnchosenOrLateReachesTheTerritoryByTheLobbysButton( int pressAfter )
 	{
 		new PvpJobTests().Dispose();
 		LoginJobTests.FirstStart( "tester", "1111", "territory", 1 );
 		LoginUser user = new LoginUser { Id = "tester", Password = "1111" };
 		bool lobby = false;
+		int stood = -1;
 		for ( int frame = 0; frame < 900 && !( lobby && Scene.CurScene == Scene.Type.TERRITORY ); frame++ )
 		{
 			EngineLoop.Step();
@@ -81,7 +85,8 @@ public class PlayerTests
 				GameObject.Find( "@MainFrameWork" ).SendMessage( "AudioPlay", "0" );
 			lobby |= PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible;
 			SelectModeDlg mode = UIFormManager.Instance.FindUIForm<SelectModeDlg>( "SelectMode_New" );
-			if ( mode == null || !mode.gameObject.activeInHierarchy )
+			stood = ( stood < 0 && mode != null && mode.gameObject.activeInHierarchy ) ? frame : stood;
+			if ( mode == null || !mode.gameObject.activeInHierarchy || frame >= stood + pressAfter )
 				user.Tap();
 			Thread.Sleep( TimeSpan.FromSeconds( EngineLoop.FixedStep ) );
 		}
