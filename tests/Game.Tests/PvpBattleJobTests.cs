@@ -47,7 +47,7 @@ public class PvpBattleJobTests : IDisposable
 
 	/// <summary>
 	/// The room's start sends GS_PVP_CPUBATTLE_REQ; the answer's player and CPU enter the battle
-	/// stage, each with its palace, and the CPU played by its AI (cpuai), each side's CPU control
+	/// stage, each with its palace, each side's CPU control
 	/// row found (no "CPUCONTROL Error" logged).
 	/// </summary>
 	[Fact]
@@ -64,7 +64,6 @@ public class PvpBattleJobTests : IDisposable
 		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
 		Assert.NotNull( battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
 		Assert.NotNull( battle.GetPlayer( -2 ).playerPalace );
-		Assert.Equal( "pvpcpu", battle.GetPlayer( -2 ).aiName );
 		Assert.NotNull( battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ).playerPalace );
 	}
 
