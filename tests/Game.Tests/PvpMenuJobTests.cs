@@ -233,7 +233,7 @@ public class PvpMenuJobTests : IDisposable
 	/// <summary>
 	/// A member of a signed-up guild (the guild list's third, joined from its details) in the league's call to arms (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ
 	/// after the guild's GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: joined) picks a general in the general
-	/// choice the guild war's general opens (each general, pressed, showing its own texts), whose start joins with it
+	/// choice the guild war's general opens, whose start joins with it
 	/// (GS_PVP_GUILDBATTLE_USERJOIN_REQ): the guild war shows the general and its enter turns to its
 	/// cancel; the list button shows the joined members (GS_PVP_GUILDBATTLE_JOINUSER_LIST_GET_REQ).
 	/// </summary>
@@ -245,7 +245,6 @@ public class PvpMenuJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => join.gameObject.activeSelf && join.Find( "Button_Enter" ).gameObject.activeSelf, 300 ) );
 		join.Find( "GeneralSelected" ).SendMessage( "OnClick" );
 		PVP_RankingStartDlg choice = UIFormManager.Instance.FindUIForm<PVP_RankingStartDlg>( "pvp_rankingstart" );
-		PvpRankingJobTests.PressEachGeneral( choice );
 		PvpJobTests.Press( choice, "General02" );
 		PvpJobTests.Press( choice, "Btn_Start" );
 		Assert.True( PvpJobTests.Run( () => join.Find( "Button_Join" ).gameObject.activeSelf, 300 ) );

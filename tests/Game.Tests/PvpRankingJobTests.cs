@@ -35,7 +35,7 @@ public class PvpRankingJobTests : IDisposable
 	/// Each of the stand-in's six generals pressed in a general select shows its own name, skill,
 	/// nation and explanation (its make-unit row, pvpunit.txt, and its texts).
 	/// </summary>
-	internal static void PressEachGeneral( PVP_RankingStartDlg choice )
+	static void PressEachGeneral( PVP_RankingStartDlg choice )
 	{
 		string[] names = { "Ondal", "Yuri", "Yeolgi", "Eulji Mundeok", "Muhyul", "Gwanggaeto" };
 		string[] explains = { "A general of humble birth who rides out against the raiders of the north.", "A king who moved his capital and leads his own guard.", "A young officer who carries word through the enemy lines.", "A general who draws the invaders deep and breaks them at the river.", "A king who leads his army to take the neighbouring lands.", "A great king who widens the kingdom's borders." };
