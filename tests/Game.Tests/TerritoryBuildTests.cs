@@ -137,6 +137,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		PressInMenu( 3L, "Btn_Info" );
 		BuildingInfoDlg info = UIFormManager.Instance.FindUIForm<BuildingInfoDlg>( "BuildingInfo3_New" );
 		Assert.Equal( new[] { "Lv.2", "Stores the lumber of the territory." }, new[] { info.GetControl<UILabel>( "Label_level" ).text, info.GetControl<UILabel>( "Label_info" ).text } );
+		Application.RegisterLogCallback( null );
 		Assert.Empty( missing );
 	}
 
