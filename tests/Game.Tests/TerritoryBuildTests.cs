@@ -104,7 +104,7 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		item = "Camp01";
 		pickAndConfirm();
 		CashNoticeDlg offer = UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" );
-		Assert.Equal( "Not enough rice", offer.GetControl<UILabel>( "Label_Title" ).text );
+		Assert.Equal( "Not enough rice or wood", offer.GetControl<UILabel>( "Label_Title" ).text );
 		Assert.Equal( "100 more rice is needed. Use jade for it?", offer.GetControl<UILabel>( "Label_Contents" ).text );
 		TerritoryMenuJobTests.Press( offer, "CloseButton" );
 		Assert.Null( Territory.GetTempBuildling() );
