@@ -534,7 +534,7 @@ static partial class Program
 					land = (request is PROTOCOL.GAME.GS_PATCH_END_REQ) ? StartTerritory(answer, held) : land;
 					land.Send = send;
 					answer = History(request, Taken(request, Posted(request, Searched(request, Played(request, answer, played)), posts), taken), taken, held);
-					answer = Territorial(request, answer, land);
+					answer = Territorial(request, answer, land, held);
 					counted = Protect(request, held, counted);
 					answer = Refused(request, answer, done, held, stream, seen);
 					int at = (answer == null) ? -1 : answer.FindIndex(section => section.Name.StartsWith("LATER "));

@@ -8,7 +8,8 @@
 // turn and the map, which the edit mode's and the extension's exit answer (as last saved); a
 // building finished for cash, or a build or extend whose time runs out, sends its work's
 // completion (GS_WORK_COMPLETE_NFY) (a reduced one when the rest its reduction answers runs out). A build or
-// extend costs the rice and wood and takes the time of its kind's level in buildinginfo.txt (a
+// extend costs the rice and wood (one whose shortfall is paid with jade, IsLackResource: the jade it
+// names and the rice and wood held, down to 0) and takes the time of its kind's level in buildinginfo.txt (a
 // removal its destroy time), kept as the moment its work completes, which a mail's time
 // reduction brings forward; a barracks' training queue costs its units' rice
 // (unitinfo.txt's MakeCostRice), taken for what the new queue adds and given back for what it
@@ -114,7 +115,7 @@ static partial class Program
 	}
 
 	/// <summary> The answer with the rows that the session's territory gives it, the territory changed by the request. </summary>
-	private static List<Section> Territorial(object request, List<Section> answer, Territory land)
+	private static List<Section> Territorial(object request, List<Section> answer, Territory land, Dictionary<string, long> held)
 	{
 		if (answer == null)
 		{
@@ -151,7 +152,10 @@ static partial class Program
 			}
 			if (command.CommandType != eCOMMAND_TYPE.REMOVE && level != null)
 			{
-				Give(given, "GS_COMMAND_ACK", "-Rice", level.CostRice.ToString(), "-Tree", level.CostTree.ToString());
+				// A shortfall paid with jade (IsLackResource): the jade it names, and the rice and wood held down to 0.
+				bool lack = command.IsLackResource != 0;
+				long rice = lack ? System.Math.Min(level.CostRice, held["Rice"]) : level.CostRice, tree = lack ? System.Math.Min(level.CostTree, held["Tree"]) : level.CostTree;
+				Give(given, "GS_COMMAND_ACK", "-Rice", rice.ToString(), "-Tree", tree.ToString(), "-Cash", lack ? command.CostCash.ToString() : "0");
 				Due(land, given, target, land.LastWork, level.BuildTime);
 			}
 		}

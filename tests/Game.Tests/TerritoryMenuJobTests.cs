@@ -292,6 +292,30 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 		Assert.Equal( cash - 1, NrTSingleton<CUser>.Instance.Cash );
 	}
 
+	/// <summary>
+	/// The camp's upgrade, whose 1100 wood the player's 1000 (no job of these tests spends wood) do
+	/// not cover: the offer of jade for the 100 short accepted, the jade, the rice and all the wood
+	/// taken and the upgrade running; finished now with jade, the camp stands at level 2.
+	/// </summary>
+	[Fact]
+	public void AnUpgradeShortOfWoodIsPaidWithJadeForTheRestAndFinishedWithJade()
+	{
+		CTerritory territory = NrTSingleton<CTerritory>.Instance;
+		int rice = territory.GetRice();
+		int cash = NrTSingleton<CUser>.Instance.Cash;
+		Assert.Equal( 1000, territory.GetTree() );
+		TerritoryBuildTests.PressInMenu( 8L, "Btn_Extend" );
+		Press( UIFormManager.Instance.FindUIForm<BuildingUpgradeInfoDlg>( "BuildingUpgradeInfo3_New" ), "Button_Amount2" );
+		CashNoticeDlg offer = UIFormManager.Instance.FindUIForm<CashNoticeDlg>( "CashNotice_New" );
+		Assert.Equal( new[] { "Not enough rice or wood", "100 more wood is needed. Use jade for it?" }, new[] { offer.GetControl<UILabel>( "Label_Title" ).text, offer.GetControl<UILabel>( "Label_Contents" ).text } );
+		Press( offer, "Button_Yes" );
+
+		Assert.Equal( CTerritoryBuilding.Status.EXTENDING, territory.GetBuilding( 8L ).status );
+		Assert.Equal( new[] { rice - 600, 0, cash - 1 }, new[] { territory.GetRice(), territory.GetTree(), NrTSingleton<CUser>.Instance.Cash } );
+		TerritoryBuildTests.PressInMenu( 8L, "Btn_UseCash" );
+		Assert.Equal( new object[] { 2, CTerritoryBuilding.Status.BUILDED }, new object[] { territory.GetBuilding( 8L ).level, territory.GetBuilding( 8L ).status } );
+	}
+
 	[Fact]
 	public void ATowerTurnsWhileItsRotateButtonIsHeldAndTheTurnIsSentOnRelease()
 	{
