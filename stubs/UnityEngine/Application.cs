@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's UnityEngine.Application: paths and platform come from the
-// settings in EngineLoop (which the Player sets); loading a level records its name, nothing is drawn.
+// settings in EngineLoop (which the Player sets); loading a level records its name and puts its view
+// file's objects in the scene; nothing is drawn.
 namespace UnityEngine
 {
 	public sealed class Application
@@ -8,6 +9,7 @@ namespace UnityEngine
 
 		private static LogCallback s_LogCallback;
 		private static string s_LoadedLevelName = string.Empty;
+		private static GameObject s_Level;
 
 		public static string dataPath
 		{
@@ -54,9 +56,17 @@ namespace UnityEngine
 			get { return s_LoadedLevelName; }
 		}
 
+		/// <summary>
+		/// The level's objects replace the last level's: a copy of its view file (scene/NAME.prefab
+		/// under Resources), the objects its art carries that the code looks for; none where it has
+		/// no view file (blank art).
+		/// </summary>
 		public static void LoadLevel(string name)
 		{
 			s_LoadedLevelName = name;
+			Object.Destroy(s_Level);
+			GameObject view = (GameObject)Resources.Load("scene/" + name, typeof(GameObject));
+			s_Level = view.IsView ? (GameObject)Object.Instantiate(view) : null;
 		}
 
 		public static AsyncOperation LoadLevelAsync(string levelName)

@@ -5,8 +5,9 @@
 // line, indented by tabs under its parent, followed (tab-separated) by the components it carries,
 // each one its code asks for ("UIButtonMessage
 // functionName=OnClickBuild target=UIEventBuildSelect": a field's value, an enum's by its name, a GameObject field's by
-// the prefab's or else the scene's object of that name, "." the prefab's root); a line "." is the prefab's own root. A path
-// matches its file in any case, as in Unity.
+// the prefab's or else the scene's object of that name, "." the prefab's root; a renderer's sharedMaterial by its
+// shader's name); a line "." is the prefab's own root. A path matches its file in any case, as in Unity. A level's
+// objects come from its view file scene/NAME.prefab (Application.LoadLevel).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -131,6 +132,12 @@ namespace UnityEngine
 			{
 				string[] setting = settings[i].Split('=');
 				FieldInfo field = component.GetType().GetField(setting[0]);
+				if (field == null)
+				{
+					// A renderer's material, by its shader's name.
+					component.GetType().GetProperty(setting[0]).SetValue(component, new Material(Shader.Find(setting[1])));
+					continue;
+				}
 				field.SetValue(component, field.FieldType == typeof(GameObject) ? (Find(root.transform, setting[1]) != null ? Find(root.transform, setting[1]).gameObject : GameObject.Find(setting[1])) : field.FieldType.IsEnum ? Enum.Parse(field.FieldType, setting[1]) : Convert.ChangeType(setting[1], field.FieldType));
 			}
 		}
