@@ -54,8 +54,9 @@ namespace Teldetec.Framework.Stage
 			ATTACK,
 			ATTACK_RANK,
 			REVENGE,
+			// The battle's scene (SimBattleStage's) under each of its names.
 			BATTLE,
-			SIMBATTLE,
+			SIMBATTLE = BATTLE,
 			BATTLE_RTS,
 			BATTLE_PVP,
 			BATTLE_ROOM,
