@@ -203,7 +203,14 @@ public class AttackJobTests : IDisposable
 		Assert.Equal("11", BarCount("Unit02"));
 		Assert.Equal(3, NrTSingleton<CTerritory>.Instance.GetUnitGroup(GameDef.KIND_SWORDMAN).Count);
 
-		Assert.True(Run(() => room.IsEndGame, 7000));
+		// The battle screen's countdown falls from 3:00 (started by the first drop) while the battle runs; its loot and achievement read numbers.
+		AttackMainDlg screen = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5");
+		UILabel label = screen.GetControl<UILabel>("Label_CountDown");
+		System.Collections.Generic.List<string> countDown = new System.Collections.Generic.List<string>();
+		Assert.True(Run(() => { if (!countDown.Contains(label.text)) countDown.Add(label.text); return room.IsEndGame; }, 7000));
+		Assert.Equal(new[] { "2분 59초", "2분 58초", "2분 57초" }, countDown.GetRange(0, 3));
+		Transform topLeft = NkUtil.GetChild(screen.UIObject.transform, "01.TopLeft");
+		Assert.Equal("0 10", NkUtil.GetChild(topLeft, "Label_Resource1Qty").GetComponent<UILabel>().text + " " + NkUtil.GetChild(topLeft, "Label_Achievement").GetComponent<UILabel>().text);
 		Assert.Equal(0, room.winTeam);
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
 		// The search cost 300 of the 1000; nothing of the target's (no storage) was looted.

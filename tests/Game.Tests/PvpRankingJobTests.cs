@@ -113,6 +113,11 @@ public class PvpRankingJobTests : IDisposable
 		Application.RegisterLogCallback( ( text, stack, type ) => { if ( text.StartsWith( "UnitInfo is null" ) ) lock ( missing ) missing.Add( text ); } );
 
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
+		// The top bar's countdown (from the play time, 16666분 40초) falls while the battle runs.
+		UILabel countDown = dlg.GetControl<UILabel>( "Label_CountDown" );
+		string start = countDown.text;
+		Assert.StartsWith( "16666분 ", start );
+		Assert.True( PvpJobTests.Run( () => string.CompareOrdinal( countDown.text, start ) < 0, 3000 ) );
 		DragATowerBesideThePalace( dlg, me );
 
 		PvpBattleJobTests.TapBuilding( me.playerPalace );
