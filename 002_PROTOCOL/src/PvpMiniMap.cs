@@ -49,7 +49,7 @@ public class PvpMiniMap : MonoBehaviour
 	{
 		// Outside a PvP battle this returns false and leaves uiMiniMap null, so each UiMiniMap
 		// read retries the lookup.
-		if (SimBattleStage.battleRoom == null || SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.RTS) { return false; }
+		if (SimBattleStage.battleRoom == null || (SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.RTS && SimBattleStage.battleRoom.BattleType != SimBattleRoom.eBattleType.USEMAP)) { return false; }
 
 		GameObject obj = GameObject.Find("Sprite_Minimap");
 		if(obj != null)

@@ -25,6 +25,8 @@ static partial class Program
 		// Each frame's hashes by member (HashOf), and the frames compared: found unequal, equal.
 		public Dictionary<int, Dictionary<Stream, long>> Hashes = new Dictionary<int, Dictionary<Stream, long>>();
 		public int[] Compared = new int[2];
+		// The use map's values that the battle keeps on the server, by user (server indexes 1-30).
+		public Dictionary<long, int[]> Values = new Dictionary<long, int[]>();
 	}
 
 	// The rooms by id, and each session's player (its login answer).
@@ -118,7 +120,11 @@ static partial class Program
 	/// </summary>
 	private static void ToRoom(List<Action> sends, Room room, ePACKET_ID id, object packet)
 	{
-		List<Stream> members = new List<Stream>(room.Members.Keys);
+		ToMembers(sends, new List<Stream>(room.Members.Keys), id, packet);
+	}
+
+	private static void ToMembers(List<Action> sends, List<Stream> members, ePACKET_ID id, object packet)
+	{
 		MemoryStream body = new MemoryStream();
 		Write(body, packet);
 		sends.Add(() =>
@@ -152,7 +158,7 @@ static partial class Program
 	{
 		if (id != ePACKET_ID.GS_PVP_ENTERROOM_REQ && id != ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ && id != ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ
 			&& id != ePACKET_ID.GS_PVP_BOSS_GAMESTART_REQ && id != ePACKET_ID.GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && id != ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY
-			&& id != ePACKET_ID.GS_PVP_LEAVEROOM_REQ)
+			&& id != ePACKET_ID.GS_PVP_LEAVEROOM_REQ && !id.ToString().StartsWith("GS_USEMAP_VALUE_"))
 		{
 			return false;
 		}
@@ -190,6 +196,10 @@ static partial class Program
 		{
 			room.Slots[change.bySlotPos].IsSlotInPlayer = false;
 		}
+		if (room != null && UsemapValue(stream, room, request, sends))
+		{
+			return true;
+		}
 		if (room == null || room.Members.Count < 2)
 		{
 			if (request is GS_PVP_LEAVEROOM_REQ)
@@ -226,6 +236,47 @@ static partial class Program
 			Leave(stream);
 		}
 		return change == null || change.i32RoomChangeType == 7;
+	}
+
+	/// <summary>
+	/// A use map's value request of the battle, answered to its session from the room's values of
+	/// the request's user (0 until kept): all kept (GS_USEMAP_VALUE_SET_REQ) or one at its index, all
+	/// read (the answer's ten) or one into the player's value index, at the request's frame.
+	/// </summary>
+	private static bool UsemapValue(Stream stream, Room room, object request, List<Action> sends)
+	{
+		dynamic asked = request;
+		if (!request.GetType().Name.StartsWith("GS_USEMAP_VALUE_"))
+		{
+			return false;
+		}
+		int[] values;
+		if (!room.Values.TryGetValue(asked.UserID, out values))
+		{
+			values = room.Values[asked.UserID] = new int[30];
+		}
+		List<Stream> asking = new List<Stream> { stream };
+		if (request is GS_USEMAP_VALUE_SET_REQ)
+		{
+			Array.Copy(asked.Param, values, values.Length);
+			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_SET_ACK, new GS_USEMAP_VALUE_SET_ACK { UserID = asked.UserID });
+		}
+		else if (request is GS_USEMAP_VALUE_PARAM_SET_REQ)
+		{
+			values[asked.ParamIndex - 1] = asked.Param;
+			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_PARAM_SET_ACK, new GS_USEMAP_VALUE_PARAM_SET_ACK { UserID = asked.UserID });
+		}
+		else if (request is GS_USEMAP_VALUE_GET_REQ)
+		{
+			int[] ten = new int[10];
+			Array.Copy(values, ten, ten.Length);
+			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_GET_ACK, new GS_USEMAP_VALUE_GET_ACK { UserID = asked.UserID, FrameSync = asked.i32SoloClientFrame, Param = ten });
+		}
+		else
+		{
+			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_PARAM_GET_ACK, new GS_USEMAP_VALUE_PARAM_GET_ACK { UserID = asked.UserID, FrameSync = asked.i32SoloClientFrame, Param = values[asked.ParamIndex - 1], PlayerParamIndex = asked.PlayerParamIndex });
+		}
+		return true;
 	}
 
 	/// <summary> The first open free slot of the team with fewer players in the room. </summary>
