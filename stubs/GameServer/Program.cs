@@ -48,7 +48,8 @@
 // Rooms.cs: the free PvP rooms that sessions share (a session's room making, from the data's
 // answer, lists the room to the others; entering it, the ready, the chief's countdown and start and
 // the battle's players go to all its members), and their battle's hash comparison (each frame sync's
-// hash against the chief's: GS_PVP_HASHKEY_FAILED_NFY to the room on a mismatch).
+// hash against the chief's: GS_PVP_HASHKEY_FAILED_NFY to the room on a mismatch), and the use map's
+// values a battle keeps on the server (GS_USEMAP_VALUE_*_REQ, answered from the room's values of its user).
 // A networked PvP battle runs in lock-step (LockStepRoom.cs): Answer hands each answer packet to
 // it first, which joins the session to the battle's room, stamps the server frame of an answer in
 // a running room and queues a battle command's notice for the room's next

@@ -1,5 +1,6 @@
 // Stand-in for the game server (outside the project), its part that sessions share: the free PvP
-// rooms that players meet in, and the comparison of their simulators' hashes in a battle.
+// rooms that players meet in, the comparison of their simulators' hashes in a battle, and the use
+// map's values that a battle keeps on the server (per user of the room).
 using System;
 using System.Collections.Generic;
 using System.IO;
