@@ -46,8 +46,9 @@
 // Refused.cs: what a session has done already, refused a second time (a quest's completion, a
 // guild's join while in a guild).
 // Rooms.cs: the free PvP rooms that sessions share (a session's room making, from the data's
-// answer, lists the room to the others; entering it, the ready, the chief's countdown and start and
-// the battle's players go to all its members), and their battle's hash comparison (each frame sync's
+// answer, lists the room to the others; entering it, the ready, the chief's slot changes (closed,
+// open, a CPU, a role's slot), the chief's countdown and start and the battle's players and CPUs go
+// to all its members; a room's CPU battle is of the room's type and map), and their battle's hash comparison (each frame sync's
 // hash against the chief's: GS_PVP_HASHKEY_FAILED_NFY to the room on a mismatch).
 // A networked PvP battle runs in lock-step (LockStepRoom.cs): Answer hands each answer packet to
 // it first, which joins the session to the battle's room, stamps the server frame of an answer in
@@ -302,7 +303,7 @@ static partial class Program
 				continue;
 			}
 			object obj = Build(FindClass(section.Name), sections, sections.IndexOf(section), request, held, stream, seen);
-			Share(stream, obj);
+			Share(stream, request, obj);
 			ePACKET_ID packetId;
 			if (Enum.TryParse(section.Name, out packetId))
 			{

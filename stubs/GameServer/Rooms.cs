@@ -1,5 +1,5 @@
 // Stand-in for the game server (outside the project), its part that sessions share: the free PvP
-// rooms that players meet in, and the comparison of their simulators' hashes in a battle.
+// rooms that players meet in (their slots' changes), and the comparison of their simulators' hashes in a battle.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -42,10 +42,11 @@ static partial class Program
 
 	/// <summary>
 	/// What the answer's object tells the shared part: the session's player (the login), its new
-	/// room (the room making's answer, the player its chief in slot 0), and to a room list the rooms
-	/// that other sessions made, after the data's (a room has four open slots, two a team, as the client makes it).
+	/// room (the room making's answer, the player its chief in slot 0), to a room list the rooms
+	/// that other sessions made, after the data's (a room has four open slots, two a team, as the client makes it),
+	/// and to the CPU battle of a room (the request's) the room's battle type and map.
 	/// </summary>
-	private static void Share(Stream stream, object answer)
+	private static void Share(Stream stream, object request, object answer)
 	{
 		lock (rooms)
 		{
@@ -74,10 +75,19 @@ static partial class Program
 				{
 					if (!room.Members.ContainsKey(stream))
 					{
-						listed.Add(new PVP_ROOM_INFO { RoomID = room.Id, ChiefUID = room.Slots[0].UID, PvpMapKind = room.PvpMapKind, GroundMapKind = room.GroundMapKind, BattleType = room.BattleType, i32MaxRoomUser = room.MaxRoomUser, PVPUserInfos = room.Slots });
+						listed.Add(new PVP_ROOM_INFO { RoomID = room.Id, ChiefUID = ChiefSlot(room).UID, PvpMapKind = room.PvpMapKind, GroundMapKind = room.GroundMapKind, BattleType = room.BattleType, i32MaxRoomUser = room.MaxRoomUser, PVPUserInfos = room.Slots });
 					}
 				}
 				list.sRoomInfos = listed.ToArray();
+			}
+			else if (answer is GS_PVP_CPUBATTLE_ACK && rooms.ContainsKey(((GS_PVP_CPUBATTLE_REQ)request).i32RoomID))
+			{
+				GS_PVP_CPUBATTLE_ACK battle = (GS_PVP_CPUBATTLE_ACK)answer;
+				Room room = rooms[((GS_PVP_CPUBATTLE_REQ)request).i32RoomID];
+				battle.byBattleType = room.BattleType;
+				battle.GroundMapKind = room.GroundMapKind;
+				battle.PvpMapKind = (short)room.PvpMapKind;
+				battle.MapHash = MapHash((short)room.GroundMapKind);
 			}
 		}
 	}
@@ -103,7 +113,7 @@ static partial class Program
 		{
 			foreach (Room room in new List<Room>(rooms.Values))
 			{
-				if (room.Members.ContainsKey(stream) && room.Members[stream] == 0)
+				if (room.Members.ContainsKey(stream) && room.Slots[room.Members[stream]].byIsChief == 1)
 				{
 					rooms.Remove(room.Id);
 				}
@@ -146,11 +156,13 @@ static partial class Program
 	/// A request that a room shared with another session answers, to all its members: entering it
 	/// (a free slot of the team with fewer players), the ready, the chief's countdown and start,
 	/// and, once every member's battle start is complete, the battle's players; a frame sync's hash
-	/// is compared (HashOf). False for a request the data answers (one player's room).
+	/// is compared (HashOf). The chief's slot changes (a slot closed, opened, given a CPU, its
+	/// player moved to another role's slot) are answered to the members of any room. False for a
+	/// request the data answers (one player's room).
 	/// </summary>
 	private static bool Together(Stream stream, ePACKET_ID id, byte[] body)
 	{
-		if (id != ePACKET_ID.GS_PVP_ENTERROOM_REQ && id != ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ && id != ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ
+		if (id != ePACKET_ID.GS_PVP_ENTERROOM_REQ && id != ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ && id != ePACKET_ID.GS_PVP_FREEROOM_SLOT_CHANGE_REQ && id != ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ
 			&& id != ePACKET_ID.GS_PVP_BOSS_GAMESTART_REQ && id != ePACKET_ID.GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && id != ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY
 			&& id != ePACKET_ID.GS_PVP_LEAVEROOM_REQ)
 		{
@@ -186,9 +198,17 @@ static partial class Program
 			return true;
 		}
 		GS_PVP_TYPE_CHANGE_REQ change = request as GS_PVP_TYPE_CHANGE_REQ;
-		if (room != null && change != null && change.i32RoomChangeType == 3)
+		if (room != null && change != null && change.i32RoomChangeType >= 3 && change.i32RoomChangeType <= 6)
 		{
-			room.Slots[change.bySlotPos].IsSlotInPlayer = false;
+			Changed(room, change);
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_TYPE_CHANGE_NFY, new GS_PVP_TYPE_CHANGE_NFY { bySlotPos = change.bySlotPos, userslot = room.Slots[change.bySlotPos], i32RoomChangeType = change.i32RoomChangeType, i32SelectIndex = change.i32SelectIndex });
+			return true;
+		}
+		if (room != null && request is GS_PVP_FREEROOM_SLOT_CHANGE_REQ)
+		{
+			Moved(room, (GS_PVP_FREEROOM_SLOT_CHANGE_REQ)request);
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_FREEROOM_SLOT_CHANGE_NFY, new GS_PVP_FREEROOM_SLOT_CHANGE_NFY { SlotInfo = room.Slots });
+			return true;
 		}
 		if (room == null || room.Members.Count < 2)
 		{
@@ -210,7 +230,7 @@ static partial class Program
 		}
 		else if (request is GS_PVP_BOSS_GAMESTART_REQ)
 		{
-			ToRoom(sends, room, ePACKET_ID.GS_PVP_BATTLESTART_NFY, new GS_PVP_BATTLESTART_NFY { i64ChiedUID = room.Slots[0].UID, i32RoomID = room.Id, byBattleType = room.BattleType });
+			ToRoom(sends, room, ePACKET_ID.GS_PVP_BATTLESTART_NFY, new GS_PVP_BATTLESTART_NFY { i64ChiedUID = ChiefSlot(room).UID, i32RoomID = room.Id, byBattleType = room.BattleType });
 		}
 		else if (request is GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && room.Moved.Add(stream) && room.Moved.Count == room.Members.Count)
 		{
@@ -226,6 +246,50 @@ static partial class Program
 			Leave(stream);
 		}
 		return change == null || change.i32RoomChangeType == 7;
+	}
+
+	/// <summary>
+	/// The chief's change of a slot: closed (3), open to a player (4, 6), or a CPU's (5: the data's
+	/// CPU, "[GS_PVP_TYPE_CHANGE_REQ i32RoomChangeType=5]", its uid the data's less the slot, each
+	/// CPU its own), of the slot's team.
+	/// </summary>
+	private static void Changed(Room room, GS_PVP_TYPE_CHANGE_REQ change)
+	{
+		PVP_USER_INFO slot = new PVP_USER_INFO { bySlotIndex = change.bySlotPos, Team = room.Slots[change.bySlotPos].Team, IsSlotInPlayer = change.i32RoomChangeType != 3 };
+		if (change.i32RoomChangeType == 5)
+		{
+			foreach (string[] row in answers["GS_PVP_TYPE_CHANGE_REQ i32RoomChangeType=5"][1].Rows)
+			{
+				SetField(slot, row[0], row[1]);
+			}
+			slot.UID -= change.bySlotPos;
+		}
+		room.Slots[change.bySlotPos] = slot;
+	}
+
+	/// <summary> A player moved to another role's slot: the two slots change places, each keeping its index and team, as do their members. </summary>
+	private static void Moved(Room room, GS_PVP_FREEROOM_SLOT_CHANGE_REQ move)
+	{
+		PVP_USER_INFO from = room.Slots[move.bySlotPos];
+		PVP_USER_INFO to = room.Slots[move.byTargetSlotPos];
+		room.Slots[move.bySlotPos] = to;
+		room.Slots[move.byTargetSlotPos] = from;
+		byte team = from.Team;
+		from.Team = to.Team;
+		to.Team = team;
+		from.bySlotIndex = move.byTargetSlotPos;
+		to.bySlotIndex = move.bySlotPos;
+		foreach (Stream member in new List<Stream>(room.Members.Keys))
+		{
+			int slot = room.Members[member];
+			room.Members[member] = (slot == move.bySlotPos) ? move.byTargetSlotPos : (slot == move.byTargetSlotPos) ? move.bySlotPos : slot;
+		}
+	}
+
+	/// <summary> The chief's slot (its player may have moved from slot 0). </summary>
+	private static PVP_USER_INFO ChiefSlot(Room room)
+	{
+		return Array.Find(room.Slots, slot => slot.byIsChief == 1);
 	}
 
 	/// <summary> The first open free slot of the team with fewer players in the room. </summary>
@@ -247,7 +311,7 @@ static partial class Program
 		return Array.FindIndex(room.Slots, slot => slot.UID == 0 && slot.IsSlotInPlayer);
 	}
 
-	/// <summary> The battle's players: the room's members, each on its own map place, with the data's starting gold (the CPU battle's). </summary>
+	/// <summary> The battle's players and CPUs in their slots on the room's map, each on its own map place, with the data's starting gold (the CPU battle's). </summary>
 	private static GS_PVP_USERS_BATTLEINFO_NFY BattleInfo(Room room)
 	{
 		GS_PVP_USERS_BATTLEINFO_NFY info = new GS_PVP_USERS_BATTLEINFO_NFY { GroundMapKind = room.GroundMapKind, PvpMapKind = (short)room.PvpMapKind, i32RandSeed = 7, i32RoomId = room.Id, UserInfos = new PVP_USER_INFO[5] };
@@ -255,14 +319,11 @@ static partial class Program
 		for (int i = 0; i < info.UserInfos.Length; i++)
 		{
 			info.UserInfos[i] = new PVP_USER_INFO();
-		}
-		foreach (PVP_USER_INFO slot in room.Slots)
-		{
-			if (slot.UID != 0)
+			if (room.Slots[i].UID != 0)
 			{
-				slot.MapPosIndex = (byte)place;
-				slot.Gold = long.Parse(Setting(".UserInfos", "Gold"));
-				info.UserInfos[place++] = slot;
+				room.Slots[i].MapPosIndex = (byte)place++;
+				room.Slots[i].Gold = long.Parse(Setting(".UserInfos", "Gold"));
+				info.UserInfos[i] = room.Slots[i];
 			}
 		}
 		return info;
@@ -306,7 +367,7 @@ static partial class Program
 	{
 		foreach (KeyValuePair<Stream, int> member in room.Members)
 		{
-			if (member.Value == 0)
+			if (room.Slots[member.Value].byIsChief == 1)
 			{
 				return member.Key;
 			}

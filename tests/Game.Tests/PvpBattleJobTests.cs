@@ -179,7 +179,7 @@ public class PvpBattleJobTests : IDisposable
 	/// The battle dialog's finish button asks with words (PvP 115 under "Leave the battle"), and,
 	/// answered yes, ends the battle: its result goes to the
 	/// stand-in (GS_PVP_PLUNDER_RESULT_SET_REQ), whose answer shows the result; the result's OK
-	/// shows the summary with the room's player, and the summary's OK returns to the lobby.
+	/// shows the summary with the room's player, naming the room's map and its free battle, and the summary's OK returns to the lobby.
 	/// </summary>
 	[Fact]
 	public void TheFinishButtonEndsTheBattleItsResultShowsAndItsOkReturnsToTheLobby()
@@ -197,6 +197,7 @@ public class PvpBattleJobTests : IDisposable
 		PVP_BattleResultAllDlg summary = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" );
 		Assert.True( summary.Visible );
 		Assert.True( PvpMenuJobTests.Shows( summary, "Label_Name", "tester" ) );
+		Assert.StartsWith( "The plain\n자유전투\n", summary.GetControl<UILabel>( "Label_RoomInfo" ).text );
 		PvpJobTests.Press( summary, "Btn_Ok" );
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
 	}

@@ -115,7 +115,7 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => Scene.CurScene == Scene.Type.TERRITORY, 600 ) );
 	}
 
-	static Transform Slot( PVP_FreeRoomDlg room, int index, string control )
+	internal static Transform Slot( PVP_FreeRoomDlg room, int index, string control )
 	{
 		return NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + index ), control );
 	}

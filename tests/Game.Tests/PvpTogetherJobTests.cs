@@ -29,6 +29,7 @@ public class PvpTogetherJobTests : IDisposable
 		Assert.Equal( "pvp_battle", GlobalFunc.battle_mode );
 		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( 10001 ) );
 		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( 10002 ) );
+		Assert.NotNull( SimBattleStage.battleRoom.GetPlayer( -5 ) );
 		Assert.True( PvpJobTests.Run( () => HashFrames( true ) >= 10, 3000 ) );
 		Assert.Equal( 0, HashFrames( false ) );
 		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" ), "Button_finishbattle" );
@@ -37,7 +38,7 @@ public class PvpTogetherJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 600 ) );
 	}
 
-	/// <summary> The guest (in the SecondClient): the lobby's free battle lists the tester's room; entered, its start button readies the guest for the battle. </summary>
+	/// <summary> The guest (in the SecondClient): the lobby's free battle lists the tester's room; entered, it shows the chief's CPU, and its start button readies the guest for the battle. </summary>
 	static void GuestEntersTheRoom()
 	{
 		PvpJobTests.EnterLobby( "guest", "guest" );
@@ -53,7 +54,9 @@ public class PvpTogetherJobTests : IDisposable
 		row.gameObject.SendMessage( "OnClick" );
 		list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
-		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" ), "Btn_Start" );
+		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Slot( roomDlg, 3, "Label_Name" ).GetComponent<UILabel>().text == "NPC", 300 ) );
+		PvpJobTests.Press( roomDlg, "Btn_Start" );
 		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
 	}
 
@@ -91,17 +94,16 @@ public class PvpTogetherJobTests : IDisposable
 		}
 	}
 
-	/// <summary> The tester makes a free room, closes its other team's slots, and, the guest in and ready, starts the battle. </summary>
+	/// <summary> The tester makes a free room, closes its slot 1 and puts a CPU in slot 3 (GS_PVP_TYPE_CHANGE_REQ, told to the room), and, the guest in and ready, starts the battle. </summary>
 	static Thread StartWithTheGuest( string guestPart )
 	{
 		Thread guest = SecondClient.Run( typeof( PvpTogetherJobTests ), guestPart );
 		PVP_FreeRoomDlg roomDlg = PvpJobTests.MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
-		foreach ( int slot in new int[] { 1, 3 } )
-		{
-			PvpBattleJobTests.PressSlot( roomDlg, slot, "Sprite_Out" );
-			Assert.True( PvpJobTests.Run( () => !room.GetUserInfo( slot ).IsSlotInPlayer, 300 ) );
-		}
+		PvpBattleJobTests.PressSlot( roomDlg, 1, "Sprite_Out" );
+		Assert.True( PvpJobTests.Run( () => !room.GetUserInfo( 1 ).IsSlotInPlayer, 300 ) );
+		PvpBattleJobTests.PressSlot( roomDlg, 3, "Label_Npc" );
+		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 3 ).UID < 0, 300 ) );
 		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 2 ).UID == 10002 && room.GetUserInfo( 2 ).IsReady == 1, 20000 ) );
 		PvpJobTests.Press( roomDlg, "Btn_Start" );
 		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
@@ -110,9 +112,9 @@ public class PvpTogetherJobTests : IDisposable
 
 	/// <summary>
 	/// After a CPU battle with a tower beside the palace, ended to the lobby, the tester makes a free
-	/// room; the guest enters it from the list and readies (both see the room's GS_PVP_ENTERROOM_NFY
-	/// and GS_PVP_TYPE_CHANGE_NFY); the chief's start starts the battle for both
-	/// (GS_PVP_USERS_BATTLEINFO_NFY), played in lock-step: the tester's tower, dragged from the build
+	/// room with a CPU; the guest enters it from the list, sees the CPU and readies (both see the room's
+	/// GS_PVP_ENTERROOM_NFY and GS_PVP_TYPE_CHANGE_NFY); the chief's start starts the battle of both
+	/// players and the CPU for both (GS_PVP_USERS_BATTLEINFO_NFY), played in lock-step: the tester's tower, dragged from the build
 	/// list by the finger, stands where the CPU battle's stood (the battle's map starts clean); each
 	/// reports its hash in its frame syncs (CLIENT_GS_FRAME_SYNC_NFY), which the stand-in finds
 	/// equal, and each ends it to its result.
