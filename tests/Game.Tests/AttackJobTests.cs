@@ -188,6 +188,11 @@ public class AttackJobTests : IDisposable
 		Simulator.SimBattleRoom room = SimBattleStage.battleRoom;
 		Simulator.BattlePlayer player = room.GetPlayer(NrTSingleton<CUser>.Instance.UID);
 		Assert.Equal("6", BarCount("Unit01"));
+		// The player looks at the map for 300 frames before the first drop: the countdown stands at 3:00.
+		Run(() => false, 300);
+		AttackMainDlg screen = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5");
+		UILabel label = screen.GetControl<UILabel>("Label_CountDown");
+		System.Collections.Generic.List<string> countDown = new System.Collections.Generic.List<string> { label.text };
 		Assert.Empty(Errors(() =>
 		{
 			Drop("Unit01", new Vector3(20.5f, 0f, 20.5f));
@@ -203,14 +208,11 @@ public class AttackJobTests : IDisposable
 		Assert.Equal("11", BarCount("Unit02"));
 		Assert.Equal(3, NrTSingleton<CTerritory>.Instance.GetUnitGroup(GameDef.KIND_SWORDMAN).Count);
 
-		// The battle screen's countdown falls from 3:00 (started by the first drop) while the battle runs; its loot and achievement read numbers.
-		AttackMainDlg screen = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5");
-		UILabel label = screen.GetControl<UILabel>("Label_CountDown");
-		System.Collections.Generic.List<string> countDown = new System.Collections.Generic.List<string>();
+		// The battle screen's countdown falls second by second from 3:00, its clock started by the first drop; its name label reads the defender's name, its loot and achievement numbers.
 		Assert.True(Run(() => { if (!countDown.Contains(label.text)) countDown.Add(label.text); return room.IsEndGame; }, 7000));
-		Assert.Equal(new[] { "2분 59초", "2분 58초", "2분 57초" }, countDown.GetRange(0, 3));
+		Assert.Equal(new[] { "3분 00초", "2분 59초", "2분 58초", "2분 57초" }, countDown.GetRange(0, 4));
 		Transform topLeft = NkUtil.GetChild(screen.UIObject.transform, "01.TopLeft");
-		Assert.Equal("0 10", NkUtil.GetChild(topLeft, "Label_Resource1Qty").GetComponent<UILabel>().text + " " + NkUtil.GetChild(topLeft, "Label_Achievement").GetComponent<UILabel>().text);
+		Assert.Equal("neighbour 0 10", NkUtil.GetChild(topLeft, "Label_Name").GetComponent<UILabel>().text + " " + NkUtil.GetChild(topLeft, "Label_Resource1Qty").GetComponent<UILabel>().text + " " + NkUtil.GetChild(topLeft, "Label_Achievement").GetComponent<UILabel>().text);
 		Assert.Equal(0, room.winTeam);
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5") != null, 3000));
 		// The search cost 300 of the 1000; nothing of the target's (no storage) was looted.
@@ -463,6 +465,8 @@ public class AttackJobTests : IDisposable
 		WinThePlunder("gm");
 		Simulator.Simulator battle = SimBattleStage.simulator;
 		int winTeam = battle.battleRoom.winTeam;
+		int hash = battle.battleRoom.GetSimulatorHashValueLast();
+		float playTime = battle.battleRoom.GetLastSecPlayTime();
 		NBuildSettings.Instance.GetApplier<BS_ProjectTT>().RePlayDownURL = StandInServers.ReplayUrl;
 		UIFormManager.Instance.FindUIForm<BattleResultDlg>("BattleResultPanel_New5").GetControl<UIButton>("CloseButton").SendMessage("OnClick");
 		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6") != null && UIFormManager.Instance.FindUIForm<MainDlg>("yMainUI_New6").Visible, 600));
@@ -478,6 +482,9 @@ public class AttackJobTests : IDisposable
 		replay.SendMessage("OnClick");
 		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom.simulator != battle && SimBattleStage.battleRoom.IsEndGame, 7000));
 		Assert.Equal(winTeam, SimBattleStage.battleRoom.winTeam);
+		// It ends on the battle's last frame hash (of the frame and the units) after the same play time, counted from the first drop.
+		Assert.Equal(hash, SimBattleStage.battleRoom.GetSimulatorHashValueLast());
+		Assert.Equal(playTime, SimBattleStage.battleRoom.GetLastSecPlayTime());
 	}
 
 	/// <summary>

@@ -418,6 +418,8 @@ namespace Simulator
 
 		public void StartBattle()
 		{
+			if (!isBattleRun)
+				readyWaitTime = elapsedTime;
 			isBattleRun = true;
 			simBattleViewer.StartBattle();
 		}
