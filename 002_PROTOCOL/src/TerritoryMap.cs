@@ -825,8 +825,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
     int mGridSize;
 
     /// <summary>
-    /// ShowBuildAreaGrid must run first for this kind; otherwise grid is null and mGridSize may be
-    /// 0.
+    /// Makes this kind's grid (hidden) with ShowBuildAreaGrid, then marks its free cells.
     /// </summary>
     public void SetBuildAreaGrid(int iKind)
     {
@@ -836,6 +835,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
         {
             return;
         }
+        ShowBuildAreaGrid(false, iKind);
         GridQuad grid = null;
         eGridKind kind = GetGridKind(iKind);
         grid = m_GridQuad[(int)kind];

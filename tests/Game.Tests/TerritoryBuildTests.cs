@@ -128,6 +128,9 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.Equal( CTerritoryBuilding.Status.EXTENDING, Territory.GetBuilding( 3L ).status );
 		Assert.Equal( CTerritoryBuilding.Status.BUILDED, Territory.GetBuilding( 2L ).status );
 		Assert.Equal( rice - 600, Territory.GetRice() );
+		// The main screen's rice counter, its count of a second run, reads what is held.
+		TerritoryMenuJobTests.Frames( 100 );
+		Assert.Equal( string.Format( "{0:N0}", rice - 600 ), TerritoryMenuJobTests.Main.GetControl<UILabel>( "Label_Resource1Qty" ).text );
 
 		// Finished now for cash: level 2, idle, its worker free.
 		PressInMenu( 3L, "Btn_UseCash" );
@@ -254,6 +257,8 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 
 		Assert.Equal( 2, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );
 		Assert.Equal( rice - 40, Territory.GetRice() );
+		TerritoryMenuJobTests.Frames( 100 );
+		Assert.Equal( string.Format( "{0:N0}", rice - 40 ), dialog.GetControl<UILabel>( "Label_Resource1Qty" ).text );
 
 		StopTheQueuedUnit( dialog );
 		Assert.Equal( 1, barracks.getUnitTrainingWorker().GetTrainingUnitNum( 1004 ) );

@@ -312,6 +312,9 @@ public class TerritoryMenuJobTests : IClassFixture<TerritoryMenuJobTests.Session
 
 		Assert.Equal( CTerritoryBuilding.Status.EXTENDING, territory.GetBuilding( 8L ).status );
 		Assert.Equal( new[] { rice - 600, 0, cash - 1 }, new[] { territory.GetRice(), territory.GetTree(), NrTSingleton<CUser>.Instance.Cash } );
+		// The main screen's jade counter, its count of a second run, reads what is left.
+		Frames( 100 );
+		Assert.Equal( string.Format( "{0:N0}", cash - 1 ), NkUtil.GetChild( NkUtil.GetChild( Main.UIObject.transform, "Cash" ), "Label_Cash" ).GetComponent<UILabel>().text );
 		TerritoryBuildTests.PressInMenu( 8L, "Btn_UseCash" );
 		Assert.Equal( new object[] { 2, CTerritoryBuilding.Status.BUILDED }, new object[] { territory.GetBuilding( 8L ).level, territory.GetBuilding( 8L ).status } );
 	}

@@ -10,9 +10,10 @@ namespace Teldetec.Framework.Stage
 		{
 			NONE = 0,
 			LOGIN,
-			// The main screen (MainDlg's) is the territory's: the scene TerritoryStage names.
+			// The main screen (MainDlg's) is the territory's: the scene TerritoryStage names, under each of its names.
 			MAIN = 3,
 			TERRITORY = 3,
+			FIELD = TERRITORY,
 			MY_TERRITORY,
 			OTHER_TERRITORY,
 			VISIT_TERRITORY,
@@ -34,7 +35,6 @@ namespace Teldetec.Framework.Stage
 			SCENE_KINGDOM,
 			TOWN,
 			TOWNMAP_EDITOR,
-			FIELD,
 			PLAZA,
 			GROUND,
 			WORLD_MAP,
