@@ -120,6 +120,14 @@ public class PvpJobTests : IDisposable
 		return NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + index ), control );
 	}
 
+	/// <summary> The chief presses the slot's role and chooses the second role (the guard's) in the role choice. </summary>
+	internal static void ChooseTheSecondRole( PVP_FreeRoomDlg roomDlg, int slot )
+	{
+		NkUtil.GetChild( Slot( roomDlg, slot, "Sprite_Role" ), "Sprite_able" ).SendMessage( "OnClick" );
+		PVP_FreeRoom_RoleSelectDlg roles = UIFormManager.Instance.FindUIForm<PVP_FreeRoom_RoleSelectDlg>( "pvp_freeroom_roleselect" );
+		NkUtil.GetChild( roles.GetControl<UILabel>( "Label_2Green" ).transform, "Sprite_able" ).SendMessage( "OnClick" );
+	}
+
 	/// <summary> Each map of each tab pressed, its map info shows three achievements in words (pvp_battle_reward, usemapControl), none missed. </summary>
 	static void EachMapsInfoShowsThreeAchievements( PVP_MakeRoomDlg make )
 	{
@@ -184,9 +192,7 @@ public class PvpJobTests : IDisposable
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
 		Assert.Equal( "Vanguard", Slot( roomDlg, 0, "Label_BlueRole" ).GetComponent<UILabel>().text );
 		Assert.Equal( "Not enough players are ready to start.", TerritoryTrainTests.SystemMessage( () => roomDlg.GetControl<UIButtonEx>( "Btn_Start" ).SendMessage( "OnClick" ) ) );
-		NkUtil.GetChild( Slot( roomDlg, 0, "Sprite_Role" ), "Sprite_able" ).SendMessage( "OnClick" );
-		PVP_FreeRoom_RoleSelectDlg roles = UIFormManager.Instance.FindUIForm<PVP_FreeRoom_RoleSelectDlg>( "pvp_freeroom_roleselect" );
-		NkUtil.GetChild( roles.GetControl<UILabel>( "Label_2Green" ).transform, "Sprite_able" ).SendMessage( "OnClick" );
+		ChooseTheSecondRole( roomDlg, 0 );
 		Assert.True( Run( () => room.GetUserInfo( 1 ).UID == NrTSingleton<CUser>.Instance.UID, 300 ) );
 		Assert.Equal( 0, room.GetUserInfo( 0 ).UID );
 		Assert.Equal( "tester", Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Reflection;
 using System.Threading;
 using UnityEngine;
@@ -38,10 +39,9 @@ public class PvpTogetherJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => ( result = UIFormManager.Instance.FindUIForm<PVP_BattleResultDlg>( "PVP_BattleResult6" ) ) != null && result.Visible, 600 ) );
 	}
 
-	/// <summary> The guest (in the SecondClient): the lobby's free battle lists the tester's room; entered, it shows the chief's CPU, and its start button readies the guest for the battle. </summary>
-	static void GuestEntersTheRoom()
+	/// <summary> The guest (in the SecondClient): the lobby's free battle lists the tester's room, its map named when chosen; entered. </summary>
+	static PVP_FreeRoomDlg GuestEntersTheTestersRoom( string map )
 	{
-		PvpJobTests.EnterLobby( "guest", "guest" );
 		PvpJobTests.Press( PvpJobTests.Lobby(), "PVP_MainUI_SelectFree" );
 		PVP_FreeRoomListDlg list = null;
 		Transform row = null;
@@ -52,9 +52,17 @@ public class PvpTogetherJobTests : IDisposable
 			list.GetControl<UIButtonEx>( "Btn_ResultRefresh" ).SendMessage( "OnClick" );
 		}
 		row.gameObject.SendMessage( "OnClick" );
+		Assert.Equal( map, list.GetControl<UILabel>( "Label_Info1" ).text );
 		list.GetControl<UIButtonEx>( "Btn_Enter" ).SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.RoomID == 1, 300 ) );
-		PVP_FreeRoomDlg roomDlg = UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+		return UIFormManager.Instance.FindUIForm<PVP_FreeRoomDlg>( "PVP_FreeRoom2" );
+	}
+
+	/// <summary> The guest in the tester's free room: it shows the chief's CPU, and its start button readies the guest for the battle. </summary>
+	static void GuestEntersTheRoom()
+	{
+		PvpJobTests.EnterLobby( "guest", "guest" );
+		PVP_FreeRoomDlg roomDlg = GuestEntersTheTestersRoom( "The plain" );
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Slot( roomDlg, 3, "Label_Name" ).GetComponent<UILabel>().text == "NPC", 300 ) );
 		PvpJobTests.Press( roomDlg, "Btn_Start" );
 		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
@@ -87,6 +95,67 @@ public class PvpTogetherJobTests : IDisposable
 			Assert.Equal( NTextManager.Instance.GetText( "System", "385" ), box.GetControl<UILabel>( "Label_Contents" ).text );
 			PvpJobTests.Press( box, "Button_Yes" );
 			Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+		}
+		finally
+		{
+			new PvpBattleJobTests().Dispose();
+		}
+	}
+
+	/// <summary> The raid room's roles and CPUs as both clients show them: the tester the guard (slot 1), the raider's slot a CPU. </summary>
+	static void RaidRoomShows( PVP_FreeRoomDlg roomDlg )
+	{
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 1 ).UID == 10001 && room.GetUserInfo( 2 ).UID < 0 && room.GetUserInfo( 3 ).UID < 0, 600 ) );
+		Assert.Equal( "tester", PvpJobTests.Slot( roomDlg, 1, "Label_Name" ).GetComponent<UILabel>().text );
+		Assert.Equal( "Guard", PvpJobTests.Slot( roomDlg, 1, "Label_BlueRole" ).GetComponent<UILabel>().text );
+		Assert.Equal( "Raider", PvpJobTests.Slot( roomDlg, 2, "Label_BlueRole" ).GetComponent<UILabel>().text );
+	}
+
+	/// <summary>
+	/// A player's raid battle (the use map's): its mission text in words, ended by the use map's end
+	/// (the vanguard's team, the players', wins) with equal hashes; its result, then the summary naming
+	/// the raid's map and the custom battle, whose OK returns to the lobby.
+	/// </summary>
+	static void PlayTheRaidToItsEnd( List<string> faults )
+	{
+		Assert.Equal( "usemap", GlobalFunc.battle_mode );
+		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
+		Assert.True( PvpJobTests.Run( () => dlg.GetControl<UILabel>( "Label_GuideCondition" ).text == "Hold the fort for 5 seconds.", 600 ) );
+		PVP_BattleResultDlg result = PvpBattleJobTests.TheResult( 3000 );
+		Assert.True( HashFrames( true ) >= 10 );
+		Assert.Equal( 0, HashFrames( false ) );
+		Assert.Equal( 1, NrTSingleton<CPvproom>.Instance.WinnerTeamID );
+		PvpJobTests.Press( result, "Button_OK" );
+		PVP_BattleResultAllDlg summary = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" );
+		Assert.StartsWith( "The river fort\n커스텀전투\n", summary.GetControl<UILabel>( "Label_RoomInfo" ).text );
+		PvpJobTests.Press( summary, "Btn_Ok" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
+		Application.RegisterLogCallback( null );
+		Assert.Empty( faults );
+	}
+
+	/// <summary> The NullReferenceExceptions logged from now on. </summary>
+	static List<string> NullReferences()
+	{
+		List<string> faults = new List<string>();
+		Application.RegisterLogCallback( ( text, stack, type ) => { if ( text.Contains( "NullReferenceException" ) ) lock ( faults ) faults.Add( text ); } );
+		return faults;
+	}
+
+	/// <summary> The guest: the list names the raid room's map; entered (the vanguard's slot), it shows the roles and CPUs, and the guest readies for the raid. </summary>
+	public static void RaidGuest()
+	{
+		try
+		{
+			PvpJobTests.EnterLobby( "guest", "guest" );
+			List<string> faults = NullReferences();
+			PVP_FreeRoomDlg roomDlg = GuestEntersTheTestersRoom( "The river fort" );
+			RaidRoomShows( roomDlg );
+			Assert.Equal( "Vanguard", PvpJobTests.Slot( roomDlg, 0, "Label_BlueRole" ).GetComponent<UILabel>().text );
+			PvpJobTests.Press( roomDlg, "Btn_Start" );
+			Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
+			PlayTheRaidToItsEnd( faults );
 		}
 		finally
 		{
@@ -147,6 +216,38 @@ public class PvpTogetherJobTests : IDisposable
 		PvpJobTests.EnterLobby();
 		Thread guest = StartWithTheGuest( "GuestOutOfStep" );
 		Assert.True( PvpJobTests.Run( () => HashFrames( false ) > 0, 3000 ) );
+		Assert.True( guest.Join( TimeSpan.FromMinutes( 2 ) ) );
+		Assert.Null( SecondClient.Failure );
+	}
+
+	/// <summary>
+	/// The raid room (the room making's Raid tab, on the use map raid1): the chief takes the guard's
+	/// role and puts CPUs in the raider's and keeper's slots; the guest, from the list that names the
+	/// raid's map, enters the vanguard's slot and readies; both show the roles and CPUs; the chief's
+	/// start (GS_PVP_BOSS_GAMESTART_REQ) loads the use map's battle on both (GS_PVP_USERS_BATTLEINFO_NFY
+	/// of the room's map), which runs in lock-step with equal hashes to the use map's end on both,
+	/// its values kept on the server (GS_USEMAP_VALUE_PARAM_GET/SET_REQ), then the lobby again.
+	/// </summary>
+	[Fact]
+	public void TheRaidRoomsUseMapBattleRunsForBothInLockStepToItsEnd()
+	{
+		PvpJobTests.EnterLobby();
+		Thread guest = SecondClient.Run( typeof( PvpTogetherJobTests ), "RaidGuest" );
+		List<string> faults = NullReferences();
+		PVP_FreeRoomDlg roomDlg = PvpJobTests.MakeRoom( "Checkbox_Raid" );
+		CPvproom room = NrTSingleton<CPvproom>.Instance;
+		PvpJobTests.ChooseTheSecondRole( roomDlg, 0 );
+		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 1 ).UID == 10001, 300 ) );
+		foreach ( int slot in new int[] { 2, 3 } )
+		{
+			PvpBattleJobTests.PressSlot( roomDlg, slot, "Label_Npc" );
+			Assert.True( PvpJobTests.Run( () => room.GetUserInfo( slot ).UID < 0, 300 ) );
+		}
+		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 0 ).UID == 10002 && room.GetUserInfo( 0 ).IsReady == 1, 20000 ) );
+		RaidRoomShows( roomDlg );
+		PvpJobTests.Press( roomDlg, "Btn_Start" );
+		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
+		PlayTheRaidToItsEnd( faults );
 		Assert.True( guest.Join( TimeSpan.FromMinutes( 2 ) ) );
 		Assert.Null( SecondClient.Failure );
 	}
