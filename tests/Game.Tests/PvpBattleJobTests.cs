@@ -23,7 +23,7 @@ public class PvpBattleJobTests : IDisposable
 	/// <summary> A member row's control in the room, as the player presses it. </summary>
 	internal static void PressSlot( PVP_FreeRoomDlg room, int slot, string control )
 	{
-		NkUtil.GetChild( NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + slot ), control ), "Sprite" + ( control.StartsWith( "Label_" ) ? "_Bg" : string.Empty ) ).gameObject.SendMessage( "OnClick" );
+		NkUtil.GetChild( NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + slot ), control ), "Sprite" + ( control == "Label_Npc" ? "_Bg" : string.Empty ) ).gameObject.SendMessage( "OnClick" );
 	}
 
 	/// <summary>
