@@ -44,7 +44,7 @@ public class SimulatorBattleTests
 			NDataGenericLoader.Load(Path.Combine(ndt, "Iteminfo.txt"), NrTSingleton<TableItem>.Instance, () => new NrItemInfo(), false);
 	}
 
-	static Simulator.Simulator Battle(float playTime, float dropX, float dropY, bool camp = false)
+	static Simulator.Simulator Battle(float playTime, float dropX, float dropY, bool camp = false, int dropFrame = 1)
 	{
 		NrTSingleton<TableUnitInfo>.Instance.ResetUnitDropLimit();
 		Simulator.Simulator sim = new Simulator.Simulator(false, false);
@@ -73,9 +73,9 @@ public class SimulatorBattleTests
 		sim.battleRoom.LoadMap4Server(1);
 		sim.StartClientBattle();
 		for (int i = 0; i < 4; i++)
-			sim.EnqueSyncMessage(new SimMsgDrop(1, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, GameDef.KIND_SWORDMAN, 1, dropX + i, dropY, false));
+			sim.EnqueSyncMessage(new SimMsgDrop(dropFrame, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, GameDef.KIND_SWORDMAN, 1, dropX + i, dropY, false));
 		for (int i = 0; i < 2; i++)
-			sim.EnqueSyncMessage(new SimMsgDrop(2, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, GameDef.KIND_ARCHER, 1, dropX + i, dropY + 2, false));
+			sim.EnqueSyncMessage(new SimMsgDrop(dropFrame + 1, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, GameDef.KIND_ARCHER, 1, dropX + i, dropY + 2, false));
 		return sim;
 	}
 
@@ -213,11 +213,13 @@ public class SimulatorBattleTests
 	[Fact]
 	public void TheDefenceWinsWhenTheSiegeTimeRunsOut()
 	{
-		// Dropped in a far corner with a 2 s siege, the attackers cannot reach a building.
-		Simulator.Simulator sim = Battle(2f, 0, 38);
+		// Dropped in a far corner with a 2 s siege, the attackers cannot reach a building; the first drop
+		// comes 5 s after the map's load, and the siege's time counts from it.
+		Simulator.Simulator sim = Battle(2f, 0, 38, dropFrame: 100);
 		RunToEnd(sim);
 
 		Assert.True(sim.battleRoom.IsEndGame);
+		Assert.InRange(sim.battleRoom.ElapsedTime, 100 * Step + 2f, 100 * Step + 2f + 2 * Step);
 		Assert.Equal(1, sim.battleRoom.winTeam);
 		Assert.Equal(0, sim.battleRoom.GetBreakPercent());
 	}
