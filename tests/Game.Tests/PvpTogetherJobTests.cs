@@ -114,8 +114,9 @@ public class PvpTogetherJobTests : IDisposable
 
 	/// <summary>
 	/// A player's raid battle (the use map's): its mission text in words, ended by the use map's end
-	/// (the vanguard's team, the players', wins) with equal hashes; its result, then the summary naming
-	/// the raid's map and the custom battle, whose OK returns to the lobby.
+	/// condition, the fort held ("held" 1: the vanguard's team, the players', wins) with equal hashes;
+	/// its result, then the summary naming the raid's map and the custom battle, whose OK returns to
+	/// the lobby.
 	/// </summary>
 	static void PlayTheRaidToItsEnd( List<string> faults )
 	{
@@ -123,6 +124,7 @@ public class PvpTogetherJobTests : IDisposable
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
 		Assert.True( PvpJobTests.Run( () => dlg.GetControl<UILabel>( "Label_GuideCondition" ).text == "Hold the fort for 5 seconds.", 600 ) );
 		PVP_BattleResultDlg result = PvpBattleJobTests.TheResult( 3000 );
+		Assert.Equal( 1, SimBattleStage.battleRoom.GetPlayerList()[0].usemapValues[0] );
 		Assert.True( HashFrames( true ) >= 10 );
 		Assert.Equal( 0, HashFrames( false ) );
 		Assert.Equal( 1, NrTSingleton<CPvproom>.Instance.WinnerTeamID );

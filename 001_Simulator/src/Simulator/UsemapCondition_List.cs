@@ -1,0 +1,67 @@
+namespace Simulator
+{
+	using System;
+	using System.Collections.Generic;
+
+	/// <summary>
+	/// 에디터에서 이용할 조건 구조체들
+	/// </summary>
+	public class UsemapCondition_List
+	{
+		[Serializable]
+		public class ValuePlayer : UsemapCondition
+		{					// 변수값 비교					// # ValuePlayer
+			public int player = default(int);
+			public int playerValueIdx = default(int);
+			public eQuantity quantity = default(eQuantity);
+			public int valNum = default(int);
+
+			public string Title()
+			{
+				return "변수값 비교 [ 개인 ]";
+			}
+
+			public string Comment()
+			{
+				return "@ 플레이어의 @ 변수값이 @ @ 일때.";
+			}
+
+			public UsemapEvent Copy()
+			{
+				return new ValuePlayer
+				{
+					player = this.player,
+					playerValueIdx = this.playerValueIdx,
+					quantity = this.quantity,
+					valNum = this.valNum
+				};
+			}
+
+			/// <summary>
+			/// Holds when every resolved player's value is at most (most), equal to (exactly) or at
+			/// least (least) valNum.
+			/// </summary>
+			public bool Condition(BattleUseMap useMap)
+			{
+				List<BattlePlayer> battlePlayer = useMap.GetBattlePlayer(player);
+				for (int i = 0; i < battlePlayer.Count; i++)
+				{
+					int value = battlePlayer[i].usemapValues[playerValueIdx];
+					if (quantity == eQuantity.most && value > valNum)
+					{
+						return false;
+					}
+					if (quantity == eQuantity.exactly && value != valNum)
+					{
+						return false;
+					}
+					if (quantity == eQuantity.least && value < valNum)
+					{
+						return false;
+					}
+				}
+				return true;
+			}
+		}
+	}
+}
