@@ -113,10 +113,10 @@ public class PvpRankingJobTests : IDisposable
 		Application.RegisterLogCallback( ( text, stack, type ) => { if ( text.StartsWith( "UnitInfo is null" ) ) lock ( missing ) missing.Add( text ); } );
 
 		AttackMainPvPDlg dlg = UIFormManager.Instance.FindUIForm<AttackMainPvPDlg>( "AttackMain_PVP10" );
-		// The top bar's countdown (from the play time, 16666분 40초) falls while the battle runs.
+		// The top bar's countdown (from the PvP play time, which a use map's battle raises for the process) falls while the battle runs.
 		UILabel countDown = dlg.GetControl<UILabel>( "Label_CountDown" );
 		string start = countDown.text;
-		Assert.StartsWith( "16666분 ", start );
+		Assert.EndsWith( "분 40초", start );
 		Assert.True( PvpJobTests.Run( () => string.CompareOrdinal( countDown.text, start ) < 0, 3000 ) );
 		DragATowerBesideThePalace( dlg, me );
 
