@@ -47,7 +47,7 @@ static partial class Program
 	/// What the answer's object tells the shared part: the session's player (the login), its new
 	/// room (the room making's answer, the player its chief in slot 0), to a room list the rooms
 	/// that other sessions made, after the data's (a room has four open slots, two a team, as the client makes it),
-	/// and to the CPU battle of a room (the request's) the room's battle type and map.
+	/// and to the CPU battle of a room (the request's) the room's battle type, map and slots.
 	/// </summary>
 	private static void Share(Stream stream, object request, object answer)
 	{
@@ -91,6 +91,7 @@ static partial class Program
 				battle.GroundMapKind = room.GroundMapKind;
 				battle.PvpMapKind = (short)room.PvpMapKind;
 				battle.MapHash = MapHash((short)room.GroundMapKind);
+				battle.UserInfos = BattleInfo(room).UserInfos;
 			}
 		}
 	}

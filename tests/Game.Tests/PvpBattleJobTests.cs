@@ -63,7 +63,7 @@ public class PvpBattleJobTests : IDisposable
 		Assert.Equal( "cpu_battle", GlobalFunc.battle_mode );
 		Simulator.SimBattleRoom battle = SimBattleStage.battleRoom;
 		Assert.NotNull( battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ) );
-		Assert.NotNull( battle.GetPlayer( -2 ).playerPalace );
+		Assert.NotNull( battle.GetPlayer( -4 ).playerPalace );
 		Assert.NotNull( battle.GetPlayer( NrTSingleton<CUser>.Instance.UID ).playerPalace );
 	}
 
@@ -144,7 +144,7 @@ public class PvpBattleJobTests : IDisposable
 
 		dlg._bottomLeftCtrl.Button_AutoMake.SendMessage( "OnClick" );
 		Assert.True( PvpJobTests.Run( () => general.generalSoldiers.Count > 0, 900 ) );
-		Assert.Equal( GameDef.KIND_GENERAL001, SimBattleStage.battleRoom.GetPlayer( -2 ).GetGeneralList()[0].Kind );
+		Assert.Equal( GameDef.KIND_GENERAL001, SimBattleStage.battleRoom.GetPlayer( -4 ).GetGeneralList()[0].Kind );
 	}
 
 	/// <summary>
