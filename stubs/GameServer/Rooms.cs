@@ -172,7 +172,7 @@ static partial class Program
 	{
 		if (id != ePACKET_ID.GS_PVP_ENTERROOM_REQ && id != ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ && id != ePACKET_ID.GS_PVP_FREEROOM_SLOT_CHANGE_REQ && id != ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ
 			&& id != ePACKET_ID.GS_PVP_BOSS_GAMESTART_REQ && id != ePACKET_ID.GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && id != ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY
-			&& id != ePACKET_ID.GS_PVP_LEAVEROOM_REQ && !id.ToString().StartsWith("GS_USEMAP_VALUE_"))
+			&& id != ePACKET_ID.GS_PVP_LEAVEROOM_REQ && id != ePACKET_ID.GS_USEMAP_VALUE_PARAM_SET_REQ && id != ePACKET_ID.GS_USEMAP_VALUE_PARAM_GET_REQ)
 		{
 			return false;
 		}
@@ -261,14 +261,14 @@ static partial class Program
 	}
 
 	/// <summary>
-	/// A use map's value request of the battle, answered to its session from the room's values of
-	/// the request's user (0 until kept): all kept (GS_USEMAP_VALUE_SET_REQ) or one at its index, all
-	/// read (the answer's ten) or one into the player's value index, at the request's frame.
+	/// A use map's value request of the battle (a player's value kept on or read from the server),
+	/// answered to its session from the room's values of the request's user (0 until kept), a read
+	/// into the player's value index at the request's frame.
 	/// </summary>
 	private static bool UsemapValue(Stream stream, Room room, object request, List<Action> sends)
 	{
 		dynamic asked = request;
-		if (!request.GetType().Name.StartsWith("GS_USEMAP_VALUE_"))
+		if (!(request is GS_USEMAP_VALUE_PARAM_SET_REQ) && !(request is GS_USEMAP_VALUE_PARAM_GET_REQ))
 		{
 			return false;
 		}
@@ -278,21 +278,10 @@ static partial class Program
 			values = room.Values[asked.UserID] = new int[30];
 		}
 		List<Stream> asking = new List<Stream> { stream };
-		if (request is GS_USEMAP_VALUE_SET_REQ)
-		{
-			Array.Copy(asked.Param, values, values.Length);
-			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_SET_ACK, new GS_USEMAP_VALUE_SET_ACK { UserID = asked.UserID });
-		}
-		else if (request is GS_USEMAP_VALUE_PARAM_SET_REQ)
+		if (request is GS_USEMAP_VALUE_PARAM_SET_REQ)
 		{
 			values[asked.ParamIndex - 1] = asked.Param;
 			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_PARAM_SET_ACK, new GS_USEMAP_VALUE_PARAM_SET_ACK { UserID = asked.UserID });
-		}
-		else if (request is GS_USEMAP_VALUE_GET_REQ)
-		{
-			int[] ten = new int[10];
-			Array.Copy(values, ten, ten.Length);
-			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_GET_ACK, new GS_USEMAP_VALUE_GET_ACK { UserID = asked.UserID, FrameSync = asked.i32SoloClientFrame, Param = ten });
 		}
 		else
 		{
