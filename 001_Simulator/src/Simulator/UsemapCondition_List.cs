@@ -1,7 +1,6 @@
 namespace Simulator
 {
 	using System;
-	using System.Collections.Generic;
 
 	/// <summary>
 	/// 에디터에서 이용할 조건 구조체들
@@ -37,30 +36,9 @@ namespace Simulator
 				};
 			}
 
-			/// <summary>
-			/// Holds when every resolved player's value is at most (most), equal to (exactly) or at
-			/// least (least) valNum.
-			/// </summary>
 			public bool Condition(BattleUseMap useMap)
 			{
-				List<BattlePlayer> battlePlayer = useMap.GetBattlePlayer(player);
-				for (int i = 0; i < battlePlayer.Count; i++)
-				{
-					int value = battlePlayer[i].usemapValues[playerValueIdx];
-					if (quantity == eQuantity.most && value > valNum)
-					{
-						return false;
-					}
-					if (quantity == eQuantity.exactly && value != valNum)
-					{
-						return false;
-					}
-					if (quantity == eQuantity.least && value < valNum)
-					{
-						return false;
-					}
-				}
-				return true;
+				return useMap.ValuePlayer(player, playerValueIdx, valNum, quantity);
 			}
 		}
 	}
