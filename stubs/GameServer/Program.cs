@@ -49,8 +49,7 @@
 // answer, lists the room to the others; entering it, the ready, the chief's slot changes (closed,
 // open, a CPU, a role's slot), the chief's countdown and start and the battle's players and CPUs go
 // to all its members; a room's CPU battle is of the room's type and map), and their battle's hash comparison (each frame sync's
-// hash against the chief's: GS_PVP_HASHKEY_FAILED_NFY to the room on a mismatch), and the use map's
-// values a battle keeps on the server (GS_USEMAP_VALUE_PARAM_SET_REQ, _PARAM_GET_REQ, answered from the room's values of its user).
+// hash against the chief's: GS_PVP_HASHKEY_FAILED_NFY to the room on a mismatch).
 // A networked PvP battle runs in lock-step (LockStepRoom.cs): Answer hands each answer packet to
 // it first, which joins the session to the battle's room, stamps the server frame of an answer in
 // a running room and queues a battle command's notice for the room's next

@@ -1,6 +1,6 @@
 // Stand-in for the game server (outside the project), its part that sessions share: the free PvP
 // rooms that players meet in (their slots' changes), the comparison of their simulators' hashes in a
-// battle, and the use map's values that a battle keeps on the server (per user of the room).
+// battle.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -26,8 +26,6 @@ static partial class Program
 		// Each frame's hashes by member (HashOf), and the frames compared: found unequal, equal.
 		public Dictionary<int, Dictionary<Stream, long>> Hashes = new Dictionary<int, Dictionary<Stream, long>>();
 		public int[] Compared = new int[2];
-		// The use map's values that the battle keeps on the server, by user (server indexes 1-30).
-		public Dictionary<long, int[]> Values = new Dictionary<long, int[]>();
 	}
 
 	// The rooms by id, and each session's player (its login answer).
@@ -132,11 +130,7 @@ static partial class Program
 	/// </summary>
 	private static void ToRoom(List<Action> sends, Room room, ePACKET_ID id, object packet)
 	{
-		ToMembers(sends, new List<Stream>(room.Members.Keys), id, packet);
-	}
-
-	private static void ToMembers(List<Action> sends, List<Stream> members, ePACKET_ID id, object packet)
-	{
+		List<Stream> members = new List<Stream>(room.Members.Keys);
 		MemoryStream body = new MemoryStream();
 		Write(body, packet);
 		sends.Add(() =>
@@ -172,7 +166,7 @@ static partial class Program
 	{
 		if (id != ePACKET_ID.GS_PVP_ENTERROOM_REQ && id != ePACKET_ID.GS_PVP_TYPE_CHANGE_REQ && id != ePACKET_ID.GS_PVP_FREEROOM_SLOT_CHANGE_REQ && id != ePACKET_ID.GS_PVP_GAMESTART_COUNTDOWN_REQ
 			&& id != ePACKET_ID.GS_PVP_BOSS_GAMESTART_REQ && id != ePACKET_ID.GS_PVP_GAMESERVER_MOVE_COMPLETE_NFY && id != ePACKET_ID.CLIENT_GS_FRAME_SYNC_NFY
-			&& id != ePACKET_ID.GS_PVP_LEAVEROOM_REQ && id != ePACKET_ID.GS_USEMAP_VALUE_PARAM_SET_REQ && id != ePACKET_ID.GS_USEMAP_VALUE_PARAM_GET_REQ)
+			&& id != ePACKET_ID.GS_PVP_LEAVEROOM_REQ)
 		{
 			return false;
 		}
@@ -218,10 +212,6 @@ static partial class Program
 			ToRoom(sends, room, ePACKET_ID.GS_PVP_FREEROOM_SLOT_CHANGE_NFY, new GS_PVP_FREEROOM_SLOT_CHANGE_NFY { SlotInfo = room.Slots });
 			return true;
 		}
-		if (room != null && UsemapValue(stream, room, request, sends))
-		{
-			return true;
-		}
 		if (room == null || room.Members.Count < 2)
 		{
 			if (request is GS_PVP_LEAVEROOM_REQ)
@@ -258,36 +248,6 @@ static partial class Program
 			Leave(stream);
 		}
 		return change == null || change.i32RoomChangeType == 7;
-	}
-
-	/// <summary>
-	/// A use map's value request of the battle (a player's value kept on or read from the server),
-	/// answered to its session from the room's values of the request's user (0 until kept), a read
-	/// into the player's value index at the request's frame.
-	/// </summary>
-	private static bool UsemapValue(Stream stream, Room room, object request, List<Action> sends)
-	{
-		dynamic asked = request;
-		if (!(request is GS_USEMAP_VALUE_PARAM_SET_REQ) && !(request is GS_USEMAP_VALUE_PARAM_GET_REQ))
-		{
-			return false;
-		}
-		int[] values;
-		if (!room.Values.TryGetValue(asked.UserID, out values))
-		{
-			values = room.Values[asked.UserID] = new int[30];
-		}
-		List<Stream> asking = new List<Stream> { stream };
-		if (request is GS_USEMAP_VALUE_PARAM_SET_REQ)
-		{
-			values[asked.ParamIndex - 1] = asked.Param;
-			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_PARAM_SET_ACK, new GS_USEMAP_VALUE_PARAM_SET_ACK { UserID = asked.UserID });
-		}
-		else
-		{
-			ToMembers(sends, asking, ePACKET_ID.GS_USEMAP_VALUE_PARAM_GET_ACK, new GS_USEMAP_VALUE_PARAM_GET_ACK { UserID = asked.UserID, FrameSync = asked.i32SoloClientFrame, Param = values[asked.ParamIndex - 1], PlayerParamIndex = asked.PlayerParamIndex });
-		}
-		return true;
 	}
 
 	/// <summary>

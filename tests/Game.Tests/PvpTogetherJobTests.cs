@@ -228,7 +228,7 @@ public class PvpTogetherJobTests : IDisposable
 	/// raid's map, enters the vanguard's slot and readies; both show the roles and CPUs; the chief's
 	/// start (GS_PVP_BOSS_GAMESTART_REQ) loads the use map's battle on both (GS_PVP_USERS_BATTLEINFO_NFY
 	/// of the room's map), which runs in lock-step with equal hashes to the use map's end on both,
-	/// its values kept on the server (GS_USEMAP_VALUE_PARAM_GET/SET_REQ), then the lobby again.
+	/// then the lobby again.
 	/// </summary>
 	[Fact]
 	public void TheRaidRoomsUseMapBattleRunsForBothInLockStepToItsEnd()
