@@ -20,10 +20,27 @@ public class PvpBattleJobTests : IDisposable
 		EngineLoop.Reset();
 	}
 
-	/// <summary> A member row's control in the room, as the player presses it. </summary>
+	/// <summary> A member row's control in the room, as the player presses it: a shown one (it and its parents active). </summary>
 	internal static void PressSlot( PVP_FreeRoomDlg room, int slot, string control )
 	{
-		NkUtil.GetChild( NkUtil.GetChild( NkUtil.GetChild( room.UIObject.transform, "RoomMember2_0" + slot ), control ), "Sprite" + ( control == "Label_Npc" ? "_Bg" : string.Empty ) ).gameObject.SendMessage( "OnClick" );
+		GameObject pressed = NkUtil.GetChild( PvpJobTests.Slot( room, slot, control ), "Sprite" + ( control == "Label_Npc" ? "_Bg" : string.Empty ) ).gameObject;
+		Assert.True( pressed.activeInHierarchy, control + " of slot " + slot + " is not shown" );
+		pressed.SendMessage( "OnClick" );
+	}
+
+	/// <summary> The chief closes the slot (its Sprite_Out), until the slot shows closed (its NPC and User choices). </summary>
+	internal static void CloseSlot( PVP_FreeRoomDlg room, int slot )
+	{
+		PressSlot( room, slot, "Sprite_Out" );
+		Assert.True( PvpJobTests.Run( () => PvpJobTests.Slot( room, slot, "Label_Npc" ).gameObject.activeInHierarchy, 300 ) );
+	}
+
+	/// <summary> The chief puts a CPU in the slot as a person does: the slot closed, its NPC choice. </summary>
+	internal static void PutACpu( PVP_FreeRoomDlg room, int slot )
+	{
+		CloseSlot( room, slot );
+		PressSlot( room, slot, "Label_Npc" );
+		Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.GetUserInfo( slot ).UID < 0, 300 ) );
 	}
 
 	/// <summary>
@@ -33,14 +50,11 @@ public class PvpBattleJobTests : IDisposable
 	internal static void StartTheCpuBattle()
 	{
 		PVP_FreeRoomDlg room = PvpJobTests.MakeRoom();
-		CPvproom pvpRoom = NrTSingleton<CPvproom>.Instance;
 		foreach ( int slot in new int[] { 1, 3 } )
 		{
-			PressSlot( room, slot, "Sprite_Out" );
-			Assert.True( PvpJobTests.Run( () => !pvpRoom.GetUserInfo( slot ).IsSlotInPlayer, 300 ) );
+			CloseSlot( room, slot );
 		}
-		PressSlot( room, 2, "Label_Npc" );
-		Assert.True( PvpJobTests.Run( () => pvpRoom.GetUserInfo( 2 ).UID < 0, 300 ) );
+		PutACpu( room, 2 );
 		PvpJobTests.Press( room, "Btn_Start" );
 		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 1500 ) );
 	}

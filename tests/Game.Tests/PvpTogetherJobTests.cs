@@ -171,10 +171,8 @@ public class PvpTogetherJobTests : IDisposable
 		Thread guest = SecondClient.Run( typeof( PvpTogetherJobTests ), guestPart );
 		PVP_FreeRoomDlg roomDlg = PvpJobTests.MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
-		PvpBattleJobTests.PressSlot( roomDlg, 1, "Sprite_Out" );
-		Assert.True( PvpJobTests.Run( () => !room.GetUserInfo( 1 ).IsSlotInPlayer, 300 ) );
-		PvpBattleJobTests.PressSlot( roomDlg, 3, "Label_Npc" );
-		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 3 ).UID < 0, 300 ) );
+		PvpBattleJobTests.CloseSlot( roomDlg, 1 );
+		PvpBattleJobTests.PutACpu( roomDlg, 3 );
 		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 2 ).UID == 10002 && room.GetUserInfo( 2 ).IsReady == 1, 20000 ) );
 		PvpJobTests.Press( roomDlg, "Btn_Start" );
 		Assert.True( PvpJobTests.Run( () => SimBattleStage.simulator != null && SimBattleStage.simulator.isStartedSim, 3000 ) );
@@ -242,8 +240,7 @@ public class PvpTogetherJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 1 ).UID == 10001, 300 ) );
 		foreach ( int slot in new int[] { 2, 3 } )
 		{
-			PvpBattleJobTests.PressSlot( roomDlg, slot, "Label_Npc" );
-			Assert.True( PvpJobTests.Run( () => room.GetUserInfo( slot ).UID < 0, 300 ) );
+			PvpBattleJobTests.PutACpu( roomDlg, slot );
 		}
 		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 0 ).UID == 10002 && room.GetUserInfo( 0 ).IsReady == 1, 20000 ) );
 		RaidRoomShows( roomDlg );
