@@ -429,10 +429,11 @@ static partial class Program
 		return obj;
 	}
 
-	/// <summary> The hash of the map a battle plays, as the server reads that map (its tile file). </summary>
-	private static int MapHash(short mapUnique)
+	/// <summary> The hash of the map a battle plays (a use map's: its ground map, as usemapControl.txt names it), as the server reads that map (its tile file). </summary>
+	private static int MapHash(int mapKind)
 	{
-		return new Simulator.SimBattleRoom(null, 0, 0, Simulator.SimBattleRoom.eType.SIEGE, 0, 0, false, 0, 0f, 0, string.Empty, 0, 0).LoadMap4Server(mapUnique);
+		mapKind = (mapKind > 1000000) ? new Rows<BaseTable.NrTableUsemapControl>("usemapControl.txt").Find(row => row.kind == mapKind % 1000000).mapKind : mapKind;
+		return new Simulator.SimBattleRoom(null, 0, 0, Simulator.SimBattleRoom.eType.SIEGE, 0, 0, false, 0, 0f, 0, string.Empty, 0, 0).LoadMap4Server((short)mapKind);
 	}
 
 	private static int Count(List<Section> sections, int index, string name)

@@ -90,7 +90,7 @@ static partial class Program
 				battle.byBattleType = room.BattleType;
 				battle.GroundMapKind = room.GroundMapKind;
 				battle.PvpMapKind = (short)room.PvpMapKind;
-				battle.MapHash = MapHash((short)room.GroundMapKind);
+				battle.MapHash = MapHash(room.GroundMapKind);
 				battle.UserInfos = BattleInfo(room).UserInfos;
 			}
 		}
