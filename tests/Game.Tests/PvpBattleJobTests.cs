@@ -83,7 +83,7 @@ public class PvpBattleJobTests : IDisposable
 
 	/// <summary>
 	/// A raid room (the room making's Raid tab, on the use map raid1) of one player and CPUs: the
-	/// chief takes the guard's role, closes the other slots and puts CPUs in them; its start
+	/// chief, in the vanguard's slot, puts CPUs in the others (open to no player, they show their NPC choice); its start
 	/// (GS_PVP_CPUBATTLE_REQ, the answer's hash of the raid's ground map) reaches the result with no
 	/// "load map error" and no exception.
 	/// </summary>
@@ -94,15 +94,10 @@ public class PvpBattleJobTests : IDisposable
 		List<string> errors = new List<string>();
 		Application.RegisterLogCallback( ( text, stack, type ) => { if ( text.Contains( "load map error" ) || text.Contains( "Exception" ) ) lock ( errors ) errors.Add( text ); } );
 		PVP_FreeRoomDlg room = PvpJobTests.MakeRoom( "Checkbox_Raid" );
-		CPvproom pvpRoom = NrTSingleton<CPvproom>.Instance;
-		PvpJobTests.ChooseTheSecondRole( room, 0 );
-		Assert.True( PvpJobTests.Run( () => pvpRoom.GetUserInfo( 1 ).UID == NrTSingleton<CUser>.Instance.UID, 300 ) );
-		foreach ( int slot in new int[] { 0, 2, 3 } )
+		foreach ( int slot in new int[] { 1, 2, 3 } )
 		{
-			PressSlot( room, slot, "Sprite_Out" );
-			Assert.True( PvpJobTests.Run( () => !pvpRoom.GetUserInfo( slot ).IsSlotInPlayer, 300 ) );
 			PressSlot( room, slot, "Label_Npc" );
-			Assert.True( PvpJobTests.Run( () => pvpRoom.GetUserInfo( slot ).UID < 0, 300 ) );
+			Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.GetUserInfo( slot ).UID < 0, 300 ) );
 		}
 		PvpJobTests.Press( room, "Btn_Start" );
 		TheResult( 3000 );
