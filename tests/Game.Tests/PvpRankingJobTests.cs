@@ -98,7 +98,9 @@ public class PvpRankingJobTests : IDisposable
 	/// makes a general (GS_PVP_UNIT_CREATE_NFY), and its portrait, pressed, then a tap on the CPU's
 	/// palace, sends it there (GS_PVP_GENERAL_TARGETING_NFY). The general falls to the CPU's side,
 	/// whose attacks break the player's palace (about two minutes at the key frames' real pace):
-	/// the CPU's team wins, the result shows the defeat and returns to the lobby.
+	/// the CPU's team wins, the result shows the defeat, its summary the ranking battle's name and parts (the
+	/// placement count, this battle the first of five, and the ranking's rows), then the first placement's
+	/// notice, and returns to the lobby.
 	/// </summary>
 	[Fact]
 	public void TheRankingBattleIsMatchedPlayedOnTheStandInsKeyFramesToItsResultAndTheLobby()
@@ -116,7 +118,7 @@ public class PvpRankingJobTests : IDisposable
 		// The top bar's countdown (from the PvP play time, which a use map's battle raises for the process) falls while the battle runs.
 		UILabel countDown = dlg.GetControl<UILabel>( "Label_CountDown" );
 		string start = countDown.text;
-		Assert.EndsWith( "분 40초", start );
+		Assert.StartsWith( (int)GameDef.PLAYTIME_SEC_PVP / 60 + "분 ", start );
 		Assert.True( PvpJobTests.Run( () => string.CompareOrdinal( countDown.text, start ) < 0, 3000 ) );
 		DragATowerBesideThePalace( dlg, me );
 
@@ -147,7 +149,15 @@ public class PvpRankingJobTests : IDisposable
 		Assert.True( NkUtil.GetChild( result.UIObject.transform, "Sprite_Defeat" ).gameObject.activeSelf );
 		Assert.False( NkUtil.GetChild( result.UIObject.transform, "Sprite_Victory" ).gameObject.activeSelf );
 		PvpJobTests.Press( result, "Button_OK" );
-		PvpJobTests.Press( UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" ), "Btn_Ok" );
+		PVP_BattleResultAllDlg summary = UIFormManager.Instance.FindUIForm<PVP_BattleResultAllDlg>( "PVP_BattleResultAll" );
+		Assert.StartsWith( "The plain\n랭킹전투\n", summary.GetControl<UILabel>( "Label_RoomInfo" ).text );
+		Assert.True( PvpMenuJobTests.Shows( summary, "Label_RoominfoText", "Placement battles 1/5" ) );
+		Assert.Contains( summary.UIObject.GetComponentsInChildren<UILabel>(), shown => shown.name == "Label_Name" && shown.text == "tester" && shown.transform.parent.name == "PVP_MemberResult_Ranking00" );
+		PVP_BattleResultLevelUpDlg notice = null;
+		Assert.True( PvpJobTests.Run( () => ( notice = UIFormManager.Instance.FindUIForm<PVP_BattleResultLevelUpDlg>( "PVP_BattleResultNoticeLvUp" ) ) != null && notice.Visible, 100 ) );
+		Assert.True( PvpMenuJobTests.Shows( notice, "Label_Notice", "Grade not yet set" ) );
+		PvpJobTests.Press( notice, "Button_OK" );
+		PvpJobTests.Press( summary, "Btn_Ok" );
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Lobby() != null && PvpJobTests.Lobby().Visible, 600 ) );
 	}
 }
