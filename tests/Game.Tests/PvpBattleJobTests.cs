@@ -35,22 +35,21 @@ public class PvpBattleJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => PvpJobTests.Slot( room, slot, "Label_Npc" ).gameObject.activeInHierarchy, 300 ) );
 	}
 
-	/// <summary> The chief puts a CPU in the slot as a person does: the slot closed, its NPC choice. </summary>
+	/// <summary> The chief puts a CPU in the slot: its NPC choice, which a closed slot shows. </summary>
 	internal static void PutACpu( PVP_FreeRoomDlg room, int slot )
 	{
-		CloseSlot( room, slot );
 		PressSlot( room, slot, "Label_Npc" );
 		Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.GetUserInfo( slot ).UID < 0, 300 ) );
 	}
 
 	/// <summary>
-	/// The lobby's free battle, its quick start's room, whose chief closes slots 1 and 3 and puts a
+	/// The lobby's free battle, its quick start's room, whose chief closes slots 1 to 3 and puts a
 	/// CPU in slot 2 (the other team's), and its start.
 	/// </summary>
 	internal static void StartTheCpuBattle()
 	{
 		PVP_FreeRoomDlg room = PvpJobTests.MakeRoom();
-		foreach ( int slot in new int[] { 1, 3 } )
+		foreach ( int slot in new int[] { 1, 2, 3 } )
 		{
 			CloseSlot( room, slot );
 		}
@@ -83,7 +82,7 @@ public class PvpBattleJobTests : IDisposable
 
 	/// <summary>
 	/// A raid room (the room making's Raid tab, on the use map raid1) of one player and CPUs: the
-	/// chief, in the vanguard's slot, puts CPUs in the others (open to no player, they show their NPC choice); its start
+	/// chief, in the vanguard's slot, puts CPUs in the others (open to no player, shown closed); its start
 	/// (GS_PVP_CPUBATTLE_REQ, the answer's hash of the raid's ground map) reaches the result with no
 	/// "load map error" and no exception.
 	/// </summary>
@@ -96,8 +95,7 @@ public class PvpBattleJobTests : IDisposable
 		PVP_FreeRoomDlg room = PvpJobTests.MakeRoom( "Checkbox_Raid" );
 		foreach ( int slot in new int[] { 1, 2, 3 } )
 		{
-			PressSlot( room, slot, "Label_Npc" );
-			Assert.True( PvpJobTests.Run( () => NrTSingleton<CPvproom>.Instance.GetUserInfo( slot ).UID < 0, 300 ) );
+			PutACpu( room, slot );
 		}
 		PvpJobTests.Press( room, "Btn_Start" );
 		TheResult( 3000 );

@@ -172,6 +172,7 @@ public class PvpTogetherJobTests : IDisposable
 		PVP_FreeRoomDlg roomDlg = PvpJobTests.MakeRoom();
 		CPvproom room = NrTSingleton<CPvproom>.Instance;
 		PvpBattleJobTests.CloseSlot( roomDlg, 1 );
+		PvpBattleJobTests.CloseSlot( roomDlg, 3 );
 		PvpBattleJobTests.PutACpu( roomDlg, 3 );
 		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 2 ).UID == 10002 && room.GetUserInfo( 2 ).IsReady == 1, 20000 ) );
 		PvpJobTests.Press( roomDlg, "Btn_Start" );
@@ -240,6 +241,7 @@ public class PvpTogetherJobTests : IDisposable
 		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 1 ).UID == 10001, 300 ) );
 		foreach ( int slot in new int[] { 2, 3 } )
 		{
+			PvpBattleJobTests.CloseSlot( roomDlg, slot );
 			PvpBattleJobTests.PutACpu( roomDlg, slot );
 		}
 		Assert.True( PvpJobTests.Run( () => room.GetUserInfo( 0 ).UID == 10002 && room.GetUserInfo( 0 ).IsReady == 1, 20000 ) );
