@@ -125,7 +125,8 @@ namespace BaseTable
 
 		public object Clone()
 		{
-			NrItemInfo newitem = this;
+			NrItemInfo newitem = (NrItemInfo)this.MemberwiseClone();
+			if (Recipe != null) newitem.Recipe = new List<NrRecipeItemInfo>(Recipe);
 			return newitem;
 		}
 
