@@ -79,9 +79,9 @@ namespace BaseTable
 			CommonValue value = new CommonValue();
 			if( type == eParamType.AP_ADD || type == eParamType.HP_ADD )
 			{
-				// Parsed only for a known type; float.Parse uses the current culture and throws on
+				// Parsed only for a known type; float.Parse uses the invariant culture and throws on
 				// text that is not a number. Other types store 0.
-				value.value	= float.Parse(option);
+				value.value	= float.Parse(option, System.Globalization.CultureInfo.InvariantCulture);
 			}
 
 			stat_value[idx] = value;
