@@ -71,9 +71,9 @@ namespace BaseTable
 		}
 		public void AddControl(NrTablePvpCpuControl info)
 		{	//	Key = cpukind maptype nation	The unique combination
-			// The key concatenates the digits with no separator, so different triples can collide.
-			// Example: 1,11,1 and 11,1,1 both give "1111".
-			string infoKey = string.Format("{0}{1}{2}",info.cpukind.ToString(),info.mapkind.ToString(),info.nationkind.ToString());
+			// The key joins the digits with a separator, so different triples stay distinct.
+			// Example: 1,11,1 gives "1_11_1" and 11,1,1 gives "11_1_1".
+			string infoKey = string.Format("{0}_{1}_{2}",info.cpukind.ToString(),info.mapkind.ToString(),info.nationkind.ToString());
 			// A duplicate is logged, then Dictionary.Add throws.
 			if(CpuControlDic.ContainsKey(infoKey) == true)
 				MPLOG.LogError(string.Format("CPUCONTROL: INDEX:{0} [cpukind:{1}, mapkind:{2}, nationkind:{3}] 항목이 중복입니다. 수정해주세요."
@@ -93,7 +93,7 @@ namespace BaseTable
 
 		public string GetControlCpuAI(int cpukind , int mapkind , int nationCode)
 		{
-			string control_Key = string.Format("{0}{1}{2}"	
+			string control_Key = string.Format("{0}_{1}_{2}"	
 			                                   , cpukind.ToString(),mapkind.ToString(),nationCode.ToString());
 
 			if(CpuControlDic.ContainsKey(control_Key) == false)
@@ -115,7 +115,10 @@ namespace BaseTable
 			if(CpuAiName == string.Empty || CpuAiName == "NONE")
 				return null;
 			if(CpuAiDic.ContainsKey(CpuAiName) == false)
+			{
 				MPLOG.LogError(string.Format("CPUAI:{0} 은 존재하지 않습니다.",CpuAiName));
+				return null;
+			}
 			return CpuAiDic[CpuAiName];
 		}
 
