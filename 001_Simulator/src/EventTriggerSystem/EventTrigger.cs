@@ -151,6 +151,8 @@ namespace EventTriggerSystem
                     }
                     else
                     {
+                        myOp.lItem = null;
+                        myOp.rItem = null;
                         if (LatestState != null)
                         {
                             // The result so far becomes the left operand, so A And B Or C nests
