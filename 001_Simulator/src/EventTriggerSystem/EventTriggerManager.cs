@@ -136,6 +136,7 @@ namespace EventTriggerSystem
 
             if (info.TriggerList.Contains(trigger))
             {
+                trigger.SetActive(false);
                 info.TriggerList.Remove(trigger);
             }
         }
@@ -145,6 +146,7 @@ namespace EventTriggerSystem
             if (null == info)
                 return;
 
+            info.SetActive(false);
             info.TriggerList.Clear();
         }
         
