@@ -82,9 +82,17 @@ public class PromoManager : NrTSingleton<PromoManager>
 
 	public bool Initialize()
 	{
-		// Initialize always installs the Google implementation, whatever the platform, and always
-		// returns true.
-		mPromo = new Promo_Google();
+		// Initialize installs the implementation for the current platform on its own game object,
+		// and always returns true.
+		GameObject promoObject = new GameObject("Promo");
+		Object.DontDestroyOnLoad(promoObject);
+		if (Application.isEditor) {
+			mPromo = promoObject.AddComponent<Promo_Editor>();
+		} else if (Application.platform == RuntimePlatform.IPhonePlayer) {
+			mPromo = promoObject.AddComponent<Promo_Ios>();
+		} else {
+			mPromo = promoObject.AddComponent<Promo_Google>();
+		}
 		
 		return true;
 	}
