@@ -268,7 +268,7 @@ namespace RoadPointSystem
 		/// </summary>
 		public void JsonImport( string filePath )
 		{
-			roadPoints = null;
+			RoadPoints loaded = null;
 
 			string json = string.Empty;
 			using (System.IO.StreamReader r = new System.IO.StreamReader( filePath, System.Text.Encoding.Unicode )) {
@@ -276,8 +276,9 @@ namespace RoadPointSystem
 				r.Close();
 			}
 
-			roadPoints = fastJSON.JSON.ToObject<RoadPoints>( json );
-			roadPoints.IndexToLink();
+			loaded = fastJSON.JSON.ToObject<RoadPoints>( json );
+			loaded.IndexToLink();
+			roadPoints = loaded;
 
 		}
 
