@@ -207,10 +207,10 @@ namespace Simulator
 			{
 				if (GameDef.IsTargetLive(this._unit.SubTarget))
 				{
-					// With no enemy found, a sub target is taken only for a negative priority and
-					// the host's target only for a positive one.
+					// With no enemy found, a sub target or the host's target is taken only for a
+					// positive priority.
 					int priority = NrTSingleton<TableBattlePriority>.Instance.GetPriority(this._unit.Kind, this._unit.SubTarget.Kind, this._room.Type);
-					if (priority < 0)
+					if (priority > 0)
 					{
 						this._unit.Target = this._unit.SubTarget;
 					}
