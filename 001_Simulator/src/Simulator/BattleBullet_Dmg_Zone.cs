@@ -45,8 +45,12 @@ namespace Simulator
 
 		public override BattleBullet Update()
 		{
-			// A tick returns REUSE straight away, so expiry is only checked on frames without a
-			// tick.
+			// Expiry is checked before any tick, so no damage is applied once lifetime ends.
+			if (SyncData.IsT1OverT2(elapsedTime, endTime))
+			{
+				result = STATE_BULLET.REMOVE;
+				return this;
+			}
 			if (SyncData.IsT1OverT2(elapsedTime, lastLoopTime + loopTime))
 			{
 				lastLoopTime = elapsedTime;
@@ -70,11 +74,6 @@ namespace Simulator
 					}
 				}
 				result = STATE_BULLET.REUSE;
-				return this;
-			}
-			if (SyncData.IsT1OverT2(elapsedTime, endTime))
-			{
-				result = STATE_BULLET.REMOVE;
 				return this;
 			}
 			result = STATE_BULLET.REUSE;
