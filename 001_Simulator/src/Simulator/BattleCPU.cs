@@ -313,7 +313,7 @@ namespace Simulator
                 {
                     // If parsing fails, the error is logged and startTime stays 0, so the event
                     // still runs, on the first tick.
-                    cpuScript.startTime = float.Parse(ParseRandomValue(tableData.time));
+                    cpuScript.startTime = float.Parse(ParseRandomValue(tableData.time), System.Globalization.CultureInfo.InvariantCulture);
                 }
                 catch (System.Exception e)
                 {
@@ -2300,19 +2300,19 @@ namespace Simulator
 
         private void ATTACK_TARGET(string param)
         {
-            ATTACK_TARGET(float.Parse(param));
+            ATTACK_TARGET(float.Parse(param, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void ATTACK_TARGET(float attackTime)
         {
             player.cpuAttackAggro = 1000;
-            // This adds to the stored time, while ATTACK_ALL below overwrites it.
-            this.attackTime += elapsedTime + attackTime;
+            // This overwrites the stored time, as ATTACK_ALL below does.
+            this.attackTime = elapsedTime + attackTime;
         }
 
         private void ATTACK_ALL(string param)
         {
-            ATTACK_ALL(float.Parse(param));
+            ATTACK_ALL(float.Parse(param, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void ATTACK_ALL(float attackTime)
@@ -2461,7 +2461,7 @@ namespace Simulator
         private void AUTO_ATTACK(string param)
         {
             string[] sz = param.Split('/');
-            AUTO_ATTACK(Int32.Parse(sz[0]), Int32.Parse(sz[1]), Int32.Parse(sz[2]), float.Parse(sz[3]));
+            AUTO_ATTACK(Int32.Parse(sz[0]), Int32.Parse(sz[1]), Int32.Parse(sz[2]), float.Parse(sz[3], System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>
@@ -2500,6 +2500,7 @@ namespace Simulator
                 autoMulti = false;
                 return;
             }
+            autoMulti = true;
         }
 
         private void MOVE_HOME(string param)
@@ -2545,7 +2546,7 @@ namespace Simulator
         private void BUY_UNIT(string param)
         {
             string[] sz = param.Split('/');
-            MakeUnit data = new MakeUnit(Int32.Parse(sz[0]), Int32.Parse(sz[1]), float.Parse(sz[2]), Int32.Parse(sz[3]));
+            MakeUnit data = new MakeUnit(Int32.Parse(sz[0]), Int32.Parse(sz[1]), float.Parse(sz[2], System.Globalization.CultureInfo.InvariantCulture), Int32.Parse(sz[3]));
             // Kinds outside 0..999999 are ignored. A kind already present replaces its entry,
             // which resets lastMakeTime.
             if (data.makeUnitKind < 0 || data.makeUnitKind >= 1000000)
@@ -2565,7 +2566,7 @@ namespace Simulator
         private void BUY_GENERAL(string param)
         {
             string[] sz = param.Split('/');
-            MakeGeneral data = new MakeGeneral(Int32.Parse(sz[0]), float.Parse(sz[1]), Int32.Parse(sz[2]));
+            MakeGeneral data = new MakeGeneral(Int32.Parse(sz[0]), float.Parse(sz[1], System.Globalization.CultureInfo.InvariantCulture), Int32.Parse(sz[2]));
 
             if (data.generalKind < 0 || data.generalKind >= 1000000)
             {
@@ -2613,7 +2614,7 @@ namespace Simulator
             {
                 kindList.Add(Int32.Parse(grand[i]));
             }
-            MakeGeneral data = new MakeGeneral(kindList, float.Parse(sz[1]), Int32.Parse(sz[2]));
+            MakeGeneral data = new MakeGeneral(kindList, float.Parse(sz[1], System.Globalization.CultureInfo.InvariantCulture), Int32.Parse(sz[2]));
 
             // 리스트 내에서 같은 게 나오면, 그시점에서 바꾼다.
             for (int i = 0; i < makeGeneralList.Count; ++i)
@@ -2622,7 +2623,7 @@ namespace Simulator
                 {
                     List<int> list = makeGeneralList[i].generalKindList;
                     int check;
-                    for (check = 0; check < list.Count; ++check)
+                    for (check = 0; check < list.Count && check < kindList.Count; ++check)
                     {
                         if (list[check] != kindList[check])
                         {
@@ -2642,7 +2643,7 @@ namespace Simulator
 
         private void AUTO_BUY_GENERAL(string param)
         {
-            float time = float.Parse(param);
+            float time = float.Parse(param, System.Globalization.CultureInfo.InvariantCulture);
             BaseTable.NrUnitInfoType infoType = BaseTable.NrUnitInfoType.RTS;
             if (player.BattleRoom.Type == SimBattleRoom.eType.USEMAP)
             {
@@ -2658,7 +2659,7 @@ namespace Simulator
                 {
                     List<int> list = makeGeneralList[i].generalKindList;
                     int check;
-                    for (check = 0; check < list.Count; ++check)
+                    for (check = 0; check < list.Count && check < kindList.Count; ++check)
                     {
                         if (list[check] != kindList[check])
                         {
@@ -2708,13 +2709,13 @@ namespace Simulator
 
         private void ADVANTAGE(string param)
         {
-            resource_advantage = float.Parse(param);
+            resource_advantage = float.Parse(param, System.Globalization.CultureInfo.InvariantCulture);
         }
 
         private void MINIMUM(string param)
         {
             string[] sz = param.Split('/');
-            MinimumUnit data = new MinimumUnit(float.Parse(sz[0]), Int32.Parse(sz[1]), Int32.Parse(sz[2]));
+            MinimumUnit data = new MinimumUnit(float.Parse(sz[0], System.Globalization.CultureInfo.InvariantCulture), Int32.Parse(sz[1]), Int32.Parse(sz[2]));
             int i;
             for (i = 0; i < minimumUnitList.Count; ++i)
             {
