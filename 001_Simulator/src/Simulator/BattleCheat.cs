@@ -26,8 +26,8 @@ namespace Simulator
 			else if(battleRoom.Type == SimBattleRoom.eType.USEMAP)
 				roomType = "USEMAP";
 
-			// May leave cheatSet null when the table has no row; UseCheat checks for that,
-			// GetCheatRepeatCount does not.
+			// May leave cheatSet null when the table has no row; UseCheat and
+			// GetCheatRepeatCount check for that.
 			cheatSet = NrTSingleton<TableCheatSet>.Instance.Get(roomType, mapUnique);
 		}
 
@@ -36,6 +36,8 @@ namespace Simulator
 		/// </summary>
 		public int GetCheatRepeatCount(int cheatKind)
 		{
+			if (cheatSet == null)
+				return 0;
 			return cheatSet.CHEAT_SET[cheatKind].CHEAT_REPEAT;
 		}
 
@@ -119,8 +121,8 @@ namespace Simulator
 						return;
 					}
 
-					float spawnX = float.Parse(arrParam[0]);
-					float spawnY= float.Parse(arrParam[1]);
+					float spawnX = float.Parse(arrParam[0], System.Globalization.CultureInfo.InvariantCulture);
+					float spawnY= float.Parse(arrParam[1], System.Globalization.CultureInfo.InvariantCulture);
 					int unitKind = int.Parse(arrParam[2]);
 					int unitCount = int.Parse(arrParam[3]);
 
