@@ -224,7 +224,7 @@ namespace Simulator
 						string[] arrSummonParam = param.Split(';');
 						int summonKind = int.Parse(arrSummonParam[0]);
 						int summonCount = int.Parse(arrSummonParam[1]);
-						float time = float.Parse(arrSummonParam[2]);
+						float time = float.Parse(arrSummonParam[2], System.Globalization.CultureInfo.InvariantCulture);
 						int movetype = int.Parse(arrSummonParam[3]);
 						if(GameDef.IsTargetLive(owner)) {
 							int summonMaxCount = int.Parse(arrSummonParam[4]);
@@ -257,15 +257,15 @@ namespace Simulator
 						// TARGET_AREA; a positive apply time selects the end-play variant.
 						float effectEndTime = 5.0f;
 						if(arrInstantEffectValue.Length >= 2) {
-							effectEndTime = float.Parse(arrInstantEffectValue[1]);
+							effectEndTime = float.Parse(arrInstantEffectValue[1], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						float effectRange = magicinfo.TARGET_AREA*2.0f;
 						if(arrInstantEffectValue.Length >= 3) {
-							effectRange = float.Parse(arrInstantEffectValue[2]);
+							effectRange = float.Parse(arrInstantEffectValue[2], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						float effectApplyTime = 0.0f;
 						if(arrInstantEffectValue.Length >= 4) {
-							effectApplyTime = float.Parse(arrInstantEffectValue[3]);
+							effectApplyTime = float.Parse(arrInstantEffectValue[3], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						if(effectApplyTime > 0.0f) {
 							battleRoom.simBattleViewer.MakeInstantObjectForEndPlay(arrInstantEffectValue[0], effectPos, effectRange, effectEndTime, effectApplyTime, -1);
@@ -280,11 +280,11 @@ namespace Simulator
 							string[] arrEffectValue = param.Split(';');
 							float endTime = 5.0f;
 							if(arrEffectValue.Length >= 2) {
-								endTime = float.Parse(arrEffectValue[1]);
+								endTime = float.Parse(arrEffectValue[1], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							float magicRange = magicinfo.TARGET_AREA;
 							if(arrEffectValue.Length >= 3) {
-								magicRange = float.Parse(arrEffectValue[2]);
+								magicRange = float.Parse(arrEffectValue[2], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							
 							owner.ShowEffectLook(arrEffectValue[0], owner.CenterPos, DirPos, magicRange, endTime);
@@ -295,15 +295,15 @@ namespace Simulator
 						string[] arrRandomEffectValue = param.Split(';');
 						float randomEndTime = 5.0f;
 						if(arrRandomEffectValue.Length >= 2) {
-							randomEndTime = float.Parse(arrRandomEffectValue[1]);
+							randomEndTime = float.Parse(arrRandomEffectValue[1], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						float randomScale = 1.0f;
 						if(arrRandomEffectValue.Length >= 3) {
-							randomScale = float.Parse(arrRandomEffectValue[2]);
+							randomScale = float.Parse(arrRandomEffectValue[2], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						float randomApplyTime = 0.0f;
 						if(arrRandomEffectValue.Length >= 4) {
-							randomApplyTime = float.Parse(arrRandomEffectValue[3]);
+							randomApplyTime = float.Parse(arrRandomEffectValue[3], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						
 						// Shrinks the square by 0.5 on each side, e.g. TARGET_AREA 3 around x 10
@@ -336,11 +336,11 @@ namespace Simulator
 							string[] arrEffectValue = param.Split(';');
 							float endTime = 5.0f;
 							if(arrEffectValue.Length >= 2) {
-								endTime = float.Parse(arrEffectValue[1]);
+								endTime = float.Parse(arrEffectValue[1], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							float ownerScale = 1.0f;
 							if(arrEffectValue.Length >= 3) {
-								ownerScale = float.Parse(arrEffectValue[2]);
+								ownerScale = float.Parse(arrEffectValue[2], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							// A scale of 0 or less means use the owner's size.
 							if(ownerScale <= 0.0f) {
@@ -348,7 +348,7 @@ namespace Simulator
 							}
 							float ownerApplyTime = 0.0f;
 							if(arrEffectValue.Length >= 4) {
-								ownerApplyTime = float.Parse(arrEffectValue[3]);
+								ownerApplyTime = float.Parse(arrEffectValue[3], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							owner.simViewer.ShowEffectEndTime(arrEffectValue[0], Vector3.down, ownerScale, endTime, ownerApplyTime, owner.ID);
 						}
@@ -368,18 +368,18 @@ namespace Simulator
 							
 							float endTime = 5.0f;
 							if(arrEffectValue.Length >= 2) {
-								endTime = float.Parse(arrEffectValue[1]);
+								endTime = float.Parse(arrEffectValue[1], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							float scale = 1.0f;
 							if(arrEffectValue.Length >= 3) {
-								scale = float.Parse(arrEffectValue[2]);
+								scale = float.Parse(arrEffectValue[2], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							if(scale <= 0.0f) {
 								scale = owner.Info.Size;
 							}
 							float applyTime = 0.0f;
 							if(arrEffectValue.Length >= 4) {
-								applyTime = float.Parse(arrEffectValue[3]);
+								applyTime = float.Parse(arrEffectValue[3], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							owner.simViewer.ShowEffectSkillTime(arrEffectValue[0], breakPos, scale, endTime, applyTime, -1);
 						}
@@ -391,25 +391,25 @@ namespace Simulator
 							
 							float endTime = 5.0f;
 							if(arrEffectValue.Length >= 2) {
-								endTime = float.Parse(arrEffectValue[1]);
+								endTime = float.Parse(arrEffectValue[1], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							float scale = 1.0f;
 							if(arrEffectValue.Length >= 3) {
-								scale = float.Parse(arrEffectValue[2]);
+								scale = float.Parse(arrEffectValue[2], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							if(scale <= 0.0f) {
 								scale = owner.Info.Size;
 							}
 							float applyTime = 0.0f;
 							if(arrEffectValue.Length >= 4) {
-								applyTime = float.Parse(arrEffectValue[3]);
+								applyTime = float.Parse(arrEffectValue[3], System.Globalization.CultureInfo.InvariantCulture);
 							}
 							owner.simViewer.ShowEffectSkillTime(arrEffectValue[0], Vector3.down, scale, endTime, applyTime, owner.ID);
 						}
 						break;
 						
 					case NrMagicInfo.eParamType.SHAKE_MONITOR :
-						float shakeTime = float.Parse(param);
+						float shakeTime = float.Parse(param, System.Globalization.CultureInfo.InvariantCulture);
 						// The 2.0f is the shake strength passed to the viewer and is fixed for all
 						// magics.
 						battleRoom.simBattleViewer.ShakeCameraInMonitor(new Vector2(MagicPos.x, MagicPos.z), 2.0f, shakeTime);
@@ -418,7 +418,7 @@ namespace Simulator
 					case NrMagicInfo.eParamType.WARP :
 						if(GameDef.IsTargetLive(owner)) {
 							string[] arrWarpValue = param.Split(';');
-							float warpAnimationSpeed = float.Parse(arrWarpValue[1]);							
+							float warpAnimationSpeed = float.Parse(arrWarpValue[1], System.Globalization.CultureInfo.InvariantCulture);							
 							owner.Warp(MagicPos, arrWarpValue[0], warpAnimationSpeed, 0);
 							if(owner.generalSoldiers != null) {
 								foreach(BattleUnit soldier in owner.generalSoldiers) {
@@ -437,10 +437,10 @@ namespace Simulator
 							string[] arrWarpValue = param.Split(';');							
 							int unitKind = int.Parse(arrWarpValue[0]);
 							int unitCount = int.Parse(arrWarpValue[1]);
-							float existTime = float.Parse(arrWarpValue[2]);							
+							float existTime = float.Parse(arrWarpValue[2], System.Globalization.CultureInfo.InvariantCulture);							
 							// The target is passed as "x,z" text in a MOVE create parameter;
-							// formatting follows the current culture.
-							string strPos = string.Format("{0},{1}", MagicPos.x, MagicPos.z);
+							// formatting uses the invariant culture.
+							string strPos = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1}", MagicPos.x, MagicPos.z);
 							string[] createParam = new string[]{"MOVE", strPos};
 
 							// Scouts spawn at the owner and move to MagicPos with nonFollowFlag
