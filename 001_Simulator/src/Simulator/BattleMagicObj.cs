@@ -406,7 +406,7 @@ namespace Simulator
 				}
 				// subCheckTime delays the next automatic attempt beyond the normal ready time. The
 				// tolerance 1E-06 absorbs float error at the exact ready moment.
-				float num = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime - this.subCheckTime;
+				float num = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime + this.subCheckTime;
 				if (!this.searchTarget || num > 1E-06f)
 				{
 					return;
@@ -626,7 +626,7 @@ namespace Simulator
 					else if (this.magicInfo.USETYPE == NrMagicInfo.eUseType.STRAIGHT)
 					{
 						position = Vector3.down;
-						value = float.Parse(this.magicInfo.USETYPE_PARAM) * 2f;
+						value = float.Parse(this.magicInfo.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) * 2f;
 						value2 = this.magicInfo.TARGET_AREA;
 					}
 					else if (this.magicInfo.USETYPE == NrMagicInfo.eUseType.TARGET && this.target != null)
@@ -1229,7 +1229,7 @@ namespace Simulator
 					{
 						return false;
 					}
-					if (SyncData.IsT1OverT2(NkUtil.GetAngle(ownerPos, targetPosition, target.CenterPos), float.Parse(Info.USETYPE_PARAM) / 2f))
+					if (SyncData.IsT1OverT2(NkUtil.GetAngle(ownerPos, targetPosition, target.CenterPos), float.Parse(Info.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) / 2f))
 					{
 						return false;
 					}
@@ -1240,7 +1240,7 @@ namespace Simulator
 					{
 						return false;
 					}
-					if (SyncData.IsT1OverT2(NkUtil.GetAngle(ownerPos, targetPosition, target.CenterPos), float.Parse(Info.USETYPE_PARAM) / 2f))
+					if (SyncData.IsT1OverT2(NkUtil.GetAngle(ownerPos, targetPosition, target.CenterPos), float.Parse(Info.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) / 2f))
 					{
 						return false;
 					}
@@ -1250,7 +1250,7 @@ namespace Simulator
 			{
 				if (Info.BULLETTYPE == NrMagicInfo.eBulletType.BULLET)
 				{
-					if (NkUtil.Distance2DFromVec3(targetPosition, target.CenterPos) > float.Parse(Info.USETYPE_PARAM))
+					if (NkUtil.Distance2DFromVec3(targetPosition, target.CenterPos) > float.Parse(Info.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture))
 					{
 						return false;
 					}
@@ -1260,7 +1260,7 @@ namespace Simulator
 					// A non-bullet STRAIGHT skill hits inside a box from the owner out to
 					// TARGET_AREA, with USETYPE_PARAM as its width.
 					Vector3 p = (targetPosition - ownerPos).normalized * Info.TARGET_AREA + ownerPos;
-					if (!NkUtil.GetBoxInPoint(ownerPos, p, float.Parse(Info.USETYPE_PARAM), target.CenterPos))
+					if (!NkUtil.GetBoxInPoint(ownerPos, p, float.Parse(Info.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture), target.CenterPos))
 					{
 						return false;
 					}
