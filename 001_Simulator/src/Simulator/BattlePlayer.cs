@@ -1608,7 +1608,6 @@ namespace Simulator
                 return false;
             }
 
-            if (GetAmount() >= val.upgrade_amount)
             {
                 if (upgrade_common.ContainsKey(techkind))
                 {
@@ -2735,7 +2734,7 @@ namespace Simulator
 		{
 			string[] val = a_strValue.Split('/');
 			int kind = int.Parse(val[0]);
-			float sec = float.Parse(val[1]);
+			float sec = float.Parse(val[1], System.Globalization.CultureInfo.InvariantCulture);
 
 			if (kind > 0)
 			{
@@ -3204,7 +3203,7 @@ namespace Simulator
                 string[] param2 = param1[i].Split('/');
 
                 int unitKind = int.Parse(param2[0]);
-                float value = float.Parse(param2[1]);
+                float value = float.Parse(param2[1], System.Globalization.CultureInfo.InvariantCulture);
 
                 UpgradeStatus upgradeStatus;
                 if (!upgrade_status.ContainsKey(unitKind))
@@ -3271,7 +3270,7 @@ namespace Simulator
             }
             else if (type == BaseTable.NrPvpTech.eParamType.GATHER_DOUBLE)
             {
-                float val = float.Parse(param);
+                float val = float.Parse(param, System.Globalization.CultureInfo.InvariantCulture);
                 BattleUnit building = BattleRoom.GetUnit((short)buildingId);
 
                 if (GameDef.IsTargetLive(building))
@@ -3387,9 +3386,9 @@ namespace Simulator
             for (int i = 0; i < arr.Length; ++i)
             {
                 int j = battleRoom.simRandom.Range(0, (arr.Length - 1));
-                arr[i] ^= arr[j];
-                arr[j] ^= arr[i];
-                arr[i] ^= arr[j];
+                int tmp = arr[i];
+                arr[i] = arr[j];
+                arr[j] = tmp;
             }
 
             for (int i = 0; i < maxNum; ++i)
