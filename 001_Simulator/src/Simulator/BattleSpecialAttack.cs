@@ -69,7 +69,7 @@ namespace Simulator
 		// 타격 가능 여부( hitType, 0:미타격, 1:일반타격, 2:특수타격 )
 		public int SpecialAttackCondition(BattleUnit _target, bool record)
         {
-			recordCondition = record;
+			RecordCondition(record);
 
             if (GameDef.IsTargetDead(_target)) return 0;
 
@@ -252,7 +252,7 @@ namespace Simulator
 			{
 				// param is read as a float here, unlike the repair attack, and passed as
 				// construction progress.
-				target.BuildBuildingProgress(float.Parse(param));
+				target.BuildBuildingProgress(float.Parse(param, System.Globalization.CultureInfo.InvariantCulture));
 				return true;
 			}
 		}
