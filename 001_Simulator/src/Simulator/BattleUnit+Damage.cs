@@ -56,7 +56,8 @@ namespace Simulator
                     // The kill is credited to this unit's player, since this unit's reflection did
                     // the killing.
                     attackerUnit.Die(this, this.curPlayer);
-                    this.curPlayer.AddKillUnitPoint(attackerUnit.unitType);
+                    if (this.battleRoom.BattleType != SimBattleRoom.eBattleType.RTS)
+                        this.curPlayer.AddKillUnitPoint(attackerUnit.unitType);
                 }
             }
 
@@ -585,7 +586,7 @@ namespace Simulator
         }
 
         /// <summary>
-        /// The addUnit sign is computed, but both branches add the unsigned Info.Point.
+        /// The addUnit sign is applied to Info.Point, and both branches add the signed score.
         /// </summary>
         void ProcessUseMapUnitScore(bool addUnit)
         {
@@ -598,11 +599,11 @@ namespace Simulator
 
             if (unitType == GameDef.eUnitType.Building)
             {
-                curPlayer.usemapValues[(int)GameDef.eCountingScore.ProduceBuildingScore] += Info.Point;
+                curPlayer.usemapValues[(int)GameDef.eCountingScore.ProduceBuildingScore] += score;
             }
             else
             {
-                curPlayer.usemapValues[(int)GameDef.eCountingScore.ProduceUnitScore] += Info.Point;
+                curPlayer.usemapValues[(int)GameDef.eCountingScore.ProduceUnitScore] += score;
             }
         }
 
@@ -803,32 +804,34 @@ namespace Simulator
             {
                 int x = 0;
                 int z = 0;
+                var footX = this.sizeX;
+                var footY = this.sizeY;
                 if (this.subkind == 1)
                 {
                     x = -1;
-                    // Kind 17 widens sizeX or sizeY by one on every call, depending on subkind.
-                    // Repeated enable or disable calls therefore grow the footprint each time.
-                    sizeX += 1;
+                    // Kind 17 widens its nav footprint by one in X or Y, depending on subkind.
+                    // The widening is local, so every enable or disable call covers the same area.
+                    footX += 1;
                 }
 
                 if (this.subkind == 2)
-                    sizeY += 1;
+                    footY += 1;
 
                 if (this.subkind == 3)
-                    sizeX += 1;
+                    footX += 1;
 
                 if (this.subkind == 4)
                 {
                     z = -1;
-                    sizeY += 1;
+                    footY += 1;
                 }
 
                 if (isEnable)
                     weight = (byte)GameDef.eWeight.CampOuter;
 
-                for (int k = 0; k < this.sizeX; ++k)
+                for (int k = 0; k < footX; ++k)
                 {
-                    for (int m = 0; m < this.sizeY; ++m)
+                    for (int m = 0; m < footY; ++m)
                     {
                         UnityEngine.Vector3 vector = new UnityEngine.Vector3((float)(k + this.Pos.x + (float)x), 0f, (float)(m + this.Pos.z + (float)z));
                         NavMeshPlus.Plugin.GridCell cell2 = this.battleRoom.NavService.GetCell(vector);
