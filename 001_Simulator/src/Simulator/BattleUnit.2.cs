@@ -592,8 +592,8 @@ namespace Simulator
 			{
 				float speed = attackspeed;
 				// The upgrade bonus applies on every read, so the stored attackspeed is the base
-				// value. UpgradeSettingApply also scales it once, so an upgraded unit gets the
-				// percentage twice.
+				// value. UpgradeSettingApply leaves it unscaled, so an upgraded unit gets the
+				// percentage once.
 				if (curPlayer.upgrade_status.ContainsKey(kind))
 				{
 					speed += speed * curPlayer.upgrade_status[kind].speed_attack_per;
@@ -810,8 +810,8 @@ namespace Simulator
 			}
 			else
 			{
-				HP = 500;
 				MaxHP = 500;
+				HP = 500;
 			}
 
 			sight = get_sight(unitInfo);
@@ -881,7 +881,7 @@ namespace Simulator
 			// Group keys (-1 to -7) enable the upgrade, but UpgradeSettingApply reads
 			// upgrade_status[kind]. A unit enabled only by a group key therefore needs its own
 			// kind entry too.
-			if (upgradeOk)
+			if (upgradeOk && curPlayer.upgrade_status.ContainsKey(kind))
 			{
 				UpgradeSettingApply();
 			}
@@ -905,8 +905,8 @@ namespace Simulator
 			AttackRange = AttackRange + AttackRange * curPlayer.upgrade_status[kind].range_max_per;
 			AttackRangeMin = AttackRangeMin + AttackRangeMin * curPlayer.upgrade_status[kind].range_min_per;
 
-			AttackSpeed = AttackSpeed + AttackSpeed * curPlayer.upgrade_status[kind].speed_attack_per;
-			MoveSpeed = MoveSpeed + MoveSpeed * curPlayer.upgrade_status[kind].speed_move_per;
+			// The attack and move speed percentages are applied by the AttackSpeed and MoveSpeed
+			// getters, so the stored base values are left as they are.
 			agent.speed = MoveSpeed;
 		}
 
