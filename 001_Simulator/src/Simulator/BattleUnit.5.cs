@@ -351,6 +351,8 @@ namespace Simulator
                 // Fallback: a point one tenth of a unit from the target, on the side facing this
                 // unit. No slot is reserved in this case.
                 resultPos = (Vector3.Normalize(this.CenterPos - _target.CenterPos) / 10.0f) + _target.CenterPos;
+                _target.versusUnitAggro -= 4;
+                beforeTarget = null;
                 return resultPos;
             }
 
