@@ -575,13 +575,12 @@ namespace Simulator
 				return 0;
 
 			int makingcnt = 0;
-			// If the same kind is queued more than once, the count of the last matching entry is
-			// kept.
 			for (int j = 0; j < this.waitlist.Count; ++j)
 			{
-				if (this.waitlist[j].UnitKind == makingkind)
+				if (this.waitlist[j].UnitKind == makingkind && this.waitlist[j].UnitCount > 0)
 				{
 					makingcnt = this.waitlist[j].UnitCount;
+					break;
 				}
 			}
 
@@ -608,9 +607,10 @@ namespace Simulator
 			long hostid = 0;
 			for (int i = 0; i < waitlist.Count; ++i)
 			{
-				if (waitlist[i].UnitKind == makingkind)
+				if (waitlist[i].UnitKind == makingkind && waitlist[i].UnitCount > 0)
 				{
 					hostid = waitlist[i].HostID;
+					break;
 				}
 			}
 
@@ -659,7 +659,7 @@ namespace Simulator
 			{
 				var infotype = BaseTable.TableUnitInfo.Instance.GetInfoType(BattleRoom.Type);
 				BaseTable.NrUnitInfo unitinfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(barrack_makingUnitKind, infotype);
-				if (unitinfo != null)
+				if (unitinfo != null && Barrack_AiUpdate == Barrack_State_Making && !GameDef.IsGeneral(barrack_makingUnitKind))
 					curPlayer.Total_UnitSpace -= unitinfo.Space;
 			}
 
