@@ -587,9 +587,9 @@ namespace Simulator
                 MPLOG.LogWarning(string.Format("UnitInfo is null kind {0}, level {1}", kind, level));
                 return;
             }
-            // The building row is always looked up by the raw hpLevel, even in room 0 and even
-            // when hpLevel is 0 or less.
-            buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(kind, hpLevel, tmpType1);
+            // The building row is looked up by the same level that selected the unit row
+            // above.
+            buildingInfo = NrTSingleton<BaseTable.TableBuildingInfo>.Instance.Get(kind, (room.RoomID == 0 || hpLevel <= 0) ? level : hpLevel, tmpType1);
 
 			if (buildingInfo != null)
 	        {
