@@ -877,8 +877,7 @@ namespace Simulator
 				{
 					text3 = list2[0].usemapValues[playerValueIdx2].ToString();
 				}
-				// The substituted string is built into empty, but text is what gets shown, so the
-				// parameter values never reach the message.
+				// The substituted string is built into empty, which is shown in place of text.
 				NkUtil.TextRePlaceParam(ref empty, new object[]
 				{
 					text,
@@ -924,7 +923,7 @@ namespace Simulator
 			for (int i = 0; i < battlePlayer.Count; i++)
 			{
 				// time is in seconds and is converted here to milliseconds.
-				this.battleRoom.simBattleViewer.SetSystemMessage(text, (GameDef.eSYSTEM_MESSAGE_TYPE)((byte)type), (long)(time * 1000f), battlePlayer[i].uid);
+				this.battleRoom.simBattleViewer.SetSystemMessage((empty.Length > 0) ? empty : text, (GameDef.eSYSTEM_MESSAGE_TYPE)((byte)type), (long)(time * 1000f), battlePlayer[i].uid);
 			}
 		}
 
@@ -1222,7 +1221,7 @@ namespace Simulator
 		/// </summary>
 		public void UnitNumToPlayerValue(int playerSrc, int locationIdx, int unitKind, int playerDst, int valueIdx, eModifyValue modifyValue)
 		{
-			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(playerSrc);
+			List<BattlePlayer> battlePlayer = new List<BattlePlayer>(this.GetBattlePlayer(playerSrc));
 			if (battlePlayer.Count == 0)
 			{
 				return;
@@ -1955,7 +1954,7 @@ namespace Simulator
 
 		public void ModifyAmmountPlayerValue(int playerSrc, int playerDst, int playerValueIdx, eModifyValue modifyValue)
 		{
-			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(playerSrc);
+			List<BattlePlayer> battlePlayer = new List<BattlePlayer>(this.GetBattlePlayer(playerSrc));
 			if (battlePlayer.Count == 0)
 			{
 				return;
@@ -2500,12 +2499,11 @@ namespace Simulator
 		}
 
 		/// <summary>
-		/// exactly is true for every time up to half a second after time, including all earlier
-		/// times, because the difference is never compared against 0.
+		/// exactly is true from time until half a second after it.
 		/// </summary>
 		public bool ElapsedTime(float time, eQuantity quantity)
 		{
-			if (quantity == eQuantity.exactly && this.battleRoom.ElapsedTime - time < 0.5f)
+			if (quantity == eQuantity.exactly && this.battleRoom.ElapsedTime - time >= 0f && this.battleRoom.ElapsedTime - time < 0.5f)
 			{
 				return true;
 			}
