@@ -66,6 +66,7 @@ namespace Simulator
         }
         public float SetWeatherEndTime(int weatherId, float weatherEndTime)
         {
+            weatherEndTimeDic[weatherId] = weatherEndTime;
             if (weatherEndTimeDic.ContainsKey(weatherId))
                 return weatherEndTimeDic[weatherId];
             return -1;
@@ -363,7 +364,7 @@ namespace Simulator
         /// </summary>
         bool AFTERTIME(string param)
         {
-            float aftTime = float.Parse(param);
+            float aftTime = float.Parse(param, System.Globalization.CultureInfo.InvariantCulture);
             if (aftTime > elapsedTime)
                 return false;
 
@@ -377,7 +378,7 @@ namespace Simulator
         void ATKPOWER(string param)
         {
             string[] paramArr = param.Split('/');
-            float atkVal = float.Parse(paramArr[0]);
+            float atkVal = float.Parse(paramArr[0], System.Globalization.CultureInfo.InvariantCulture);
 
             for (int i = 1; i < paramArr.Length; i++)
             {
@@ -403,7 +404,7 @@ namespace Simulator
         void DEFPOWER(string param)
         {
             string[] paramArr = param.Split('/');
-            float defVal = float.Parse(paramArr[0]);
+            float defVal = float.Parse(paramArr[0], System.Globalization.CultureInfo.InvariantCulture);
 
             for (int i = 1; i < paramArr.Length; i++)
             {
@@ -428,7 +429,7 @@ namespace Simulator
         void SPEED(string param)
         {
             string[] paramArr = param.Split('/');
-            float spdVal = float.Parse(paramArr[0]);
+            float spdVal = float.Parse(paramArr[0], System.Globalization.CultureInfo.InvariantCulture);
 
             for (int i = 1; i < paramArr.Length; i++)
             {
@@ -478,7 +479,7 @@ namespace Simulator
         {
             string[] paramArr = param.Split('/');
             float coolTime = elapsedTime + durationTime;
-            coolTime += battleRoom.simRandom.Range(float.Parse(paramArr[0]), float.Parse(paramArr[1]));
+            coolTime += battleRoom.simRandom.Range(float.Parse(paramArr[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(paramArr[1], System.Globalization.CultureInfo.InvariantCulture));
             weatherCoolTime = coolTime;
         }
 
