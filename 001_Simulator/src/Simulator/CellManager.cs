@@ -268,14 +268,14 @@ namespace Simulator
         /// <summary>
         /// Returns the target cell if it matches. Otherwise it scans square rings of growing radius
         /// up to depth and returns the first match in scan order, which is not the exact nearest.
-        /// GetCell returns null off the map, and the first check does not guard against that.
+        /// GetCell returns null off the map, and such cells are skipped.
         /// </summary>
         public MapCell FindNearestCell(Vector3 target, MapCell.eCELLATB atb, int depth)
         {
             MapCell nearestCell = null;
 
             nearestCell = GetCell(target.x, target.z);
-            if (nearestCell.IsATB(atb))
+            if (nearestCell != null && nearestCell.IsATB(atb))
                 return nearestCell;
 
             int tX = (int)target.x;
