@@ -199,7 +199,8 @@ namespace Simulator
                     // The old footprint is removed before the new one is added. This way the add
                     // pass sees cells that no longer hold this agent, and cells shared by both
                     // footprints end up listing it.
-                    ChangeCellAgentList(Cell, Position, Size, false);
+                    if (Cell != null)
+                        ChangeCellAgentList(Cell, Position, Size, false);
                     ChangeCellAgentList(cell, value, Size, true);
                     Cell = cell;
                 }
@@ -817,7 +818,9 @@ namespace Simulator
             lastPositionUpdate = elapsedTime;
             // A blocked goal is pulled back toward the agent before the search, so the path
             // targets a reachable point.
-            pos = CanStraightMovePos(position, pos);
+            var straightPos = CanStraightMovePos(position, pos);
+            if (straightPos != Vector3.down)
+                pos = straightPos;
 
             startPosition = Position;
             targetPosition = pos;
@@ -1590,7 +1593,7 @@ namespace Simulator
             Vector3 pos = Vector3.zero;
 
             // The landing point is reached horizontally. Once remainDist is no longer above a
-            // step, pos stays zero apart from its height.
+            // step, pos is set to the landing point.
             if (SyncData.IsT1OverT2(jump_Distance, jump_Progress))
             {
                 Vector3 diffDistance = jump_Position - Position;
@@ -1604,6 +1607,10 @@ namespace Simulator
                 {
                     // 이동한다.
                     pos = Position + diffDistance * MoveSpeed;
+                }
+                else
+                {
+                    pos = jump_Position;
                 }
 
                 var srcCell = navService.GetCell(Position);
