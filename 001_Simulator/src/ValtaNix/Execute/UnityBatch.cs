@@ -149,14 +149,15 @@ namespace ValtaNix.Execute
 				// Editor.log 감시
 				//
 				outputLine("logFile:" + log);
-				while (false == System.IO.File.Exists(log))
+				while (false == System.IO.File.Exists(log) && false == process.HasExited)
 				{
 					Thread.Sleep(200);
 				}
 
 				// This waits until the new log's length differs from the old one. If the new log
-				// reaches exactly the old length, the wait continues until it changes again.
-				while (beforeSize == currentSize)
+				// reaches exactly the old length, the wait continues until it changes again or Unity
+				// exits.
+				while (beforeSize == currentSize && false == process.HasExited)
 				{
 					Thread.Sleep(200);
 					FileInfo fi = new FileInfo(log);
@@ -195,6 +196,11 @@ namespace ValtaNix.Execute
 						else if (60000 < timeoutChecker.ElapsedMilliseconds)
 						{ 
 							__outputs("Timeout!!!!!!!!!!"); 
+							if (false == process.HasExited)
+							{
+								process.Kill();
+							}
+							process.WaitForExit();
 							break; 
 						}
 					}
