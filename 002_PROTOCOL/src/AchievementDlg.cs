@@ -92,8 +92,8 @@ public class AchievementDlg : UIForm
 			ContentItem item = new ContentItem();
 			item._go = child.gameObject;
 
-			// Rows are stacked at cellHeight*(i-1), e.g. the third row sits at 2*cellHeight.
-			float gridy = _grid.cellHeight * (float)(i-1);
+			// Rows are stacked at -cellHeight*(i-1), e.g. the third row sits at -2*cellHeight.
+			float gridy = -_grid.cellHeight * (float)(i-1);
 			Vector3 vec = item._go.transform.localPosition;
 			vec.y = gridy;
 			item._go.transform.localPosition = vec;
@@ -186,6 +186,7 @@ public class AchievementDlg : UIForm
 		{
 			if(kvp.Key == 2 || kvp.Key == 5 || kvp.Key == 17) 
 			{
+				maxStep -= step;
 				continue;
 			}
 
