@@ -25,6 +25,9 @@ public class Action_CameraZoom : EventTriggerSystem.Action
             }
         }
 
+        if (MainCamController == null)
+            return;
+
         // Direction is fixed once here, from the height before the target is clamped: above the
         // target means zoom in (shrink height), otherwise zoom out.
         if(MainCamController.Height > InputHeight_25_110)
