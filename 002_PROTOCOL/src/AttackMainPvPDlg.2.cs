@@ -893,8 +893,8 @@ public partial class AttackMainPvPDlg : UIForm
 				req.y = to.z;
 
 				// -10000 marks a ground move with no picked target; only that case bumps
-				// AttackMoveCount on the viewer's object, which is read without a null check here.
-				if(targetID == -10000)
+				// AttackMoveCount on the viewer's object, when the viewer and its object exist.
+				if(targetID == -10000 && null != unitviewer && null != unitviewer.get_obj())
 					unitviewer.get_obj().AttackMoveCount++;
 
 				if (SimBattleStage.battleRoom.IsSoloPlay) {
