@@ -478,11 +478,9 @@ public partial class AttackMainPvPDlg : UIForm
         for (int i = 0; i < gird_GeneralAll_Info.transform.childCount; i++)
         {
             Transform child = gird_GeneralAll_Info.transform.GetChild(i);
-            // Slots past the count of selected heroes minus deceived ones are hidden. Slot i still
-            // reads sel_list[i], so a deceived unit sitting early in the list hides its slot and
-            // shifts the display.
-            int num = sel_list.Count - this.player.Deceived_GeneralList.Count;
-            if (i >= num)
+            // Slots past the end of the selection are hidden. Slot i reads sel_list[i], so a
+            // deceived unit hides only its own slot.
+            if (i >= sel_list.Count)
             {
                 child.gameObject.SetActive(false);
             }
@@ -544,7 +542,7 @@ public partial class AttackMainPvPDlg : UIForm
         {
             Transform child = gird_GeneralAll_Skill.transform.GetChild(i);
             int num = sel_list.Count - this.player.Deceived_GeneralList.Count;
-            if (i >= num)
+            if (i >= sel_list.Count)
             {
                 child.gameObject.SetActive(false);
             }
