@@ -291,9 +291,8 @@ public partial class AttackMainPvPDlg : UIForm {
 		// The value put in the text is casting time plus magic time, e.g. 1.5 + 3 = 4.5.
 		float cooltime = magicInfo.CASTING_TIME + magicInfo.MAGIC_TIME;
 		NrTSingleton<CTextParser>.Instance.ReplaceParam(ref newString, tempstring, "param", cooltime);
-		// The label gets the unreplaced text; the result of ReplaceParam is written to newString
-		// and not used.
-		ctrl.Label_SelectedInfo.text = tempstring;
+		// The label gets the text with the parameter replaced by ReplaceParam.
+		ctrl.Label_SelectedInfo.text = newString;
 	}
 	
 	void UpgradeSkillInfo()
@@ -446,7 +445,7 @@ public partial class AttackMainPvPDlg : UIForm {
 				// The band width is capped at 6, while its length is twice the parsed
 				// USETYPE_PARAM.
 				float width = (magicInfo.TARGET_AREA < 6) ? magicInfo.TARGET_AREA : 6;
-				float distance = float.Parse(magicInfo.USETYPE_PARAM) * 2;
+				float distance = float.Parse(magicInfo.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) * 2;
 				magicStraight.transform.localScale = new Vector3(distance, 1, width);
 				break;
 			case BaseTable.NrMagicInfo.eUseType.STAND_CIRCLE:
