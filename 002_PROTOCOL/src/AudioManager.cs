@@ -65,8 +65,8 @@ public class AudioManager : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Stops the old source and fires its timeout now, so the slot is dropped from
-		/// playControlList and released before it is handed out again.
+		/// Stops the old source and fires its timeout now; the caller has already dropped the slot
+		/// from playControlList, so the timeout does not release it and it can be reused.
 		/// </summary>
 		internal void Reset4Reusing()
 		{
@@ -172,7 +172,7 @@ public class AudioManager : MonoBehaviour
 			for (int i = 0; i < array.Length; i++)
 			{
 				AudioSource audioSource = array[i];
-				if (audioSource.clip != null)
+				if (audioSource != null && audioSource.clip != null)
 				{
 					return audioSource.clip;
 				}
@@ -796,7 +796,10 @@ public class AudioManager : MonoBehaviour
 		if (polyControl != null)
 		{
 			bool flag = this._DelPC(polyControl);
-			Core.Memory.ObjectPools.Release(polyControl);
+			if (flag)
+			{
+				Core.Memory.ObjectPools.Release(polyControl);
+			}
 		}
 	}
 
@@ -1413,13 +1416,13 @@ public class AudioManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Asking again for the set already playing is ignored. A null list is still stored, and the
-	/// fader that follows dereferences it.
+	/// Asking again for the set already playing, or for a group the table does not contain, is
+	/// ignored.
 	/// </summary>
 	public void PlayBGMSet(string bgmgroup, bool keep0track = false)
 	{
 		List<string> list = NrTSingleton<TableAudioBgmSet>.Instance.GetList(bgmgroup);
-		if (list != null && list == this.BGMSetList)
+		if (list == null || list == this.BGMSetList)
 		{
 			return;
 		}
