@@ -277,7 +277,7 @@ class AutoUnitMakeManager : NrTSingleton<AutoUnitMakeManager>
 				int can_trainging_rice = (int)(rice / unit_data.MakeCostRice);	// 가능한 쌀의 최대 생산치
 				// Units that use no horses are not limited by horses, so the requested count
 				// passes through unchanged.
-				int can_trainging_horse = unit_data.useHorse > 0 ? horse : insufficient_unit_num;	// 개수 제한이 없을 경우에만 건너띔
+				int can_trainging_horse = unit_data.useHorse > 0 ? (int)(horse / unit_data.useHorse) : insufficient_unit_num;	// 개수 제한이 없을 경우에만 건너띔
 				int reserve_num = insufficient_unit_num;	// 예약될 유닛 개수
 				reserve_num = Mathf.Min(reserve_num, can_training_capacity);
 				reserve_num = Mathf.Min(reserve_num, can_trainging_remain);
