@@ -51,6 +51,8 @@ public class BattleAIController : MonoBehaviour
     void Update()
     {
         elapsed += Time.deltaTime;
+        if (unit == null)
+            return;
         if (elapsed >= nextUpdateTime)
         {
             // Passes the total time since start, not the time since the last tick; ticks then come
