@@ -162,10 +162,10 @@ public class BattleRecordDlg : UIForm
     void ScrollRearOverCallBack()
     {
         // 복구된 리코드의 총개수와 화면에 보여지고 있는 리코드의 갯수가 같으면 서버에 재요청 하지 않는다.
-        if (m_iTotalRecordCnt == m_iScrollTailIdx) return;
+        if (m_iTotalRecordCnt <= m_iScrollTailIdx) return;
 
         m_iScrollHeaderIdx += PAGE_BATTLERECORD_NUM;
-        m_iScrollTailIdx += PAGE_BATTLERECORD_NUM;
+        m_iScrollTailIdx = Math.Min(m_iScrollTailIdx + PAGE_BATTLERECORD_NUM, m_iTotalRecordCnt);
 
         int page = CalculationPage(m_iScrollTailIdx);
         NrTSingleton<BattleRecordManager>.Instance.get_data(page, on_received_IncertRange_Tail);
