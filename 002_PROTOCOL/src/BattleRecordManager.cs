@@ -99,7 +99,7 @@ internal class BattleRecordManager : NrTSingleton<BattleRecordManager>
 
         // A response that arrives after get_data_cancel or clear is still cached, but it does not
         // trigger a callback.
-        if(state == eState.WAITING_RECEIVE_BATTLE_RECORD)
+        if(state == eState.WAITING_RECEIVE_BATTLE_RECORD && page == requested_page)
         {
             state = eState.RECEIVED_BATTLE_RECORD;
         }
