@@ -1204,8 +1204,7 @@ private void SetControlCloseButton()
         }
 
         // Booty slots fill in a fixed order: prisoners, then horses, then each item.
-        // _BootyCtrlList holds five slots, so prisoners, horses and items together must not need
-        // more than five, or the index runs past the list.
+        // _BootyCtrlList holds five slots, so entries beyond the available slots are not shown.
         int i = 0;
         if (_uiInfo.UpdatePrisonerNum > 0)
         {
@@ -1231,7 +1230,7 @@ private void SetControlCloseButton()
         }
         if(_uiInfo.ItemInfo != null)
         {
-            for(int j = 0; j < _uiInfo.ItemInfo.Count; j++)
+            for(int j = 0; j < _uiInfo.ItemInfo.Count && i < _BootyCtrlList.Count; j++)
             {
                 ITEM_INFO itemInfo = _uiInfo.ItemInfo[j];
 
