@@ -202,6 +202,8 @@ public class BattleResultTutoDlg : UIForm
 		// N0 inserts group separators with no decimals, e.g. 12500 becomes "12,500".
 		_labelJadeNum.text = string.Format("{0:N0}", uiInfo.Cash);
 
+		_labelDestroy.text = string.Format("{0:N0}", uiInfo.DestroyRate);
+
 
 	}
 
