@@ -2329,9 +2329,10 @@ public class BattleUnit
 		else
 		{
 			//이전 ally를 기억(예: 본성의 전쟁지도자 사기(중복 사기 가능함,중첩X))
+			if (!bedeceived)
+				bedeceived_oldally = this.Ally;
 			bedeceived = true;
 			bedeceived_time = PublicMethod.time_inms() + 10000L; //10초간 사기당함
-			bedeceived_oldally = this.Ally;
 			change_ally(new_ally);
 
 			if ((baseObj as TUnitObj) != null)
@@ -3527,6 +3528,8 @@ public class BattleUnit
 			dis -= .5f;
 			startVec += dirVec;
 			cell = NrTSingleton<TerritoryMap>.Instance.GetCell(startVec.x, startVec.z);
+			if (cell == null)
+				continue;
 
 			BattleUnit gate = NrTSingleton<BattleRoom>.Instance.GetBuilding(cell.X, cell.Y);
 			is_gate = gate != null && gate.Kind == 17 && gate.State < BattleUnit.eState.Dead;
