@@ -646,7 +646,12 @@ public class BattleUnitViewer :  ISimUnitViewer
             return;
         }
         
-        TBaseObj target = BattleRoomViewer.Instance.GetUnit(target_id).get_obj();
+        BattleUnitViewer targetViewer = BattleRoomViewer.Instance.GetUnit(target_id);
+        if (targetViewer == null)
+        {
+            return;
+        }
+        TBaseObj target = targetViewer.get_obj();
         if (target == null)
         {
             return;
