@@ -121,8 +121,8 @@ public class BattleVictoryStep
 	// Game Flow
 	public void Update()
 	{
-		// Does nothing while the current scene is BATTLE.
-		if (Teldetec.Framework.Stage.Scene.CurScene == Teldetec.Framework.Stage.Scene.Type.BATTLE)
+		// Does nothing unless the current scene is BATTLE.
+		if (Teldetec.Framework.Stage.Scene.CurScene != Teldetec.Framework.Stage.Scene.Type.BATTLE)
 			return;
 
 		float rate = NrTSingleton<BattleRoom>.Instance.BreakPercent();
