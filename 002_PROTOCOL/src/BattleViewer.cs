@@ -1656,6 +1656,7 @@ public class BattleViewer : ISimBattleViewer
 	}
 
 	Dictionary<string, GameObject> usemap_showPointDic = new Dictionary<string, GameObject>();
+	Dictionary<string, float> usemap_showPointDirDic = new Dictionary<string, float>();
 	public void Usemap_ShowPoint(long uid, Vector3 _pos, float direction, float size)
 	{
 		if (CUser.Instance.UID != uid)
@@ -1670,9 +1671,16 @@ public class BattleViewer : ISimBattleViewer
 			GameObject arrow = usemap_showPointDic[idx];
 			arrow.transform.position = new Vector3(_pos.x, 1, _pos.z);
 			arrow.transform.localScale = new Vector3(size, size, size);
-			// Rotate adds to the existing rotation, so reusing an arrow stacks the new direction
-			// onto the old angle instead of replacing it.
-			arrow.transform.Rotate( new Vector3(0f, 0f, 1f), direction );
+			// Rotate adds to the existing rotation, so the sprite is turned by the difference from
+			// its last direction, which replaces the old angle.
+			GameObject arrowchild = NkUtil.GetChild(arrow, "Sprite (tuto_arrow)");
+			if( null != arrowchild )
+			{
+				float prevDirection = 0f;
+				usemap_showPointDirDic.TryGetValue(idx, out prevDirection);
+				arrowchild.transform.Rotate( new Vector3(0f, 0f, 1f), direction - prevDirection );
+			}
+			usemap_showPointDirDic[idx] = direction;
 			arrow.SetActive(true);
 		}
 		else
@@ -1693,6 +1701,7 @@ public class BattleViewer : ISimBattleViewer
 				fxobj.SetActive(true);
 
 				usemap_showPointDic.Add(idx, fxobj);
+				usemap_showPointDirDic[idx] = direction;
 			}
 		}
 	}
@@ -1702,8 +1711,8 @@ public class BattleViewer : ISimBattleViewer
 		if (CUser.Instance.UID != uid)
 			return;
 
-		// A negative x or z means "remove all arrows". The dictionary entries are kept after
-		// removal, so a later ShowPoint with the same key reuses the removed object.
+		// A negative x or z means "remove all arrows". The dictionary entries are cleared after
+		// removal, so a later ShowPoint with the same key creates a new object.
 		if (_pos.x < 0 || _pos.z < 0)
 		{
 			//모두 지워규.
@@ -1720,6 +1729,8 @@ public class BattleViewer : ISimBattleViewer
 				InstantObjectManager.Remove( "interface/tuto_arrow_object", fxlist[i] );
 				fxlist[i] = null;
 			}
+			usemap_showPointDic.Clear();
+			usemap_showPointDirDic.Clear();
 		}
 		else
 		{
@@ -1728,6 +1739,7 @@ public class BattleViewer : ISimBattleViewer
 			{
 				InstantObjectManager.Remove( "interface/tuto_arrow_object", usemap_showPointDic[idx] );
 				usemap_showPointDic.Remove(idx);
+				usemap_showPointDirDic.Remove(idx);
 			}
 		}
 	}
