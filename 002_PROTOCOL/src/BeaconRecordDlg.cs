@@ -472,6 +472,11 @@ public class BeaconRecordDlg : UIForm
 		
 		_labelStationLimitNum.text = _sbUIString.ToString();
 		
+		foreach( BeaconUnitCtrl unitCtrl in _unitCtrlList.Values)
+		{
+			unitCtrl._go.SetActive(false);
+		}
+		
 		int unitIndex = 1;
 		foreach( int kind in _requestUnitInfo.Keys)
 		{
