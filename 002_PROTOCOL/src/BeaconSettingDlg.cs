@@ -376,15 +376,15 @@ public class BeaconSettingDlg : UIForm
 		{
 			foreach (BEACON_FRIEND_INFO current in beaconFriendList)
 			{
-				NrUnitInfo nrUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get(current.i32BeaconUnitLimitKind, NrUnitInfoType.NONE);
+				NrUnitInfo nrUnitInfo = NrTSingleton<TableUnitInfo>.Instance.Get((0 >= current.i32BeaconUnitLimitKind) ? 1005 : current.i32BeaconUnitLimitKind, NrUnitInfoType.NONE);
 				// Friends whose unit kind is missing from the table are dropped. So is the
 				// player's own entry. Full beacons are skipped too.
 				if (nrUnitInfo != null && current.i64FriendUID != NrTSingleton<CUser>.Instance.UID)
 				{
 					if (!NrTSingleton<CTerritory>.Instance.IsMaxBeaconCapacity(current.i32BeaconLevel, current.i32BeaconUnitCapacity))
 					{
-						// This fallback runs only after the lookup with the original kind has
-						// already succeeded, so it changes only the stored kind.
+						// The lookup above already used this default kind, so here only the
+						// stored kind is updated.
 						if (0 >= current.i32BeaconUnitLimitKind)
 						{
 							current.i32BeaconUnitLimitKind = 1005;
