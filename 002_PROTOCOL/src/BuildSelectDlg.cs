@@ -1534,6 +1534,8 @@ public class BuildSelectDlg : UIForm  {
 			string title = string.Empty;
 			
 			NrBuyCashInfo cashInfo = NrTSingleton<TableBuyCash>.Instance.Get(key);
+			if( null == cashInfo )
+				continue;
 			if( null != cashInfo )
 			{
 				// Rows marked IsShow == 0 keep their previous text, since the loop moves on before
