@@ -311,7 +311,7 @@ public class BuildingInfoDlg : UIForm
 
     /// <summary>
     /// Fills the header and stat rows. If no panel has as many rows as the kind yields, it returns
-    /// after updating the header, leaving the previous panel state and live rows as they were.
+    /// after updating the header, hiding every panel and dropping the previous live rows.
     /// </summary>
     public void SetBuildingInfo(BaseTable.NrBuildingInfo buildinginfo)
 	{
@@ -328,6 +328,10 @@ public class BuildingInfoDlg : UIForm
         List<InfoObjectValue> infoObjectValues = make_infoobject_values(buildinginfo, max_buildinginfo);
         int infoObject_cnt = infoObjectValues.Count;
         if (info_objects.ContainsKey(infoObject_cnt) == false) {
+            foreach (Transform trans_info_type in trans_info_types.Values) {
+                trans_info_type.gameObject.SetActive(false);
+            }
+            updating_info_objects.Clear();
             return;
         }
 
@@ -341,8 +345,8 @@ public class BuildingInfoDlg : UIForm
             }
         }
 
-        // Cleared only after the panel check, so live rows are replaced just when new rows are
-        // actually bound.
+        // Cleared before binding, so live rows from the previous building are replaced by the
+        // new rows.
         updating_info_objects.Clear();
 
         List<InfoObject> infoObjects = info_objects[infoObject_cnt];
