@@ -38,8 +38,8 @@ public class BulletMultyShot : BulletViewer
 	public override void  Init()
 	{
 		bulletController = new List<BulletViewController_Normal>();
-		// If the pool runs dry partway, the list ends up shorter than shotCount, while Update
-		// still indexes up to shotCount.
+		// If the pool runs dry partway, the list ends up shorter than shotCount, and Update
+		// fires only the stored controllers.
 		for (int i = 0; i < shotCount; ++i)
 		{
 			GameObject bulletGo = NrTSingleton<BulletViewManager>.Instance.GetBullet(hitCode);
@@ -73,7 +73,7 @@ public class BulletMultyShot : BulletViewer
 	public override void Update()
 	{
 		// The release test uses equality, so shotIndex must advance by exactly one per shot.
-		if (shotIndex == shotCount)
+		if (shotIndex == bulletController.Count)
 		{
 			bulletState = BulletState.RELEASE;
 			return;
