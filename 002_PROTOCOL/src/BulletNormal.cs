@@ -51,7 +51,10 @@ public class BulletNormal : BulletViewer
 		// of 10 gives 5; the distance drives the value handed to Fire.
 		float dist = Vector3.Distance(startPos, targetPos);
 		float speed = bulletInfo.bulletSpeed * dist;
-		bulletController.Fire(startPos, targetPos, speed, hitCode);
+		if (bulletController != null)
+		{
+			bulletController.Fire(startPos, targetPos, speed, hitCode);
+		}
 		// The controller plays the flight itself, so this viewer is done after one Update.
 		bulletState = BulletState.RELEASE;
 	}
