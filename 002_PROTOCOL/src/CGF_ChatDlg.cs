@@ -109,6 +109,9 @@ public class CGF_ChatDlg : CustomGridFunction
 				break;
 		}
 
+		if( eCT == ChatManager.eChatType.CT_CHECKING )
+			SetChatChecking( true );
+
 		// Exactly one of the three rows stays active. Every type except replay and merchant uses
 		// the normal row.
 		bool bActive = (eCT != ChatManager.eChatType.CT_REPLAY && eCT != ChatManager.eChatType.CT_MERCHANT);
