@@ -158,6 +158,7 @@ public class CGF_GuildDlg_MemberList :  CustomGridFunction
 		base.SetGridData( obj );
 		// obj[1] must be a NewGuildMember.
 		NewGuildMember kData = (NewGuildMember)obj[1];
+		userID = kData.GetPersonID();
 
 		// A row is "mine" only when the member's person ID equals the local user's UID.
 		if( kData.GetPersonID() != NrTSingleton<CUser>.Instance.UID )
@@ -313,6 +314,10 @@ public class CGF_GuildDlg_MemberList :  CustomGridFunction
 		}
 		// Rows that are inactive in the hierarchy ignore late portrait results.
 		if ( !transform.gameObject.activeInHierarchy ){
+			return;
+		}
+		// Results for a member other than the one this row currently shows are ignored.
+		if ( userID != this.userID ){
 			return;
 		}
 
