@@ -76,7 +76,7 @@ public class CGF_LocalCommunity_RankingDlg : CustomGridFunction
 		BindControl<UILabel>(TransInfo, ref m_ContentCommunityInfo._labelMyName, "Label_Name");
 		BindControl<UILabel>(TransInfo, ref m_ContentCommunityInfo._labelMyCityName, "Label_CityName");
 
-		// The famous marker is optional in the prefab, yet SetGridData uses it unconditionally.
+		// The famous marker is optional in the prefab; SetGridData skips it when absent.
 		Transform trans_Famous = NkUtil.GetChildNoRecursive(transform, "Sprite_Famous");
 		if(null != trans_Famous)
 		{
@@ -111,7 +111,7 @@ public class CGF_LocalCommunity_RankingDlg : CustomGridFunction
 
 		// 요청
 		GS_LOCAL_COMMUNITY_INFO_GET_REQ OtherRequest = new GS_LOCAL_COMMUNITY_INFO_GET_REQ();
-		OtherRequest.IsSchool = true;
+		OtherRequest.IsSchool = NrTSingleton<LocalCommunityManager>.Instance.GetIsSchool();
 		OtherRequest.LocalID = iLocalID;
 
 		PROTOCOL.SendPacket.GetInstance().SendObject(ePACKET_ID.GS_LOCAL_COMMUNITY_INFO_GET_REQ, OtherRequest);
@@ -222,7 +222,8 @@ public class CGF_LocalCommunity_RankingDlg : CustomGridFunction
 		}
 
 		// local champion
-		m_ContentCommunityInfo._goFamouse.SetActive(5 <= cStruct.info.ChampCnt);
+		if (null != m_ContentCommunityInfo._goFamouse)
+			m_ContentCommunityInfo._goFamouse.SetActive(5 <= cStruct.info.ChampCnt);
 	}
 
 	/// <summary>
