@@ -335,7 +335,7 @@ public class CGF_MailBoxDlg : CustomGridFunction
             m_rewardInfo[nCount].lb_level.gameObject.SetActive(true);
             ++nCount;
         }
-        if (0 < mailboxInfo.UnitKind)
+        if (0 < mailboxInfo.UnitKind && nCount < REWARD_MAX)
         {
             m_rewardInfo[nCount].trans.gameObject.SetActive(true);
 
@@ -353,7 +353,7 @@ public class CGF_MailBoxDlg : CustomGridFunction
             m_rewardInfo[nCount].lb_level.gameObject.SetActive(false);
             ++nCount;
         }
-        if (0 < mailboxInfo.buildTimeSubtract) // 건설시간단축
+        if (0 < mailboxInfo.buildTimeSubtract && nCount < REWARD_MAX) // 건설시간단축
         {
             m_rewardInfo[nCount].trans.gameObject.SetActive(true);
             m_rewardInfo[nCount].spr_icon.atlas = m_newImageAtlas;
@@ -363,7 +363,7 @@ public class CGF_MailBoxDlg : CustomGridFunction
             m_rewardInfo[nCount].lb_level.gameObject.SetActive(false);
             ++nCount;
         }
-        if (mailboxInfo.i32Exploit > 0)
+        if (mailboxInfo.i32Exploit > 0 && nCount < REWARD_MAX)
         {
             m_rewardInfo[nCount].trans.gameObject.SetActive(true);
             m_rewardInfo[nCount].spr_icon.atlas = m_newImageAtlas;
@@ -504,7 +504,7 @@ public class CGF_MailBoxDlg : CustomGridFunction
         // 아이템보상
         int rewardcount = 0;
 
-        // This uses the same slot order and the same unchecked index limit as the receive list.
+        // This uses the same slot order and the same index limit as the receive list.
         if (0 < mailboxHistoryInfo.Cash)
         {
             m_rewardInfo_history[rewardcount].trans.gameObject.SetActive(true);
@@ -542,7 +542,7 @@ public class CGF_MailBoxDlg : CustomGridFunction
             m_rewardInfo_history[rewardcount].lb_level.gameObject.SetActive(true);
             ++rewardcount;
         }
-        if (0 < mailboxHistoryInfo.UnitKind)
+        if (0 < mailboxHistoryInfo.UnitKind && rewardcount < REWARD_MAX)
         {
             m_rewardInfo_history[rewardcount].trans.gameObject.SetActive(true);
 
@@ -558,7 +558,7 @@ public class CGF_MailBoxDlg : CustomGridFunction
             m_rewardInfo_history[rewardcount].lb_level.gameObject.SetActive(false);
             ++rewardcount;
         }
-        if (0 < mailboxHistoryInfo.buildTimeSubtract) // 건설시간단축
+        if (0 < mailboxHistoryInfo.buildTimeSubtract && rewardcount < REWARD_MAX) // 건설시간단축
         {
             m_rewardInfo_history[rewardcount].trans.gameObject.SetActive(true);
             m_rewardInfo_history[rewardcount].spr_icon.atlas = m_newImageAtlas;
@@ -568,7 +568,7 @@ public class CGF_MailBoxDlg : CustomGridFunction
             m_rewardInfo_history[rewardcount].lb_level.gameObject.SetActive(false);
             ++rewardcount;
         }
-        if (mailboxHistoryInfo.i32Exploit > 0)
+        if (mailboxHistoryInfo.i32Exploit > 0 && rewardcount < REWARD_MAX)
         {
             m_rewardInfo_history[rewardcount].trans.gameObject.SetActive(true);
             m_rewardInfo_history[rewardcount].spr_icon.atlas = m_newImageAtlas;
