@@ -80,15 +80,14 @@ public class CHuntUnit
 
         List<Vector3> huntMap = NrTSingleton<TerritoryMap>.Instance.HuntMap;
 
-        // Index 0 is treated as a failure below, so the spawn point list holds at least one usable
-        // entry only from index 1 on.
+        // A spawn point is drawn at random from the whole list.
         int idx = UnityEngine.Random.Range(0, huntMap.Count);
         float x = 0;
         float z = 0;
 
         // With no spawn point, the group is removed here and on the server so that it does not
         // linger without an object.
-        if (idx < 1)
+        if (huntMap.Count < 1)
         {
             NrTSingleton<CTerritory>.Instance.RemoveHuntUnit(groupIDX);
 
@@ -134,9 +133,10 @@ public class CHuntUnit
 
     public void Update()
     {
-        // The AI updates before the null check, so aiBehavior must exist; CreateObject returns
+        // The AI updates before the null check when it exists; CreateObject returns
         // early without making it on failure.
-        aiBehavior.Update();
+        if (aiBehavior != null)
+            aiBehavior.Update();
         if (baseObj == null)
         {
             UnityEngine.Debug.LogError("Error! baseObj is null~!! kind: " + groupInfo.MonsterKind[0]);
