@@ -530,6 +530,11 @@ internal class CPvproom : NrTSingleton<CPvproom>
 				if (this.roomusers[i].UID > 0L)
 				{
 					this.chiefuid = this.roomusers[i].UID;
+					if (i == 0)
+					{
+						this.roomusers[0].IsReady = 1;
+						return;
+					}
 					byte bySlotIndex = this.roomusers[0].bySlotIndex;
 					this.roomusers[0].bySlotIndex = this.roomusers[i].bySlotIndex;
 					this.roomusers[0].UID = this.roomusers[i].UID;
@@ -544,6 +549,7 @@ internal class CPvproom : NrTSingleton<CPvproom>
 					this.roomusers[0].IsReady = 1;
 					this.roomusers[0].Gold = this.roomusers[i].Gold;
 					this.roomusers[0].IsSlotInPlayer = this.roomusers[i].IsSlotInPlayer;
+					this.roomusers[0].Kind = this.roomusers[i].Kind;
 					this.roomusers[i].bySlotIndex = bySlotIndex;
 					this.roomusers[i].UID = 0L;
 					this.roomusers[i].NickName = TKString.StringChar("...");
@@ -556,6 +562,7 @@ internal class CPvproom : NrTSingleton<CPvproom>
 					this.roomusers[i].Nation = 1;
 					this.roomusers[i].IsReady = 0;
 					this.roomusers[i].Gold = 0L;
+					this.roomusers[i].Kind = 0;
 					this.roomusers[i].IsSlotInPlayer = true;
 					return;
 				}
