@@ -413,8 +413,8 @@ class CTerritory : NrTSingleton<CTerritory>
 		MapUniq = info.i16MapUniq;
 		this.info = info;
 
-		SetRice(info.i32Rice);
-		SetTree(info.i32Tree);
+		SetRice(info.i32Rice, null, false);
+		SetTree(info.i32Tree, null, false);
 		SetStone(info.i32Stone);
 		SetIron(info.i32Iron);
 		SetCash(NrTSingleton<CUser>.Instance.Cash);
@@ -449,7 +449,6 @@ class CTerritory : NrTSingleton<CTerritory>
 			}
 
 			building.Set(info.i64IDX, info.i32BuildKind, info.i32SubKind, info.i32Level, cell, (CTerritoryBuilding.Status)info.uiStatus, info.i64Production_StartTime);
-			building.fTotalCollectCount += info.i32CollectCnt;
 		}
 		else
 		{
@@ -1468,7 +1467,7 @@ class CTerritory : NrTSingleton<CTerritory>
         int buildingSizeY = info.SizeY;
         // For subkind 1 or 3 the footprint's width and height are exchanged; the three XORs swap
         // the two values without a temporary. For example, 2x3 becomes 3x2.
-        if (building.subkind == 1 || building.subkind == 3)
+        if (subkind == 1 || subkind == 3)
         {
             buildingSizeX ^= buildingSizeY;
             buildingSizeY ^= buildingSizeX;
