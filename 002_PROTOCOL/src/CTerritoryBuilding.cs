@@ -1017,7 +1017,8 @@ public class CTerritoryBuilding
 			
 			completetime = GetCompleteTime();
 			
-			_produceImgCode = string.Format("portrate_{0}",upgradeinfo.UNITCODE);
+			if (upgradeinfo != null)
+				_produceImgCode = string.Format("portrate_{0}",upgradeinfo.UNITCODE);
 		}
 		else if ( commandtype == GameDef.eCOMMAND_TYPE.ENFORCE_SIEGE ) {
 			//성벽 증강
@@ -1030,7 +1031,8 @@ public class CTerritoryBuilding
 
 			completetime = GetCompleteTime();
 
-			_produceImgCode = string.Format("Pot_{0}",siegeupgradeinfo.upgrade_img);
+			if (siegeupgradeinfo != null)
+				_produceImgCode = string.Format("Pot_{0}",siegeupgradeinfo.upgrade_img);
 		}
 		else if ( commandtype == GameDef.eCOMMAND_TYPE.UPGRADE_ITEM ) {
 			//아이템 업그레이드
