@@ -458,7 +458,7 @@ class CUser : NrTSingleton<CUser>
 	{
 		uid				        = loginInfo.UserID;
         charname		        = TKString.NEWString( loginInfo.NickName );
-		level			        = loginInfo.Level;
+		Level			        = loginInfo.Level;
 		Exp				        = loginInfo.Exp;
 		Cash			        = loginInfo.Cash;
 		playtIme		        = loginInfo.PlayTime;
@@ -529,7 +529,7 @@ class CUser : NrTSingleton<CUser>
 		uid = -10000;
 		TeamID = 1;
 		charname = "Player";
-		level = 1;
+		Level = 1;
 		Exp = 1;
 		Cash = 0;
 
