@@ -366,10 +366,9 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
             List<int> available_unitlist = null;
 
             CTerritoryBuilding building = NrTSingleton<CTerritory>.Instance.GetBuilding(campid);
-            // A camp with no building ends the whole update, including the sends below, not just
-            // this camp.
+            // A camp with no building is skipped, and the other camps are still updated.
             if (building == null)
-                return;
+                continue;
 
             // Tents take the general-barrack kinds and camps take the others; any other building
             // is skipped.
