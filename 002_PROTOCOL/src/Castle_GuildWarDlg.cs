@@ -181,6 +181,8 @@ public class Castle_GuildWarDlg : UIForm
             // The leader mark is indexed in step with the applicant list. This relies on
             // CreateGameObject having made at least as many rows as there are applicants.
             m_ApplyList[i].Trans_BossIcon.gameObject.SetActive(NrTSingleton<NewGuildManager>.Instance.IsMaster(ApplyInfo[i].i64UID));
+            m_ApplyList[i].Btn_Remove.data = ApplyInfo[i].i64UID;
+            m_ApplyList[i].Btn_Remove.transform.gameObject.SetActive(NrTSingleton<NewGuildManager>.Instance.IsOverRank_Officer(NrTSingleton<CUser>.Instance.UID) && NrTSingleton<CUser>.Instance.UID != ApplyInfo[i].i64UID);
         }
 
         // Only one of enter or cancel is shown, based on whether the viewer is already an
