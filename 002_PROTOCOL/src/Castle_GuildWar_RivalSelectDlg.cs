@@ -434,18 +434,21 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 		{
 			if (listMatch[i].i64OffenserUID == userID)
 			{
-				if (m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port == null)
+				int pos = MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetPositionIDX(listMatch[i].i64DefenserUID);
+				if (m_tPositionInfoList.Count <= pos)
+					continue;
+				if (m_tPositionInfoList[pos].tPort[(int)eConditionType.CT_MY].Sprite_Port == null)
 				{
-					NDebug.LogError("Port is NULL : {0}", i);
+					NDebug.LogError("Port is NULL : {0}", pos);
 					continue;
 				}
-				UITexture Port = m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.GetComponent<UITexture>();
+				UITexture Port = m_tPositionInfoList[pos].tPort[(int)eConditionType.CT_MY].Sprite_Port.GetComponent<UITexture>();
 				if (Port == null)
-					Port = m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.gameObject.AddComponent<UITexture>();
+					Port = m_tPositionInfoList[pos].tPort[(int)eConditionType.CT_MY].Sprite_Port.gameObject.AddComponent<UITexture>();
 
 				Port.mainTexture = texture;
 				// Hides the sprite so the UITexture added to the same object shows instead.
-				m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.enabled = false;
+				m_tPositionInfoList[pos].tPort[(int)eConditionType.CT_MY].Sprite_Port.enabled = false;
 			}
 		}
 
@@ -454,17 +457,20 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 		{
 			if(listResult[i].i64AttackerUID == userID)
 			{
-				if (m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port == null)
+				int pos = MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetPositionIDX(listResult[i].i64DefenserUID);
+				if (m_tPositionInfoList.Count <= pos)
+					continue;
+				if (m_tPositionInfoList[pos].tPort[(int)eConditionType.CT_MY].Sprite_Port == null)
 				{
-					NDebug.LogError("Port is NULL : {0}", i);
+					NDebug.LogError("Port is NULL : {0}", pos);
 					continue;
 				}
-				UITexture Port = m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.GetComponent<UITexture>();
+				UITexture Port = m_tPositionInfoList[pos].tPort[(int)eConditionType.CT_MY].Sprite_Port.GetComponent<UITexture>();
 				if (Port == null)
-					Port = m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.gameObject.AddComponent<UITexture>();
+					Port = m_tPositionInfoList[pos].tPort[(int)eConditionType.CT_MY].Sprite_Port.gameObject.AddComponent<UITexture>();
 
 				Port.mainTexture = texture;
-				m_tPositionInfoList[i].tPort[(int)eConditionType.CT_MY].Sprite_Port.enabled = false;
+				m_tPositionInfoList[pos].tPort[(int)eConditionType.CT_MY].Sprite_Port.enabled = false;
 			}
 		}
 	}
@@ -591,6 +597,9 @@ public class Castle_GuildWar_RivalSelectDlg : UIForm
 		// idx indexes the matching list directly. It must stay in step with slot order, or the
 		// wrong target is picked.
 		List<SIEGEGUILDBATTLE_MATHCING_TARGET_INFO> listTarget = MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.GetMatchingUserList();
+
+		if (listTarget.Count <= idx)
+			return;
 
 		if (MonoBehaviourSingleTon<SiegeGuildBattleManager>.Instance.CheckBattleIng(listTarget[idx].i64UID))
 		{
