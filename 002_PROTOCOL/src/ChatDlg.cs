@@ -647,7 +647,10 @@ public class ChatDlg : UIForm
 			// replacement.
 			if (NrTSingleton<CUser>.Instance.MasterLevel < 100)
 			{
-				this.FilteringCheck();
+				if (!this.FilteringCheck())
+				{
+					return;
+				}
 				if (!this.LimitChatCheck())
 				{
 					return;
