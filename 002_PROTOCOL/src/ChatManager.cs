@@ -911,6 +911,7 @@ public class ChatManager : MonoBehaviour
     public tChatInfo Add_ChatList_Client(int a_nChatType, string a_strUserName, string a_strMsg)
     {
         tChatInfo info = new tChatInfo();
+        info.iTime      = PublicMethod.GetDueDay(0L);
         info.iType      = a_nChatType;
         info.UserName   = a_strUserName.ToCharArray();
         info.szMsg      = a_strMsg.ToCharArray();
