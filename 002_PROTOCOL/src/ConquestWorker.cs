@@ -258,7 +258,7 @@ public class ConquestWorker : NrTSingleton<ConquestWorker>
 
 		// A reward date of 0 or one before the current reset means no reward was claimed this
 		// period, so the full count is left.
-		if ((m_rewardDate == 0) || (m_rewardDate < m_next_resetTime))
+		if ((m_rewardDate == 0) || (m_rewardDate < m_next_resetTime - 24*60*60))
         {
 			return m_rewardMax;
 		}
