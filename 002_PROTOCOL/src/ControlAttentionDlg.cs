@@ -92,7 +92,8 @@ public class ControlAttentionDlg : UIForm
 		// Removes the previous copy first so a retry never stacks duplicates.
 		ClearControl ();
 	
-		if (true == _origPanel.gameObject.activeInHierarchy &&
+		if (null != _transParent && null != _transCtrl &&
+		    true == _origPanel.gameObject.activeInHierarchy &&
 		    true == _transParent.gameObject.activeInHierarchy && 
 		    true == _transCtrl.gameObject.activeInHierarchy)
 		{		
