@@ -275,6 +275,7 @@ public class ControlGeneralNewDlg : UIForm
 					else
 					{
 						selectGeneralInfos[ii].toggle.value = true;
+						selectedGeneralKind = (int)selectGeneralInfos[ii].button.data;
 					}
 
 					break;
