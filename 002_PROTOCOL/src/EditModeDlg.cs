@@ -270,11 +270,11 @@ public class EditModeDlg : UIForm
 			text = $"Body_{nrBuildingInfo.Code.ToLower()}_{nrBuildingInfo.IMG_NUM:D2}";
 		}
 		BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(kind);
-		if (nrUnitInfo != null)
+		if (nrUnitInfo != null && nrBuildingInfo != null)
 		{
 			// Unit types 5 and 6 use an "icon_" file name with no image number; other types use
-			// the body portrait. Both branches read nrBuildingInfo, so a unit entry without a
-			// matching building entry for this kind and level throws here.
+			// the body portrait. Both branches read nrBuildingInfo, so this is skipped when no
+			// building entry exists for this kind and level.
 			text = ((nrUnitInfo.Type != 5 && nrUnitInfo.Type != 6) ? $"body_{nrBuildingInfo.Code}_{nrBuildingInfo.IMG_NUM:D2}.png" : $"icon_{nrBuildingInfo.Code}.png");
 		}
 		Transform child = BuildingListGrid.transform.GetChild(index);
