@@ -167,6 +167,8 @@ public class EventDetailDlg : UIForm
 		paramText = NTextManager.Instance.GetText("Interface", "1910", string.Empty);
 		NrTSingleton<CTextParser>.Instance.ReplaceParam(ref resultText, new object[]
 		{
+			paramText,
+			"param",
 			this._stringBuilder.ToString()
 		});
 		this._label2_2.text = resultText;
