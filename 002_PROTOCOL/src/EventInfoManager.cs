@@ -179,9 +179,9 @@ public class EventInfoManager : NrTSingleton<EventInfoManager>
 			DateTime dt_end = PublicMethod.GetDueDate(eventInfo.EndTime);
 			
 			bool isDayPass = false;		// 시간 초과했음을 칭하나, 종료시간이 밤12시 혹은 새벽 1시 등이면 false로 돌려야 한다
-			// A start hour at or past the end hour means the window wraps midnight. For example,
+			// A start hour past the end hour means the window wraps midnight. For example,
 			// 22:00 to 01:00 at 00:30 is treated as part of the previous day.
-			if (dt_start.Hour >= dt_end.Hour)
+			if (dt_start.Hour > dt_end.Hour)
 			{
 				if (0 <= dt_now.Hour && dt_now.Hour <= dt_end.Hour)
 					isDayPass = true;
@@ -190,7 +190,7 @@ public class EventInfoManager : NrTSingleton<EventInfoManager>
 			isTimeOk = false;
 			// For a wrapping window, hours from 0 to the end hour are let through here; the
 			// end-time check below still trims them by minute and second.
-			if (dt_start.Hour >= dt_end.Hour)
+			if (dt_start.Hour > dt_end.Hour)
 			{
 				if (0 <= dt_now.Hour && dt_now.Hour <= dt_end.Hour)
 					isTimeOk = true;	// 일단 true, 시간이 넘어간것일 수 있음
@@ -217,7 +217,7 @@ public class EventInfoManager : NrTSingleton<EventInfoManager>
 				// ++ 시간 초과했는지 확인
 				isTimeOk = false;
 				// ++ 시간 초과 검사를 안해도되는 경우
-				if (dt_start.Hour >= dt_end.Hour)
+				if (dt_start.Hour > dt_end.Hour)
 				{
 					if (dt_start.Hour <= dt_now.Hour)
 						isTimeOk = true;
