@@ -291,11 +291,15 @@ public class FriendInviteDlg : UIForm
                 // label stops after the number.
                 cellUI._labelScore.text = string.Format("{0:N0}[-]", friendData.i32Score);
 
-                // Status 0 changes no buttons, so the cell keeps whatever button state the slot's
-                // previous entry left.
+                // Status 0 shows no buttons, so every button the slot's previous entry used is
+                // hidden.
                 if (friendData.i8Status == 0) // 추천친구
                 {
                     // 필요없음.
+                    cellUI._buttonFriendRequest.gameObject.SetActive(false);
+                    cellUI._buttonFriendRequestReject.gameObject.SetActive(false);
+                    cellUI._buttonFriendRequestOk.gameObject.SetActive(false);
+                    cellUI._buttonFriendRequestCancel.gameObject.SetActive(false);
                 }
                 else if (friendData.i8Status == 1) // 초대하기
                 {
