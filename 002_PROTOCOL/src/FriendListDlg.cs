@@ -325,8 +325,7 @@ public class FriendListDlg : UIForm
     }
 
     /// <summary>
-    /// This never returns 0, even when both entries are equal. List.Sort expects compare(a, a) ==
-    /// 0, so equal entries can end up in any order and some runtimes may throw.
+    /// Returns 0 when both entries tie on every key, as List.Sort expects compare(a, a) == 0.
     /// </summary>
     private int _sort_newicon(FRIEND_INFO _friend1, FRIEND_INFO _friend2)
     {
@@ -344,14 +343,16 @@ public class FriendListDlg : UIForm
             {
                 if (_friend1.i64RegDate > _friend2.i64RegDate)
                     return -1;
-                else
+                else if (_friend1.i64RegDate < _friend2.i64RegDate)
                     return 1;
+                else
+                    return 0;
             }
         }
     }
 
     /// <summary>
-    /// Same rule as above: ties on both keys return 1, never 0.
+    /// Same rule as above: ties on both keys return 0.
     /// </summary>
     private int _sort_friendrank(FRIEND_INFO _friend1, FRIEND_INFO _friend2)
     {
@@ -363,8 +364,10 @@ public class FriendListDlg : UIForm
         {
             if (_friend1.i64Exp > _friend2.i64Exp)
                 return -1;
-            else
+            else if (_friend1.i64Exp < _friend2.i64Exp)
                 return 1;
+            else
+                return 0;
         }
     }
 
