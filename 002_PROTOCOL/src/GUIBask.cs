@@ -176,6 +176,10 @@ public class CGF_PVP_GuildBattle_ResultDlg : CustomGridFunction
 		/// </summary>
 		public bool Set_Is_Ranking(int a_nIndex)
 		{
+			Trans_Ranking1.gameObject.SetActive(a_nIndex == 0);
+			Trans_Ranking2.gameObject.SetActive(a_nIndex == 1);
+			Trans_Ranking3.gameObject.SetActive(a_nIndex == 2);
+
 			if(a_nIndex > 2)
 			{
 				return false;
@@ -184,8 +188,8 @@ public class CGF_PVP_GuildBattle_ResultDlg : CustomGridFunction
 			Trans_Other.gameObject.SetActive(false);
 			Trans_Mine.gameObject.SetActive(false);
 
-			// Badges are only switched on here, never off, so a row reused from a top-3 rank to a
-			// lower one keeps its old badge.
+			// Every badge other than the matching one is switched off above, so a reused row
+			// shows at most one badge.
 			switch(a_nIndex)
 			{
 			case 0:
@@ -371,18 +375,23 @@ public class CGF_RankingEvent_RewardDlg : CustomGridFunction
 			m_Label_Rank.text = string.Format("{0:N0} ~ {1:N0}", strTextMin, strTextMax);
 		}
 
-		// Slots are fixed: 0 cash, 1 gold, 2 PvP points. A zero reward leaves its slot untouched,
-		// so a reused row keeps old values.
+		// Slots are fixed: 0 cash, 1 gold, 2 PvP points. A zero reward hides its slot.
+		m_RewardInfo[0].SpriteImage.gameObject.SetActive(BaseInfo.RANKINGREWARD_CASH != 0);
+		m_RewardInfo[0].LabelNum.gameObject.SetActive(BaseInfo.RANKINGREWARD_CASH != 0);
 		if(BaseInfo.RANKINGREWARD_CASH != 0)
 		{
 			m_RewardInfo[0].SpriteImage.spriteName = "Icon_Jade";
 			m_RewardInfo[0].LabelNum.text = string.Format("{0:n0}", BaseInfo.RANKINGREWARD_CASH);
 		}
+		m_RewardInfo[1].SpriteImage.gameObject.SetActive(BaseInfo.RANKINGREWARD_GOLD != 0);
+		m_RewardInfo[1].LabelNum.gameObject.SetActive(BaseInfo.RANKINGREWARD_GOLD != 0);
 		if(BaseInfo.RANKINGREWARD_GOLD != 0)
 		{
 			m_RewardInfo[1].SpriteImage.spriteName = "Icon_Rice";
 			m_RewardInfo[1].LabelNum.text = string.Format("{0:n0}", BaseInfo.RANKINGREWARD_GOLD);
 		}
+		m_RewardInfo[2].SpriteImage.gameObject.SetActive(BaseInfo.RANKINGREWARD_PVPPOINT != 0);
+		m_RewardInfo[2].LabelNum.gameObject.SetActive(BaseInfo.RANKINGREWARD_PVPPOINT != 0);
 		if(BaseInfo.RANKINGREWARD_PVPPOINT != 0)
 		{
 			m_RewardInfo[2].SpriteImage.spriteName = "Icon_Score_PVP";
