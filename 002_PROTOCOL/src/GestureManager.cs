@@ -76,8 +76,8 @@ public class GestureManager : MonoBehaviour {
 		
 		string xFloat = info.Substring(xBeg, (xEnd - xBeg));
 		string yFloat = info.Substring(yBeg, (yEnd - yBeg));
-		float x = float.Parse(xFloat);
-		float y = float.Parse(yFloat);
+		float x = float.Parse(xFloat, System.Globalization.CultureInfo.InvariantCulture);
+		float y = float.Parse(yFloat, System.Globalization.CultureInfo.InvariantCulture);
 		
 		return new Vector2(x, -y);
 	}
