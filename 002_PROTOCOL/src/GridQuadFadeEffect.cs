@@ -79,6 +79,7 @@ public class GridQuadFadeEffect : MonoBehaviour
         mFactor = mStart;
         mEnd = Mathf.Clamp01(end);
         mDuration = duration;
+        mDelta = 0.0f;
         mPlay = true;
  
       
