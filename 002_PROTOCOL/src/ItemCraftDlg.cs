@@ -202,10 +202,11 @@ public class ItemCraftDlg : NrTSingleton<ItemCraftDlg> {
 			if (can == true) {
 				makeitem_button.lb_requirelevel.gameObject.SetActive(false);
 				makeitem_button.spr_requirelevel.gameObject.SetActive(false);
-				// Indexes recipe[0] and recipe[1] directly, so every craftable item here is
-				// expected to have at least two materials.
+				// Indexes recipe[0] directly and recipe[1] only when a second material exists.
 				makeitem_button.lb_costresource1.text = string.Format("{0:N0}", recipe[0].ItemNum);
-				makeitem_button.lb_costresource2.text = string.Format("{0:N0}", recipe[1].ItemNum);
+				if (recipe.Count >= 2) {
+					makeitem_button.lb_costresource2.text = string.Format("{0:N0}", recipe[1].ItemNum);
+				}
 				
 				makeitem_button.button.isEnabled = true;
 			}
@@ -229,7 +230,7 @@ public class ItemCraftDlg : NrTSingleton<ItemCraftDlg> {
 					makeitem_button.lb_costresource2.text = string.Format("[ff0000]{0:N0}", recipe[1].ItemNum);
 					enable = false;
 				}
-				else {
+				else if (recipe.Count >= 2) {
 					makeitem_button.lb_costresource2.text = string.Format("{0:N0}", recipe[1].ItemNum);
 				}
 				
@@ -282,9 +283,9 @@ public class ItemCraftDlg : NrTSingleton<ItemCraftDlg> {
 		// Reports progress of the item currently in work: fraction done, its kind and seconds
 		// left.
 		NrTSingleton<ItemMake>.Instance.GetWorkInfo(ref time_ratio, ref kind, ref remaintime);
-		for (int i = 0; i < cancel_buttons.Count; ++i) {
+		for (int i = 0; i < idx; ++i) {
 			CancelButton button = cancel_buttons[i];
-			// Hidden buttons are also checked here, so their data must already be an int kind.
+			// Only buttons filled from the queue are checked here, so their data is an int kind.
 			int bt_kind = (int)button.button.data;
 			// Every visible button whose kind matches the working kind gets the timer, so two
 			// queue entries of one kind both show it.
