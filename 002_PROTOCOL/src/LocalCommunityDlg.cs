@@ -383,8 +383,8 @@ public class LocalCommunityDlg : UIForm
             return;
 
         PROTOCOL.GAME.GS_LOCAL_COMMUNITY_INFO_GET_REQ req = new PROTOCOL.GAME.GS_LOCAL_COMMUNITY_INFO_GET_REQ();
-        // This tab always requests as a school, unlike Open, which asks the manager.
-        req.IsSchool = true;
+        // This tab asks the manager whether the community is a school, as Open does.
+        req.IsSchool = NrTSingleton<LocalCommunityManager>.Instance.GetIsSchool();
         req.LocalID = _selectedLocalID;
 
         PROTOCOL.SendPacket.GetInstance().SendObject(PROTOCOL.GAME.ID.ePACKET_ID.GS_LOCAL_COMMUNITY_INFO_GET_REQ, req);
@@ -1315,8 +1315,8 @@ public class LocalCommunityDlg : UIForm
 
         // 갱신해야할 포트리뷰 검색
         ContentCommunityMemberUI contentsCommunityMember = null;
-        // A linear scan over the pooled rows by user ID. If no row matches, the loop leaves the
-        // last row checked in the variable, so that row is the one updated below.
+        // A linear scan over the pooled rows by user ID. If no row matches, the variable is left
+        // null and nothing is updated.
         for (int i = 0; i < _listContentCommunityMember.Count; ++i)
         {
             contentsCommunityMember = GetContentsCommunityMember(i);
@@ -1325,6 +1325,7 @@ public class LocalCommunityDlg : UIForm
 
             if (userID == contentsCommunityMember._userID)
                 break;
+            contentsCommunityMember = null;
         }
         if (null == contentsCommunityMember)
             return;
