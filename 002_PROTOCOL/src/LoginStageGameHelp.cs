@@ -181,6 +181,7 @@ public class LoginStageGameHelp : NrTSingleton<LoginStageGameHelp>
 
         if( dataSettingFlag == true )
         {
+            dataSettingFlag = false;
             NDebug.Log("[GameHelp] 설치도움말 제거");
             ReleaseNDT();
             ReleaseBattleStage();
