@@ -320,7 +320,7 @@ public class MailBoxContentsDlg : UIForm
 		if(0 < ack.UnitKind )
 		{
 			NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get (ack.UnitKind);
-			if(null != unitInfo )
+			if(null != unitInfo && reward_count < REWARD_MAX)
 			{
 				//on
 				m_rewardInfo[reward_count].trans.gameObject.SetActive(true);	
@@ -343,7 +343,7 @@ public class MailBoxContentsDlg : UIForm
 			}
 		}
 
-		if(0 < ack.buildTimeSubtract)
+		if(0 < ack.buildTimeSubtract && reward_count < REWARD_MAX)
 		{
 			//on
 			m_rewardInfo[reward_count].trans.gameObject.SetActive(true);
@@ -361,7 +361,7 @@ public class MailBoxContentsDlg : UIForm
 		}	
 		
 		//군단 훈장
-		if(0 < ack.i32Exploit)
+		if(0 < ack.i32Exploit && reward_count < REWARD_MAX)
 		{
 			//on
 			m_rewardInfo[reward_count].trans.gameObject.SetActive(true);
@@ -566,7 +566,7 @@ public class MailBoxContentsDlg : UIForm
 		if(0 < ack.UnitKind )
 		{
 			NrUnitInfo unitInfo = NrTSingleton<TableUnitInfo>.Instance.Get (ack.UnitKind);
-			if(null != unitInfo )
+			if(null != unitInfo && reward_count < REWARD_MAX)
 			{
 				//on
 				m_rewardInfo[reward_count].trans.gameObject.SetActive(true);	
@@ -587,7 +587,7 @@ public class MailBoxContentsDlg : UIForm
 			}
 		}
 		
-		if(0 < ack.buildTimeSubtract)
+		if(0 < ack.buildTimeSubtract && reward_count < REWARD_MAX)
 		{
 			//on
 			m_rewardInfo[reward_count].trans.gameObject.SetActive(true);	
@@ -605,7 +605,7 @@ public class MailBoxContentsDlg : UIForm
 		}		
 		
 		//군단 훈장
-		if(0 < ack.i32Exploit)
+		if(0 < ack.i32Exploit && reward_count < REWARD_MAX)
 		{
 			//on
 			m_rewardInfo[reward_count].trans.gameObject.SetActive(true);
