@@ -66,6 +66,7 @@ public class MainDlgButtonManager : NrTSingleton<MainDlgButtonManager>
 
 		SortedDictionary<int, NrUILevel> tableUILevel = NrTSingleton<TableUILevel>.Instance.GetList(nPalaceLv,
 		                                                                                            strGroup);
+		if (null == tableUILevel) return;
 		foreach (NrUILevel uiLevel in tableUILevel.Values) {
 			if (null == uiLevel) continue;
 
@@ -121,6 +122,7 @@ public class MainDlgButtonManager : NrTSingleton<MainDlgButtonManager>
 		// before any new ones are picked.
 		if (_goNewArrivals.Count > 0) {
 			foreach (GameObject goNewArrival in (_goNewArrivals)) {
+				if (null == goNewArrival) continue;
 				UIButton btn = goNewArrival.GetComponent<UIButton>();
 				if (null != btn) {
 					Color defcol = btn.defaultColor;
