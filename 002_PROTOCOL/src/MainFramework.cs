@@ -548,9 +548,10 @@ public class MainFramework : MonoBehaviour
 			string RecentString = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(PlayerPrefs.GetString(Key)));
 			if (RecentString != string.Empty)
 			{
-				// Splitting on '_' takes the first piece as the name. A nickname that contains '_'
-				// is therefore cut short.
+				// Splitting on '_' takes every piece but the last (the time) as the name, so a
+				// nickname that contains '_' stays whole.
 				string[] RecentInfo = RecentString.Split('_');
+				RecentInfo[0] = string.Join("_", RecentInfo, 0, RecentInfo.Length - 1);
 
 				if(true == CUser.Instance.CharName.Equals(RecentInfo[0]))
 				{
@@ -586,7 +587,7 @@ public class MainFramework : MonoBehaviour
 			if (RecentString != string.Empty)
 			{
 				string[] RecentInfo = RecentString.Split('_');
-				if (true == RecentInfo[0].Equals(NickName))
+				if (true == string.Join("_", RecentInfo, 0, RecentInfo.Length - 1).Equals(NickName))
 				{
 					NDebug.LogWarning("Already PlayerPrefs.GetString NickName = " + NickName);
 					return;
@@ -628,7 +629,7 @@ public class MainFramework : MonoBehaviour
 					// The time was written with DateTime.ToString in the current culture and is
 					// read back the same way, so a culture change between the write and the read
 					// can break the parse.
-					System.DateTime OldTime = System.Convert.ToDateTime(RecentInfo[1]);
+					System.DateTime OldTime = System.Convert.ToDateTime(RecentInfo[RecentInfo.Length - 1]);
 					if (OldTime < CompareTime)
 					{
 						CompareTime = OldTime;
