@@ -552,8 +552,8 @@ public partial class MakeUnitDlg : UIForm
 		riceUIData.label = _labelResourceQty;
 		riceUIData.defaultlabelscale = _labelResourceQty.gameObject.transform.localScale;
 
-        // OnClickBuyRice is also added again at the end of this method, so the rice buy button
-        // gets two delegates.
+        // OnClickBuyRice is added again at the end of this method only if it is not already
+        // registered, so the rice buy button gets one delegate.
         _buttonBuyResource.onClick.Add(new EventDelegate(Event_CashScript, "OnClickBuyRice"));
 
         Transform	transCash = NkUtil.GetChildNoRecursive(transResourceAll, "Cash");
@@ -568,7 +568,7 @@ public partial class MakeUnitDlg : UIForm
 
         _buttonBuyCash.onClick.Add(new EventDelegate(Event_CashScript, "OnClickBuyCash"));
 
-        _buttonBuyResource.onClick.Add(new EventDelegate(Event_CashScript, "OnClickBuyRice"));
+        EventDelegate.Add(_buttonBuyResource.onClick, new EventDelegate(Event_CashScript, "OnClickBuyRice"));
 	}
 
 	private void SetControlWin()
@@ -678,7 +678,7 @@ public partial class MakeUnitDlg : UIForm
             foreach (CancelButtonCtrl btn in _cancelCtrl[_uiType].Values)
             {
                 // A slot is matched by the unit kind stored in its button data. If no slot
-                // matches, an error is logged, and btnCancel stays null for the lines after it.
+                // matches, an error is logged and the entry is skipped.
                 if ( (int)btn._buttonCancel.data == tud.unitKind )
                 {
                     btnCancel = btn;
@@ -694,6 +694,7 @@ public partial class MakeUnitDlg : UIForm
             {
                 NDebug.LogError("btnCancel is Null. isEditing:{0}, uiType:{1}, unitKind:{2}", 
                     isMode_unitTrainingEdit(), _uiType, tud.unitKind);
+                continue;
             }
            
             InactiveCancelButtons.Remove(btnCancel);

@@ -30,6 +30,11 @@ public class EventDelegate
 		mMethodName = methodName;
 	}
 
+	public string methodName
+	{
+		get { return mMethodName; }
+	}
+
 	public MonoBehaviour target
 	{
 		get { return mTarget; }
@@ -156,6 +161,23 @@ public class EventDelegate
 		}
 		EventDelegate del = new EventDelegate(callback);
 		del.oneShot = oneShot;
+		list.Add(del);
+		return del;
+	}
+
+	public static EventDelegate Add(List<EventDelegate> list, EventDelegate del)
+	{
+		if (list == null || del == null)
+		{
+			return null;
+		}
+		foreach (EventDelegate existing in list)
+		{
+			if (existing != null && existing.mTarget == del.mTarget && existing.mMethodName == del.mMethodName)
+			{
+				return existing;
+			}
+		}
 		list.Add(del);
 		return del;
 	}
