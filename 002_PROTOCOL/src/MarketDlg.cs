@@ -205,6 +205,10 @@ public class MarketDlg : UIForm
 		// PublicMethod.time() values. It is recomputed from that start time on every call rather
 		// than counted down locally.
 		long remain = production_start_time + 7200L - PublicMethod.time();
+		if (remain < 0L)
+		{
+			remain = 0L;
+		}
 		string text = string.Empty;
 		uint days = 0u;
 		uint hours = 0u;
