@@ -125,6 +125,7 @@ class MessageBox : NrTSingleton<MessageBox>
 
 		_dele_Yes = dele_yes;
 		_dele_No = dele_no;
+		_dele_Close = null;
 		_userData = userData;
 
 		MessageBoxDlg msgBoxDialog = getMessagbox(type);
@@ -226,6 +227,7 @@ class MessageBox : NrTSingleton<MessageBox>
 
 		_dele_Yes = dele_yes;
 		_dele_No = dele_no;
+		_dele_Close = null;
 		_userData = userData;
 
 		CashNoticeDlg msgBoxDialog = ((CashNoticeDlg)getMessagbox(Type.MESSAGEBOX_CASH));
