@@ -136,6 +136,7 @@ public class NavGridAgent : MonoBehaviour
             // search is made here.
             pathStack.Clear();
             pathStack.Push(value);
+            targetPosition = value;
             // While flying, the move state is kept and only the target changes, so the random
             // flight heading is not reset.
             if (MoveStateFunc != Move_BirdFly)
@@ -716,10 +717,11 @@ public class NavGridAgent : MonoBehaviour
 
             float sqrDist = Vector3.Distance(jump_Position, transform.position);
             float moveDelta = speed * Time.deltaTime;
-            // If the step would overshoot, speedPosition stays zero, so x and z jump to the origin
-            // for that frame.
+            // If the step would overshoot, the agent is placed on the jump point for that frame.
             if (moveDelta < sqrDist)
                 speedPosition = transform.position + _direction * moveDelta;
+            else
+                speedPosition = jump_Position;
 
             NavMeshPlus.Plugin.GridCell curCell = navService.GetCell(transform.position);
             NavMeshPlus.Plugin.GridCell targetCell = navService.GetCell(speedPosition);
@@ -733,8 +735,8 @@ public class NavGridAgent : MonoBehaviour
 
             float rr = jump_Progress * jump_Revision;
             jump_Progress += moveDelta;
-            // curCell is used even after the null log above, so a jump off the map throws here.
-            speedPosition.y = (-(rr * rr) + jump_Beta + curCell.height);
+            // Without a cell under the agent, the jump point's height is used as the base.
+            speedPosition.y = (-(rr * rr) + jump_Beta + (curCell != null ? curCell.height : jump_Position.y));
 
             transform.position = speedPosition;
         }
