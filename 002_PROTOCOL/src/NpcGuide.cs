@@ -284,8 +284,8 @@ public class NpcGuide : NrTSingleton<NpcGuide>
 
     /// <summary>
     /// This is true only while the guard time has not yet passed and a plunder history display has
-    /// been flagged. CheckCondition clears that flag for PROTECT_TIME before it evaluates the
-    /// conditions, so this returns false unless something sets the flag again in between.
+    /// been flagged. CheckCondition clears that flag for PROTECT_TIME after it evaluates the
+    /// conditions, so each raised flag serves one check.
     /// </summary>
     private bool IsProtectTime(long param1, long param2)
     {
@@ -571,8 +571,8 @@ public class NpcGuide : NrTSingleton<NpcGuide>
     /// <summary>
     /// A unit of type 1 is checked against building kind 21 and type 4 against kind 22. When both
     /// buildings exist, a unit upgradeable at both is added twice, which weights the random pick
-    /// toward it. The "continue" inside the first block skips the second building check for that
-    /// unit.
+    /// toward it. A failed check at the first building does not skip the second building check
+    /// for that unit.
     /// </summary>
     private bool IsExistCanUpgradeUnit(long param1, long param2)
     {
@@ -605,11 +605,11 @@ public class NpcGuide : NrTSingleton<NpcGuide>
 
                     bResult = NrTSingleton<CTerritory>.Instance.CanUnitUpgrade(building, kind, out BuildingLevel, out bIsNotGoldEnoughForUpgrade, out bIsNotMeetUpgradeCond, out bIsNotExsitsPrevBuilding, out bIsOtherCond);
 
-                    if (false == bResult)
-                        continue;
-
-                    _canUpgradeUnit.Add(listCount, UnitInfo);
-                    ++listCount;
+                    if (false != bResult)
+                    {
+                        _canUpgradeUnit.Add(listCount, UnitInfo);
+                        ++listCount;
+                    }
                 }
             }
 
@@ -758,13 +758,6 @@ public class NpcGuide : NrTSingleton<NpcGuide>
         if (!IsCoolTimeRelease(conditionType))
             return;
 
-        // Reset the flag before evaluating, so a protect-time hint only shows when the flag has
-        // been raised anew.
-        if (conditionType == (int)NpcGuide.eConditionType.PROTECT_TIME)
-        {
-            IsDisplayPlunderHistory = false;
-        }
-
         List<string> conditions = NrTSingleton<TableNpcGuideCondition>.Instance.GetConditions(conditionType);
         if (conditions != null)
         {
@@ -814,6 +807,13 @@ public class NpcGuide : NrTSingleton<NpcGuide>
                     _conditionList.Add(conditionInfo);
                 }
             }
+        }
+
+        // Reset the flag after evaluating, so a protect-time hint only shows when the flag has
+        // been raised anew.
+        if (conditionType == (int)NpcGuide.eConditionType.PROTECT_TIME)
+        {
+            IsDisplayPlunderHistory = false;
         }
     }
 
