@@ -529,31 +529,31 @@ namespace PROTOCOL
 			}
 			invitedlg.ClearAllInfo();
 
-			SortedDictionary<double, PROTOCOL.COMMON.GPS_USERINFO> GPSDistancelist = new SortedDictionary<double, PROTOCOL.COMMON.GPS_USERINFO>();
+			List<PROTOCOL.COMMON.GPS_USERINFO> GPSDistancelist = new List<PROTOCOL.COMMON.GPS_USERINFO>();
 
 			for(int i = 0; i < packet.NearUserCnt; ++i)
 			{
 				PROTOCOL.COMMON.GPS_USERINFO gpsinfo = kDeserializePacket.GetPacket< PROTOCOL.COMMON.GPS_USERINFO >();
 				
 				// Only the first 4 users are measured and listed, but every record is still read
-				// to keep the stream aligned. The dictionary is keyed by distance, so two users at
-				// exactly the same distance make Add throw.
+				// to keep the stream aligned. Users at exactly the same distance are all kept.
 				if(null != invitedlg && i < 4)
 				{
 					double db = PublicMethod.GetGPSDistance(global::NrTSingleton<CUser>.Instance.Latitude, global::NrTSingleton<CUser>.Instance.Longitude, gpsinfo.latitude, gpsinfo.longitude);
 					// Both coordinates are overwritten with the distance, so longitude below
-					// carries the distance, truncated to int, into the dialog. The sorted
-					// dictionary lists the nearest user first.
+					// carries the distance, truncated to int, into the dialog. The list is
+					// sorted by distance so the nearest user comes first.
 					gpsinfo.latitude = db;
 					gpsinfo.longitude = db;
 
-					GPSDistancelist.Add(db, gpsinfo);
+					GPSDistancelist.Add(gpsinfo);
 				}
 				
 			}
+			GPSDistancelist.Sort((a, b) => a.longitude.CompareTo(b.longitude));
 			
 			int idx = 0;
-			foreach(PROTOCOL.COMMON.GPS_USERINFO distinfo in GPSDistancelist.Values)
+			foreach(PROTOCOL.COMMON.GPS_USERINFO distinfo in GPSDistancelist)
 			{
 				invitedlg.AddInvitePartyInfo( idx, TKString.NEWString( distinfo.ID ), 1, ( int )distinfo.longitude );
 				idx++;
