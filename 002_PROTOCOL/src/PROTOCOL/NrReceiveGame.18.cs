@@ -225,6 +225,12 @@ namespace PROTOCOL
 					NrTSingleton<CTextParser>.Instance.ReplaceParam( ref text3, new object[]{ text1, "param",  TKString.NEWString( packet.strCharName ) } );
 
 					GlobalFunc.SetSystemMessage( text3 );
+
+					NrTSingleton<NewGuildManager>.Instance.RemoveGuildMember( packet.i64PersonID );
+
+					GuildDlg form = UIFormManager.Instance.FindUIForm<GuildDlg>( "" );
+					if ( form != null )
+						form.OnGuildMemberChanged();
 				}
 
 				// *퇴진한 유저는 공성전 신청 목록에서 제거한다*
