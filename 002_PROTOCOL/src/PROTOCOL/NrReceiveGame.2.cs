@@ -177,8 +177,8 @@ namespace PROTOCOL
 					});
 				}
 				// This push block and the headup call after it sit outside the null check on
-				// building, so both dereference building even when GetBuilding returned null.
-				if (NrTSingleton<GameSetting>.Instance.get_push(GameSetting.ePushType.PUSH_BUILD))
+				// building, so each of them checks building itself.
+				if (building != null && NrTSingleton<GameSetting>.Instance.get_push(GameSetting.ePushType.PUSH_BUILD))
 				{
 					// The push is for the next level, which is why it uses level + 1. SetWork
 					// above does not raise the level, so level still holds the current one here.
@@ -200,7 +200,10 @@ namespace PROTOCOL
 						GlobalFunc.SendLocalPush((int)packet.WORKIDX, nrBuildingInfo2.BuildTime * 1000 + 10000, content2);
 					}
 				}
-				building.buildingObj.Show_BuildHeadup(false, 0L, 0L, string.Empty, false);
+				if (building != null)
+				{
+					building.buildingObj.Show_BuildHeadup(false, 0L, 0L, string.Empty, false);
+				}
 			}
 			else if (packet.CommandType == GameDef.eCOMMAND_TYPE.REINFORCE)
 			{
@@ -305,7 +308,10 @@ namespace PROTOCOL
 					if (building5.kind == 15)
 					{
 						SiegeUpgradeInfoDlg uIForm2 = UIFormManager.Instance.GetUIForm<SiegeUpgradeInfoDlg>(SiegeUpgradeInfoDlg.UI_NAME, "UI Root (2D)", TsLoadRequest.LoadType.None);
-						uIForm2.update_siege();
+						if (null != uIForm2)
+						{
+							uIForm2.update_siege();
+						}
 					}
 					building5.SetStatus(CTerritoryBuilding.Status.UPGRADING);
 				}
