@@ -46,7 +46,8 @@ namespace PROTOCOL
 							pBuilding.OnClickBuildCompleteButtonCheck = false;
                             pBuilding.BuildingUpgradeEffectCheck = true;
 
-                        	PublicMethod.CameraMoveToTerrainPos(pBuilding.buildingObj.CenterPos.x, pBuilding.buildingObj.CenterPos.z, 0.0f, 0.0f, 1.0f);
+                        	if (null != pBuilding.buildingObj)
+                        		PublicMethod.CameraMoveToTerrainPos(pBuilding.buildingObj.CenterPos.x, pBuilding.buildingObj.CenterPos.z, 0.0f, 0.0f, 1.0f);
 		
 							NrTSingleton<MainDlgButtonManager>.Instance.UpdateNewArrivals();
                             AudioManager.Instance.PlaySFX(MainCameraController.FollowTarget, "ETC/sfx_castle_firework", true, AudioManager.ePlayType.OVERLAP);
@@ -310,6 +311,7 @@ namespace PROTOCOL
                     if (pBuilding.kind == 15)
                     {
                         SiegeUpgradeInfoDlg dlgSiege = UIFormManager.Instance.GetUIForm<SiegeUpgradeInfoDlg>(SiegeUpgradeInfoDlg.UI_NAME, "UI Root (2D)", TsLoadRequest.LoadType.None);
+                        if (dlgSiege != null)
                         {
                             dlgSiege.update_siege();
                         }
