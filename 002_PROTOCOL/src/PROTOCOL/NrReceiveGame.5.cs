@@ -67,7 +67,7 @@ namespace PROTOCOL
             // The summary for this plunderid is looked up in a different place depending on the
             // screen. When the battle record dialog is open, it comes from BattleRecordManager.
             // Otherwise it comes from the chat replay list, where the id is narrowed to int.
-            if (form.Visible == true)
+            if (form != null && form.Visible == true)
             {
                 plunderResult = NrTSingleton<global::BattleRecordManager>.Instance.get_plunder_result(kPacket.plunderid);
             }
