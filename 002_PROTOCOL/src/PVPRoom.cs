@@ -87,7 +87,7 @@ public class DepotLootInfo
 		int tempLoot = PublicMethod.SecureInt(lootAmount);
 		accDamage += damage;
 		// Multiplying as long keeps capacity * accDamage from overflowing before the division.
-		long lootTemp = (long)capacity * accDamage / totalHP;
+		long lootTemp = totalHP == 0 ? 0 : (long)capacity * accDamage / totalHP;
 		lootAmount = PublicMethod.SecureInt((int)lootTemp);
 		if (accDamage == 0)
 		{
