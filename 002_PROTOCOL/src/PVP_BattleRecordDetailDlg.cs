@@ -332,6 +332,7 @@ public class PVP_BattleRecordDetailDlg : UIForm
 			else
 			{
 				PVP_BattlRecord_UserInfo_UI UserInfoUI = list_UserInfos[i];
+				UserInfoUI.Trans_Root.gameObject.SetActive( true );
 				PVP_BATTLE_RECORD_USER_INFO UserInfo =  BattleRecord_data.UserInfo[i];
 
 				UserInfoUI.Set_UserID( UserInfo.UserID );
