@@ -87,7 +87,7 @@ public class PVP_BattleRecordDlg : UIForm
 	public void OnClick_NextPage()
 	{
 		// Stops requesting once cur_page has passed last_page. Example: 25 records gives last_page
-		// 2, so pages 1 and 2 load and a call with cur_page 3 returns.
+		// 3, so pages 1 to 3 load and a call with cur_page 4 returns.
 		if(last_page < cur_page)
 			return;
 
@@ -116,9 +116,9 @@ public class PVP_BattleRecordDlg : UIForm
 
 	public void Set_BattleRecordInit(int total_battle_records_num, int page, List<PVP_BATTLE_RECORD_INFO> battle_records)
 	{
-		// Integer division, so 25 records over pages of 10 gives 2, and 20 records also gives 2,
-		// which permits one page request beyond the exact count.
-		last_page = (total_battle_records_num / PVP_PAGE_BATTLERECORD_NUM);
+		// Rounded up, so 25 records over pages of 10 gives 3, and 20 records gives 2,
+		// so a final partial page is still requested.
+		last_page = ((total_battle_records_num + PVP_PAGE_BATTLERECORD_NUM - 1) / PVP_PAGE_BATTLERECORD_NUM);
 
 		List<object> strList = new List<object>();
 
