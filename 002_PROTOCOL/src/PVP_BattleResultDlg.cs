@@ -450,7 +450,7 @@ public class PVP_BattleResultDlg : UIForm
             if (result_lvup_dlg != null)
             {
                 result_lvup_dlg.Open();
-                result_lvup_dlg.SetMessge(title, contents, mmr_info.spritename, isGradeUP);
+                result_lvup_dlg.SetMessge(title, contents, mmr_info != null ? mmr_info.spritename : string.Empty, isGradeUP);
             }
         }
 
