@@ -879,7 +879,9 @@ public class PVP_FreeRoomDlg : UIForm
 				{
 					// If the final checks fail, the leader's Start and Back buttons are turned
 					// back on.
+					Init_GameStart_CountDown();
 					Active_StartButton(true);
+					Destroy_CountDownObj();
 				}
 			}
 			else
@@ -1360,8 +1362,7 @@ public class PVP_FreeRoomDlg : UIForm
 			return;
 		}
 		MemberInfo_UI memberInfo_UI = null;
-		// The loop leaves memberInfo_UI set to the last slot checked, so the null check below
-		// catches only a null dictionary entry.
+		// A slot that does not match is cleared, so the null check below catches no match.
 		for (int i = 0; i < 5; i++)
 		{
 			memberInfo_UI = dic_MemberInfo_UI[i];
@@ -1369,6 +1370,7 @@ public class PVP_FreeRoomDlg : UIForm
 			{
 				break;
 			}
+			memberInfo_UI = null;
 		}
 		if (memberInfo_UI == null)
 		{
