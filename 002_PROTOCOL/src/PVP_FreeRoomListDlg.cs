@@ -558,6 +558,7 @@ public class PVP_FreeRoomListDlg : UIForm
 		{
 			ScrollViewEx_RoomList.ResetPosition();
 			Grid_RoomList.Reposition();
+			m_bIsFirst = false;
 		}
 		Label_NoRoomGuide.gameObject.SetActive(!flag);
 	}
