@@ -1625,9 +1625,9 @@ public class PVP_MainUIDlg : UIForm
 			// PublicMethod.time is compared in.
 			int iAdd_Min = 24*60*60;	// 24H
 
-			// A saved grade of 27 means the last notice was a promotion. Any other saved grade
+			// A current grade of 27 means the notice is a promotion. Any other current grade
 			// leads to the demotion text.
-			bool bPass24H =  ( nGrade == 27 ) ? true : false; 
+			bool bPass24H =  ( NrTSingleton<CUser>.Instance.Grade == 27 ) ? true : false; 
 
 			// 계정 다른사람이면
 			if ( nUserUID != NrTSingleton<CUser>.Instance.UID)
