@@ -658,9 +658,13 @@ public class PVP_MakeRoomDlg : UIForm
         // The unit info is always looked up for 3vs3, even when the room below is created as 2vs2
         // for raid.
         NrPvPMakeUnitInfo PvPMakeUnitInfo = NrTSingleton<TablePvPMakeUnitInfo>.Instance.Get(iGeneralKind, eBattleType.FORCE_3VS3);
-        // This is null if no map kind is selected; maxroomuser and is_tutorial below read it
-        // without a check.
+        // This is null if no map kind is selected; no request is sent in that case.
         NrPvpMapInfo PvpMapInfo = NrTSingleton<TablePvpMapInfo>.Instance.Get(m_CurrMapinfo_UI.Curr_Select_MapKind);
+        if (PvpMapInfo == null)
+        {
+            NDebug.LogError("PvpMapInfo is null");
+            return;
+        }
 
         GS_PVP_CREATEROOM_REQ CreateRoom = new GS_PVP_CREATEROOM_REQ();
         CreateRoom.i64ChiefUID = NrTSingleton<CUser>.Instance.UID;
