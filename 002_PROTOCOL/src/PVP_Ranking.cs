@@ -118,12 +118,16 @@ public class PVP_RankingData
 				return -1;
 			else if( info1.elevate_total_count != 0 && info2.elevate_total_count != 0 )
 			{
-				// With equal elevation wins, or fewer, this falls through to 1, so two players
-				// with the same elevation record never compare as equal.
+				// With fewer elevation wins this falls through to 1; two players with the same
+				// elevation win count compare as equal.
 				if ( info1.elevate_win_count > info2.elevate_win_count )
 				{
 					// 승급전 승리횟수가 더 많으면 유저가 앞으로 (2014/03/18)
 					return -1;
+				}
+				else if ( info1.elevate_win_count == info2.elevate_win_count )
+				{
+					return 0;
 				}
 			}
 			else if( info1.elevate_total_count == 0 && info2.elevate_total_count == 0 )
