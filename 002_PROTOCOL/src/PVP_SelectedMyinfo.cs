@@ -271,6 +271,7 @@ public class PVP_SelectedMyinfo : UIForm
 		// Only generals have a skill, and other kinds hide the skill block.
 		if (GameDef.IsGeneral(iKind))
 		{
+			ActiveSkill(true);
 			SetSkill(UnitLevel);
 		}
 		else
