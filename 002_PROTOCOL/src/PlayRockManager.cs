@@ -29,7 +29,15 @@ public class PlayRockManager : MonoBehaviour
     {
 		// Order matters: the Google Play path runs second, so a non-empty token found there
 		// replaces one read from the referrer receiver.
-		SaveTokenPlayByPlayRock();
+		try
+		{
+			SaveTokenPlayByPlayRock();
+		}
+		catch (Exception e)
+		{
+			Debug.Log("NORMAL, PlayRockManager.cs, Init(), SaveTokenPlayByPlayRock() failed");
+			Debug.Log(e);
+		}
 		SaveTokenInstallByGooglePlay();
         Debug.Log("Unity PlayRockToken : " + _playRockToken);
     }
@@ -87,8 +95,8 @@ public class PlayRockManager : MonoBehaviour
     {
         //googleplay store 통해서 설치했을경우 처리
         string referrerReceiverClassName = "com.teldetec.installreferrerreceiver.InstallReferrerReceiver";
-        // Unlike the other reader, this lookup has no try/catch, so a bridge exception propagates
-        // out of Init and the Google Play read is skipped.
+        // Unlike the other reader, this lookup has no try/catch, so a bridge exception is caught
+        // in Init and the Google Play read still runs.
         AndroidJavaClass referrerReceiver = new AndroidJavaClass(referrerReceiverClassName);
         if (referrerReceiver == null)
         {
