@@ -366,8 +366,7 @@ public class PreLoadingSettings : MonoBehaviour
 				continue;
 			}
 							
-			// Only CHAR, BUILDING and OBJECT have async single-unit handling; SOUND and EFFECT
-			// rows are counted in the total but never loaded here.
+			// Each row type that UnitLoadSync loads is loaded here too, as a single async unit.
 			switch (iType) {
 				case (byte)ePack_Type.CHAR:
 					if(FileCheck(string.Format("{0}{1}.prefab", strRootPath[iType], strPath)) == false) {
@@ -396,6 +395,24 @@ public class PreLoadingSettings : MonoBehaviour
 					TsLoadObject tempObj =  TsLoaderManager.Instance.FindLoadObject(string.Format("{0}.prefab", Path.GetFileName(strPath)));
 					tempObj.current_refCount++;
 					Debug.Log(string.Format("오브젝트 비동기 로드 : {0}", strPath));	
+				break;
+
+				case (byte)ePack_Type.SOUND:
+					if(FileCheck(string.Format("{0}{1}.prefab", strRootPath[iType], strPath)) == false) {
+						return;
+					}
+
+					TsLoaderManager.Instance.Load_ASync(string.Format("{0}{1}", strRootPath[iType], strPath), null, AudioManager.Instance.AudioPreLoadComplete_Unit, TsLoadRequest.LoadType.AssetBundleLoad_ASync);
+					Debug.Log(string.Format("사운드 비동기 로드 : {0}", strPath));
+				break;
+
+				case (byte)ePack_Type.EFFECT:
+					if(FileCheck(string.Format("{0}{1}.prefab", strRootPath[iType], strPath)) == false) {
+						return;
+					}
+
+					TsLoaderManager.Instance.Load_ASync(string.Format("{0}{1}", strRootPath[iType], strPath), null, InstantObjectManager.EffectPreLoadComplete_Unit, TsLoadRequest.LoadType.AssetBundleLoad_ASync);
+					Debug.Log(string.Format("이펙트 비동기 로드 : {0}", strPath));
 				break;
 			}
 		}
