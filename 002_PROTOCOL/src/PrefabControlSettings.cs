@@ -117,8 +117,10 @@ public class PrefabControlSettings : NrTSingleton<PrefabControlSettings>
 					if(null != CtrlButtonEx && 0 >= buttomessages.Length && null == UIToggleCtrl) {
 						if( !string.IsNullOrEmpty( Info.EventReceiver ) && !string.IsNullOrEmpty( Info.FunctionName ) ) {
 							GameObject Go = GameObject.Find( Info.EventReceiver );
-							MonoBehaviour Scrp = Go.GetComponent<MonoBehaviour>();
-							CtrlButtonEx.onClick.Add(new EventDelegate(Scrp, Info.FunctionName));
+							if( null != Go ) {
+								MonoBehaviour Scrp = Go.GetComponent<MonoBehaviour>();
+								CtrlButtonEx.onClick.Add(new EventDelegate(Scrp, Info.FunctionName));
+							}
 						}
 					}
 
