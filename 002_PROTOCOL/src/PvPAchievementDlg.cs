@@ -316,7 +316,7 @@ public class PvPAchievementDlg : UIForm
 			
 			_contentItemList.Clear();
 			// Content rows are looked up as Content01, Content02 and so on, up to the number of
-			// table kinds. A missing row is skipped, so row i always sits at cellHeight * (i - 1)
+			// table kinds. A missing row is skipped, so row i always sits at -cellHeight * (i - 1)
 			// whether or not earlier rows exist.
 			for (int i=1; i<=NrTSingleton<TablePvPAchievementInfo>.Instance.GetList().Count; ++i)
 			{
@@ -331,7 +331,7 @@ public class PvPAchievementDlg : UIForm
 				
 				item._go = transContent.gameObject;
 				{    // 리파지션
-					float initalHeight = _grid.cellHeight * (i - 1);
+					float initalHeight = -_grid.cellHeight * (i - 1);
 					Vector3 _pos = item._go.transform.localPosition;
 					_pos.y = initalHeight;
 					item._go.transform.localPosition = _pos;
