@@ -795,6 +795,7 @@ public class PvpBattleResultDlg : UIForm
 		}
 
 		int usedRice = 0;
+		if( null != _uiInfo[selectteam].UsedUnitData )
 		foreach( var usedUnitData in _uiInfo[selectteam].UsedUnitData )
 		{
 			if( null == usedUnitData )
