@@ -170,7 +170,7 @@ public class PvpMiniMapUnitPosition : MonoBehaviour
 					this.ghost = n.AddComponent<PvpMiniMapUnitGhost>();
 					this.ghost.SetData(this, worldPosition);
 				}
-				else if (unitType != (int)SimForce.TYPE.CONTROLLABLE && ghost.transform.position != this.transform.position)
+				else if (ghost.transform.position != this.transform.position)
 				{
 					this.ghost.transform.position = this.transform.position;
 				}
