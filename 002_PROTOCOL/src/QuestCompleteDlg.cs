@@ -223,6 +223,7 @@ public class QuestCompleteDlg : UIForm
 
 				int lv = NrTSingleton<CTerritory>.Instance.GetUnitLevel(rewardData[index]._Kind);
 				ctrl._labelLevel.text = string.Format("Lv.{0:N0}", lv);
+				ctrl._labelLevel.gameObject.SetActive(true);
 
 
 				// 이미지
@@ -237,7 +238,7 @@ public class QuestCompleteDlg : UIForm
 			{
 				// 비유닛데이터는 [Count] ## 200 형태로 표시
 				ctrl._labelCount.text = string.Format("{0:N0}", rewardData[index]._Count);
-				// Non-unit rewards hide the level label, and nothing here re-enables it for a
+				// Non-unit rewards hide the level label; the unit branch re-enables it for a
 				// later unit reward in the same slot.
 				ctrl._labelLevel.gameObject.SetActive(false);
 	
