@@ -433,9 +433,8 @@ public class QuestLabelDlg : UIForm
 		if ( false == _strPrev.Equals(strMsg) )
 			SetTweenAlpha( _labelShieldTimeInfoFrame.gameObject, _animationDefault, 0f, 0.8f, UITweener.Style.Once, 0.5f, null );
 
-		// This toggles the default layout's skip button, not the shield frame's, while the default
-		// frame itself is hidden.
-		_buttonDefaultNext.gameObject.SetActive(isEnableSkip);
+		// This toggles the shield frame's own skip button.
+		_buttonShieldTimeInfoFrame.gameObject.SetActive(isEnableSkip);
 
 		_goQuest0.SetActive(false);
 		_goWithBuilding.SetActive(false);
