@@ -162,10 +162,10 @@ public class QuestSelectBattleStartDlg : UIForm
 				int iCount = 1;
 				foreach (Quest.QuestReward tUnitReward in unitRewardList)
 				{
-					// iCount starts at 1 and the loop stops once it reaches MAX_CONTENT. With
-					// MAX_CONTENT 3, at most two rewards fill slots 1 and 2; units are placed
+					// iCount starts at 1 and the loop stops once it passes MAX_CONTENT. With
+					// MAX_CONTENT 3, at most three rewards fill slots 1 to 3; units are placed
 					// first, then items.
-					if(iCount >=MAX_CONTENT)
+					if(iCount >MAX_CONTENT)
 					{
 						break;
 					}
@@ -193,7 +193,7 @@ public class QuestSelectBattleStartDlg : UIForm
 
 				foreach (Quest.QuestReward tItemReward in itemRewards)
 				{
-					if(iCount >=MAX_CONTENT)
+					if(iCount >MAX_CONTENT)
 					{
 						break;
 					}
