@@ -1089,6 +1089,11 @@ public class QuestSelectDlg : UIForm
 			if (b == 0)
 			{
 				b = b2;
+				num11 = num10;
+				while (0 < num11 && QuestManager.ParseQuestPackageKind(_QuestGroupLine[num11 - 1]) == b2)
+				{
+					num11--;
+				}
 			}
 			// num11 is reset at each package change, so chapter numbers restart at 1 per package.
 			if (b != b2)
@@ -1157,15 +1162,18 @@ public class QuestSelectDlg : UIForm
 					num6 = currentPageNum;
 				}
 				mapQuestWay2._animationCurve = _wayPointAnimationCurve;
-				// The cooldown label and transform are kept from the in-going point, not from the
-				// point being iterated. UpdateCoolTime then ticks that label only.
-				_coolTime = quest.CoolTime;
-				_labelCoolTime = _mapQuestInfoPosList[num][num3]._labelNextTime;
-				_selectPackageKind = quest.PackageKind;
-				_transCoolTime = _mapQuestInfoPosList[num][num3]._transNextAvailableTime;
-				Vector3 localPosition = _mapQuestInfoList[num4].transform.localPosition;
-				Vector3 localPosition2 = _mapQuestInfoList[num].transform.localPosition;
-				ShowTitle(flag4, num13);
+				if (_inGoingQuestIndex == num10)
+				{
+					// The cooldown label and transform are kept from the in-going point, not from the
+					// point being iterated. UpdateCoolTime then ticks that label only.
+					_coolTime = quest.CoolTime;
+					_labelCoolTime = _mapQuestInfoPosList[num][num3]._labelNextTime;
+					_selectPackageKind = quest.PackageKind;
+					_transCoolTime = _mapQuestInfoPosList[num][num3]._transNextAvailableTime;
+					Vector3 localPosition = _mapQuestInfoList[num4].transform.localPosition;
+					Vector3 localPosition2 = _mapQuestInfoList[num].transform.localPosition;
+					ShowTitle(flag4, num13);
+				}
 				// The view is centred on the in-going quest only during the first refresh after
 				// Open. Once Open sets _isOnceOpenSet, the player's own scrolling is left alone.
 				if (!_isOnceOpenSet)
