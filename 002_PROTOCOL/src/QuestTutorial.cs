@@ -232,6 +232,7 @@ public class QuestTutorial
 								// row so the build or upgrade prompt repeats; the ternary keeps a
 								// byte from wrapping below zero.
 								TempQuestStep = (byte)(TempQuestStep == 0 ? 0 : TempQuestStep - 1);
+								isResult = true;
 								break;
 							}
 						}
