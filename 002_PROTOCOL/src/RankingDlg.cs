@@ -743,6 +743,14 @@ public class RankingDlg : UIForm
                                 friend_ranking_info[rank_i].ranking_group,
                                 string.Empty);
 
+            ui_rankinginfo_toprank[i].userID = friend_ranking_info[rank_i].uid;
+
+            // portrait
+            if (false == TsPlatform.IsEditor)
+            {
+                NrTSingleton<PortraitManager>.Instance.SetUserPortrait(friend_ranking_info[rank_i].uid, DownloadAllRankingPortrait, UpdateAllRankingPortrait);
+            }
+
             ui_rankinginfo_toprank[i].otherinfo.btn_visit.data = friend_ranking_info[rank_i].uid;
         }
 
@@ -1175,6 +1183,7 @@ public class RankingDlg : UIForm
             user_rankinginfo_toprank = ui_rankinginfo_toprank[i];
             if (user_rankinginfo_toprank != null && userID == user_rankinginfo_toprank.userID)
                 break;
+            user_rankinginfo_toprank = null;
         }
     
         if (user_rankinginfo_toprank == null)
@@ -1250,6 +1259,7 @@ public class RankingDlg : UIForm
             user_rankinginfo_toprank = ui_rankinginfo_common[i];
             if (user_rankinginfo_toprank != null && userID == user_rankinginfo_toprank.userID)
                 break;
+            user_rankinginfo_toprank = null;
         }
     
         if (user_rankinginfo_toprank == null)
@@ -1321,6 +1331,7 @@ public class RankingDlg : UIForm
             user_rankinginfo_toprank = ui_rankinginfo_searchuser[i];
             if (user_rankinginfo_toprank != null && userID == user_rankinginfo_toprank.userID)
                 break;
+            user_rankinginfo_toprank = null;
         }
     
         if (user_rankinginfo_toprank == null)
