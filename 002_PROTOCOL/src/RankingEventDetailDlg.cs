@@ -462,8 +462,11 @@ public class RankingEventDetailDlg : UIForm
 				m_ScrollView_Rank.ResetPosition();
 			}
 			// Every time the tab is shown, the leaderboard is requested again for the event being
-			// viewed. The server reply fills the grid.
-			RefreshTopRanking(m_i64ViewEventTime);
+			// viewed, or the total ranking when the view time is zero. The server reply fills the grid.
+			if (m_i64ViewEventTime == 0)
+				MonoBehaviourSingleTon<RankingEventManager>.Instance.Send_GS_RANKING_EVENT_DAILY_TOPRANKING_GET_REQ();
+			else
+				RefreshTopRanking(m_i64ViewEventTime);
 		}
 	}
 
