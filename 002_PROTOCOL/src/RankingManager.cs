@@ -78,13 +78,12 @@ public class RankingManager : NrTSingleton<RankingManager>
 
     /// <summary>
     /// Returns the 1-based position of the user in the plunder ranking list. A user who is not in
-    /// the list gets 1, the same as the top entry, because the index stays 0 and is still
-    /// incremented.
+    /// the list gets 0, because the index starts at -1 and is incremented once.
     /// </summary>
     public int GetRanking(long i64UID)
     {
         List<PLUNDER_RANGKING_INFO> plunderRankingInfoList = this.m_PlunderRankingData.GetPlunderRankingInfoList();
-        int num = 0;
+        int num = -1;
         for (int idx = 0; idx < plunderRankingInfoList.Count; ++idx)
         {
             if (plunderRankingInfoList[idx].i64UserID == i64UID)
