@@ -231,6 +231,7 @@ public class ResourceUIManager : NrTSingleton<ResourceUIManager>
     public void SetCash(int value_old, int value_new)
     {
 		Set(ResourceUIManager.eResourceType.CASH, value_old, value_new);
+		Set(ResourceUIManager.eResourceType.MAKEUNIT_CASH, value_old, value_new);
 		Set(ResourceUIManager.eResourceType.BUILDSELECT_CASH, value_old, value_new);
 		Set(ResourceUIManager.eResourceType.MONEYPROMOTION_CASH, value_old, value_new);
     }
