@@ -216,8 +216,8 @@ public class ReuseScrollViewItem
 
 		// after is the name of the first holder that currently exists. The loop renames
 		// consecutive holders starting at it.
-		int after = _pageNum - 1;
-		after = after <= 0 ? _pageNum : after;
+		int after = _pageNum - (_maxContentCnt - 2);
+		after = after <= 0 ? 1 : after;
 
 		_isUpdateData = true;
 
