@@ -56,7 +56,7 @@ namespace ScrollGrid
 
 			if(arrangement == Arrangement.Vertical)
 			{
-				float endLine = customGrid._serializeInfo.cellHeight * line - startPos.y - panelViewSize.y;
+				float endLine = Mathf.Max(customGrid._serializeInfo.cellHeight * line - startPos.y - panelViewSize.y, -startPos.y);
 				if(limitTarget.y <= -startPos.y)
 				{
 					limitTarget.y = -startPos.y;
@@ -68,7 +68,7 @@ namespace ScrollGrid
 			}
 			else if(arrangement == Arrangement.Horizontal)
 			{
-				float endLine = -(customGrid._serializeInfo.cellWidth * line + startPos.x - panelViewSize.x);
+				float endLine = Mathf.Min(-(customGrid._serializeInfo.cellWidth * line + startPos.x - panelViewSize.x), -startPos.x);
 
 				if(-startPos.x <= limitTarget.x)
 				{
