@@ -708,10 +708,10 @@ public class SelectAttackDlg : UIForm
                 int index = 1;
                 foreach (Quest.QuestReward reward in rewardUnitList)
                 {
-                    // Slot keys run from 1 to MAX_CONTENT, but this check stops at index
-                    // MAX_CONTENT. So units and items together fill at most MAX_CONTENT - 1 slots,
+                    // Slot keys run from 1 to MAX_CONTENT, and this check stops once index
+                    // passes MAX_CONTENT. So units and items together fill at most MAX_CONTENT slots,
                     // and the loop below hides the rest.
-                    if(MAX_CONTENT <= index)
+                    if(MAX_CONTENT < index)
                     {
                         break;
                     }
@@ -739,7 +739,7 @@ public class SelectAttackDlg : UIForm
 
                 foreach (Quest.QuestReward reward in rewardItemList)
                 {
-                    if (MAX_CONTENT <= index)
+                    if (MAX_CONTENT < index)
                     {
                         break;
                     }
