@@ -443,6 +443,7 @@ public class SelectSchoolDlg : UIForm
 		if(false == NrTSingleton<LocalCommunityManager>.Instance.IsValidSiGuNum())
 			return;
 
+		_selectType = eSelectType.ELEMENTARY;
 		ShowSchoolListUI();
 
 		GS_LOCAL_COMMUNITY_SCHOOL_LIST_REQ req = new GS_LOCAL_COMMUNITY_SCHOOL_LIST_REQ();
