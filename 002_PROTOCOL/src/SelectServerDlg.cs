@@ -138,10 +138,8 @@ public class SelectServerDlg : UIForm
 		bool isVisibleRecent = true;
 		for (int index = 0; index < worldlist.Length; ++index)
 		{
-			// This stops on input position rather than on rows filled, so when servers are skipped
-			// near the end, later servers past position 25 are dropped even though free rows
-			// remain.
-			if (index >= severlists.Count)
+			// This stops once every row is filled, so skipped servers never use up a row.
+			if (i >= severlists.Count)
 				break;
 
 			int iWorldNo = Convert.ToInt32(worldlist[index][WORLD_NO]);
@@ -285,7 +283,7 @@ public class SelectServerDlg : UIForm
 		int index = 0;
 		foreach (ValtaNix.NDataReader.Row colm in worldlist)
 		{
-			if (index >= severlists.Count)
+			if (i >= severlists.Count)
 				break;
 			index++;
 
