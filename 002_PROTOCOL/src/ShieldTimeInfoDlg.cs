@@ -157,7 +157,7 @@ public class ShieldTimeInfoDlg : UIForm
 			m_noGuardtime.trans_cover.gameObject.SetActive(true);
 			m_GuardtimeType1.trans_glow.gameObject.SetActive(true);
 			m_GuardtimeType2.trans_glow.gameObject.SetActive(false);
-			m_GuardtimeType1.trans_timeNum.gameObject.SetActive(false);
+			m_GuardtimeType1.trans_timeNum.gameObject.SetActive(true);
 			m_GuardtimeType1.tarns_timeText2.gameObject.SetActive(true);
 			m_GuardtimeType2.trans_timeNum.gameObject.SetActive(false);
 			m_GuardtimeType2.tarns_timeText2.gameObject.SetActive(false);
@@ -180,5 +180,6 @@ public class ShieldTimeInfoDlg : UIForm
 
 		// Always written, even when hidden. A shield time of 0 is formatted too.
 		m_GuardtimeType2.lb_time.text = PublicMethod.ConvertTimeShortString((int)shieldtime, true);
+		m_GuardtimeType1.lb_time.text = PublicMethod.ConvertTimeShortString((int)NewbiTime, true);
 	}
 }
