@@ -330,12 +330,10 @@ public class SimReplayStage : AStage
         {
             errorString = Simulator.Simulator.LoadReplay(false, "replay.json", ref rdata);
         }
-        else 
+        else if (!isReplayLoaded)
         {
-            // Once a replay has loaded, re-entering skips the download and reuses rdata and
-            // simulator.
-            if (isReplayLoaded)
-                yield break;
+            // Once a replay has loaded, re-entering skips the download, reuses rdata and
+            // rebuilds the simulator and room below.
 
             if (isLoadFromFile)
             {
