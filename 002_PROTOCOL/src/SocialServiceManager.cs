@@ -46,8 +46,8 @@ public class SocialServiceManager : NrTSingleton<SocialServiceManager>
 	// Signed in Flag
 	public bool CustomIsSingedIn()
 	{
-		// Asks the live service; the flag kept in PlayerPrefs is written but not read here.
-		return IsSignedIn();
+		// Reads the flag kept in PlayerPrefs.
+		return GetIsSignedIn() == 1;
 	}
 
 	public void CustomSignedIn()
