@@ -402,6 +402,8 @@ class SubBattleRoomViewer
         Dictionary<int, List<int>> pvpgeneralunitinfo = NrTSingleton<BaseTable.TablePvpGeneralUnitInfo>.Instance.GetGeneralUnitInfo(SimBattleStage.battleRoom.Type);
         foreach (KeyValuePair<int, List<int>> generalkindlist in pvpgeneralunitinfo)
         {
+            allunitkind = new List<int>();
+            equaldistributionunit = new Dictionary<int, float>();
             //장수의 종류를 가져온다.
             List<int> unitlist = NrTSingleton<BaseTable.TablePvpGeneralUnitInfo>.Instance.GetUnitList(generalkindlist.Key, SimBattleStage.battleRoom.Type);
             //장수가 가지고 있는 유닛의 종류를 SortNum 순으로 정렬해서 alluserunit에 넣어주는데. 이미 넣어놓은것은 안넣주게 한다.
@@ -437,8 +439,7 @@ class SubBattleRoomViewer
                 }
             }
 
-            // The same allunitkind list and rate dictionary are shared by every general, so each
-            // general sees the union built up so far.
+            // Each general gets its own allunitkind list and rate dictionary.
             AddGeneralFollowUnit(generalkindlist.Key, allunitkind);
             AddGeneral_FollowUnitRate(generalkindlist.Key, equaldistributionunit);
         }
