@@ -396,14 +396,16 @@ public class SubMainDlg : UIForm
 			case MenuNoticeManager.eNoticeType.GENERAL_INFO:
 				_GeneralInfoNotice.gameObject.SetActive(menu_notice);
 				// For a plain GENERAL_INFO notice, the treatment text box follows the territory
-				// state. For GENERAL_INFO_TREATMENT it is forced on. Because the loop runs in
-				// ascending order, whichever of the two cases comes later in the enum decides the
-				// final visibility of the shared badge.
+				// state. When GENERAL_INFO_TREATMENT is set, the badge and text box are forced on;
+				// otherwise the GENERAL_INFO result is kept.
 				_GeneralInfoTreatmentNotice.gameObject.SetActive(NrTSingleton<CTerritory>.Instance.IsTreatmentGeneral());
 				break;
 			case MenuNoticeManager.eNoticeType.GENERAL_INFO_TREATMENT:
-				_GeneralInfoNotice.gameObject.SetActive(menu_notice);
-				_GeneralInfoTreatmentNotice.gameObject.SetActive(true);
+				if (menu_notice)
+				{
+					_GeneralInfoNotice.gameObject.SetActive(true);
+					_GeneralInfoTreatmentNotice.gameObject.SetActive(true);
+				}
 				break;
 			}
 		}
