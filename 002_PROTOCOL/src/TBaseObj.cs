@@ -502,7 +502,7 @@ public abstract class TBaseObj
                     else
                     {//예외 처리.
                         NDebug.Log("Subkind is Zero");
-                        for (int i = 0; i < 4; ++i)
+                        for (int i = 0; i < 4 && i < Gateinfo.Count; ++i)
                         {
                             if (x == Gateinfo[i].i16PosX && y == Gateinfo[0].i16PosY)
                             {
