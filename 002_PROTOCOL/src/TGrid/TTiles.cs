@@ -124,7 +124,7 @@ namespace TGrid {
 			h = gcells.gridSize / RATIO;
 			cellsize = gcells.cellSize * RATIO;
 			
-			if(tileGrids == null) {
+			if(tileGrids == null || tileGrids.Length < w * h) {
 				tileGrids = new TileGrid[w * h];
 				Debug.LogWarning("InitializeWithNavMeshPlus! Create New TileGrid[]");
 			}
