@@ -226,12 +226,12 @@ public class TMoatManager : MonoBehaviourSingleTon<TMoatManager>
 	private TBuildingObj GetBuildingByPos(Vector2[] vPos)
 	{
 		TBuildingObj tBuildingObj = null;
-		// The match count is not reset for each building, so matches add up across the buildings
-		// checked.
+		// The match count is reset for each building, so only that building's matches count.
 		int num = 0;
 		for (int i = 0; i < this.m_MoatList.Count; i++)
 		{
 			tBuildingObj = this.m_MoatList[i];
+			num = 0;
 			if (!(tBuildingObj == null))
 			{
 				Vector2[,] array = new Vector2[(int)tBuildingObj.sizeX, (int)tBuildingObj.sizeY];
