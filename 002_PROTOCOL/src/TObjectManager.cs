@@ -609,7 +609,8 @@ public static class TObjectManager
 
 				// 캠프 비활성화
 				go = NrTSingleton< HeadUpManager >.Instance.GetHeadUp(build_obj.baseGO, "Building/Capacity_Camp", false);
-				go.gameObject.SetActive(false);
+				if (go)
+					go.gameObject.SetActive(false);
 				
 				build_obj.Show_BuildHeadup(false, 0L, 0L, string.Empty, false);
 
