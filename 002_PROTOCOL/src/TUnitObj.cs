@@ -305,6 +305,9 @@ public class TUnitObj : TBaseObj
 
 		this.CheckTimeValue();
 
+		if(catapultControlPending && lastCatapultControlTime + 0.5f <= Time.time)
+			CatapultControl(false);
+
 		this.UnitDieVisible();
 
 		// The trailer is updated before the agent check, so it still runs for units without an
@@ -411,6 +414,7 @@ public class TUnitObj : TBaseObj
 		if(time_unitText < Time.time && time_unitText > 0)
 		{
 			this.GeneralText(string.Empty, 3.0f);
+			time_unitText = 0;
 		}
 
 		if(this.exclamationEffect != null && this.exclamationTime < Time.time)
@@ -759,7 +763,11 @@ public class TUnitObj : TBaseObj
 				if(bodyAnimator != null)
 				{
 					if(!bodyAnimator.gameObject.activeInHierarchy)
+					{
+						isMove = false;
+						isMoveStart = false;
 						return;
+					}
 
 					bodyAnimator.speed = 1.0f;
 					bodyAnimator.Play("Idle", 0);
@@ -767,8 +775,8 @@ public class TUnitObj : TBaseObj
 			}
 		}
 
-		// The movement flags are cleared last, but the early return for an inactive Animator above
-		// skips this step.
+		// The movement flags are cleared last, and the early return for an inactive Animator above
+		// clears them too.
 		isMove = false;
 		isMoveStart = false;
 	}
@@ -832,13 +840,14 @@ public class TUnitObj : TBaseObj
 
 		if(this.unitInfo.Type == 2)
 		{
-			InstantObjectManager.Make("Prefabs/Effects/eff_hit_heal", obj.baseGO.transform.position, 2.0f, obj.baseGO);
+			if(obj != null)
+				InstantObjectManager.Make("Prefabs/Effects/eff_hit_heal", obj.baseGO.transform.position, 2.0f, obj.baseGO);
 			// The int range 1..4 selects one of four voice lines for this unit type. Other types
 			// draw from 1..7 below.
 			int r = UnityEngine.Random.Range(1, 5);
 			AudioManager.Instance.PlaySFXInterval(baseGO, string.Format("CHAR/{0}_attack_talk_0{1}", this.code, r), true, AudioManager.ePlayType.OVERLAP);
 		}
-		else if(obj.baseGO != null)
+		else if(obj != null && obj.baseGO != null)
 		{
 			InstantObjectManager.Make("Prefabs/Effects/eff_hit_heal", obj.baseGO.transform.position, 2.0f, obj.baseGO);
 			int r = UnityEngine.Random.Range(1, 8);
@@ -1569,7 +1578,7 @@ public class TUnitObj : TBaseObj
 			}
 		}
 
-		this.lastAngle = angle;
+		this.lastAngle += angle;
 	}
 	
 
@@ -1825,7 +1834,8 @@ public class TUnitObj : TBaseObj
 				if(GameDef.IsGeneral(this.kind))
 				{
 					string sound = string.Format("CHAR/{0}_click", unitInfo.Code);
-					AudioManager.Instance.PlayUI(attackMainPvPDlg.gameObject, sound);
+					if(attackMainPvPDlg != null)
+						AudioManager.Instance.PlayUI(attackMainPvPDlg.gameObject, sound);
 
 					AudioManager.Instance.PlaySFX(MainCameraController.FollowTarget, string.Format("Etc/general_pvp_click"));
 				}
@@ -2953,6 +2963,7 @@ public class TUnitObj : TBaseObj
 	
 	private Vector3 catapultDragPosition = Vector3.zero;
 	private float lastCatapultControlTime = 0;
+	private bool catapultControlPending = false;
 	
 	public void CatapultTargeting(Vector3 pos)
 	{
@@ -2978,8 +2989,9 @@ public class TUnitObj : TBaseObj
 			if(isPressed == false)
 			{
 				// Angle requests are rate limited to one per 0.5 s. A release inside that window
-				// sends nothing, and the angle is only stored locally.
-				if(lastCatapultControlTime + 0.5f > Time.time)
+				// is sent once the window has passed.
+				catapultControlPending = lastCatapultControlTime + 0.5f > Time.time;
+				if(catapultControlPending)
 					return;
 				else
 					lastCatapultControlTime = Time.time;
