@@ -175,6 +175,8 @@ public class TableQuest : NrTSingleton<TableQuest>
                 // 없는거면 실패 처리
                 if (0 >= kData.QuestKind)
                     continue;
+
+                _questKind = kData.QuestKind;
             
                 // 퀘스트 생성
                 Quest.Quest kQuest      = new Quest.Quest();
