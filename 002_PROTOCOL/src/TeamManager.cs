@@ -370,7 +370,8 @@ public class TeamManager : MonoBehaviour
         else
         {
             int iTeamColorIdx = GetTeamColorIdx(OwnerPlayer);
-            ObColor = m_ObserveColor[(int)Type, iTeamColorIdx];
+            if (iTeamColorIdx < TEAM_COLOR_CNT)
+                ObColor = m_ObserveColor[(int)Type, iTeamColorIdx];
         }
 
         return ObColor;
@@ -378,9 +379,11 @@ public class TeamManager : MonoBehaviour
 
     public Color GetTeamColor(BaseTable.TableColorInfo.eColorType Type, int iTeamIdx, int iPlayerIdx)
     {
-        // No bounds check: iTeamIdx above 1 or iPlayerIdx above 1 leaves the 4-slot range or
-        // reuses another team's slot.
-        Color Val = m_ObserveColor[(int)Type, iTeamIdx * 2 + iPlayerIdx];
+        // A slot past the 4-slot range gives opaque black; iPlayerIdx above 1 reuses another
+        // team's slot.
+        Color Val = new Color(0.0f, 0.0f, 0.0f);
+        if (iTeamIdx * 2 + iPlayerIdx < TEAM_COLOR_CNT)
+            Val = m_ObserveColor[(int)Type, iTeamIdx * 2 + iPlayerIdx];
         return Val;
     }
 
