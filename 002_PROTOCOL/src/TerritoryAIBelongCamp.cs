@@ -170,11 +170,13 @@ public class TerritoryAIBelongCamp : TerritoryAIOrder
                             // If no wall floor is found, the unit falls back to wandering near the
                             // camp.
                             state = eState.STATE_INITALIZE_IDLE;
+                            NrTSingleton<TerritoryMap>.Instance.DecreaseMoveUnit();
                         }
                     }
                     else
                     {
                         state = eState.STATE_INITALIZE_IDLE;
+                        NrTSingleton<TerritoryMap>.Instance.DecreaseMoveUnit();
                     }
 
                     break;
