@@ -79,11 +79,11 @@ public class TerritoryEditStage : AStage
         Scene.ChangeSceneType(SceneType());
 
         NrGroundInfo info = NrTSingleton<TableGroundInfo>.Instance.Get(NrTSingleton<CTerritory>.Instance.GetMapUniq());
-        // When there is no table entry, this only waits one frame, and the next line then reads
-        // info anyway.
+        // When there is no table entry, the scene load stops here and the remaining stage tasks
+        // continue.
         if (info == null)
         {
-            yield return null;
+            yield break;
         }
 
         var territoryName = string.Format(info.SCENE_NAME);
