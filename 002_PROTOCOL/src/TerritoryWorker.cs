@@ -1496,8 +1496,8 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
     //========================================================================
     public void on_goto_cashshop_yes(string userdata)
 	{
-        // Opens the shop section of the build dialog and closes the unit dialogs. The request
-        // itself stays in ASK_GOTO_CASHSHOP and is not cancelled here.
+        // Opens the shop section of the build dialog and closes the unit dialogs. The pending
+        // request is dropped and the worker returns to idle.
         if (dele_gotocashshop != null)
         {
             dele_gotocashshop();
@@ -1507,6 +1507,7 @@ class TerritoryWorker : NrTSingleton<TerritoryWorker>
             dlg.SetChecbox("Treasure");
         UIFormManager.Inst.CloseUIForm<MakeUnitDlg>("");
         UIFormManager.Instance.CloseUIForm<UnitUpgradeDlg>("");
+        Initialize();
 	}
     //------------------------------------------------------------------------
 	public void on_goto_cashshop_no(string userdata)
