@@ -113,6 +113,7 @@ public class TileTerrain : MonoBehaviour {
 		if( tiles == null || tiles.tileCount == 0) return;
 		bool[] maskVisit = new bool[tiles.tileCount];
 
+		EnterEditMode();
 		List<GameObject>	combineGroup = GetCombineGroupList();
 
 		RemoveCombineGroup (combineGroup);
