@@ -364,6 +364,8 @@ public class TimeSubtractDlg : UIForm
 		{
 			if (m_timeSubtractObjects[a].work == null && m_timeSubtractObjects[a].unitGroup == null && m_timeSubtractObjects[a].trainingWorker == null)
 				continue;
+			if (m_timeSubtractObjects[a].timeSubtractData == null)
+				continue;
 
 			// time bar
 			long workTime = m_timeSubtractObjects[a].workTime;
