@@ -95,6 +95,8 @@ public class TouchGestureManager : GestureManager {
 			// move over 0.5 s gives 600 px/s.
 			Vector2 dp = lastPosition - firstPosition;
 			float dt = lastTime - firstTouchTime;
+			if(dt <= 0.0f)
+				return false;
 			deltaSpeed = dp / dt;
 			return true;
 		}
