@@ -141,12 +141,13 @@ public class TsLoad_FromMemoryASync_Pack : TsLoader.ILoad
 		if (PackList.Count == 0)
 			return;
 
-		// PackListType[0] is never removed while PackList shrinks, so every asset in the pack is
-		// loaded with the first listed type.
+		// PackListType[0] is removed together with PackList[0], so each asset in the pack is
+		// loaded with its own listed type.
 		System.Type classType = System.Reflection.Assembly.GetAssembly(typeof(GameObject)).GetType(PackListType[0]);
 		LoadRequestList[abrIdx] = RootAssetBundle.Load(PackList[0], classType);
 
 		PackList.Remove(PackList[0]);
+		PackListType.RemoveAt(0);
 	}
 
 	/// <summary>
