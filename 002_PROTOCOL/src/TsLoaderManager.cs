@@ -454,13 +454,15 @@ public class TsLoaderManager : MonoBehaviour
         Renderer[] renderers = go.GetComponentsInChildren<Renderer>(true);
         for (int i = 0; i < renderers.Length; ++i)
         {
-            // Renderers with no first material are skipped, but a null entry later in
-            // sharedMaterials would still be dereferenced.
+            // Renderers with no first material are skipped, and empty later slots in
+            // sharedMaterials are skipped too.
             if (renderers[i].sharedMaterial == null)
                 continue;
 
             for(int iMat = 0; iMat < renderers[i].sharedMaterials.Length; ++iMat)
             {
+                if (renderers[i].sharedMaterials[iMat] == null)
+                    continue;
                 renderers[i].sharedMaterials[iMat].shader = Shader.Find(renderers[i].sharedMaterials[iMat].shader.name);
             }
         }
@@ -483,11 +485,12 @@ public class TsLoaderManager : MonoBehaviour
     {
         Renderer[] renderers = go.GetComponentsInChildren<Renderer>(true);
 
-        // Once any renderer carries a TEXTURE request, bCanShader stays false for all later
-        // renderers in the hierarchy.
+        // A renderer carrying a TEXTURE request is skipped; bCanShader is reset for each
+        // renderer in the hierarchy.
         bool bCanShader = true;
         for (int i = 0; i < renderers.Length; ++i)
         {
+            bCanShader = true;
             TsLoaderBehaviour loaderBehaviour = renderers[i].gameObject.GetComponent<TsLoaderBehaviour>();
             if(null != loaderBehaviour)
             {
