@@ -57,40 +57,56 @@ public class UIEventData : MonoBehaviour
         for (int i = 0; i < ControlList.Count; i++)
         {
             Component control = ControlList[i];
-            // Looks up only a direct child whose name matches the stored control's name, so nested
-            // or renamed controls are skipped.
-            Transform target = UIObject.FindChild(control.gameObject.name);
+            // Looks up a child at any depth whose name matches the stored control's name, so
+            // renamed controls are skipped.
+            Transform target = FindDeepChild(UIObject, control.gameObject.name);
             if (target == null)
+                continue;
+            if (uievent.FindChild(TargetList[i]) == null)
                 continue;
 
             if (control is UIButtonMessage)
             {
-                // Throws if the stored target name is not a direct child of UIEvent.
+                // The stored target name is a direct child of UIEvent here.
                 target.GetComponent<UIButtonMessage>().target = uievent.FindChild(TargetList[i]).gameObject;
             }
             else if (control is UIToggle)
             {
                 MethodList[i].target = uievent.FindChild(TargetList[i]).gameObject.GetComponent<MonoBehaviour>();
-                EventDelegate.Set(target.GetComponent<UIToggle>().onChange, MethodList[i]);
+                EventDelegate.Add(target.GetComponent<UIToggle>().onChange, MethodList[i]);
             }
             else if (control is UIInput)
             {
                 MethodList[i].target = uievent.FindChild(TargetList[i]).gameObject.GetComponent<MonoBehaviour>();
-                // Rebinds onSubmit only. Set_UITarget also stores onChange entries for inputs, and
-                // those end up attached to onSubmit here.
-                EventDelegate.Set(target.GetComponent<UIInput>().onSubmit, MethodList[i]);
+                UIInput anInput = target.GetComponent<UIInput>();
+                string method = MethodList[i].methodName;
+                // Entries stored from onChange go back to onChange; the rest go to onSubmit.
+                EventDelegate.Add(anInput.onChange.Exists(d => d.methodName == method) ? anInput.onChange : anInput.onSubmit, MethodList[i]);
             }
             else if (control is UISlider)
             {
                 MethodList[i].target = uievent.FindChild(TargetList[i]).gameObject.GetComponent<MonoBehaviour>();
-                EventDelegate.Set(target.GetComponent<UISlider>().onChange, MethodList[i]);
+                EventDelegate.Add(target.GetComponent<UISlider>().onChange, MethodList[i]);
             }
             else if (control is UIButton)
             {
                 MethodList[i].target = uievent.FindChild(TargetList[i]).gameObject.GetComponent<MonoBehaviour>();
-                EventDelegate.Set(target.GetComponent<UIButton>().onClick, MethodList[i]);
+                EventDelegate.Add(target.GetComponent<UIButton>().onClick, MethodList[i]);
             }
         }
+    }
+    private Transform FindDeepChild(Transform parent, string name)
+    {
+        Transform found = parent.FindChild(name);
+        if (found != null)
+            return found;
+        for (int i = 0; i < parent.childCount; i++)
+        {
+            found = FindDeepChild(parent.GetChild(i), name);
+            if (found != null)
+                return found;
+        }
+        return null;
     }
     public void SetDestroy(bool _isDestroy)
     {
@@ -263,9 +279,9 @@ public class UIEventData : MonoBehaviour
             if (uiroot.FindChild(TargetList[i]) == null)
                 return false;
             MethodList[i].target = uiroot.FindChild(TargetList[i]).gameObject.GetComponent<MonoBehaviour>();
-            // EventDelegate.Set replaces the whole list, so a control with several stored
-            // delegates keeps only the last one bound.
-            EventDelegate.Set((ControlList[i] as UIToggle).onChange, MethodList[i]);
+            // EventDelegate.Add keeps the delegates already in the list, so a control with several
+            // stored delegates keeps them all bound.
+            EventDelegate.Add((ControlList[i] as UIToggle).onChange, MethodList[i]);
 
         }
         else if (ControlList[i] is UIInput)
@@ -275,7 +291,10 @@ public class UIEventData : MonoBehaviour
             if (uiroot.FindChild(TargetList[i]) == null)
                 return false;
             MethodList[i].target = uiroot.FindChild(TargetList[i]).gameObject.GetComponent<MonoBehaviour>();
-            EventDelegate.Set((ControlList[i] as UIInput).onSubmit, MethodList[i]);
+            UIInput anInput = ControlList[i] as UIInput;
+            string method = MethodList[i].methodName;
+            // Entries stored from onChange go back to onChange; the rest go to onSubmit.
+            EventDelegate.Add(anInput.onChange.Exists(d => d.methodName == method) ? anInput.onChange : anInput.onSubmit, MethodList[i]);
 
         }
         else if (ControlList[i] is UISlider)
@@ -285,7 +304,7 @@ public class UIEventData : MonoBehaviour
             if (uiroot.FindChild(TargetList[i]) == null)
                 return false;
             MethodList[i].target = uiroot.FindChild(TargetList[i]).gameObject.GetComponent<MonoBehaviour>();
-            EventDelegate.Set((ControlList[i] as UISlider).onChange, MethodList[i]);
+            EventDelegate.Add((ControlList[i] as UISlider).onChange, MethodList[i]);
 
         }
         else if (ControlList[i] is UIButton)
@@ -295,7 +314,7 @@ public class UIEventData : MonoBehaviour
             if (uiroot.FindChild(TargetList[i]) == null)
                 return false;
             MethodList[i].target = uiroot.FindChild(TargetList[i]).gameObject.GetComponent<MonoBehaviour>();
-            EventDelegate.Set((ControlList[i] as UIButton).onClick, MethodList[i]);
+            EventDelegate.Add((ControlList[i] as UIButton).onClick, MethodList[i]);
 
         }
         return true;
