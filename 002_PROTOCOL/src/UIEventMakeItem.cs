@@ -55,7 +55,7 @@ public class UIEventMakeItem : MonoBehaviour {
         // sends at least one item.
         if (SendItemCnt == 0)
         {
-            AudioManager.Instance.PlaySFX(panel.gameObject, "ETC/UI_SFX_CLICK", true, AudioManager.ePlayType.OVERLAP);
+            AudioManager.Instance.PlaySFX(gameObject, "ETC/UI_SFX_CLICK", true, AudioManager.ePlayType.OVERLAP);
             SendItemCnt++;
         }
 
@@ -98,12 +98,17 @@ public class UIEventMakeItem : MonoBehaviour {
     //--------------------------------------------------------------------
     void OnReleaseMakeItem(GameObject sender)
     {
+        if (IsMakePress == false)
+        {
+            return;
+        }
+
         {
             // First release after a press counts as one item; the table is checked again because
             // the level may have changed while held.
             if (SendItemCnt == 0)
             {
-                AudioManager.Instance.PlayUI(panel.gameObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE);
+                AudioManager.Instance.PlayUI(gameObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE);
                 SendItemCnt++;
 
                 int _iMakeItemKind = PressMakeItemKind;
