@@ -91,8 +91,8 @@ public class UIEventPvp : MonoBehaviour
 		}
 		
 		GS_PVP_QUICKSTART_REQ req = new GS_PVP_QUICKSTART_REQ();
-		// The request always carries count type 0, whatever the room's PlayerCountType is.
-		req.byPlayerCountType	= 0;		
+		// The request carries the room's PlayerCountType.
+		req.byPlayerCountType	= NrTSingleton<CPvproom>.Instance.PlayerCountType;		
         SendPacket.GetInstance().SendObject( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_QUICKSTART_REQ, req );	 
 	}
 	
