@@ -123,9 +123,12 @@ public class UIEventQuest : MonoBehaviour
         if(NrTSingleton<QuestManager>.Instance.IsRTS_Campaign() == true)
         {
             PVP_QuestSelectBattleStartDlg quest = UIFormManager.Instance.GetUIForm<PVP_QuestSelectBattleStartDlg>("PvP_QuestSelect_BattleStart", "UI Root (2D)", TsLoadRequest.LoadType.None);
-            // Unlike the other branch, this dialog is used without a null check.
-            quest.SetGroupIndex(arrSplit[1]);            
-            quest.Open();
+            // As in the other branch, this dialog is used only when it is loaded.
+            if(null != quest)
+            {
+                quest.SetGroupIndex(arrSplit[1]);            
+                quest.Open();
+            }
         }
         else
         {
