@@ -49,7 +49,7 @@ public class UIEventSupportUnit : MonoBehaviour
             else
                 IsSupportPress = false;
 
-            AudioManager.Instance.PlayUI(panel.gameObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE);
+            AudioManager.Instance.PlayUI(gameObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE);
         }
         else if (IsCancelPress && PublicMethod.GetTick() - PressTick > 100)
         {
@@ -62,7 +62,7 @@ public class UIEventSupportUnit : MonoBehaviour
             else
                 IsCancelPress = false;
 
-            AudioManager.Instance.PlayUI(panel.gameObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE);
+            AudioManager.Instance.PlayUI(gameObject, "ETC/UI_SFX_CLICK", AudioManager.ePlayType.NONE);
         }
     }
 
