@@ -167,7 +167,7 @@ public class UIForm : MonoBehaviour
 
     public virtual void Hide()
     {
-        if (!this.Visible) return;
+        if (!this.Visible && UIObject.transform.position.z == invisible_zpos) return;
         Visible = false;
         // Hide할 때 Z 축을 조정 - 버튼 터치 허용 여부 때문
         UIObject.transform.position = new Vector3(UIObject.transform.position.x, UIObject.transform.position.y, invisible_zpos);
@@ -210,7 +210,6 @@ public class UIForm : MonoBehaviour
         }
         else if (_control is UIInput)
         {
-            // For UIInput this uses onChange, while UIEventData rebinds inputs on onSubmit.
             EventDelegate.Add((_control as UIInput).onChange, _del);
         }
     }
