@@ -510,8 +510,16 @@ public class UIFormManager : MonoBehaviour
 			list_uiClosed.Remove(form);
 		}
         
-        // 3D hashtable을 key값으로 제거
-        hash_UIFormInst.Remove(form.GetType());
+        // 3D hashtable의 타입 리스트에서 form을 제거하고, 비면 key값으로 제거
+        List<UIForm> listForms = null;
+        if (hash_UIFormInst.TryGetValue(form.GetType(), out listForms))
+        {
+            listForms.Remove(form);
+            if (listForms.Count == 0)
+            {
+                hash_UIFormInst.Remove(form.GetType());
+            }
+        }
 
         // UIForm의 게임 오브젝트를 제거시킴
         Destroy(form.UIObject);
