@@ -21,6 +21,7 @@ public class UnitController : MonoBehaviour {
     private bool isPressedLeft;
     private bool isPressedRight;
     private float lastCatapultControlTime;
+    private bool catapultControlPending;
 
     private float checkAngle = -1f;
 
@@ -79,10 +80,15 @@ public class UnitController : MonoBehaviour {
 
         obj.OnUpdate();
 
-        // lastUpdate is never assigned here, so this check passes on every frame once Time.time is
-        // above 0.1.
+        if (catapultControlPending && this.lastCatapultControlTime + 0.3f <= Time.time)
+        {
+            CatapultControl();
+        }
+
+        // The direction is updated at most once every 0.1 seconds.
         if (lastUpdate + 0.1f < Time.time)
         {
+            lastUpdate = Time.time;
             UpdateDirection();
         }
     }
@@ -193,10 +199,14 @@ public class UnitController : MonoBehaviour {
     void CatapultControl()
     {
         // Releases are throttled to one angle request every 0.3 seconds; a release inside that
-        // window sends nothing.
+        // window is sent once the window has passed.
         if (this.lastCatapultControlTime + 0.3f > Time.time)
+        {
+            catapultControlPending = true;
             return;
+        }
 
+        catapultControlPending = false;
         this.lastCatapultControlTime = Time.time;
         obj.subkind = (int)obj.lastAngle;
 
