@@ -175,6 +175,22 @@ public class QuestJobTests : IDisposable
 		Assert.Equal( fires, Fires( states ) );
 	}
 
+	/// <summary>
+	/// A trigger switched off and on again reads its states as it did the first time.
+	/// </summary>
+	[Fact]
+	public void ATriggerSwitchedOnAgainReadsItsStatesAsTheFirstTime()
+	{
+		NrTSingleton<QuestManager>.Instance.SetComplete( 0, 0, 1, true );
+		Assert.True( Fires( "D and ( N or D )" ) );
+
+		EventTriggerManager.Instance.SetActive( "rules", true );
+		EventTriggerManager.Instance.OnEvent( typeof( Event_Loop ) );
+
+		Assert.True( EventTriggerManager.Instance.FindInfo( "rules" ).TriggerList[0].TriggerOn );
+		EventTriggerManager.Instance.SetActive( "rules", false );
+	}
+
 	[Fact]
 	public void ATriggersEventMustCarryItsValueAndItsStatesMustHoldAndItIsOffOnceItsActionsEnd()
 	{

@@ -224,6 +224,25 @@ public class SimulatorBattleTests
 		Assert.Equal(0, sim.battleRoom.GetBreakPercent());
 	}
 
+	/// <summary>
+	/// An attack speed upgrade of the swordmen, and one of all soldiers (key -1), reach the units
+	/// dropped after it: the swordman's attack speed rises by its percentage once.
+	/// </summary>
+	[Fact]
+	public void AnUpgradeRaisesTheAttackSpeedOfTheUnitsDroppedAfterItOnce()
+	{
+		Simulator.Simulator sim = Battle(180f, 8, 8, dropFrame: 5);
+		sim.Update(Step);
+		sim.battleRoom.GetPlayer(Attacker).UpgradeAction_Status(NrPvpTech.eParamType.STATUS_SPEED_ATTACK, GameDef.KIND_SWORDMAN + "/0.5+-1/0.5");
+		for (int i = 0; i < 10; i++)
+			sim.Update(Step);
+
+		Simulator.BattleUnit swordman = First(sim, GameDef.KIND_SWORDMAN);
+		float speed = swordman.Info.AttackSpeed;
+		Assert.Equal(speed + speed * 0.5f, swordman.AttackSpeed);
+		Assert.NotNull(First(sim, GameDef.KIND_ARCHER));
+	}
+
 	[Fact]
 	public void DebugCommandsKillTheOtherTeamsUnitsAndGiveTheVictory()
 	{
