@@ -1214,6 +1214,8 @@ public class MainDlg : UIForm
                     break;
 
                 case MenuNoticeManager.eNoticeType.GENERAL_INFO_TREATMENT:
+                    if (!bFlag)
+                        break;
                     if (null != this._GeneralInfoNotice)
                     {
                         this._GeneralInfoNotice.gameObject.SetActive(bFlag);
