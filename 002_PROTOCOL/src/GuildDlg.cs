@@ -1649,6 +1649,7 @@ public class GuildDlg : UIForm {
 			
 			if (memberData != null && userID == memberData.userID)
 				break;
+			memberData = null;
 		}
 		
 		if (memberData == null)
@@ -1732,6 +1733,7 @@ public class GuildDlg : UIForm {
 			
 			if (memberData != null && userID == memberData.userID)
 				break;
+			memberData = null;
 		}
 		
 		if (memberData == null)
