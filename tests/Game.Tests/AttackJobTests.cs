@@ -376,6 +376,21 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The quest's recorded replay, played to its end, plays again from its notice's play again
+	/// button, to the same end.
+	/// </summary>
+	[Fact]
+	public void TheQuestsRecordedReplayPlaysAgainToItsEnd()
+	{
+		ALeftQuestBattlesResultPlaysTheQuestsRecordedReplayToItsEnd();
+		Simulator.SimBattleRoom first = SimBattleStage.battleRoom;
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<ReplayNoticeDlg>("ReplayNotice_New2").GetControl<UIButton>("Button_PlayAgain").gameObject.activeSelf, 100));
+		UIFormManager.Instance.FindUIForm<ReplayNoticeDlg>("ReplayNotice_New2").GetControl<UIButton>("Button_PlayAgain").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != first && SimBattleStage.battleRoom.IsEndGame, 7000));
+		Assert.Equal(0, SimBattleStage.battleRoom.winTeam);
+	}
+
+	/// <summary>
 	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
 	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
 	/// A game master (gm) plays it: the battle's answer carries its map's hash, so no map warning shows.

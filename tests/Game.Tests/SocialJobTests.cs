@@ -252,6 +252,16 @@ public class SocialJobTests : IClassFixture<SocialJobTests.Territory>
 		Run( () => Rows( top, "Ranking_List_All_New" ) == 2 );
 	}
 
+	/// <summary> The battlefield ranking's rows give the player (10001) its place, second; a user not on them (20001)
+	/// has no place (0), not the first. </summary>
+	[Fact]
+	public void AUserOffTheBattlefieldRankingHasNoPlace()
+	{
+		Press( Main, "Button_Ranking" );
+		Run( () => NrTSingleton<RankingManager>.Instance.GetRanking( 10001 ) == 2 );
+		Assert.Equal( 0, NrTSingleton<RankingManager>.Instance.GetRanking( 20001 ) );
+	}
+
 	static int Rows( Transform grid, string prefix )
 	{
 		int shown = 0;
