@@ -83,4 +83,58 @@ public class UIFormManagerTests
 		Assert.Null( manager.CloseUIForm( "NoSuchPanel" ) );
 		Assert.Equal( 0, manager.GetOpenListCount() );
 	}
+
+	[Fact]
+	public void DeletingOneFormOfATypeLeavesTheOtherFormOfThatTypeFindable()
+	{
+		BuildUIRoot();
+		UIFormManager manager = UIFormManager.Instance;
+		MessageBoxDlg kept = manager.GetUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" );
+		MessageBoxDlg deleted = manager.GetUIForm<MessageBoxDlg>( "CommonPanel_New" );
+
+		var others = new List<string>();
+		foreach ( KeyValuePair<System.Type, List<UIForm>> pair in manager.hash_UIFormInst )
+			foreach ( UIForm form in pair.Value )
+				if ( form != deleted )
+					others.Add( form.UIObject.name );
+		manager.DeleteAllForm( others.ToArray() );
+
+		Assert.Null( manager.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ) );
+		Assert.Same( kept, manager.FindUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" ) );
+	}
+
+	/// <summary> A handler object under the event root; it records the calls it gets. </summary>
+	public class ClickRecorder : MonoBehaviour
+	{
+		public List<string> Calls = new List<string>();
+		public void OnFirst() { Calls.Add( "first" ); }
+		public void OnSecond() { Calls.Add( "second" ); }
+	}
+
+	[Fact]
+	public void AButtonWithTwoStoredHandlersRunsBothAfterItsEventDataRebindsThem()
+	{
+		GameObject handlers = new GameObject( "Handlers" );
+		GameObject first = new GameObject( "First" );
+		first.transform.parent = handlers.transform;
+		GameObject second = new GameObject( "Second" );
+		second.transform.parent = handlers.transform;
+		ClickRecorder firstRecorder = first.AddComponent<ClickRecorder>();
+		ClickRecorder secondRecorder = second.AddComponent<ClickRecorder>();
+
+		GameObject panel = new GameObject( "Panel" );
+		GameObject buttonObject = new GameObject( "Button" );
+		buttonObject.transform.parent = panel.transform;
+		UIButton button = buttonObject.AddComponent<UIButton>();
+		button.onClick.Add( new EventDelegate( firstRecorder, "OnFirst" ) );
+		button.onClick.Add( new EventDelegate( secondRecorder, "OnSecond" ) );
+
+		UIEventData data = panel.AddComponent<UIEventData>();
+		data.Set_UITarget( panel );
+		data.Set_EventData( handlers.transform );
+		button.SendMessage( "OnClick" );
+
+		Assert.Equal( new[] { "first" }, firstRecorder.Calls );
+		Assert.Equal( new[] { "second" }, secondRecorder.Calls );
+	}
 }
