@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.IO;
 using PROTOCOL;
 using PROTOCOL.COMMON;
@@ -59,5 +60,37 @@ public class PvpRoomTests
 
 		NrReceiveGame.GS_PVP_MATCHBATTLE_USERINFO_NFY( Received( Match( BATTLE_TYPE.GUILD_ANNIHILATION, 8 ) ) );
 		Assert.Equal( 7, room.RoomID );
+	}
+
+	/// <summary> Nearby users at the same spot are all listed for the invite, the nearest first. </summary>
+	[Fact]
+	public void NearUsersAtTheSameDistanceAreAllListedNearestFirst()
+	{
+		UIFormManagerTests.BuildUIRoot();
+		GS_GPS_NEAR_USERLIST_ACK ack = new GS_GPS_NEAR_USERLIST_ACK();
+		ack.NearUserCnt = 3;
+		MemoryStream stream = new MemoryStream();
+		PacketSerializationTests.Write( stream, ack );
+		foreach ( string name in new[] { "left", "right", "nearest" } )
+		{
+			GPS_USERINFO user = new GPS_USERINFO();
+			TKString.StringChar( name, ref user.ID );
+			double away = ( name == "nearest" ) ? 0.01 : 0.02;
+			user.latitude = NrTSingleton<CUser>.Instance.Latitude + away;
+			user.longitude = NrTSingleton<CUser>.Instance.Longitude + away;
+			PacketSerializationTests.Write( stream, user );
+		}
+
+		NrReceiveGame.GS_GPS_NEAR_USERLIST_ACK( new NkDeserializePacket( stream.ToArray(), 0 ) );
+		Transform grid = UIFormManager.Instance.FindUIForm<PVP_PartyInviteDlg>( "PVP_PartyInvite2" ).GetControl<UIGrid>( "Grid_InvitePartyList" ).transform;
+		var listed = new List<string>();
+		for ( int i = 0; i < grid.childCount; i++ )
+		{
+			if ( grid.GetChild( i ).gameObject.activeSelf )
+				listed.Add( grid.GetChild( i ).name + " " + NkUtil.GetChild( grid.GetChild( i ), "Label_Name" ).GetComponent<UILabel>().text );
+		}
+		listed.Sort();
+		Assert.Equal( 3, listed.Count );
+		Assert.Equal( "InvitePartyList00 nearest", listed[0] );
 	}
 }
