@@ -73,12 +73,14 @@ public class BulletTargetWatchTower : BulletViewer
 	public override void Release()
 	{
 		bulletState = BulletState.RELEASE;
-		bulletController.FireEnd();
+		if (bulletController != null)
+			bulletController.FireEnd();
 	}
 
 
 	public void ChangeTarget(Transform target)
 	{
-		bulletController.ChangeTarget(target);
+		if (bulletController != null)
+			bulletController.ChangeTarget(target);
 	}
 }
