@@ -66,6 +66,7 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
 
         // obj[1] must be a NewGuildMember; the cast throws on any other type.
         NewGuildMember member = (NewGuildMember)obj[1];
+        userID = member.GetPersonID();
         // The viewer's own member record is looked up by UID and used without a null check, so
         // this row assumes the viewer belongs to the guild being listed.
         NewGuildMember my_member = NrTSingleton<NewGuildManager>.Instance.GetMemberInfoFromPersonID(NrTSingleton<CUser>.Instance.UID);
@@ -174,6 +175,12 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
             return;
         }
 
+        // A late result for the member this row showed before is ignored.
+        if (userID != this.userID)
+        {
+            return;
+        }
+
         UITexture texture_face = null;
         UISprite spr_face = null;
 
@@ -253,4 +260,5 @@ public class CGF_GuildDlg_MemberManagerList : CustomGridFunction
     UIButtonEx btn_setpostion;
     UISprite spr_face;
     UITexture texture_face;
+    long userID;
 }
