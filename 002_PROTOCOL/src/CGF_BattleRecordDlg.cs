@@ -19,6 +19,7 @@ public class CGF_BattleRecordDlg : CustomGridFunction
 
 	UISprite Sprite_Face;
 	UITexture Texture_Face;
+	long UserID;
 	
 	protected override void BindControls()
 	{
@@ -84,6 +85,7 @@ public class CGF_BattleRecordDlg : CustomGridFunction
 		if(!TsPlatform.IsEditor)
 		{
 			long userID = !isOffense ? testdata.UserID_Attack : testdata.UserID_Defense; //상대방의 portrait을 가져와야 한다.
+			UserID = userID;
 			// Portraits are not loaded in the editor, so the default face stays there.
 			PortraitManager.Instance.SetUserPortrait(userID, DownloadUserPortrait, UpdateUserPortrait);
 		}
@@ -120,6 +122,9 @@ public class CGF_BattleRecordDlg : CustomGridFunction
 		if( null == this )
 			return;
 		if( !transform.gameObject.activeInHierarchy )
+			return;
+		// A late result for the user this row showed before is ignored.
+		if( userID != UserID )
 			return;
 
 		Texture_Face.enabled = !error;
