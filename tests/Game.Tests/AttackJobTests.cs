@@ -536,4 +536,15 @@ public class AttackJobTests : IDisposable
 		refused.Result = -12;
 		Assert.Equal("No player to attack was found. Please try again later.", TerritoryTrainTests.SystemMessage(() => TerritoryTrainTests.Receive(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, refused)));
 	}
+
+	/// <summary>
+	/// The conquest's rewards left today: two of five claimed since the day's reset leave three.
+	/// </summary>
+	[Fact]
+	public void TheConquestsRewardsLeftCountTodaysClaims()
+	{
+		long now = PublicMethod.time();
+		NrTSingleton<ConquestWorker>.Instance.Set(default(GameDef.eCONQUEST_STATE), 0, 0, 2, now - 60, 5, 0, now + 3600, new System.Collections.Generic.List<CONQUEST_TARGET_INFO>());
+		Assert.Equal(3, NrTSingleton<ConquestWorker>.Instance.get_rewardCnt_remained());
+	}
 }

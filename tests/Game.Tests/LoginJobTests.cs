@@ -260,4 +260,16 @@ public class LoginJobTests : IDisposable
 		Assert.Equal( "Camp", info.GetControl<UILabel>( "Label_Title" ).text );
 		Assert.Equal( new object[] { true, false, "Not enough rice or jade to upgrade.", "No worker is free. Prisoners needed to work instead: 1", false }, new object[] { info.GetControl<UILabel>( "Label_2.requireConditionNumber" ).gameObject.activeSelf, info.GetControl<UILabel>( "Label_2.requireConditionNumber2" ).gameObject.activeSelf, info.GetControl<UILabel>( "Label_4.notify" ).text, info.GetControl<UILabel>( "Label_4.notify2" ).text, info.GetControl<UILabel>( "Label_4.notify3" ).gameObject.activeSelf } );
 	}
+
+	/// <summary>
+	/// The login's answer gives the user the level it carries.
+	/// </summary>
+	[Fact]
+	public void TheLoginsAnswerGivesTheUserItsLevel()
+	{
+		PROTOCOL.GAME.GS_LOGIN_ACK answer = new PROTOCOL.GAME.GS_LOGIN_ACK();
+		answer.Level = 7;
+		NrTSingleton<CUser>.Instance.Set( answer );
+		Assert.Equal( 7, NrTSingleton<CUser>.Instance.Level );
+	}
 }
