@@ -288,4 +288,18 @@ public class SimulatorBattleTests
 		Assert.Equal(BulletViewer.BulletState.RELEASE, view.bulletState);
 		Assert.False(drawn.gameObject.activeSelf);
 	}
+
+	/// <summary> A jump onto a landing point a few steps away (the last waypoint) ends on that point, not at the map's origin. </summary>
+	[Fact]
+	public void AJumpOntoANearLandingPointEndsOnIt()
+	{
+		Simulator.Simulator sim = Battle(180f, 8, 8);
+		NavSimAgent agent = new NavSimAgent(sim.battleRoom.NavService, new UnityEngine.Vector3(8.5f, 0f, 12.5f), sim.FrameHashLogger);
+		agent.speed = 2f;
+		agent.State_Jump(new UnityEngine.Vector3(8.8f, 0f, 12.5f));
+		for (int i = 0; i < 10; i++)
+			agent.FixedUpdate(Step);
+		Assert.Equal(8.8f, agent.Position.x, 2);
+		Assert.Equal(12.5f, agent.Position.z, 2);
+	}
 }
