@@ -344,4 +344,20 @@ public class PvpJobTests : IDisposable
 		Assert.True( Run( () => tutorial.Get_IsComplete( 1 ), 300 ) );
 		Assert.False( message.Visible );
 	}
+
+	/// <summary>
+	/// The recent opponents a custom battle keeps (ten slots): an eleventh takes the oldest's slot, and
+	/// a nickname with '_' is listed whole.
+	/// </summary>
+	[Fact]
+	public void TheEleventhRecentOpponentTakesTheOldestsSlotWithItsWholeName()
+	{
+		Login();
+		MainFramework frame = GameObject.Find( "@MainFrameWork" ).GetComponent<MainFramework>();
+		for ( int i = 1; i <= 11; i++ )
+		{
+			frame.AddRecentBattlePlayUser( "rider" + i + "_of_the_hill" );
+		}
+		Assert.Contains( "rider11_of_the_hill", frame.GetRecentBattlePlayUsers() );
+	}
 }

@@ -57,6 +57,23 @@ public class UIFormManagerTests
 		Assert.False( box.Visible );
 	}
 
+	/// <summary> A box opened without a close callback does not run the one of the box before it when closed. </summary>
+	[Fact]
+	public void AMessageBoxsCloseRunsNoCloseCallbackOfAnEarlierBox()
+	{
+		BuildUIRoot();
+		var answers = new List<string>();
+
+		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_TYPE2, null, null, data => answers.Add( data ), "title", "first", "first", TsLoadRequest.LoadType.None );
+		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" );
+		box.OnClick_Yes();
+		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_TYPE2, null, null, "title", "second", "second" );
+		box.OnClick_Close();
+
+		Assert.Empty( answers );
+		Assert.False( box.Visible );
+	}
+
 	[Fact]
 	public void EscapeClosesOnlyTheNewestFormAndOnlyWhenItIsAPopupAndTheClosedFormGoesInactive()
 	{
