@@ -220,8 +220,7 @@ namespace EventTriggerSystem
 		}
 
 		/// <summary>
-		/// Numbers are parsed with the current culture, the same culture ToString used when
-		/// writing. Round trips rely on both sides using one culture.
+		/// Numbers are parsed with the invariant culture, the same culture used when writing.
 		/// </summary>
 		private object ParserString(Type ValueType, string Value)
 		{
@@ -237,11 +236,11 @@ namespace EventTriggerSystem
 			}
 			else if(ValueType == typeof(double))
 			{
-				Output = double.Parse(Value);
+				Output = double.Parse(Value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else if(ValueType == typeof(float))
 			{
-				Output = float.Parse(Value);
+				Output = float.Parse(Value, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else if(ValueType == typeof(long))
 			{
@@ -372,7 +371,7 @@ namespace EventTriggerSystem
 			writer.WriteStartElement("ValueInfo");
 			writer.WriteAttributeString("Name", valueinfo.Name);
 			// Written with ToString, e.g. true becomes "True", which bool.Parse reads back.
-			string data = valueinfo.GetValue(item).ToString();
+			string data = Convert.ToString(valueinfo.GetValue(item), System.Globalization.CultureInfo.InvariantCulture);
 			writer.WriteAttributeString("Data", data);
 			writer.WriteEndElement();
 		}
