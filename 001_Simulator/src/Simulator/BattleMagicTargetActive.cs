@@ -123,7 +123,7 @@ namespace Simulator
                             if (GameDef.IsTargetDead(target))
                                 break;
 
-                            float hpper = float.Parse(pValue);
+                            float hpper = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                             // The value is a fraction of max HP, rounded through Round3 so every
                             // simulation gets the same result. Example: MaxHP 2000 × 0.15 gives
                             // 300 before the weight is applied.
@@ -192,11 +192,11 @@ namespace Simulator
                             // seconds. Knockback pushes away from MagicPos, which the constructor
                             // or SetActivePos sets.
                             string[] ps = pValue.Split(';');
-                            float KnockbackForce = float.Parse(ps[0]);
+                            float KnockbackForce = float.Parse(ps[0], System.Globalization.CultureInfo.InvariantCulture);
                             float KnockDownTime = 0.5f;
 
                             if ( 1 < ps.Length )
-                                KnockDownTime = float.Parse(ps[1]);
+                                KnockDownTime = float.Parse(ps[1], System.Globalization.CultureInfo.InvariantCulture);
 
 
                             target.Knockback(MagicPos, KnockbackForce, KnockDownTime);
@@ -240,58 +240,58 @@ namespace Simulator
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.MAXHP:
-                        float maxhpUp = float.Parse(pValue);
+                        float maxhpUp = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffMAXHP(maxhpUp, false));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.MAXHP_PER:
-                        float maxhpUpPer = float.Parse(pValue);
+                        float maxhpUpPer = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffMAXHP(maxhpUpPer, true));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.ATTACKPOWER:
-                        float attackpowerUp = float.Parse(pValue);
+                        float attackpowerUp = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffAttackPower(attackpowerUp, false));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.ATTACKPOWER_PER:
-                        float attackUpPer = float.Parse(pValue);
+                        float attackUpPer = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffAttackPower(attackUpPer, true));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.ATTACKSPEED:
-                        float attackspeedUp = float.Parse(pValue);
+                        float attackspeedUp = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffAttackSpeed(attackspeedUp, false));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.ATTACKSPEED_PER:
-                        float attackspeedUpPer = float.Parse(pValue);
+                        float attackspeedUpPer = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffAttackSpeed(attackspeedUpPer, true));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.MOVESPEED:
-                        float speedUp = float.Parse(pValue);
+                        float speedUp = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffMoveSpeed(speedUp, false));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.MOVESPEED_PER:
-                        float speedUpPer = float.Parse(pValue);
+                        float speedUpPer = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffMoveSpeed(speedUpPer, true));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.SCALE:
-                        float scale = float.Parse(pValue);
+                        float scale = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffScale(scale));
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.BLINK:
-                        float blinkTime = float.Parse(pValue);                                                
+                        float blinkTime = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);                                                
                         buffoptions.Add(new BuffBlink(blinkTime));
                         
                         break;
 
                     case BaseTable.NrMagicInfo.eParamType.DEATH:
-                        float imsi = float.Parse(pValue);
+                        float imsi = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffDeath());
                         break;
 
@@ -308,12 +308,12 @@ namespace Simulator
                     case BaseTable.NrMagicInfo.eParamType.ATTACKWEIGHT:
                         string[] ss = pValue.Split(';');
 
-                        buffoptions.Add(new BuffAttackWeight(int.Parse(ss[0]),float.Parse(ss[1])));
+                        buffoptions.Add(new BuffAttackWeight(int.Parse(ss[0]),float.Parse(ss[1], System.Globalization.CultureInfo.InvariantCulture)));
                         break;
                     case BaseTable.NrMagicInfo.eParamType.ATTACKPOWER_UP:
                         if (GameDef.IsTargetLive(owner) == true)
                         {
-                            float kingvalue = float.Parse(pValue);
+                            float kingvalue = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                             float ivalue = NrTSingleton<TableGeneralPowerInfo>.Instance.GetValue(owner.Kind, 
                                 (int)kingvalue, BaseTable.NrMagicInfo.eParamType.ATTACKPOWER_UP, target.Kind);
                             buffoptions.Add(new BuffAttackPower(ivalue, false));
@@ -323,7 +323,7 @@ namespace Simulator
                     case BaseTable.NrMagicInfo.eParamType.HP_UP:
                         if (GameDef.IsTargetLive(owner) == true)
                         {
-                            float kingvalue = float.Parse(pValue);
+                            float kingvalue = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                             float ivalue = NrTSingleton<TableGeneralPowerInfo>.Instance.GetValue(owner.Kind,
                                  (int)kingvalue, BaseTable.NrMagicInfo.eParamType.HP_UP, target.Kind);
                             buffoptions.Add(new BuffMAXHP(ivalue, false));
@@ -413,12 +413,12 @@ namespace Simulator
                         float totalTime = 5;
                         if (2 <= s3.Length)
                         {
-                            totalTime = float.Parse(s3[1]);
+                            totalTime = float.Parse(s3[1], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         float effscale = 1.0f;
                         if (3 <= s3.Length)
                         {
-                            effscale = float.Parse(s3[2]);
+                            effscale = float.Parse(s3[2], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         if (effscale <= 0)
                         {
@@ -427,7 +427,7 @@ namespace Simulator
                         float effLocal = 0;
                         if (4 <= s3.Length)
                         {
-                            effLocal = float.Parse(s3[3]);
+                            effLocal = float.Parse(s3[3], System.Globalization.CultureInfo.InvariantCulture);
                         }
 						target.simViewer.ShowEffectEndTime(s3[0], Vector3.down, effscale, totalTime, effLocal, target.ID );
                         break;
@@ -445,12 +445,12 @@ namespace Simulator
                         float totalTimeBreak = 5;
                         if (2 <= s4.Length)
                         {
-                            totalTimeBreak = float.Parse(s4[1]);
+                            totalTimeBreak = float.Parse(s4[1], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         float effscaleBreak = 1.0f;
                         if (3 <= s4.Length)
                         {
-                            effscaleBreak = float.Parse(s4[2]);
+                            effscaleBreak = float.Parse(s4[2], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         if (effscaleBreak <= 0)
                         {
@@ -459,7 +459,7 @@ namespace Simulator
                         float effLocalBreak = 0;
                         if (4 <= s4.Length)
                         {
-                            effLocalBreak = float.Parse(s4[3]);
+                            effLocalBreak = float.Parse(s4[3], System.Globalization.CultureInfo.InvariantCulture);
                         }
                         owner.simViewer.ShowEffectSkillTime(s4[0], Vector3.down, effscaleBreak, totalTimeBreak, effLocalBreak, target.ID);
                         break;
@@ -469,15 +469,15 @@ namespace Simulator
                     // This overwrites a field, so the new duration stays on this object for later
                     // Action calls too, not just the current target.
                     case BaseTable.NrMagicInfo.eParamType.BUFF_TIME:
-                        float bufftime = float.Parse(pValue);
+                        float bufftime = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         keepTime = bufftime;
                         break;
                     case BaseTable.NrMagicInfo.eParamType.DEFENSEPOWER:
-                        float defenfePowerValue = float.Parse(pValue);
+                        float defenfePowerValue = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffDefensePower(defenfePowerValue, false));
                         break;
                     case BaseTable.NrMagicInfo.eParamType.DEFENSEPOWER_PER:
-                        float defenfePowerPerValue = float.Parse(pValue);
+                        float defenfePowerPerValue = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffDefensePower(defenfePowerPerValue, true));
                         break;
                     // Locks this caster's spell out of this target for 10 seconds of room time.
@@ -495,12 +495,12 @@ namespace Simulator
                         break;
                     case BaseTable.NrMagicInfo.eParamType.JUMP:
                         string[] s5 = pValue.Split(new char[] { ';' });
-                        float jumpforce = float.Parse(s5[0]);
-                        float jumpforceup = float.Parse(s5[1]);
+                        float jumpforce = float.Parse(s5[0], System.Globalization.CultureInfo.InvariantCulture);
+                        float jumpforceup = float.Parse(s5[1], System.Globalization.CultureInfo.InvariantCulture);
                         target.agent.State_StandJump(jumpforce, jumpforceup);
                         break;
                     case BaseTable.NrMagicInfo.eParamType.REFLECT:
-                        float reflectPercent = float.Parse(pValue);
+                        float reflectPercent = float.Parse(pValue, System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffReflect(reflectPercent));                        
                         break;
                     case BaseTable.NrMagicInfo.eParamType.FREEZING:
@@ -559,8 +559,8 @@ namespace Simulator
                         break;
                     case BaseTable.NrMagicInfo.eParamType.DOTDMG:
                         string[] s8 = pValue.Split(new char[] { ';' });
-                        float offsetPercent = float.Parse(s8[0]);
-                        float dmgTime = float.Parse(s8[1]);
+                        float offsetPercent = float.Parse(s8[0], System.Globalization.CultureInfo.InvariantCulture);
+                        float dmgTime = float.Parse(s8[1], System.Globalization.CultureInfo.InvariantCulture);
                         buffoptions.Add(new BuffDotDamage(offsetPercent, dmgTime, owner));
                         break;
                     case BaseTable.NrMagicInfo.eParamType.NONTARGET:
@@ -570,12 +570,12 @@ namespace Simulator
                         // The format is "points;removeKey[;hpFactor]", and the hp factor defaults
                         // to 1.
                         string[] s9 = pValue.Split(new char[] { ';' });
-                        float shieldPoint = float.Parse(s9[0]);
+                        float shieldPoint = float.Parse(s9[0], System.Globalization.CultureInfo.InvariantCulture);
                         string removeBuffKey = s9[1];
                         float offsetHPper = 1.0f;
                         if (2 < s9.Length)
                         {
-                            offsetHPper = float.Parse(s9[2]);
+                            offsetHPper = float.Parse(s9[2], System.Globalization.CultureInfo.InvariantCulture);
                         }
 
                         buffoptions.Add(new BuffShield(shieldPoint, removeBuffKey, offsetHPper, keepTime));
@@ -625,7 +625,7 @@ namespace Simulator
                     case BaseTable.NrMagicInfo.eParamType.COOLTIME:
                         string[] s10 = pValue.Split(';');
                         int coolType = int.Parse(s10[0]);
-                        float coolValue = float.Parse(s10[1]);
+                        float coolValue = float.Parse(s10[1], System.Globalization.CultureInfo.InvariantCulture);
                         
                         for (int i1=0; i1<target.magics.Count; i1++ )
                         {                            
@@ -663,7 +663,7 @@ namespace Simulator
                             string[] vs = pValue.Split(';');
                             int lsHp = int.Parse(vs[0]);
                             int lsHpMax = int.Parse(vs[1]);
-                            float lsPer = float.Parse(vs[2]);
+                            float lsPer = float.Parse(vs[2], System.Globalization.CultureInfo.InvariantCulture);
                             
                             buffoptions.Add(new BuffLifeSteal(lsHp, lsHpMax, lsPer, owner));
                         }
