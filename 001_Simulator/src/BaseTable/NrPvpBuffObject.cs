@@ -83,16 +83,15 @@ public class NrPvpBuffObject : ISetRow
 			if (conditionString[0] == "FIRSTTIME")
 			{
 				newRegenCon.regenType = eRegenType.FirstTime;
-				// float.Parse throws on malformed numbers and uses the current culture, which
-				// aborts the row load.
-				newRegenCon.value = float.Parse(conditionString[1]);
-				newRegenCon.value2 = float.Parse(conditionString[2]);
+				// float.Parse throws on malformed numbers, which aborts the row load.
+				newRegenCon.value = float.Parse(conditionString[1], System.Globalization.CultureInfo.InvariantCulture);
+				newRegenCon.value2 = float.Parse(conditionString[2], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else if (conditionString[0] == "COOLTIME")
 			{
 				newRegenCon.regenType = eRegenType.CoolTime;
-				newRegenCon.value = float.Parse(conditionString[1]);
-				newRegenCon.value2 = float.Parse(conditionString[2]);
+				newRegenCon.value = float.Parse(conditionString[1], System.Globalization.CultureInfo.InvariantCulture);
+				newRegenCon.value2 = float.Parse(conditionString[2], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			else if (conditionString[0] == "AFTERWEATHER")
 			{
