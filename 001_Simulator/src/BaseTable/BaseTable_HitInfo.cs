@@ -52,9 +52,8 @@ namespace BaseTable
 				currSplit = splits[i].Split('-');
 				if (currSplit.Length == 2)
 				{
-					// A repeated name throws, and float.Parse follows the current culture's number
-					// format.
-					hitParam.Add(currSplit[0], float.Parse(currSplit[1]));
+					// A repeated name throws.
+					hitParam.Add(currSplit[0], float.Parse(currSplit[1], System.Globalization.CultureInfo.InvariantCulture));
 				}
 			}
 		}
