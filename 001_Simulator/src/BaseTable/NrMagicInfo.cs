@@ -584,11 +584,10 @@ namespace BaseTable
 			{
 				// Expects "kind;value", for example "1203;2.5", which sets CHANGE_MAGIC to 1203
 				// and CHANGE_MAGIC_BACK to 2.5. A missing second part throws
-				// IndexOutOfRangeException. float.Parse uses the current culture, so the decimal
-				// separator depends on locale.
+				// IndexOutOfRangeException.
 				string[] changesplit = paramValue.Split(';');
 				CHANGE_MAGIC = int.Parse(changesplit[0]);
-				CHANGE_MAGIC_BACK = float.Parse(changesplit[1]);
+				CHANGE_MAGIC_BACK = float.Parse(changesplit[1], System.Globalization.CultureInfo.InvariantCulture);
 			}
 			// "kind;count;time;...": the kind (a TableSummonInfo kind) is kept.
 			else if (param == eParamType.SUMMON) Summon = int.Parse(paramValue.Split(';')[0]);
