@@ -1020,8 +1020,8 @@ public static class GlobalFunc
 		{
 			// The native result is read as "latitude/longitude".
 			string[] pos = geo_pos.Split('/');
-			double latitude = System.Convert.ToDouble(pos[0]);
-			double longitude = System.Convert.ToDouble(pos[1]);
+			double latitude = System.Convert.ToDouble(pos[0], System.Globalization.CultureInfo.InvariantCulture);
+			double longitude = System.Convert.ToDouble(pos[1], System.Globalization.CultureInfo.InvariantCulture);
 									
 			PROTOCOL.GAME.GS_GPS_INFO_NFY cPacket = new PROTOCOL.GAME.GS_GPS_INFO_NFY();
 			cPacket.longitude = longitude;
