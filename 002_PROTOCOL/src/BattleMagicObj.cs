@@ -114,8 +114,7 @@ public class BattleMagicObj
         MagicActive     += new MAGICACTIVE(Active_Buff);
 
         // PARAMVALUES is indexed in step with PARAMTYPES, so it must be at least as long. Each
-        // value is parsed with float.Parse, which depends on the current culture and throws on
-        // text that is not a number.
+        // value is parsed with float.Parse, which throws on text that is not a number.
         for (int i = 0; i < magicinfo.PARAMTYPES.Length; i++)
         {
             NrMagicInfo.eParamType ptype    = magicinfo.PARAMTYPES[i];
@@ -124,7 +123,7 @@ public class BattleMagicObj
 
             if (ptype == NrMagicInfo.eParamType.CHANGEHP)
             {
-                float energyfactor = float.Parse(pval);
+                float energyfactor = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
 
                 MagicActive += new MAGICACTIVE(Active_ChangeHP);
 
@@ -132,7 +131,7 @@ public class BattleMagicObj
             }
             else if (ptype == NrMagicInfo.eParamType.CHANGEHP_PER)
             {
-                float energyfactor = float.Parse(pval);
+                float energyfactor = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
 
                 MagicActive += new MAGICACTIVE(Active_ChangeHP_PER);
 
@@ -140,7 +139,7 @@ public class BattleMagicObj
             }
             else if (ptype == NrMagicInfo.eParamType.SUMMONKIND)
             {
-                float energyfactor = float.Parse(pval);
+                float energyfactor = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
 
                 MagicActive += new MAGICACTIVE(Active_Summon);
 
@@ -156,7 +155,7 @@ public class BattleMagicObj
             }
             else if (ptype == NrMagicInfo.eParamType.KNOCKBACK)
             {
-                float energyfactor = float.Parse(pval);
+                float energyfactor = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
 
                 MagicActive += new MAGICACTIVE(Active_KnockBack);
 
@@ -357,71 +356,71 @@ public class BattleMagicObj
 
             if (ptype == NrMagicInfo.eParamType.MAXHP)
             {
-                float maxhp = float.Parse(pval);
+                float maxhp = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffMAXHP(maxhp, false));
             }
             else if (ptype == NrMagicInfo.eParamType.MAXHP_PER)
             {
-                float maxhp = float.Parse(pval);
+                float maxhp = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffMAXHP(maxhp, true));
             }
             else if (ptype == NrMagicInfo.eParamType.ATTACKPOWER)
             {
-                float attackpower = float.Parse(pval);
+                float attackpower = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffAttackPower(attackpower, false));
             }
             else if (ptype == NrMagicInfo.eParamType.ATTACKPOWER_PER)
             {
-                float attackpower = float.Parse(pval);
+                float attackpower = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffAttackPower(attackpower, true));
             }
             else if (ptype == NrMagicInfo.eParamType.ATTACKSPEED)
             {
-                float attackspeed = float.Parse(pval);
+                float attackspeed = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffAttackSpeed(attackspeed, false));
             }
             else if (ptype == NrMagicInfo.eParamType.ATTACKSPEED_PER)
             {
-                float attackspeed = float.Parse(pval);
+                float attackspeed = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffAttackSpeed(attackspeed, true));
             }
             else if (ptype == NrMagicInfo.eParamType.MOVESPEED)
             {
-                float attackspeed = float.Parse(pval);
+                float attackspeed = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffMoveSpeed(attackspeed, false));
             }
             else if (ptype == NrMagicInfo.eParamType.MOVESPEED_PER)
             {
-                float attackspeed = float.Parse(pval);
+                float attackspeed = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffMoveSpeed(attackspeed, true));
             }
             else if (ptype == NrMagicInfo.eParamType.SCALE)
             {
-                float scale = float.Parse(pval);
+                float scale = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffScale(scale));
             }
             else if (ptype == NrMagicInfo.eParamType.OPACITY)
             {
-                float opacity = float.Parse(pval);
+                float opacity = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 buffs.Add(new BuffBlink(opacity));
             }
             else if (ptype == NrMagicInfo.eParamType.DEATH)
             {
                 // The parsed value is not used; any DEATH param adds exactly one BuffDeath.
-                float death = float.Parse(pval);
+                float death = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
 
                 buffs.Add(new BuffDeath());
             }
             else if (ptype == NrMagicInfo.eParamType.KEYKIND_REPEAT)
             {
-                float kk = float.Parse(pval);
+                float kk = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
 
                 buffKey     = (int)kk;
                 buffRepeat  = true;
             }
             else if (ptype == NrMagicInfo.eParamType.KEYKIND_NOREPEAT)
             {
-                float kk = float.Parse(pval);
+                float kk = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
 
                 buffKey     = (int)kk;
                 buffRepeat  = false;
@@ -432,18 +431,18 @@ public class BattleMagicObj
                 // on param[1].
                 string[] param      = pval.Split('+');
 
-                buffs.Add(new BuffAttackWeight(int.Parse(param[0]), float.Parse(param[1])));
+                buffs.Add(new BuffAttackWeight(int.Parse(param[0]), float.Parse(param[1], System.Globalization.CultureInfo.InvariantCulture)));
             }
             else if (ptype == NrMagicInfo.eParamType.SUMMON_ATTACK)
             {
-                float powerindex = float.Parse(pval);
+                float powerindex = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 float power = NrTSingleton<TableGeneralPowerInfo>.Instance.GetValue(owner.Kind, (int)powerindex, NrMagicInfo.eParamType.SUMMON_ATTACK, targetUnit.Kind);
 
                 buffs.Add(new BuffAttackPower(power, false));
             }
             else if (ptype == NrMagicInfo.eParamType.SUMMON_HP)
             {
-                float powerindex = float.Parse(pval);
+                float powerindex = float.Parse(pval, System.Globalization.CultureInfo.InvariantCulture);
                 float power = NrTSingleton<TableGeneralPowerInfo>.Instance.GetValue(owner.Kind, (int)powerindex, NrMagicInfo.eParamType.SUMMON_HP, targetUnit.Kind);
 
                 buffs.Add(new BuffMAXHP(power, false));
