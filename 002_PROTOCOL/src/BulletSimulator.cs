@@ -32,7 +32,7 @@ public class BulletSimulator : BulletViewer
 			{
 				// TIMEAREA keeps its radius in USETYPE_PARAM as text, and float.Parse throws if
 				// that text is not a number.
-				range = float.Parse(magicInfo.USETYPE_PARAM) * 2;
+				range = float.Parse(magicInfo.USETYPE_PARAM, System.Globalization.CultureInfo.InvariantCulture) * 2;
 			}
 			else
 			{
