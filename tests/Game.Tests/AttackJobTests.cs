@@ -376,6 +376,21 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The quest's recorded replay, played to its end, plays again from its notice's play again
+	/// button, to the same end.
+	/// </summary>
+	[Fact]
+	public void TheQuestsRecordedReplayPlaysAgainToItsEnd()
+	{
+		ALeftQuestBattlesResultPlaysTheQuestsRecordedReplayToItsEnd();
+		Simulator.SimBattleRoom first = SimBattleStage.battleRoom;
+		Assert.True(Run(() => UIFormManager.Instance.FindUIForm<ReplayNoticeDlg>("ReplayNotice_New2").GetControl<UIButton>("Button_PlayAgain").gameObject.activeSelf, 100));
+		UIFormManager.Instance.FindUIForm<ReplayNoticeDlg>("ReplayNotice_New2").GetControl<UIButton>("Button_PlayAgain").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.battleRoom != null && SimBattleStage.battleRoom != first && SimBattleStage.battleRoom.IsEndGame, 7000));
+		Assert.Equal(0, SimBattleStage.battleRoom.winTeam);
+	}
+
+	/// <summary>
 	/// The attack choice's quest map, its first siege quest and that quest's battle start; swordmen
 	/// tapped onto the map win the battle, and the quest's completion comes back with the result.
 	/// A game master (gm) plays it: the battle's answer carries its map's hash, so no map warning shows.
@@ -520,5 +535,16 @@ public class AttackJobTests : IDisposable
 		GS_PLUNDER_TARGET_SEARCH_ACK refused = new GS_PLUNDER_TARGET_SEARCH_ACK();
 		refused.Result = -12;
 		Assert.Equal("No player to attack was found. Please try again later.", TerritoryTrainTests.SystemMessage(() => TerritoryTrainTests.Receive(ePACKET_ID.GS_PLUNDER_TARGET_SEARCH_ACK, refused)));
+	}
+
+	/// <summary>
+	/// The conquest's rewards left today: two of five claimed since the day's reset leave three.
+	/// </summary>
+	[Fact]
+	public void TheConquestsRewardsLeftCountTodaysClaims()
+	{
+		long now = PublicMethod.time();
+		NrTSingleton<ConquestWorker>.Instance.Set(default(GameDef.eCONQUEST_STATE), 0, 0, 2, now - 60, 5, 0, now + 3600, new System.Collections.Generic.List<CONQUEST_TARGET_INFO>());
+		Assert.Equal(3, NrTSingleton<ConquestWorker>.Instance.get_rewardCnt_remained());
 	}
 }

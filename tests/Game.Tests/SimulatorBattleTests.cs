@@ -224,6 +224,25 @@ public class SimulatorBattleTests
 		Assert.Equal(0, sim.battleRoom.GetBreakPercent());
 	}
 
+	/// <summary>
+	/// An attack speed upgrade of the swordmen, and one of all soldiers (key -1), reach the units
+	/// dropped after it: the swordman's attack speed rises by its percentage once.
+	/// </summary>
+	[Fact]
+	public void AnUpgradeRaisesTheAttackSpeedOfTheUnitsDroppedAfterItOnce()
+	{
+		Simulator.Simulator sim = Battle(180f, 8, 8, dropFrame: 5);
+		sim.Update(Step);
+		sim.battleRoom.GetPlayer(Attacker).UpgradeAction_Status(NrPvpTech.eParamType.STATUS_SPEED_ATTACK, GameDef.KIND_SWORDMAN + "/0.5+-1/0.5");
+		for (int i = 0; i < 10; i++)
+			sim.Update(Step);
+
+		Simulator.BattleUnit swordman = First(sim, GameDef.KIND_SWORDMAN);
+		float speed = swordman.Info.AttackSpeed;
+		Assert.Equal(speed + speed * 0.5f, swordman.AttackSpeed);
+		Assert.NotNull(First(sim, GameDef.KIND_ARCHER));
+	}
+
 	[Fact]
 	public void DebugCommandsKillTheOtherTeamsUnitsAndGiveTheVictory()
 	{
@@ -268,5 +287,19 @@ public class SimulatorBattleTests
 		view.Update();
 		Assert.Equal(BulletViewer.BulletState.RELEASE, view.bulletState);
 		Assert.False(drawn.gameObject.activeSelf);
+	}
+
+	/// <summary> A jump onto a landing point a few steps away (the last waypoint) ends on that point, not at the map's origin. </summary>
+	[Fact]
+	public void AJumpOntoANearLandingPointEndsOnIt()
+	{
+		Simulator.Simulator sim = Battle(180f, 8, 8);
+		NavSimAgent agent = new NavSimAgent(sim.battleRoom.NavService, new UnityEngine.Vector3(8.5f, 0f, 12.5f), sim.FrameHashLogger);
+		agent.speed = 2f;
+		agent.State_Jump(new UnityEngine.Vector3(8.8f, 0f, 12.5f));
+		for (int i = 0; i < 10; i++)
+			agent.FixedUpdate(Step);
+		Assert.Equal(8.8f, agent.Position.x, 2);
+		Assert.Equal(12.5f, agent.Position.z, 2);
 	}
 }

@@ -57,6 +57,23 @@ public class UIFormManagerTests
 		Assert.False( box.Visible );
 	}
 
+	/// <summary> A box opened without a close callback does not run the one of the box before it when closed. </summary>
+	[Fact]
+	public void AMessageBoxsCloseRunsNoCloseCallbackOfAnEarlierBox()
+	{
+		BuildUIRoot();
+		var answers = new List<string>();
+
+		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_TYPE2, null, null, data => answers.Add( data ), "title", "first", "first", TsLoadRequest.LoadType.None );
+		MessageBoxDlg box = UIFormManager.Instance.FindUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" );
+		box.OnClick_Yes();
+		NrTSingleton<MessageBox>.Instance.SetMessage( MessageBox.Type.MESSAGEBOX_TYPE2, null, null, "title", "second", "second" );
+		box.OnClick_Close();
+
+		Assert.Empty( answers );
+		Assert.False( box.Visible );
+	}
+
 	[Fact]
 	public void EscapeClosesOnlyTheNewestFormAndOnlyWhenItIsAPopupAndTheClosedFormGoesInactive()
 	{
@@ -82,5 +99,59 @@ public class UIFormManagerTests
 		Assert.False( main.Visible );
 		Assert.Null( manager.CloseUIForm( "NoSuchPanel" ) );
 		Assert.Equal( 0, manager.GetOpenListCount() );
+	}
+
+	[Fact]
+	public void DeletingOneFormOfATypeLeavesTheOtherFormOfThatTypeFindable()
+	{
+		BuildUIRoot();
+		UIFormManager manager = UIFormManager.Instance;
+		MessageBoxDlg kept = manager.GetUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" );
+		MessageBoxDlg deleted = manager.GetUIForm<MessageBoxDlg>( "CommonPanel_New" );
+
+		var others = new List<string>();
+		foreach ( KeyValuePair<System.Type, List<UIForm>> pair in manager.hash_UIFormInst )
+			foreach ( UIForm form in pair.Value )
+				if ( form != deleted )
+					others.Add( form.UIObject.name );
+		manager.DeleteAllForm( others.ToArray() );
+
+		Assert.Null( manager.FindUIForm<MessageBoxDlg>( "CommonPanel_New" ) );
+		Assert.Same( kept, manager.FindUIForm<MessageBoxDlg>( "CommonPanelOneButton_New" ) );
+	}
+
+	/// <summary> A handler object under the event root; it records the calls it gets. </summary>
+	public class ClickRecorder : MonoBehaviour
+	{
+		public List<string> Calls = new List<string>();
+		public void OnFirst() { Calls.Add( "first" ); }
+		public void OnSecond() { Calls.Add( "second" ); }
+	}
+
+	[Fact]
+	public void AButtonWithTwoStoredHandlersRunsBothAfterItsEventDataRebindsThem()
+	{
+		GameObject handlers = new GameObject( "Handlers" );
+		GameObject first = new GameObject( "First" );
+		first.transform.parent = handlers.transform;
+		GameObject second = new GameObject( "Second" );
+		second.transform.parent = handlers.transform;
+		ClickRecorder firstRecorder = first.AddComponent<ClickRecorder>();
+		ClickRecorder secondRecorder = second.AddComponent<ClickRecorder>();
+
+		GameObject panel = new GameObject( "Panel" );
+		GameObject buttonObject = new GameObject( "Button" );
+		buttonObject.transform.parent = panel.transform;
+		UIButton button = buttonObject.AddComponent<UIButton>();
+		button.onClick.Add( new EventDelegate( firstRecorder, "OnFirst" ) );
+		button.onClick.Add( new EventDelegate( secondRecorder, "OnSecond" ) );
+
+		UIEventData data = panel.AddComponent<UIEventData>();
+		data.Set_UITarget( panel );
+		data.Set_EventData( handlers.transform );
+		button.SendMessage( "OnClick" );
+
+		Assert.Equal( new[] { "first" }, firstRecorder.Calls );
+		Assert.Equal( new[] { "second" }, secondRecorder.Calls );
 	}
 }
