@@ -7,7 +7,7 @@ using UnityEngine;
 /// marks (sounds of the UI play there). SetCameraPosForce puts it over a map position at once,
 /// keeping its height. It also holds the player's selection of map objects (the selected object,
 /// the one before, and the group) and picks map points under the input point; what touches the
-/// battle's units and map objects is in MainCameraController.2.cs.
+/// battle's units and map objects is in MainCameraController.Battle.cs.
 /// </summary>
 public partial class MainCameraController : MonoBehaviour
 {
