@@ -78,23 +78,23 @@ namespace Simulator
                 return;
 
             float distance = 0;
-            bool vc1 = hostTarget.CallFlag;
+            bool hostCalled = hostTarget.CallFlag;
             // Returns to the host once both are idle: neither has a live target, neither is
             // casting, and more than 4 seconds have passed since the host's last attack.
-            bool vc2 = GameDef.IsTargetDead(hostTarget.Target) && GameDef.IsTargetDead(Target) && hostTarget.Casting == false && Casting == false && SyncData.IsT1OverT2(elapsedTime, hostTarget.lastAttackTime + 4.0f);
+            bool bothIdle = GameDef.IsTargetDead(hostTarget.Target) && GameDef.IsTargetDead(Target) && hostTarget.Casting == false && Casting == false && SyncData.IsT1OverT2(elapsedTime, hostTarget.lastAttackTime + 4.0f);
 
             distance = NkUtil.Distance2DFromVec3(hostTarget.CenterPos, CenterPos);
             // Also returns when the host is farther than one and a half times this unit's battle
             // sight.
-            bool vc3 = SyncData.IsT1OverT2(distance, battleSight * 1.5f);
+            bool hostTooFar = SyncData.IsT1OverT2(distance, battleSight * 1.5f);
 
-            if (vc1 || vc2 || vc3)
+            if (hostCalled || bothIdle || hostTooFar)
             {
                 FollowToHost();
                 CallFollow = true;
                 // A host call or too great a distance drops the current target and blocks
                 // attacking. The idle-return case keeps attacking allowed.
-                if (vc1 || vc3)
+                if (hostCalled || hostTooFar)
                 {
                     Target = null;
                     ForceNonAttack = true;
