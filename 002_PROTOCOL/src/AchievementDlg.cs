@@ -316,12 +316,12 @@ public class AchievementDlg : UIForm
 			string name = string.Empty;
 			// Two steps make one full star; an odd step adds a half star, e.g. step 7 gives 3 full
 			// stars, 1 half and 1 empty. target_step ends on the last lit star.
-			if(i < (int)step/(int)2)
+			if(i < step/2)
 			{
 				name = "Icon_Star";
 				target_step = i;
 			}
-			else if((int)step/(int)2 == i && 0 < (int)step%(int)2)
+			else if(step/2 == i && 0 < step%2)
 			{
 				name = "Icon_Star_Half";
 				target_step = i;

@@ -401,7 +401,7 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
                 {
                     // Newly available kinds start at rate 0, and Normalize then sets the final
                     // shares.
-                    AddCampUnitData(campid, kind, (int)0);
+                    AddCampUnitData(campid, kind, 0);
                     bforupdate = true;
                 }
             }
@@ -438,7 +438,7 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
 
         GS_CAMPUNITPLAN_SET_REQ sendpacket = new GS_CAMPUNITPLAN_SET_REQ();
         sendpacket.BuildID = campid;
-        sendpacket.user_saved = user_saved == true ? (int)1 : (int)0;
+        sendpacket.user_saved = user_saved == true ? 1 : 0;
 
         // Every slot is cleared first so that entries past the camp's unit count are sent as zero.
         int idx = 0;
@@ -505,7 +505,7 @@ public class CampUnitPlan : NrTSingleton<CampUnitPlan>
             sendpacket.unitkind2_new = 0;
         }
         
-        sendpacket.user_saved = user_saved == true ? (int)1 : (int)0;       
+        sendpacket.user_saved = user_saved == true ? 1 : 0;       
 
         SendPacket.GetInstance().SendObject((ushort)ePACKET_ID.GS_CAMPUNITPLAN_GENERAL_SET_REQ, sendpacket);
     }

@@ -1638,13 +1638,13 @@ public class SimBattleStage : AStage {
 						users.Add(info);
 					}
 
-					string control_cpu_ai = NrTSingleton<BaseTable.TablePvpCPU>.Instance.GetControlCpuAI((int)0, CPUbattleAck.GroundMapKind, (int)CPUbattleAck.UserInfos[i].Nation);
+					string control_cpu_ai = NrTSingleton<BaseTable.TablePvpCPU>.Instance.GetControlCpuAI(0, CPUbattleAck.GroundMapKind, (int)CPUbattleAck.UserInfos[i].Nation);
 					sim.EnqueSyncMessage(new SimAddPlayer(CPUbattleAck.UserInfos[i].UID, TKString.NEWString(CPUbattleAck.UserInfos[i].NickName), 1, 0, 0,
 						CPUbattleAck.UserInfos[i].Team, CPUbattleAck.UserInfos[i].Nation, control_cpu_ai, CPUbattleAck.UserInfos[i].Kind, users, CPUbattleAck.UserInfos[i].Gold, 0f ));
 				}
 				else //CPU
 				{
-					string control_cpu_ai = NrTSingleton<BaseTable.TablePvpCPU>.Instance.GetControlCpuAI((int)0, CPUbattleAck.GroundMapKind, (int)CPUbattleAck.UserInfos[i].Nation);
+					string control_cpu_ai = NrTSingleton<BaseTable.TablePvpCPU>.Instance.GetControlCpuAI(0, CPUbattleAck.GroundMapKind, (int)CPUbattleAck.UserInfos[i].Nation);
 					sim.EnqueSyncMessage(new SimAddPlayer(CPUbattleAck.UserInfos[i].UID, TKString.NEWString(CPUbattleAck.UserInfos[i].NickName), CPUbattleAck.UserInfos[i].Level, 1, 1,
 						CPUbattleAck.UserInfos[i].Team, CPUbattleAck.UserInfos[i].Nation, control_cpu_ai, CPUbattleAck.UserInfos[i].Kind, null, CPUbattleAck.UserInfos[i].Gold, 0f ));
 				}
