@@ -175,7 +175,7 @@ public class AchievementDlg : UIForm
 		var list = NrTSingleton<TableAchievementInfo>.Instance.GetList();
 
 		// 별의 갯수를 따져 획득 횟수에 대한 최대 횟수를 구함
-		int step = 10;
+		int step = DEFINE.GameDefine.MAX_ACHIEVEMENT_STEP;
 		int count = list.Count;
 		int maxStep = step*count;
 
@@ -339,9 +339,9 @@ public class AchievementDlg : UIForm
 			ShowStarEffect(item, target_step);
 
 		// Step 10 is the cap: rewards, progress and stars are hidden and the max label is shown.
-		int rewardCash = (step < 10) ? targetInfo.RewardCash : 0;
+		int rewardCash = (step < DEFINE.GameDefine.MAX_ACHIEVEMENT_STEP) ? targetInfo.RewardCash : 0;
 
-		bool isVisible = (step < 10) ? true : false;
+		bool isVisible = (step < DEFINE.GameDefine.MAX_ACHIEVEMENT_STEP) ? true : false;
 
 		string status = string.Empty;
 		if(!string.IsNullOrEmpty(targetInfo.StatusText))

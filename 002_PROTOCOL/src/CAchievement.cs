@@ -201,7 +201,7 @@ class CAchievement : NrTSingleton<CAchievement>
         CAchievementInfo info = NrTSingleton<CAchievement>.Instance.Get(kind);
         byte step = ((info == null) ? (byte)0 : info.Step);
 
-        if (step < 10)
+        if (step < DEFINE.GameDefine.MAX_ACHIEVEMENT_STEP)
             return false;
 
         return true;
@@ -288,7 +288,7 @@ class CAchievement : NrTSingleton<CAchievement>
                 continue;
 
             // Despite the name, true means the kind has not yet reached step 10.
-            bool isMaxStep = (nStep < 10) ? true : false;
+            bool isMaxStep = (nStep < DEFINE.GameDefine.MAX_ACHIEVEMENT_STEP) ? true : false;
 
             bool isComplete = false;
             int nProgress = NrTSingleton<CAchievement>.Instance.GetParam(key11);

@@ -421,7 +421,7 @@ public class PvPAchievementDlg : UIForm
 		public void SetData(bool isSort, int targetKind, bool isRefreshCount)
 		{
 			Dictionary<int, Dictionary<byte, NrPvPAchievementInfo>> dic = NrTSingleton<TablePvPAchievementInfo>.Instance.GetList();
-			int stepPerKind = 10;
+			int stepPerKind = DEFINE.GameDefine.MAX_PVP_ACHIEVEMENT_STEP;
 			int kindCount = dic.Count;
 			// The total assumes every kind has exactly 10 steps, whatever the table holds.
 			// Example: 6 kinds give a total of 60, and the current count is the sum of their
@@ -625,11 +625,11 @@ public class PvPAchievementDlg : UIForm
 			}
 
 			// 제일 높은 단계에서 보상 안보임
-			int rewardCash = (curStep < 10 ? nextAi.RewardCash : 0);
+			int rewardCash = (curStep < DEFINE.GameDefine.MAX_PVP_ACHIEVEMENT_STEP ? nextAi.RewardCash : 0);
 			// Despite its name, this flag is true while the goal is still below step 10, not at
 			// it. Every progress widget below is shown only while it is true, and Label_Max is
 			// shown only when it is false.
-			bool isMaxLevel = (curStep < 10 ? true : false);
+			bool isMaxLevel = (curStep < DEFINE.GameDefine.MAX_PVP_ACHIEVEMENT_STEP ? true : false);
 
 			// LabelStatus ***** %[-] > 달성률 처리 > 다음단계 점프때문에 다음단계 가져옴
 			string formatStatus = string.Empty;
