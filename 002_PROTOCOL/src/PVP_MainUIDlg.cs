@@ -1594,7 +1594,7 @@ public class PVP_MainUIDlg : UIForm
 	/// </summary>
 	private void GreatGradeCheck()
 	{
-		if( NrTSingleton<CUser>.Instance.Grade < 26 )
+		if( NrTSingleton<CUser>.Instance.Grade < DEFINE.GameDefine.PVP_GREAT_GRADE )
 			return;
 
 		string sUserSetting = PlayerPrefs.GetString("PVP_GREAT_GRADE_VIEW", string.Empty);
@@ -1627,7 +1627,7 @@ public class PVP_MainUIDlg : UIForm
 
 			// A current grade of 27 means the notice is a promotion. Any other current grade
 			// leads to the demotion text.
-			bool bPass24H =  ( NrTSingleton<CUser>.Instance.Grade == 27 ) ? true : false; 
+			bool bPass24H =  ( NrTSingleton<CUser>.Instance.Grade == DEFINE.GameDefine.PVP_MAX_GRADE ) ? true : false; 
 
 			// 계정 다른사람이면
 			if ( nUserUID != NrTSingleton<CUser>.Instance.UID)
@@ -1640,7 +1640,7 @@ public class PVP_MainUIDlg : UIForm
 				// 계정 같은 사람
 				if ( nNowTime > SaveTime + iAdd_Min )
 				{
-					if ( nGrade != 27 && nGrade == NrTSingleton<CUser>.Instance.Grade )
+					if ( nGrade != DEFINE.GameDefine.PVP_MAX_GRADE && nGrade == NrTSingleton<CUser>.Instance.Grade )
 					{
 						SaveGreatViewPref(NrTSingleton<CUser>.Instance.UID, NrTSingleton<CUser>.Instance.Grade, PublicMethod.GetTodayTime(6));
 						return;
@@ -1666,7 +1666,7 @@ public class PVP_MainUIDlg : UIForm
 	private void ShowGreatGradeUI(bool IsFirstCheck, bool IsUpGrade)
 	{
 		// 처음인데 현재 강등 상태이면 리턴
-		if(IsFirstCheck == true && NrTSingleton<CUser>.Instance.Grade < 27 )
+		if(IsFirstCheck == true && NrTSingleton<CUser>.Instance.Grade < DEFINE.GameDefine.PVP_MAX_GRADE )
 			return;
 
 		SaveGreatViewPref(NrTSingleton<CUser>.Instance.UID, NrTSingleton<CUser>.Instance.Grade, PublicMethod.GetTodayTime(6));
