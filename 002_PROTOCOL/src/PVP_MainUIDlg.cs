@@ -1621,13 +1621,13 @@ public class PVP_MainUIDlg : UIForm
 
 			long nNowTime = PublicMethod.time();
 
-			// The value is seconds, not minutes: 86400, which is 24 h in the units
+			// The value is seconds: 86400, which is 24 h in the units
 			// PublicMethod.time is compared in.
-			int iAdd_Min = 24*60*60;	// 24H
+			int iAdd_Sec = 24*60*60;	// 24H
 
 			// A current grade of 27 means the notice is a promotion. Any other current grade
 			// leads to the demotion text.
-			bool bPass24H =  ( NrTSingleton<CUser>.Instance.Grade == DEFINE.GameDefine.PVP_MAX_GRADE ) ? true : false; 
+			bool bUpGrade =  ( NrTSingleton<CUser>.Instance.Grade == DEFINE.GameDefine.PVP_MAX_GRADE ) ? true : false; 
 
 			// 계정 다른사람이면
 			if ( nUserUID != NrTSingleton<CUser>.Instance.UID)
@@ -1636,9 +1636,9 @@ public class PVP_MainUIDlg : UIForm
 			}	
 			else
 			{
-				NDebug.Log( "Now : {0}, SaveTime : {1}", nNowTime, SaveTime + iAdd_Min );
+				NDebug.Log( "Now : {0}, SaveTime : {1}", nNowTime, SaveTime + iAdd_Sec );
 				// 계정 같은 사람
-				if ( nNowTime > SaveTime + iAdd_Min )
+				if ( nNowTime > SaveTime + iAdd_Sec )
 				{
 					if ( nGrade != DEFINE.GameDefine.PVP_MAX_GRADE && nGrade == NrTSingleton<CUser>.Instance.Grade )
 					{
@@ -1646,7 +1646,7 @@ public class PVP_MainUIDlg : UIForm
 						return;
 					}
 
-					ShowGreatGradeUI( false, bPass24H );
+					ShowGreatGradeUI( false, bUpGrade );
 				}
 			}
 		}
