@@ -311,7 +311,7 @@ public class PVP_FreeRoomDlg : UIForm
 
 	private PROTOCOL.COMMON.PVP_USER_INFO[] m_Member_Data = new PROTOCOL.COMMON.PVP_USER_INFO[5];
 
-	private int m_nGroundMapKind = 74;
+	private int m_nGroundMapKind = DEFINE.GameDefine.PVP_DEFAULT_GROUNDMAPKIND;
 
 	private NrTableUsemapControl m_UsemapNdtInfo;
 
@@ -427,7 +427,7 @@ public class PVP_FreeRoomDlg : UIForm
 	{
 		Label_Time.gameObject.SetActive(false);
 		Label_Time_Title.gameObject.SetActive(false);
-		m_nGroundMapKind = 74;
+		m_nGroundMapKind = DEFINE.GameDefine.PVP_DEFAULT_GROUNDMAPKIND;
 		for (int i = 0; i < 5; i++)
 		{
 			m_Member_Data[i] = new PROTOCOL.COMMON.PVP_USER_INFO();
