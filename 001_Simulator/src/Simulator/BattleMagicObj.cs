@@ -143,20 +143,20 @@ namespace Simulator
 		/// </summary>
 		public void SubtractMagicCoolTimePer(float setCoolTimeValue)
 		{
-			float num = this.magicInfo.REUSETIME * setCoolTimeValue;
-			this.Time_UseMagic += num;
+			float coolTime = this.magicInfo.REUSETIME * setCoolTimeValue;
+			this.Time_UseMagic += coolTime;
 		}
 
 		public void AddMagicCoolTimePer(float setCoolTimeValue)
 		{
-			float num = this.magicInfo.REUSETIME * setCoolTimeValue;
+			float coolTime = this.magicInfo.REUSETIME * setCoolTimeValue;
 			// A future last use (the PRE_REUSETIME or fail-retry offsets) is first clamped to now.
 			// That way the reduction is applied from a ready-at of now + REUSETIME at most.
 			if (this.Time_UseMagic > this.owner.BattleRoom.ElapsedTime)
 			{
 				this.Time_UseMagic = this.owner.BattleRoom.ElapsedTime;
 			}
-			this.Time_UseMagic -= num;
+			this.Time_UseMagic -= coolTime;
 		}
 
 		/// <summary>
@@ -165,8 +165,8 @@ namespace Simulator
 		/// </summary>
 		public void SetMagicCoolTimePer(float setCoolTimeValue)
 		{
-			float num = this.magicInfo.REUSETIME * setCoolTimeValue;
-			this.Time_UseMagic = this.owner.BattleRoom.ElapsedTime - num;
+			float coolTime = this.magicInfo.REUSETIME * setCoolTimeValue;
+			this.Time_UseMagic = this.owner.BattleRoom.ElapsedTime - coolTime;
 		}
 
 		public void SetMagicEnable(bool _enable)
