@@ -2155,15 +2155,15 @@ namespace Simulator
 		public void SetMapGridData(int locationIdx, int navigable, float height, int bitFlag)
 		{
 			UsemapLocation usemapLocation = this.locationList[locationIdx];
-			float num = usemapLocation.x;
-			float num2 = usemapLocation.x + usemapLocation.width;
-			float num3 = usemapLocation.y;
-			float num4 = usemapLocation.y + usemapLocation.height;
-			for (float num5 = num; num5 < num2; num5 += 1f)
+			float xStart = usemapLocation.x;
+			float xEnd = usemapLocation.x + usemapLocation.width;
+			float yStart = usemapLocation.y;
+			float yEnd = usemapLocation.y + usemapLocation.height;
+			for (float x = xStart; x < xEnd; x += 1f)
 			{
-				for (float num6 = num3; num6 < num4; num6 += 1f)
+				for (float y = yStart; y < yEnd; y += 1f)
 				{
-					NavMeshPlus.Plugin.GridCell cell = this.battleRoom.NavService.GetCell(new Vector3(num5, 0f, num6));
+					NavMeshPlus.Plugin.GridCell cell = this.battleRoom.NavService.GetCell(new Vector3(x, 0f, y));
 					if (cell != null)
 					{
 						if (navigable >= 0)
