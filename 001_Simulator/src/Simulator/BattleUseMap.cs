@@ -1514,78 +1514,78 @@ namespace Simulator
 			for (int i = 0; i < unitInLocation.Count; i++)
 			{
 				BattleUnit battleUnit = unitInLocation[i];
-				int num = (int)((float)battleUnit.MaxHP * maxHP);
-				int num2 = (int)((float)battleUnit.HP * hp);
-				int num3 = (int)((float)battleUnit.AttackPower * atk);
-				float num4 = battleUnit.AttackSpeed * atkspd;
-				float num5 = battleUnit.MoveSpeed * movespd;
+				int maxHPValue = (int)((float)battleUnit.MaxHP * maxHP);
+				int hpValue = (int)((float)battleUnit.HP * hp);
+				int atkValue = (int)((float)battleUnit.AttackPower * atk);
+				float atkspdValue = battleUnit.AttackSpeed * atkspd;
+				float movespdValue = battleUnit.MoveSpeed * movespd;
 				if (modifyValue == eModifyValue.add)
 				{
 					if (maxHP >= 0f)
 					{
-						battleUnit.MaxHP += num;
+						battleUnit.MaxHP += maxHPValue;
 					}
 					if (hp >= 0f)
 					{
-						battleUnit.HP += num2;
+						battleUnit.HP += hpValue;
 					}
 					if (atk >= 0f)
 					{
-						battleUnit.AttackPower += num3;
+						battleUnit.AttackPower += atkValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed += num4;
+						battleUnit.AttackSpeed += atkspdValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed += num5;
+						battleUnit.MoveSpeed += movespdValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.subtract)
 				{
 					if (maxHP >= 0f)
 					{
-						battleUnit.MaxHP -= num;
+						battleUnit.MaxHP -= maxHPValue;
 					}
 					if (hp >= 0f)
 					{
-						battleUnit.HP -= num2;
+						battleUnit.HP -= hpValue;
 					}
 					if (atk >= 0f)
 					{
-						battleUnit.AttackPower -= num3;
+						battleUnit.AttackPower -= atkValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed -= num4;
+						battleUnit.AttackSpeed -= atkspdValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed -= num5;
+						battleUnit.MoveSpeed -= movespdValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.set)
 				{
 					if (maxHP >= 0f)
 					{
-						battleUnit.MaxHP = num;
+						battleUnit.MaxHP = maxHPValue;
 					}
 					if (hp >= 0f)
 					{
-						battleUnit.HP = num2;
+						battleUnit.HP = hpValue;
 					}
 					if (atk >= 0f)
 					{
-						battleUnit.AttackPower = num3;
+						battleUnit.AttackPower = atkValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed = num4;
+						battleUnit.AttackSpeed = atkspdValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed = num5;
+						battleUnit.MoveSpeed = movespdValue;
 					}
 				}
 			}
@@ -2318,13 +2318,13 @@ namespace Simulator
 			}
 			int bitPlayer = this.MakePlayerBitFlag(battlePlayer);
 			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, unitKind, 1000000, locationIdxSrc);
-			float num = this.locationList[locationIdxDst].x;
-			float num2 = num + this.locationList[locationIdxDst].width;
-			float num3 = this.locationList[locationIdxDst].y;
-			float num4 = num3 + this.locationList[locationIdxDst].height;
+			float xStart = this.locationList[locationIdxDst].x;
+			float xEnd = xStart + this.locationList[locationIdxDst].width;
+			float yStart = this.locationList[locationIdxDst].y;
+			float yEnd = yStart + this.locationList[locationIdxDst].height;
 			for (int i = 0; i < unitInLocation.Count; i++)
 			{
-				unitInLocation[i].SetJunkYardDog(intervalTimeMin, intervalTimeMax, num, num2, num3, num4);
+				unitInLocation[i].SetJunkYardDog(intervalTimeMin, intervalTimeMax, xStart, xEnd, yStart, yEnd);
 			}
 		}
 
