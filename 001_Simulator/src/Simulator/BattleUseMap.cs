@@ -1514,9 +1514,9 @@ namespace Simulator
 			for (int i = 0; i < unitInLocation.Count; i++)
 			{
 				BattleUnit battleUnit = unitInLocation[i];
-				int maxHPValue = (int)((float)battleUnit.MaxHP * maxHP);
-				int hpValue = (int)((float)battleUnit.HP * hp);
-				int atkValue = (int)((float)battleUnit.AttackPower * atk);
+				int maxHPValue = (int)(battleUnit.MaxHP * maxHP);
+				int hpValue = (int)(battleUnit.HP * hp);
+				int atkValue = (int)(battleUnit.AttackPower * atk);
 				float atkspdValue = battleUnit.AttackSpeed * atkspd;
 				float movespdValue = battleUnit.MoveSpeed * movespd;
 				if (modifyValue == eModifyValue.add)
