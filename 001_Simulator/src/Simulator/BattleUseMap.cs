@@ -2340,11 +2340,9 @@ namespace Simulator
 		/// </summary>
 		public bool Bring(int player, int kind, int num, eQuantity quantity, int locationIndex)
 		{
-			int num2 = num;
 			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(player);
 			int bitPlayer = this.MakePlayerBitFlag(battlePlayer);
-			num2++;
-			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, kind, num2, locationIndex);
+			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, kind, num + 1, locationIndex);
 			if (quantity == eQuantity.exactly && unitInLocation.Count == num)
 			{
 				return true;
@@ -2362,12 +2360,10 @@ namespace Simulator
 
 		public bool UnitNum(int player, int kind, int num, eQuantity quantity)
 		{
-			int num2 = num;
 			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(player);
 			int bitPlayer = this.MakePlayerBitFlag(battlePlayer);
-			num2++;
 			// Location 0 means the whole map.
-			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, kind, num2, 0);
+			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, kind, num + 1, 0);
 			if (quantity == eQuantity.exactly && unitInLocation.Count == num)
 			{
 				return true;
