@@ -2386,20 +2386,20 @@ namespace Simulator
 		public bool Accumulation(int player, int amount, eQuantity quantity)
 		{
 			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(player);
-			int i = 0;
-			for (int j = 0; j < battlePlayer.Count; j++)
+			int total = 0;
+			for (int i = 0; i < battlePlayer.Count; i++)
 			{
-				i += battlePlayer[j].GetAmount();
+				total += battlePlayer[i].GetAmount();
 			}
-			if (quantity == eQuantity.exactly && i == amount)
-			{
-				return true;
-			}
-			if (quantity == eQuantity.least && i <= amount)
+			if (quantity == eQuantity.exactly && total == amount)
 			{
 				return true;
 			}
-			if (quantity == eQuantity.most && i >= amount)
+			if (quantity == eQuantity.least && total <= amount)
+			{
+				return true;
+			}
+			if (quantity == eQuantity.most && total >= amount)
 			{
 				return true;
 			}
