@@ -1604,7 +1604,7 @@ namespace Simulator
 				return;
 			}
 			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, unitKind, unitNum, locationIdxSrc);
-			int num = battlePlayer[0].usemapValues[playerValueIdx];
+			int playerValue = battlePlayer[0].usemapValues[playerValueIdx];
 			for (int i = 0; i < unitInLocation.Count; i++)
 			{
 				BattleUnit battleUnit = unitInLocation[i];
@@ -1612,69 +1612,69 @@ namespace Simulator
 				{
 					if (maxHP >= 0)
 					{
-						battleUnit.MaxHP += num;
+						battleUnit.MaxHP += playerValue;
 					}
 					if (hp >= 0)
 					{
-						battleUnit.HP += num;
+						battleUnit.HP += playerValue;
 					}
 					if (atk >= 0)
 					{
-						battleUnit.AttackPower += num;
+						battleUnit.AttackPower += playerValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed += (float)num;
+						battleUnit.AttackSpeed += (float)playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed += (float)num;
+						battleUnit.MoveSpeed += (float)playerValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.subtract)
 				{
 					if (maxHP >= 0)
 					{
-						battleUnit.MaxHP -= num;
+						battleUnit.MaxHP -= playerValue;
 					}
 					if (hp >= 0)
 					{
-						battleUnit.HP -= num;
+						battleUnit.HP -= playerValue;
 					}
 					if (atk >= 0)
 					{
-						battleUnit.AttackPower -= num;
+						battleUnit.AttackPower -= playerValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed -= (float)num;
+						battleUnit.AttackSpeed -= (float)playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed -= (float)num;
+						battleUnit.MoveSpeed -= (float)playerValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.set)
 				{
 					if (maxHP >= 0)
 					{
-						battleUnit.MaxHP = num;
+						battleUnit.MaxHP = playerValue;
 					}
 					if (hp >= 0)
 					{
-						battleUnit.HP = num;
+						battleUnit.HP = playerValue;
 					}
 					if (atk >= 0)
 					{
-						battleUnit.AttackPower = num;
+						battleUnit.AttackPower = playerValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed = (float)num;
+						battleUnit.AttackSpeed = (float)playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed = (float)num;
+						battleUnit.MoveSpeed = (float)playerValue;
 					}
 				}
 			}
@@ -1966,20 +1966,20 @@ namespace Simulator
 			}
 			// The amount is taken from a value of the first destination player and applied to
 			// every source player.
-			int num = battlePlayer2[0].usemapValues[playerValueIdx];
+			int amount = battlePlayer2[0].usemapValues[playerValueIdx];
 			for (int i = 0; i < battlePlayer.Count; i++)
 			{
 				if (modifyValue == eModifyValue.add)
 				{
-					battlePlayer[i].AddAmount(num);
+					battlePlayer[i].AddAmount(amount);
 				}
 				else if (modifyValue == eModifyValue.subtract)
 				{
-					battlePlayer[i].SubtractAmount(num);
+					battlePlayer[i].SubtractAmount(amount);
 				}
 				else if (modifyValue == eModifyValue.set)
 				{
-					battlePlayer[i].SetAmount(num);
+					battlePlayer[i].SetAmount(amount);
 				}
 			}
 		}
