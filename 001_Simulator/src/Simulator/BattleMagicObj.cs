@@ -406,8 +406,8 @@ namespace Simulator
 				}
 				// subCheckTime delays the next automatic attempt beyond the normal ready time. The
 				// tolerance 1E-06 absorbs float error at the exact ready moment.
-				float num = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime + this.subCheckTime;
-				if (!this.searchTarget || num > 1E-06f)
+				float remainTime = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime + this.subCheckTime;
+				if (!this.searchTarget || remainTime > 1E-06f)
 				{
 					return;
 				}
@@ -419,8 +419,8 @@ namespace Simulator
 				// Range(0,100) is compared against SUCCESSRATE. A failed roll makes the skill
 				// exactly ready now but postpones retries by REUSETIME/5; for example, a 10 s
 				// skill retries after 2 s.
-				int num2 = this.owner.BattleRoom.simRandom.Range(0, 100);
-				if (num2 > this.magicInfo.SUCCESSRATE)
+				int roll = this.owner.BattleRoom.simRandom.Range(0, 100);
+				if (roll > this.magicInfo.SUCCESSRATE)
 				{
 					this.Time_UseMagic = this.owner.BattleRoom.ElapsedTime - this.magicInfo.REUSETIME;
 					this.subCheckTime = this.magicInfo.REUSETIME / 5f;
@@ -669,12 +669,12 @@ namespace Simulator
 			{
 				return (this.owner.extraValue <= 0) ? this.magicInfo.REUSETIME : 0f;
 			}
-			float num = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime;
-			if (num < 0f)
+			float remainTime = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime;
+			if (remainTime < 0f)
 			{
-				num = 0f;
+				remainTime = 0f;
 			}
-			return num;
+			return remainTime;
 		}
 
 		public float GetMagicCoolTimePercent()
