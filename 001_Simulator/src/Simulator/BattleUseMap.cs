@@ -1624,11 +1624,11 @@ namespace Simulator
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed += (float)playerValue;
+						battleUnit.AttackSpeed += playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed += (float)playerValue;
+						battleUnit.MoveSpeed += playerValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.subtract)
@@ -1647,11 +1647,11 @@ namespace Simulator
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed -= (float)playerValue;
+						battleUnit.AttackSpeed -= playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed -= (float)playerValue;
+						battleUnit.MoveSpeed -= playerValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.set)
@@ -1670,11 +1670,11 @@ namespace Simulator
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed = (float)playerValue;
+						battleUnit.AttackSpeed = playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed = (float)playerValue;
+						battleUnit.MoveSpeed = playerValue;
 					}
 				}
 			}
