@@ -1778,7 +1778,7 @@ namespace Simulator
 		/// </summary>
 		public void TargetSelect(int unitKind, int locationIdx)
 		{
-			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(1000000);
+			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(CURRENT_PLAYER);
 			if (battlePlayer.Count == 0)
 			{
 				return;
@@ -2040,7 +2040,7 @@ namespace Simulator
 				return;
 			}
 			List<BattlePlayer> list2 = new List<BattlePlayer>();
-			list2.AddRange(this.GetBattlePlayer(1000000));
+			list2.AddRange(this.GetBattlePlayer(CURRENT_PLAYER));
 			if (list2.Count == 0)
 			{
 				return;
@@ -2058,7 +2058,7 @@ namespace Simulator
 
 		public void SetCameraUnitTrackingOff()
 		{
-			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(1000000);
+			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(CURRENT_PLAYER);
 			if (battlePlayer.Count == 0)
 			{
 				return;
