@@ -119,15 +119,15 @@ namespace Simulator
 					}
 				}
 				GridCell cell = this._unit.agent.navService.GetCell(this._unit.CenterPos);
-				// 3 is RIDE_DIST; the balloon only stops to load when it is within it and its nav
+				// The balloon only stops to load when it is within RIDE_DIST and its nav
 				// cell has weight 1.
-				if (num > 3f)
+				if (num > RIDE_DIST)
 				{
 					this._unit.RequestPathFind(zero, true);
 				}
 				else
 				{
-					if (num <= 3f && cell.weight == 1)
+					if (num <= RIDE_DIST && cell.weight == 1)
 					{
 						this._unit.ForceNonMove = true;
 						this.AiUpdate = new BattleAIBalloon.AIUPDATE(this.State_Ride);
@@ -153,7 +153,7 @@ namespace Simulator
 					if (battleUnit != null && !battleUnit.Dead && battleUnit.isGetOnVehicle == null)
 					{
 						float num = NkUtil.Distance2DFromVec3(this._unit.CenterPos, this._unit.vehicleReserve[i].CenterPos);
-						if (num < 3f)
+						if (num < GETON_DIST)
 						{
 							this._unit.vehicleRide.Add(battleUnit);
 							battleUnit.GetOnVehicle(this._unit);
@@ -198,7 +198,7 @@ namespace Simulator
 							// This branch is only reached when num is at least 3, so this check
 							// never clears the flag and the state always returns to Normal after
 							// one pass.
-							if (num < 3f)
+							if (num < GETON_DIST)
 							{
 								flag = false;
 							}
