@@ -96,8 +96,8 @@ namespace Simulator
 			}
 			if (this._unit.vehicleReserve.Count > 0)
 			{
-				float num = 1E+06f;
-				Vector3 zero = Vector3.zero;
+				float minDist = 1E+06f;
+				Vector3 nearestPos = Vector3.zero;
 				for (int i = 0; i < this._unit.vehicleReserve.Count; i++)
 				{
 					// Removing while iterating forward needs i-- so the element shifted into slot
@@ -110,24 +110,24 @@ namespace Simulator
 					}
 					else
 					{
-						float num2 = NkUtil.Distance2DFromVec3(this._unit.CenterPos, this._unit.vehicleReserve[i].CenterPos);
-						if (num2 < num)
+						float dist = NkUtil.Distance2DFromVec3(this._unit.CenterPos, this._unit.vehicleReserve[i].CenterPos);
+						if (dist < minDist)
 						{
-							num = num2;
-							zero = this._unit.vehicleReserve[i].CenterPos;
+							minDist = dist;
+							nearestPos = this._unit.vehicleReserve[i].CenterPos;
 						}
 					}
 				}
 				GridCell cell = this._unit.agent.navService.GetCell(this._unit.CenterPos);
 				// The balloon only stops to load when it is within RIDE_DIST and its nav
 				// cell has weight 1.
-				if (num > RIDE_DIST)
+				if (minDist > RIDE_DIST)
 				{
-					this._unit.RequestPathFind(zero, true);
+					this._unit.RequestPathFind(nearestPos, true);
 				}
 				else
 				{
-					if (num <= RIDE_DIST && cell.weight == 1)
+					if (minDist <= RIDE_DIST && cell.weight == 1)
 					{
 						this._unit.ForceNonMove = true;
 						this.AiUpdate = new BattleAIBalloon.AIUPDATE(this.State_Ride);
@@ -152,8 +152,8 @@ namespace Simulator
 				{
 					if (battleUnit != null && !battleUnit.Dead && battleUnit.isGetOnVehicle == null)
 					{
-						float num = NkUtil.Distance2DFromVec3(this._unit.CenterPos, this._unit.vehicleReserve[i].CenterPos);
-						if (num < GETON_DIST)
+						float dist = NkUtil.Distance2DFromVec3(this._unit.CenterPos, this._unit.vehicleReserve[i].CenterPos);
+						if (dist < GETON_DIST)
 						{
 							this._unit.vehicleRide.Add(battleUnit);
 							battleUnit.GetOnVehicle(this._unit);
@@ -195,10 +195,10 @@ namespace Simulator
 						}
 						else
 						{
-							// This branch is only reached when num is at least 3, so this check
+							// This branch is only reached when dist is at least 3, so this check
 							// never clears the flag and the state always returns to Normal after
 							// one pass.
-							if (num < GETON_DIST)
+							if (dist < GETON_DIST)
 							{
 								flag = false;
 							}
