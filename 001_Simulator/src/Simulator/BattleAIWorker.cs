@@ -170,14 +170,14 @@ namespace Simulator
 		private BattleUnit FindResource()
 		{
 			BattleUnit result = null;
-			float num = 0f;
+			float bestScore = 0f;
 			System.Collections.Generic.List<BattleUnit> decoUnitList = this._room.GetDecoUnitList();
 			for (int i = 0; i < decoUnitList.Count; i++)
 			{
 				// Score starts at 1000 and drops by 10 per unit of distance, plus a bonus for
 				// being within 15 of a farm: 10000 for kind 46, 5000 for kind 0. Example: distance
 				// 20 near a kind 46 farm scores 1000 - 200 + 10000 = 10800.
-				float f = 1000f;
+				float score = 1000f;
 				BattleUnit battleUnit = decoUnitList[i];
 				MapCell cell = this._room.cellManager.GetCell(battleUnit.Pos.x, battleUnit.Pos.z);
 				if (this._room.IsPosExploreFog(battleUnit.CenterPos, this._unit.TeamID))
@@ -186,34 +186,34 @@ namespace Simulator
 					// this worker and dead, are taken.
 					if (battleUnit.Target == null || (battleUnit.Target == this._unit && battleUnit.Target.Dead))
 					{
-						float num2 = NkUtil.Distance2DFromVec3(this._unit.Pos, battleUnit.Pos);
-						f -= num2 * 10f;
-						float num3 = 0f;
+						float dist = NkUtil.Distance2DFromVec3(this._unit.Pos, battleUnit.Pos);
+						score -= dist * 10f;
+						float farmBonus = 0f;
 						System.Collections.Generic.List<BattleUnit> buildingList = this._unit.CurPlayer.GetBuildingList();
 						for (int j = 0; j < buildingList.Count; j++)
 						{
 							if (GameDef.IsResourceFarm(buildingList[j].Kind))
 							{
-								float num4 = NkUtil.Distance2DFromVec3(buildingList[j].Pos, battleUnit.Pos);
-								if (num4 < 15f)
+								float farmDist = NkUtil.Distance2DFromVec3(buildingList[j].Pos, battleUnit.Pos);
+								if (farmDist < 15f)
 								{
 									if (buildingList[j].Kind == 46)
 									{
-										num3 = 10000f;
+										farmBonus = 10000f;
 									}
 									else if (buildingList[j].Kind == 0)
 									{
-										num3 = ((num3 < 5000f) ? 5000f : num3);
+										farmBonus = ((farmBonus < 5000f) ? 5000f : farmBonus);
 									}
 								}
 							}
 						}
-						f += num3;
+						score += farmBonus;
 						// The best score starts at 0, so a resource scoring 0 or less is never
 						// picked.
-						if (num < f)
+						if (bestScore < score)
 						{
-							num = f;
+							bestScore = score;
 							result = decoUnitList[i];
 						}
 					}
@@ -264,22 +264,22 @@ namespace Simulator
 		private void ReturnToHome()
 		{
 			System.Collections.Generic.List<BattleUnit> buildingList = this._unit.BattleRoom.GetPlayer(this._unit.UID).GetBuildingList();
-			float num = 99999f;
+			float minDist = 99999f;
 			foreach (BattleUnit current in buildingList)
 			{
 				if (GameDef.IsResourceFarm(current.Kind) && !current.IsBuild)
 				{
-					float num2 = NkUtil.Distance2DFromVec3(current.CenterPos, this._unit.CenterPos);
+					float dist = NkUtil.Distance2DFromVec3(current.CenterPos, this._unit.CenterPos);
 					// Farms of kind 46 count as 8 closer, so they are preferred over a slightly
 					// nearer farm.
 					if (current.Kind == 46)
 					{
-						num2 -= 8f;
+						dist -= 8f;
 					}
-					if (num2 < num)
+					if (dist < minDist)
 					{
 						this._home = current;
-						num = num2;
+						minDist = dist;
 					}
 				}
 			}
@@ -291,9 +291,9 @@ namespace Simulator
 			{
 				return;
 			}
-			float num = NkUtil.Distance2DFromVec3(this._home.CenterPos, this._unit.CenterPos);
+			float dist = NkUtil.Distance2DFromVec3(this._home.CenterPos, this._unit.CenterPos);
 			// Delivers once within the farm's Bound plus 1.5.
-			if (SyncData.IsT1OverT2(this._home.Bound + 1.5f, num))
+			if (SyncData.IsT1OverT2(this._home.Bound + 1.5f, dist))
 			{
 				this._unit.Stop();
 				BattlePlayer player = this._unit.BattleRoom.GetPlayer(this._unit.UID);
