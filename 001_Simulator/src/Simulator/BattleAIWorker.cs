@@ -197,11 +197,11 @@ namespace Simulator
 								float farmDist = NkUtil.Distance2DFromVec3(buildingList[j].Pos, battleUnit.Pos);
 								if (farmDist < 15f)
 								{
-									if (buildingList[j].Kind == 46)
+									if (buildingList[j].Kind == GameDef.KIND_MILL)
 									{
 										farmBonus = 10000f;
 									}
-									else if (buildingList[j].Kind == 0)
+									else if (buildingList[j].Kind == GameDef.KIND_FARM)
 									{
 										farmBonus = ((farmBonus < 5000f) ? 5000f : farmBonus);
 									}
@@ -272,7 +272,7 @@ namespace Simulator
 					float dist = NkUtil.Distance2DFromVec3(current.CenterPos, this._unit.CenterPos);
 					// Farms of kind 46 count as 8 closer, so they are preferred over a slightly
 					// nearer farm.
-					if (current.Kind == 46)
+					if (current.Kind == GameDef.KIND_MILL)
 					{
 						dist -= 8f;
 					}
@@ -303,7 +303,7 @@ namespace Simulator
 					// added.
 					this.gatherAmount = (int)((float)this.gatherAmount * player.battleCPU.resource_advantage);
 				}
-				if (this._home.Kind == 46)
+				if (this._home.Kind == GameDef.KIND_MILL)
 				{
 					this.gatherAmount += this.harvestMill;
 				}
