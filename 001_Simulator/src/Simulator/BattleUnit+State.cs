@@ -661,9 +661,9 @@ namespace Simulator
 			if (cell != null)
 				y = cell.height;
 
-			if (kind == 1023)
+			if (kind == GameDef.KIND_TOWERARCHER)
 				y += 3.5f;
-			else if (kind == 1053)
+			else if (kind == GameDef.KIND_SIEGETOWERARCHER)
 				y += 5.0f;
 
 			if (BattleRoom.BattleType == SimBattleRoom.eBattleType.RTS && !GameDef.IsNonTargetUnit(kind))
@@ -803,7 +803,7 @@ namespace Simulator
 					agent.AttackRange = (int)unitInfo.AttackRangeMax;
 				}
 
-				if (kind == 1018)
+				if (kind == GameDef.KIND_CATAPULT)
 				{
 					angle = -1.0f;
 				}
@@ -946,7 +946,7 @@ namespace Simulator
 
 		internal void AiStateSetting()
 		{
-			if (kind == 1018 || kind == 1017 || kind == 1020 || kind == 1052)
+			if (kind == GameDef.KIND_CATAPULT || kind == GameDef.KIND_SOLDIERMOVER || kind == GameDef.KIND_GATEDESTROYER || kind == GameDef.KIND_SIEGETOWER)
 			{
 				MechanicBuildStateSetting();
 			}
@@ -958,7 +958,7 @@ namespace Simulator
 
 		void MechanicBuildStateSetting()
 		{
-			if (kind == 1018)
+			if (kind == GameDef.KIND_CATAPULT)
 			{
 				// This unit starts in Buildup for 10s, and the construct effect runs for 9s of
 				// that.
@@ -973,7 +973,7 @@ namespace Simulator
 				isAttackTypeNormal = true;
 				simViewer.ShowEffectEndTime("Prefabs/Effects/eff_construct_4", CenterPos, 1.0f, 9.0f, 3.0f, id);
 			}
-			else if (kind == 1017 || kind == 1020 || kind == 1052)
+			else if (kind == GameDef.KIND_SOLDIERMOVER || kind == GameDef.KIND_GATEDESTROYER || kind == GameDef.KIND_SIEGETOWER)
 			{
 				State = eState.Buildup;
 				simViewer.BuildUp(true);
@@ -1026,7 +1026,7 @@ namespace Simulator
 			{
 				if (battleRoom.BattleType == SimBattleRoom.eBattleType.SIEGE)
 				{
-					if (kind == 1005 && campID >= 0)
+					if (kind == GameDef.KIND_ARCHER && campID >= 0)
 					{
 						// 샘플 유닛 크기에 대한 정보를 이용해서 좌표를 잡아내기
 						Vector3 _checkPoint = Vector3.zero;
@@ -1059,19 +1059,19 @@ namespace Simulator
 					}
 
 					//관리자를 처치하면 방어타워가 휴식모드로 변함
-					if (kind == 1016)
+					if (kind == GameDef.KIND_FOURDEVAS)
 					{
 						List<BattleUnit> teamUnitList = battleRoom.GetEnemyUnitList(teamID);
 
 						for (int i = 0; i < teamUnitList.Count; i++)
-							if (GameDef.IsDefenseTower(teamUnitList[i].kind) || teamUnitList[i].kind == 1023)
+							if (GameDef.IsDefenseTower(teamUnitList[i].kind) || teamUnitList[i].kind == GameDef.KIND_TOWERARCHER)
 							{
 								teamUnitList[i].Target = null;
 								teamUnitList[i].searchTarget = true;
 							}
 					}
 
-					if (kind == 1029)
+					if (kind == GameDef.KIND_SPY)
 					{
 						Cloaking = true;
 
@@ -1079,7 +1079,7 @@ namespace Simulator
 					}
 
 					// 어나이얼레이터의 경우에는 무조건 고를 수 있도록 제어
-					if ((kind == 1009) || (kind == 1008))
+					if ((kind == GameDef.KIND_GAEMAMUSA) || (kind == GameDef.KIND_CAVALRYMAN))
 					{
 						agent.UseIgnoreOption = false;
 					}
