@@ -102,9 +102,9 @@ namespace Simulator
 			{
 				if (this._unit.ForceNonAttack)
 				{
-					float num2 = NkUtil.Distance2DFromVec3(this.targetPos, this._unit.Pos);
-					float num3 = NkUtil.Distance2DFromVec3(this._unit.Target.CenterPos, this._unit.Pos);
-					if (num2 < 0.5f || num3 < 3f)
+					float pointDist = NkUtil.Distance2DFromVec3(this.targetPos, this._unit.Pos);
+					float targetDist = NkUtil.Distance2DFromVec3(this._unit.Target.CenterPos, this._unit.Pos);
+					if (pointDist < 0.5f || targetDist < 3f)
 					{
 						this._unit.Stop();
 						this._unit.ForceNonAttack = false;
