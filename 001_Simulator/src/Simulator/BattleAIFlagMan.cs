@@ -126,8 +126,8 @@ namespace Simulator
 			{
 				if (this._unit.targetPos != this._unit.movePoint || this._unit.agent.State == ActionState.Stop)
 				{
-					float num = NkUtil.Distance2DFromVec3(this._unit.targetPos, this._unit.Pos);
-					if (num > 0.1f)
+					float dist = NkUtil.Distance2DFromVec3(this._unit.targetPos, this._unit.Pos);
+					if (dist > 0.1f)
 					{
 						this._unit.RequestPathFind(this._unit.targetPos, true);
 					}
@@ -145,15 +145,13 @@ namespace Simulator
 			{
 				return;
 			}
-			BattleUnit battleUnit = this.targettrailer_oldtarget;
-			BattleUnit battleUnit2 = this._unit.Target;
-			this.targettrailer_oldtarget = battleUnit2;
+			this.targettrailer_oldtarget = this._unit.Target;
 			if (this._unit.BattleRoom.BattleType == SimBattleRoom.eBattleType.RTS)
 			{
-				float num = NkUtil.Distance2DFromVec3(this._unit.Target.CenterPos, this._unit.CenterPos);
+				float dist = NkUtil.Distance2DFromVec3(this._unit.Target.CenterPos, this._unit.CenterPos);
 				// In RTS the first marker is shown only when the target is within sight plus 8;
 				// elsewhere it is shown for the first target regardless of distance.
-				if (num < this._unit.Info.Sight + 8f && !this.targettrailer_firstsearch)
+				if (dist < this._unit.Info.Sight + 8f && !this.targettrailer_firstsearch)
 				{
 					this._unit.simViewer.MakeInstantObjectDmPos("Prefabs/Effects/eff_grid_target_red", 1f, 1f, this._unit.Target.ID);
 					this._unit.simViewer.SetTrailerTarget(this._unit.Target.ID);
