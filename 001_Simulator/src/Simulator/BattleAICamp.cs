@@ -34,13 +34,13 @@ namespace Simulator
 				MPLOG.Log("totalunitnum = " + reservedUnitCount, new object[0]);
 				// Counts buildings of kind 9 and 41 together, so the reserved units are shared
 				// among every camp of both kinds.
-				int num = this._unit.BattleRoom.GetBuildingCount(this._unit.UID, 9L) + this._unit.BattleRoom.GetBuildingCount(this._unit.UID, 41L);
+				int campCount = this._unit.BattleRoom.GetBuildingCount(this._unit.UID, GameDef.KIND_CAMP) + this._unit.BattleRoom.GetBuildingCount(this._unit.UID, GameDef.KIND_CAVALRYCAMP);
 				// With no camps of either kind the share stays 0 and INIT_DEPLOY deploys nothing.
-				if (num > 0)
+				if (campCount > 0)
 				{
 					// Rounds up so no reserved unit is left over, e.g. 7 units over 3 camps gives
 					// 3 each; the total across camps can exceed the reserve.
-					this._init_deploy_soldier_num = (int)System.Math.Ceiling((double)reservedUnitCount / (double)num);
+					this._init_deploy_soldier_num = (int)System.Math.Ceiling((double)reservedUnitCount / (double)campCount);
 				}
 				this.time_recharge = NrTSingleton<BaseTable.TableCampCapacity>.Instance.GetRechargeTime(unit.Kind, unit.Level);
 				this.state = BattleAICamp.eState.INIT_DEPLOY;
@@ -108,13 +108,13 @@ namespace Simulator
 						this._unit.BattleRoom.simulator.FrameHashLogger.Log(this._unit.BattleRoom.SIMFRAME, this._unit.BattleRoom.ELAPSEDTIME, s2);
 					}
 					// Spawn offset is up to 2 cells around the centre, or 1 for kind 41.
-					int num = 2;
-					if (this._unit.Kind == 41)
+					int spawnRange = 2;
+					if (this._unit.Kind == GameDef.KIND_CAVALRYCAMP)
 					{
-						num = 1;
+						spawnRange = 1;
 					}
-					int x = (int)this._unit.CenterPos.x + this._unit.BattleRoom.simRandom.Range(-num, num);
-					int z = (int)this._unit.CenterPos.z + this._unit.BattleRoom.simRandom.Range(-num, num);
+					int x = (int)this._unit.CenterPos.x + this._unit.BattleRoom.simRandom.Range(-spawnRange, spawnRange);
+					int z = (int)this._unit.CenterPos.z + this._unit.BattleRoom.simRandom.Range(-spawnRange, spawnRange);
 					BattleUnit battleUnit = this._unit.BattleRoom.ReserveDeploySoldier(this._unit.UID, x, z, this._unit.ID);
 					if (battleUnit == null)
 					{
