@@ -880,8 +880,8 @@ namespace Simulator
             // Capacity counts only buildings that are no longer under construction (kinds 0 and
             // 15), and it is capped at MaxCapacity. For example, 2 of kind 0 with Farm_Capacity 10
             // and 1 of kind 15 with Palace_Capacity 20 gives 40, then min(40, MaxCapacity).
-            int cntFarm = GetBuildingCount(0);
-            int cntPalace = GetBuildingCount(15);
+            int cntFarm = GetBuildingCount(GameDef.KIND_FARM);
+            int cntPalace = GetBuildingCount(GameDef.KIND_PALACE);
             BaseTable.NrTablePVPFarm share = NrTSingleton<BaseTable.TablePVPFarm>.Instance.Get();
             palaceCapapcity = share.Palace_Capacity * cntPalace;
             farmCapacity = share.Farm_Capacity * cntFarm;
