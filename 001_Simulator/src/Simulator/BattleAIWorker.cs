@@ -100,10 +100,10 @@ namespace Simulator
 						this._unit.Target = this._unit.BattleRoom.FindEnemy(this._unit, false);
 						if (this._unit.Target != null)
 						{
-							float num = NkUtil.Distance2DFromVec3(this._unit.CenterPos, this._unit.Target.CenterPos);
+							float dist = NkUtil.Distance2DFromVec3(this._unit.CenterPos, this._unit.Target.CenterPos);
 							// An auto-found target more than 20 away makes an ordinary worker
 							// remove itself; quest units look for a resource instead.
-							if (SyncData.IsT1OverT2(num, 20f))
+							if (SyncData.IsT1OverT2(dist, 20f))
 							{
 								if (this._unit.IsQuestDescriptionUnit)
 								{
@@ -240,15 +240,15 @@ namespace Simulator
 			{
 				BaseTable.NrUnitInfoType infoType = NrTSingleton<BaseTable.TableUnitInfo>.Instance.GetInfoType(this._unit.BattleRoom.Type);
 				BaseTable.NrUnitInfo nrUnitInfo = NrTSingleton<BaseTable.TableUnitInfo>.Instance.Get(this._unit.Kind, infoType);
-				int num = this.getGold;
+				int gold = this.getGold;
 				// extraValue2 is a fractional bonus, e.g. 100 gold with 0.5 gives 150.
-				num += (int)((double)num * (double)this._unit.extraValue2);
-				_target.OnDamaged(this._unit, num, true);
+				gold += (int)((double)gold * (double)this._unit.extraValue2);
+				_target.OnDamaged(this._unit, gold, true);
 				if (GameDef.IsResourceObject(_target.Kind))
 				{
 					this.gatherTime = -1f;
 					// Replaces the smaller per-hit amounts gathered before with the full yield.
-					this.gatherAmount = num;
+					this.gatherAmount = gold;
 					// The target is saved and set again around ForceNonAttack, so setting it does
 					// not lose the current target.
 					BattleUnit target = this._unit.Target;
