@@ -40,14 +40,14 @@ namespace Simulator
 
 		public override BattleBullet Update()
 		{
-			float num = NkUtil.Distance2DFromVec3(bulletPosition, targetPosition);
+			float dist = NkUtil.Distance2DFromVec3(bulletPosition, targetPosition);
 			// Step length is speed times this frame's time, e.g. 10 * 0.05 = 0.5.
-			float num2 = (elapsedTime - beforeTime) * Info.BULLETSPEED;
+			float step = (elapsedTime - beforeTime) * Info.BULLETSPEED;
 			// Snaps to the target when the step would overshoot, so the equality test below can
 			// end the flight.
-			if (SyncData.IsT1OverT2(num, num2))
+			if (SyncData.IsT1OverT2(dist, step))
 			{
-				Vector3 vector = Vector3.Normalize(targetPosition - bulletPosition) * num2;
+				Vector3 vector = Vector3.Normalize(targetPosition - bulletPosition) * step;
 				bulletPosition += vector;
 			}
 			else
