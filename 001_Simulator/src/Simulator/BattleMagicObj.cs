@@ -1221,11 +1221,11 @@ namespace Simulator
 			{
 				if (Info.BULLETTYPE == NrMagicInfo.eBulletType.BULLET)
 				{
-					float num = NkUtil.Distance2DFromVec3(ownerPos, targetPosition);
-					float num2 = NkUtil.Distance2DFromVec3(ownerPos, target.CenterPos);
+					float aimDist = NkUtil.Distance2DFromVec3(ownerPos, targetPosition);
+					float targetDist = NkUtil.Distance2DFromVec3(ownerPos, target.CenterPos);
 					// A bullet-type sector only hits units within 2 units of the ring at the aim
 					// distance, and within half the sector angle in USETYPE_PARAM.
-					if (Math.Abs(num - num2) > 2f)
+					if (Math.Abs(aimDist - targetDist) > 2f)
 					{
 						return false;
 					}
