@@ -254,18 +254,18 @@ namespace Simulator
 				{
 					Point point;
 					this.owner.agent.navService.GetGridCoord(this.targetPos, out point);
-					int num = this.owner.agent.navService.GetSize() - 1;
-					if (point.x >= num)
+					int maxCoord = this.owner.agent.navService.GetSize() - 1;
+					if (point.x >= maxCoord)
 					{
-						point.x = (short)num;
+						point.x = (short)maxCoord;
 					}
 					if (point.x < 0)
 					{
 						point.x = 0;
 					}
-					if (point.y >= num)
+					if (point.y >= maxCoord)
 					{
-						point.y = (short)num;
+						point.y = (short)maxCoord;
 					}
 					if (point.y < 0)
 					{
@@ -319,18 +319,18 @@ namespace Simulator
 				{
 					Point point2;
 					this.owner.agent.navService.GetGridCoord(this.targetPos, out point2);
-					int num2 = this.owner.agent.navService.GetSize() - 1;
-					if (point2.x >= num2)
+					int maxCoord = this.owner.agent.navService.GetSize() - 1;
+					if (point2.x >= maxCoord)
 					{
-						point2.x = (short)num2;
+						point2.x = (short)maxCoord;
 					}
 					if (point2.x < 0)
 					{
 						point2.x = 0;
 					}
-					if (point2.y >= num2)
+					if (point2.y >= maxCoord)
 					{
-						point2.y = (short)num2;
+						point2.y = (short)maxCoord;
 					}
 					if (point2.y < 0)
 					{
