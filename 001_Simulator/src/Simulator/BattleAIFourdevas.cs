@@ -57,10 +57,10 @@ namespace Simulator
 					this._unit.Target = battleUnit;
 					// MoveTo returns a blocking unit's id when the path is obstructed, or a
 					// negative value otherwise.
-					int num = this._unit.MoveTo(this._unit.Target.CenterPos, true);
-					if (num >= 0)
+					int blockerID = this._unit.MoveTo(this._unit.Target.CenterPos, true);
+					if (blockerID >= 0)
 					{
-						battleUnit = this._room.GetUnit((short)num);
+						battleUnit = this._room.GetUnit((short)blockerID);
 						if (GameDef.IsTargetLive(battleUnit))
 						{
 							if (this._unit.Target.Kind == 999)
