@@ -307,8 +307,8 @@ namespace Simulator
 			List<BattleUnit> list = null;
 			this.tmpLocationUnitList.Clear();
 			UsemapLocation usemapLocation = null;
-			float num = -1f;
-			float num2 = -1f;
+			float xEnd = -1f;
+			float yEnd = -1f;
 			if (locationIndex <= 0)
 			{
 				if (teamId >= 0)
@@ -330,8 +330,8 @@ namespace Simulator
 				// The spatial query may return units beyond the rectangle, so the bounds are
 				// checked again below.
 				list = this.battleRoom.GetUnitInDivideDist(usemapLocation.x, usemapLocation.y, usemapLocation.width, usemapLocation.height);
-				num = usemapLocation.x + usemapLocation.width;
-				num2 = usemapLocation.y + usemapLocation.height;
+				xEnd = usemapLocation.x + usemapLocation.width;
+				yEnd = usemapLocation.y + usemapLocation.height;
 			}
 			for (int i = 0; i < list.Count; i++)
 			{
@@ -363,7 +363,7 @@ namespace Simulator
 													{
 														// Keeps units within x..x+width and y..y+height,
 														// where map z is the location's y axis.
-														if (usemapLocation == null || (!SyncData.IsT1OverT2(usemapLocation.x, battleUnit.Pos.x) && !SyncData.IsT1OverT2(battleUnit.Pos.x, num) && !SyncData.IsT1OverT2(usemapLocation.y, battleUnit.Pos.z) && !SyncData.IsT1OverT2(battleUnit.Pos.z, num2)))
+														if (usemapLocation == null || (!SyncData.IsT1OverT2(usemapLocation.x, battleUnit.Pos.x) && !SyncData.IsT1OverT2(battleUnit.Pos.x, xEnd) && !SyncData.IsT1OverT2(usemapLocation.y, battleUnit.Pos.z) && !SyncData.IsT1OverT2(battleUnit.Pos.z, yEnd)))
 														{
 															this.tmpLocationUnitList.Add(battleUnit);
 														}
