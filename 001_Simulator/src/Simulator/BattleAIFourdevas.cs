@@ -57,10 +57,10 @@ namespace Simulator
 					this._unit.Target = battleUnit;
 					// MoveTo returns a blocking unit's id when the path is obstructed, or a
 					// negative value otherwise.
-					int num = this._unit.MoveTo(this._unit.Target.CenterPos, true);
-					if (num >= 0)
+					int blockerID = this._unit.MoveTo(this._unit.Target.CenterPos, true);
+					if (blockerID >= 0)
 					{
-						battleUnit = this._room.GetUnit((short)num);
+						battleUnit = this._room.GetUnit((short)blockerID);
 						if (GameDef.IsTargetLive(battleUnit))
 						{
 							if (this._unit.Target.Kind == 999)
@@ -102,9 +102,9 @@ namespace Simulator
 			{
 				if (this._unit.ForceNonAttack)
 				{
-					float num2 = NkUtil.Distance2DFromVec3(this.targetPos, this._unit.Pos);
-					float num3 = NkUtil.Distance2DFromVec3(this._unit.Target.CenterPos, this._unit.Pos);
-					if (num2 < 0.5f || num3 < 3f)
+					float pointDist = NkUtil.Distance2DFromVec3(this.targetPos, this._unit.Pos);
+					float targetDist = NkUtil.Distance2DFromVec3(this._unit.Target.CenterPos, this._unit.Pos);
+					if (pointDist < 0.5f || targetDist < 3f)
 					{
 						this._unit.Stop();
 						this._unit.ForceNonAttack = false;

@@ -143,20 +143,20 @@ namespace Simulator
 		/// </summary>
 		public void SubtractMagicCoolTimePer(float setCoolTimeValue)
 		{
-			float num = this.magicInfo.REUSETIME * setCoolTimeValue;
-			this.Time_UseMagic += num;
+			float coolTime = this.magicInfo.REUSETIME * setCoolTimeValue;
+			this.Time_UseMagic += coolTime;
 		}
 
 		public void AddMagicCoolTimePer(float setCoolTimeValue)
 		{
-			float num = this.magicInfo.REUSETIME * setCoolTimeValue;
+			float coolTime = this.magicInfo.REUSETIME * setCoolTimeValue;
 			// A future last use (the PRE_REUSETIME or fail-retry offsets) is first clamped to now.
 			// That way the reduction is applied from a ready-at of now + REUSETIME at most.
 			if (this.Time_UseMagic > this.owner.BattleRoom.ElapsedTime)
 			{
 				this.Time_UseMagic = this.owner.BattleRoom.ElapsedTime;
 			}
-			this.Time_UseMagic -= num;
+			this.Time_UseMagic -= coolTime;
 		}
 
 		/// <summary>
@@ -165,8 +165,8 @@ namespace Simulator
 		/// </summary>
 		public void SetMagicCoolTimePer(float setCoolTimeValue)
 		{
-			float num = this.magicInfo.REUSETIME * setCoolTimeValue;
-			this.Time_UseMagic = this.owner.BattleRoom.ElapsedTime - num;
+			float coolTime = this.magicInfo.REUSETIME * setCoolTimeValue;
+			this.Time_UseMagic = this.owner.BattleRoom.ElapsedTime - coolTime;
 		}
 
 		public void SetMagicEnable(bool _enable)
@@ -254,18 +254,18 @@ namespace Simulator
 				{
 					Point point;
 					this.owner.agent.navService.GetGridCoord(this.targetPos, out point);
-					int num = this.owner.agent.navService.GetSize() - 1;
-					if (point.x >= num)
+					int maxCoord = this.owner.agent.navService.GetSize() - 1;
+					if (point.x >= maxCoord)
 					{
-						point.x = (short)num;
+						point.x = (short)maxCoord;
 					}
 					if (point.x < 0)
 					{
 						point.x = 0;
 					}
-					if (point.y >= num)
+					if (point.y >= maxCoord)
 					{
-						point.y = (short)num;
+						point.y = (short)maxCoord;
 					}
 					if (point.y < 0)
 					{
@@ -319,18 +319,18 @@ namespace Simulator
 				{
 					Point point2;
 					this.owner.agent.navService.GetGridCoord(this.targetPos, out point2);
-					int num2 = this.owner.agent.navService.GetSize() - 1;
-					if (point2.x >= num2)
+					int maxCoord = this.owner.agent.navService.GetSize() - 1;
+					if (point2.x >= maxCoord)
 					{
-						point2.x = (short)num2;
+						point2.x = (short)maxCoord;
 					}
 					if (point2.x < 0)
 					{
 						point2.x = 0;
 					}
-					if (point2.y >= num2)
+					if (point2.y >= maxCoord)
 					{
-						point2.y = (short)num2;
+						point2.y = (short)maxCoord;
 					}
 					if (point2.y < 0)
 					{
@@ -406,8 +406,8 @@ namespace Simulator
 				}
 				// subCheckTime delays the next automatic attempt beyond the normal ready time. The
 				// tolerance 1E-06 absorbs float error at the exact ready moment.
-				float num = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime + this.subCheckTime;
-				if (!this.searchTarget || num > 1E-06f)
+				float remainTime = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime + this.subCheckTime;
+				if (!this.searchTarget || remainTime > 1E-06f)
 				{
 					return;
 				}
@@ -419,8 +419,8 @@ namespace Simulator
 				// Range(0,100) is compared against SUCCESSRATE. A failed roll makes the skill
 				// exactly ready now but postpones retries by REUSETIME/5; for example, a 10 s
 				// skill retries after 2 s.
-				int num2 = this.owner.BattleRoom.simRandom.Range(0, 100);
-				if (num2 > this.magicInfo.SUCCESSRATE)
+				int roll = this.owner.BattleRoom.simRandom.Range(0, 100);
+				if (roll > this.magicInfo.SUCCESSRATE)
 				{
 					this.Time_UseMagic = this.owner.BattleRoom.ElapsedTime - this.magicInfo.REUSETIME;
 					this.subCheckTime = this.magicInfo.REUSETIME / 5f;
@@ -669,12 +669,12 @@ namespace Simulator
 			{
 				return (this.owner.extraValue <= 0) ? this.magicInfo.REUSETIME : 0f;
 			}
-			float num = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime;
-			if (num < 0f)
+			float remainTime = this.Time_UseMagic + this.magicInfo.REUSETIME - this.owner.BattleRoom.ElapsedTime;
+			if (remainTime < 0f)
 			{
-				num = 0f;
+				remainTime = 0f;
 			}
-			return num;
+			return remainTime;
 		}
 
 		public float GetMagicCoolTimePercent()
@@ -1221,11 +1221,11 @@ namespace Simulator
 			{
 				if (Info.BULLETTYPE == NrMagicInfo.eBulletType.BULLET)
 				{
-					float num = NkUtil.Distance2DFromVec3(ownerPos, targetPosition);
-					float num2 = NkUtil.Distance2DFromVec3(ownerPos, target.CenterPos);
+					float aimDist = NkUtil.Distance2DFromVec3(ownerPos, targetPosition);
+					float targetDist = NkUtil.Distance2DFromVec3(ownerPos, target.CenterPos);
 					// A bullet-type sector only hits units within 2 units of the ring at the aim
 					// distance, and within half the sector angle in USETYPE_PARAM.
-					if (Math.Abs(num - num2) > 2f)
+					if (Math.Abs(aimDist - targetDist) > 2f)
 					{
 						return false;
 					}

@@ -307,8 +307,8 @@ namespace Simulator
 			List<BattleUnit> list = null;
 			this.tmpLocationUnitList.Clear();
 			UsemapLocation usemapLocation = null;
-			float num = -1f;
-			float num2 = -1f;
+			float xEnd = -1f;
+			float yEnd = -1f;
 			if (locationIndex <= 0)
 			{
 				if (teamId >= 0)
@@ -330,8 +330,8 @@ namespace Simulator
 				// The spatial query may return units beyond the rectangle, so the bounds are
 				// checked again below.
 				list = this.battleRoom.GetUnitInDivideDist(usemapLocation.x, usemapLocation.y, usemapLocation.width, usemapLocation.height);
-				num = usemapLocation.x + usemapLocation.width;
-				num2 = usemapLocation.y + usemapLocation.height;
+				xEnd = usemapLocation.x + usemapLocation.width;
+				yEnd = usemapLocation.y + usemapLocation.height;
 			}
 			for (int i = 0; i < list.Count; i++)
 			{
@@ -363,7 +363,7 @@ namespace Simulator
 													{
 														// Keeps units within x..x+width and y..y+height,
 														// where map z is the location's y axis.
-														if (usemapLocation == null || (!SyncData.IsT1OverT2(usemapLocation.x, battleUnit.Pos.x) && !SyncData.IsT1OverT2(battleUnit.Pos.x, num) && !SyncData.IsT1OverT2(usemapLocation.y, battleUnit.Pos.z) && !SyncData.IsT1OverT2(battleUnit.Pos.z, num2)))
+														if (usemapLocation == null || (!SyncData.IsT1OverT2(usemapLocation.x, battleUnit.Pos.x) && !SyncData.IsT1OverT2(battleUnit.Pos.x, xEnd) && !SyncData.IsT1OverT2(usemapLocation.y, battleUnit.Pos.z) && !SyncData.IsT1OverT2(battleUnit.Pos.z, yEnd)))
 														{
 															this.tmpLocationUnitList.Add(battleUnit);
 														}
@@ -1514,78 +1514,78 @@ namespace Simulator
 			for (int i = 0; i < unitInLocation.Count; i++)
 			{
 				BattleUnit battleUnit = unitInLocation[i];
-				int num = (int)((float)battleUnit.MaxHP * maxHP);
-				int num2 = (int)((float)battleUnit.HP * hp);
-				int num3 = (int)((float)battleUnit.AttackPower * atk);
-				float num4 = battleUnit.AttackSpeed * atkspd;
-				float num5 = battleUnit.MoveSpeed * movespd;
+				int maxHPValue = (int)(battleUnit.MaxHP * maxHP);
+				int hpValue = (int)(battleUnit.HP * hp);
+				int atkValue = (int)(battleUnit.AttackPower * atk);
+				float atkspdValue = battleUnit.AttackSpeed * atkspd;
+				float movespdValue = battleUnit.MoveSpeed * movespd;
 				if (modifyValue == eModifyValue.add)
 				{
 					if (maxHP >= 0f)
 					{
-						battleUnit.MaxHP += num;
+						battleUnit.MaxHP += maxHPValue;
 					}
 					if (hp >= 0f)
 					{
-						battleUnit.HP += num2;
+						battleUnit.HP += hpValue;
 					}
 					if (atk >= 0f)
 					{
-						battleUnit.AttackPower += num3;
+						battleUnit.AttackPower += atkValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed += num4;
+						battleUnit.AttackSpeed += atkspdValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed += num5;
+						battleUnit.MoveSpeed += movespdValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.subtract)
 				{
 					if (maxHP >= 0f)
 					{
-						battleUnit.MaxHP -= num;
+						battleUnit.MaxHP -= maxHPValue;
 					}
 					if (hp >= 0f)
 					{
-						battleUnit.HP -= num2;
+						battleUnit.HP -= hpValue;
 					}
 					if (atk >= 0f)
 					{
-						battleUnit.AttackPower -= num3;
+						battleUnit.AttackPower -= atkValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed -= num4;
+						battleUnit.AttackSpeed -= atkspdValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed -= num5;
+						battleUnit.MoveSpeed -= movespdValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.set)
 				{
 					if (maxHP >= 0f)
 					{
-						battleUnit.MaxHP = num;
+						battleUnit.MaxHP = maxHPValue;
 					}
 					if (hp >= 0f)
 					{
-						battleUnit.HP = num2;
+						battleUnit.HP = hpValue;
 					}
 					if (atk >= 0f)
 					{
-						battleUnit.AttackPower = num3;
+						battleUnit.AttackPower = atkValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed = num4;
+						battleUnit.AttackSpeed = atkspdValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed = num5;
+						battleUnit.MoveSpeed = movespdValue;
 					}
 				}
 			}
@@ -1604,7 +1604,7 @@ namespace Simulator
 				return;
 			}
 			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, unitKind, unitNum, locationIdxSrc);
-			int num = battlePlayer[0].usemapValues[playerValueIdx];
+			int playerValue = battlePlayer[0].usemapValues[playerValueIdx];
 			for (int i = 0; i < unitInLocation.Count; i++)
 			{
 				BattleUnit battleUnit = unitInLocation[i];
@@ -1612,69 +1612,69 @@ namespace Simulator
 				{
 					if (maxHP >= 0)
 					{
-						battleUnit.MaxHP += num;
+						battleUnit.MaxHP += playerValue;
 					}
 					if (hp >= 0)
 					{
-						battleUnit.HP += num;
+						battleUnit.HP += playerValue;
 					}
 					if (atk >= 0)
 					{
-						battleUnit.AttackPower += num;
+						battleUnit.AttackPower += playerValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed += (float)num;
+						battleUnit.AttackSpeed += playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed += (float)num;
+						battleUnit.MoveSpeed += playerValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.subtract)
 				{
 					if (maxHP >= 0)
 					{
-						battleUnit.MaxHP -= num;
+						battleUnit.MaxHP -= playerValue;
 					}
 					if (hp >= 0)
 					{
-						battleUnit.HP -= num;
+						battleUnit.HP -= playerValue;
 					}
 					if (atk >= 0)
 					{
-						battleUnit.AttackPower -= num;
+						battleUnit.AttackPower -= playerValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed -= (float)num;
+						battleUnit.AttackSpeed -= playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed -= (float)num;
+						battleUnit.MoveSpeed -= playerValue;
 					}
 				}
 				else if (modifyValue == eModifyValue.set)
 				{
 					if (maxHP >= 0)
 					{
-						battleUnit.MaxHP = num;
+						battleUnit.MaxHP = playerValue;
 					}
 					if (hp >= 0)
 					{
-						battleUnit.HP = num;
+						battleUnit.HP = playerValue;
 					}
 					if (atk >= 0)
 					{
-						battleUnit.AttackPower = num;
+						battleUnit.AttackPower = playerValue;
 					}
 					if (atkspd >= 0f)
 					{
-						battleUnit.AttackSpeed = (float)num;
+						battleUnit.AttackSpeed = playerValue;
 					}
 					if (movespd >= 0f)
 					{
-						battleUnit.MoveSpeed = (float)num;
+						battleUnit.MoveSpeed = playerValue;
 					}
 				}
 			}
@@ -1778,7 +1778,7 @@ namespace Simulator
 		/// </summary>
 		public void TargetSelect(int unitKind, int locationIdx)
 		{
-			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(1000000);
+			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(CURRENT_PLAYER);
 			if (battlePlayer.Count == 0)
 			{
 				return;
@@ -1966,20 +1966,20 @@ namespace Simulator
 			}
 			// The amount is taken from a value of the first destination player and applied to
 			// every source player.
-			int num = battlePlayer2[0].usemapValues[playerValueIdx];
+			int amount = battlePlayer2[0].usemapValues[playerValueIdx];
 			for (int i = 0; i < battlePlayer.Count; i++)
 			{
 				if (modifyValue == eModifyValue.add)
 				{
-					battlePlayer[i].AddAmount(num);
+					battlePlayer[i].AddAmount(amount);
 				}
 				else if (modifyValue == eModifyValue.subtract)
 				{
-					battlePlayer[i].SubtractAmount(num);
+					battlePlayer[i].SubtractAmount(amount);
 				}
 				else if (modifyValue == eModifyValue.set)
 				{
-					battlePlayer[i].SetAmount(num);
+					battlePlayer[i].SetAmount(amount);
 				}
 			}
 		}
@@ -2040,7 +2040,7 @@ namespace Simulator
 				return;
 			}
 			List<BattlePlayer> list2 = new List<BattlePlayer>();
-			list2.AddRange(this.GetBattlePlayer(1000000));
+			list2.AddRange(this.GetBattlePlayer(CURRENT_PLAYER));
 			if (list2.Count == 0)
 			{
 				return;
@@ -2058,7 +2058,7 @@ namespace Simulator
 
 		public void SetCameraUnitTrackingOff()
 		{
-			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(1000000);
+			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(CURRENT_PLAYER);
 			if (battlePlayer.Count == 0)
 			{
 				return;
@@ -2155,15 +2155,15 @@ namespace Simulator
 		public void SetMapGridData(int locationIdx, int navigable, float height, int bitFlag)
 		{
 			UsemapLocation usemapLocation = this.locationList[locationIdx];
-			float num = usemapLocation.x;
-			float num2 = usemapLocation.x + usemapLocation.width;
-			float num3 = usemapLocation.y;
-			float num4 = usemapLocation.y + usemapLocation.height;
-			for (float num5 = num; num5 < num2; num5 += 1f)
+			float xStart = usemapLocation.x;
+			float xEnd = usemapLocation.x + usemapLocation.width;
+			float yStart = usemapLocation.y;
+			float yEnd = usemapLocation.y + usemapLocation.height;
+			for (float x = xStart; x < xEnd; x += 1f)
 			{
-				for (float num6 = num3; num6 < num4; num6 += 1f)
+				for (float y = yStart; y < yEnd; y += 1f)
 				{
-					NavMeshPlus.Plugin.GridCell cell = this.battleRoom.NavService.GetCell(new Vector3(num5, 0f, num6));
+					NavMeshPlus.Plugin.GridCell cell = this.battleRoom.NavService.GetCell(new Vector3(x, 0f, y));
 					if (cell != null)
 					{
 						if (navigable >= 0)
@@ -2318,13 +2318,13 @@ namespace Simulator
 			}
 			int bitPlayer = this.MakePlayerBitFlag(battlePlayer);
 			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, unitKind, 1000000, locationIdxSrc);
-			float num = this.locationList[locationIdxDst].x;
-			float num2 = num + this.locationList[locationIdxDst].width;
-			float num3 = this.locationList[locationIdxDst].y;
-			float num4 = num3 + this.locationList[locationIdxDst].height;
+			float xStart = this.locationList[locationIdxDst].x;
+			float xEnd = xStart + this.locationList[locationIdxDst].width;
+			float yStart = this.locationList[locationIdxDst].y;
+			float yEnd = yStart + this.locationList[locationIdxDst].height;
 			for (int i = 0; i < unitInLocation.Count; i++)
 			{
-				unitInLocation[i].SetJunkYardDog(intervalTimeMin, intervalTimeMax, num, num2, num3, num4);
+				unitInLocation[i].SetJunkYardDog(intervalTimeMin, intervalTimeMax, xStart, xEnd, yStart, yEnd);
 			}
 		}
 
@@ -2340,11 +2340,9 @@ namespace Simulator
 		/// </summary>
 		public bool Bring(int player, int kind, int num, eQuantity quantity, int locationIndex)
 		{
-			int num2 = num;
 			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(player);
 			int bitPlayer = this.MakePlayerBitFlag(battlePlayer);
-			num2++;
-			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, kind, num2, locationIndex);
+			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, kind, num + 1, locationIndex);
 			if (quantity == eQuantity.exactly && unitInLocation.Count == num)
 			{
 				return true;
@@ -2362,12 +2360,10 @@ namespace Simulator
 
 		public bool UnitNum(int player, int kind, int num, eQuantity quantity)
 		{
-			int num2 = num;
 			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(player);
 			int bitPlayer = this.MakePlayerBitFlag(battlePlayer);
-			num2++;
 			// Location 0 means the whole map.
-			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, kind, num2, 0);
+			List<BattleUnit> unitInLocation = this.GetUnitInLocation(bitPlayer, kind, num + 1, 0);
 			if (quantity == eQuantity.exactly && unitInLocation.Count == num)
 			{
 				return true;
@@ -2390,20 +2386,20 @@ namespace Simulator
 		public bool Accumulation(int player, int amount, eQuantity quantity)
 		{
 			List<BattlePlayer> battlePlayer = this.GetBattlePlayer(player);
-			int i = 0;
-			for (int j = 0; j < battlePlayer.Count; j++)
+			int total = 0;
+			for (int i = 0; i < battlePlayer.Count; i++)
 			{
-				i += battlePlayer[j].GetAmount();
+				total += battlePlayer[i].GetAmount();
 			}
-			if (quantity == eQuantity.exactly && i == amount)
-			{
-				return true;
-			}
-			if (quantity == eQuantity.least && i <= amount)
+			if (quantity == eQuantity.exactly && total == amount)
 			{
 				return true;
 			}
-			if (quantity == eQuantity.most && i >= amount)
+			if (quantity == eQuantity.least && total <= amount)
+			{
+				return true;
+			}
+			if (quantity == eQuantity.most && total >= amount)
 			{
 				return true;
 			}
