@@ -172,7 +172,7 @@ public class CAutoRelogin : NrTSingleton<CAutoRelogin>
 				if (NrGlobalReference.Instance.IsEnableLog == true)						
 					NDebug.LogWarning("[CAutoRelogin] server connected");
 				
-				m_eAutoReloginState = eAUTORELOGIN_STATE.E_AUTORELOGIN_STATE_TRYING_RELOGIN;
+				m_eAutoReloginState = eAUTORELOGIN_STATE.E_AUTORELOGIN_STATE_WAITING_ENCRYPTKEY;
 				
 				if (NrGlobalReference.Instance.IsEnableLog == true)
 					NDebug.LogWarning("[CAutoRelogin] waiting encrypt key");

@@ -81,6 +81,29 @@ public class SessionJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// A link dropped in the territory while the game server is there: the game connects again and
+	/// waits for the server's new key (GS_ENCRYPTKEY_NFY) before its relogin, which the stand-in
+	/// takes, and the territory goes on.
+	/// </summary>
+	[Fact]
+	public void ALinkDroppedInTheTerritoryWaitsForTheNewKeyBeforeItsRelogin()
+	{
+		EnterTerritory();
+		PROTOCOL.BaseNet_Game net = PROTOCOL.BaseNet_Game.GetInstance();
+		net.Disconnect();
+		for ( int frame = 0; frame < 2000 && net.GetSocket() == null; frame++ )
+		{
+			PlatformJobTests.Run( 1 );
+		}
+		Assert.True( NrTSingleton<CAutoRelogin>.Instance.IsWaitingEncryptKey() );
+
+		PlatformJobTests.Run( 300 );
+		Assert.False( NrTSingleton<CAutoRelogin>.Instance.IsWaitingEncryptKey() );
+		Assert.False( UIFormManager.Instance.GetUIForm<LoadingAniDlg>( "LoadingSpin_New" ).Visible );
+		Assert.Equal( Scene.Type.TERRITORY, Scene.CurScene );
+	}
+
+	/// <summary>
 	/// The main screen's restart (the demo account's, master level 99) -> its box's Yes -> GS_USER_RESTART_REQ
 	/// -> GS_USER_RESTART_ACK: back to the login, asking for the id again.
 	/// </summary>
