@@ -198,8 +198,9 @@ namespace RPU
 					}
 						
 
-					// AssetCacheGroup.MAX_COUNT or above means the bundle is not cached.
-					if( assetCacheGroup_ < AssetCacheGroup.MAX_COUNT )
+					// AssetCacheGroup.MAX_COUNT or above means the bundle is not cached, nor is a
+					// failed download's.
+					if( assetCacheGroup_ < AssetCacheGroup.MAX_COUNT && ! isError )
 						AddToAssetCache( assetCacheGroup_ , keySubPath_, www_.assetBundle);
 
 					var ite = 0;
@@ -522,8 +523,8 @@ namespace RPU
 				return;
 			}
 
-			// This adds only to the group map; dicAssetBundle_, which GetAssetCache reads, is not
-			// filled here.
+			// The bundle goes into the main cache, which GetAssetCache reads, and into its group's map.
+			dicAssetBundle_.Add( keySubPath, ab );
 			Dictionary<string, AssetBundle> groupAssetList = dicGroupList[(int)group];
 			groupAssetList.Add( keySubPath, ab );
 		}
