@@ -39,7 +39,12 @@ public class WWWBehaviour : MonoBehaviour
     public bool StringDownloader(string url, ref string _downloadString)
     {
         InitDownloader();
-        StartCoroutine(DownloadingString(url));
+        // The download is run to its end here, so the result is read only once it has come in.
+        IEnumerator download = DownloadingString(url);
+        while (download.MoveNext())
+        {
+            while (!((WWW)download.Current).isDone) { }
+        }
         Debug.Log("StringDownloader");
         _downloadString = downloadString;
         return !isError;

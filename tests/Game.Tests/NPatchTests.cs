@@ -105,4 +105,17 @@ public class NPatchTests
 		Assert.Equal(ERRORLEVEL.ERR_LOADPATCHLIST, new Handler().Run(local, Serve(TempDir())));
 		Assert.False(File.Exists(Path.Combine(local, "patchlist.txt")));
 	}
+
+	[Fact]
+	public void TheStringDownloaderGivesTheDownloadedText()
+	{
+		string remote = TempDir();
+		Directory.CreateDirectory(Path.Combine(remote, "patch"));
+		File.WriteAllText(Path.Combine(remote, "patch", "notice.txt"), "hello");
+		WWWBehaviour.CreateInstance();
+
+		string text = null;
+		Assert.True(WWWBehaviour.Instance.StringDownloader(Serve(remote) + "/notice.txt", ref text));
+		Assert.Equal("hello", text);
+	}
 }
