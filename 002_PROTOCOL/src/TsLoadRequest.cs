@@ -91,14 +91,13 @@ public class TsLoadRequest
 
 	public TsLoadRequest(string filePath, string exString, PostProcessType ObjType, LoadType loadType = LoadType.None)
 	{
-		// Here FilePath runs before eLoadType is assigned, so the setter sees GlobalType rather
-		// than loadType when it decides on the suffix.
-		this.FilePath	    = filePath;
 		this.extraString	= exString;
 		this.objectType     = ObjType;
 
 		if (loadType == LoadType.None) loadType = GlobalType;
 		this.eLoadType = loadType;
+		// FilePath is set after eLoadType, because the setter reads eLoadType to decide on the suffix.
+		this.FilePath	    = filePath;
 	}
 
 	/// <summary>
