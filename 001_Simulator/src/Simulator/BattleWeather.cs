@@ -581,8 +581,8 @@ namespace Simulator
         }
 
         /// <summary>
-        /// The neutral value is 1 for attack and speed, false for no-action, and empty for unit
-        /// effects.
+        /// The neutral value is 1 for attack, defence and speed, false for no-action, and empty for
+        /// unit effects.
         /// </summary>
         public float GetAtkVal(int kind)
         {
@@ -597,7 +597,7 @@ namespace Simulator
             if(weatherDef.ContainsKey(kind))
                 return weatherDef[kind];
 
-            return 0.0f;
+            return 1.0f;
         }
 
         public float GetSpdVal(int kind)
