@@ -302,4 +302,30 @@ public class SimulatorBattleTests
 		Assert.Equal(8.8f, agent.Position.x, 2);
 		Assert.Equal(12.5f, agent.Position.z, 2);
 	}
+
+	/// <summary>
+	/// A server's hunt rerun runs until a side has no fighter left or to its end frame: here two
+	/// natural swordmen, one a side, stand apart until frame 6000.
+	/// </summary>
+	[Fact]
+	public void AServerHuntRerunRunsToItsEndFrame()
+	{
+		NrTSingleton<TableUnitInfo>.Instance.ResetUnitDropLimit();
+		Simulator.Simulator sim = new Simulator.Simulator(true, true);
+		sim.SetInteropCallback(DummyUnitViewer.Creator, DummyBattleViewer.Creator, null, null);
+		sim.RunServerHuntSimulation(new System.Collections.Generic.List<ISimMessage>
+		{
+			new SimInitData(GameDef.SIMULATOR_SYNC, Step, 1, 0, 0, 0, true, 1234, 1000, 0, Attacker, false, 0, 1000f, 7, string.Empty, 10000, 1000, false),
+			new SimAddPlayer(Attacker, "attacker", 1, (int)BattlePlayer.eType.NATURAL, (int)BattleTeam.eTeamType.Offense, 0, 1, string.Empty, -1, null, 0, 0),
+			new SimAddPlayer(Defender, "defender", 1, (int)BattlePlayer.eType.NATURAL, (int)BattleTeam.eTeamType.Defense, 1, 1, string.Empty, -1, null, 0, 0),
+			new SimMsgAfterSetting(-1),
+			new SimAddBuilding(-1, 0, Defender, 1, 20, 20, GameDef.KIND_PALACE, 1, 0, 0, 0, 1, false),
+			new SimUnitInfo(Attacker, GameDef.KIND_SWORDMAN, 1, 1),
+			new SimUnitInfo(Defender, GameDef.KIND_SWORDMAN, 1, 1),
+			new SimMsgDrop(0, Attacker, (int)GameDef.eReserveUnitType.RUT_NORMAL, GameDef.KIND_SWORDMAN, 1, 0, 38, false),
+			new SimMsgDrop(0, Defender, (int)GameDef.eReserveUnitType.RUT_NORMAL, GameDef.KIND_SWORDMAN, 1, 38, 0, false),
+			new SimMsgEndSimulate(6000),
+		});
+		Assert.Equal(6001, sim.curSimFrame);
+	}
 }

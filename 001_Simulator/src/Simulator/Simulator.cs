@@ -425,7 +425,6 @@ namespace Simulator
                         BattleUnit tmp = _battleRoom.GetTeamUnitList(1)[i];
                         MPLOG.LogServerError(string.Format("teamid: {0}, Unit: {1}, X: {2}, Y: {3}, frame:{4}", (int)BattleTeam.eTeamType.Defense, tmp.Info.Code, tmp.Pos.x, tmp.Pos.z, this.curSimFrame));
                     }
-                    break;
                 }
             } while (!isEndSim);
 
