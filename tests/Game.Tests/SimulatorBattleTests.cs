@@ -44,10 +44,10 @@ public class SimulatorBattleTests
 			NDataGenericLoader.Load(Path.Combine(ndt, "Iteminfo.txt"), NrTSingleton<TableItem>.Instance, () => new NrItemInfo(), false);
 	}
 
-	static Simulator.Simulator Battle(float playTime, float dropX, float dropY, bool camp = false, int dropFrame = 1)
+	static Simulator.Simulator Battle(float playTime, float dropX, float dropY, bool camp = false, int dropFrame = 1, bool server = false)
 	{
 		NrTSingleton<TableUnitInfo>.Instance.ResetUnitDropLimit();
-		Simulator.Simulator sim = new Simulator.Simulator(false, false);
+		Simulator.Simulator sim = new Simulator.Simulator(server, false);
 		sim.SetInteropCallback(DummyUnitViewer.Creator, DummyBattleViewer.Creator, null, null);
 		sim.EnqueSyncMessage(new SimInitData(GameDef.SIMULATOR_SYNC, Step, 1, 0, 0, 0, true, 1234, 1000, 0, Attacker, false, 0, playTime, 7, string.Empty, 10000, 1000, false));
 		sim.skipSync = true;
@@ -301,6 +301,20 @@ public class SimulatorBattleTests
 			agent.FixedUpdate(Step);
 		Assert.Equal(8.8f, agent.Position.x, 2);
 		Assert.Equal(12.5f, agent.Position.z, 2);
+	}
+
+	/// <summary> The server sends each input with the first key frame after it (the six drops at frame 0), not again with later ones. </summary>
+	[Fact]
+	public void TheServerSendsEachInputWithOneKeyFrameOnly()
+	{
+		Simulator.Simulator sim = Battle(180f, 8, 8, server: true);
+		System.Collections.Generic.List<int> sent = new System.Collections.Generic.List<int>();
+		sim.SetInteropCallback(DummyUnitViewer.Creator, DummyBattleViewer.Creator, null, (frame, msgs) => sent.Add(msgs.Length));
+		sim.Update(Step);
+		sim.RecvSyncKeyFrame(0, Attacker);
+		for (int i = 0; i < 15; i++)
+			sim.Update(Step);
+		Assert.Equal(new[] { 6, 0 }, sent);
 	}
 
 	/// <summary>

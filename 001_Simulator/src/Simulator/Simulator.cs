@@ -722,6 +722,7 @@ namespace Simulator
 
                     if (_SendSyncKeyFrame != null)
                         _SendSyncKeyFrame(curReqSyncKeyFrame, _broadcastQueue.ToArray());
+                    _broadcastQueue.Clear();
                 }
             }
 
