@@ -60,7 +60,7 @@ public class Action_QuestTalk : EventTriggerSystem.Action
 		if( IsShow() == true )
 		{
 			// begin GUI 노출시키기
-			if( string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]) == false )
+			if( string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]) == false || string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.TALK]) == false )
 			{
 				if( string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]) == false || string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.NAME]) == false )
 				{

@@ -86,9 +86,10 @@ public class PvPAction_QuestTalk : EventTriggerSystem.Action
 
 		if(IsShow() == true)
 		{		
-			// Character, talk text, dialogue and emotion are only set when a portrait is given; an
-			// empty portrait leaves the dialog showing whatever it showed before.
-			if(!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]))
+			// Talk text, dialogue and emotion are set when a portrait or a line is given, the
+			// character when a portrait or a name is; an entry with neither portrait nor line
+			// leaves the dialog showing whatever it showed before.
+			if(!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT]) || !string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.TALK]))
 			{
 				if(!string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.PORTRAIT])
 				   || !string.IsNullOrEmpty(TalkInfo[(int)TEXT_INFO.NAME]))

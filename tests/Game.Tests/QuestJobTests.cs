@@ -228,4 +228,34 @@ public class QuestJobTests : IDisposable
 		quests.TutorialInfo.DoTutorial( "CloseButton" );
 		Assert.Equal( 1, quests.TutorialInfo.QuestStep );
 	}
+
+	/// <summary>
+	/// A talk line with no portrait, in a quest or on a PvP map, shows its speaker's name and its
+	/// text.
+	/// </summary>
+	[Fact]
+	public void ATalkLineWithNoPortraitShowsItsNameAndText()
+	{
+		if ( GameObject.Find( "UIEventUnitInfo" ) == null )
+		{
+			Program.BuildFirstScene();
+			EngineLoop.Step();
+		}
+		NTextManager.Instance.AddText( "QuestTalk", "guide", "0^^Guide^Build a barracks first." );
+		NTextManager.Instance.AddText( "PvPQuestTalk", "guide", "0^^Guide^Hold the gate." );
+		Action_QuestTalk talk = ScriptableObject.CreateInstance<Action_QuestTalk>();
+		PvPAction_QuestTalk pvpTalk = ScriptableObject.CreateInstance<PvPAction_QuestTalk>();
+		talk.TextKey = pvpTalk.TextKey = "guide";
+		string[] lines = { "Build a barracks first.", "Hold the gate." };
+		EventTriggerSystem.Action[] actions = { talk, pvpTalk };
+		for ( int i = 0; i < actions.Length; i++ )
+		{
+			actions[i].OnActive();
+			actions[i].Init();
+			QuestTalkDlg dialog = UIFormManager.Instance.FindUIForm<QuestTalkDlg>( "QuestTalk_Dialogue_New3" );
+			Assert.Equal( "Guide", NkUtil.GetChild( dialog.transform, "Label_Name" ).GetComponent<UILabel>().text );
+			Assert.Equal( lines[i], NkUtil.GetChild( dialog.transform, "Label_Dialogue" ).GetComponent<UILabel>().text );
+			actions[i].OnDeActive();
+		}
+	}
 }
