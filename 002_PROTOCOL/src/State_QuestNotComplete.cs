@@ -20,7 +20,10 @@ public class State_QuestNotComplete : State
     public override bool Verify()
     {
         if (string.IsNullOrEmpty(QuestKind))
+        {
             QuestKind = NrTSingleton<QuestManager>.Instance.SelectedQuest.ToString();
+            OnActive();
+        }
 
         if (NrTSingleton<QuestManager>.Instance.IsComplete(PackageKind, GroupKind, Quest) == false)
             return true;

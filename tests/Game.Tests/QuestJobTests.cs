@@ -230,6 +230,22 @@ public class QuestJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// A not-complete state that names no quest reads the selected one.
+	/// </summary>
+	[Fact]
+	public void ANotCompleteStateThatNamesNoQuestReadsTheSelectedQuest()
+	{
+		QuestManager quests = NrTSingleton<QuestManager>.Instance;
+		quests.SetComplete( 0, 0, 1, true );
+		quests.SelectedQuest = Quest;
+		State_QuestNotComplete state = ScriptableObject.CreateInstance<State_QuestNotComplete>();
+		state.OnActive();
+
+		Assert.False( state.Verify() );
+		quests.SelectedQuest = string.Empty;
+	}
+
+	/// <summary>
 	/// A talk line with no portrait, in a quest or on a PvP map, shows its speaker's name and its
 	/// text.
 	/// </summary>
