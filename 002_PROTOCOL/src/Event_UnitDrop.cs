@@ -34,7 +34,7 @@ public class Event_UnitDrop : Event
         if (ev == null) return false;
 
         if (UnitKind < 0) return true;
-        if (UnitKind >= ev.UnitKind) return true;
+        if (UnitKind == ev.UnitKind) return true;
 
         return false;
     }

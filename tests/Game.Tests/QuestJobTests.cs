@@ -230,6 +230,19 @@ public class QuestJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// A quest's unit events pass for their own unit alone: a drop of another kind does not pass.
+	/// </summary>
+	[Fact]
+	public void AUnitEventPassesOnlyForItsOwnUnitAndCountsOnlyItsOwnKills()
+	{
+		Event_UnitDrop drop = ScriptableObject.CreateInstance<Event_UnitDrop>();
+		drop.UnitCode = "archer";
+		drop.OnActive();
+		Assert.False( drop.Verify( new EventValue_UnitDrop { UnitKind = 1004 } ) );
+		Assert.True( drop.Verify( new EventValue_UnitDrop { UnitKind = 1005 } ) );
+	}
+
+	/// <summary>
 	/// A not-complete state that names no quest reads the selected one.
 	/// </summary>
 	[Fact]
