@@ -8,7 +8,7 @@ public class Event_UnitKilling : Event
     public int KillingCount = 0;
     public bool isAllGeneralDeadCheck = false;
 
-    private static int _KilledCount = 0;
+    private int _KilledCount = 0;
     private int _UnitKind = 0;
     private bool isComplete = false;
 

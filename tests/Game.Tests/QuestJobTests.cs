@@ -230,7 +230,8 @@ public class QuestJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// A quest's unit events pass for their own unit alone: a drop of another kind does not pass.
+	/// A quest's unit events pass for their own unit alone: a drop of another kind does not pass,
+	/// and two kill counts kept at once count each its own kills.
 	/// </summary>
 	[Fact]
 	public void AUnitEventPassesOnlyForItsOwnUnitAndCountsOnlyItsOwnKills()
@@ -240,6 +241,17 @@ public class QuestJobTests : IDisposable
 		drop.OnActive();
 		Assert.False( drop.Verify( new EventValue_UnitDrop { UnitKind = 1004 } ) );
 		Assert.True( drop.Verify( new EventValue_UnitDrop { UnitKind = 1005 } ) );
+
+		Event_UnitKilling swordmen = ScriptableObject.CreateInstance<Event_UnitKilling>();
+		Event_UnitKilling archers = ScriptableObject.CreateInstance<Event_UnitKilling>();
+		swordmen.UnitName = "swordman";
+		archers.UnitName = "archer";
+		swordmen.KillingCount = archers.KillingCount = 2;
+		swordmen.OnActive();
+		archers.OnActive();
+		Assert.False( swordmen.Verify( new EventValue_UnitKilling { UnitKind = 1004 } ) );
+		Assert.False( archers.Verify( new EventValue_UnitKilling { UnitKind = 1005 } ) );
+		Assert.True( swordmen.Verify( new EventValue_UnitKilling { UnitKind = 1004 } ) );
 	}
 
 	/// <summary>
