@@ -691,6 +691,7 @@ public class AttackMainDlg : UIForm {
 		Transform sectionCtrl = _goSectionList[eType.HUNT][eSection.BOTTOM_LEFT].transform;
 		BottomLeftCtrl ctrl = new BottomLeftCtrl();
 
+		this.BindControl<UIButton>(sectionCtrl, ref ctrl._buttonFindEnemy, "Button_FindEnemy");
 		this.BindControl<UIScrollView>(sectionCtrl, ref ctrl._scrollView, "DragPanel_New");
 		this.BindControl<UIGrid>(ctrl._scrollView.transform, ref ctrl._gridUnit, "UnitGrid");
 

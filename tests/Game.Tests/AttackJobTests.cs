@@ -538,6 +538,19 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The battle screen set to the hunt's layout hides its find-enemy button.
+	/// </summary>
+	[Fact]
+	public void TheBattleScreensHuntLayoutHidesTheFindEnemyButton()
+	{
+		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		AttackMainDlg screen = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5");
+		screen.SetUI(AttackMainDlg.eType.HUNT);
+		Assert.False(NkUtil.GetChild(screen.UIObject.transform, "Button_FindEnemy").gameObject.activeSelf);
+	}
+
+	/// <summary>
 	/// The conquest's rewards left today: two of five claimed since the day's reset leave three.
 	/// </summary>
 	[Fact]
