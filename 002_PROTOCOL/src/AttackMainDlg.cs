@@ -545,6 +545,11 @@ public class AttackMainDlg : UIForm {
 			ctrl._generalCtrlList.Add(strUnit, tmpUnit);
 		}
 
+		ctrl.trans_specialGeneral = NkUtil.GetChildNoRecursive(sectionCtrl, "SpecialGeneral");
+		ctrl.toggle_specialGeneral = ctrl.trans_specialGeneral.GetComponent<UIToggle>();
+		ctrl.btn_specialGeneral = ctrl.trans_specialGeneral.GetComponent<UIButtonEx>();
+		this.BindControl<UIFilledSprite>(ctrl.trans_specialGeneral, ref ctrl._fill_specialGeneral , "FilledSprite (GaugeBlackBack)");
+
 		_topRightCtrlList[(int)eType.HUNT] = ctrl;
 	}
 

@@ -538,7 +538,7 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
-	/// The battle screen set to the hunt's layout hides its find-enemy button.
+	/// The battle screen set to the hunt's layout hides its find-enemy button, and opens again in it.
 	/// </summary>
 	[Fact]
 	public void TheBattleScreensHuntLayoutHidesTheFindEnemyButton()
@@ -548,6 +548,7 @@ public class AttackJobTests : IDisposable
 		AttackMainDlg screen = UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5");
 		screen.SetUI(AttackMainDlg.eType.HUNT);
 		Assert.False(NkUtil.GetChild(screen.UIObject.transform, "Button_FindEnemy").gameObject.activeSelf);
+		screen.OpenInitialize();
 	}
 
 	/// <summary>
