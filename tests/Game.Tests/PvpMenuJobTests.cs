@@ -184,6 +184,27 @@ public class PvpMenuJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The league's exclusion of another guild (GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY) leaves the
+	/// player's matched guild in its battle.
+	/// </summary>
+	[Fact]
+	public void AnotherGuildsExclusionLeavesTheGuildMatched()
+	{
+		EngineLoop.Reset();
+		Program.BuildFirstScene();
+		EngineLoop.Step();
+		PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK guild = new PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK();
+		guild.GuildInfo.i64GuildID = 501;
+		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( guild );
+		NrTSingleton<PVP_GuildBattleManager>.Instance.IsGuildMatched = true;
+		PROTOCOL.GAME.GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY excluded = new PROTOCOL.GAME.GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY();
+		excluded.i64GuildID = 502;
+		TerritoryTrainTests.Receive( PROTOCOL.GAME.ID.ePACKET_ID.GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY, excluded );
+		Assert.True( NrTSingleton<PVP_GuildBattleManager>.Instance.IsGuildMatched );
+		Assert.False( NrTSingleton<PVP_GuildBattleManager>.Instance.IsExit );
+	}
+
+	/// <summary>
 	/// The guild list's second guild, joined from its details, whose master makes the player an
 	/// officer; its league signs guilds up (GS_PVP_GUILDBATTLE_LEAGUEINFO_GET_REQ after the guild's
 	/// GS_PVP_GUILDBATTLE_MYGUILD_ISJOIN_REQ: matching), and the guild is signed up from the guild

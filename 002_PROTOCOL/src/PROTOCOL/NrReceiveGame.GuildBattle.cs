@@ -149,8 +149,8 @@ namespace PROTOCOL
         public static void GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY(NkDeserializePacket kDeserializePacket)
         {
             GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY gs_pvp_guildbattle_except_guild_nfy = kDeserializePacket.GetPacket<GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY>();
-            // Only the matching guild's members see the exclusion notice. The match and exit flags
-            // below are reset for every receiver, whatever guild ID arrives.
+            // Only the matching guild's members see the exclusion notice and have their match and
+            // exit flags reset.
             if (gs_pvp_guildbattle_except_guild_nfy.i64GuildID == NrTSingleton<NewGuildManager>.Instance.GetGuildID())
             {
                 // The current system message is closed first so that the exclusion notice replaces
@@ -158,11 +158,11 @@ namespace PROTOCOL
                 GlobalFunc.CloseSystemMessage();
                 string str = string.Format("{0} 동맹이 매칭 대상이 없어 제외되었습니다.", NrTSingleton<NewGuildManager>.Instance.GetGuildName());
                 GlobalFunc.SetSystemMessage(str, GameDef.eSYSTEM_MESSAGE_TYPE.DEFAULT, 0L);
+                // Clearing the matched state and setting the exit flag takes the guild out of the
+                // current battle before the screen is redrawn.
+                NrTSingleton<PVP_GuildBattleManager>.Instance.IsGuildMatched = false;
+                NrTSingleton<PVP_GuildBattleManager>.Instance.IsExit = true;
             }
-            // Clearing the matched state and setting the exit flag takes the guild out of the
-            // current battle before the screen is redrawn.
-            NrTSingleton<PVP_GuildBattleManager>.Instance.IsGuildMatched = false;
-            NrTSingleton<PVP_GuildBattleManager>.Instance.IsExit = true;
             PVP_GuildBattleDlg dlg = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>("pvp_guildwar");
             // The guild battle screen is redrawn only while it is active in the hierarchy. A
             // hidden form picks up the new state the next time it updates.
