@@ -355,9 +355,8 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
 		}
     }
     /// <summary>
-    /// Always clears Block on the whole footprint but restores pathing only on the interior ring.
-    /// So tower or moat border cells closed by AddBlock stay non-navigable with weight 10 after
-    /// removal.
+    /// Always clears Block on the whole footprint and restores pathing on the interior, and on the
+    /// border cells that AddBlock closed with weight 10 (towers, moats, fixtures and the like).
     /// </summary>
     public void RemoveBlock(MapCell cell, int sizeX, int sizeY)
     {
@@ -374,7 +373,7 @@ public class TerritoryMap : NrTSingleton<TerritoryMap>
 
                 mapCell.Block = false;
 
-                if (i > 0 && i < (sizeX - 1) && k > 0 && k < (sizeY - 1))
+                if ((i > 0 && i < (sizeX - 1) && k > 0 && k < (sizeY - 1)) || (null != mapCell.gridCell && mapCell.gridCell.weight == 10))
                 {
 					if (null != cellArray[cell.X + i, cell.Y + k].gridCell)
                     {

@@ -210,6 +210,18 @@ public class TerritoryBuildTests : IClassFixture<TerritoryMenuJobTests.Session>
 		Assert.Equal( new[] { 5, 11 }, new[] { cell.X, cell.Y } );
 	}
 
+	/// <summary> A tower's cells, closed to paths while it stands, open again once it is taken off the map. </summary>
+	[Fact]
+	public void ATowersCellsOpenToPathsWhenItIsTakenOff()
+	{
+		MapCell cell = NrTSingleton<TerritoryMap>.Instance.FindEmptyCell( NrTSingleton<TerritoryMap>.Instance.GetCell( 20, 20 ), 2, 2, GameDef.KIND_TOWER01, 20 );
+		NrTSingleton<TerritoryMap>.Instance.AddBlock( cell, 2, 2, GameDef.KIND_TOWER01 );
+		Assert.False( cell.gridCell.isNavigable );
+		NrTSingleton<TerritoryMap>.Instance.RemoveBlock( cell, 2, 2 );
+		Assert.True( cell.gridCell.isNavigable );
+		Assert.Equal( 1, cell.gridCell.weight );
+	}
+
 	[Fact]
 	public void TheFarmsCollectButtonAsksTheServerAndTakesItsRiceTotal()
 	{
