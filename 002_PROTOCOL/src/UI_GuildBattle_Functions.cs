@@ -150,11 +150,11 @@ public class CGF_PVP_GuildBattleDlg_History : CustomGridFunction
 			return ;
 
 		int nMyGuildIndex		= Get_MyGuild_Index(data);
-		// Get_MyGuild_Index returns -1 when neither guild matches the local guild; this maps -1 to
-		// 0, so both indices become 0 and then reading guildinfo[-1] below throws.
+		// Get_MyGuild_Index returns -1 when neither guild matches the local guild (it was left or
+		// changed); such a row is left as it is, like the rows Is_Safe_Data rejects.
+		if( 0 > nMyGuildIndex )
+			return ;
 		int nEnemyGuildIndex = Get_EnemyGuild_Index(nMyGuildIndex);
-		// This assumes the local guild is one of the two entries; Is_Safe_Data checks only for
-		// nulls and positive IDs, not membership.
 		PVP_GUILDBATTLE_GUILD_INFO myGuild		= data.guildinfo[nMyGuildIndex];
 		PVP_GUILDBATTLE_GUILD_INFO EnemyGuild	= data.guildinfo[nEnemyGuildIndex];
 

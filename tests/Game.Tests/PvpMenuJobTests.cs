@@ -184,6 +184,35 @@ public class PvpMenuJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// The guild war's records asked for by a guild the player leaves for another before they come
+	/// (GS_PVP_GUILDBATTLE_RESULT_LIST_GET_REQ): its rows, not the player's guild's, fill no row.
+	/// </summary>
+	[Fact]
+	public void TheRecordsOfAGuildLeftBeforeTheyComeFillNoRow()
+	{
+		PvpJobTests.EnterLobby();
+		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( Guild( 501 ) );
+		PvpJobTests.Press( PvpJobTests.Lobby(), "Button_PVPGuildWar" );
+		PVP_GuildBattleDlg war = UIFormManager.Instance.FindUIForm<PVP_GuildBattleDlg>( "pvp_guildwar" );
+		Assert.True( PvpJobTests.Run( () => Shows( war, "Label_BattleTime", "The league of 1:00:00 has ended." ), 300 ) );
+		Assert.Empty( AttackJobTests.Errors( () =>
+		{
+			war.GetControl<UIToggle>( "Checkbox_BattleRecords" ).SendMessage( "OnClick" );
+			NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( Guild( 502 ) );
+			PvpJobTests.Run( () => false, 100 );
+		} ) );
+		Assert.False( Shows( war, "Label_GuildName", "Hillmen" ) );
+	}
+
+	/// <summary> The game server's snapshot of the player's guild of that id. </summary>
+	static PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK Guild( long id )
+	{
+		PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK guild = new PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK();
+		guild.GuildInfo.i64GuildID = id;
+		return guild;
+	}
+
+	/// <summary>
 	/// The league's exclusion of another guild (GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY) leaves the
 	/// player's matched guild in its battle.
 	/// </summary>
