@@ -222,9 +222,7 @@ public class PvpMenuJobTests : IDisposable
 		EngineLoop.Reset();
 		Program.BuildFirstScene();
 		EngineLoop.Step();
-		PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK guild = new PROTOCOL.GAME.GS_NEWGUILD_INFO_ACK();
-		guild.GuildInfo.i64GuildID = 501;
-		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( guild );
+		NrTSingleton<NewGuildManager>.Instance.AddGuildInfo( Guild( 501 ) );
 		NrTSingleton<PVP_GuildBattleManager>.Instance.IsGuildMatched = true;
 		PROTOCOL.GAME.GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY excluded = new PROTOCOL.GAME.GS_PVP_GUILDBATTLE_EXCEPT_GUILD_NFY();
 		excluded.i64GuildID = 502;
