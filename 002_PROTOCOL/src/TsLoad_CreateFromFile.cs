@@ -12,7 +12,7 @@ public class TsLoad_CreateFromFile : TsLoader.ILoad
     }
 
     /// <summary>
-    /// Reads the bundle straight from disk and keeps only mainAsset; the method still returns true
+    /// Reads the bundle straight from disk and keeps only mainAsset; the method returns false
     /// when the bundle or its main asset is null.
     /// </summary>
     public override bool Load(TsLoadObject data)
@@ -39,6 +39,6 @@ public class TsLoad_CreateFromFile : TsLoader.ILoad
 			GC.Collect();
 		}
 
-		return true;
+		return data.Obj != null;
 	}
 }
