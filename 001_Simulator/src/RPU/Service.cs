@@ -164,9 +164,9 @@ namespace RPU
 
 			internal AsyncWait GetAsyncWait()
 			{
-				// Each call takes a fresh AsyncWait from the pool, so only the latest caller's
-				// handle is kept and gets signalled.
-				return asyncWait_ = AsyncWait.awaitPool.Acquire();
+				// The first call takes an AsyncWait from the pool; later callers for the same
+				// request share it, so every caller's handle gets signalled.
+				return asyncWait_ ?? ( asyncWait_ = AsyncWait.awaitPool.Acquire() );
 			}
 
 			internal void AddCallback( WWWDownloadCallback cc )
