@@ -667,8 +667,8 @@ namespace Simulator
                     if (m.frame > curSimFrame) break;
 
                     if(FrameHashLogger.active) FrameHashLogger.Log(curSimFrame, _battleRoom.ELAPSEDTIME, "IQ-"+m.ToString());
-                    m.DoAction(this);
                     _userInputQueue.Dequeue();
+                    m.DoAction(this);
                     if ( _battleRoom != null ) _battleRoom.CountSimMessage();
                 }
                 while (_logicMessageQueue.Count > 0 )
@@ -701,9 +701,9 @@ namespace Simulator
                     FrameHashLogger.Finish();
                 }
             }
-            // The frame advances even when the step threw, so a failing message is already
-            // dequeued or retried next frame depending on where the exception hit, and the
-            // simulation keeps moving.
+            // The frame advances even when the step threw, so a failing input is already
+            // dequeued, a failing logic message is retried next frame, and the simulation keeps
+            // moving.
             curSimFrame++;
         }
 
