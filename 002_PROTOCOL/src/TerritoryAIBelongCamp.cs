@@ -176,7 +176,6 @@ public class TerritoryAIBelongCamp : TerritoryAIOrder
                     else
                     {
                         state = eState.STATE_INITALIZE_IDLE;
-                        NrTSingleton<TerritoryMap>.Instance.DecreaseMoveUnit();
                     }
 
                     break;
