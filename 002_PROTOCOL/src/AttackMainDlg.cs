@@ -946,7 +946,7 @@ public class AttackMainDlg : UIForm {
 					continue;
 				}
 			}			
-			if((i + 1) > _bottomLeftCtrlList[(int)_type]._unitCtrlList.Count) {
+			if((unitCnt + 1) > _bottomLeftCtrlList[(int)_type]._unitCtrlList.Count) {
 				break;
 			}
 			
@@ -1243,6 +1243,7 @@ public class AttackMainDlg : UIForm {
 			return;
 		}
 		int unitCnt = listControlInfo.Count;
+		int skippedCnt = 0;
 		for(int i = 0; i < reservedtotalunitlist.Count; ++i) {
 			ReserveUnitInfo reservedunit = reservedtotalunitlist[i];
 			if( reservedunit.ReserveUnitType != "Unit" )
@@ -1256,11 +1257,12 @@ public class AttackMainDlg : UIForm {
 			}
 			if( unitinfo.Type == 2 )
 			{
+				++skippedCnt;
 				continue;
 			}
 			
 			
-			if((i + 1) > ctrl1._unitCtrlList.Count) {
+			if((i + 1 - skippedCnt) > ctrl1._unitCtrlList.Count) {
 				break;
 			}
 
@@ -1269,9 +1271,9 @@ public class AttackMainDlg : UIForm {
 			int reservedCnt = reservedunit.count;
 
 			m_sbTempString.Length = 0;
-			// Slot name is taken from the list index i, not a running count of shown slots as in
-			// UpdateReservedUnitCountUI.
-			string strUnit = m_sbTempString.AppendFormat("Unit{0:00}", i + 1).ToString();
+			// Slot name is the list index less the type-2 units skipped before it, the slot that
+			// UpdateReservedUnitCountUI filled.
+			string strUnit = m_sbTempString.AppendFormat("Unit{0:00}", i + 1 - skippedCnt).ToString();
 
 			UIToggle toggle = ctrl1._unitCtrlList[strUnit]._toggle;
 			if(null == toggle) {

@@ -538,6 +538,25 @@ public class AttackJobTests : IDisposable
 	}
 
 	/// <summary>
+	/// A quest's support general reserved in the plunder's battle (first in the reserve list, off
+	/// the unit bar) leaves the bar's archers shown with their count.
+	/// </summary>
+	[Fact]
+	public void AQuestsSupportGeneralLeavesTheBarsArchersShown()
+	{
+		OpenTheAttackChoice().GetControl<UIButton>("Button_RealAttack").SendMessage("OnClick");
+		Assert.True(Run(() => SimBattleStage.simulator != null && SimBattleStage.simulator.is1stSyncPassed, 600));
+		Action_SupportUnitReserve support = new Action_SupportUnitReserve();
+		support.Unit = "general001";
+		support.OnActive();
+		support.Init();
+		Assert.True(Run(() => SimBattleStage.battleRoom.GetPlayer(NrTSingleton<CUser>.Instance.UID).GetReserveUnit(GameDef.eReserveUnitType.RUT_QUEST).ContainsKey(1021), 20));
+		Transform bar = NkUtil.GetChild(UIFormManager.Instance.FindUIForm<AttackMainDlg>("AttackMain_New5").UIObject.transform, "UnitGrid");
+		Assert.True(NkUtil.GetChild(bar, "Unit02").gameObject.activeSelf);
+		Assert.Equal("14", BarCount("Unit02"));
+	}
+
+	/// <summary>
 	/// The battle screen set to the hunt's layout hides its find-enemy button, and opens again in it.
 	/// </summary>
 	[Fact]
