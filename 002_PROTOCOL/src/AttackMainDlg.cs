@@ -876,7 +876,7 @@ public class AttackMainDlg : UIForm {
 
 
 			
-				if( NrTSingleton<CTerritory>.Instance.IsTreatmentGeneral(kind) )
+				if( kind != 1030 && NrTSingleton<CTerritory>.Instance.IsTreatmentGeneral(kind) )
 				{
 					ctrl._generalCtrlList[uicontrol]._goNextLife.SetActive(true);					
 					fillsprite.fillAmount = 0f;
