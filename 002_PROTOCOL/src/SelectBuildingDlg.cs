@@ -124,8 +124,8 @@ public class SelectBuildingDlg : UIForm
     DateTime _lastUpdateTime = DateTime.MinValue;
 
     /// <summary>
-    /// Holds the tutorial control last handled, so the arrow is rebuilt only when the tutorial
-    /// points at a different control.
+    /// Holds the tutorial control last handled on this form, so the arrow is rebuilt only when the
+    /// tutorial points at a different control or comes back from another form.
     /// </summary>
     string _enableControl = string.Empty;
 
@@ -484,10 +484,10 @@ public class SelectBuildingDlg : UIForm
         }
 
         // When the tutorial points at another form, this whole form is locked. _enableControl is
-        // saved so that returning to this form with the same control does not rebuild the arrow.
+        // cleared so that returning to this form unlocks its control and rebuilds the arrow.
         if (strUIName != gameObject.name)
         {
-            _enableControl = strEnableControl;
+            _enableControl = null;
             PublicMethod.SetWidgetEnable(gameObject, false, string.Empty);
             return;
         }
